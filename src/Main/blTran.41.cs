@@ -1,0 +1,335 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.SqlClient;
+using System.Linq;
+using BL.Controls;
+using BL.Masters.Accounts;
+using BL.Masters.Expense;
+using BL.Masters.Store;
+using DevExpress.Xpo.DB.Helpers;
+using DevExpress.XtraEditors;
+using ERP.Data.ViewModel;
+using ERP.Data.ViewModel.Reports;
+using ERP.Data.ViewModel.Report;
+using ERP.Data.ViewModel.Master;
+using ERP.Data.ViewModel.Transaction;
+using EO = ERP.Data.ViewModel;
+using EOU = ERP.Data.ViewModel.UserControls;
+using EOTC = ERP.Data.ViewModel.Transaction.Commission;
+using GeneralClass;
+using SAPConn;
+using static BL.CustomBL.abc;
+using static ErrorClass.ErrorLog;
+using static GeneralClass.FinFunctions;
+using SystemClass;
+using static ERP.Data.ViewModel.Transaction.ImpOrderModel;
+using static BL.Transaction.CommissionRuleConfiguration;
+using LMS.Data.ViewModel.Transaction;
+using ERP.Data.ViewModel.Transaction.Commission;
+using LibExcel;
+using BL.ViewModel;
+using ERP.Data.ViewModel.Transaction.Restaurant;
+using BL.CustomBL;
+using ERP.Data.ViewModel.Registration;
+using ERP.Data.ViewModel.Registration.Master;
+using ERP.Data.ViewModel.Transaction.Purchase;
+using System.CodeDom;
+using ERP.UI.ViewModel;
+using BL.Masters.Store.RepackagingAndLabeling;
+using ERP.Data.ViewModel.Master.Store.RepackagingAndLabeling;
+using ERP.Data.ViewModel.Transaction.Store;
+using ERP.Data.ViewModel.Master.Accounts;
+using ERP.Data.ViewModel.BusinessPartner;
+using ERP.Data.ViewModel.Report.Accounts;
+using ERP.Data.ViewModel.StoredProcedures;
+using ERP.Data.ViewModel.WaferManager.Master;
+using ERP.Data.ViewModel.Transaction.WaferManager;
+using static ErrorClass.ErrorLog;
+using ERPViewModel;
+using static GeneralClass.ERPFunctions;
+using ERP.Data.ViewModel.TDMS.Transaction;
+using ERP.Data.ViewModel.TourismManagement.Transaction;
+using ERP.Data.ViewModel.BlockchainWallet.Transaction;
+using ERP.Data.ViewModel.Tourism_Management.ReportModels;
+using ERP.Data.ViewModel.TourismManagement.ReportModels;
+using ERP.Data.ViewModel.BlockchainWallet.Reports;
+using ERP.Data.ViewModel.TourismManagement.Transaction.BookingRequest;
+using ERP.Data.ViewModel.TourismManagement.Transaction.PurchaseRequest;
+using ERP.Audit365.ViewModel;
+using BL.Conversion.ExcelXML;
+using ERP.Data.ViewModel.LearningManagementSystem;
+using ERP.Data.ViewModel.RolePerm;
+using Microsoft.WindowsAPICodePack.WindowsStoreCompat;
+using SyteNix.Node.Controllers.RolePers;
+using ERP.Data.ViewModel.MachineAttendance;
+using ERP.UI.ViewModel.BusinessPartner;
+using ERP.UI.ViewModel.Inventory;
+using ERP.UI.ViewModel.Transaction.Restaurant;
+using ERP.UI.ViewModel.Report.Accounts;
+using ERP.Data.ViewModel.Transaction.BulkBilling;
+using ERP.Data.ViewModel.Hospital.Transaction;
+using ERP.Data.ViewModel.MarketingAutomation;
+using RestSharp;
+using Azure.Storage.Blobs;
+using ERP.Data.ViewModel.Rental.Transaction;
+using ERP.Data.ViewModel.Master.LMS;
+using ERP.Data.ViewModel.WaferManager.Master.FormatMaster;
+using ERP.Data.ViewModel.AIOrchestration;
+using ERP.Data.ViewModel.LearningManagementSystem.Master;
+
+namespace BL.Main
+{
+    partial class blTran : blBase
+    {
+        /// <summary>
+        /// Fills Trans from dsInvoice by table position, not by name: table 0 is the header, 1 the
+        /// lines, 2 adjustments, 3 returns, 4 advance adjustments, 5 billing heads, 6 and 7 unique
+        /// product rows for sale and return, 8 payments, 9 e-way details, 10 product attribute
+        /// links. Adding or reordering a table in the result set shifts every later case.
+        /// </summary>
+        protected void SetTableDetails(ref EO.Transaction.TransactionModel Trans)
+        {
+            int i = 0;
+            foreach (DataTable dtCurrentTable in dsInvoice.Tables)
+            {
+                var JSONString = Newtonsoft.Json.JsonConvert.SerializeObject(dtCurrentTable);
+                if (!string.IsNullOrEmpty(JSONString))
+                {
+                    switch (i)
+                    {
+                        case 0:
+                            // The header table is serialized as a JSON array, so the brackets are
+                            // stripped to deserialize one object. This only works while table 0
+                            // holds a single row and no field value contains a bracket; two rows
+                            // would leave two objects joined by a comma.
+                            var data = JSONString.ToString().Replace("[", "").Replace("]", "");
+                            if (!string.IsNullOrEmpty(data))
+                            {
+                                // Trans is replaced outright here, so anything set on it before
+                                // table 0 is handled is lost. Later cases fill properties on this
+                                // new object, which is why table 0 must come first.
+                                Trans = SwilJsonConvert.DeserializeObject<EO.Transaction.TransactionModel>(data);
+                                // PKID is copied from PKInvID so that later lookups keyed on PKID,
+                                // such as the remark lookup, use the invoice's own key.
+                                Trans.PKID =Trans.PKInvID;
+                                // The form ID travels as the dataset's "Tag" extended property and
+                                // is needed with the series and key to fetch the remark.
+                                var dsm = blGetRemark(Trans.FKSeriesID, Trans.PKID, SwilConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"]));
+                                if (dsm.Tables[0].Rows.Count > 0)
+                                    Trans.Remarks = SwilConvert.ToString(dsm.Tables[0].Rows[0][0]);
+
+                                // ExtraInfo is optional; its first row's Remarks becomes the
+                                // shipping address remark only when the table exists and has a
+                                // row.
+                                if (dsInvoice.Tables.Contains("ExtraInfo"))
+                                {
+                                    if (dsInvoice.Tables["ExtraInfo"].Rows.Count > 0)
+                                        Trans.ShippingAddressRemark = SwilConvert.ToString(dsInvoice.Tables["ExtraInfo"].Rows[0]["Remarks"]);
+                                }
+
+                                // Each billing rate code has its own system setting for
+                                // tax-inclusive rates, so S, D and T follow their setting, while M
+                                // is always treated as tax-inclusive. Any other code leaves
+                                // RateInclusiveTax as it was deserialized.
+                                if ((objSystemDef.RateInclusiveTax && Trans.BillingRate == "S") ||
+                                    (objSystemDef.DRateInclusiveTax && Trans.BillingRate == "D") ||
+                                    (objSystemDef.TRateInclusiveTax && Trans.BillingRate == "T") ||
+                                    Trans.BillingRate == "M")
+                                    Trans.RateInclusiveTax = true;
+                            }
+                            break;
+                        case 1:
+                            Trans.TransDetail = SwilJsonConvert.DeserializeObject<List<EO.Transaction.TransDetailModel>>(JSONString);
+                            foreach (EO.Transaction.TransDetailModel Dtl in Trans.TransDetail)
+                            {
+                                SetSchemeDiscType(Dtl);
+                                SetReturnType(Dtl);
+                            }
+                            break;
+                        case 2:
+                            Trans.AdjustmentsHdr = SwilJsonConvert.DeserializeObject<List<EO.Transaction.AdjustmentsModel>>(JSONString);
+                            if (Trans.AdjustmentsHdr != null && Trans.AdjustmentsHdr.Count > 0)
+                                Trans.AdjustmentsHdr[0].AmountCrDr = Trans.AdjustmentsHdr.Select(a => a.AdjAmt).Sum();
+                            break;
+                        case 3:
+                            Trans.DtReturn = SwilJsonConvert.DeserializeObject<List<EO.Transaction.TransDetailModel>>(JSONString);
+                            foreach (EO.Transaction.TransDetailModel Dtl in Trans.DtReturn)
+                            {
+                                SetSchemeDiscType(Dtl);
+                                SetReturnType(Dtl);
+                            }
+                            break;
+                        case 4:
+                            Trans.AdvanceAdj = SwilJsonConvert.DeserializeObject<List<EO.Transaction.AdvanceAdjModel>>(JSONString);
+                            break;
+                        case 5:
+                            Trans.BillingHeadDtl = SwilJsonConvert.DeserializeObject<List<ERP.Data.ViewModel.Master.BillingHeadDtlModel>>(JSONString);
+                            break;
+                            case 6:
+							Trans.ProdUnqMas = SwilJsonConvert.DeserializeObject<List<ERP.Data.ViewModel.Master.ProdUniqueMas>>(JSONString);
+							break;
+							case 7:
+							Trans.ProdUnqMasReturn = SwilJsonConvert.DeserializeObject<List<ERP.Data.ViewModel.Master.ProdUniqueMas>>(JSONString);
+							break;
+								case 8:
+							Trans.PaymentDtl = SwilJsonConvert.DeserializeObject<List<EO.Transaction.PaymentDtlModel>>(JSONString);
+							break;
+							case 9:
+							// The e-way table holds a single object, so its brackets are stripped
+							// the same way as the header; the same one-row rule applies.
+							var dataDtlWay = JSONString.ToString().Replace("[", "").Replace("]", "");
+							Trans.dtEWayDetail = SwilJsonConvert.DeserializeObject<EWayDetailModel>(dataDtlWay);
+							break;
+                        case 10:
+							Trans.InvProdAttrLnk = SwilJsonConvert.DeserializeObject<List<InvProdAttrLnkModel>>(JSONString);
+							break;
+
+					}
+                }
+                // The counter goes up even when a table is skipped, so positions stay matched to
+                // the case numbers.
+                i++;
+            }
+        }
+
+ 
+
+       
+
+        /// <summary>
+        /// Maps a return type ID to its display text using the configured IDs in objReturnTypes.
+        /// Zero, negative or unknown IDs leave ReturnType unchanged.
+        /// </summary>
+        private void SetReturnType(EO.Transaction.TransDetailModel Dtl)
+        {
+            if (Dtl.ReturnTypeID > 0)
+            {
+                if (Dtl.ReturnTypeID == objReturnTypes.ExpiryID)
+                    Dtl.ReturnType = objReturnTypes.Expiry;
+                else if (Dtl.ReturnTypeID == objReturnTypes.ShelfExpiryID)
+                    Dtl.ReturnType = objReturnTypes.ShelfExpiry;
+                else if (Dtl.ReturnTypeID == objReturnTypes.DamagedID)
+                    Dtl.ReturnType = objReturnTypes.Damaged;
+                else if (Dtl.ReturnTypeID == objReturnTypes.SaleableID)
+                    Dtl.ReturnType = objReturnTypes.Saleable;
+                else if (Dtl.ReturnTypeID == objReturnTypes.PriceDiffID)
+                    Dtl.ReturnType = objReturnTypes.PriceDiff;
+                else if (Dtl.ReturnTypeID == objReturnTypes.RecdShortID)
+                    Dtl.ReturnType = objReturnTypes.RecdShort;
+                else if (Dtl.ReturnTypeID == objReturnTypes.MRPExpiryID)
+                    Dtl.ReturnType = objReturnTypes.MRPExpiry;
+                else if (Dtl.ReturnTypeID == objReturnTypes.MRPDamagedID)
+                    Dtl.ReturnType = objReturnTypes.MRPDamaged;
+            }
+        }
+
+        /// <summary>
+        /// Turns the scheme discount code into its label: R and T are per-unit amounts, P and A are
+        /// percentages, applied before or after trade discount. Other codes leave the label
+        /// unchanged.
+        /// </summary>
+        private void SetSchemeDiscType(EO.Transaction.TransDetailModel Dtl)
+        {
+            if (Dtl.SchemeDiscType == "R")
+            {               
+                Dtl.SchemeDiscTypeDesc = "Rs./Unit Before Trade Disc.";
+            }
+            else if (Dtl.SchemeDiscType == "P")
+            {
+                Dtl.SchemeDiscTypeDesc = "%Before Trade Disc.";
+            }
+            else if (Dtl.SchemeDiscType == "T")
+            {
+                Dtl.SchemeDiscTypeDesc = "Rs./Unit After Trade Disc";
+            }
+            else if (Dtl.SchemeDiscType == "A")
+            {
+                Dtl.SchemeDiscTypeDesc = " % After Trade Disc";
+            }
+        }
+
+        /// <summary>
+        /// Copies the form-level settings carried as dsInvoice extended properties. TranAlias,
+        /// TranType and StockFlag are read with ToString directly, so those properties must be
+        /// present.
+        /// </summary>
+        public void SetExtProperties(EO.Transaction.ExtendedProperties ExtProperties)
+        {
+            ExtProperties.TranAlias = dsInvoice.ExtendedProperties["TranAlias"].ToString();
+            ExtProperties.FKFormID = SwilConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"].ToString());
+            ExtProperties.TranType = dsInvoice.ExtendedProperties["TranType"].ToString();
+            ExtProperties.StockFlag = dsInvoice.ExtendedProperties["StockFlag"].ToString();
+            ExtProperties.PostInAc = SwilConvert.ToBoolean(dsInvoice.ExtendedProperties["PostInAc"]);
+            ExtProperties.DocType = SwilConvert.ToString(dsInvoice.ExtendedProperties["DocType"]);
+            ExtProperties.TableName = TranTableName;
+            ExtProperties.UniqueColumn = UniqueColumn;
+        }
+
+        /// <summary>
+        /// Loads the user's rights for this form and narrows the button flags. Each flag is
+        /// combined with AND, so a right can only turn off a button the caller already enabled,
+        /// never turn one on.
+        /// </summary>
+        protected void SetUserRights(EO.Transaction.ExtendedProperties ExtProperties,EO.Transaction.EditRights EditRights,int ModeForm, string TrnStatus,
+            bool DraftMode,long PKID,ref string FormHeading)
+        {
+            string[] paramNames = new string[] { "FKUserID", "FKFormID" };
+            object[] paramValues = new object[] { objSystemDef.UserID, ExtProperties.FKFormID };
+
+            // When the procedure returns no table or no row, nothing is changed: the connection
+            // and procedure names stay unset and the buttons keep the caller's state.
+            var tbl = GlobalConnection.GetDataSet("uspUserRightAccessGet", paramNames, paramValues, ConnectionString);
+
+            if (tbl.Tables.Count > 0)
+            {
+                if (tbl.Tables[0].Rows.Count > 0)
+                {
+                    DataRow drrights = tbl.Tables[0].Rows[0];
+
+                    ExtProperties.SPName = SwilConvert.ToString(drrights["SPName"]);
+                    // The connection string is stored encrypted in the rights row and is decrypted
+                    // before use.
+                    ExtProperties.Connection = AESEncryption.Decrypt(SwilConvert.ToString(drrights["Connection"]));
+                    ExtProperties.ValidateSPName = SwilConvert.ToString(drrights["ValidateSPName"]);
+                    ExtProperties.PostSPName = SwilConvert.ToString(drrights["PostSPName"]);
+
+                    EditRights.IsNewButton = EditRights.IsNewButton && SwilConvert.ToBoolean(drrights["RightAdd"]);
+                    // Saving a new document counts as adding, so Save is gated by RightAdd here
+                    // and gated again by RightEdit below when an existing document is opened.
+                    EditRights.IsSaveButton = EditRights.IsSaveButton && SwilConvert.ToBoolean(drrights["RightAdd"]);
+                    EditRights.IsPrintButton = EditRights.IsPrintButton && SwilConvert.ToBoolean(drrights["RightPrint"]);
+                    EditRights.IsBrowseButton = EditRights.IsBrowseButton && SwilConvert.ToBoolean(drrights["RightBrowse"]);
+                    EditRights.IsSaveAsDraftButton = EditRights.IsSaveAsDraftButton && SwilConvert.ToBoolean(drrights["RightDraft"]);
+                    EditRights.IsPreviewButton = EditRights.IsPreviewButton;
+                    // Only receipt, payment and these voucher aliases may save while locked; every
+                    // other alias has it turned off.
+                    if (TranAlias == "RCPT" || TranAlias == "PYMT" || TranAlias == "V_JR" || TranAlias == "V_RC" || TranAlias == "V_PY" || TranAlias == "V_CT")
+                    {
+                        EditRights.AllowLockedSave = true;
+                    }
+                    else
+                    {
+                        EditRights.AllowLockedSave = false;
+                    }
+
+                    // In mode 1 the method returns here, so edit, cancel and delete rights and
+                    // SetEditRights are skipped entirely.
+                    if (ModeForm == 1)
+                        return;
+                    else if (SwilConvert.ToString(TrnStatus).Trim() == "C" || !DraftMode)
+                    {
+                        EditRights.IsSaveButton = EditRights.IsSaveButton && SwilConvert.ToBoolean(drrights["RightEdit"]);
+                        EditRights.IsCancelButton = EditRights.IsCancelButton && SwilConvert.ToBoolean(drrights["RightCancel"]);
+                        EditRights.IsDeleteButton = EditRights.IsDeleteButton && SwilConvert.ToBoolean(drrights["RightDelete"]);
+                        EditRights.IsConvertToDraftButton = EditRights.IsConvertToDraftButton && SwilConvert.ToBoolean(drrights["RightDelete"]);
+                        EditRights.IsRecallButton = EditRights.IsRecallButton && SwilConvert.ToBoolean(drrights["RightDelete"]);
+                        EditRights.IsOpenVoucherButton = EditRights.IsOpenVoucherButton;
+                    }
+                    SetEditRights(EditRights, drrights, PKID,ref FormHeading);
+                }                
+            }
+        }
+
+    }
+}

@@ -1,0 +1,29 @@
+using SystemClass;
+using SwilDataControls.DataSets;
+using BL.Main;
+using GeneralClass;
+
+namespace BL.Sale
+{
+    /// <summary>
+    /// Service invoice: invoice behaviour with its own Tag and DocType 'R', written after the base
+    /// SetDefaults has run.
+    /// </summary>
+    class blSalesServiceInvoice : blSalesInvoice
+    {
+        public blSalesServiceInvoice()
+        {
+            // These assignments come after the base SetDefaults, so blSetProperties did not see
+            // Tag 322 or DocType "R".
+            dsInvoice.ExtendedProperties["Tag"] = 322;
+            dsInvoice.ExtendedProperties["DocType"] = "R";
+        }
+
+        public blSalesServiceInvoice(string ConnectionString, SystemDef objSystemDef, ReturnTypes objReturnTypes)
+            : base(ConnectionString, objSystemDef, objReturnTypes)
+        {
+            dsInvoice.ExtendedProperties["Tag"] = 322;
+            dsInvoice.ExtendedProperties["DocType"] = "R";
+        }
+    }
+}

@@ -1,0 +1,45 @@
+namespace BL
+{
+    internal class dsIntCalStm : SwilDataControls.DataSets.dsPurchase {
+
+        protected dtIntCalStmTrn dtIntCalStmTrn;
+
+        protected dtIntCalStmDtl dtIntCalStmDtl;
+
+        [System.Diagnostics.DebuggerNonUserCode()]
+        public dsIntCalStm()
+        {
+            this.DataSetName = "NewDataSet";
+            this.dtIntCalStmTrn = new dtIntCalStmTrn();
+            this.dtIntCalStmDtl = new dtIntCalStmDtl();
+            this.Tables.Add(this.dtIntCalStmTrn);
+            this.Tables["SwilDataTable"].TableName = "IntCalStmTrn";
+            this.Tables.Add(this.dtIntCalStmDtl);
+            this.Tables["SwilDataTable"].TableName = "IntCalStmDtl";
+        }
+
+        public dtIntCalStmTrn IntCalStmTrn
+        {
+            get
+            {
+                return this.dtIntCalStmTrn;
+            }
+            set
+            {
+                this.dtIntCalStmTrn = value;
+            }
+        }
+
+        public dtIntCalStmDtl IntCalStmDtl
+        {
+            get
+            {
+                return this.dtIntCalStmDtl;
+            }
+            set
+            {
+                this.dtIntCalStmDtl = value;
+            }
+        }
+    }
+}
