@@ -1,7 +1,7 @@
 using System;
 using SystemClass;
 using GeneralClass;
-using SwilDataControls;
+using BrironexDataControls;
 using System.Reflection;
 using System.ServiceModel;
 using System.IO.Compression;
@@ -102,21 +102,21 @@ namespace BL
         #endregion
 
         #region Common functions
-        public void blSetErrorMessage(SwilDataControls.DataSets.dsMessage dsMessages, string errMess, string MessageCenter)
+        public void blSetErrorMessage(BrironexDataControls.DataSets.dsMessage dsMessages, string errMess, string MessageCenter)
         {
             if (dsMessages == null)
             {
-                dsMessages = new SwilDataControls.DataSets.dsMessage();
+                dsMessages = new BrironexDataControls.DataSets.dsMessage();
             }
-            SwilDataControls.DataSets.drMessage drMsg = dsMessages.Messages.GetNewRow();
+            BrironexDataControls.DataSets.drMessage drMsg = dsMessages.Messages.GetNewRow();
             drMsg.MessageCenter = MessageCenter;
             drMsg.Message = errMess;
             dsMessages.Messages.AddRow(drMsg);
         }
 
-        public void blSetwrnMess(SwilDataControls.DataSets.dsMessage dsDispMessages, string wrnMess, string MessageCenter)
+        public void blSetwrnMess(BrironexDataControls.DataSets.dsMessage dsDispMessages, string wrnMess, string MessageCenter)
         {
-            SwilDataControls.DataSets.drMessage drWrn = dsDispMessages.Warnings.GetNewRow();
+            BrironexDataControls.DataSets.drMessage drWrn = dsDispMessages.Warnings.GetNewRow();
             drWrn.MessageCenter = MessageCenter;
             drWrn.Message = wrnMess;
             dsDispMessages.Warnings.AddRow(drWrn);
@@ -137,7 +137,7 @@ namespace BL
         {
             string[] ParamArray = { "FKSeriesID", "FKID", "FKFormID", "Remarks" };
             object[] ValueArray = { FKSeriesID, FKID, FormID, Remarks };
-            return SwilConvert.ToInt64(GlobalConnection.ExecuteSPReturn("uspInsertRemarks", ParamArray, ValueArray, 0M, ConnectionString)) > 0;
+            return BrironexConvert.ToInt64(GlobalConnection.ExecuteSPReturn("uspInsertRemarks", ParamArray, ValueArray, 0M, ConnectionString)) > 0;
         }
 
         public System.Data.DataSet blGetRemark(long FKSeriesID, long FKID, long FormID)
@@ -151,7 +151,7 @@ namespace BL
         {
             string[] ParamArray = { "FKSeriesID", "FKID", "FormID" };
             object[] ValueArray = { FKSeriesID, FKID, FormID };
-            return SwilConvert.ToInt64(GlobalConnection.ExecuteSPReturnId("uspISRemarkExist", ParamArray, ValueArray, new object(), ConnectionString));
+            return BrironexConvert.ToInt64(GlobalConnection.ExecuteSPReturnId("uspISRemarkExist", ParamArray, ValueArray, new object(), ConnectionString));
         }
 
         public bool blDeleteRemark(long FKSeriesID, long FKID, long FormID)
@@ -211,7 +211,7 @@ namespace BL
 
         protected string FormatedStr(object str, bool ReplaceComma=false, int length = 0)
         {
-            var OutStr = SwilConvert.ToString(str);
+            var OutStr = BrironexConvert.ToString(str);
             OutStr = OutStr.Replace("|", "").Replace("\r", "").Replace("\n", "");
             if (ReplaceComma) OutStr = OutStr.Replace(",", "");
             if (length > 0)

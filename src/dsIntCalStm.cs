@@ -1,6 +1,6 @@
 namespace BL
 {
-    internal class dsIntCalStm : SwilDataControls.DataSets.dsPurchase {
+    internal class dsIntCalStm : BrironexDataControls.DataSets.dsPurchase {
 
         protected dtIntCalStmTrn dtIntCalStmTrn;
 
@@ -13,9 +13,9 @@ namespace BL
             this.dtIntCalStmTrn = new dtIntCalStmTrn();
             this.dtIntCalStmDtl = new dtIntCalStmDtl();
             this.Tables.Add(this.dtIntCalStmTrn);
-            this.Tables["SwilDataTable"].TableName = "IntCalStmTrn";
+            this.Tables["BrironexDataTable"].TableName = "IntCalStmTrn";
             this.Tables.Add(this.dtIntCalStmDtl);
-            this.Tables["SwilDataTable"].TableName = "IntCalStmDtl";
+            this.Tables["BrironexDataTable"].TableName = "IntCalStmDtl";
         }
 
         public dtIntCalStmTrn IntCalStmTrn

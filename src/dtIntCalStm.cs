@@ -2,7 +2,7 @@ namespace BL
 {
     using System;
 
-    internal class dtIntCalStmDtl : SwilDataControls.SwilDataTable
+    internal class dtIntCalStmDtl : BrironexDataControls.BrironexDataTable
     {
         [System.Diagnostics.DebuggerNonUserCode()]
         public dtIntCalStmDtl()
@@ -31,7 +31,7 @@ namespace BL
         }
     }
 
-    internal class dtIntCalStmTrn : SwilDataControls.SwilDataTable
+    internal class dtIntCalStmTrn : BrironexDataControls.BrironexDataTable
     {
         [System.Diagnostics.DebuggerNonUserCode()]
         public dtIntCalStmTrn()

@@ -116,29 +116,29 @@ namespace BL.Account
                             // The balance restarts whenever the account changes. This relies on
                             // the PKAccountID sort above, because an account whose rows were split
                             // apart would restart more than once.
-                            if (pkaccid != SwilConvert.ToInt64(dtr["PKAccountID"]))
+                            if (pkaccid != BrironexConvert.ToInt64(dtr["PKAccountID"]))
                             {
                                 dcmBalance = 0;
-                                pkaccid = SwilConvert.ToInt64(dtr["PKAccountID"]);
+                                pkaccid = BrironexConvert.ToInt64(dtr["PKAccountID"]);
                             }
                         }
                         // Rows with Seq "2" do not change the running total but still receive the
                         // current balance and type. Their own Credit and Debit are ignored.
-                        if (SwilConvert.ToString(dtr["Seq"]) != "2")
+                        if (BrironexConvert.ToString(dtr["Seq"]) != "2")
                         {
-                            dcmBalance = dcmBalance + SwilConvert.ToDecimal(dtr["Credit"]) - SwilConvert.ToDecimal(dtr["Debit"]);
+                            dcmBalance = dcmBalance + BrironexConvert.ToDecimal(dtr["Credit"]) - BrironexConvert.ToDecimal(dtr["Debit"]);
                         }
 
 
                         if (dcmBalance < 0)
                         {
                             dtr["Balancetype"] = "Dr";
-                            dtr["Bal"] = SwilConvert.ToDecimal(-1 * dcmBalance);
+                            dtr["Bal"] = BrironexConvert.ToDecimal(-1 * dcmBalance);
                         }
                         else
                         {
                             dtr["Balancetype"] = "Cr";
-                            dtr["Bal"] = SwilConvert.ToDecimal(dcmBalance);
+                            dtr["Bal"] = BrironexConvert.ToDecimal(dcmBalance);
                         }
                     }
                 }
@@ -151,20 +151,20 @@ namespace BL.Account
                 {
                     if (dtr.RowState != DataRowState.Deleted)
                     {
-                        if(SwilConvert.ToString(dtr["Seq"]) != "2")
+                        if(BrironexConvert.ToString(dtr["Seq"]) != "2")
                         {
 
-                            dcmBalance = dcmBalance + SwilConvert.ToDecimal(dtr["Credit"]) - SwilConvert.ToDecimal(dtr["Debit"]);
+                            dcmBalance = dcmBalance + BrironexConvert.ToDecimal(dtr["Credit"]) - BrironexConvert.ToDecimal(dtr["Debit"]);
                         }
                         if (dcmBalance < 0)
                         {
                             dtr["Balancetype"] = "Dr";
-                            dtr["Bal"] = SwilConvert.ToDecimal(-1 * dcmBalance);
+                            dtr["Bal"] = BrironexConvert.ToDecimal(-1 * dcmBalance);
                         }
                         else
                         {
                             dtr["Balancetype"] = "Cr";
-                            dtr["Bal"] = SwilConvert.ToDecimal(dcmBalance);
+                            dtr["Bal"] = BrironexConvert.ToDecimal(dcmBalance);
                         }
                     }
 
@@ -216,7 +216,7 @@ namespace BL.Account
                 string[] strOPSParameters = { "FKLocationID", "FKUserID", "IsConsolidated" };
                 // A non-zero difference becomes a top-level row with the sign flipped. A positive
                 // difference therefore shows as a debit (negative) balance.
-                decimal dcmDiff = SwilConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetOpBalDiff", strOPSParameters, objOPSParameters, ConnectionString));
+                decimal dcmDiff = BrironexConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetOpBalDiff", strOPSParameters, objOPSParameters, ConnectionString));
                 if (dcmDiff != 0)
                 {
                     DataRow drow = dt.NewRow();
@@ -241,14 +241,14 @@ namespace BL.Account
             {
                 foreach (DataRow drlg in dtOtherLoc.Rows)
                 {
-                    if (SwilConvert.ToDecimal(drlg["Balance"]) != 0)
+                    if (BrironexConvert.ToDecimal(drlg["Balance"]) != 0)
                     {
                         DataRow drow = dt.NewRow();
                         drow["GroupLevel"] = 0;
                         drow["MasterGrpID"] = 0;
                         drow["PKAccGrpID"] = drlg["PKAccGrpID"];
                         drow["AccountGroup"] = drlg["AccountGroup"];
-                        drow["AccGrpBalance"] = SwilConvert.ToDecimal(drlg["Balance"]);
+                        drow["AccGrpBalance"] = BrironexConvert.ToDecimal(drlg["Balance"]);
                         drow["PKBranchID"] = drlg["PKBranchID"];
                         dt.Rows.Add(drow);
                     }
@@ -286,7 +286,7 @@ namespace BL.Account
             for (int Indexer = 0; Indexer < RecordCount; Indexer++)
             {
                 int Seq = 1;
-                decBalance = SwilConvert.ToDecimal(dtMain.Rows[Indexer]["AccGrpBalance"]);
+                decBalance = BrironexConvert.ToDecimal(dtMain.Rows[Indexer]["AccGrpBalance"]);
                 strPKAccGrpID = dtMain.Rows[Indexer]["PKAccGrpID"].ToString();
 
                 // The -1 row is excluded because its id would also match any account rows carrying
@@ -296,8 +296,8 @@ namespace BL.Account
                 {
                     // The group's Debit and Credit are the sums over all of its accounts in dtacc,
                     // whichever side each account's balance falls on.
-                    decimal dcmGrpDebit = SwilConvert.ToDecimal(dtacc.Compute("Sum(Debit)", "PKAccGrpID = " + strPKAccGrpID));
-                    decimal dcmGrpCredit = SwilConvert.ToDecimal(dtacc.Compute("Sum(Credit)", "PKAccGrpID = " + strPKAccGrpID));
+                    decimal dcmGrpDebit = BrironexConvert.ToDecimal(dtacc.Compute("Sum(Debit)", "PKAccGrpID = " + strPKAccGrpID));
+                    decimal dcmGrpCredit = BrironexConvert.ToDecimal(dtacc.Compute("Sum(Credit)", "PKAccGrpID = " + strPKAccGrpID));
 
                     // The position is searched again every time, because earlier inserts move the
                     // group row down.
@@ -350,11 +350,11 @@ namespace BL.Account
                         {
                             DataRow drow = dtacc.NewRow();
                             drow.ItemArray = Rows[InnerIndexer].ItemArray;
-                            decimal dcmDebit = SwilConvert.ToDecimal(drow["Debit"]);
-                            decimal dcmCredit = SwilConvert.ToDecimal(drow["Credit"]);
+                            decimal dcmDebit = BrironexConvert.ToDecimal(drow["Debit"]);
+                            decimal dcmCredit = BrironexConvert.ToDecimal(drow["Credit"]);
                             // An account is listed only when Debit plus Credit is not zero. This
                             // check tests the sum, not the net balance.
-                            if (dcmDebit + dcmCredit != SwilConvert.ToDecimal(0))
+                            if (dcmDebit + dcmCredit != BrironexConvert.ToDecimal(0))
                             {
                                 DataRow drNEw = dt.NewRow();
                                 drNEw["GroupLevel"] = -1;
@@ -400,7 +400,7 @@ namespace BL.Account
                 // string form is then blank, and the value stays at zero.
                 if (dtOPStock.Compute("Sum(OpStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString()).ToString() != "")
                 {
-                    dcmOPStkVal = SwilConvert.Round(SwilConvert.ToDecimal(dtOPStock.Compute("Sum(OpStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString())), objSystemDef.AmountRoundOfFactor);
+                    dcmOPStkVal = BrironexConvert.Round(BrironexConvert.ToDecimal(dtOPStock.Compute("Sum(OpStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString())), objSystemDef.AmountRoundOfFactor);
                 }
                 if (dtOPStock.Rows.Count > 0)
                 {
@@ -455,9 +455,9 @@ namespace BL.Account
             // The financial-year start moves back one year at a time until it is no later than
             // toDate. For example, a year start one year and one day after toDate is moved back
             // twice.
-            while (FYSDate > SwilConvert.ToDateTime(toDate))
+            while (FYSDate > BrironexConvert.ToDateTime(toDate))
             {
-                FYSDate = SwilConvert.ToDateTime(FYSDate).AddYears(-1);
+                FYSDate = BrironexConvert.ToDateTime(FYSDate).AddYears(-1);
             }
             dt.Columns.Add("GroupLevel", typeof(long));
             dt.Columns.Add("MasterGrpID", typeof(long));
@@ -490,8 +490,8 @@ namespace BL.Account
             // checked too.
             for (int intChk = 0; intChk < dt.Rows.Count; intChk++)
             {
-                if (SwilConvert.ToDecimal(dt.Rows[intChk]["Debit"]) == 0 && SwilConvert.ToDecimal(dt.Rows[intChk]["Credit"]) == 0
-                    && SwilConvert.ToDecimal(dt.Rows[intChk]["OpeningBal"]) == 0)
+                if (BrironexConvert.ToDecimal(dt.Rows[intChk]["Debit"]) == 0 && BrironexConvert.ToDecimal(dt.Rows[intChk]["Credit"]) == 0
+                    && BrironexConvert.ToDecimal(dt.Rows[intChk]["OpeningBal"]) == 0)
                 {
                     dt.Rows[intChk].Delete();
                     dt.AcceptChanges();
@@ -509,17 +509,17 @@ namespace BL.Account
                 {
                     // An other-location row is kept when opening balance plus debit plus credit is
                     // not zero. Opposite amounts that add to zero drop the row.
-                    if (SwilConvert.ToDecimal(drlg["OpeningBal"]) + SwilConvert.ToDecimal(drlg["Debit"]) + SwilConvert.ToDecimal(drlg["Credit"]) != 0)
+                    if (BrironexConvert.ToDecimal(drlg["OpeningBal"]) + BrironexConvert.ToDecimal(drlg["Debit"]) + BrironexConvert.ToDecimal(drlg["Credit"]) != 0)
                     {
                         DataRow drow = dt.NewRow();
                         drow["GroupLevel"] = 0;
                         drow["MasterGrpID"] = 0;
                         drow["PKAccGrpID"] = drlg["PKAccGrpID"];
                         drow["AccountGroup"] = drlg["AccountGroup"];
-                        drow["OpeningBal"] = SwilConvert.ToDecimal(drlg["OpeningBal"]);
-                        drow["Debit"] = SwilConvert.ToDecimal(drlg["Debit"]);
-                        drow["Credit"] = SwilConvert.ToDecimal(drlg["Credit"]);
-                        drow["ClosingBal"] = SwilConvert.ToDecimal(drlg["ClosingBal"]);
+                        drow["OpeningBal"] = BrironexConvert.ToDecimal(drlg["OpeningBal"]);
+                        drow["Debit"] = BrironexConvert.ToDecimal(drlg["Debit"]);
+                        drow["Credit"] = BrironexConvert.ToDecimal(drlg["Credit"]);
+                        drow["ClosingBal"] = BrironexConvert.ToDecimal(drlg["ClosingBal"]);
                         drow["PKBranchID"] = drlg["PKBranchID"];
                         dt.Rows.Add(drow);
                     }
@@ -552,8 +552,8 @@ namespace BL.Account
                         DataRow drNEw = dt.NewRow();
                         // Accounts with zero opening, debit and credit are left out. Their closing
                         // balance is not checked.
-                        if (SwilConvert.ToDecimal(drow["Debit"]) == SwilConvert.ToDecimal(0) && SwilConvert.ToDecimal(drow["Credit"]) == SwilConvert.ToDecimal(0)
-                            && SwilConvert.ToDecimal(drow["OpeningBal"]) == SwilConvert.ToDecimal(0))
+                        if (BrironexConvert.ToDecimal(drow["Debit"]) == BrironexConvert.ToDecimal(0) && BrironexConvert.ToDecimal(drow["Credit"]) == BrironexConvert.ToDecimal(0)
+                            && BrironexConvert.ToDecimal(drow["OpeningBal"]) == BrironexConvert.ToDecimal(0))
                         {
                         }
                         else
@@ -588,7 +588,7 @@ namespace BL.Account
                 decimal dcmOPStkVal = 0.0M;
                 if (dtOPCLStock.Compute("Sum(OpStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString()).ToString() != "")
                 {
-                    dcmOPStkVal = SwilConvert.Round(SwilConvert.ToDecimal(dtOPCLStock.Compute("Sum(OpStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString())), objSystemDef.AmountRoundOfFactor);
+                    dcmOPStkVal = BrironexConvert.Round(BrironexConvert.ToDecimal(dtOPCLStock.Compute("Sum(OpStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString())), objSystemDef.AmountRoundOfFactor);
                 }
                 // Opening stock sets both the opening and the closing balance of the opening-stock
                 // group, so this group shows no movement for the period.
@@ -622,19 +622,19 @@ namespace BL.Account
             // Zero balances get no Cr/Dr marker, and the marker column stays null.
             for (int intIndx = 0; intIndx < dt.Rows.Count; intIndx++)
             {
-                if (SwilConvert.ToDecimal(dt.Rows[intIndx]["OpeningBal"]) > 0)
+                if (BrironexConvert.ToDecimal(dt.Rows[intIndx]["OpeningBal"]) > 0)
                 {
                     dt.Rows[intIndx]["OpeningBalCrDr"] = "Cr";
                 }
-                else if (SwilConvert.ToDecimal(dt.Rows[intIndx]["OpeningBal"]) < 0)
+                else if (BrironexConvert.ToDecimal(dt.Rows[intIndx]["OpeningBal"]) < 0)
                 {
                     dt.Rows[intIndx]["OpeningBalCrDr"] = "Dr";
                 }
-                if (SwilConvert.ToDecimal(dt.Rows[intIndx]["ClosingBal"]) > 0)
+                if (BrironexConvert.ToDecimal(dt.Rows[intIndx]["ClosingBal"]) > 0)
                 {
                     dt.Rows[intIndx]["ClosingBalCrDr"] = "Cr";
                 }
-                else if (SwilConvert.ToDecimal(dt.Rows[intIndx]["ClosingBal"]) < 0)
+                else if (BrironexConvert.ToDecimal(dt.Rows[intIndx]["ClosingBal"]) < 0)
                 {
                     dt.Rows[intIndx]["ClosingBalCrDr"] = "Dr";
                 }
@@ -651,11 +651,11 @@ namespace BL.Account
             int intMStrLevell = 0;
             if (drLevel.Length != 0)
             {
-                intMStrLevell = SwilConvert.ToInt32(drLevel[0]["GroupLevel"]);
+                intMStrLevell = BrironexConvert.ToInt32(drLevel[0]["GroupLevel"]);
             }
             for (int Indx = 0; Indx < dt.Rows.Count; Indx++)
             {
-                int intLevel = SwilConvert.ToInt32(dt.Rows[Indx]["GroupLevel"]);
+                int intLevel = BrironexConvert.ToInt32(dt.Rows[Indx]["GroupLevel"]);
                 if (intLevel == -1)
                 {
                     dt.Rows[Indx]["GrpAccName"] = SpaceAdd(((intMStrLevell + 1) * 3)) + dt.Rows[Indx]["Account"].ToString();
@@ -717,7 +717,7 @@ namespace BL.Account
             {
                 object[] OpObj = { FKLocationID, objSystemDef.UserID, IsConsolidated };
                 string[] OpStr = { "FKLocationID", "FKUserID", "IsConsolidated" };
-                decimal dcmDiff = SwilConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetOpBalDiff", OpStr, OpObj, ConnectionString));
+                decimal dcmDiff = BrironexConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetOpBalDiff", OpStr, OpObj, ConnectionString));
                 if (dcmDiff != 0)
                 {
                     DataRow drow = ds.Tables[0].NewRow();
@@ -739,17 +739,17 @@ namespace BL.Account
                 DataTable dtOPCLStock = blGetOpClStockDtl((FromDate == DBNull.Value) ? FYSDate : FromDate, AsOnDate, FKLocationID, false, IsConsolidated).Tables["dtClStock"];
                 foreach (DataRow dr in dtOPCLStock.Rows)
                 {
-                    decimal dcmOPStkVal = SwilConvert.ToDecimal(dr["OpStockVal"].ToString());
+                    decimal dcmOPStkVal = BrironexConvert.ToDecimal(dr["OpStockVal"].ToString());
                     if (dcmOPStkVal != 0)
                     {
                         // Stock rows are matched on account id plus location. The location id is
                         // kept in Alias, so the same account can appear once per location.
-                        DataRow[] Rows = ds.Tables[0].Select("PKAccountID = " + SwilConvert.ToInt64(dr["PKAccountID"]).ToString() + " And Alias = '" + SwilConvert.ToInt64(dr["FKLocationID"]).ToString() + "'");
+                        DataRow[] Rows = ds.Tables[0].Select("PKAccountID = " + BrironexConvert.ToInt64(dr["PKAccountID"]).ToString() + " And Alias = '" + BrironexConvert.ToInt64(dr["FKLocationID"]).ToString() + "'");
                         DataRow drow = null;
                         if (Rows.Length == 0)
                         {
                             drow = ds.Tables[0].NewRow();
-                            drow["PKAccountID"] = SwilConvert.ToInt64(dr["PKAccountID"]);
+                            drow["PKAccountID"] = BrironexConvert.ToInt64(dr["PKAccountID"]);
                             drow["Account"] = dr["Account"].ToString() + " ( " + dr["StockLocation"].ToString() + " ) ";
                             drow["Alias"] = dr["FKLocationID"].ToString();
                             // Opening stock is always shown as a debit of the absolute value. An
@@ -805,9 +805,9 @@ namespace BL.Account
             DateTime FYSDate = Convert.ToDateTime(objSystemDef.CurrFRDate, SystemClass.General.objGl);
             // The year start moves back a year at a time until it is no later than toDate, as in
             // the from-to trial balance.
-            while (FYSDate > SwilConvert.ToDateTime(toDate))
+            while (FYSDate > BrironexConvert.ToDateTime(toDate))
             {
-                FYSDate = SwilConvert.ToDateTime(FYSDate).AddYears(-1);
+                FYSDate = BrironexConvert.ToDateTime(FYSDate).AddYears(-1);
             }
 
             object[] objParameters = { FKAccGrpID,  0,  "" , fromDate, toDate, false, FYSDate, FKLocationID, objSystemDef.UserID, IsConsolidated, false, true,InclNilTran };
@@ -825,8 +825,8 @@ namespace BL.Account
             for (int i = 0; i < dtOPCLStock.Rows.Count; i++)
             {
                 int intRowNo = 0;
-                long lngPKAccountID = SwilConvert.ToInt64(dtOPCLStock.Rows[i]["PKAccountID"].ToString());
-                decimal dcmOPStkVal = SwilConvert.ToDecimal(dtOPCLStock.Rows[i]["OpStockVal"].ToString());
+                long lngPKAccountID = BrironexConvert.ToInt64(dtOPCLStock.Rows[i]["PKAccountID"].ToString());
+                decimal dcmOPStkVal = BrironexConvert.ToDecimal(dtOPCLStock.Rows[i]["OpStockVal"].ToString());
                 // Only the first matching account row is updated, and its opening balance is
                 // replaced by the stock value.
                 DataRow[] Rows = dt.Select("PKAccountID = " + lngPKAccountID.ToString());
@@ -860,7 +860,7 @@ namespace BL.Account
             DataRow[] dMaxrow = dtAccGroupInfo.Select(" GroupLevel = max(GroupLevel)");
             int intMaxLevel = 0;
             if (dMaxrow.Length != 0)
-                intMaxLevel = SwilConvert.ToInt32(dMaxrow[0]["GroupLevel"]);
+                intMaxLevel = BrironexConvert.ToInt32(dMaxrow[0]["GroupLevel"]);
             decimal dcmTotalBalance = 0;
             decimal dcmLY = 0;
             decimal dcmTotalOpBalance = 0;
@@ -876,7 +876,7 @@ namespace BL.Account
                 while (intChildIndx < dr.Length)
                 {
                     int intSum = 0;
-                    int PKAccGrpID = SwilConvert.ToInt32(dr[intChildIndx]["MasterGrpID"]);
+                    int PKAccGrpID = BrironexConvert.ToInt32(dr[intChildIndx]["MasterGrpID"]);
                     // Siblings are skipped in one step using the count of rows under the same
                     // parent. This assumes a parent's children come one after another in the
                     // Select result.
@@ -887,15 +887,15 @@ namespace BL.Account
                         // In a DataColumn expression AND binds tighter than OR, so the not-null
                         // test applies only to the PKAccGrpID part. The parent's own row is
                         // included in its total.
-                        dcmTotalBalance = SwilConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(AccGrpBalance)", "MasterGrpID = " + PKAccGrpID.ToString() + "OR PKAccGrpID = " + PKAccGrpID.ToString() + "And AccGrpBalance Is Not null "));
-                        dcmLY = SwilConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(LastAccGrpBalance)", "MasterGrpID = " + PKAccGrpID.ToString() + "OR PKAccGrpID = " + PKAccGrpID.ToString() + "And AccGrpBalance Is Not null "));
+                        dcmTotalBalance = BrironexConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(AccGrpBalance)", "MasterGrpID = " + PKAccGrpID.ToString() + "OR PKAccGrpID = " + PKAccGrpID.ToString() + "And AccGrpBalance Is Not null "));
+                        dcmLY = BrironexConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(LastAccGrpBalance)", "MasterGrpID = " + PKAccGrpID.ToString() + "OR PKAccGrpID = " + PKAccGrpID.ToString() + "And AccGrpBalance Is Not null "));
                     }
                     else
                     {
-                        dcmTotalOpBalance = SwilConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(OpeningBal)", "MasterGrpID = " + PKAccGrpID.ToString() + "OR PKAccGrpID = " + PKAccGrpID.ToString() + "And OpeningBal Is Not null "));
-                        dcmTotalDebit = SwilConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(Debit)", "MasterGrpID = " + PKAccGrpID.ToString() + "OR PKAccGrpID = " + PKAccGrpID.ToString() + "And Debit Is Not null "));
-                        dcmTotalCredit = SwilConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(Credit)", "MasterGrpID = " + PKAccGrpID.ToString() + "OR PKAccGrpID = " + PKAccGrpID.ToString() + "And Credit Is Not null "));
-                        dcmTotalClBalance = SwilConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(ClosingBal)", "MasterGrpID = " + PKAccGrpID.ToString() + "OR PKAccGrpID = " + PKAccGrpID.ToString() + "And ClosingBal Is Not null "));
+                        dcmTotalOpBalance = BrironexConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(OpeningBal)", "MasterGrpID = " + PKAccGrpID.ToString() + "OR PKAccGrpID = " + PKAccGrpID.ToString() + "And OpeningBal Is Not null "));
+                        dcmTotalDebit = BrironexConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(Debit)", "MasterGrpID = " + PKAccGrpID.ToString() + "OR PKAccGrpID = " + PKAccGrpID.ToString() + "And Debit Is Not null "));
+                        dcmTotalCredit = BrironexConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(Credit)", "MasterGrpID = " + PKAccGrpID.ToString() + "OR PKAccGrpID = " + PKAccGrpID.ToString() + "And Credit Is Not null "));
+                        dcmTotalClBalance = BrironexConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(ClosingBal)", "MasterGrpID = " + PKAccGrpID.ToString() + "OR PKAccGrpID = " + PKAccGrpID.ToString() + "And ClosingBal Is Not null "));
                     }
                     DataRow[] drNew = dtAccGroupInfo.Select(" PKAccGrpID = " + PKAccGrpID.ToString());
 
@@ -944,13 +944,13 @@ namespace BL.Account
             dtBalance.AcceptChanges();
             for (int Indx = 0; Indx < dtBalance.Rows.Count; Indx++)
             {
-                int intLevel = SwilConvert.ToInt32(dtBalance.Rows[Indx]["GroupLevel"]);
+                int intLevel = BrironexConvert.ToInt32(dtBalance.Rows[Indx]["GroupLevel"]);
                 if (intLevel == 0)
                 {
                     dtBalance.Rows[Indx]["GrpAccName"] = SpaceAdd(0) + dtBalance.Rows[Indx]["AccountGroup"].ToString();
                     dtBalance.Rows[Indx]["GrpAccID"] = dtBalance.Rows[Indx]["PKAccGrpID"];
                     dtBalance.Rows[Indx]["GrpAccFlag"] = "Grp" + intLevel.ToString();
-                    decimal dcmAmount = SwilConvert.ToDecimal(dtBalance.Rows[Indx]["AccGrpBalance"]);
+                    decimal dcmAmount = BrironexConvert.ToDecimal(dtBalance.Rows[Indx]["AccGrpBalance"]);
                     if (dcmAmount < 0)
                         dtBalance.Rows[Indx]["GrpAccDebit"] = System.Math.Abs(dcmAmount);
                     else
@@ -962,12 +962,12 @@ namespace BL.Account
                     // itself in the table, so Select always finds at least one row.
                     DataRow[] dMaxrow = dtBalance.Select("GroupLevel = max(GroupLevel)");
                     int intMaxLevel = 0;
-                    intMaxLevel = SwilConvert.ToInt32(dMaxrow[0]["GroupLevel"]);
+                    intMaxLevel = BrironexConvert.ToInt32(dMaxrow[0]["GroupLevel"]);
                     dtBalance.Rows[Indx]["GrpAccName"] = SpaceAdd(((intMaxLevel + 1) * 3)) + dtBalance.Rows[Indx]["Account"].ToString();
                     dtBalance.Rows[Indx]["GrpAccID"] = dtBalance.Rows[Indx]["AccountID"];
                     dtBalance.Rows[Indx]["GrpAccFlag"] = "Acc";
-                    decimal dec = SwilConvert.ToDecimal(dtBalance.Rows[Indx]["Credit"]) - SwilConvert.ToDecimal(dtBalance.Rows[Indx]["Debit"]);
-                    if (dec < SwilConvert.ToDecimal(0))
+                    decimal dec = BrironexConvert.ToDecimal(dtBalance.Rows[Indx]["Credit"]) - BrironexConvert.ToDecimal(dtBalance.Rows[Indx]["Debit"]);
+                    if (dec < BrironexConvert.ToDecimal(0))
                     {
                         dtBalance.Rows[Indx]["GrpAccDtlBal"] = System.Math.Abs(dec);
                         dtBalance.Rows[Indx]["GrpAccDtlBalDr"] = dtBalance.Rows[Indx]["GrpAccDtlBal"];
@@ -985,8 +985,8 @@ namespace BL.Account
                     dtBalance.Rows[Indx]["GrpAccName"] = SpaceAdd((intLevel * 3)) + dtBalance.Rows[Indx]["AccountGroup"].ToString();
                     dtBalance.Rows[Indx]["GrpAccID"] = dtBalance.Rows[Indx]["PKAccGrpID"];
                     dtBalance.Rows[Indx]["GrpAccFlag"] = "Grp" + intLevel.ToString();
-                    decimal dec = SwilConvert.ToDecimal(dtBalance.Rows[Indx]["AccGrpBalance"]);
-                    if (dec < SwilConvert.ToDecimal(0))
+                    decimal dec = BrironexConvert.ToDecimal(dtBalance.Rows[Indx]["AccGrpBalance"]);
+                    if (dec < BrironexConvert.ToDecimal(0))
                     {
                         dtBalance.Rows[Indx]["GrpAccDtlBal"] = System.Math.Abs(dec);
                         dtBalance.Rows[Indx]["GrpAccDtlBalDr"] = dtBalance.Rows[Indx]["GrpAccDtlBal"];
@@ -1022,23 +1022,23 @@ namespace BL.Account
             DataRow[] MaxLevel = dt.Select(" GroupLevel = max(GroupLevel)");
             if (MaxLevel.Length != 0)
             {
-                int intMaxLevel = SwilConvert.ToInt32(MaxLevel[0]["GroupLevel"]);
+                int intMaxLevel = BrironexConvert.ToInt32(MaxLevel[0]["GroupLevel"]);
                 do
                 {
                     DataRow[] dr = dt.Select(" GroupLevel = " + intMaxLevel);
                     for (int Indx = 0; Indx < dr.Length; Indx++)
                     {
-                        dcmAccGrpBalanceAmt = SwilConvert.ToDecimal(dr[Indx]["AccGrpBalance"]);
-                        lastAccGrpBalanceAmt = SwilConvert.ToDecimal(dr[Indx]["LastAccGrpBalance"]);
-                        lngPKAccGrpID = SwilConvert.ToInt64(dr[Indx]["PKAccGrpID"]);
-                        SchNo = SwilConvert.ToInt64(dr[Indx]["SchNo"]);
+                        dcmAccGrpBalanceAmt = BrironexConvert.ToDecimal(dr[Indx]["AccGrpBalance"]);
+                        lastAccGrpBalanceAmt = BrironexConvert.ToDecimal(dr[Indx]["LastAccGrpBalance"]);
+                        lngPKAccGrpID = BrironexConvert.ToInt64(dr[Indx]["PKAccGrpID"]);
+                        SchNo = BrironexConvert.ToInt64(dr[Indx]["SchNo"]);
                         if (lngPKAccGrpID != 0)
                         {
                             // The last group in a level is always treated as having no account
                             // after it.
                             if ((Indx + 1) != dr.Length)
                             {
-                                DataRow[] drAccCID = dt.Select("PKAccGrpID = " + lngPKAccGrpID + " And MasterGrpID = " + SwilConvert.ToInt64(dr[Indx]["MasterGrpID"]));
+                                DataRow[] drAccCID = dt.Select("PKAccGrpID = " + lngPKAccGrpID + " And MasterGrpID = " + BrironexConvert.ToInt64(dr[Indx]["MasterGrpID"]));
                                 if (drAccCID.Length != 0)
                                 {
                                     int intPos = dt.Rows.IndexOf(drAccCID[0]);
@@ -1085,7 +1085,7 @@ namespace BL.Account
             DataRow[] MaxLevel = dtAccGroupInfo.Select(" GroupLevel = max(GroupLevel)");
             if (MaxLevel.Length == 0)
                 return dtAccGroupInfo;
-            int intMaxLevel = SwilConvert.ToInt32(MaxLevel[0]["GroupLevel"]);
+            int intMaxLevel = BrironexConvert.ToInt32(MaxLevel[0]["GroupLevel"]);
             do
             {
                 DataRow[] Dr = dtAccGroupInfo.Select(" GroupLevel = " + intMaxLevel);
@@ -1093,17 +1093,17 @@ namespace BL.Account
                 while (ChildIndex < Dr.Length)
                 {
                     int intSum = 0;
-                    int intMasterGrpID = SwilConvert.ToInt32(Dr[ChildIndex]["MasterGrpID"]);
+                    int intMasterGrpID = BrironexConvert.ToInt32(Dr[ChildIndex]["MasterGrpID"]);
                     DataRow[] drMasterGrp = dtAccGroupInfo.Select(" MasterGrpID = " + intMasterGrpID.ToString());
                     intSum = drMasterGrp.Length;
                     DataRow[] drNew = dtAccGroupInfo.Select(" PKAccGrpID = " + intMasterGrpID.ToString());
                     decimal dcmDebit = 0.00M,dcmCredit = 0;
                     if (drNew.Length != 0)
                     {
-                        dcmDebit = SwilConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(Debit)", "MasterGrpID = " + intMasterGrpID.ToString() + "And Debit Is Not null "))
-                            + SwilConvert.ToDecimal(drNew[0]["Debit"]);
-                        dcmCredit = SwilConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(Credit)", "MasterGrpID = " + intMasterGrpID.ToString() + "And Credit Is Not null "))
-                            + SwilConvert.ToDecimal(drNew[0]["Credit"]);
+                        dcmDebit = BrironexConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(Debit)", "MasterGrpID = " + intMasterGrpID.ToString() + "And Debit Is Not null "))
+                            + BrironexConvert.ToDecimal(drNew[0]["Debit"]);
+                        dcmCredit = BrironexConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(Credit)", "MasterGrpID = " + intMasterGrpID.ToString() + "And Credit Is Not null "))
+                            + BrironexConvert.ToDecimal(drNew[0]["Credit"]);
                     }
 
                     if (drNew.Length != 0)
@@ -1131,11 +1131,11 @@ namespace BL.Account
             {
                 // The local names are crossed on purpose. The MasterGrpID value is passed as the
                 // callee's MasterGrpID and the PKAccGrpID value as its PKAccGrpID.
-                long PKAccGrpID = SwilConvert.ToInt64(Rows[intIndx]["MasterGrpID"]);
-                long MasterGrpID = SwilConvert.ToInt64(Rows[intIndx]["PKAccGrpID"]);
+                long PKAccGrpID = BrironexConvert.ToInt64(Rows[intIndx]["MasterGrpID"]);
+                long MasterGrpID = BrironexConvert.ToInt64(Rows[intIndx]["PKAccGrpID"]);
 
-                decimal AccGrpBalance = SwilConvert.ToDecimal(Rows[intIndx]["AccGrpBalance"]);
-                decimal LastAccGrpBalance = SwilConvert.ToDecimal(Rows[intIndx]["LastAccGrpBalance"]);
+                decimal AccGrpBalance = BrironexConvert.ToDecimal(Rows[intIndx]["AccGrpBalance"]);
+                decimal LastAccGrpBalance = BrironexConvert.ToDecimal(Rows[intIndx]["LastAccGrpBalance"]);
 
                 SetChildGroupColumn(dtAccGroupInfo, dtGrpCol, PKAccGrpID, MasterGrpID, AccGrpBalance, LastAccGrpBalance,PrintCrDrDtl);
             }
@@ -1166,8 +1166,8 @@ namespace BL.Account
                 row = dtAccGroupInfo.Select("PKAccGrpID = " + MasterGrpID.ToString());
                 // A group is labelled "Less : " when its balance sign differs from its parent's.
                 // Zero counts as the credit side.
-                if (((AccGrpBalance >= 0) && (SwilConvert.ToDecimal(row[0]["AccGrpBalance"]) >= 0))
-                    || (AccGrpBalance < 0 && SwilConvert.ToDecimal(row[0]["AccGrpBalance"]) < 0))
+                if (((AccGrpBalance >= 0) && (BrironexConvert.ToDecimal(row[0]["AccGrpBalance"]) >= 0))
+                    || (AccGrpBalance < 0 && BrironexConvert.ToDecimal(row[0]["AccGrpBalance"]) < 0))
                 {
                     Label = "";
                 }
@@ -1213,9 +1213,9 @@ namespace BL.Account
                 for (int Indx = 0; Indx < row.Length; Indx++)
                 {
                     SetChildGroupColumn(dtAccGroupInfo, dtGroupCol, MasterGrpID
-                        , SwilConvert.ToInt64(row[Indx]["PKAccGrpID"])
-                        , SwilConvert.ToDecimal(row[Indx]["AccGrpBalance"])
-                        , SwilConvert.ToDecimal(row[Indx]["LastAccGrpBalance"]),PrintCrDrDtl);
+                        , BrironexConvert.ToInt64(row[Indx]["PKAccGrpID"])
+                        , BrironexConvert.ToDecimal(row[Indx]["AccGrpBalance"])
+                        , BrironexConvert.ToDecimal(row[Indx]["LastAccGrpBalance"]),PrintCrDrDtl);
                 }
             }
         }
@@ -1235,7 +1235,7 @@ namespace BL.Account
                 foreach (DataRow dtchildrow in drChild)
                 {
                     dtGrpCol.Rows.Add(dtchildrow.ItemArray);
-                    SetChildGroupColumn(dtAccGroupInfo, dtGrpCol, SwilConvert.ToInt64(dtchildrow["PKAccGrpID"]));
+                    SetChildGroupColumn(dtAccGroupInfo, dtGrpCol, BrironexConvert.ToInt64(dtchildrow["PKAccGrpID"]));
                 }
             }
             return dtGrpCol;
@@ -1246,7 +1246,7 @@ namespace BL.Account
             foreach (DataRow drGroups in dr)
             {
                 dtGroupCol.Rows.Add(drGroups.ItemArray);
-                SetChildGroupColumn(dtAccGroupInfo, dtGroupCol, SwilConvert.ToInt64(drGroups["PKAccGrpID"]));
+                SetChildGroupColumn(dtAccGroupInfo, dtGroupCol, BrironexConvert.ToInt64(drGroups["PKAccGrpID"]));
             }
         }
         /// <summary>
@@ -1266,16 +1266,16 @@ namespace BL.Account
             DataTable dtOPStock = blGetOpClStockDtl((FromDate == DBNull.Value) ? FYSDate : FromDate, ToDate, FKLocationID, LastYearComp, IsConsolidated).Tables[0];
             if (dtOPStock.Compute("Sum(OpStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString()).ToString() != "")
             {
-                dcmOPStkVal = SwilConvert.Round(SwilConvert.ToDecimal(dtOPStock.Compute("Sum(OpStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString())), objSystemDef.AmountRoundOfFactor);
+                dcmOPStkVal = BrironexConvert.Round(BrironexConvert.ToDecimal(dtOPStock.Compute("Sum(OpStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString())), objSystemDef.AmountRoundOfFactor);
             }
             // The row-level totals cover every stock row, not only the opening-stock group. They
             // decide whether the opening-stock heading is added at all.
-            decimal OpBalTot = SwilConvert.ToDecimal(dtOPStock.Compute("Sum(OpStockVal)", "").ToString());
+            decimal OpBalTot = BrironexConvert.ToDecimal(dtOPStock.Compute("Sum(OpStockVal)", "").ToString());
             if (dtOPStock.Compute("Sum(LastOpStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString()).ToString() != "")
             {
-                dcmOPStkValLY = SwilConvert.Round(SwilConvert.ToDecimal(dtOPStock.Compute("Sum(LastOpStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString())), objSystemDef.AmountRoundOfFactor);
+                dcmOPStkValLY = BrironexConvert.Round(BrironexConvert.ToDecimal(dtOPStock.Compute("Sum(LastOpStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString())), objSystemDef.AmountRoundOfFactor);
             }
-            decimal OpBalTotLY = SwilConvert.ToDecimal(dtOPStock.Compute("Sum(LastOpStockVal)", "").ToString());
+            decimal OpBalTotLY = BrironexConvert.ToDecimal(dtOPStock.Compute("Sum(LastOpStockVal)", "").ToString());
             int intDrNo = 0;
             if (dtOPStock.Rows.Count >0)
             {
@@ -1293,14 +1293,14 @@ namespace BL.Account
 
             for (int intIndx = 0; intIndx < dtOPStock.Rows.Count; intIndx++)
             {
-                decimal dcmOPStkValNew = SwilConvert.ToDecimal(dtOPStock.Rows[intIndx]["OpStockVal"].ToString());
-                decimal dcmOPStkValNewLY = SwilConvert.ToDecimal(dtOPStock.Rows[intIndx]["LastOpStockVal"].ToString());
+                decimal dcmOPStkValNew = BrironexConvert.ToDecimal(dtOPStock.Rows[intIndx]["OpStockVal"].ToString());
+                decimal dcmOPStkValNewLY = BrironexConvert.ToDecimal(dtOPStock.Rows[intIndx]["LastOpStockVal"].ToString());
                 if (dcmOPStkValNew != decimal.Zero || (LastYearComp && dcmOPStkValNewLY != decimal.Zero))
                 {
                     DataRow drNEw = ds1.Tables[intDrNo].NewRow();
                     drNEw["GroupLevel"] = -1;
                     drNEw["PKAccGrpID"] = objSystemDef.OpeningStock;
-                    drNEw["AccountID"] = SwilConvert.ToInt64(dtOPStock.Rows[intIndx]["PKAccountID"]);
+                    drNEw["AccountID"] = BrironexConvert.ToInt64(dtOPStock.Rows[intIndx]["PKAccountID"]);
                     drNEw["Account"] = dtOPStock.Rows[intIndx]["Account"].ToString() + " ( " + dtOPStock.Rows[intIndx]["StockLocation"].ToString() + " ) ";
                     drNEw["Alias"] = dtOPStock.Rows[intIndx]["Alias"];
                     drNEw["Balance"] = dcmOPStkValNew;
@@ -1313,7 +1313,7 @@ namespace BL.Account
             if (dtOPStock.Compute("Sum(CLStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString()).ToString() != "")
             {
                 this.GlobalStockValue = 0.00M;
-                dcmClosiingStkVal = SwilConvert.Round(SwilConvert.ToDecimal(dtOPStock.Compute("Sum(CLStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString())), objSystemDef.AmountRoundOfFactor) ;
+                dcmClosiingStkVal = BrironexConvert.Round(BrironexConvert.ToDecimal(dtOPStock.Compute("Sum(CLStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString())), objSystemDef.AmountRoundOfFactor) ;
                 // Closing stock is stored negated so that it lands on the credit side in the
                 // signed balances. The field is only reassigned when some stock row belongs to the
                 // opening-stock group.
@@ -1322,7 +1322,7 @@ namespace BL.Account
             if (dtOPStock.Compute("Sum(LastCLStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString()).ToString() != "")
             {
                 this.LastGlobalStockValue = 0.00M;
-                dcmClosiingStkVally = SwilConvert.Round(SwilConvert.ToDecimal(dtOPStock.Compute("Sum(LastCLStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString())), objSystemDef.AmountRoundOfFactor);
+                dcmClosiingStkVally = BrironexConvert.Round(BrironexConvert.ToDecimal(dtOPStock.Compute("Sum(LastCLStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString())), objSystemDef.AmountRoundOfFactor);
                 LastGlobalStockValue = -1 * dcmClosiingStkVally;
             }
             if (dtOPStock.Rows.Count >0)
@@ -1342,17 +1342,17 @@ namespace BL.Account
             {
                 if (dtOPStock.Rows[intIndx]["ClStockVal"].ToString() != "" || dtOPStock.Rows[intIndx]["LastClStockVal"].ToString() != "")
                 {
-                    if (SwilConvert.ToDecimal(dtOPStock.Rows[intIndx]["ClStockVal"]) != SwilConvert.ToDecimal(0)
-                        || SwilConvert.ToDecimal(dtOPStock.Rows[intIndx]["LastClStockVal"]) != SwilConvert.ToDecimal(0))
+                    if (BrironexConvert.ToDecimal(dtOPStock.Rows[intIndx]["ClStockVal"]) != BrironexConvert.ToDecimal(0)
+                        || BrironexConvert.ToDecimal(dtOPStock.Rows[intIndx]["LastClStockVal"]) != BrironexConvert.ToDecimal(0))
                     {
                         DataRow drNEw = ds1.Tables[1].NewRow();
                         drNEw["GroupLevel"] = -1;
                         drNEw["PKAccGrpID"] = 15;
-                        drNEw["AccountID"] = SwilConvert.ToInt64(dtOPStock.Rows[intIndx]["PKAccountID"]);
+                        drNEw["AccountID"] = BrironexConvert.ToInt64(dtOPStock.Rows[intIndx]["PKAccountID"]);
                         drNEw["Account"] = dtOPStock.Rows[intIndx]["Account"].ToString() + " ( " + dtOPStock.Rows[intIndx]["StockLocation"].ToString() + " ) ";
                         drNEw["Alias"] = dtOPStock.Rows[intIndx]["Alias"];
-                        drNEw["Balance"] = -1 * SwilConvert.ToDecimal(dtOPStock.Rows[intIndx]["ClStockVal"]);
-                        drNEw["LastBalance"] = -1 * SwilConvert.ToDecimal(dtOPStock.Rows[intIndx]["LastClStockVal"]);
+                        drNEw["Balance"] = -1 * BrironexConvert.ToDecimal(dtOPStock.Rows[intIndx]["ClStockVal"]);
+                        drNEw["LastBalance"] = -1 * BrironexConvert.ToDecimal(dtOPStock.Rows[intIndx]["LastClStockVal"]);
                         ds1.Tables[1].Rows.Add(drNEw);
                     }
                 }
@@ -1360,12 +1360,12 @@ namespace BL.Account
             // The gross amount is the absolute top-level total of table 1 minus that of table 0.
             // For example, 800 against 500 gives 300, which is shown as a gross profit of 300 in
             // table 0.
-            decimal dcmTradingCr = System.Math.Abs(SwilConvert.ToDecimal(ds1.Tables[0].Compute("Sum(AccGrpBalance)", "GroupLevel = 0")));
-            decimal dcmTradingDr = System.Math.Abs(SwilConvert.ToDecimal(ds1.Tables[1].Compute("Sum(AccGrpBalance)", "GroupLevel = 0")));
+            decimal dcmTradingCr = System.Math.Abs(BrironexConvert.ToDecimal(ds1.Tables[0].Compute("Sum(AccGrpBalance)", "GroupLevel = 0")));
+            decimal dcmTradingDr = System.Math.Abs(BrironexConvert.ToDecimal(ds1.Tables[1].Compute("Sum(AccGrpBalance)", "GroupLevel = 0")));
             decimal dcmTradingTst = dcmTradingDr - dcmTradingCr;
 
-            decimal dcmTradingCrLY = System.Math.Abs(SwilConvert.ToDecimal(ds1.Tables[0].Compute("Sum(LastAccGrpBalance)", "GroupLevel = 0")));
-            decimal dcmTradingDrLY = System.Math.Abs(SwilConvert.ToDecimal(ds1.Tables[1].Compute("Sum(LastAccGrpBalance)", "GroupLevel = 0")));
+            decimal dcmTradingCrLY = System.Math.Abs(BrironexConvert.ToDecimal(ds1.Tables[0].Compute("Sum(LastAccGrpBalance)", "GroupLevel = 0")));
+            decimal dcmTradingDrLY = System.Math.Abs(BrironexConvert.ToDecimal(ds1.Tables[1].Compute("Sum(LastAccGrpBalance)", "GroupLevel = 0")));
             decimal dcmTradingTstLY = dcmTradingDrLY - dcmTradingCrLY;
 
             this.GlobalGrossAmt = dcmTradingTst;
@@ -1378,8 +1378,8 @@ namespace BL.Account
                 drRows1["GroupLevel"] = 0;
                 drRows1["PKAccGrpID"] = 28;
                 drRows1["AccountGroup"] = "Gross Loss:";
-                drRows1["AccGrpBalance"] = (GlobalGrossAmt < 0) ? SwilConvert.Round(SwilConvert.ToDecimal(-1 * GlobalGrossAmt), objSystemDef.AmountRoundOfFactor) : 0;
-                drRows1["LastAccGrpBalance"] = (LastGlobalGrossAmt < 0) ? SwilConvert.Round(SwilConvert.ToDecimal(-1 * LastGlobalGrossAmt), objSystemDef.AmountRoundOfFactor) : 0;
+                drRows1["AccGrpBalance"] = (GlobalGrossAmt < 0) ? BrironexConvert.Round(BrironexConvert.ToDecimal(-1 * GlobalGrossAmt), objSystemDef.AmountRoundOfFactor) : 0;
+                drRows1["LastAccGrpBalance"] = (LastGlobalGrossAmt < 0) ? BrironexConvert.Round(BrironexConvert.ToDecimal(-1 * LastGlobalGrossAmt), objSystemDef.AmountRoundOfFactor) : 0;
                 ds1.Tables[1].Rows.Add(drRows1);
             }
             if (GlobalGrossAmt >= 0 || (LastYearComp && LastGlobalGrossAmt >= 0))
@@ -1388,8 +1388,8 @@ namespace BL.Account
                 drTrading["GroupLevel"] = 0;
                 drTrading["PKAccGrpID"] = 28;
                 drTrading["AccountGroup"] = "Gross Profit:";
-                drTrading["AccGrpBalance"] = (GlobalGrossAmt >= 0) ? SwilConvert.Round(SwilConvert.ToDecimal(GlobalGrossAmt), objSystemDef.AmountRoundOfFactor) : 0;
-                drTrading["LastAccGrpBalance"] = (LastGlobalGrossAmt >= 0) ? SwilConvert.Round(SwilConvert.ToDecimal(LastGlobalGrossAmt), objSystemDef.AmountRoundOfFactor) : 0;
+                drTrading["AccGrpBalance"] = (GlobalGrossAmt >= 0) ? BrironexConvert.Round(BrironexConvert.ToDecimal(GlobalGrossAmt), objSystemDef.AmountRoundOfFactor) : 0;
+                drTrading["LastAccGrpBalance"] = (LastGlobalGrossAmt >= 0) ? BrironexConvert.Round(BrironexConvert.ToDecimal(LastGlobalGrossAmt), objSystemDef.AmountRoundOfFactor) : 0;
                 ds1.Tables[0].Rows.Add(drTrading);
             }
             ds1 = SetGrpAccColumn(ds1, LastYearComp, false);
@@ -1413,8 +1413,8 @@ namespace BL.Account
                 drTrading["AccountGroup"] = "Gross Loss:";
                 // A gross loss is brought forward at the top of table 0 with its value still
                 // negative. A gross profit goes at the top of table 1 as a positive value.
-                drTrading["AccGrpBalance"] = (GlobalGrossAmt < 0) ? SwilConvert.Round(SwilConvert.ToDecimal(GlobalGrossAmt), objSystemDef.AmountRoundOfFactor) : 0;
-                drTrading["LastAccGrpBalance"] = (LastGlobalGrossAmt < 0) ? SwilConvert.Round(SwilConvert.ToDecimal(LastGlobalGrossAmt), objSystemDef.AmountRoundOfFactor) : 0;
+                drTrading["AccGrpBalance"] = (GlobalGrossAmt < 0) ? BrironexConvert.Round(BrironexConvert.ToDecimal(GlobalGrossAmt), objSystemDef.AmountRoundOfFactor) : 0;
+                drTrading["LastAccGrpBalance"] = (LastGlobalGrossAmt < 0) ? BrironexConvert.Round(BrironexConvert.ToDecimal(LastGlobalGrossAmt), objSystemDef.AmountRoundOfFactor) : 0;
                 ds.Tables[0].Rows.InsertAt(drTrading, 0);
             }
             if (GlobalGrossAmt >= 0 || (LastYearComp && LastGlobalGrossAmt >= 0))
@@ -1423,19 +1423,19 @@ namespace BL.Account
                 drTrading["GroupLevel"] = 0;
                 drTrading["PKAccGrpID"] = 28;
                 drTrading["AccountGroup"] = "Gross Profit:";
-                drTrading["AccGrpBalance"] = (GlobalGrossAmt >= 0) ? SwilConvert.Round(SwilConvert.ToDecimal(GlobalGrossAmt), objSystemDef.AmountRoundOfFactor) : 0;
-                drTrading["LastAccGrpBalance"] = (LastGlobalGrossAmt >= 0) ? SwilConvert.Round(SwilConvert.ToDecimal(LastGlobalGrossAmt), objSystemDef.AmountRoundOfFactor) : 0;
+                drTrading["AccGrpBalance"] = (GlobalGrossAmt >= 0) ? BrironexConvert.Round(BrironexConvert.ToDecimal(GlobalGrossAmt), objSystemDef.AmountRoundOfFactor) : 0;
+                drTrading["LastAccGrpBalance"] = (LastGlobalGrossAmt >= 0) ? BrironexConvert.Round(BrironexConvert.ToDecimal(LastGlobalGrossAmt), objSystemDef.AmountRoundOfFactor) : 0;
                 ds.Tables[1].Rows.InsertAt(drTrading, 0);
             }
-            decimal dcmTradingCr = System.Math.Abs(SwilConvert.ToDecimal(ds.Tables[0].Compute("Sum(AccGrpBalance)", "GroupLevel=0")));
-            decimal dcmTradingDr = System.Math.Abs(SwilConvert.ToDecimal(ds.Tables[1].Compute("Sum(AccGrpBalance)", "GroupLevel=0")));
+            decimal dcmTradingCr = System.Math.Abs(BrironexConvert.ToDecimal(ds.Tables[0].Compute("Sum(AccGrpBalance)", "GroupLevel=0")));
+            decimal dcmTradingDr = System.Math.Abs(BrironexConvert.ToDecimal(ds.Tables[1].Compute("Sum(AccGrpBalance)", "GroupLevel=0")));
             // The net amount is the absolute top-level total of table 1 minus that of table 0,
             // taken after the gross rows are added.
             decimal dcmTradingTst = dcmTradingDr - dcmTradingCr;
             this.GlobalPLAmt = dcmTradingTst;
 
-            decimal dcmTradingCrLY = System.Math.Abs(SwilConvert.ToDecimal(ds.Tables[0].Compute("Sum(LastAccGrpBalance)", "GroupLevel=0")));
-            decimal dcmTradingDrLY = System.Math.Abs(SwilConvert.ToDecimal(ds.Tables[1].Compute("Sum(LastAccGrpBalance)", "GroupLevel=0")));
+            decimal dcmTradingCrLY = System.Math.Abs(BrironexConvert.ToDecimal(ds.Tables[0].Compute("Sum(LastAccGrpBalance)", "GroupLevel=0")));
+            decimal dcmTradingDrLY = System.Math.Abs(BrironexConvert.ToDecimal(ds.Tables[1].Compute("Sum(LastAccGrpBalance)", "GroupLevel=0")));
             decimal dcmTradingTstLY = dcmTradingDrLY - dcmTradingCrLY;
             this.LastGlobalPLAmt = dcmTradingTstLY;
             if (GlobalPLAmt < 0 || (LastYearComp && LastGlobalPLAmt < 0))
@@ -1444,8 +1444,8 @@ namespace BL.Account
                 drRows1["GroupLevel"] = 0;
                 drRows1["PKAccGrpID"] = 28;
                 drRows1["AccountGroup"] = "Net Loss:";
-                drRows1["AccGrpBalance"] = (GlobalPLAmt < 0) ? SwilConvert.Round(SwilConvert.ToDecimal(-1 * GlobalPLAmt), objSystemDef.AmountRoundOfFactor) : 0;
-                drRows1["LastAccGrpBalance"] = (LastGlobalPLAmt < 0) ? SwilConvert.Round(SwilConvert.ToDecimal(-1 * LastGlobalPLAmt), objSystemDef.AmountRoundOfFactor) : 0;
+                drRows1["AccGrpBalance"] = (GlobalPLAmt < 0) ? BrironexConvert.Round(BrironexConvert.ToDecimal(-1 * GlobalPLAmt), objSystemDef.AmountRoundOfFactor) : 0;
+                drRows1["LastAccGrpBalance"] = (LastGlobalPLAmt < 0) ? BrironexConvert.Round(BrironexConvert.ToDecimal(-1 * LastGlobalPLAmt), objSystemDef.AmountRoundOfFactor) : 0;
                 ds.Tables[1].Rows.Add(drRows1);
             }
             if (GlobalPLAmt >= 0 || (LastYearComp && LastGlobalPLAmt >= 0))
@@ -1456,8 +1456,8 @@ namespace BL.Account
                 drTrading["AccountGroup"] = "Net Profit:";
                 // A net profit is stored with its sign flipped, so it appears as a non-positive
                 // amount in table 0.
-                drTrading["AccGrpBalance"] = (GlobalPLAmt >= 0) ? SwilConvert.Round(SwilConvert.ToDecimal(-1*GlobalPLAmt), objSystemDef.AmountRoundOfFactor) : 0;
-                drTrading["LastAccGrpBalance"] = (LastGlobalPLAmt >= 0) ? SwilConvert.Round(SwilConvert.ToDecimal(-1 * LastGlobalPLAmt), objSystemDef.AmountRoundOfFactor) : 0;
+                drTrading["AccGrpBalance"] = (GlobalPLAmt >= 0) ? BrironexConvert.Round(BrironexConvert.ToDecimal(-1*GlobalPLAmt), objSystemDef.AmountRoundOfFactor) : 0;
+                drTrading["LastAccGrpBalance"] = (LastGlobalPLAmt >= 0) ? BrironexConvert.Round(BrironexConvert.ToDecimal(-1 * LastGlobalPLAmt), objSystemDef.AmountRoundOfFactor) : 0;
                 ds.Tables[0].Rows.Add(drTrading);
             }
             ds = SetGrpAccColumn(ds, LastYearComp,false);
@@ -1478,7 +1478,7 @@ namespace BL.Account
             if (dtOPStock.Compute("Sum(CLStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString()).ToString() != "")
             {
                 this.GlobalStockValue = 0.00M;
-                dcmOPStkVal = GeneralClass.SwilConvert.Round(GeneralClass.SwilConvert.ToDecimal(dtOPStock.Compute("Sum(CLStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString())), objSystemDef.AmountRoundOfFactor);
+                dcmOPStkVal = GeneralClass.BrironexConvert.Round(GeneralClass.BrironexConvert.ToDecimal(dtOPStock.Compute("Sum(CLStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString())), objSystemDef.AmountRoundOfFactor);
                 // Unlike in the trading account, closing stock is stored here with its sign
                 // unchanged.
                 GlobalStockValue =dcmOPStkVal;
@@ -1489,7 +1489,7 @@ namespace BL.Account
             if (LastYearComp && dtOPStock.Compute("Sum(LastCLStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString()).ToString() != "")
             {
                 this.LastGlobalStockValue = 0.00M;
-                dcmLYOPStkVal = GeneralClass.SwilConvert.Round(GeneralClass.SwilConvert.ToDecimal(dtOPStock.Compute("Sum(LastCLStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString())), objSystemDef.AmountRoundOfFactor);
+                dcmLYOPStkVal = GeneralClass.BrironexConvert.Round(GeneralClass.BrironexConvert.ToDecimal(dtOPStock.Compute("Sum(LastCLStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString())), objSystemDef.AmountRoundOfFactor);
                 LastGlobalStockValue = dcmLYOPStkVal;
             }
 
@@ -1511,16 +1511,16 @@ namespace BL.Account
             {
                 if (dtOPStock.Rows[intRows]["ClStockVal"].ToString() != "" || dtOPStock.Rows[intRows]["LastClStockVal"].ToString() != "")
                 {
-                    if (GeneralClass.SwilConvert.ToDecimal(dtOPStock.Rows[intRows]["ClStockVal"]) != GeneralClass.SwilConvert.ToDecimal(0)
-                        || GeneralClass.SwilConvert.ToDecimal(dtOPStock.Rows[intRows]["LastClStockVal"]) != GeneralClass.SwilConvert.ToDecimal(0))
+                    if (GeneralClass.BrironexConvert.ToDecimal(dtOPStock.Rows[intRows]["ClStockVal"]) != GeneralClass.BrironexConvert.ToDecimal(0)
+                        || GeneralClass.BrironexConvert.ToDecimal(dtOPStock.Rows[intRows]["LastClStockVal"]) != GeneralClass.BrironexConvert.ToDecimal(0))
                     {
                         DataRow dr = ds1.Tables[1].NewRow();
                         dr["PKAccGrpID"] = objSystemDef.OpeningStock;
                         dr["GroupLevel"] = -1;
-                        dr["AccountID"] = GeneralClass.SwilConvert.ToInt64(dtOPStock.Rows[intRows]["PKAccountID"]);
+                        dr["AccountID"] = GeneralClass.BrironexConvert.ToInt64(dtOPStock.Rows[intRows]["PKAccountID"]);
                         dr["Account"] = dtOPStock.Rows[intRows]["Account"].ToString() + " ( " + dtOPStock.Rows[intRows]["StockLocation"].ToString() + " ) ";
-                        dr["Balance"] = GeneralClass.SwilConvert.ToDecimal(dtOPStock.Rows[intRows]["ClStockVal"]);
-                        dr["LastBalance"] = GeneralClass.SwilConvert.ToDecimal(dtOPStock.Rows[intRows]["LastClStockVal"]);
+                        dr["Balance"] = GeneralClass.BrironexConvert.ToDecimal(dtOPStock.Rows[intRows]["ClStockVal"]);
+                        dr["LastBalance"] = GeneralClass.BrironexConvert.ToDecimal(dtOPStock.Rows[intRows]["LastClStockVal"]);
                         ds1.Tables[1].Rows.Add(dr);
                     }
                 }
@@ -1532,11 +1532,11 @@ namespace BL.Account
 
                 if (dtOPStock.Compute("Sum(OpStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString()).ToString() != "")
                 {
-                    dcmOPStkVal = SwilConvert.Round(SwilConvert.ToDecimal(dtOPStock.Compute("Sum(OpStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString())), objSystemDef.AmountRoundOfFactor);
+                    dcmOPStkVal = BrironexConvert.Round(BrironexConvert.ToDecimal(dtOPStock.Compute("Sum(OpStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString())), objSystemDef.AmountRoundOfFactor);
                 }
                 if (LastYearComp && dtOPStock.Compute("Sum(LastOpStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString()).ToString() != "")
                 {
-                    dcmLYOPStkVal = SwilConvert.Round(SwilConvert.ToDecimal(dtOPStock.Compute("Sum(LastOpStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString())), objSystemDef.AmountRoundOfFactor);
+                    dcmLYOPStkVal = BrironexConvert.Round(BrironexConvert.ToDecimal(dtOPStock.Compute("Sum(LastOpStockVal)", "FKAccGrpID=" + objSystemDef.OpeningStock.ToString())), objSystemDef.AmountRoundOfFactor);
                 }
                 if (dtOPStock.Rows.Count > 0)
                 {
@@ -1554,16 +1554,16 @@ namespace BL.Account
 
                 for (int intRows = 0; intRows < dtOPStock.Rows.Count; intRows++)
                 {
-                    if (SwilConvert.ToDecimal(dtOPStock.Rows[intRows]["OpStockVal"]) != SwilConvert.ToDecimal(0)
-                        || SwilConvert.ToDecimal(dtOPStock.Rows[intRows]["LastOpStockVal"]) != SwilConvert.ToDecimal(0))
+                    if (BrironexConvert.ToDecimal(dtOPStock.Rows[intRows]["OpStockVal"]) != BrironexConvert.ToDecimal(0)
+                        || BrironexConvert.ToDecimal(dtOPStock.Rows[intRows]["LastOpStockVal"]) != BrironexConvert.ToDecimal(0))
                     {
                         DataRow dr = ds1.Tables[0].NewRow();
                         dr["PKAccGrpID"] = objSystemDef.OpeningStock;
                         dr["GroupLevel"] = -1;
-                        dr["AccountID"] = SwilConvert.ToInt64(dtOPStock.Rows[intRows]["PKAccountID"]);
+                        dr["AccountID"] = BrironexConvert.ToInt64(dtOPStock.Rows[intRows]["PKAccountID"]);
                         dr["Account"] = dtOPStock.Rows[intRows]["Account"].ToString() + " ( " + dtOPStock.Rows[intRows]["StockLocation"].ToString() + " ) ";
-                        dr["Balance"] = SwilConvert.ToDecimal(dtOPStock.Rows[intRows]["OpStockVal"]);
-                        dr["LastBalance"] = SwilConvert.ToDecimal(dtOPStock.Rows[intRows]["LastOpStockVal"]);
+                        dr["Balance"] = BrironexConvert.ToDecimal(dtOPStock.Rows[intRows]["OpStockVal"]);
+                        dr["LastBalance"] = BrironexConvert.ToDecimal(dtOPStock.Rows[intRows]["LastOpStockVal"]);
                         ds1.Tables[0].Rows.InsertAt(dr, intRows + 1);
                     }
                 }
@@ -1581,8 +1581,8 @@ namespace BL.Account
                 dr["AccountGroup"] = "P&L Loss:";
                 // A loss keeps its negative value on table 1, while a profit is shown as an
                 // absolute value on table 0.
-                dr["AccGrpBalance"] = (GlobalPLAmt < 0) ? SwilConvert.Round(SwilConvert.ToDecimal(GlobalPLAmt), objSystemDef.AmountRoundOfFactor) : 0;
-                dr["LastAccGrpBalance"] = (LastGlobalPLAmt < 0) ? SwilConvert.Round(SwilConvert.ToDecimal(LastGlobalPLAmt), objSystemDef.AmountRoundOfFactor) : 0;
+                dr["AccGrpBalance"] = (GlobalPLAmt < 0) ? BrironexConvert.Round(BrironexConvert.ToDecimal(GlobalPLAmt), objSystemDef.AmountRoundOfFactor) : 0;
+                dr["LastAccGrpBalance"] = (LastGlobalPLAmt < 0) ? BrironexConvert.Round(BrironexConvert.ToDecimal(LastGlobalPLAmt), objSystemDef.AmountRoundOfFactor) : 0;
                 ds1.Tables[1].Rows.Add(dr);
             }
             if (GlobalPLAmt >= 0 || (LastYearComp && LastGlobalPLAmt >= 0))
@@ -1591,8 +1591,8 @@ namespace BL.Account
                 dr["GroupLevel"] = 0;
                 dr["PKAccGrpID"] = 28;
                 dr["AccountGroup"] = "P&L Profit:";
-                dr["AccGrpBalance"] = (GlobalPLAmt >= 0) ? SwilConvert.Round(System.Math.Abs(SwilConvert.ToDecimal(GlobalPLAmt)), objSystemDef.AmountRoundOfFactor) : 0;
-                dr["LastAccGrpBalance"] = (LastGlobalPLAmt >= 0) ? SwilConvert.Round(System.Math.Abs(SwilConvert.ToDecimal(LastGlobalPLAmt)), objSystemDef.AmountRoundOfFactor) : 0;
+                dr["AccGrpBalance"] = (GlobalPLAmt >= 0) ? BrironexConvert.Round(System.Math.Abs(BrironexConvert.ToDecimal(GlobalPLAmt)), objSystemDef.AmountRoundOfFactor) : 0;
+                dr["LastAccGrpBalance"] = (LastGlobalPLAmt >= 0) ? BrironexConvert.Round(System.Math.Abs(BrironexConvert.ToDecimal(LastGlobalPLAmt)), objSystemDef.AmountRoundOfFactor) : 0;
                 ds1.Tables[0].Rows.Add(dr);
             }
             ds1 = SetGrpAccColumn(ds1, LastYearComp,false);
@@ -1610,12 +1610,12 @@ namespace BL.Account
             DataTable dtAccGroupInfo = SystemClass.GlobalConnection.GetDataTable("uspGetAccGrpIdWithBal", strParameters, objParameters, ConnectionString);
             dtAccGroupInfo = FillChildToalInTrial(dtAccGroupInfo);
 
-            decimal dcmDr = System.Math.Abs(SwilConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(AccGrpBalance)", "GroupLevel = 0 And AccGrpBalance <  0")));
-            decimal dcmCr = System.Math.Abs(SwilConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(AccGrpBalance)", "GroupLevel = 0 And AccGrpBalance >= 0")));
+            decimal dcmDr = System.Math.Abs(BrironexConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(AccGrpBalance)", "GroupLevel = 0 And AccGrpBalance <  0")));
+            decimal dcmCr = System.Math.Abs(BrironexConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(AccGrpBalance)", "GroupLevel = 0 And AccGrpBalance >= 0")));
             decimal dcmAmt = dcmCr - dcmDr;
 
-            decimal dcmDrLY = System.Math.Abs(SwilConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(LastAccGrpBalance)", "GroupLevel = 0 And LastAccGrpBalance <  0")));
-            decimal dcmCrLY = System.Math.Abs(SwilConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(LastAccGrpBalance)", "GroupLevel = 0 And LastAccGrpBalance >= 0")));
+            decimal dcmDrLY = System.Math.Abs(BrironexConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(LastAccGrpBalance)", "GroupLevel = 0 And LastAccGrpBalance <  0")));
+            decimal dcmCrLY = System.Math.Abs(BrironexConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(LastAccGrpBalance)", "GroupLevel = 0 And LastAccGrpBalance >= 0")));
             decimal dcmAmtLY = dcmCrLY - dcmDrLY;
             this.GlobalGrossAmt = dcmAmt;
             this.LastGlobalGrossAmt = dcmAmtLY;
@@ -1638,12 +1638,12 @@ namespace BL.Account
             drTrading["LastAccGrpBalance"] = this.LastGlobalGrossAmt;
             dtAccGroupInfo.Rows.Add(drTrading);
 
-            decimal dcmDr = System.Math.Abs(SwilConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(AccGrpBalance)", "GroupLevel=0 And AccGrpBalance <  0")));
-            decimal dcmCr = System.Math.Abs(SwilConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(AccGrpBalance)", "GroupLevel=0 And AccGrpBalance >= 0")));
+            decimal dcmDr = System.Math.Abs(BrironexConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(AccGrpBalance)", "GroupLevel=0 And AccGrpBalance <  0")));
+            decimal dcmCr = System.Math.Abs(BrironexConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(AccGrpBalance)", "GroupLevel=0 And AccGrpBalance >= 0")));
             decimal dcmAmt = dcmCr - dcmDr;
 
-            decimal dcmDrLY = System.Math.Abs(SwilConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(LastAccGrpBalance)", "GroupLevel=0 And LastAccGrpBalance <  0")));
-            decimal dcmCrLY = System.Math.Abs(SwilConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(LastAccGrpBalance)", "GroupLevel=0 And LastAccGrpBalance >= 0")));
+            decimal dcmDrLY = System.Math.Abs(BrironexConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(LastAccGrpBalance)", "GroupLevel=0 And LastAccGrpBalance <  0")));
+            decimal dcmCrLY = System.Math.Abs(BrironexConvert.ToDecimal(dtAccGroupInfo.Compute("Sum(LastAccGrpBalance)", "GroupLevel=0 And LastAccGrpBalance >= 0")));
             decimal dcmAmtLY = dcmCrLY - dcmDrLY;
 
             this.GlobalPLAmt = dcmAmt;
@@ -1719,15 +1719,15 @@ namespace BL.Account
                 {
                     foreach (DataRow drlg in dtOtherLoc.Rows)
                     {
-                        if (SwilConvert.ToDecimal(drlg["Balance"]) != 0)
+                        if (BrironexConvert.ToDecimal(drlg["Balance"]) != 0)
                         {
                             DataRow drow = dtAccGroupInfo.NewRow();
                             drow["GroupLevel"] = 0;
                             drow["MasterGrpID"] = 0;
                             drow["PKAccGrpID"] = drlg["PKAccGrpID"];
                             drow["AccountGroup"] = drlg["AccountGroup"];
-                            drow["AccGrpBalance"] = SwilConvert.ToDecimal(drlg["Balance"]);
-                            drow["LastAccGrpBalance"] = SwilConvert.ToDecimal(drlg["LYBalance"]);
+                            drow["AccGrpBalance"] = BrironexConvert.ToDecimal(drlg["Balance"]);
+                            drow["LastAccGrpBalance"] = BrironexConvert.ToDecimal(drlg["LYBalance"]);
                             drow["PKBranchID"] = drlg["PKBranchID"];
                             dtAccGroupInfo.Rows.Add(drow);
                         }
@@ -1749,10 +1749,10 @@ namespace BL.Account
                     intRowPos = intIndexer;
                     if (dtAccGroupInfo.Rows[intIndexer]["GroupLevel"].ToString() == "0")
                     {
-                        long lngPKAccGrpIDTemp = SwilConvert.ToInt64(dtAccGroupInfo.Rows[intIndexer]["PKAccGrpID"]);
+                        long lngPKAccGrpIDTemp = BrironexConvert.ToInt64(dtAccGroupInfo.Rows[intIndexer]["PKAccGrpID"]);
                         if (dtAccGroupInfo.Rows[intIndexer]["AccGrpBalance"].ToString() != "")
                         {
-                            if (SwilConvert.ToDecimal(dtAccGroupInfo.Rows[intIndexer]["AccGrpBalance"]) >= 0)
+                            if (BrironexConvert.ToDecimal(dtAccGroupInfo.Rows[intIndexer]["AccGrpBalance"]) >= 0)
                             {
                                 do
                                 {
@@ -1760,30 +1760,30 @@ namespace BL.Account
                                     // last-year value zeroed, so the comparison column only shows
                                     // credit amounts.
                                     dtTypeP.Rows.Add(dtAccGroupInfo.Rows[intIndexer].ItemArray);
-                                    if (SwilConvert.ToDecimal(dtTypeP.Rows[dtTypeP.Rows.Count-1]["LastAccGrpBalance"]) < 0)
+                                    if (BrironexConvert.ToDecimal(dtTypeP.Rows[dtTypeP.Rows.Count-1]["LastAccGrpBalance"]) < 0)
                                     {
                                         dtTypeP.Rows[dtTypeP.Rows.Count-1]["LastAccGrpBalance"] = 0;
                                     }
                                     dtTypeP.AcceptChanges();
                                     intIndexer = intIndexer + 1;
-                                } while ((intIndexer != dtAccGroupInfo.Rows.Count && SwilConvert.ToInt64(dtAccGroupInfo.Rows[intIndexer]["MasterGrpID"]) != 0));
+                                } while ((intIndexer != dtAccGroupInfo.Rows.Count && BrironexConvert.ToInt64(dtAccGroupInfo.Rows[intIndexer]["MasterGrpID"]) != 0));
                             }
                             else
                             {
                                 // A debit group is also copied to the credit table when last year
                                 // was a credit. Its current balance is then zeroed there.
-                                if (LastYearComp && SwilConvert.ToDecimal(dtAccGroupInfo.Rows[intIndexer]["LastAccGrpBalance"]) > 0)
+                                if (LastYearComp && BrironexConvert.ToDecimal(dtAccGroupInfo.Rows[intIndexer]["LastAccGrpBalance"]) > 0)
                                 {
                                     do
                                     {
                                         dtTypeP.Rows.Add(dtAccGroupInfo.Rows[intIndexer].ItemArray);
-                                        if (SwilConvert.ToDecimal(dtTypeP.Rows[dtTypeP.Rows.Count - 1]["AccGrpBalance"]) < 0)
+                                        if (BrironexConvert.ToDecimal(dtTypeP.Rows[dtTypeP.Rows.Count - 1]["AccGrpBalance"]) < 0)
                                         {
                                             dtTypeP.Rows[dtTypeP.Rows.Count - 1]["AccGrpBalance"] = 0;
                                         }
                                         dtTypeP.AcceptChanges();
                                         intIndexer = intIndexer + 1;
-                                    } while ((intIndexer != dtAccGroupInfo.Rows.Count && SwilConvert.ToInt64(dtAccGroupInfo.Rows[intIndexer]["MasterGrpID"]) != 0));
+                                    } while ((intIndexer != dtAccGroupInfo.Rows.Count && BrironexConvert.ToInt64(dtAccGroupInfo.Rows[intIndexer]["MasterGrpID"]) != 0));
                                 }
                                 else
                                     intIndexer = intIndexer + 1;
@@ -1791,33 +1791,33 @@ namespace BL.Account
                             // The index goes back to the group's start so the same block can also
                             // be tested for the debit table. One group can appear in both tables.
                             intIndexer = intRowPos;
-                            if (SwilConvert.ToDecimal(dtAccGroupInfo.Rows[intIndexer]["AccGrpBalance"]) < 0)
+                            if (BrironexConvert.ToDecimal(dtAccGroupInfo.Rows[intIndexer]["AccGrpBalance"]) < 0)
                             {
                                 do
                                 {
                                     dtTypeB.Rows.Add(dtAccGroupInfo.Rows[intIndexer].ItemArray);
-                                    if (SwilConvert.ToDecimal(dtTypeB.Rows[dtTypeB.Rows.Count-1]["LastAccGrpBalance"]) > 0)
+                                    if (BrironexConvert.ToDecimal(dtTypeB.Rows[dtTypeB.Rows.Count-1]["LastAccGrpBalance"]) > 0)
                                     {
                                         dtTypeB.Rows[dtTypeB.Rows.Count-1]["LastAccGrpBalance"] = 0;
                                     }
                                     dtTypeB.AcceptChanges();
                                     intIndexer = intIndexer + 1;
-                                } while ((intIndexer != dtAccGroupInfo.Rows.Count && SwilConvert.ToInt64(dtAccGroupInfo.Rows[intIndexer]["MasterGrpID"]) != 0));
+                                } while ((intIndexer != dtAccGroupInfo.Rows.Count && BrironexConvert.ToInt64(dtAccGroupInfo.Rows[intIndexer]["MasterGrpID"]) != 0));
                             }
                             else
                             {
-                                if (LastYearComp && SwilConvert.ToDecimal(dtAccGroupInfo.Rows[intIndexer]["LastAccGrpBalance"]) < 0)
+                                if (LastYearComp && BrironexConvert.ToDecimal(dtAccGroupInfo.Rows[intIndexer]["LastAccGrpBalance"]) < 0)
                                 {
                                     do
                                     {
                                         dtTypeB.Rows.Add(dtAccGroupInfo.Rows[intIndexer].ItemArray);
-                                        if (SwilConvert.ToDecimal(dtTypeB.Rows[dtTypeB.Rows.Count - 1]["AccGrpBalance"]) > 0)
+                                        if (BrironexConvert.ToDecimal(dtTypeB.Rows[dtTypeB.Rows.Count - 1]["AccGrpBalance"]) > 0)
                                         {
                                             dtTypeB.Rows[dtTypeB.Rows.Count - 1]["AccGrpBalance"] = 0;
                                         }
                                         dtTypeB.AcceptChanges();
                                         intIndexer = intIndexer + 1;
-                                    } while ((intIndexer != dtAccGroupInfo.Rows.Count && SwilConvert.ToInt64(dtAccGroupInfo.Rows[intIndexer]["MasterGrpID"]) != 0));
+                                    } while ((intIndexer != dtAccGroupInfo.Rows.Count && BrironexConvert.ToInt64(dtAccGroupInfo.Rows[intIndexer]["MasterGrpID"]) != 0));
                                 }
                                 else
                                     intIndexer = intIndexer + 1;
@@ -1893,8 +1893,8 @@ namespace BL.Account
                 for (int Indexer = 0; Indexer < RecordCount; Indexer++)
                 {
                     int Seq = 1;
-                    decBalance = SwilConvert.ToDecimal(dtMain.Rows[Indexer]["AccGrpBalance"]);
-                    decLastBalance = SwilConvert.ToDecimal(dtMain.Rows[Indexer]["LastAccGrpBalance"]);
+                    decBalance = BrironexConvert.ToDecimal(dtMain.Rows[Indexer]["AccGrpBalance"]);
+                    decLastBalance = BrironexConvert.ToDecimal(dtMain.Rows[Indexer]["LastAccGrpBalance"]);
                     strPKAccGrpID = dtMain.Rows[Indexer]["PKAccGrpID"].ToString();
                     if (strPKAccGrpID != "-1")
                     {
@@ -1981,20 +1981,20 @@ namespace BL.Account
                                 drNEw["Alias"] = drMaster["Alias"];
                                 drNEw["Balance"] = 0.00d;
                                 drNEw["LastBalance"] = 0.00d;
-                                drNEw["FKAccGrpID"] = GeneralClass.SwilConvert.ToInt64(strPKAccGrpID);
+                                drNEw["FKAccGrpID"] = GeneralClass.BrironexConvert.ToInt64(strPKAccGrpID);
                                 drNEw["PKBranchID"] = drMaster["PKBranchID"];
                                 intRowPos = GetGroupPos(dtAccGroupInfo, 2, strPKAccGrpID);
                                 // The current balance is taken only when both amounts are present
                                 // and the group's own balance is not zero. Otherwise it stays 0
                                 // and the account may be left out.
-                                if(drMaster["Debit"].ToString() != "" && drMaster["Credit"].ToString() != "" && SwilConvert.ToDecimal(dtAccGroupInfo.Rows[intRowPos]["AccGrpBalance"]) != 0)
+                                if(drMaster["Debit"].ToString() != "" && drMaster["Credit"].ToString() != "" && BrironexConvert.ToDecimal(dtAccGroupInfo.Rows[intRowPos]["AccGrpBalance"]) != 0)
                                 {
-                                    dcmCurTotBal = SwilConvert.ToDecimal(drMaster["Credit"]) - SwilConvert.ToDecimal(drMaster["Debit"]);
+                                    dcmCurTotBal = BrironexConvert.ToDecimal(drMaster["Credit"]) - BrironexConvert.ToDecimal(drMaster["Debit"]);
                                     drNEw["Balance"] = dcmCurTotBal;
                                 }
-                                if (LastYearComp && drMaster["LYDebit"].ToString() != "" && drMaster["LYCredit"].ToString() != "" && SwilConvert.ToDecimal(dtAccGroupInfo.Rows[intRowPos]["LastAccGrpBalance"]) != 0)
+                                if (LastYearComp && drMaster["LYDebit"].ToString() != "" && drMaster["LYCredit"].ToString() != "" && BrironexConvert.ToDecimal(dtAccGroupInfo.Rows[intRowPos]["LastAccGrpBalance"]) != 0)
                                 {
-                                    dcmLYTotBal = SwilConvert.ToDecimal(drMaster["LYCredit"]) - SwilConvert.ToDecimal(drMaster["LYDebit"]);
+                                    dcmLYTotBal = BrironexConvert.ToDecimal(drMaster["LYCredit"]) - BrironexConvert.ToDecimal(drMaster["LYDebit"]);
                                     drNEw["LastBalance"] = dcmLYTotBal;
                                 }
                                 if (PrintCrDrDtl)
@@ -2006,7 +2006,7 @@ namespace BL.Account
                                     drNEw["Last" + strTkBalType] = System.Math.Abs(dcmLYTotBal);
                                 }
                                 // Accounts with zero in both years are not inserted.
-                                if(dcmCurTotBal != SwilConvert.ToDecimal(0) || dcmLYTotBal != SwilConvert.ToDecimal(0))
+                                if(dcmCurTotBal != BrironexConvert.ToDecimal(0) || dcmLYTotBal != BrironexConvert.ToDecimal(0))
                                 {
                                     intRowPos = GetGroupPos(dtAccGroupInfo, 2, strPKAccGrpID);
                                     intRowPos = intRowPos + Seq;
@@ -2064,13 +2064,13 @@ namespace BL.Account
                 dtGroupCol.AcceptChanges();
                 for (int Indx = 0; Indx < dtGroupCol.Rows.Count; Indx++)
                 {
-                    int intLevel = SwilConvert.ToInt32(dtGroupCol.Rows[Indx]["GroupLevel"]);
+                    int intLevel = BrironexConvert.ToInt32(dtGroupCol.Rows[Indx]["GroupLevel"]);
                     if (intLevel == 0)
                     {
                         dtGroupCol.Rows[Indx]["GrpAccName"] = SpaceAdd(0) + dtGroupCol.Rows[Indx]["AccountGroup"].ToString();
                         dtGroupCol.Rows[Indx]["GrpAccID"] = dtGroupCol.Rows[Indx]["PKAccGrpID"];
                         dtGroupCol.Rows[Indx]["GrpAccFlag"] = "Grp" + intLevel.ToString();
-                        decimal dcmAmount = SwilConvert.ToDecimal(dtGroupCol.Rows[Indx]["AccGrpBalance"]);
+                        decimal dcmAmount = BrironexConvert.ToDecimal(dtGroupCol.Rows[Indx]["AccGrpBalance"]);
                         if (dcmAmount < 0)
                         {
                             dtGroupCol.Rows[Indx]["GrpAccBalance"] = System.Math.Abs(dcmAmount);
@@ -2083,7 +2083,7 @@ namespace BL.Account
                         }
                         if (LastYearComp)
                         {
-                            decimal dcmLastAmount = SwilConvert.ToDecimal(dtGroupCol.Rows[Indx]["LastAccGrpBalance"]);
+                            decimal dcmLastAmount = BrironexConvert.ToDecimal(dtGroupCol.Rows[Indx]["LastAccGrpBalance"]);
                             if (dcmLastAmount < 0)
                             {
                                 dtGroupCol.Rows[Indx]["LastGrpAccBalance"] = System.Math.Abs(dcmLastAmount);
@@ -2100,13 +2100,13 @@ namespace BL.Account
                     {
                         DataRow[] dMaxrow = dtGroupCol.Select("GroupLevel = max(GroupLevel)");
                         int intMaxLevel = 0;
-                        intMaxLevel = SwilConvert.ToInt32(dMaxrow[0]["GroupLevel"]);
+                        intMaxLevel = BrironexConvert.ToInt32(dMaxrow[0]["GroupLevel"]);
                         dtGroupCol.Rows[Indx]["GrpAccName"] = SpaceAdd(((intMaxLevel + 1) * 3)) + dtGroupCol.Rows[Indx]["Account"].ToString();
                         dtGroupCol.Rows[Indx]["GrpAccID"] = dtGroupCol.Rows[Indx]["AccountID"];
                         dtGroupCol.Rows[Indx]["GrpAccFlag"] = "Acc";
 
-                        decimal dec = SwilConvert.ToDecimal(dtGroupCol.Rows[Indx]["Balance"]);
-                        if (dec < SwilConvert.ToDecimal(0))
+                        decimal dec = BrironexConvert.ToDecimal(dtGroupCol.Rows[Indx]["Balance"]);
+                        if (dec < BrironexConvert.ToDecimal(0))
                         {
                             dtGroupCol.Rows[Indx]["GrpAccDtlBal"] = System.Math.Abs(dec);
                             dtGroupCol.Rows[Indx]["GrpAccBalType"] = "Dr";
@@ -2118,8 +2118,8 @@ namespace BL.Account
                         }
                         if (LastYearComp)
                         {
-                            decimal dcmLastAmount = SwilConvert.ToDecimal(dtGroupCol.Rows[Indx]["LastBalance"]);
-                            if (dcmLastAmount < SwilConvert.ToDecimal(0))
+                            decimal dcmLastAmount = BrironexConvert.ToDecimal(dtGroupCol.Rows[Indx]["LastBalance"]);
+                            if (dcmLastAmount < BrironexConvert.ToDecimal(0))
                             {
                                 dtGroupCol.Rows[Indx]["LastGrpAccDtlBal"] = System.Math.Abs(dcmLastAmount);
                                 dtGroupCol.Rows[Indx]["LastGrpAccBalType"] = "Dr";
@@ -2138,8 +2138,8 @@ namespace BL.Account
                         dtGroupCol.Rows[Indx]["GrpAccID"] = dtGroupCol.Rows[Indx]["PKAccGrpID"];
                         dtGroupCol.Rows[Indx]["GrpAccFlag"] = "Grp" + intLevel.ToString();
 
-                        decimal dcmAmount = SwilConvert.ToDecimal(dtGroupCol.Rows[Indx]["AccGrpBalance"]);
-                        if (dcmAmount < SwilConvert.ToDecimal(0))
+                        decimal dcmAmount = BrironexConvert.ToDecimal(dtGroupCol.Rows[Indx]["AccGrpBalance"]);
+                        if (dcmAmount < BrironexConvert.ToDecimal(0))
                         {
                             dtGroupCol.Rows[Indx]["GrpAccDtlBal"] = System.Math.Abs(dcmAmount);
                             dtGroupCol.Rows[Indx]["GrpAccBalType"] = "Dr";
@@ -2157,8 +2157,8 @@ namespace BL.Account
                         }
                         if (LastYearComp)
                         {
-                            decimal dcmLastAmount = SwilConvert.ToDecimal(dtGroupCol.Rows[Indx]["LastAccGrpBalance"]);
-                            if (dcmLastAmount < SwilConvert.ToDecimal(0))
+                            decimal dcmLastAmount = BrironexConvert.ToDecimal(dtGroupCol.Rows[Indx]["LastAccGrpBalance"]);
+                            if (dcmLastAmount < BrironexConvert.ToDecimal(0))
                             {
                                 dtGroupCol.Rows[Indx]["LastGrpAccDtlBal"] = System.Math.Abs(dcmLastAmount);
                                 dtGroupCol.Rows[Indx]["LastGrpAccBalType"] = "Dr";
@@ -2260,7 +2260,7 @@ namespace BL.Account
         {
             object[] objParameters = { objSystemDef.UserID };
             string[] strParameters = { "FKUserID" };
-            return SwilConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetTrialBalDiff", strParameters, objParameters, ConnectionString));
+            return BrironexConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetTrialBalDiff", strParameters, objParameters, ConnectionString));
         }
         #endregion
         #endregion

@@ -1,6 +1,6 @@
 using GeneralClass;
-using SwilDataControls.DataSets;
-using SwilDataControls.Controls;
+using BrironexDataControls.DataSets;
+using BrironexDataControls.Controls;
 namespace BL.Account
 {
     /// <summary>

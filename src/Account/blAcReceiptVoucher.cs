@@ -1,5 +1,5 @@
-using SwilDataControls.Controls;
-using SwilDataControls.DataSets;
+using BrironexDataControls.Controls;
+using BrironexDataControls.DataSets;
 using GeneralClass;
 namespace BL.Account
 {

@@ -1,9 +1,9 @@
 using System;
 using System.Data;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using SystemClass;
 using GeneralClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 
 
 
@@ -59,7 +59,7 @@ namespace BL.Account
         /// <summary>
         /// Reads only the first AccGrp_Mas row, so at least one row must exist or indexing throws.
         /// </summary>
-        public override SwilDataControls.DataSets.dsMessage blValidData()
+        public override BrironexDataControls.DataSets.dsMessage blValidData()
         {
             dsMessages = new dsMessage();
             int IsChk = 1;
@@ -99,7 +99,7 @@ namespace BL.Account
         private string CheckDuplicateNo()
         {
             BL.Main.blGeneral objGen = new BL.Main.blGeneral(ConnectionString, objSystemDef, objReturnTypes);
-            string[] ValueArray = { "tblAccGrp_Mas", "No", dsAccountGrp.AccGrp_Mas[0].No, "PKAccGrpID", SwilConvert.ToString(dsAccountGrp.AccGrp_Mas[0].PKID) };
+            string[] ValueArray = { "tblAccGrp_Mas", "No", dsAccountGrp.AccGrp_Mas[0].No, "PKAccGrpID", BrironexConvert.ToString(dsAccountGrp.AccGrp_Mas[0].PKID) };
             string MDup = objGen.blCheckDuplicate(ValueArray, "");
             return MDup;
         }

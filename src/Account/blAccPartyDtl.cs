@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using SystemClass;
 using SystemClass.Common;
 using GeneralClass;
@@ -40,13 +40,13 @@ namespace BL.Account
 
                 foreach (DataRow row in dsTradePartyDetail.Tables[0].Rows)
                 {
-                    decimal decCurrBal = SwilConvert.ToDecimal(row["CurrBal"]);
+                    decimal decCurrBal = BrironexConvert.ToDecimal(row["CurrBal"]);
                     // Zero and positive balances count as credit; for example, -250 becomes
                     // CurrBal 250 with Balancetype "Dr".
                     row["Balancetype"] = decCurrBal >= 0 ? "Cr" : "Dr";
                     row["CurrBal"] = System.Math.Abs(decCurrBal);
 
-                    decimal decOpBal = SwilConvert.ToDecimal(row["OpBal"]);
+                    decimal decOpBal = BrironexConvert.ToDecimal(row["OpBal"]);
                     // The opening balance follows the same sign rule, so 0 is shown as "Cr".
                     row["OpBaltype"] = decOpBal >= 0 ? "Cr" : "Dr";
                     row["OpBal"] = System.Math.Abs(decOpBal);

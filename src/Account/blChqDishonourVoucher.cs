@@ -1,5 +1,5 @@
-using SwilDataControls.DataSets;
-using SwilDataControls.Controls;
+using BrironexDataControls.DataSets;
+using BrironexDataControls.Controls;
 using GeneralClass;
 
 namespace BL.Account

@@ -1,5 +1,5 @@
 using System;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using BL.Main;
 using System.Data;
 using SystemClass;
@@ -49,7 +49,7 @@ namespace BL.Account
         /// Only the first CostCenter row is checked, so the edit data set is expected to hold one
         /// row.
         /// </summary>
-        public override SwilDataControls.DataSets.dsMessage blValidData()
+        public override BrironexDataControls.DataSets.dsMessage blValidData()
         {
             dsMessages = new dsMessage();
             int valid = 1;

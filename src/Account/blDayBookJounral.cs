@@ -50,9 +50,9 @@ namespace BL.Account
                     {
                         // An "N" in the first flag clears a positive amount, an "N" in the second
                         // clears a negative one, so only allowed sides keep a value.
-                        if ((SwilConvert.ToString(dr[DrIndex]) == "N") && (SwilConvert.ToDecimal(dr[DrIndex + 3]) > 0))
+                        if ((BrironexConvert.ToString(dr[DrIndex]) == "N") && (BrironexConvert.ToDecimal(dr[DrIndex + 3]) > 0))
                             dr[DrIndex + 3] = 0;
-                        else if ((SwilConvert.ToString(dr[DrIndex + 1]) == "N") && (SwilConvert.ToDecimal(dr[DrIndex + 3]) < 0))
+                        else if ((BrironexConvert.ToString(dr[DrIndex + 1]) == "N") && (BrironexConvert.ToDecimal(dr[DrIndex + 3]) < 0))
                             dr[DrIndex + 3] = 0;
                     }
                 }
@@ -82,8 +82,8 @@ namespace BL.Account
                 // matched group at once.
                 while (b < dsSaleDayBook.Tables[0].Rows.Count)
                 {
-                    long fkvoucher = SwilConvert.ToInt64(dsSaleDayBook.Tables[0].Rows[b]["FKVoucherID"]);
-                    long fkseries = SwilConvert.ToInt64(dsSaleDayBook.Tables[0].Rows[b]["FKSeriesID"]);
+                    long fkvoucher = BrironexConvert.ToInt64(dsSaleDayBook.Tables[0].Rows[b]["FKVoucherID"]);
+                    long fkseries = BrironexConvert.ToInt64(dsSaleDayBook.Tables[0].Rows[b]["FKSeriesID"]);
                     DataRow[] drCheck = dsSaleDayBook.Tables[0].Select("FKVoucherID = " + fkvoucher.ToString() + " And FKSeriesID = " + fkseries.ToString());
                     if (drCheck.Length > 1)
                     {
@@ -167,7 +167,7 @@ namespace BL.Account
                DataRow[] drArray1;
                if (Flag == 'D')
                {
-                   dtDate = SwilConvert.ToDateTime(dtCopy.Rows[i]["EntryDate"]);
+                   dtDate = BrironexConvert.ToDateTime(dtCopy.Rows[i]["EntryDate"]);
                    drArray = dtCopy.Select("EntryDate = '" + dtDate.ToString() + "' And VoucherAmt >= 0");
                    drArray1 = dtCopy.Select("EntryDate = '" + dtDate.ToString()+"'And VoucherAmt <0");
                }
@@ -175,7 +175,7 @@ namespace BL.Account
                {
                    MonthYear = Convert.ToDateTime(dtCopy.Rows[i]["EntryDate"]).Month;
                    MonthYear1 = Convert.ToDateTime(dtCopy.Rows[i]["EntryDate"]).Year;
-                   strMonthYear = SwilConvert.ToDateTime(dtCopy.Rows[i]["EntryDate"]).ToString("MMM")+MonthYear1.ToString();
+                   strMonthYear = BrironexConvert.ToDateTime(dtCopy.Rows[i]["EntryDate"]).ToString("MMM")+MonthYear1.ToString();
                    // Month is not padded, so March 2023 gives "32023"; MMYYYY must be stored in
                    // this same unpadded form or groups will not match.
                    StringYear = MonthYear.ToString() + MonthYear1.ToString();
@@ -195,9 +195,9 @@ namespace BL.Account
                    string strColumnName = dtCopy.Columns[AmtCol].ColumnName;
                    drTotalRow["Account"] = "Total";
                    if (Flag == 'D')
-                       drTotalRow[AmtCol] = SwilConvert.ToDecimal(dtCopy.Compute("Sum([" + strColumnName + "])", "EntryDate = '" + dtDate.ToString() + "'"));
+                       drTotalRow[AmtCol] = BrironexConvert.ToDecimal(dtCopy.Compute("Sum([" + strColumnName + "])", "EntryDate = '" + dtDate.ToString() + "'"));
                    else
-                       drTotalRow[AmtCol] = SwilConvert.ToDecimal(dtCopy.Compute("Sum([" + strColumnName + "])", "MMYYYY  = '" + StringYear + "'"));
+                       drTotalRow[AmtCol] = BrironexConvert.ToDecimal(dtCopy.Compute("Sum([" + strColumnName + "])", "MMYYYY  = '" + StringYear + "'"));
                }
                if (Flag == 'D')
                {
@@ -221,7 +221,7 @@ namespace BL.Account
                    string strColumnName = dtGridSource.Columns[TotalCol].ColumnName;
                    // Sums only rows marked "Total", which at this point are all the rows in
                    // dtGridSource.
-                   drTotal[TotalCol] = SwilConvert.ToDecimal(dtGridSource.Compute("Sum([" + strColumnName + "])", "Account = 'Total'"));
+                   drTotal[TotalCol] = BrironexConvert.ToDecimal(dtGridSource.Compute("Sum([" + strColumnName + "])", "Account = 'Total'"));
                }
                drTotal["Account"] = "Grand Total";
                dtGridSource.Rows.Add(drTotal);

@@ -1,5 +1,5 @@
 using System;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using BL.Main;
 using System.Data;
 using SystemClass;
@@ -87,28 +87,28 @@ namespace BL.Account
         {
             foreach (DataRow drRow in dsDayBookMas.DayBook_Dtl.Rows)
             {
-                if (SwilConvert.ToString(drRow["ColumnType"]) == "A" && SwilConvert.ToInt64(drRow["FKAccountID"]) <= 0
-                    && SwilConvert.ToInt64(drRow["ModeForm"])!=2) 
+                if (BrironexConvert.ToString(drRow["ColumnType"]) == "A" && BrironexConvert.ToInt64(drRow["FKAccountID"]) <= 0
+                    && BrironexConvert.ToInt64(drRow["ModeForm"])!=2) 
                 {
                     blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("AccInDtl"), "Empty Acount Detail");
                     break;
                 }
-                else if (SwilConvert.ToString(drRow["ColumnType"]) == "G" && SwilConvert.ToInt64(drRow["FKAccGrpID"]) <= 0
-                    && SwilConvert.ToInt64(drRow["ModeForm"]) != 2)
+                else if (BrironexConvert.ToString(drRow["ColumnType"]) == "G" && BrironexConvert.ToInt64(drRow["FKAccGrpID"]) <= 0
+                    && BrironexConvert.ToInt64(drRow["ModeForm"]) != 2)
                 {
                     blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("AccGrpInDtl"), "Empty AcountGroup Detail");
                     break;
                 }
-                else if (SwilConvert.ToString(drRow["ColumnType"]) == "Q" && SwilConvert.ToString(drRow["Query"]) == string.Empty
-                    && SwilConvert.ToInt64(drRow["ModeForm"]) != 2) 
+                else if (BrironexConvert.ToString(drRow["ColumnType"]) == "Q" && BrironexConvert.ToString(drRow["Query"]) == string.Empty
+                    && BrironexConvert.ToInt64(drRow["ModeForm"]) != 2) 
                 {
                     blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("QryInDtl"), "Empty Query Detail");
                     break;
                 }
                 // Each row's own id is part of the filter, so a count above 1 means another live
                 // row holds the same account or group.
-                DataRow[] CheckExist = dsDayBookMas.DayBook_Dtl.Select("ModeForm<>2 And ColumnType='A' And IsNull(FKAccountID,0)<>0 And FKAccountID ='" + SwilConvert.ToInt64(drRow["FKAccountID"]) + "'");
-                DataRow[] CheckExist1 = dsDayBookMas.DayBook_Dtl.Select("ModeForm<>2 And ColumnType='G' And IsNull(FKAccGrpID,0)<>0 And FKAccGrpID ='" + SwilConvert.ToInt64(drRow["FKAccGrpID"]) + "'");
+                DataRow[] CheckExist = dsDayBookMas.DayBook_Dtl.Select("ModeForm<>2 And ColumnType='A' And IsNull(FKAccountID,0)<>0 And FKAccountID ='" + BrironexConvert.ToInt64(drRow["FKAccountID"]) + "'");
+                DataRow[] CheckExist1 = dsDayBookMas.DayBook_Dtl.Select("ModeForm<>2 And ColumnType='G' And IsNull(FKAccGrpID,0)<>0 And FKAccGrpID ='" + BrironexConvert.ToInt64(drRow["FKAccGrpID"]) + "'");
                 if (CheckExist.Length > 1 && CheckExist1.Length>1)
                 {
                     blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("UniqAccAccGrp"), "Select Unique Data For Detail");
@@ -124,14 +124,14 @@ namespace BL.Account
                     blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("UniqAccGrp"), "Select Unique AccountGroup For Detail");
                     break;
                 }
-                if (SwilConvert.ToString(drRow["ColumnHeading"]) == string.Empty &&
-                    SwilConvert.ToInt64(drRow["ModeForm"]) != 2)
+                if (BrironexConvert.ToString(drRow["ColumnHeading"]) == string.Empty &&
+                    BrironexConvert.ToInt64(drRow["ModeForm"]) != 2)
                 {
                     blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("ColHeadEmpty"), "Empty column Heading");
                     break;
                 }
                 // Quotes are doubled so a heading with an apostrophe does not break the filter.
-                DataRow[] ColHeadExist = dsDayBookMas.DayBook_Dtl.Select("ModeForm<>2 And ColumnHeading ='" + SwilConvert.ToString(drRow["ColumnHeading"]).Replace("'", "''") + "'");
+                DataRow[] ColHeadExist = dsDayBookMas.DayBook_Dtl.Select("ModeForm<>2 And ColumnHeading ='" + BrironexConvert.ToString(drRow["ColumnHeading"]).Replace("'", "''") + "'");
                 if (ColHeadExist.Length > 1)
                 {
                     blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("ColHeadRepeat"), "Select Unique Column Heading in Detail");

@@ -2,7 +2,7 @@ using System;
 
 using GeneralClass;
 using BL.Main;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using Microsoft.Data.SqlClient;
 
 namespace BL.Account
@@ -103,26 +103,26 @@ namespace BL.Account
             this.dsInvoice.Tables["IntCalStmTrn"].Columns["FKSeriesID"].DefaultValue = 1;
             this.dsInvoice.Tables["IntCalStmTrn"].Columns["Series"].DefaultValue = "A";
             this.dsInvoice.Tables["IntCalStmTrn"].Columns["Rate"].DefaultValue = 0d;
-            this.dsInvoice.Tables["IntCalStmTrn"].Columns["FKUserID"].DefaultValue = SwilConvert.ToInt64(SystemClass.General.objSystemDef.UserID);
+            this.dsInvoice.Tables["IntCalStmTrn"].Columns["FKUserID"].DefaultValue = BrironexConvert.ToInt64(SystemClass.General.objSystemDef.UserID);
             this.dsInvoice.Tables["IntCalStmDtl"].Columns["EffDate"].DefaultValue = DateTime.Now;
             this.dsInvoice.Tables["IntCalStmDtl"].Columns["EffAmt"].DefaultValue = 0d;
             this.dsInvoice.Tables["IntCalStmDtl"].Columns["ModeForm"].DefaultValue = 0;
             this.dsInvoice.Tables["IntCalStmDtl"].Columns["RefNo"].DefaultValue = "";
         }
-        public override SwilDataControls.DataSets.dsMessage blValidData()
+        public override BrironexDataControls.DataSets.dsMessage blValidData()
         {
             String strMsg = "";
             Int32 Sucess = 1;
-            this.dsMessages = new SwilDataControls.DataSets.dsMessage();
+            this.dsMessages = new BrironexDataControls.DataSets.dsMessage();
 
             // Reads header row 0, so a header row must exist before validation.
-            if (SwilConvert.ToInt64(this.dsInvoice.Tables["IntCalStmTrn"].Rows[0]["FKSeriesID"]) == 0)
+            if (BrironexConvert.ToInt64(this.dsInvoice.Tables["IntCalStmTrn"].Rows[0]["FKSeriesID"]) == 0)
             {
 
                 strMsg = strMsg + "," + SystemClass.GlobalError.GetMessage("Empty", "Series");
                 Sucess = 0;
             }
-            if (SwilConvert.ToString(this.dsInvoice.Tables["IntCalStmTrn"].Rows[0]["EntryDate"]) == "")
+            if (BrironexConvert.ToString(this.dsInvoice.Tables["IntCalStmTrn"].Rows[0]["EntryDate"]) == "")
             {
                 strMsg = strMsg + "," + SystemClass.GlobalError.GetMessage("Empty", "Entry Date");
                 Sucess = 0;
@@ -151,11 +151,11 @@ namespace BL.Account
         public override Int64 blSaveData(bool GenerateNewLotNo, ref string ErrorMessage)
         {
             char ActionTag;
-            Int64 nUID = SwilConvert.ToInt64(dsInvoice.Tables["IntCalStmTrn"].Rows[0]["PKID"]);
+            Int64 nUID = BrironexConvert.ToInt64(dsInvoice.Tables["IntCalStmTrn"].Rows[0]["PKID"]);
 
             // ModeForm 1 on the dataset means a new statement; any other value saves as an edit of
             // PKID.
-            if (SwilConvert.ToInt32(dsInvoice.ExtendedProperties["ModeForm"]) == 1)
+            if (BrironexConvert.ToInt32(dsInvoice.ExtendedProperties["ModeForm"]) == 1)
             {
                 ActionTag = 'A';
             }
@@ -165,7 +165,7 @@ namespace BL.Account
             }
 
             return SystemClass.GlobalConnection.SetAddDataXML(SaveDataSP, (System.Data.DataSet)dsInvoice, ActionTag, nUID, TranTableName,
-                                            ref ConstraintErrMsg, ref AdjErrMsg, SwilConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"]), "", "",
+                                            ref ConstraintErrMsg, ref AdjErrMsg, BrironexConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"]), "", "",
                                             ExtraParamArray, ExtraValueArray, ConnectionString);
 
             

@@ -6,7 +6,7 @@ using GeneralClass;
 using BL.Main;
 
 using SystemClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 
 namespace BL.Account
 {
@@ -76,10 +76,10 @@ namespace BL.Account
                 SystemClass.GlobalConnection.GetDataTable(dsLedgerAccount.AccountLocDtl, "uspLocAccountGet", Param, Value, ConnectionString);
             }
         }
-        public override SwilDataControls.DataSets.dsMessage blValidData()
+        public override BrironexDataControls.DataSets.dsMessage blValidData()
         {
 
-            dsMessages = new SwilDataControls.DataSets.dsMessage();
+            dsMessages = new BrironexDataControls.DataSets.dsMessage();
 
             string LicenceNo = "";
             int bIsValid = 1;
@@ -91,7 +91,7 @@ namespace BL.Account
                 bIsValid = 0;
             }
             // The GST validity date may not fall before the GST registration date.
-            if (SwilConvert.ToDateTime(dsLedgerAccount.AccountMas[0].GSTVDate) < SwilConvert.ToDateTime(dsLedgerAccount.AccountMas[0].GSTDate))
+            if (BrironexConvert.ToDateTime(dsLedgerAccount.AccountMas[0].GSTVDate) < BrironexConvert.ToDateTime(dsLedgerAccount.AccountMas[0].GSTDate))
             {
                 blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("ValGSTIN"), "GSTIN");
                 bIsValid = 0;
@@ -268,7 +268,7 @@ namespace BL.Account
 
             // Reads the ID from the dataset last loaded into dsLedger, so a single ledger must be
             // loaded before saving.
-            nUID = SwilConvert.ToInt64(dsLedger.Tables[0].Rows[0]["PKID"]);
+            nUID = BrironexConvert.ToInt64(dsLedger.Tables[0].Rows[0]["PKID"]);
 
             // A positive ID means an edit; zero or less means a new account.
             char ActionTag = ((nUID > 0) ? 'E' : 'A');
@@ -277,7 +277,7 @@ namespace BL.Account
 
             nUID = SystemClass.GlobalConnection.SetAddDataXML(SaveDataSP, dsLedger, dtSub,
             nUID, ActionTag, TranTableName, true,
-            SwilConvert.ToInt32(dsLedger.ExtendedProperties["Tag"]),
+            BrironexConvert.ToInt32(dsLedger.ExtendedProperties["Tag"]),
             "", "", ref ConstraintErrMsg, ArrParm, ArrVal, ref AdjErrMsg, ConnectionString);
 
             return nUID;
@@ -297,7 +297,7 @@ namespace BL.Account
             string[] Param = new string[] { "AccountID", "LocationID" };
             object[] value = new object[] { AccID, FKLocationID };
 
-            Int64 RecordCount = SwilConvert.ToInt64(SystemClass.GlobalConnection.GetScallerValue("uspGetDetail", Param, value, ConnectionString));
+            Int64 RecordCount = BrironexConvert.ToInt64(SystemClass.GlobalConnection.GetScallerValue("uspGetDetail", Param, value, ConnectionString));
 
             if (RecordCount > 0)
                 Status = true;
@@ -326,11 +326,11 @@ namespace BL.Account
         {
             // The import sheet uses the column heading "Account ID"; a positive value edits that
             // account, anything else adds one.
-            nUID = SwilConvert.ToInt64(dsLedgerExp.Tables[0].Rows[0]["Account ID"]);
+            nUID = BrironexConvert.ToInt64(dsLedgerExp.Tables[0].Rows[0]["Account ID"]);
             char ActionTag = ((nUID > 0) ? 'E' : 'A');
 
             bool bst = (SystemClass.GlobalConnection.SetMappedDataSet("uspLedgerAddUpd", dsLedgerExp, "tblAccount_Mas",
-                      nUID, ActionTag, "tblAccount_Mas", SwilConvert.ToInt64(dsLedgerExp.ExtendedProperties["Tag"]), ConnectionString) > 0);
+                      nUID, ActionTag, "tblAccount_Mas", BrironexConvert.ToInt64(dsLedgerExp.ExtendedProperties["Tag"]), ConnectionString) > 0);
             return bst;
         }
 
@@ -340,7 +340,7 @@ namespace BL.Account
             object[] Value = new object[] { Account };
             object ObjReturn = 0;
             ObjReturn = SystemClass.GlobalConnection.ExecuteSPReturnId("uspAccountExist", Param, Value, ObjReturn, ConnectionString);
-            return SwilConvert.ToInt64(ObjReturn);
+            return BrironexConvert.ToInt64(ObjReturn);
 
         }
 
@@ -425,8 +425,8 @@ namespace BL.Account
             System.Data.DataSet ds = SystemClass.GlobalConnection.GetDataSet("uspChkIsAccCustVend", "AccId", AccID, ConnectionString);
             if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
-                AccType = SwilConvert.ToChar(ds.Tables[0].Rows[0]["Type"]);
-                PartyID = SwilConvert.ToInt64(ds.Tables[0].Rows[0]["PartyID"]);
+                AccType = BrironexConvert.ToChar(ds.Tables[0].Rows[0]["Type"]);
+                PartyID = BrironexConvert.ToInt64(ds.Tables[0].Rows[0]["PartyID"]);
                 RetVal = true;
             }
 
@@ -439,7 +439,7 @@ namespace BL.Account
             System.Data.DataSet ds = SystemClass.GlobalConnection.GetDataSet("uspChkIsAccCustVend", "AccId", AccID, ConnectionString);
             if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
-                AccType = SwilConvert.ToChar(ds.Tables[0].Rows[0]["Type"]);
+                AccType = BrironexConvert.ToChar(ds.Tables[0].Rows[0]["Type"]);
                 RetVal = true;
             }
 
@@ -555,7 +555,7 @@ namespace BL.Account
             string[] Param = new string[] { "FKAccountID", "AsOnDate", "LocationFilter", "OnlyReturn", "FKUserID", "FKLocationID" };
             object[] value = new object[] { PKID, AsOnDate, LocationFilter, OnlyReturn, objSystemDef.UserID,FKLocationID };
 
-            RetVal = SwilConvert.ToDecimal(SystemClass.GlobalConnection.ExecuteSPReturn("uspGetAccountCurrBal", Param, value, RetVal, ConnectionString));
+            RetVal = BrironexConvert.ToDecimal(SystemClass.GlobalConnection.ExecuteSPReturn("uspGetAccountCurrBal", Param, value, RetVal, ConnectionString));
             return RetVal;
         }
 
@@ -583,7 +583,7 @@ namespace BL.Account
             string[] Param = new string[] { "PKID", "FKAccGrpID" };
             object[] value = new object[] { PKID, FKAccGrpID };
 
-            int RetVal= SwilConvert.ToInt16(SystemClass.GlobalConnection.GetScallerValue("uspCheckAcGroup", Param, value, ConnectionString));
+            int RetVal= BrironexConvert.ToInt16(SystemClass.GlobalConnection.GetScallerValue("uspCheckAcGroup", Param, value, ConnectionString));
             // A result of 0 from the procedure means the group check passes.
             if (RetVal == 0)
                 return true;

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using Paytm;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using GeneralClass;
 
 namespace BL.Account

@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using GeneralClass;
 using SystemClass;
-using SwilDataControls;
+using BrironexDataControls;
 using BL.CommonUI;
 using ERP.Data.ViewModel.Transaction;
 using ERP.Data.ViewModel.Master;
@@ -145,10 +145,10 @@ namespace BL.Account
 
                             if (objdrVoucherDtl.FKAccGrpID == objSystemDef.BankGroup || objdrVoucherDtl.FKAccGrpID == objSystemDef.BankOverdraft)
                             {
-                                if (SwilConvert.ToDecimal(objdrVoucherDtl.Credit) > 0)
+                                if (BrironexConvert.ToDecimal(objdrVoucherDtl.Credit) > 0)
                                 {
                                     objdrVoucherDtl.ChequeNo = chequeno;
-                                    objdrVoucherDtl.ChequeDate = SwilConvert.ToDateTime(chequedate);
+                                    objdrVoucherDtl.ChequeDate = BrironexConvert.ToDateTime(chequedate);
 
                                     break;
                                 }
@@ -165,20 +165,20 @@ namespace BL.Account
         /// VALID POST SP
 
         /// </summary>
-        public override SwilDataControls.DataSets.dsMessage blValidData()
+        public override BrironexDataControls.DataSets.dsMessage blValidData()
         {
 
 
             string strMessage = "";
             int nValid = 1;
-            dsMessages = new SwilDataControls.DataSets.dsMessage();
+            dsMessages = new BrironexDataControls.DataSets.dsMessage();
 
             if (dsInvoice.Transaction[0].FKSeriesID == 0)
             {
                 strMessage += "," + GlobalError.GetMessage("Empty", "Series"); ;
                 nValid = 0;
             }
-            if (SwilConvert.ToString(((SwilDataSet)dsInvoice).Tables[dsInvoice.Transaction.TableName].Rows[0]["EntryDate"]) == "")
+            if (BrironexConvert.ToString(((BrironexDataSet)dsInvoice).Tables[dsInvoice.Transaction.TableName].Rows[0]["EntryDate"]) == "")
             {
                 strMessage += "," + GlobalError.GetMessage("Empty", "Entry Date"); ;
                 nValid = 0;
@@ -256,7 +256,7 @@ namespace BL.Account
                 dsInvoice.Detail.AcceptChanges();
             }
 
-            foreach (SwilDataRow drRow in dsInvoice.VoucherDtl)//Loop through each row of voucher dtl & check for the Party,Location,Account and Other functionality
+            foreach (BrironexDataRow drRow in dsInvoice.VoucherDtl)//Loop through each row of voucher dtl & check for the Party,Location,Account and Other functionality
             {
                 drVoucherDtl _drDtl = (drVoucherDtl)drRow;
                 // A row with no account is dropped and is not reported. Its adjustment rows are
@@ -279,7 +279,7 @@ namespace BL.Account
                     }
                     if (_drDtl.ChequeNo != string.Empty)
                     {
-                        if (SwilConvert.ToString(_drDtl.ChequeDate) == "")
+                        if (BrironexConvert.ToString(_drDtl.ChequeDate) == "")
                         {
                             blSetErrorMessage(dsMessages, _drDtl.ChequeDate + "," + GlobalError.GetMessage("Empty", "ChequeDate"), "Detail");
                         }
@@ -289,7 +289,7 @@ namespace BL.Account
                     {                      
                         // Only cost center rows with ModeForm below 2 for the same SrNo count
                         // toward the total, so removed splits are left out.
-                        decimal costCenterSum = SwilConvert.ToDecimal(dsInvoice.CostCenterDtl.Compute("Sum(VoucherAmount)", "ModeForm<2 And Srno=" + _drDtl.SrNo.ToString()));
+                        decimal costCenterSum = BrironexConvert.ToDecimal(dsInvoice.CostCenterDtl.Compute("Sum(VoucherAmount)", "ModeForm<2 And Srno=" + _drDtl.SrNo.ToString()));
                         if (_drDtl.VoucherAmt == costCenterSum)
                         {
                             //there is no message to be added as validation if the account and cost center amt match
@@ -338,7 +338,7 @@ namespace BL.Account
                     {
                         foreach (DataRow nr in _dt)
                         {
-                            if (SwilConvert.ToInt64(nr["FKPartyID"]) == 0)//But if no party is selected then do not show the err msg that, same Acc can not be chosen twice
+                            if (BrironexConvert.ToInt64(nr["FKPartyID"]) == 0)//But if no party is selected then do not show the err msg that, same Acc can not be chosen twice
                             {
                                 blSetErrorMessage(dsMessages, GlobalError.GetMessage("SameAccNotParty", _drDtl.Account), "Detail");
                                 _accRpt = false;
@@ -370,8 +370,8 @@ namespace BL.Account
             }
 
             /* Validate Total Amount is Zero */
-            decimal AmtCr = SwilConvert.ToDecimal(dsInvoice.VoucherDtl.Compute("Sum(Credit)", " Isnull(ModeForm,0) <> 2"));
-            decimal AmtDr = SwilConvert.ToDecimal(dsInvoice.VoucherDtl.Compute("Sum(Debit)", " Isnull(ModeForm,0) <> 2"));
+            decimal AmtCr = BrironexConvert.ToDecimal(dsInvoice.VoucherDtl.Compute("Sum(Credit)", " Isnull(ModeForm,0) <> 2"));
+            decimal AmtDr = BrironexConvert.ToDecimal(dsInvoice.VoucherDtl.Compute("Sum(Debit)", " Isnull(ModeForm,0) <> 2"));
             if (AmtCr == 0 && AmtDr == 0)
             {
                 blSetErrorMessage(dsMessages, GlobalError.GetMessage("CrDrAmtZero"), "Detail");
@@ -381,7 +381,7 @@ namespace BL.Account
             // Credits and debits must match exactly, with no rounding tolerance.
             if (AmtCr != AmtDr)
             {
-                blSetErrorMessage(dsMessages, GlobalError.GetMessage("CrDrAmtBal", SwilConvert.ToString(AmtCr), SwilConvert.ToString(AmtDr)), "Detail");
+                blSetErrorMessage(dsMessages, GlobalError.GetMessage("CrDrAmtBal", BrironexConvert.ToString(AmtCr), BrironexConvert.ToString(AmtDr)), "Detail");
                 _isValid = false;
             }
             /*Check account is empty*/
@@ -395,15 +395,15 @@ namespace BL.Account
             /* Validate Rcp/Pay Amt and Balance Amount of Invoice */
             if (!dsInvoice.Transaction[0].DraftMode)
             {
-                decimal InvoiceBal = SwilConvert.ToDecimal(0.00);
-                decimal RcptBal = SwilConvert.ToDecimal(0.00);
+                decimal InvoiceBal = BrironexConvert.ToDecimal(0.00);
+                decimal RcptBal = BrironexConvert.ToDecimal(0.00);
                 foreach (drDetail drRcptBal in dsInvoice.Detail.Rows)//Loop through Detail Rows defined in dsInvoice to check if the Pay ot Rcpt amt > balance Amt
                 {
                     if ((int)drRcptBal["ModeForm"] != (int)SystemClass.General.FormMode.Remove)//continue only if that row is not removed
                     {
                         // The due amount is compared as an absolute value because the procedure
                         // can return it signed.
-                        InvoiceBal = System.Math.Abs(SwilConvert.ToDecimal(blGetDueAmount(drRcptBal.FKInvoiceID, drRcptBal.FKInvoiceSrID, SwilConvert.ToInt64(drRcptBal["InvoiceSrNo"]))));
+                        InvoiceBal = System.Math.Abs(BrironexConvert.ToDecimal(blGetDueAmount(drRcptBal.FKInvoiceID, drRcptBal.FKInvoiceSrID, BrironexConvert.ToInt64(drRcptBal["InvoiceSrNo"]))));
                         RcptBal = (decimal)drRcptBal["PayRcptAmt"] + (decimal)drRcptBal["Rebate"];
                         // When the voucher was already final, its earlier payment and rebate are
                         // subtracted back out, so editing does not count that amount twice against
@@ -431,7 +431,7 @@ namespace BL.Account
             string[] strParam = new string[] { "SalesInvID", "SeriesID", "SrNo" };
             object[] objValue = new object[] { SalesInvID, SeriesID, SrNo };
 
-            return SwilConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetRcptDueAmt", strParam, objValue, ConnectionString));
+            return BrironexConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetRcptDueAmt", strParam, objValue, ConnectionString));
         }
 
         #endregion
@@ -452,7 +452,7 @@ namespace BL.Account
                         {
                             dsInvoice.Transaction[0].Cheque = true;
                             dsInvoice.Transaction[0].ChequeNo = objdrVoucherDtl.ChequeNo;
-                            dsInvoice.Transaction[0].ChequeDate = SwilConvert.ToDateTime(objdrVoucherDtl.ChequeDate);
+                            dsInvoice.Transaction[0].ChequeDate = BrironexConvert.ToDateTime(objdrVoucherDtl.ChequeDate);
                             break;
                         }
                     }
@@ -477,12 +477,12 @@ namespace BL.Account
             for (int i = 0; i < dsVoucherMas.Tables[0].Rows.Count; i++)
 			{
                 DataRow drVoucher = dsVoucherMas.Tables[0].Rows[i];
-                if (SwilConvert.ToBoolean(drVoucher["DraftMode"]))
+                if (BrironexConvert.ToBoolean(drVoucher["DraftMode"]))
                 {
                     object[] valueArray = new object[]{
-                    SwilConvert.ToInt64(drVoucher["FKSeriesID"]),
-                    SwilConvert.ToInt64(drVoucher["PKInvID"]),
-                    SwilConvert.ToInt64(drVoucher["FKUserID"])};
+                    BrironexConvert.ToInt64(drVoucher["FKSeriesID"]),
+                    BrironexConvert.ToInt64(drVoucher["PKInvID"]),
+                    BrironexConvert.ToInt64(drVoucher["FKUserID"])};
 
                     GlobalConnection.ExecuteSPReturn("uspVoucherFinalUpdate", paramName, valueArray, ConnectionString);
                 }
@@ -534,12 +534,12 @@ namespace BL.Account
         {
             foreach (drVoucherDtl objRow in dsInvoice.VoucherDtl.Rows)
             {
-                objRow.VoucherAmt = SwilConvert.Round(objRow.VoucherAmt, objSystemDef.AmountRoundOfFactor);
+                objRow.VoucherAmt = BrironexConvert.Round(objRow.VoucherAmt, objSystemDef.AmountRoundOfFactor);
             }
             // Once amounts are rounded, the signed sum of all rows should be zero. Any difference
             // of 0.01 or more is moved onto the first account row. Example: a sum of 0.02 turns a
             // first row of 100.00 into 99.98.
-            decimal Diff = ((SwilDataTable)dsInvoice.VoucherDtl).ComputeSum("VoucherAmt", "");
+            decimal Diff = ((BrironexDataTable)dsInvoice.VoucherDtl).ComputeSum("VoucherAmt", "");
             if (Math.Abs(Diff) >= (decimal)0.0100)
             {
                 drVoucherDtl[] rows = dsInvoice.VoucherDtl.GetSelectedRows("IsFirstAc =1");
@@ -562,7 +562,7 @@ namespace BL.Account
                 objTrnRow = dsInvoice.VoucherTrn.GetNewRow();
                 objTrnRow.PKVoucherID = dsInvoice.Transaction[0].PKInvID;
                 objTrnRow.FKSeriesID = dsInvoice.Transaction[0].FKSeriesID;
-                objTrnRow.FKUserID = SwilConvert.ToInt64(dsInvoice.Transaction[0].FKUserID);
+                objTrnRow.FKUserID = BrironexConvert.ToInt64(dsInvoice.Transaction[0].FKUserID);
                 dsInvoice.VoucherTrn.AddRow(objTrnRow);
             }
             // An existing VoucherTrn row is reused, so posting again rewrites the header instead
@@ -618,10 +618,10 @@ namespace BL.Account
                     {
                         DataRow objNewRow = dsInvoice.Tables[0].NewRow();
                         objNewRow["PKInvID"] = 0;
-                        objNewRow["FKSeriesID"] = SwilConvert.ToInt64(dtSer.Rows[0]["PKSeriesID"]);
+                        objNewRow["FKSeriesID"] = BrironexConvert.ToInt64(dtSer.Rows[0]["PKSeriesID"]);
                         objNewRow["EntryNo"] = 0;
                         objNewRow["EntryDate"] = ASOnDate;
-                        objNewRow["NetAmt"] = SwilConvert.ToDecimal(dsInvoice.VoucherDtl.Compute("Sum(Debit)", ""));
+                        objNewRow["NetAmt"] = BrironexConvert.ToDecimal(dsInvoice.VoucherDtl.Compute("Sum(Debit)", ""));
                         objNewRow["VoucherNarration"] = "";
                         objNewRow["DraftMode"] = false;
                         objNewRow["FKUserID"] = objSystemDef.UserID;
@@ -674,7 +674,7 @@ namespace BL.Account
         {
             // Validation runs on a separate instance, so the dataset being edited keeps its rows.
             // Cheque details are cleared and the entry is treated as new.
-            blVouchers objblVouchers = new blVouchers(((DataSet)dsInvoice).ExtendedProperties["Tag"], SwilConvert.ToString(((DataSet)dsInvoice).ExtendedProperties["TranAlias"]), ConnectionString, objSystemDef, objReturnTypes);
+            blVouchers objblVouchers = new blVouchers(((DataSet)dsInvoice).ExtendedProperties["Tag"], BrironexConvert.ToString(((DataSet)dsInvoice).ExtendedProperties["TranAlias"]), ConnectionString, objSystemDef, objReturnTypes);
             objblVouchers.dsInvoice.Transaction.Rows.Add(dsInvoice.Transaction[0].ItemArray);
             foreach (drVoucherDtl objRow in dsInvoice.VoucherDtl.Rows)
             {
@@ -700,7 +700,7 @@ namespace BL.Account
         /// <returns></returns>
         public long blOpBalVoucherNoGet()
         {
-            return SwilConvert.ToInt64(SystemClass.GlobalConnection.GetScallerValue("uspOpBalVoucherNoGet", ConnectionString));
+            return BrironexConvert.ToInt64(SystemClass.GlobalConnection.GetScallerValue("uspOpBalVoucherNoGet", ConnectionString));
         }
         /// <summary>
         /// Blgenerates the multiple voucher.
@@ -718,7 +718,7 @@ namespace BL.Account
         {
             ErrorMessage = "";
             string strError = "";
-            blVouchers objblVouchers = new blVouchers(((DataSet)dsInvoice).ExtendedProperties["Tag"], SwilConvert.ToString(((DataSet)dsInvoice).ExtendedProperties["TranAlias"]), ConnectionString, objSystemDef, objReturnTypes);
+            blVouchers objblVouchers = new blVouchers(((DataSet)dsInvoice).ExtendedProperties["Tag"], BrironexConvert.ToString(((DataSet)dsInvoice).ExtendedProperties["TranAlias"]), ConnectionString, objSystemDef, objReturnTypes);
             
             int recurrTime = 0;
             // For basis 'O', one voucher is created.
@@ -960,8 +960,8 @@ namespace BL.Account
             // matches the balanced lines.
             CheckVoucherAmt(dsInvoice);
 
-            decimal CRAmount = SwilConvert.ToDecimal(dsInvoice.VoucherDtl.Compute("Sum(VoucherAmt)", " ModeForm <> 2 And VoucherAmt>0"));
-            decimal DRAmount = SwilConvert.ToDecimal(dsInvoice.VoucherDtl.Compute("Sum(VoucherAmt)", " ModeForm <> 2 And VoucherAmt<0"));
+            decimal CRAmount = BrironexConvert.ToDecimal(dsInvoice.VoucherDtl.Compute("Sum(VoucherAmt)", " ModeForm <> 2 And VoucherAmt>0"));
+            decimal DRAmount = BrironexConvert.ToDecimal(dsInvoice.VoucherDtl.Compute("Sum(VoucherAmt)", " ModeForm <> 2 And VoucherAmt<0"));
             // A header amount is set only when both positive and negative lines exist. A one-sided
             // posting records zero.
             if (CRAmount == 0 || DRAmount == 0)
@@ -984,8 +984,8 @@ namespace BL.Account
         {
             // The IsFirstAc column is added on demand. CheckVoucherAmt uses it to find the row
             // that absorbs the rounding difference.
-            if (!((SwilDataSet)dsInvoice).Tables["Voucher_Dtl"].Columns.Contains("IsFirstAc")) //For maximam distribution of pending amt in first account
-                ((SwilDataSet)dsInvoice).Tables["Voucher_Dtl"].Columns.Add("IsFirstAc", typeof(bool));
+            if (!((BrironexDataSet)dsInvoice).Tables["Voucher_Dtl"].Columns.Contains("IsFirstAc")) //For maximam distribution of pending amt in first account
+                ((BrironexDataSet)dsInvoice).Tables["Voucher_Dtl"].Columns.Add("IsFirstAc", typeof(bool));
             bool IsFirstAc = true;
             long AccPost, SCAccPost, AdSCAccPost, PurchRetAccPost;
             string taxName = "";
@@ -1131,15 +1131,15 @@ namespace BL.Account
             {
                 Diff = -1;
             }
-            foreach (DataRow dr in ((SwilDataSet)dsInvoice).Tables["BillingHead_Dtl"].Rows)//Loop through billing head detail tab of the transaction
+            foreach (DataRow dr in ((BrironexDataSet)dsInvoice).Tables["BillingHead_Dtl"].Rows)//Loop through billing head detail tab of the transaction
             {
-                if ((SwilConvert.ToInt32(dr["ModeForm"])) != (int)SystemClass.General.FormMode.Remove)
+                if ((BrironexConvert.ToInt32(dr["ModeForm"])) != (int)SystemClass.General.FormMode.Remove)
                 {
                     // Heads that carry a tax ID are skipped here.
-                    if (SwilConvert.ToInt64(dr["FKTaxID"]) == 0)
+                    if (BrironexConvert.ToInt64(dr["FKTaxID"]) == 0)
                     {
-                        if (SwilConvert.ToDecimal(dr["FinalAmt"]) != "0.00".ToDecimal())
-                            VoucherEntry(dsInvoice, SwilConvert.ToInt64(dr["FKAccountID"]), Diff * SwilConvert.ToDecimal(dr["FinalAmt"]), SwilConvert.ToString(dr["Remarks"]), SerLocationID);
+                        if (BrironexConvert.ToDecimal(dr["FinalAmt"]) != "0.00".ToDecimal())
+                            VoucherEntry(dsInvoice, BrironexConvert.ToInt64(dr["FKAccountID"]), Diff * BrironexConvert.ToDecimal(dr["FinalAmt"]), BrironexConvert.ToString(dr["Remarks"]), SerLocationID);
                     }
                 }
             }
@@ -1207,13 +1207,13 @@ namespace BL.Account
             // location, so heads with different remarks get separate lines. Apostrophes are
             // stripped to keep the filter valid.
             if (FKTaxID == 0)
-                rowVoucher = ((SwilDataSet)dsTempVouch).Tables["Voucher_Dtl"].Select("FKAccountID = " + accId + " And FKLocationID = " + FKLocationID + " And Modeform<>2 And VoucherNarration ='" + narration.Replace("'", "") + "'");
+                rowVoucher = ((BrironexDataSet)dsTempVouch).Tables["Voucher_Dtl"].Select("FKAccountID = " + accId + " And FKLocationID = " + FKLocationID + " And Modeform<>2 And VoucherNarration ='" + narration.Replace("'", "") + "'");
             else
-                rowVoucher = ((SwilDataSet)dsTempVouch).Tables["Voucher_Dtl"].Select("FKAccountID = " + accId + " And FKLocationID = " + FKLocationID + " And IsNull(FKTaxID,0)=" + FKTaxID + " And Modeform<>2 And VoucherNarration ='" + narration.Replace("'", "") + "'");
+                rowVoucher = ((BrironexDataSet)dsTempVouch).Tables["Voucher_Dtl"].Select("FKAccountID = " + accId + " And FKLocationID = " + FKLocationID + " And IsNull(FKTaxID,0)=" + FKTaxID + " And Modeform<>2 And VoucherNarration ='" + narration.Replace("'", "") + "'");
 
             if (rowVoucher.Length == 0)
             {
-                dr = ((SwilDataSet)dsTempVouch).Tables["Voucher_Dtl"].NewRow();
+                dr = ((BrironexDataSet)dsTempVouch).Tables["Voucher_Dtl"].NewRow();
                 dr["FKVoucherID"] = 0;
                 dr["FKSeriesID"] = 0;
                 dr["FKAccountID"] = accId;
@@ -1223,7 +1223,7 @@ namespace BL.Account
                 dr["ModeForm"] = 0;
                 dr["FKTaxID"] = FKTaxID;
                 dr["TaxableAmt"] = TaxableAmt;
-                ((SwilDataSet)dsTempVouch).Tables["Voucher_Dtl"].Rows.Add(dr);
+                ((BrironexDataSet)dsTempVouch).Tables["Voucher_Dtl"].Rows.Add(dr);
             }
             else
             {
@@ -1231,8 +1231,8 @@ namespace BL.Account
                 dr["VoucherNarration"] = narration;
                 // A matched row adds up both amount and taxable base, and takes the latest
                 // narration.
-                dr["TaxableAmt"] = SwilConvert.ToDecimal(dr["TaxableAmt"]) + TaxableAmt;
-                dr["VoucherAmt"] = SwilConvert.ToDecimal(dr["VoucherAmt"]) + amt;
+                dr["TaxableAmt"] = BrironexConvert.ToDecimal(dr["TaxableAmt"]) + TaxableAmt;
+                dr["VoucherAmt"] = BrironexConvert.ToDecimal(dr["VoucherAmt"]) + amt;
 
             }
         }
@@ -1243,10 +1243,10 @@ namespace BL.Account
             DataRow[] rowVoucher;
             // Rows are matched on account, location and tax ID, with a null tax ID counted as 0.
             // Narration does not count here.
-            rowVoucher = ((SwilDataSet)dsTempVouch).Tables["Voucher_Dtl"].Select("FKAccountID = " + accId + " And FKLocationID = " + FKLocationID + " And IsNull(FKTaxID,0)=" + FKTaxID + "And Modeform<>2");
+            rowVoucher = ((BrironexDataSet)dsTempVouch).Tables["Voucher_Dtl"].Select("FKAccountID = " + accId + " And FKLocationID = " + FKLocationID + " And IsNull(FKTaxID,0)=" + FKTaxID + "And Modeform<>2");
             if (rowVoucher.Length == 0)
             {
-                dr = ((SwilDataSet)dsTempVouch).Tables["Voucher_Dtl"].NewRow();
+                dr = ((BrironexDataSet)dsTempVouch).Tables["Voucher_Dtl"].NewRow();
                 dr["FKVoucherID"] = 0;
                 dr["FKSeriesID"] = 0;
                 dr["FKAccountID"] = accId;
@@ -1257,14 +1257,14 @@ namespace BL.Account
                 dr["IsFirstAc"] = IsFirstAc;
                 dr["FKTaxID"] = FKTaxID;
                 dr["TaxableAmt"] = TaxableAmt;
-                ((SwilDataSet)dsTempVouch).Tables["Voucher_Dtl"].Rows.Add(dr);
+                ((BrironexDataSet)dsTempVouch).Tables["Voucher_Dtl"].Rows.Add(dr);
             }
             else
             {
                 dr = rowVoucher[0];
                 dr["VoucherNarration"] = narration;
-                dr["TaxableAmt"] = SwilConvert.ToDecimal(dr["TaxableAmt"]) + TaxableAmt;
-                dr["VoucherAmt"] = SwilConvert.ToDecimal(dr["VoucherAmt"]) + amt;
+                dr["TaxableAmt"] = BrironexConvert.ToDecimal(dr["TaxableAmt"]) + TaxableAmt;
+                dr["VoucherAmt"] = BrironexConvert.ToDecimal(dr["VoucherAmt"]) + amt;
             }
         }
 
@@ -1288,7 +1288,7 @@ namespace BL.Account
         /// <returns></returns>
         public long blVoucherMasAddUpd(DataSet dsVoucherMas)
         {
-            long PKVoucherID = SwilConvert.ToInt64(dsVoucherMas.Tables["Voucher_Trn"].Rows[0]["PKInvID"]);
+            long PKVoucherID = BrironexConvert.ToInt64(dsVoucherMas.Tables["Voucher_Trn"].Rows[0]["PKInvID"]);
             // A positive voucher ID means edit, and any other value means add.
             char AddEditMode = PKVoucherID > 0 ? 'E' : 'A';
             PKVoucherID = SystemClass.GlobalConnection.SetAddDataXML("uspVoucherAddUpd", dsVoucherMas, AddEditMode, PKVoucherID, "tblVoucher_Trn", ConnectionString);
@@ -1332,7 +1332,7 @@ namespace BL.Account
             dsVoucher.Tables["Voucher_Dtl"].Columns["SrNo"].AutoIncrement = true;
             DataRow[] maxRows = dsVoucher.Tables["Voucher_Dtl"].Select("SrNo=Max(SrNo)");
             if (maxRows.Length != 0)
-                dsVoucher.Tables["Voucher_Dtl"].Columns["SrNo"].AutoIncrementSeed = SwilConvert.ToInt64(maxRows[0]["SrNo"]) + 1;
+                dsVoucher.Tables["Voucher_Dtl"].Columns["SrNo"].AutoIncrementSeed = BrironexConvert.ToInt64(maxRows[0]["SrNo"]) + 1;
             else
                 dsVoucher.Tables["Voucher_Dtl"].Columns["SrNo"].AutoIncrementSeed = 1;
         }
@@ -1345,7 +1345,7 @@ namespace BL.Account
             blGetVoucherTrn(dsVoucher, FKSeriesID, nUID);
             if (dsVoucher.Tables[0].Rows.Count > 0)
             {
-                DraftMode = SwilConvert.ToBoolean(dsVoucher.Tables[0].Rows[0]["DraftMode"]);
+                DraftMode = BrironexConvert.ToBoolean(dsVoucher.Tables[0].Rows[0]["DraftMode"]);
             }
             return DraftMode;
         }
@@ -1370,7 +1370,7 @@ namespace BL.Account
             {
                 dr = rowVoucher[0];
                 dr["VoucherNarration"] = narration;
-                dr["VoucherAmt"] = SwilConvert.ToDecimal(dr["VoucherAmt"]) + amt;
+                dr["VoucherAmt"] = BrironexConvert.ToDecimal(dr["VoucherAmt"]) + amt;
             }
         }
 
@@ -1395,7 +1395,7 @@ namespace BL.Account
             {
                 dr = rowVoucher[0];
                 dr["VoucherNarration"] = narration;
-                dr["VoucherAmt"] = SwilConvert.ToDecimal(dr["VoucherAmt"]) + amt;
+                dr["VoucherAmt"] = BrironexConvert.ToDecimal(dr["VoucherAmt"]) + amt;
             }
         }
 
@@ -1420,33 +1420,33 @@ namespace BL.Account
             decimal PostingAmt = 0, PostAmt = 0, SCAmt = 0, AdSCAmt = 0;
             foreach (DataRow dr in dsInvoice.Tables[TableName].Rows)
             {
-                if (SwilConvert.ToInt32(dr["ModeForm"]) != (int)SystemClass.General.FormMode.Remove)
+                if (BrironexConvert.ToInt32(dr["ModeForm"]) != (int)SystemClass.General.FormMode.Remove)
                 {
-                    if (!dsInvoice.Tables[TableName].Columns.Contains("CauseOfVirtual") || !SwilConvert.ToBoolean(dr["CauseOfVirtual"]))
+                    if (!dsInvoice.Tables[TableName].Columns.Contains("CauseOfVirtual") || !BrironexConvert.ToBoolean(dr["CauseOfVirtual"]))
                     {
                         if (!dsInvoice.Tables[TableName].Columns.Contains("ReturnTypeID")
-                            || (SwilConvert.ToInt64(dr["ReturnTypeID"]) != objReturnTypes.MRPExpiryID
-                                && SwilConvert.ToInt64(dr["ReturnTypeID"]) != objReturnTypes.MRPSaleableID
-                                && SwilConvert.ToInt64(dr["ReturnTypeID"]) != objReturnTypes.MRPDamagedID
-                                && SwilConvert.ToInt64(dr["ReturnTypeID"]) != objReturnTypes.MRPReplID))
+                            || (BrironexConvert.ToInt64(dr["ReturnTypeID"]) != objReturnTypes.MRPExpiryID
+                                && BrironexConvert.ToInt64(dr["ReturnTypeID"]) != objReturnTypes.MRPSaleableID
+                                && BrironexConvert.ToInt64(dr["ReturnTypeID"]) != objReturnTypes.MRPDamagedID
+                                && BrironexConvert.ToInt64(dr["ReturnTypeID"]) != objReturnTypes.MRPReplID))
                         {
                             // Amounts are rounded to 4 places before posting.
-                            PostingAmt = Math.Round(SwilConvert.ToDecimal(dr["TotalAftDisc"]), 4);
-                            SCAmt = Math.Round(SwilConvert.ToDecimal(dr["SCAmt"]), 4);
-                            AdSCAmt = Math.Round(SwilConvert.ToDecimal(dr["AdSCAmt"]), 4);
-                            PostAmt = Math.Round(SwilConvert.ToDecimal(dr["TaxAmt"]), 4);
+                            PostingAmt = Math.Round(BrironexConvert.ToDecimal(dr["TotalAftDisc"]), 4);
+                            SCAmt = Math.Round(BrironexConvert.ToDecimal(dr["SCAmt"]), 4);
+                            AdSCAmt = Math.Round(BrironexConvert.ToDecimal(dr["AdSCAmt"]), 4);
+                            PostAmt = Math.Round(BrironexConvert.ToDecimal(dr["TaxAmt"]), 4);
                             PostAmt -= SCAmt + AdSCAmt;
 
                             // The tax row is looked up with FindTaxRow and its columns are read
                             // directly.
-                            DataRow drTax = FindTaxRow(SwilConvert.ToInt64(dr["FKTaxID"]));
-                            long FKTPostAccID = SwilConvert.ToInt64(drTax["FKTPostAccID"]);
-                            long FKSPPostAccID = SwilConvert.ToInt64(drTax["FKSPPostAccID"]);
-                            long FKRPostAccID = SwilConvert.ToInt64(drTax["FKRPostAccID"]);
-                            long FKCPostAccID = SwilConvert.ToInt64(drTax["FKCPostAccID"]);
-                            long FKSCPostAccID = SwilConvert.ToInt64(drTax["FKSCPostAccID"]);
-                            long FKAdSCPostAccID = SwilConvert.ToInt64(drTax["FKAdSCPostAccID"]);
-                            string Description = SwilConvert.ToString(drTax["Description"]);
+                            DataRow drTax = FindTaxRow(BrironexConvert.ToInt64(dr["FKTaxID"]));
+                            long FKTPostAccID = BrironexConvert.ToInt64(drTax["FKTPostAccID"]);
+                            long FKSPPostAccID = BrironexConvert.ToInt64(drTax["FKSPPostAccID"]);
+                            long FKRPostAccID = BrironexConvert.ToInt64(drTax["FKRPostAccID"]);
+                            long FKCPostAccID = BrironexConvert.ToInt64(drTax["FKCPostAccID"]);
+                            long FKSCPostAccID = BrironexConvert.ToInt64(drTax["FKSCPostAccID"]);
+                            long FKAdSCPostAccID = BrironexConvert.ToInt64(drTax["FKAdSCPostAccID"]);
+                            string Description = BrironexConvert.ToString(drTax["Description"]);
                             // taxName adds each description on top of the previous ones, so the
                             // narration grows across rows.
                             taxName += Description;
@@ -1464,9 +1464,9 @@ namespace BL.Account
                             // claim account for expiry or damaged returns, whenever those accounts
                             // are set.
                             if ((TranAlias == "PCRN" || TranAlias == "PDRN" || TranAlias == "SCRN" || TranAlias == "SDRN")
-                                && (SwilConvert.ToChar(dr["TaxCalcMethod"]) == 'R' || SwilConvert.ToChar(dr["TaxCalcMethod"]) == 'N'))
+                                && (BrironexConvert.ToChar(dr["TaxCalcMethod"]) == 'R' || BrironexConvert.ToChar(dr["TaxCalcMethod"]) == 'N'))
                             {
-                                if (SwilConvert.ToInt64(dr["ReturnTypeID"]) == objReturnTypes.SaleableID || SwilConvert.ToInt64(dr["ReturnTypeID"]) == objReturnTypes.RecdShortID)
+                                if (BrironexConvert.ToInt64(dr["ReturnTypeID"]) == objReturnTypes.SaleableID || BrironexConvert.ToInt64(dr["ReturnTypeID"]) == objReturnTypes.RecdShortID)
                                 {
                                     if (FKRPostAccID != 0)
                                     {
@@ -1476,9 +1476,9 @@ namespace BL.Account
                                     SCAccPost = AccPost;
                                     AdSCAccPost = AccPost;
                                 }
-                                else if (SwilConvert.ToInt64(dr["ReturnTypeID"]) == objReturnTypes.ExpiryID
-                                    || SwilConvert.ToInt64(dr["ReturnTypeID"]) == objReturnTypes.DamagedID
-                                    || SwilConvert.ToInt64(dr["ReturnTypeID"]) == objReturnTypes.ShelfExpiryID)
+                                else if (BrironexConvert.ToInt64(dr["ReturnTypeID"]) == objReturnTypes.ExpiryID
+                                    || BrironexConvert.ToInt64(dr["ReturnTypeID"]) == objReturnTypes.DamagedID
+                                    || BrironexConvert.ToInt64(dr["ReturnTypeID"]) == objReturnTypes.ShelfExpiryID)
                                 {
                                     if (FKCPostAccID != 0)
                                     {
@@ -1492,7 +1492,7 @@ namespace BL.Account
 
                             // A replacement return flips the sign. The flip stays in effect for
                             // the rows that follow.
-                            if (dsInvoice.Tables[TableName].Columns.Contains("ReturnTypeID") && SwilConvert.ToInt64(dr["ReturnTypeID"]) == objReturnTypes.ReplID)
+                            if (dsInvoice.Tables[TableName].Columns.Contains("ReturnTypeID") && BrironexConvert.ToInt64(dr["ReturnTypeID"]) == objReturnTypes.ReplID)
                             {
                                 multiplier = -1 * multiplier;
                             }
@@ -1529,9 +1529,9 @@ namespace BL.Account
             int Diff = 1;
             foreach (DataRow dr in dsInvoice.Tables["BillingHead_Dtl"].Rows)
             {
-                if (SwilConvert.ToInt32(dr["ModeForm"]) != (int)SystemClass.General.FormMode.Remove && SwilConvert.ToInt64(dr["FKTaxID"]) == 0)
+                if (BrironexConvert.ToInt32(dr["ModeForm"]) != (int)SystemClass.General.FormMode.Remove && BrironexConvert.ToInt64(dr["FKTaxID"]) == 0)
                 {
-                    long FKAccountID = SwilConvert.ToInt64(dr["FKAccountID"]);
+                    long FKAccountID = BrironexConvert.ToInt64(dr["FKAccountID"]);
                     decimal HeadAmt = 0;
                     decimal TaxAmt = 0;
                     if (TranAlias == "PINV" || TranAlias == "SR_R" || TranAlias == "PCRN" || TranAlias == "SCRN")
@@ -1540,14 +1540,14 @@ namespace BL.Account
                     }
                     // With tax method 'T', FinalAmt includes tax, so the tax is split off and
                     // posted to the tax account.
-                    if (SwilConvert.ToChar(dr["TaxCalcMethod"]) == 'T')
+                    if (BrironexConvert.ToChar(dr["TaxCalcMethod"]) == 'T')
                     {
-                        HeadAmt = SwilConvert.ToDecimal(dr["FinalAmt"]) - SwilConvert.ToDecimal(dr["TaxAmt"]);
-                        TaxAmt = SwilConvert.ToDecimal(dr["TaxAmt"]);
+                        HeadAmt = BrironexConvert.ToDecimal(dr["FinalAmt"]) - BrironexConvert.ToDecimal(dr["TaxAmt"]);
+                        TaxAmt = BrironexConvert.ToDecimal(dr["TaxAmt"]);
                     }
                     else
                     {
-                        HeadAmt = SwilConvert.ToDecimal(dr["FinalAmt"]);
+                        HeadAmt = BrironexConvert.ToDecimal(dr["FinalAmt"]);
                         TaxAmt = 0;
                     }
                     if (HeadAmt != 0)
@@ -1555,12 +1555,12 @@ namespace BL.Account
 
                     // The tax master is loaded for every head, even when TaxAmt is zero. The
                     // filter above lets through only heads whose tax ID is 0.
-                    objblTaxMas.blGetUniqueData(SwilConvert.ToInt64(dr["FKTaxID"]), SystemClass.General.FormMode.Edit);
+                    objblTaxMas.blGetUniqueData(BrironexConvert.ToInt64(dr["FKTaxID"]), SystemClass.General.FormMode.Edit);
                     DataSet dsTax = objblTaxMas.dsMaster;
                     if (TaxAmt != 0)
                     {
-                        DataRow[] taxRows = dsTax.Tables[0].Select("PKTaxID = " + SwilConvert.ToInt64(dr["FKTaxID"]));
-                        long TaxAccID = SwilConvert.ToInt64(taxRows[0]["FKTPostAccID"]);
+                        DataRow[] taxRows = dsTax.Tables[0].Select("PKTaxID = " + BrironexConvert.ToInt64(dr["FKTaxID"]));
+                        long TaxAccID = BrironexConvert.ToInt64(taxRows[0]["FKTPostAccID"]);
                         VoucherEntry(ref dsInvoice, TaxAccID, Diff * TaxAmt, "", SerLocationID);
                     }
                 }
@@ -1570,7 +1570,7 @@ namespace BL.Account
         public bool blVoucherMasConvertDraft(DataSet dsVoucherMas)
         {
             string[] paramName = new string[] { "FKSeriesID", "PKID" };
-            object[] valueArray = new object[] { SwilConvert.ToInt64(dsVoucherMas.Tables[0].Rows[0]["FKSeriesID"]), SwilConvert.ToInt64(dsVoucherMas.Tables[0].Rows[0]["PKInvID"]) };
+            object[] valueArray = new object[] { BrironexConvert.ToInt64(dsVoucherMas.Tables[0].Rows[0]["FKSeriesID"]), BrironexConvert.ToInt64(dsVoucherMas.Tables[0].Rows[0]["PKInvID"]) };
             return SystemClass.GlobalConnection.ExecuteSPReturn("uspVoucherConvertToDraft", paramName, valueArray, ConnectionString);
         }
 
@@ -1578,15 +1578,15 @@ namespace BL.Account
         {
             foreach (DataRow objRow in dsInvoice.Tables["Voucher_Dtl"].Rows)
             {
-                objRow["VoucherAmt"] = SwilConvert.Round(SwilConvert.ToDecimal(objRow["VoucherAmt"]), objSystemDef.AmountRoundOfFactor);
+                objRow["VoucherAmt"] = BrironexConvert.Round(BrironexConvert.ToDecimal(objRow["VoucherAmt"]), objSystemDef.AmountRoundOfFactor);
             }
-            decimal Diff = SwilConvert.ToDecimal(dsInvoice.Tables["Voucher_Dtl"].Compute("Sum(VoucherAmt)", ""));
+            decimal Diff = BrironexConvert.ToDecimal(dsInvoice.Tables["Voucher_Dtl"].Compute("Sum(VoucherAmt)", ""));
             if (Math.Abs(Diff) >= (decimal)0.0100)
             {
                 DataRow[] rows = dsInvoice.Tables["Voucher_Dtl"].Select("IsFirstAc =1");
                 if (rows.Length > 0)
                 {
-                    rows[0]["VoucherAmt"] = SwilConvert.ToDecimal(rows[0]["VoucherAmt"]) - Diff;
+                    rows[0]["VoucherAmt"] = BrironexConvert.ToDecimal(rows[0]["VoucherAmt"]) - Diff;
                 }
             }
         }
@@ -1703,7 +1703,7 @@ namespace BL.Account
         public void blCreateJVforPendingBills(dsPendingBills dsPendingBills, DateTime DateUpto, long FKLocationID, char Flag, ref string ErrorMessage)
         {
             objblGeneral.ConnectionString = ConnectionString;
-            decimal Amt = ((SwilDataTable)dsPendingBills.PendingBills).ComputeSum("CrDrAmt", "");
+            decimal Amt = ((BrironexDataTable)dsPendingBills.PendingBills).ComputeSum("CrDrAmt", "");
             // Nothing is posted when the signed total is zero.
             if (Amt != 0)
             {
@@ -1723,7 +1723,7 @@ namespace BL.Account
                     DataSet dsSeries = objblGeneral.blGetSeriesList("V_JR", (FKLocationID.ToString()).PadRight(12, ' '), null, 0);
                     if (dsSeries.Tables.Count > 0 && dsSeries.Tables[0].Rows.Count > 0)
                     {
-                        dr.FKSeriesID = SwilConvert.ToInt64(dsSeries.Tables[0].Rows[0]["PKSeriesID"]);
+                        dr.FKSeriesID = BrironexConvert.ToInt64(dsSeries.Tables[0].Rows[0]["PKSeriesID"]);
                         CreateVoucherDtl(FKLocationID, Amt, FKAccountID, FKPartyID, Flag);
 
                         foreach (drPendingBills objRow in dsPendingBills.PendingBills.Rows)
@@ -1735,7 +1735,7 @@ namespace BL.Account
                                 objNewDetailRow.FKInvoiceSrID = objRow.FKInvSrID;
                                 objNewDetailRow["InvoiceSrNo"] = objRow["InvSrNo"];
                                 objNewDetailRow["PayRcptAmt"] = objRow.ReceivedAmt;
-                                objNewDetailRow["CrDr"] = SwilConvert.ToInt32(objRow["CrDrFlag"]);
+                                objNewDetailRow["CrDr"] = BrironexConvert.ToInt32(objRow["CrDrFlag"]);
                                 objNewDetailRow["FKAccountID"] = FKAccountID;
                                 objNewDetailRow["FKPartyID"] = FKPartyID;
                                 objNewDetailRow["Remarks"] = objRow.Remarks;
@@ -1762,7 +1762,7 @@ namespace BL.Account
                     DataSet dsSeriesLoc = objblGeneral.blGetSeriesList("V_JR", (FKLocID.ToString()).PadRight(12, ' '), null, 0);
                     if (dsSeriesLoc.Tables.Count > 0 && dsSeriesLoc.Tables[0].Rows.Count > 0)
                     {
-                        dr.FKSeriesID = SwilConvert.ToInt64(dsSeriesLoc.Tables[0].Rows[0]["PKSeriesID"]);
+                        dr.FKSeriesID = BrironexConvert.ToInt64(dsSeriesLoc.Tables[0].Rows[0]["PKSeriesID"]);
                     }
                     else
                     {
@@ -1782,11 +1782,11 @@ namespace BL.Account
                             // SrNo 1, 3, 5 and so on.
                             voucherSrNo += 2;
                             FKLocID = objRow.FKLocationID;
-                            Amt += SwilConvert.ToDecimal(objRow["CrDrAmt"]);
+                            Amt += BrironexConvert.ToDecimal(objRow["CrDrAmt"]);
                         }
                         else
                         {
-                            Amt += SwilConvert.ToDecimal(objRow["CrDrAmt"]);
+                            Amt += BrironexConvert.ToDecimal(objRow["CrDrAmt"]);
                         }
 
                         if (objRow.ReceivedAmt > 0)
@@ -1796,7 +1796,7 @@ namespace BL.Account
                             objNewDetailRow.FKInvoiceSrID = objRow.FKInvSrID;
                             objNewDetailRow["InvoiceSrNo"] = objRow["InvSrNo"];
                             objNewDetailRow["PayRcptAmt"] = objRow.ReceivedAmt;
-                            objNewDetailRow["CrDr"] = SwilConvert.ToInt32(objRow["CrDrFlag"]);
+                            objNewDetailRow["CrDr"] = BrironexConvert.ToInt32(objRow["CrDrFlag"]);
                             objNewDetailRow["FKAccountID"] = FKAccountID;
                             objNewDetailRow["FKPartyID"] = FKPartyID;
                             objNewDetailRow["Remarks"] = objRow.Remarks;
@@ -1812,7 +1812,7 @@ namespace BL.Account
 
                 // The net amount is the sum of the positive lines. Example: lines of +300 and -300
                 // give 300.
-                Amt = ((SwilDataTable)dsInvoice.VoucherDtl).ComputeSum("VoucherAmt", "VoucherAmt>0");
+                Amt = ((BrironexDataTable)dsInvoice.VoucherDtl).ComputeSum("VoucherAmt", "VoucherAmt>0");
                 dr.NetAmt = Math.Abs(Amt);
                 blSaveData(true, ref ErrorMessage);
             }
@@ -1855,7 +1855,7 @@ namespace BL.Account
         {
             decimal totamt = 0.00M;
             decimal voucherAmt = "0.00".ToDecimal();
-            totamt = SwilConvert.ToDecimal(Detail.Compute("Sum(AmountCrDr)", " ModeForm <> 2 And SrNo=" + dr.SrNo));
+            totamt = BrironexConvert.ToDecimal(Detail.Compute("Sum(AmountCrDr)", " ModeForm <> 2 And SrNo=" + dr.SrNo));
             // The line amount plus the signed adjustments. Example: a line of 100 adjusted by 100
             // with CrDr 1 gives 100 - 100 = 0.
             voucherAmt = dr.VoucherAmt + totamt;
@@ -1890,11 +1890,11 @@ namespace BL.Account
                                 // deserializes as a single object. Any '[' or ']' inside a value
                                 // is stripped as well.
                                 string ObjData = JsonDtl.ToString().Replace("[", "").Replace("]", "");
-                                objDataModel = GeneralClass.SwilJsonConvert.DeserializeObject<ERP.Data.ViewModel.Transaction.VoucherModel>(ObjData);
+                                objDataModel = GeneralClass.BrironexJsonConvert.DeserializeObject<ERP.Data.ViewModel.Transaction.VoucherModel>(ObjData);
                                 objDataModel.PKID = objDataModel.PKInvID;
                                 break;
                             case 1:
-                                objDataModel.TransDetail = GeneralClass.SwilJsonConvert.DeserializeObject<List<ERP.Data.ViewModel.Transaction.RcptPayDetailModel>>(JsonDtl);
+                                objDataModel.TransDetail = GeneralClass.BrironexJsonConvert.DeserializeObject<List<ERP.Data.ViewModel.Transaction.RcptPayDetailModel>>(JsonDtl);
                                 if (objDataModel.TransDetail != null)
                                 {
                                     foreach (var item in objDataModel.TransDetail)
@@ -1913,10 +1913,10 @@ namespace BL.Account
                                 }
                                 break;
                             case 13:
-                                objDataModel.dtVoucherDtl = GeneralClass.SwilJsonConvert.DeserializeObject<List<ERP.Data.ViewModel.Transaction.VoucherDtlModel>>(JsonDtl);
+                                objDataModel.dtVoucherDtl = GeneralClass.BrironexJsonConvert.DeserializeObject<List<ERP.Data.ViewModel.Transaction.VoucherDtlModel>>(JsonDtl);
                                 break;
                             case 19:
-                                objDataModel.dtCostCenter = GeneralClass.SwilJsonConvert.DeserializeObject<List<CostCenterDtlModel>>(JsonDtl);
+                                objDataModel.dtCostCenter = GeneralClass.BrironexJsonConvert.DeserializeObject<List<CostCenterDtlModel>>(JsonDtl);
                                 break;
                             default:
                                 break;

@@ -28,7 +28,7 @@ namespace BL.CRM
         }
         public long blSetRegistrationDetails(DataSet dsRegistrationDetails)
         {
-            long lID = SwilConvert.ToInt64(dsRegistrationDetails.Tables["Details"].Rows[0]["PKUserID"]);
+            long lID = BrironexConvert.ToInt64(dsRegistrationDetails.Tables["Details"].Rows[0]["PKUserID"]);
             char cStatus;
             if (lID > 0)
                 cStatus = 'E';

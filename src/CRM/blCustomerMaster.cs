@@ -45,7 +45,7 @@ namespace BL.CRM
         public Int64 blGetProductNo(Int64 FKTransactionID)
         {
 
-            return SwilConvert.ToInt64(GlobalConnection.GetScallerValue("uspGetProductNo", new string[] { "FKTransactionID" }, new object[] { FKTransactionID }, ConnectionString));
+            return BrironexConvert.ToInt64(GlobalConnection.GetScallerValue("uspGetProductNo", new string[] { "FKTransactionID" }, new object[] { FKTransactionID }, ConnectionString));
         }
         public DataSet blGetSelectedCustomer(long PKCustomerID, long FKFormID)
         {
@@ -64,7 +64,7 @@ namespace BL.CRM
         }
         public long blSetCustomer(DataSet dsSave, long PKCustomerID)
         {
-            long lID = SwilConvert.ToInt64(dsSave.Tables["Transaction"].Rows[0]["PKCustomerID"]);
+            long lID = BrironexConvert.ToInt64(dsSave.Tables["Transaction"].Rows[0]["PKCustomerID"]);
             char cStatus = lID > 0 ? 'E' : 'A';
             return GlobalConnection.SetAddDataXML("uspAddUpdCustomerCRM", dsSave, cStatus, lID, "", ConnectionString);
         }

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using SystemClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using GeneralClass;
 
 namespace BL.CommonUI
@@ -124,7 +124,7 @@ namespace BL.CommonUI
             string[] ParaNames = { "AccomID", "FromDate", "ToDate", "PKID" };
             // An unset To Date is sent as null so the procedure can treat the booking as
             // open-ended; PKID lets it leave out the record being edited.
-            object[] ParaValues = { dr.FKAccomID, dr.FromDate, GeneralClass.SwilConvert.ToDateTime(dr.ToDate) <= DateTime.MinValue ? null : ToDate, dr.PKID };
+            object[] ParaValues = { dr.FKAccomID, dr.FromDate, GeneralClass.BrironexConvert.ToDateTime(dr.ToDate) <= DateTime.MinValue ? null : ToDate, dr.PKID };
             dsTemp = SystemClass.GlobalConnection.GetDataSet("uspIsAdvanceBookingEntryExist", ParaNames, ParaValues, ConnectionString);
             // Any returned row means another booking already covers this accommodation in the
             // range.

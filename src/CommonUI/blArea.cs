@@ -1,6 +1,6 @@
 using System;
 using SystemClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 
 namespace BL.CommonUI
 {

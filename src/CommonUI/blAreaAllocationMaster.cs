@@ -1,5 +1,5 @@
 using SystemClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using GeneralClass;
 
 namespace BL.CommonUI

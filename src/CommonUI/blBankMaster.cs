@@ -1,6 +1,6 @@
 using GeneralClass;
 using Newtonsoft.Json;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using SystemClass;
 using System.Net.Http;
 

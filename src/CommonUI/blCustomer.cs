@@ -32,10 +32,10 @@ namespace BL.CommonUI
         private void SetDefaults()
         {
             TCSSalesLimit = objSystemDef.TCSSalesLimit;
-            dsPartyList = new SwilDataControls.DataSets.dsCustVend('C');
-            dsMasterList = (SwilDataControls.DataSets.dsCustVend)dsPartyList;
-            dsParty = new SwilDataControls.DataSets.dsCustVend('C');
-            dsMaster = (SwilDataControls.DataSets.dsCustVend)dsParty;
+            dsPartyList = new BrironexDataControls.DataSets.dsCustVend('C');
+            dsMasterList = (BrironexDataControls.DataSets.dsCustVend)dsPartyList;
+            dsParty = new BrironexDataControls.DataSets.dsCustVend('C');
+            dsMaster = (BrironexDataControls.DataSets.dsCustVend)dsParty;
 
             GetDataSP = "uspCustomerGetAll";
             GetDataForListSP = "uspCustomerGetAll";
@@ -89,7 +89,7 @@ namespace BL.CommonUI
             // on and the alias field is empty.
             if (objSystemDef.AutoCuAlias && dsParty.Transaction[0].Alias == "")
             {
-                return SwilConvert.ToString(GlobalConnection.GetScallerValue("uspGetLastCuAlias", ConnectionString));
+                return BrironexConvert.ToString(GlobalConnection.GetScallerValue("uspGetLastCuAlias", ConnectionString));
             }
             else
             {
@@ -98,7 +98,7 @@ namespace BL.CommonUI
         }
 
        
-        public void CheckDuplicateDrugLicense(SwilDataControls.DataSets.dsMessage dsMessage, ref int Flag)
+        public void CheckDuplicateDrugLicense(BrironexDataControls.DataSets.dsMessage dsMessage, ref int Flag)
         {
             string No = "";
             // Both a licence description and the unique drug licence option are needed; otherwise
@@ -110,14 +110,14 @@ namespace BL.CommonUI
                 // is used.
                 foreach (DataRow dr in dsParty.LicDetail.Rows)
                 {
-                    if (SwilConvert.ToString(dr["Description"]) == objSystemDef.LicenseNoForDL)
+                    if (BrironexConvert.ToString(dr["Description"]) == objSystemDef.LicenseNoForDL)
                     {
                         idx = dr.Table.Rows.IndexOf(dr);
                     }
                 }
                 if (idx > -1)
                 {
-                    No = SwilConvert.ToString(dsParty.LicDetail[idx]["No"]);
+                    No = BrironexConvert.ToString(dsParty.LicDetail[idx]["No"]);
                 }
                 // An empty licence number is never checked for duplicates.
                 if (No != string.Empty)
@@ -126,10 +126,10 @@ namespace BL.CommonUI
 
                     // The current customer's PKID is passed so that its own licence row is not
                     // counted as a duplicate.
-                    string[] UniqueInTable = { "tblCustomerLIC_Dtl", "No", No, "Description", objSystemDef.LicenseNoForDL, "FKCustomerID", SwilConvert.ToString(dsParty.Tables[0].Rows[0]["PKID"]) };
+                    string[] UniqueInTable = { "tblCustomerLIC_Dtl", "No", No, "Description", objSystemDef.LicenseNoForDL, "FKCustomerID", BrironexConvert.ToString(dsParty.Tables[0].Rows[0]["PKID"]) };
                     if (objblGeneral.blCheckDuplicate(UniqueInTable, "").Length > 0)
                     {
-                        blSetErrorMessage(dsMessages, "Duplicate Drug License No.", SwilConvert.ToString(dsMaster.Tables[0].Rows[0]["Alias"]));
+                        blSetErrorMessage(dsMessages, "Duplicate Drug License No.", BrironexConvert.ToString(dsMaster.Tables[0].Rows[0]["Alias"]));
                         // Flag is only ever set to 0 here, never back to 1, so an earlier failure
                         // is kept.
                         Flag = 0;
@@ -138,27 +138,27 @@ namespace BL.CommonUI
             }
         }
 
-        public void CheckDuplicateMobileNo(SwilDataControls.DataSets.dsMessage dsMessage, ref int Flag)
+        public void CheckDuplicateMobileNo(BrironexDataControls.DataSets.dsMessage dsMessage, ref int Flag)
         {
-            if (objSystemDef.UniqueMobNoInCust && SwilConvert.ToString(dsParty.Tables[0].Rows[0]["Phone2"]) != string.Empty)
+            if (objSystemDef.UniqueMobNoInCust && BrironexConvert.ToString(dsParty.Tables[0].Rows[0]["Phone2"]) != string.Empty)
             {
                 BL.Main.blGeneral objblGeneral = new BL.Main.blGeneral(ConnectionString, objSystemDef, objReturnTypes);
 
                 // The customer's own PKCustomerID is passed so that its own mobile number does not
                 // count as a duplicate.
-                string[] UniqueInTable = { "tblCustomer_Mas", "Phone2", SwilConvert.ToString(dsParty.Tables[0].Rows[0]["Phone2"]), "PKCustomerID", SwilConvert.ToString(dsParty.Tables[0].Rows[0]["PKID"]) };
+                string[] UniqueInTable = { "tblCustomer_Mas", "Phone2", BrironexConvert.ToString(dsParty.Tables[0].Rows[0]["Phone2"]), "PKCustomerID", BrironexConvert.ToString(dsParty.Tables[0].Rows[0]["PKID"]) };
                 if (objblGeneral.blCheckDuplicate(UniqueInTable, "").Length > 0)
                 {
-                    blSetErrorMessage(dsMessages, "Duplicate Customer Mobile No. ", SwilConvert.ToString(dsMaster.Tables[0].Rows[0]["Phone2"]));
+                    blSetErrorMessage(dsMessages, "Duplicate Customer Mobile No. ", BrironexConvert.ToString(dsMaster.Tables[0].Rows[0]["Phone2"]));
                     Flag = 0;
                 }
             }
         }
 
-        public override SwilDataControls.DataSets.dsMessage blValidData()
+        public override BrironexDataControls.DataSets.dsMessage blValidData()
         {
             string msg = "";
-            dsMessages = new SwilDataControls.DataSets.dsMessage();
+            dsMessages = new BrironexDataControls.DataSets.dsMessage();
             int IsValidData = 1;
             // GSTIN format errors block saving; a state mismatch below is only a warning and
             // leaves IsValidData unchanged.
@@ -176,8 +176,8 @@ namespace BL.CommonUI
             }
             #endregion
             // The validity date may not be earlier than the registration date; both go through
-            // SwilConvert, so empty values compare as whatever it returns for them.
-            if (SwilConvert.ToDateTime(dsParty.Tables[0].Rows[0]["GSTVDate"]) < SwilConvert.ToDateTime(dsParty.Tables[0].Rows[0]["GSTDate"]))
+            // BrironexConvert, so empty values compare as whatever it returns for them.
+            if (BrironexConvert.ToDateTime(dsParty.Tables[0].Rows[0]["GSTVDate"]) < BrironexConvert.ToDateTime(dsParty.Tables[0].Rows[0]["GSTDate"]))
             {
                 blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("ValGSTIN"), "GSTIN");
                 IsValidData = 0;
@@ -279,8 +279,8 @@ namespace BL.CommonUI
                 // and sent as XML in the extra @AccAddData parameter.
                 if (!(dsParty.Transaction[0].FKPostingID > 0))
                 {
-                    long FKAccGrpID = SwilConvert.ToInt64(dsParty.Transaction[0]["FKAccGrpID"]) > 0 ? SwilConvert.ToInt64(dsParty.Transaction[0]["FKAccGrpID"]) : objSystemDef.SundryDebtors;
-                    SwilDataControls.DataSets.dsLedgerAccount dsAccMaster = CreatePostingAcc(FKAccGrpID);
+                    long FKAccGrpID = BrironexConvert.ToInt64(dsParty.Transaction[0]["FKAccGrpID"]) > 0 ? BrironexConvert.ToInt64(dsParty.Transaction[0]["FKAccGrpID"]) : objSystemDef.SundryDebtors;
+                    BrironexDataControls.DataSets.dsLedgerAccount dsAccMaster = CreatePostingAcc(FKAccGrpID);
                     ExtraParramArray = new string[] { "@AccAddData" };
                     ExtraValueArray = new object[] { dsAccMaster.GetXml() };
                 }
@@ -301,24 +301,24 @@ namespace BL.CommonUI
             bool flag = true;
             // A new customer (PKID 0 or less) has no stored balance, so the points check always
             // passes for it.
-            if (SwilConvert.ToInt64(dsParty.Tables[0].Rows[0]["PKID"]) > 0)
+            if (BrironexConvert.ToInt64(dsParty.Tables[0].Rows[0]["PKID"]) > 0)
             {
                 string[] param = { "FKCustomerID", "FKID", "FKSeriesID", "InvDate", "IncOpening" };
                 // The customer key is passed as both FKCustomerID and FKID, with series -1,
                 // today's date and opening balance excluded.
-                object[] value = { SwilConvert.ToInt64(dsParty.Tables[0].Rows[0]["PKID"]), SwilConvert.ToInt64(dsParty.Tables[0].Rows[0]["PKID"]), -1, DateTime.Now, false };
+                object[] value = { BrironexConvert.ToInt64(dsParty.Tables[0].Rows[0]["PKID"]), BrironexConvert.ToInt64(dsParty.Tables[0].Rows[0]["PKID"]), -1, DateTime.Now, false };
                 DataSet ds = SystemClass.GlobalConnection.GetDataSet("uspGetPoints", param, value, ConnectionString);
                 if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
                 {
                     // The server balance is read from the first column of the first row only; when
                     // uspGetPoints returns no table or no rows, the balance stays 0 and only the
                     // points on the form are counted.
-                    Points = SwilConvert.ToInt16(ds.Tables[0].Rows[0][0]);
+                    Points = BrironexConvert.ToInt16(ds.Tables[0].Rows[0][0]);
                 }
                 // The points held on the form are added to the stored balance, so a negative form
                 // value acts as a redemption. Example: stored 120 plus form -150 gives -30, which
                 // fails the check.
-                Points = Points + SwilConvert.ToInt32( dsParty.Tables[0].Rows[0]["Points"]);
+                Points = Points + BrironexConvert.ToInt32( dsParty.Tables[0].Rows[0]["Points"]);
                 if (Points < 0)
                 {
                     flag = false;
@@ -390,7 +390,7 @@ namespace BL.CommonUI
                 string[] param = { "PKCustomerID" };
                 object[] value = { nUID };
                 Result = GlobalConnection.ExecuteSPReturnString("uspCustomerDeleteChk", param, value, "OutParam", this.ConnectionString);
-                return SwilConvert.ToString(Result);
+                return BrironexConvert.ToString(Result);
             }
             catch
             {
@@ -455,14 +455,14 @@ namespace BL.CommonUI
 
         public long blSetCustomerExlData(DataSet dsCustExport)
         {
-            nUID = SwilConvert.ToInt64( dsCustExport.Tables[0].Rows[0][0]);
+            nUID = BrironexConvert.ToInt64( dsCustExport.Tables[0].Rows[0][0]);
             // A positive key in the first column of the first row means an edit ('E'); 0 or less
             // means an add ('A').
             char ModeForm = (nUID > 0) ? 'E' : 'A';
 
             nUID = GlobalConnection.SetMappedDataSet("uspCustomerAddUpd", dsCustExport
                                                                     , "tblCustomerLic_Mas", nUID, ModeForm, "tblCustomer_Dtl"
-                                                                    , SwilConvert.ToInt64(dsCustExport.ExtendedProperties["Tag"]), ConnectionString);
+                                                                    , BrironexConvert.ToInt64(dsCustExport.ExtendedProperties["Tag"]), ConnectionString);
                         
             return nUID;
         }
@@ -533,7 +533,7 @@ namespace BL.CommonUI
                 {
                     Alias = "100000000000";
                 }
-                Alias = SwilConvert.ToString(SwilConvert.ToInt64(Alias) + 1);
+                Alias = BrironexConvert.ToString(BrironexConvert.ToInt64(Alias) + 1);
             }
             else
             {
@@ -569,7 +569,7 @@ namespace BL.CommonUI
             string[] param = { "Prefix", "TranDate", "RecordCount", "FKPostingID", "FKReferByID" };
             // A date that converts to DateTime.MinValue or earlier is sent as null, so no date
             // filter is applied.
-            object[] value = { Prefix, (SwilConvert.ToDateTime(TranDate)<= DateTime.MinValue)?null: TranDate, RecordCount, FKPostingID, FKReferByID };
+            object[] value = { Prefix, (BrironexConvert.ToDateTime(TranDate)<= DateTime.MinValue)?null: TranDate, RecordCount, FKPostingID, FKReferByID };
 
             GlobalConnection.GetDataSet(dsPartyList, "uspGetCustomerList", param, value, ConnectionString);
         }
@@ -578,7 +578,7 @@ namespace BL.CommonUI
         {
 
             string[] param = { "Prefix", "TranDate", "RecordCount", "FKPostingID", "OnlyDiscontinue" };
-            object[] value = { Prefix, (SwilConvert.ToDateTime(TranDate) <= DateTime.MinValue) ? null : TranDate, RecordCount, FKPostingID, true};
+            object[] value = { Prefix, (BrironexConvert.ToDateTime(TranDate) <= DateTime.MinValue) ? null : TranDate, RecordCount, FKPostingID, true};
 
             GlobalConnection.GetDataSet(dsPartyList, "uspGetCustomerList", param, value, ConnectionString);
         }
@@ -601,7 +601,7 @@ namespace BL.CommonUI
             string[] param = { "CustomerID" };
             object[] value = { CustomerID };
             // The balance is rounded to the configured amount rounding factor.
-            return SwilConvert.Round(GlobalConnection.GetScallerValue("uspGetCustomerCurrBal", param, value, ConnectionString), objSystemDef.AmountRoundOfFactor);
+            return BrironexConvert.Round(GlobalConnection.GetScallerValue("uspGetCustomerCurrBal", param, value, ConnectionString), objSystemDef.AmountRoundOfFactor);
         }
 
         public bool blDeleteCustomerData(long nUID)
@@ -667,7 +667,7 @@ namespace BL.CommonUI
 
         public bool blSetCustomerWithDynamicDataForWeb(DataSet dsParty, long PKCustomerID)
         {
-            long PKId = SwilConvert.ToInt64(dsParty.Tables["Transaction"].Rows[0]["PKCustomerID"]);
+            long PKId = BrironexConvert.ToInt64(dsParty.Tables["Transaction"].Rows[0]["PKCustomerID"]);
             // A PKCustomerID of 0 in the first Transaction row means an add; any other value,
             // including negative, means an edit.
             char ModeForm = (PKId == 0) ? 'A' : 'E';
@@ -680,21 +680,21 @@ namespace BL.CommonUI
         {
             string[] param = { "FKSeriesID", "FKCustomerID" };
             object[] value = { FKSeriesID, CustomerID };
-            return SwilConvert.ToInt64(GlobalConnection.GetScallerValue("uspCustomerIDGetBySeries", param, value, ConnectionString));
+            return BrironexConvert.ToInt64(GlobalConnection.GetScallerValue("uspCustomerIDGetBySeries", param, value, ConnectionString));
         }
 
         public long blExpImpCustomerIDGetBySeries(long FKSeriesID, long CustomerID)
         {
             string[] param = { "FKSeriesID", "FKCustomerID" };
             object[] value = { FKSeriesID, CustomerID };
-            return SwilConvert.ToInt64(GlobalConnection.GetScallerValue("uspExpImpCustomerIDGetBySeries", param, value, ConnectionString));
+            return BrironexConvert.ToInt64(GlobalConnection.GetScallerValue("uspExpImpCustomerIDGetBySeries", param, value, ConnectionString));
         }
 
         public long blExpImpCustomerLnkAddUpd(DataSet dsParty)
         {
             long PKId = 0;
             if (dsParty.Tables["Detail"].Rows.Count > 0)
-                PKId = SwilConvert.ToInt64(dsParty.Tables["Detail"].Rows[0]["FKSeriesID"]);
+                PKId = BrironexConvert.ToInt64(dsParty.Tables["Detail"].Rows[0]["FKSeriesID"]);
             // The mode depends on the series key of the first Detail row; with no Detail rows it
             // is an add with key 0.
             char ModeForm = (PKId > 0) ? 'E':'A';
@@ -726,7 +726,7 @@ namespace BL.CommonUI
             long TranId = 0;
             // The price list is always saved in add mode ('A') under the first row's PKID; that
             // row must exist.
-            TranId = GlobalConnection.SetAddDataXML("uspPriceListAddUpd", (DataSet)dsMaster,'A', SwilConvert.ToInt64(dsMaster.Tables[0].Rows[0]["PKID"]), TranTableName, ConnectionString);
+            TranId = GlobalConnection.SetAddDataXML("uspPriceListAddUpd", (DataSet)dsMaster,'A', BrironexConvert.ToInt64(dsMaster.Tables[0].Rows[0]["PKID"]), TranTableName, ConnectionString);
             // The master log is written only after a successful save and only when log rows exist.
             if (TranId > 0 && dsLogDtl != null && dsLogDtl.Tables.Count > 0 && dsLogDtl.Tables[0].Rows.Count > 0)
             {
@@ -734,7 +734,7 @@ namespace BL.CommonUI
                 object[] values;
                 parameters = new string[] { "AddData", "FKFormID", "FKID", "EntryDate", "IsMasterDelete", "pFKUserID", "pDATE_MODIFIED", "FKUserID", "Description" };
                 // The log description is taken from the second column of the first master row.
-                values = new object[] { dsLogDtl.GetXml(), SwilConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]), TranId, DateTime.Now, false, dsLogDtl.Tables[0].Rows[0]["FKUserID"], dsLogDtl.Tables[0].Rows[0]["DATE_MODIFIED"], objSystemDef.UserID,SwilConvert.ToString(dsMaster.Tables[0].Rows[0][1]) };
+                values = new object[] { dsLogDtl.GetXml(), BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]), TranId, DateTime.Now, false, dsLogDtl.Tables[0].Rows[0]["FKUserID"], dsLogDtl.Tables[0].Rows[0]["DATE_MODIFIED"], objSystemDef.UserID,BrironexConvert.ToString(dsMaster.Tables[0].Rows[0][1]) };
                 GlobalConnection.ExecuteSPReturn("uspMasterLogAddUpd", parameters, values, ConnectionString);
             }
             return TranId > 0;
@@ -751,7 +751,7 @@ namespace BL.CommonUI
         {
             string[] param = { "MainID", "DBName" };
             object[] value = { FKCustomerID, SystemClass.General.gblstrImageDBName };
-            return SwilConvert.ToString(GlobalConnection.GetScallerValue("uspProductGetImage", param, value, ConnectionString));
+            return BrironexConvert.ToString(GlobalConnection.GetScallerValue("uspProductGetImage", param, value, ConnectionString));
         }
 
         public DataSet blGetAccofCustomer(long CustomerID)

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Data.SQLite;
 
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 namespace BL.CommonUI
 {
  
@@ -63,7 +63,7 @@ namespace BL.CommonUI
                 // Only plain entries count as duplicates: no batch, no color, no date range, same
                 // product and MRP. Rows with ModeForm 2 are skipped, so they never block a new
                 // entry.
-                drDuplicate = dsParty.PriceList.Select("ModeForm<>2 And IsNull(Batch,'')='' And IsNull(Color,'')='' And FromDate is Null And ToDate Is Null And FKProdID  = " + GeneralClass.SwilConvert.ToInt64(drProd["PKID"]) + " And MRP=" + GeneralClass.SwilConvert.ToDecimal(drProd["MRP"]), "NameToDisplay");
+                drDuplicate = dsParty.PriceList.Select("ModeForm<>2 And IsNull(Batch,'')='' And IsNull(Color,'')='' And FromDate is Null And ToDate Is Null And FKProdID  = " + GeneralClass.BrironexConvert.ToInt64(drProd["PKID"]) + " And MRP=" + GeneralClass.BrironexConvert.ToDecimal(drProd["MRP"]), "NameToDisplay");
 
                 // Fill the row before the branch, since both the party list and the duplicate set
                 // take its values.
@@ -152,7 +152,7 @@ namespace BL.CommonUI
                         // When the filter table has selected rows, only products whose PKProdID is
                         // selected are copied; with no selection, or no filter table, every row is
                         // copied.
-                        drFilter = dsFilter.Tables[0].Select("Selected=1 and PKProdID=" + GeneralClass.SwilConvert.ToInt64(dr["FKProdID"]));
+                        drFilter = dsFilter.Tables[0].Select("Selected=1 and PKProdID=" + GeneralClass.BrironexConvert.ToInt64(dr["FKProdID"]));
                         IsFilterRecord = true;
                     }
                     if ((IsFilterRecord == true && drFilter.Length > 0) || (dsFilter.Tables.Count == 0 || (!IsFilterRecord && dsFilter.Tables.Count > 0 && dsFilter.Tables[0].Select("Selected=1").Length == 0)))
@@ -276,13 +276,13 @@ namespace BL.CommonUI
             switch (PriceRateUnit)
             {
                 case '1':
-                    drPriceList.RateUnit = GeneralClass.SwilConvert.ToString(drProd["Unit1"]);
+                    drPriceList.RateUnit = GeneralClass.BrironexConvert.ToString(drProd["Unit1"]);
                     break;
                 case '2':
-                    drPriceList.RateUnit = GeneralClass.SwilConvert.ToString(drProd["Unit2"]);
+                    drPriceList.RateUnit = GeneralClass.BrironexConvert.ToString(drProd["Unit2"]);
                     break;
                 default:
-                    drPriceList.RateUnit = GeneralClass.SwilConvert.ToString(drProd["Unit1"]);
+                    drPriceList.RateUnit = GeneralClass.BrironexConvert.ToString(drProd["Unit1"]);
                     break;
             }
         }

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using GeneralClass;
 using BL.Main;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 
 namespace BL.CommonUI
 {
@@ -48,8 +48,8 @@ namespace BL.CommonUI
             dsMessages = new dsMessage();
             // Both flags are read here and kept in fields. blSaveData and blTargetSheet use them
             // later, so blValidData must run before either of them.
-            DataFlag = SwilConvert.ToString(dsRefferBy.ExtendedProperties["TranType"]);
-            RateFlag = SwilConvert.ToString(dsRefferBy.ExtendedProperties["StockFlag"]);
+            DataFlag = BrironexConvert.ToString(dsRefferBy.ExtendedProperties["TranType"]);
+            RateFlag = BrironexConvert.ToString(dsRefferBy.ExtendedProperties["StockFlag"]);
             int Passed = 1;
             if (dsRefferBy.Transaction.Rows.Count == 0)
             {
@@ -89,7 +89,7 @@ namespace BL.CommonUI
                 {
                     for (int i = 0; i < dsRefferBy.Tables[2].Rows.Count; i++)
                     {
-                        if (SwilConvert.ToString(dsRefferBy.Tables[2].Rows[i]["Description"]) == "")
+                        if (BrironexConvert.ToString(dsRefferBy.Tables[2].Rows[i]["Description"]) == "")
                         {
                             dsRefferBy.Tables[2].Rows[i]["ModeForm"] = 2;
                         }
@@ -142,9 +142,9 @@ namespace BL.CommonUI
                     // The count is compared with 1, not 0, because the row being checked matches
                     // its own filter. Two live rows with the same basis, ID and date range give a
                     // count of 2. Rows with ModeForm 2 are left out.
-                    if (dsRefferBy.Target_Dtl.GetSelectedRows("ModeForm <> 2 And Basis = '" + drTarget.Basis.ToString() + "' And ID = '" + ID + "' And TargetFromDate  = '" + SwilConvert.ToDateTime(drTarget.TargetFromDate) + "' And TargetToDate = '" + SwilConvert.ToDateTime(drTarget.TargetToDate) + "'").Length > 1)
+                    if (dsRefferBy.Target_Dtl.GetSelectedRows("ModeForm <> 2 And Basis = '" + drTarget.Basis.ToString() + "' And ID = '" + ID + "' And TargetFromDate  = '" + BrironexConvert.ToDateTime(drTarget.TargetFromDate) + "' And TargetToDate = '" + BrironexConvert.ToDateTime(drTarget.TargetToDate) + "'").Length > 1)
                     {
-                        blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("AlreadyExist", SwilConvert.ToString(drTarget.TargetFromDate + " " + drTarget.TargetToDate + " " + drTarget.NameToDisplay + " " + drTarget.Description)), "Target Detail");
+                        blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("AlreadyExist", BrironexConvert.ToString(drTarget.TargetFromDate + " " + drTarget.TargetToDate + " " + drTarget.NameToDisplay + " " + drTarget.Description)), "Target Detail");
                         Passed = 0;
                         break;
                     }
@@ -156,7 +156,7 @@ namespace BL.CommonUI
                 {
                     // Actuals and incentives are worked out only for a referrer that is already
                     // saved (PKID > 0) and only when PostInAc is set on the dataset.
-                    if (dsRefferBy.Transaction[0].PKID > 0 && SwilConvert.ToBoolean(dsRefferBy.ExtendedProperties["PostInAc"]))
+                    if (dsRefferBy.Transaction[0].PKID > 0 && BrironexConvert.ToBoolean(dsRefferBy.ExtendedProperties["PostInAc"]))
                     {
                         blTargetSheet();
                     }
@@ -250,13 +250,13 @@ namespace BL.CommonUI
                 {
                     foreach (DataRow Dr in dsRetValue.Tables[0].Rows)
                     {
-                        if (SwilConvert.ToString(Dr["ParameterName"]) == "ReferByType")
+                        if (BrironexConvert.ToString(Dr["ParameterName"]) == "ReferByType")
                         {
-                            dsRefferBy.ExtendedProperties["TranType"] = SwilConvert.ToString(Dr["ParameterValue"]);
+                            dsRefferBy.ExtendedProperties["TranType"] = BrironexConvert.ToString(Dr["ParameterValue"]);
                         }
-                        else if (SwilConvert.ToString(Dr["ParameterName"]) == "TargetValueType")
+                        else if (BrironexConvert.ToString(Dr["ParameterName"]) == "TargetValueType")
                         {
-                            dsRefferBy.ExtendedProperties["StockFlag"] = SwilConvert.ToString(Dr["ParameterValue"]);
+                            dsRefferBy.ExtendedProperties["StockFlag"] = BrironexConvert.ToString(Dr["ParameterValue"]);
                         }
                     }
                 }
@@ -325,8 +325,8 @@ namespace BL.CommonUI
             dsReferBy.ExtendedProperties["Tag"] = (int)SystemClass.General.Master.ReferByMaster;
             bool TranSeries = false;
             String strStatusMessage = "";
-            return SystemClass.GlobalConnection.SetAddDataXML(SaveDataSP, dsReferBy, null, SwilConvert.ToInt64(dsReferBy.Tables[0].Rows[0]["PKID"]), ref strStatusMessage,
-                cMode, TranTableName, TranSeries, SwilConvert.ToInt32(dsReferBy.ExtendedProperties["Tag"]), "", "", ConnectionString);
+            return SystemClass.GlobalConnection.SetAddDataXML(SaveDataSP, dsReferBy, null, BrironexConvert.ToInt64(dsReferBy.Tables[0].Rows[0]["PKID"]), ref strStatusMessage,
+                cMode, TranTableName, TranSeries, BrironexConvert.ToInt32(dsReferBy.ExtendedProperties["Tag"]), "", "", ConnectionString);
         }
 
         public String blReferByDeleteChk(Int64 ReferByID)
@@ -337,7 +337,7 @@ namespace BL.CommonUI
                 String[] ParaN = { "ReferByID" };
                 object[] ParaV = { ReferByID };
                 strRetVal = SystemClass.GlobalConnection.ExecuteSPReturnString("uspReferByDeleteChk", ParaN, ParaV, "OutParam", ConnectionString);
-                return SwilConvert.ToString(strRetVal);
+                return BrironexConvert.ToString(strRetVal);
             }
             catch
             {
@@ -406,7 +406,7 @@ namespace BL.CommonUI
             {
                 cMode = 'A';
             }
-            return SystemClass.GlobalConnection.SetMappedDataSet("uspReferByAddUpd", dsReferBy, "tblReferBy_Mas", nUID, cMode, "tblReferBy_Mas", SwilConvert.ToInt64(dsReferBy.ExtendedProperties["Tag"]), ConnectionString);
+            return SystemClass.GlobalConnection.SetMappedDataSet("uspReferByAddUpd", dsReferBy, "tblReferBy_Mas", nUID, cMode, "tblReferBy_Mas", BrironexConvert.ToInt64(dsReferBy.ExtendedProperties["Tag"]), ConnectionString);
         }
 
 
@@ -418,8 +418,8 @@ namespace BL.CommonUI
                 drTargetDtl dr = dt[i];
                 Int64 ReferByID = dsRefferBy.Transaction[0].PKID;
                 char Basis = dr.Basis;
-                DateTime FromDate = SwilConvert.ToDateTime(dr.TargetFromDate);
-                DateTime ToDate = SwilConvert.ToDateTime(dr.TargetToDate);
+                DateTime FromDate = BrironexConvert.ToDateTime(dr.TargetFromDate);
+                DateTime ToDate = BrironexConvert.ToDateTime(dr.TargetToDate);
                 Int64 ProdID = 0, MktGrpID = 0, CatgID = 0;
                 string Brand = "", Product = "";
                 switch (Basis)
@@ -473,37 +473,37 @@ namespace BL.CommonUI
                     switch (RateFlag)
                     {
                         case "B":
-                            dr.ActualValue = SwilConvert.Round(SwilConvert.ToDecimal(dt1.Compute("Sum(BillingAmt)", "")), objSystemDef.AmountRoundOfFactor);
+                            dr.ActualValue = BrironexConvert.Round(BrironexConvert.ToDecimal(dt1.Compute("Sum(BillingAmt)", "")), objSystemDef.AmountRoundOfFactor);
                             break;
                         case "S":
-                            dr.ActualValue = SwilConvert.Round(SwilConvert.ToDecimal(dt1.Compute("Sum(SalesAmt)", "")), objSystemDef.AmountRoundOfFactor);
+                            dr.ActualValue = BrironexConvert.Round(BrironexConvert.ToDecimal(dt1.Compute("Sum(SalesAmt)", "")), objSystemDef.AmountRoundOfFactor);
                             break;
                         case "T":
-                            dr.ActualValue = SwilConvert.Round(SwilConvert.ToDecimal(dt1.Compute("Sum(TradeAmt)", "")), objSystemDef.AmountRoundOfFactor);
+                            dr.ActualValue = BrironexConvert.Round(BrironexConvert.ToDecimal(dt1.Compute("Sum(TradeAmt)", "")), objSystemDef.AmountRoundOfFactor);
                             break;
                         case "D":
-                            dr.ActualValue = SwilConvert.Round(SwilConvert.ToDecimal(dt1.Compute("Sum(DistributionAmt)", "")), objSystemDef.AmountRoundOfFactor);
+                            dr.ActualValue = BrironexConvert.Round(BrironexConvert.ToDecimal(dt1.Compute("Sum(DistributionAmt)", "")), objSystemDef.AmountRoundOfFactor);
                             break;
                         case "P":
-                            dr.ActualValue = SwilConvert.Round(SwilConvert.ToDecimal(dt1.Compute("Sum(PurchaseAmt)", "")), objSystemDef.AmountRoundOfFactor);
+                            dr.ActualValue = BrironexConvert.Round(BrironexConvert.ToDecimal(dt1.Compute("Sum(PurchaseAmt)", "")), objSystemDef.AmountRoundOfFactor);
                             break;
                         case "M":
-                            dr.ActualValue = SwilConvert.Round(SwilConvert.ToDecimal(dt1.Compute("Sum(MRPAmt)", "")), objSystemDef.AmountRoundOfFactor);
+                            dr.ActualValue = BrironexConvert.Round(BrironexConvert.ToDecimal(dt1.Compute("Sum(MRPAmt)", "")), objSystemDef.AmountRoundOfFactor);
                             break;
                         case "C":
-                            dr.ActualValue = SwilConvert.Round(SwilConvert.ToDecimal(dt1.Compute("Sum(CostAmt)", "")), objSystemDef.AmountRoundOfFactor);
+                            dr.ActualValue = BrironexConvert.Round(BrironexConvert.ToDecimal(dt1.Compute("Sum(CostAmt)", "")), objSystemDef.AmountRoundOfFactor);
                             break;
                         default:
                             dr.ActualValue = 0.00M;
                             break;
                     }
-                    dr.ActualQty = SwilConvert.ToDecimal(dt1.Compute("Sum(Qty)", ""));
+                    dr.ActualQty = BrironexConvert.ToDecimal(dt1.Compute("Sum(Qty)", ""));
                     // Only the product basis uses the unit of the first result row. The other
                     // bases report in Unit1, or in the text "Unit1" when no name is set.
                     if (Basis == 'N')
                     {
-                        dr.ActualQtyUnit = SwilConvert.ToChar(dt1.Rows[0]["QtyUnit"]);
-                        dr.ActualQtyUnitDesc = SwilConvert.ToString(dt1.Rows[0]["QtyUnitDesc"]);
+                        dr.ActualQtyUnit = BrironexConvert.ToChar(dt1.Rows[0]["QtyUnit"]);
+                        dr.ActualQtyUnitDesc = BrironexConvert.ToString(dt1.Rows[0]["QtyUnitDesc"]);
                     }
                     else
                     {
@@ -517,7 +517,7 @@ namespace BL.CommonUI
                         || (dr.QualQty > 0 && dr.ActualQty >= dr.QualQty)
                         || (dr.QualValue > 0 && dr.ActualValue >= dr.QualValue))
                     {
-                        decimal ConvFactor = SwilConvert.ToDecimal(dt1.Rows[0]["ProdConv1"]);
+                        decimal ConvFactor = BrironexConvert.ToDecimal(dt1.Rows[0]["ProdConv1"]);
                         decimal tqty = dr.TargetQty;
                         char tqtyunit = dr.TargetQtyUnit;
                         decimal tvalue = dr.TargetValue;
@@ -682,8 +682,8 @@ namespace BL.CommonUI
                         }
                         // A result of zero or less is stored as 0. Positive results are rounded
                         // with the system amount factor.
-                        dr.QualIncentiveAmount = (Amt > 0) ? SwilConvert.Round(Amt, objSystemDef.AmountRoundOfFactor) : 0.00M;
-                        dr.ATIncentiveAmount = (AdditionalATAmt > 0) ? SwilConvert.Round(AdditionalATAmt, objSystemDef.AmountRoundOfFactor) : 0.00M;
+                        dr.QualIncentiveAmount = (Amt > 0) ? BrironexConvert.Round(Amt, objSystemDef.AmountRoundOfFactor) : 0.00M;
+                        dr.ATIncentiveAmount = (AdditionalATAmt > 0) ? BrironexConvert.Round(AdditionalATAmt, objSystemDef.AmountRoundOfFactor) : 0.00M;
                     }
                     else
                     {
@@ -715,8 +715,8 @@ namespace BL.CommonUI
             dsr = SystemClass.GlobalConnection.GetDataSet("uspGetReferByDiscount", ParamN, ParamV, ConnectionString);
             if (dsr.Tables.Count > 0 && dsr.Tables[0].Rows.Count > 0)
             {
-                Disc = SwilConvert.ToDecimal(dsr.Tables[0].Rows[0]["Discount"]);
-                SchemeDisc = SwilConvert.ToDecimal(dsr.Tables[0].Rows[0]["SchemeDisc"]);
+                Disc = BrironexConvert.ToDecimal(dsr.Tables[0].Rows[0]["Discount"]);
+                SchemeDisc = BrironexConvert.ToDecimal(dsr.Tables[0].Rows[0]["SchemeDisc"]);
             }
             return Disc;
         }
@@ -779,7 +779,7 @@ namespace BL.CommonUI
                     foreach (DataRow drSelected in rows)
                     {
                         //---To Check Duplication
-                        DataRow[] SelectedRows = dsRefferBy.Detail.Select("ModeForm <>2 And FKProdID=" + SwilConvert.ToInt64(drSelected["PKProdID"]));
+                        DataRow[] SelectedRows = dsRefferBy.Detail.Select("ModeForm <>2 And FKProdID=" + BrironexConvert.ToInt64(drSelected["PKProdID"]));
 
                         drReferByDtl dr;
                         if (SelectedRows.Length == 0)
@@ -792,8 +792,8 @@ namespace BL.CommonUI
                             // that nothing is added to the live detail table.
                             dr = dsNotPresent.Detail.GetNewRow();
                         }
-                        dr.FKProdID = SwilConvert.ToInt64(drSelected["PKProdID"]);
-                        dr.NameToDisplay = SwilConvert.ToString(drSelected["NameToDisplay"]);
+                        dr.FKProdID = BrironexConvert.ToInt64(drSelected["PKProdID"]);
+                        dr.NameToDisplay = BrironexConvert.ToString(drSelected["NameToDisplay"]);
                         dr.ModeForm = 0;
                         dr.PrevModeForm = 0;
                         dr.FKReferId = 0;

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 using SystemClass;
 using LMSViewModel;
 using RestSharp;

@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 
 namespace BL.CommonUI
 {

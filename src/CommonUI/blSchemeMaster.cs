@@ -1,5 +1,5 @@
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 using SystemClass;
 namespace BL.CommonUI
 {

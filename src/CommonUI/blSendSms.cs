@@ -1,7 +1,7 @@
 using System;
 using System.Data;
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 using SystemClass;
 
 namespace BL.CommonUI
@@ -46,7 +46,7 @@ namespace BL.CommonUI
             Int64 nResult = base.blSaveData(ref ErrorMessage);
             if (nResult > 0)
             {
-                Int64 FormID = GeneralClass.SwilConvert.ToInt64(this.dsMailSMSSchedule.Tables[0].Rows[0]["FKFormID"]);
+                Int64 FormID = GeneralClass.BrironexConvert.ToInt64(this.dsMailSMSSchedule.Tables[0].Rows[0]["FKFormID"]);
                 // For only these negative form ids, a successful save is followed by exporting
                 // settings through the utility class.
                 if (FormID == -1 || FormID == -2 || FormID == -3 || FormID == -4 || FormID == -5 || FormID == -6 ||
@@ -98,7 +98,7 @@ namespace BL.CommonUI
             string[] strParam = { "TranFlag", "FKFormID" };
             object[] objValue = { TranFlag, fkFormID };
             object obj = SystemClass.GlobalConnection.GetScallerValue("uspMailSMSScheduleGetAll", strParam, objValue, this.ConnectionString);
-            return (GeneralClass.SwilConvert.ToInt64(obj) > 0);
+            return (GeneralClass.BrironexConvert.ToInt64(obj) > 0);
         }
 
         public DataSet blGetMailSMSScheduleDetails(char TranFlag, Int64 FKFormID, string PartyFlag)
@@ -159,11 +159,11 @@ namespace BL.CommonUI
                 // are checked on every call.
                 if (IsFirstTime)
                 {
-                    if (GeneralClass.SwilConvert.ToChar(dr["TranFlag"]) == 'B')
+                    if (GeneralClass.BrironexConvert.ToChar(dr["TranFlag"]) == 'B')
                     {
                         BirthDayStr = BirthDayStr + "\r\n\r\n" + dr["Party"]?.ToString() + ",    Mobile No :- " + dr["MobileNo"]?.ToString() + ",\r\n       EmailID :- " + dr["Email"]?.ToString();
                     }
-                    else if (GeneralClass.SwilConvert.ToChar(dr["TranFlag"]) == 'A')
+                    else if (GeneralClass.BrironexConvert.ToChar(dr["TranFlag"]) == 'A')
                     {
                         AnniversaryStr = AnniversaryStr + "\r\n\r\n" + dr["Party"]?.ToString() + ",    Mobile No :- " + dr["MobileNo"]?.ToString() + " ,\r\n       EmailID - " + dr["Email"]?.ToString();
                     }
@@ -171,10 +171,10 @@ namespace BL.CommonUI
 
                 // A reminder is due once its start time has passed; its next schedule date is
                 // moved forward in the database.
-                if ((GeneralClass.SwilConvert.ToChar(dr["TranFlag"]) == 'M') && GeneralClass.SwilConvert.ToDateTime(dr["StartTime"]) <= DateTime.Now)
+                if ((GeneralClass.BrironexConvert.ToChar(dr["TranFlag"]) == 'M') && GeneralClass.BrironexConvert.ToDateTime(dr["StartTime"]) <= DateTime.Now)
                 {
                     ReminderStr = ReminderStr + "\r\n\r\n" + dr["Message"]?.ToString();
-                    blMail.blUpdateNextScheduleDate(GeneralClass.SwilConvert.ToInt64(dr["PKMailSMSScheduleID"]), GeneralClass.SwilConvert.ToDateTime(dr["StartDate"]));
+                    blMail.blUpdateNextScheduleDate(GeneralClass.BrironexConvert.ToInt64(dr["PKMailSMSScheduleID"]), GeneralClass.BrironexConvert.ToDateTime(dr["StartDate"]));
                     // The time is pushed a day ahead in memory, so a repeat call on the same
                     // DataSet skips this reminder.
                     dr["StartTime"] = DateTime.Now.AddDays(1);
@@ -292,7 +292,7 @@ namespace BL.CommonUI
             {
                 blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage(GlobalError.MessageType.InValChar), "Mail/SMS Schedule");
             }
-            if ((dsMailSMSSchedule.MailSMSSchedule_Mas[0].TranFlag == 'I') && (GeneralClass.SwilConvert.ToInt64(dsMailSMSSchedule.MailSMSSchedule_Mas[0].PKID) == 0))
+            if ((dsMailSMSSchedule.MailSMSSchedule_Mas[0].TranFlag == 'I') && (GeneralClass.BrironexConvert.ToInt64(dsMailSMSSchedule.MailSMSSchedule_Mas[0].PKID) == 0))
             {
                 DataSet ds = SystemClass.GlobalConnection.GetDataSet("uspScheduleGetList", ConnectionString);
                 long FormID = dsMailSMSSchedule.MailSMSSchedule_Mas[0].FKFormID;

@@ -1,6 +1,6 @@
 using System;
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 using SystemClass;
 namespace BL.CommonUI
 {

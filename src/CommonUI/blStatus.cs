@@ -1,7 +1,7 @@
 using System;
 using SystemClass;
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 using GeneralClass;
 using BL.Main;
 

@@ -3,8 +3,8 @@ using System.Data;
 using GeneralClass;
 using BL.Main;
 using BL.Account;
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 using SystemClass;
 
 namespace BL.CommonUI
@@ -79,7 +79,7 @@ namespace BL.CommonUI
                 nValid = 0;
             }
 
-            if (SwilConvert.ToInt64(dsTax.Tax_Mas[0].FKTPostAccID) == 0)
+            if (BrironexConvert.ToInt64(dsTax.Tax_Mas[0].FKTPostAccID) == 0)
             {
                 blSetErrorMessage(dsMessages, GlobalError.GetMessage("PostAcc"), "Tax Rate Posting Ac");
                 nValid = 0;
@@ -122,7 +122,7 @@ namespace BL.CommonUI
                 drAccountMas.PKID = 0;
                 drAccountMas.Account = AccountName;
                 drAccountMas.FKAccGrpID = FKAccGrpID;
-                drAccountMas.FKUserID = SwilConvert.ToInt64(SystemClass.General.objSystemDef.UserID);
+                drAccountMas.FKUserID = BrironexConvert.ToInt64(SystemClass.General.objSystemDef.UserID);
 
                 dsLedgerAccount.AccountMas.AddRow(drAccountMas);
                 // The error text from the save is not returned, so a failed create shows up only
@@ -328,7 +328,7 @@ namespace BL.CommonUI
             string TaxCode = "";
             string[] parmName = { "Code" };
             object[] parmValue = { Code };
-            TaxCode = SwilConvert.ToString(GlobalConnection.ExecuteSPReturnString("uspGetNewTaxCode", parmName, parmValue, TaxCode, ConnectionString));
+            TaxCode = BrironexConvert.ToString(GlobalConnection.ExecuteSPReturnString("uspGetNewTaxCode", parmName, parmValue, TaxCode, ConnectionString));
 
             return TaxCode;
         }

@@ -2,8 +2,8 @@ using System.Data;
 using GeneralClass;
 using BL.Main;
 using SystemClass;
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 
 namespace BL.CommonUI
 {
@@ -60,7 +60,7 @@ namespace BL.CommonUI
 
         /// <summary>
         /// Reads the alias from the "OutParam" output parameter; a null result becomes a string
-        /// through SwilConvert.
+        /// through BrironexConvert.
         /// </summary>
         public string blGetTranAlias(long TranID)
         {
@@ -68,7 +68,7 @@ namespace BL.CommonUI
             string[] arrayParamName = { "TranID" };
             object[] arrayParamValue = { TranID };
             sActualName = GlobalConnection.ExecuteSPReturnString("uspGetTranAlias", arrayParamName, arrayParamValue, "OutParam", ConnectionString);
-            return SwilConvert.ToString(sActualName);
+            return BrironexConvert.ToString(sActualName);
         }
     }
 }

@@ -1,8 +1,8 @@
 using System;
 using System.Data;
 using SystemClass;
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 using GeneralClass;
 using BL.Main;
 
@@ -116,8 +116,8 @@ namespace BL.CommonUI
         {
             string[] paramName = { "Unit" };
             object[] paramValue = { Unit };
-            // The scalar result goes through SwilConvert.ToInt64 before it is returned.
-            return SwilConvert.ToInt64(GlobalConnection.GetScallerValue("uspUnitDefGetID", paramName, paramValue, ConnectionString));
+            // The scalar result goes through BrironexConvert.ToInt64 before it is returned.
+            return BrironexConvert.ToInt64(GlobalConnection.GetScallerValue("uspUnitDefGetID", paramName, paramValue, ConnectionString));
         }
 
     }

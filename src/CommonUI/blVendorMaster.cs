@@ -1,6 +1,6 @@
 using Newtonsoft.Json;
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 using System;
 using System.Data;
 
@@ -107,8 +107,8 @@ namespace BL.CommonUI
                 blSetwrnMess(dsMessages, GlobalError.GetMessage("GSTState"), "Station");
             }
             // The GST validity date may not be earlier than the GST date; unparseable values go
-            // through SwilConvert before comparing.
-            if (GeneralClass.SwilConvert.ToDateTime(dsParty.Tables[0].Rows[0]["GSTVDate"]) < GeneralClass.SwilConvert.ToDateTime(dsParty.Tables[0].Rows[0]["GSTDate"]))
+            // through BrironexConvert before comparing.
+            if (GeneralClass.BrironexConvert.ToDateTime(dsParty.Tables[0].Rows[0]["GSTVDate"]) < GeneralClass.BrironexConvert.ToDateTime(dsParty.Tables[0].Rows[0]["GSTDate"]))
             {
                 blSetErrorMessage(dsMessages, GlobalError.GetMessage("ValGSTIN"), "GSTIN");
                 flag = 0;
@@ -174,7 +174,7 @@ namespace BL.CommonUI
                     // With no posting account, a ledger account is built under the chosen account
                     // group, or under the system sundry creditors group when none is set, and its
                     // XML goes to the save procedure as @AccAddData.
-                    dsLedgerAccount dsAcc = CreatePostingAcc(GeneralClass.SwilConvert.ToInt64(dsParty.Transaction[0]["FKAccGrpID"]) > 0 ? GeneralClass.SwilConvert.ToInt64(dsParty.Transaction[0]["FKAccGrpID"]) : objSystemDef.SundryCreditors);
+                    dsLedgerAccount dsAcc = CreatePostingAcc(GeneralClass.BrironexConvert.ToInt64(dsParty.Transaction[0]["FKAccGrpID"]) > 0 ? GeneralClass.BrironexConvert.ToInt64(dsParty.Transaction[0]["FKAccGrpID"]) : objSystemDef.SundryCreditors);
                     ExtraParramArray = new string[] { "@AccAddData" };
                     ExtraValueArray = new object[] { dsAcc.GetXml() };
                 }
@@ -234,11 +234,11 @@ namespace BL.CommonUI
         {
             if (dsExportVendor.Tables.Count > 0 && dsExportVendor.Tables[0].Rows.Count > 0)
             {
-                nUID = GeneralClass.SwilConvert.ToInt64(dsExportVendor.Tables[0].Rows[0]["Vendor ID"]);
+                nUID = GeneralClass.BrironexConvert.ToInt64(dsExportVendor.Tables[0].Rows[0]["Vendor ID"]);
                 dsExportVendor.Tables[0].TableName = "Transaction";
                 char EditMode = nUID > 0 ? 'E' : 'A';
                 nUID = GlobalConnection.SetMappedDataSet("uspVendorAddUpd", dsExportVendor,
-                "tblVendorLic_Mas", nUID, EditMode, "tblVendor_Mas", GeneralClass.SwilConvert.ToInt64(dsExportVendor.ExtendedProperties["Tag"]), ConnectionString);
+                "tblVendorLic_Mas", nUID, EditMode, "tblVendor_Mas", GeneralClass.BrironexConvert.ToInt64(dsExportVendor.ExtendedProperties["Tag"]), ConnectionString);
                 return nUID;
             }
             return 0;
@@ -266,7 +266,7 @@ namespace BL.CommonUI
                 string[] ParamArray = new string[] { "PKVendorID" };
                 object[] ValueArray = new object[] { nUID };
                 Message = GlobalConnection.ExecuteSPReturnString("uspVendorDeleteChk", ParamArray, ValueArray, "OutParam", ConnectionString);
-                return GeneralClass.SwilConvert.ToString(Message);
+                return GeneralClass.BrironexConvert.ToString(Message);
             }
             catch
             { return ""; }
@@ -274,7 +274,7 @@ namespace BL.CommonUI
 
         public void blGetVendorList(string Prefix, object TranDate, int RecordCount, char DocType)
         {
-            DateTime tran = GeneralClass.SwilConvert.ToDateTime(TranDate);
+            DateTime tran = GeneralClass.BrironexConvert.ToDateTime(TranDate);
             string[] ParamArray = new string[] { "Prefix", "TranDate", "RecordCount", "FKUserID", "DocType" };
             // A missing or minimum transaction date is sent as null so the procedure does not
             // filter by date.
@@ -291,7 +291,7 @@ namespace BL.CommonUI
 
         public void blGetVendorListByPostingAc(string Prefix, object TranDate, int RecordCount, Int64 FKPostingID)
         {
-            DateTime tran = GeneralClass.SwilConvert.ToDateTime(TranDate);
+            DateTime tran = GeneralClass.BrironexConvert.ToDateTime(TranDate);
             string[] ParamArray = new string[] { "Prefix", "TranDate", "RecordCount", "FKPostingID" };
             object[] ValueArray = new object[] { Prefix,
                 tran <= DateTime.MinValue ? null : TranDate,
@@ -310,7 +310,7 @@ namespace BL.CommonUI
         {
             string[] ParamArray = new string[] { "VendorID" };
             object[] ValueArray = new object[] { VendorID };
-            return GeneralClass.SwilConvert.ToDecimal(GlobalConnection.GetScallerValue("uspGetVendorCurrBal", ParamArray, ValueArray, ConnectionString));
+            return GeneralClass.BrironexConvert.ToDecimal(GlobalConnection.GetScallerValue("uspGetVendorCurrBal", ParamArray, ValueArray, ConnectionString));
         }
 
         public DataSet blGetVendorApprovedMktCo(long VendorID)
@@ -329,14 +329,14 @@ namespace BL.CommonUI
 
             string[] ParamArray = new string[] { "FKSeriesID", "FKVendorID" };
             object[] ValueArray = new object[] { FKSeriesID, VendorID };
-            return GeneralClass.SwilConvert.ToInt64(GlobalConnection.GetScallerValue("uspExpImpVendorIDGetBySeries", ParamArray, ValueArray, ConnectionString));
+            return GeneralClass.BrironexConvert.ToInt64(GlobalConnection.GetScallerValue("uspExpImpVendorIDGetBySeries", ParamArray, ValueArray, ConnectionString));
         }
 
         public long blExpImpVendorLnkAddUpd(DataSet dsParty)
         {
             // The link record is keyed by the series ID in the first detail row; zero means add,
             // otherwise edit.
-            long nUIDLnk = GeneralClass.SwilConvert.ToInt64(dsParty.Tables["Detail"].Rows[0]["FKSeriesID"]);
+            long nUIDLnk = GeneralClass.BrironexConvert.ToInt64(dsParty.Tables["Detail"].Rows[0]["FKSeriesID"]);
             char EditMode = nUIDLnk > 0 ? 'E' : 'A';
             nUIDLnk = GlobalConnection.SetAddDataXML("uspExpImpVendorLnkAddUpd", dsParty, EditMode, nUIDLnk, "tblExpImpVendor_Lnk", ConnectionString);
             return nUIDLnk;
@@ -376,13 +376,13 @@ namespace BL.CommonUI
 
             long nUID = 0;
             // Always sent in add mode, with the current PKID passed as the key.
-            nUID = GlobalConnection.SetAddDataXML("uspVendorPriceListAddUpd", dsMaster, 'A', GeneralClass.SwilConvert.ToInt64(dsMaster.Tables[0].Rows[0]["PKID"]), TranTableName, ConnectionString);
+            nUID = GlobalConnection.SetAddDataXML("uspVendorPriceListAddUpd", dsMaster, 'A', GeneralClass.BrironexConvert.ToInt64(dsMaster.Tables[0].Rows[0]["PKID"]), TranTableName, ConnectionString);
             
             if (nUID > 0 && dsLogDtl != null && dsLogDtl.Tables.Count > 0 && dsLogDtl.Tables[0].Rows.Count > 0)
             {
                 string[] ParamArray = new string[] { "AddData", "FKFormID", "FKID", "EntryDate", "IsMasterDelete", "pFKUserID", "pDATE_MODIFIED", "FKUserID", "Description" };
                 // The log description is taken from the second column of the first master row.
-                object[] ValueArray = new object[] { dsLogDtl.GetXml(), GeneralClass.SwilConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]), nUID, DateTime.Now, false, dsLogDtl.Tables[0].Rows[0]["FKUserID"], dsLogDtl.Tables[0].Rows[0]["DATE_MODIFIED"], objSystemDef.UserID, GeneralClass.SwilConvert.ToString(dsMaster.Tables[0].Rows[0][1]) };
+                object[] ValueArray = new object[] { dsLogDtl.GetXml(), GeneralClass.BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]), nUID, DateTime.Now, false, dsLogDtl.Tables[0].Rows[0]["FKUserID"], dsLogDtl.Tables[0].Rows[0]["DATE_MODIFIED"], objSystemDef.UserID, GeneralClass.BrironexConvert.ToString(dsMaster.Tables[0].Rows[0][1]) };
                 GlobalConnection.ExecuteSPReturn("uspMasterLogAddUpd", ParamArray, ValueArray, ConnectionString);
             }
 
@@ -392,7 +392,7 @@ namespace BL.CommonUI
 
         public void blGetDiscPartyListByPostingAc(string Prefix, object TranDate, int RecordCount, Int64 FKPostingID)
         {
-            DateTime tran = GeneralClass.SwilConvert.ToDateTime(TranDate);
+            DateTime tran = GeneralClass.BrironexConvert.ToDateTime(TranDate);
             string[] ParamArray = new string[] { "Prefix", "TranDate", "RecordCount", "FKPostingID","OnlyDiscontinue" };
             object[] ValueArray = new object[] { Prefix,
                 tran <= DateTime.MinValue ? null : TranDate,

@@ -1,9 +1,9 @@
 using System.ComponentModel;
-using SwilDataControls;
+using BrironexDataControls;
 
 namespace BL.Custom_Controls
 {
-    public class dcNameToPrint : SwilDataColumn
+    public class dcNameToPrint : BrironexDataColumn
     {
         #region Variables
         public bool AddressToPrint = false;

@@ -1,7 +1,7 @@
 using BL.Main;
 using GeneralClass;
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 using SystemClass;
 using System;
 using System.Data;
@@ -60,7 +60,7 @@ namespace BL.GST
             DataSet dsAll = GlobalConnection.GetDataSet("uspGetVersion", ConnectionString);
             if (dsAll.Tables.Count > 2 && dsAll.Tables[2].Rows.Count > 0)
             {
-                objSystemDef.WebServiceUri = SwilConvert.ToString(dsAll.Tables[2].Rows[0]["SysDefValue"]);
+                objSystemDef.WebServiceUri = BrironexConvert.ToString(dsAll.Tables[2].Rows[0]["SysDefValue"]);
             }
 
             wsGeneral.IwsGeneralClient client = GetWebService();
@@ -97,37 +97,37 @@ namespace BL.GST
                 {
                     // Keys must match the prefix plus this branch's suffix exactly, so rows for
                     // other branches are skipped.
-                    if (SwilConvert.ToString(dr["SysDefKey"]) == "CMSEmailID"+FirmCode)
+                    if (BrironexConvert.ToString(dr["SysDefKey"]) == "CMSEmailID"+FirmCode)
                     {
-                        CMSUserID = SwilConvert.ToString(dr["SysDefValue"]);
+                        CMSUserID = BrironexConvert.ToString(dr["SysDefValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["SysDefKey"]) == "CMSPwd" + FirmCode)
+                    else if (BrironexConvert.ToString(dr["SysDefKey"]) == "CMSPwd" + FirmCode)
                     {
-                        CMSpassword = SwilConvert.ToString(dr["SysDefValue"]);
+                        CMSpassword = BrironexConvert.ToString(dr["SysDefValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["SysDefKey"]) == "EWBEmailID" + FirmCode)
+                    else if (BrironexConvert.ToString(dr["SysDefKey"]) == "EWBEmailID" + FirmCode)
                     {
-                        EwayUserID = SwilConvert.ToString(dr["SysDefValue"]);
+                        EwayUserID = BrironexConvert.ToString(dr["SysDefValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["SysDefKey"]) == "EWBPwd" + FirmCode)
+                    else if (BrironexConvert.ToString(dr["SysDefKey"]) == "EWBPwd" + FirmCode)
                     {
-                        EwayPassword = SwilConvert.ToString(dr["SysDefValue"]);
+                        EwayPassword = BrironexConvert.ToString(dr["SysDefValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["SysDefKey"]) == "EWBSwilPwd" + FirmCode)
+                    else if (BrironexConvert.ToString(dr["SysDefKey"]) == "EWBSwilPwd" + FirmCode)
                     {
-                        SwilPassword = SwilConvert.ToString(dr["SysDefValue"]);
+                        SwilPassword = BrironexConvert.ToString(dr["SysDefValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["SysDefKey"]) == "EWBSwilUserID" + FirmCode)
+                    else if (BrironexConvert.ToString(dr["SysDefKey"]) == "EWBSwilUserID" + FirmCode)
                     {
-                        SwilUserID = SwilConvert.ToString(dr["SysDefValue"]);
+                        SwilUserID = BrironexConvert.ToString(dr["SysDefValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["SysDefKey"]) == "EWBPath" + FirmCode)
+                    else if (BrironexConvert.ToString(dr["SysDefKey"]) == "EWBPath" + FirmCode)
                     {
-                        Path = SwilConvert.ToString(dr["SysDefValue"]);
+                        Path = BrironexConvert.ToString(dr["SysDefValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["SysDefKey"]) == "EWBIsCMS" + FirmCode)
+                    else if (BrironexConvert.ToString(dr["SysDefKey"]) == "EWBIsCMS" + FirmCode)
                     {
-                        IsCMS = SwilConvert.ToBoolean(dr["SysDefValue"]);
+                        IsCMS = BrironexConvert.ToBoolean(dr["SysDefValue"]);
                     }
                 }
             }
@@ -136,49 +136,49 @@ namespace BL.GST
                 // The e-invoice set adds a password and its validity and effective dates.
                 foreach (DataRow dr in dsAll.Tables[0].Rows)
                 {
-                    if (SwilConvert.ToString(dr["SysDefKey"]) == "CMSEEmailID"+FirmCode)
+                    if (BrironexConvert.ToString(dr["SysDefKey"]) == "CMSEEmailID"+FirmCode)
                     {
-                        CMSUserID = SwilConvert.ToString(dr["SysDefValue"]);
+                        CMSUserID = BrironexConvert.ToString(dr["SysDefValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["SysDefKey"]) == "CMSEPwd" + FirmCode)
+                    else if (BrironexConvert.ToString(dr["SysDefKey"]) == "CMSEPwd" + FirmCode)
                     {
-                        CMSpassword = SwilConvert.ToString(dr["SysDefValue"]);
+                        CMSpassword = BrironexConvert.ToString(dr["SysDefValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["SysDefKey"]) == "EIBEmailID" + FirmCode)
+                    else if (BrironexConvert.ToString(dr["SysDefKey"]) == "EIBEmailID" + FirmCode)
                     {
-                        EwayUserID = SwilConvert.ToString(dr["SysDefValue"]);
+                        EwayUserID = BrironexConvert.ToString(dr["SysDefValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["SysDefKey"]) == "EIBPwd" + FirmCode)
+                    else if (BrironexConvert.ToString(dr["SysDefKey"]) == "EIBPwd" + FirmCode)
                     {
-                        EwayPassword = SwilConvert.ToString(dr["SysDefValue"]);
+                        EwayPassword = BrironexConvert.ToString(dr["SysDefValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["SysDefKey"]) == "CMSEInvPwd" + FirmCode)
+                    else if (BrironexConvert.ToString(dr["SysDefKey"]) == "CMSEInvPwd" + FirmCode)
                     {
-                        CMSEInvPwd = SwilConvert.ToString(dr["SysDefValue"]);
+                        CMSEInvPwd = BrironexConvert.ToString(dr["SysDefValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["SysDefKey"]) == "CMSEInvValidTill" + FirmCode)
+                    else if (BrironexConvert.ToString(dr["SysDefKey"]) == "CMSEInvValidTill" + FirmCode)
                     {
-                        CMSEInvValidTill = SwilConvert.ToDateTime(dr["SysDefValue"]);
+                        CMSEInvValidTill = BrironexConvert.ToDateTime(dr["SysDefValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["SysDefKey"]) == "CMSEInvEffDate" + FirmCode)
+                    else if (BrironexConvert.ToString(dr["SysDefKey"]) == "CMSEInvEffDate" + FirmCode)
                     {
-                        CMSEInvEffDate = SwilConvert.ToDateTime(dr["SysDefValue"]);
+                        CMSEInvEffDate = BrironexConvert.ToDateTime(dr["SysDefValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["SysDefKey"]) == "EIBSwilPwd" + FirmCode)
+                    else if (BrironexConvert.ToString(dr["SysDefKey"]) == "EIBSwilPwd" + FirmCode)
                     {
-                        SwilPassword = SwilConvert.ToString(dr["SysDefValue"]);
+                        SwilPassword = BrironexConvert.ToString(dr["SysDefValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["SysDefKey"]) == "EIBSwilUserID" + FirmCode)
+                    else if (BrironexConvert.ToString(dr["SysDefKey"]) == "EIBSwilUserID" + FirmCode)
                     {
-                        SwilUserID = SwilConvert.ToString(dr["SysDefValue"]);
+                        SwilUserID = BrironexConvert.ToString(dr["SysDefValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["SysDefKey"]) == "EIBPath" + FirmCode)
+                    else if (BrironexConvert.ToString(dr["SysDefKey"]) == "EIBPath" + FirmCode)
                     {
-                        Path = SwilConvert.ToString(dr["SysDefValue"]);
+                        Path = BrironexConvert.ToString(dr["SysDefValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["SysDefKey"]) == "EIBIsCMS" + FirmCode)
+                    else if (BrironexConvert.ToString(dr["SysDefKey"]) == "EIBIsCMS" + FirmCode)
                     {
-                        IsCMS = SwilConvert.ToBoolean(dr["SysDefValue"]);
+                        IsCMS = BrironexConvert.ToBoolean(dr["SysDefValue"]);
                     }
                 }
             }

@@ -1,7 +1,7 @@
 using BL.Main;
 using BL.Reports;
 using GeneralClass;
-using SwilDataControls;
+using BrironexDataControls;
 using SystemClass;
 using System;
 using System.Data;
@@ -84,20 +84,20 @@ namespace BL.GST
                 ErrorMessage.AppendLine("Invalid GSTIN/UIN of Recipient" + dr["GSTNo"].ToString() + "(" + dr["TranDesc"].ToString() + " " + dr["BillNo"].ToString() + ")");
             }
             // CGST and SGST must be equal amounts whenever either rate is set.
-            if (SwilConvert.ToDecimal(dr["CGSTRate"]) + SwilConvert.ToDecimal(dr["SGSTRate"]) > 0)
+            if (BrironexConvert.ToDecimal(dr["CGSTRate"]) + BrironexConvert.ToDecimal(dr["SGSTRate"]) > 0)
             {
-                if (SwilConvert.ToDecimal(dr["CGSTAmt"]) != SwilConvert.ToDecimal(dr["SGSTAmt"]))
+                if (BrironexConvert.ToDecimal(dr["CGSTAmt"]) != BrironexConvert.ToDecimal(dr["SGSTAmt"]))
                 {
                     ErrorMessage.AppendLine("Invalid SGST/CGST Amount (" + dr["TranDesc"].ToString() + " " + dr["BillNo"].ToString() + " Tax Code " +
                     dr["TaxCode"]?.ToString() + " Taxable Amount " + dr["TaxableAmt"]?.ToString() + " SGST Amount " + dr["SGSTAmt"]?.ToString() + " CGST Amount " + dr["CGSTAmt"]?.ToString() + ")");
                 }
             }
-            if (SwilConvert.ToDecimal(dr["IGSTRate"]) + SwilConvert.ToDecimal(dr["CGSTRate"]) + SwilConvert.ToDecimal(dr["SGSTRate"]) > 0)
+            if (BrironexConvert.ToDecimal(dr["IGSTRate"]) + BrironexConvert.ToDecimal(dr["CGSTRate"]) + BrironexConvert.ToDecimal(dr["SGSTRate"]) > 0)
             {
-                decimal TaxAmt = SwilConvert.ToDecimal(dr["IGSTAmt"]) + SwilConvert.ToDecimal(dr["CGSTAmt"]) + SwilConvert.ToDecimal(dr["SGSTAmt"]);
+                decimal TaxAmt = BrironexConvert.ToDecimal(dr["IGSTAmt"]) + BrironexConvert.ToDecimal(dr["CGSTAmt"]) + BrironexConvert.ToDecimal(dr["SGSTAmt"]);
                 // Expected tax = taxable × total rate / 100, e.g. 1000 at 9 + 9 gives 180; up to
                 // 0.50 difference is allowed for rounding.
-                decimal CTaxAmt = (SwilConvert.ToDecimal(dr["TaxableAmt"]) * (SwilConvert.ToDecimal(dr["IGSTRate"]) + SwilConvert.ToDecimal(dr["CGSTRate"]) + SwilConvert.ToDecimal(dr["SGSTRate"]))) / 100;
+                decimal CTaxAmt = (BrironexConvert.ToDecimal(dr["TaxableAmt"]) * (BrironexConvert.ToDecimal(dr["IGSTRate"]) + BrironexConvert.ToDecimal(dr["CGSTRate"]) + BrironexConvert.ToDecimal(dr["SGSTRate"]))) / 100;
                 if (Math.Abs(TaxAmt - CTaxAmt) > 0.50m)
                 {
                     ErrorMessage.AppendLine("Invalid Tax Amount " + dr["TaxCode"]?.ToString() + "(" + dr["TranDesc"].ToString() + " " + dr["BillNo"].ToString() + " Taxable Amount " + dr["TaxableAmt"]?.ToString() + " Tax Amount " + TaxAmt.ToString() + " Calculated Tax Amount " + CTaxAmt.ToString() + ")");
@@ -114,9 +114,9 @@ namespace BL.GST
             }
             // Codes no longer than HSNWidthInGSTR must have an even length, e.g. 5 digits is
             // flagged and 4 or 6 pass.
-            if (SwilConvert.ToString(dr["HSNCODE"]).Length > 0 && SwilConvert.ToString(dr["HSNCODE"]).Length <= objSystemDef.HSNWidthInGSTR && (SwilConvert.ToString(dr["HSNCODE"]).Length % 2) > 0)
+            if (BrironexConvert.ToString(dr["HSNCODE"]).Length > 0 && BrironexConvert.ToString(dr["HSNCODE"]).Length <= objSystemDef.HSNWidthInGSTR && (BrironexConvert.ToString(dr["HSNCODE"]).Length % 2) > 0)
             {
-                ErrorMessage.AppendLine("HSN Length Not Valid:HSNCode: " + SwilConvert.ToString(dr["HSNCODE"]) + " HSN Length : " + SwilConvert.ToString(dr["HSNCODE"]).Length.ToString() +
+                ErrorMessage.AppendLine("HSN Length Not Valid:HSNCode: " + BrironexConvert.ToString(dr["HSNCODE"]) + " HSN Length : " + BrironexConvert.ToString(dr["HSNCODE"]).Length.ToString() +
                                         " Please Check HSN Code in Master.");
             }
         }

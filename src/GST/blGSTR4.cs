@@ -122,28 +122,28 @@ namespace BL.GST
                 // The portal JSON expects dates as dd-MM-yyyy. The workbook uses a month
                 // abbreviation for readability, so the date text differs between the two outputs.
                 if (ExportType == "JSON")
-                    InvDate = GeneralClass.SwilConvert.ToDateTime(drow["RefDate"]).ToString("dd-MM-yyyy");
+                    InvDate = GeneralClass.BrironexConvert.ToDateTime(drow["RefDate"]).ToString("dd-MM-yyyy");
                 else
-                    InvDate = GeneralClass.SwilConvert.ToDateTime(drow["RefDate"]).ToString("dd-MMM-yyyy");
+                    InvDate = GeneralClass.BrironexConvert.ToDateTime(drow["RefDate"]).ToString("dd-MMM-yyyy");
 
                 // The combined rate is IGST + CGST + SGST. For example, 9 + 9 gives 18, and an
                 // interstate 18 gives 18. Rows whose combined rate is zero go into neither the b2b
                 // nor the b2bur table. PartyGSTType "R" marks a registered supplier.
-                if ((GeneralClass.SwilConvert.ToString(drow["PartyGSTType"]) == "R") && (GeneralClass.SwilConvert.ToDecimal(drow["IGSTRate"]) + GeneralClass.SwilConvert.ToDecimal(drow["CGSTRate"]) + GeneralClass.SwilConvert.ToDecimal(drow["SGSTRate"]) > 0))
+                if ((GeneralClass.BrironexConvert.ToString(drow["PartyGSTType"]) == "R") && (GeneralClass.BrironexConvert.ToDecimal(drow["IGSTRate"]) + GeneralClass.BrironexConvert.ToDecimal(drow["CGSTRate"]) + GeneralClass.BrironexConvert.ToDecimal(drow["SGSTRate"]) > 0))
                 {
                     // Registered purchases are merged per supplier GSTIN, invoice number and
                     // combined rate. The invoice number has its quotes doubled so it is safe
                     // inside the DataTable filter expression.
-                    DataRow[] Rows = TableF4b2b.Select("GSTNo='" + drow["GSTNo"]?.ToString() + "' And InvoiceNo='" + drow["RefNo"].ToString().Replace("'", "''") + "' And TaxRate=" + (GeneralClass.SwilConvert.ToDecimal(drow["IGSTRate"]) + GeneralClass.SwilConvert.ToDecimal(drow["CGSTRate"]) + GeneralClass.SwilConvert.ToDecimal(drow["SGSTRate"])).ToString());
+                    DataRow[] Rows = TableF4b2b.Select("GSTNo='" + drow["GSTNo"]?.ToString() + "' And InvoiceNo='" + drow["RefNo"].ToString().Replace("'", "''") + "' And TaxRate=" + (GeneralClass.BrironexConvert.ToDecimal(drow["IGSTRate"]) + GeneralClass.BrironexConvert.ToDecimal(drow["CGSTRate"]) + GeneralClass.BrironexConvert.ToDecimal(drow["SGSTRate"])).ToString());
                     if (Rows.Length != 0)
                     {
                         // For a matching key only the amounts are added. Invoice value, date and
                         // place of supply stay as they were on the first row seen for that key.
-                        Rows[0]["TaxableAmt"] = GeneralClass.SwilConvert.ToDecimal(Rows[0]["TaxableAmt"]) + GeneralClass.SwilConvert.ToDecimal(drow["TaxableAmt"]);
-                        Rows[0]["IGSTAmt"] = GeneralClass.SwilConvert.ToDecimal(Rows[0]["IGSTAmt"]) + GeneralClass.SwilConvert.ToDecimal(drow["IGSTAmt"]);
-                        Rows[0]["CGSTAmt"] = GeneralClass.SwilConvert.ToDecimal(Rows[0]["CGSTAmt"]) + GeneralClass.SwilConvert.ToDecimal(drow["CGSTAmt"]);
-                        Rows[0]["SGSTAmt"] = GeneralClass.SwilConvert.ToDecimal(Rows[0]["SGSTAmt"]) + GeneralClass.SwilConvert.ToDecimal(drow["SGSTAmt"]);
-                        Rows[0]["CessAmount"] = GeneralClass.SwilConvert.ToDecimal(Rows[0]["CessAmount"]) + GeneralClass.SwilConvert.ToDecimal(drow["CessAmt"]);
+                        Rows[0]["TaxableAmt"] = GeneralClass.BrironexConvert.ToDecimal(Rows[0]["TaxableAmt"]) + GeneralClass.BrironexConvert.ToDecimal(drow["TaxableAmt"]);
+                        Rows[0]["IGSTAmt"] = GeneralClass.BrironexConvert.ToDecimal(Rows[0]["IGSTAmt"]) + GeneralClass.BrironexConvert.ToDecimal(drow["IGSTAmt"]);
+                        Rows[0]["CGSTAmt"] = GeneralClass.BrironexConvert.ToDecimal(Rows[0]["CGSTAmt"]) + GeneralClass.BrironexConvert.ToDecimal(drow["CGSTAmt"]);
+                        Rows[0]["SGSTAmt"] = GeneralClass.BrironexConvert.ToDecimal(Rows[0]["SGSTAmt"]) + GeneralClass.BrironexConvert.ToDecimal(drow["SGSTAmt"]);
+                        Rows[0]["CessAmount"] = GeneralClass.BrironexConvert.ToDecimal(Rows[0]["CessAmount"]) + GeneralClass.BrironexConvert.ToDecimal(drow["CessAmt"]);
                     }
                     else
                     {
@@ -155,7 +155,7 @@ namespace BL.GST
                         // this rate. So each rate row of one invoice repeats the same value.
                         dRow["InvoiceValue"] = drow["BillAmt"];
                         dRow["InvoiceType"] = "Regular";
-                        dRow["TaxRate"] = GeneralClass.SwilConvert.ToDecimal(drow["IGSTRate"]) + GeneralClass.SwilConvert.ToDecimal(drow["CGSTRate"]) + GeneralClass.SwilConvert.ToDecimal(drow["SGSTRate"]);
+                        dRow["TaxRate"] = GeneralClass.BrironexConvert.ToDecimal(drow["IGSTRate"]) + GeneralClass.BrironexConvert.ToDecimal(drow["CGSTRate"]) + GeneralClass.BrironexConvert.ToDecimal(drow["SGSTRate"]);
                         dRow["TaxableAmt"] = drow["TaxableAmt"];
                         dRow["IGSTAmt"] = drow["IGSTAmt"];
                         dRow["CGSTAmt"] = drow["CGSTAmt"];
@@ -169,19 +169,19 @@ namespace BL.GST
                     }
 
                 }
-                else if ((GeneralClass.SwilConvert.ToString(drow["PartyGSTType"]) != "R") && (GeneralClass.SwilConvert.ToDecimal(drow["IGSTRate"]) + GeneralClass.SwilConvert.ToDecimal(drow["CGSTRate"]) + GeneralClass.SwilConvert.ToDecimal(drow["SGSTRate"]) > 0))
+                else if ((GeneralClass.BrironexConvert.ToString(drow["PartyGSTType"]) != "R") && (GeneralClass.BrironexConvert.ToDecimal(drow["IGSTRate"]) + GeneralClass.BrironexConvert.ToDecimal(drow["CGSTRate"]) + GeneralClass.BrironexConvert.ToDecimal(drow["SGSTRate"]) > 0))
                 {
                     // Unregistered purchases are merged by invoice number and rate only. Two
                     // unregistered suppliers using the same invoice number at the same rate are
                     // therefore combined into one row.
-                    DataRow[] Rows = TableF4b2bur.Select("InvoiceNo='" + drow["RefNo"].ToString().Replace("'", "''") + "'" + " And TaxRate=" + (GeneralClass.SwilConvert.ToDecimal(drow["IGSTRate"]) + GeneralClass.SwilConvert.ToDecimal(drow["CGSTRate"]) + GeneralClass.SwilConvert.ToDecimal(drow["SGSTRate"])).ToString());
+                    DataRow[] Rows = TableF4b2bur.Select("InvoiceNo='" + drow["RefNo"].ToString().Replace("'", "''") + "'" + " And TaxRate=" + (GeneralClass.BrironexConvert.ToDecimal(drow["IGSTRate"]) + GeneralClass.BrironexConvert.ToDecimal(drow["CGSTRate"]) + GeneralClass.BrironexConvert.ToDecimal(drow["SGSTRate"])).ToString());
                     if (Rows.Length != 0)
                     {
-                        Rows[0]["TaxableAmt"] = GeneralClass.SwilConvert.ToDecimal(Rows[0]["TaxableAmt"]) + GeneralClass.SwilConvert.ToDecimal(drow["TaxableAmt"]);
-                        Rows[0]["IGSTAmt"] = GeneralClass.SwilConvert.ToDecimal(Rows[0]["IGSTAmt"]) + GeneralClass.SwilConvert.ToDecimal(drow["IGSTAmt"]);
-                        Rows[0]["CGSTAmt"] = GeneralClass.SwilConvert.ToDecimal(Rows[0]["CGSTAmt"]) + GeneralClass.SwilConvert.ToDecimal(drow["CGSTAmt"]);
-                        Rows[0]["SGSTAmt"] = GeneralClass.SwilConvert.ToDecimal(Rows[0]["SGSTAmt"]) + GeneralClass.SwilConvert.ToDecimal(drow["SGSTAmt"]);
-                        Rows[0]["CessAmount"] = GeneralClass.SwilConvert.ToDecimal(Rows[0]["CessAmount"]) + GeneralClass.SwilConvert.ToDecimal(drow["CessAmt"]);
+                        Rows[0]["TaxableAmt"] = GeneralClass.BrironexConvert.ToDecimal(Rows[0]["TaxableAmt"]) + GeneralClass.BrironexConvert.ToDecimal(drow["TaxableAmt"]);
+                        Rows[0]["IGSTAmt"] = GeneralClass.BrironexConvert.ToDecimal(Rows[0]["IGSTAmt"]) + GeneralClass.BrironexConvert.ToDecimal(drow["IGSTAmt"]);
+                        Rows[0]["CGSTAmt"] = GeneralClass.BrironexConvert.ToDecimal(Rows[0]["CGSTAmt"]) + GeneralClass.BrironexConvert.ToDecimal(drow["CGSTAmt"]);
+                        Rows[0]["SGSTAmt"] = GeneralClass.BrironexConvert.ToDecimal(Rows[0]["SGSTAmt"]) + GeneralClass.BrironexConvert.ToDecimal(drow["SGSTAmt"]);
+                        Rows[0]["CessAmount"] = GeneralClass.BrironexConvert.ToDecimal(Rows[0]["CessAmount"]) + GeneralClass.BrironexConvert.ToDecimal(drow["CessAmt"]);
                     }
                     else
                     {
@@ -190,7 +190,7 @@ namespace BL.GST
                         dRow["InvoiceNo"] = drow["RefNo"].ToString();
                         dRow["InvoiceDate"] = InvDate;
                         dRow["InvoiceValue"] = drow["BillAmt"];
-                        dRow["TaxRate"] = GeneralClass.SwilConvert.ToDecimal(drow["IGSTRate"]) + GeneralClass.SwilConvert.ToDecimal(drow["CGSTRate"]) + GeneralClass.SwilConvert.ToDecimal(drow["SGSTRate"]);
+                        dRow["TaxRate"] = GeneralClass.BrironexConvert.ToDecimal(drow["IGSTRate"]) + GeneralClass.BrironexConvert.ToDecimal(drow["CGSTRate"]) + GeneralClass.BrironexConvert.ToDecimal(drow["SGSTRate"]);
                         dRow["TaxableAmt"] = drow["TaxableAmt"];
                         dRow["IGSTAmt"] = drow["IGSTAmt"];
                         dRow["CGSTAmt"] = drow["CGSTAmt"];
@@ -220,31 +220,31 @@ namespace BL.GST
                 // RefInvDatePur, and the note's own date comes from RefDate.
                 if (ExportType == "JSON")
                 {
-                    InvDate = GeneralClass.SwilConvert.ToDateTime(drow["RefInvDatePur"]).ToString("dd-MM-yyyy");
-                    NoteDate = GeneralClass.SwilConvert.ToDateTime(drow["RefDate"]).ToString("dd-MM-yyyy");
+                    InvDate = GeneralClass.BrironexConvert.ToDateTime(drow["RefInvDatePur"]).ToString("dd-MM-yyyy");
+                    NoteDate = GeneralClass.BrironexConvert.ToDateTime(drow["RefDate"]).ToString("dd-MM-yyyy");
                 }
                 else
                 {
-                    InvDate = GeneralClass.SwilConvert.ToDateTime(drow["RefInvDatePur"]).ToString("dd-MMM-yyyy");
-                    NoteDate = GeneralClass.SwilConvert.ToDateTime(drow["RefDate"]).ToString("dd-MMM-yyyy");
+                    InvDate = GeneralClass.BrironexConvert.ToDateTime(drow["RefInvDatePur"]).ToString("dd-MMM-yyyy");
+                    NoteDate = GeneralClass.BrironexConvert.ToDateTime(drow["RefDate"]).ToString("dd-MMM-yyyy");
                 }
 
                 // Debit notes are not split by supplier registration here. Every note with a
                 // non-zero combined rate is kept, and its PartyGSTType is stored for the later
                 // JSON split.
-                if ((GeneralClass.SwilConvert.ToDecimal(drow["IGSTRate"]) + GeneralClass.SwilConvert.ToDecimal(drow["CGSTRate"]) + GeneralClass.SwilConvert.ToDecimal(drow["SGSTRate"]) > 0))
+                if ((GeneralClass.BrironexConvert.ToDecimal(drow["IGSTRate"]) + GeneralClass.BrironexConvert.ToDecimal(drow["CGSTRate"]) + GeneralClass.BrironexConvert.ToDecimal(drow["SGSTRate"]) > 0))
                 {
                     // A note is identified by its "TranAlias-BillNo" number plus the original
                     // invoice number and the rate. Rate lines of the same note with the same key
                     // are summed into one row.
-                    DataRow[] Rows = TableF4cdn.Select("NoteNo='" + drow["TranAlias"].ToString() + "-" + drow["BillNo"].ToString() + "' And InvoiceNo='" + drow["RefInvNoPur"].ToString().Replace("'", "''") + "' And TaxRate=" + (GeneralClass.SwilConvert.ToDecimal(drow["IGSTRate"]) + GeneralClass.SwilConvert.ToDecimal(drow["CGSTRate"]) + GeneralClass.SwilConvert.ToDecimal(drow["SGSTRate"])).ToString());
+                    DataRow[] Rows = TableF4cdn.Select("NoteNo='" + drow["TranAlias"].ToString() + "-" + drow["BillNo"].ToString() + "' And InvoiceNo='" + drow["RefInvNoPur"].ToString().Replace("'", "''") + "' And TaxRate=" + (GeneralClass.BrironexConvert.ToDecimal(drow["IGSTRate"]) + GeneralClass.BrironexConvert.ToDecimal(drow["CGSTRate"]) + GeneralClass.BrironexConvert.ToDecimal(drow["SGSTRate"])).ToString());
                     if (Rows.Length != 0)
                     {
-                        Rows[0]["TaxableAmt"] = GeneralClass.SwilConvert.ToDecimal(Rows[0]["TaxableAmt"]) + GeneralClass.SwilConvert.ToDecimal(drow["TaxableAmt"]);
-                        Rows[0]["IGSTAmt"] = GeneralClass.SwilConvert.ToDecimal(Rows[0]["IGSTAmt"]) + GeneralClass.SwilConvert.ToDecimal(drow["IGSTAmt"]);
-                        Rows[0]["CGSTAmt"] = GeneralClass.SwilConvert.ToDecimal(Rows[0]["CGSTAmt"]) + GeneralClass.SwilConvert.ToDecimal(drow["CGSTAmt"]);
-                        Rows[0]["SGSTAmt"] = GeneralClass.SwilConvert.ToDecimal(Rows[0]["SGSTAmt"]) + GeneralClass.SwilConvert.ToDecimal(drow["SGSTAmt"]);
-                        Rows[0]["CessAmount"] = GeneralClass.SwilConvert.ToDecimal(Rows[0]["CessAmount"]) + GeneralClass.SwilConvert.ToDecimal(drow["CessAmt"]);
+                        Rows[0]["TaxableAmt"] = GeneralClass.BrironexConvert.ToDecimal(Rows[0]["TaxableAmt"]) + GeneralClass.BrironexConvert.ToDecimal(drow["TaxableAmt"]);
+                        Rows[0]["IGSTAmt"] = GeneralClass.BrironexConvert.ToDecimal(Rows[0]["IGSTAmt"]) + GeneralClass.BrironexConvert.ToDecimal(drow["IGSTAmt"]);
+                        Rows[0]["CGSTAmt"] = GeneralClass.BrironexConvert.ToDecimal(Rows[0]["CGSTAmt"]) + GeneralClass.BrironexConvert.ToDecimal(drow["CGSTAmt"]);
+                        Rows[0]["SGSTAmt"] = GeneralClass.BrironexConvert.ToDecimal(Rows[0]["SGSTAmt"]) + GeneralClass.BrironexConvert.ToDecimal(drow["SGSTAmt"]);
+                        Rows[0]["CessAmount"] = GeneralClass.BrironexConvert.ToDecimal(Rows[0]["CessAmount"]) + GeneralClass.BrironexConvert.ToDecimal(drow["CessAmt"]);
                     }
                     else
                     {
@@ -256,7 +256,7 @@ namespace BL.GST
                         dRow["NoteNo"] = drow["TranAlias"].ToString() + "-" + drow["BillNo"].ToString();
                         dRow["NoteDate"] = NoteDate;
                         dRow["NoteValue"] = drow["BillAmt"];
-                        dRow["TaxRate"] = GeneralClass.SwilConvert.ToDecimal(drow["IGSTRate"]) + GeneralClass.SwilConvert.ToDecimal(drow["CGSTRate"]) + GeneralClass.SwilConvert.ToDecimal(drow["SGSTRate"]);
+                        dRow["TaxRate"] = GeneralClass.BrironexConvert.ToDecimal(drow["IGSTRate"]) + GeneralClass.BrironexConvert.ToDecimal(drow["CGSTRate"]) + GeneralClass.BrironexConvert.ToDecimal(drow["SGSTRate"]);
                         dRow["TaxableAmt"] = drow["TaxableAmt"];
                         dRow["IGSTAmt"] = drow["IGSTAmt"];
                         dRow["CGSTAmt"] = drow["CGSTAmt"];
@@ -286,14 +286,14 @@ namespace BL.GST
             {
                 // Every sales, debit-note and credit-note row returned adds its BillAmt to the
                 // single turnover figure, whatever the row's own tax type.
-                TableF4Summary.Rows[0]["TaxableAmt"] = GeneralClass.SwilConvert.ToDecimal(TableF4Summary.Rows[0]["TaxableAmt"]) + GeneralClass.SwilConvert.ToDecimal(drow["BillAmt"]);
-                BillAmt = BillAmt + GeneralClass.SwilConvert.ToDecimal(drow["BillAmt"]);
+                TableF4Summary.Rows[0]["TaxableAmt"] = GeneralClass.BrironexConvert.ToDecimal(TableF4Summary.Rows[0]["TaxableAmt"]) + GeneralClass.BrironexConvert.ToDecimal(drow["BillAmt"]);
+                BillAmt = BillAmt + GeneralClass.BrironexConvert.ToDecimal(drow["BillAmt"]);
             }
 
             // Composition tax on the whole turnover is split in equal halves between central and
             // state tax, so each half uses half the rate. For example, turnover 100000 at CompRate
             // 1 gives 100000 * (1 / 2) / 100 = 500 for CGST and 500 for SGST.
-            decimal sumTaxAmt = GeneralClass.SwilConvert.ToDecimal(TableF4Summary.Rows[0]["TaxableAmt"]) * (GeneralClass.SwilConvert.ToDecimal(TableF4Summary.Rows[0]["TaxRate"]) / 2) / 100;
+            decimal sumTaxAmt = GeneralClass.BrironexConvert.ToDecimal(TableF4Summary.Rows[0]["TaxableAmt"]) * (GeneralClass.BrironexConvert.ToDecimal(TableF4Summary.Rows[0]["TaxRate"]) / 2) / 100;
             TableF4Summary.Rows[0]["CGSTAmt"] = sumTaxAmt;
             TableF4Summary.Rows[0]["SGSTAmt"] = sumTaxAmt;
             #endregion
@@ -344,7 +344,7 @@ namespace BL.GST
                 DataRow[] dRow0 = TableF4b2b.Select("", "GSTNo ASC,InvoiceNo ASC");
                 foreach (DataRow drow in dRow0)
                 {
-                    pGSTNo = GeneralClass.SwilConvert.ToString(drow["GSTNo"]);
+                    pGSTNo = GeneralClass.BrironexConvert.ToString(drow["GSTNo"]);
                     if (pGSTNo != pGSTNo2)
                     {
                         aObj = new JsonGSTIN4b2b();
@@ -359,18 +359,18 @@ namespace BL.GST
                         pInvNo = "";
                     }
 
-                    pInvNo2 = GeneralClass.SwilConvert.ToString(drow["InvoiceNo"]);
+                    pInvNo2 = GeneralClass.BrironexConvert.ToString(drow["InvoiceNo"]);
                     if (pInvNo != pInvNo2)
                     {
                         rObj = new GSTInv();
                         aObj.inv.Add(rObj);
 
                         rObj.inum = pInvNo2;
-                        rObj.idt = GeneralClass.SwilConvert.ToString(drow["InvoiceDate"]);
+                        rObj.idt = GeneralClass.BrironexConvert.ToString(drow["InvoiceDate"]);
                         // All amounts in the JSON are strings with exactly two decimals. For
                         // example, 1234.5 is written as "1234.50".
-                        rObj.val = GeneralClass.SwilConvert.ToDecimal(drow["InvoiceValue"]).ToString("0.00");
-                        rObj.pos = GeneralClass.SwilConvert.ToString(drow["Pos"]);
+                        rObj.val = GeneralClass.BrironexConvert.ToDecimal(drow["InvoiceValue"]).ToString("0.00");
+                        rObj.pos = GeneralClass.BrironexConvert.ToString(drow["Pos"]);
                         rObj.rchrg = "N";
                         rObj.inv_typ = "R";
                         rObj.itms = new List<GSTInvItem>();
@@ -387,12 +387,12 @@ namespace BL.GST
                     tObj.num = TransRowIndex++;
                     tObj.itm_det = new GSTInvItemDetail();
 
-                    tObj.itm_det.txval = GeneralClass.SwilConvert.ToDecimal(drow["TaxableAmt"]).ToString("0.00");
-                    tObj.itm_det.rt = GeneralClass.SwilConvert.ToDecimal(drow["TaxRate"]).ToString("0.00");
-                    tObj.itm_det.iamt = GeneralClass.SwilConvert.ToDecimal(drow["IGSTAmt"]).ToString("0.00");
-                    tObj.itm_det.camt = GeneralClass.SwilConvert.ToDecimal(drow["CGSTAmt"]).ToString("0.00");
-                    tObj.itm_det.samt = GeneralClass.SwilConvert.ToDecimal(drow["SGSTAmt"]).ToString("0.00");
-                    tObj.itm_det.csamt = GeneralClass.SwilConvert.ToDecimal(drow["CessAmount"]).ToString("0.00");
+                    tObj.itm_det.txval = GeneralClass.BrironexConvert.ToDecimal(drow["TaxableAmt"]).ToString("0.00");
+                    tObj.itm_det.rt = GeneralClass.BrironexConvert.ToDecimal(drow["TaxRate"]).ToString("0.00");
+                    tObj.itm_det.iamt = GeneralClass.BrironexConvert.ToDecimal(drow["IGSTAmt"]).ToString("0.00");
+                    tObj.itm_det.camt = GeneralClass.BrironexConvert.ToDecimal(drow["CGSTAmt"]).ToString("0.00");
+                    tObj.itm_det.samt = GeneralClass.BrironexConvert.ToDecimal(drow["SGSTAmt"]).ToString("0.00");
+                    tObj.itm_det.csamt = GeneralClass.BrironexConvert.ToDecimal(drow["CessAmount"]).ToString("0.00");
                 }
 
                 pGSTNo = "";
@@ -419,16 +419,16 @@ namespace BL.GST
                         pInvNo = "";
                     }
 
-                    pInvNo2 = GeneralClass.SwilConvert.ToString(drow["InvoiceNo"]);
+                    pInvNo2 = GeneralClass.BrironexConvert.ToString(drow["InvoiceNo"]);
                     if (pInvNo != pInvNo2)
                     {
                         rObj1 = new GSTInvB2BUR();
                         bObj.inv.Add(rObj1);
 
                         rObj1.inum = pInvNo2;
-                        rObj1.idt = GeneralClass.SwilConvert.ToString(drow["InvoiceDate"]);
-                        rObj1.val = GeneralClass.SwilConvert.ToDecimal(drow["InvoiceValue"]).ToString("0.00");
-                        rObj1.pos = GeneralClass.SwilConvert.ToString(drow["Pos"]);
+                        rObj1.idt = GeneralClass.BrironexConvert.ToString(drow["InvoiceDate"]);
+                        rObj1.val = GeneralClass.BrironexConvert.ToDecimal(drow["InvoiceValue"]).ToString("0.00");
+                        rObj1.pos = GeneralClass.BrironexConvert.ToString(drow["Pos"]);
                         rObj1.sply_ty = "INTER";
                         rObj1.itms = new List<GSTInvItem>();
 
@@ -442,12 +442,12 @@ namespace BL.GST
                     tObj.num = TransRowIndex++;
                     tObj.itm_det = new GSTInvItemDetail();
 
-                    tObj.itm_det.txval = GeneralClass.SwilConvert.ToDecimal(drow["TaxableAmt"]).ToString("0.00");
-                    tObj.itm_det.rt = GeneralClass.SwilConvert.ToDecimal(drow["TaxRate"]).ToString("0.00");
-                    tObj.itm_det.iamt = GeneralClass.SwilConvert.ToDecimal(drow["IGSTAmt"]).ToString("0.00");
-                    tObj.itm_det.camt = GeneralClass.SwilConvert.ToDecimal(drow["CGSTAmt"]).ToString("0.00");
-                    tObj.itm_det.samt = GeneralClass.SwilConvert.ToDecimal(drow["SGSTAmt"]).ToString("0.00");
-                    tObj.itm_det.csamt = GeneralClass.SwilConvert.ToDecimal(drow["CessAmount"]).ToString("0.00");
+                    tObj.itm_det.txval = GeneralClass.BrironexConvert.ToDecimal(drow["TaxableAmt"]).ToString("0.00");
+                    tObj.itm_det.rt = GeneralClass.BrironexConvert.ToDecimal(drow["TaxRate"]).ToString("0.00");
+                    tObj.itm_det.iamt = GeneralClass.BrironexConvert.ToDecimal(drow["IGSTAmt"]).ToString("0.00");
+                    tObj.itm_det.camt = GeneralClass.BrironexConvert.ToDecimal(drow["CGSTAmt"]).ToString("0.00");
+                    tObj.itm_det.samt = GeneralClass.BrironexConvert.ToDecimal(drow["SGSTAmt"]).ToString("0.00");
+                    tObj.itm_det.csamt = GeneralClass.BrironexConvert.ToDecimal(drow["CessAmount"]).ToString("0.00");
                 }
 
                 pGSTNo = "";
@@ -463,7 +463,7 @@ namespace BL.GST
                 DataRow[] dRow2 = TableF4cdn.Select("PartyGSTType='R'", "RGSTNo ASC, NoteNo ASC");
                 foreach (DataRow drow in dRow2)
                 {
-                    pGSTNo = GeneralClass.SwilConvert.ToString(drow["RGSTNo"]);
+                    pGSTNo = GeneralClass.BrironexConvert.ToString(drow["RGSTNo"]);
                     if (pGSTNo != pGSTNo2)
                     {
                         cObj = new JsonGSTIN4cdnr();
@@ -475,21 +475,21 @@ namespace BL.GST
                         pInvNo = "";
                     }
 
-                    pInvNo2 = GeneralClass.SwilConvert.ToString(drow["NoteNo"]);
+                    pInvNo2 = GeneralClass.BrironexConvert.ToString(drow["NoteNo"]);
                     if (pInvNo != pInvNo2)
                     {
                         rObj2 = new GSTnt();
                         cObj.nt.Add(rObj2);
 
-                        rObj2.nt_num = GeneralClass.SwilConvert.ToString(drow["InvoiceNo"]);
-                        rObj2.nt_dt = GeneralClass.SwilConvert.ToString(drow["InvoiceDate"]);
+                        rObj2.nt_num = GeneralClass.BrironexConvert.ToString(drow["InvoiceNo"]);
+                        rObj2.nt_dt = GeneralClass.BrironexConvert.ToString(drow["InvoiceDate"]);
                         rObj2.inum = pInvNo2;
-                        rObj2.idt = GeneralClass.SwilConvert.ToString(drow["NoteDate"]);
+                        rObj2.idt = GeneralClass.BrironexConvert.ToString(drow["NoteDate"]);
                         rObj2.p_gst = "Y";
                         rObj2.ntty = "C";
                         rObj2.sply_ty = "INTRA";
                         rObj2.rchrg = "N";
-                        rObj2.val = GeneralClass.SwilConvert.ToDecimal(drow["NoteValue"]).ToString("0.00");
+                        rObj2.val = GeneralClass.BrironexConvert.ToDecimal(drow["NoteValue"]).ToString("0.00");
                         rObj2.itms = new List<GSTInvItem>();
 
                         TransRowIndex = 1;
@@ -502,12 +502,12 @@ namespace BL.GST
                     tObj.num = TransRowIndex++;
                     tObj.itm_det = new GSTInvItemDetail();
 
-                    tObj.itm_det.txval = GeneralClass.SwilConvert.ToDecimal(drow["TaxableAmt"]).ToString("0.00");
-                    tObj.itm_det.rt = GeneralClass.SwilConvert.ToDecimal(drow["TaxRate"]).ToString("0.00");
-                    tObj.itm_det.iamt = GeneralClass.SwilConvert.ToDecimal(drow["IGSTAmt"]).ToString("0.00");
-                    tObj.itm_det.camt = GeneralClass.SwilConvert.ToDecimal(drow["CGSTAmt"]).ToString("0.00");
-                    tObj.itm_det.samt = GeneralClass.SwilConvert.ToDecimal(drow["SGSTAmt"]).ToString("0.00");
-                    tObj.itm_det.csamt = GeneralClass.SwilConvert.ToDecimal(drow["CessAmount"]).ToString("0.00");
+                    tObj.itm_det.txval = GeneralClass.BrironexConvert.ToDecimal(drow["TaxableAmt"]).ToString("0.00");
+                    tObj.itm_det.rt = GeneralClass.BrironexConvert.ToDecimal(drow["TaxRate"]).ToString("0.00");
+                    tObj.itm_det.iamt = GeneralClass.BrironexConvert.ToDecimal(drow["IGSTAmt"]).ToString("0.00");
+                    tObj.itm_det.camt = GeneralClass.BrironexConvert.ToDecimal(drow["CGSTAmt"]).ToString("0.00");
+                    tObj.itm_det.samt = GeneralClass.BrironexConvert.ToDecimal(drow["SGSTAmt"]).ToString("0.00");
+                    tObj.itm_det.csamt = GeneralClass.BrironexConvert.ToDecimal(drow["CessAmount"]).ToString("0.00");
                 }
 
                 pGSTNo = "1";
@@ -521,20 +521,20 @@ namespace BL.GST
                 DataRow[] dRow3 = TableF4cdn.Select("PartyGSTType<>'R'", "NoteNo ASC");
                 foreach (DataRow drow in dRow3)
                 {
-                    pInvNo2 = GeneralClass.SwilConvert.ToString(drow["NoteNo"]);
+                    pInvNo2 = GeneralClass.BrironexConvert.ToString(drow["NoteNo"]);
                     if (pInvNo != pInvNo2)
                     {
                         dObj = new JsonGSTIN4cdnur();
 
-                        dObj.nt_num = GeneralClass.SwilConvert.ToString(drow["InvoiceNo"]);
-                        dObj.nt_dt = GeneralClass.SwilConvert.ToString(drow["InvoiceDate"]);
+                        dObj.nt_num = GeneralClass.BrironexConvert.ToString(drow["InvoiceNo"]);
+                        dObj.nt_dt = GeneralClass.BrironexConvert.ToString(drow["InvoiceDate"]);
                         dObj.inum = pInvNo2;
-                        dObj.idt = GeneralClass.SwilConvert.ToString(drow["NoteDate"]);
+                        dObj.idt = GeneralClass.BrironexConvert.ToString(drow["NoteDate"]);
                         dObj.p_gst = "N";
                         dObj.ntty = "C";
                         dObj.sply_ty = "INTRA";
                         dObj.typ = "B2BUR";
-                        dObj.val = GeneralClass.SwilConvert.ToDecimal(drow["NoteValue"]).ToString("0.00");
+                        dObj.val = GeneralClass.BrironexConvert.ToDecimal(drow["NoteValue"]).ToString("0.00");
                         dObj.itms = new List<GSTInvItem>();
 
                         TransRowIndex = 1;
@@ -548,20 +548,20 @@ namespace BL.GST
                     tObj.num = TransRowIndex++;
                     tObj.itm_det = new GSTInvItemDetail();
 
-                    tObj.itm_det.txval = GeneralClass.SwilConvert.ToDecimal(drow["TaxableAmt"]).ToString("0.00");
-                    tObj.itm_det.rt = GeneralClass.SwilConvert.ToDecimal(drow["TaxRate"]).ToString("0.00");
-                    tObj.itm_det.iamt = GeneralClass.SwilConvert.ToDecimal(drow["IGSTAmt"]).ToString("0.00");
-                    tObj.itm_det.camt = GeneralClass.SwilConvert.ToDecimal(drow["CGSTAmt"]).ToString("0.00");
-                    tObj.itm_det.samt = GeneralClass.SwilConvert.ToDecimal(drow["SGSTAmt"]).ToString("0.00");
-                    tObj.itm_det.csamt = GeneralClass.SwilConvert.ToDecimal(drow["CessAmount"]).ToString("0.00");
+                    tObj.itm_det.txval = GeneralClass.BrironexConvert.ToDecimal(drow["TaxableAmt"]).ToString("0.00");
+                    tObj.itm_det.rt = GeneralClass.BrironexConvert.ToDecimal(drow["TaxRate"]).ToString("0.00");
+                    tObj.itm_det.iamt = GeneralClass.BrironexConvert.ToDecimal(drow["IGSTAmt"]).ToString("0.00");
+                    tObj.itm_det.camt = GeneralClass.BrironexConvert.ToDecimal(drow["CGSTAmt"]).ToString("0.00");
+                    tObj.itm_det.samt = GeneralClass.BrironexConvert.ToDecimal(drow["SGSTAmt"]).ToString("0.00");
+                    tObj.itm_det.csamt = GeneralClass.BrironexConvert.ToDecimal(drow["CessAmount"]).ToString("0.00");
                 }
 
                 // Table 6 goes out as a single txos entry built from the one summary row.
                 txObj = new JsonGSTtxos();
-                txObj.rt = GeneralClass.SwilConvert.ToDecimal(TableF4Summary.Rows[0]["TaxRate"]).ToString("0.00");
-                txObj.trnovr = GeneralClass.SwilConvert.ToDecimal(TableF4Summary.Rows[0]["TaxableAmt"]).ToString("0.00");
-                txObj.camt = GeneralClass.SwilConvert.ToDecimal(TableF4Summary.Rows[0]["CGSTAmt"]).ToString("0.00");
-                txObj.samt = GeneralClass.SwilConvert.ToDecimal(TableF4Summary.Rows[0]["CGSTAmt"]).ToString("0.00");
+                txObj.rt = GeneralClass.BrironexConvert.ToDecimal(TableF4Summary.Rows[0]["TaxRate"]).ToString("0.00");
+                txObj.trnovr = GeneralClass.BrironexConvert.ToDecimal(TableF4Summary.Rows[0]["TaxableAmt"]).ToString("0.00");
+                txObj.camt = GeneralClass.BrironexConvert.ToDecimal(TableF4Summary.Rows[0]["CGSTAmt"]).ToString("0.00");
+                txObj.samt = GeneralClass.BrironexConvert.ToDecimal(TableF4Summary.Rows[0]["CGSTAmt"]).ToString("0.00");
                 ss.txos.Add(txObj);
 
                 string taxObj = "";
@@ -659,17 +659,17 @@ namespace BL.GST
                 // the query returned them.
                 foreach (DataRow drow in TableF4b2b.Rows)
                 {
-                    objSheet1.writeStr(TransRowIndex, 0, GeneralClass.SwilConvert.ToString(drow["GSTNo"]), objExcel.oLTextBoldWrapBorder);
-                    objSheet1.writeStr(TransRowIndex, 1, GeneralClass.SwilConvert.ToString(drow["InvoiceNo"]), objExcel.oLTextBoldWrapBorder);
-                    objSheet1.writeStr(TransRowIndex, 2, GeneralClass.SwilConvert.ToString(drow["InvoiceDate"]), objExcel.oLTextBoldWrapBorder);
-                    objSheet1.writeNum(TransRowIndex, 3, GeneralClass.SwilConvert.ToDouble(drow["InvoiceValue"]), objExcel.oNumD2Border);
-                    objSheet1.writeNum(TransRowIndex, 4, GeneralClass.SwilConvert.ToDouble(drow["TaxRate"]), objExcel.oNumD2Border);
-                    objSheet1.writeNum(TransRowIndex, 5, GeneralClass.SwilConvert.ToDouble(drow["TaxableAmt"]), objExcel.oNumD2Border);
-                    objSheet1.writeNum(TransRowIndex, 6, GeneralClass.SwilConvert.ToDouble(drow["IGSTAmt"]), objExcel.oNumD2Border);
-                    objSheet1.writeNum(TransRowIndex, 7, GeneralClass.SwilConvert.ToDouble(drow["SGSTAmt"]), objExcel.oNumD2Border);
-                    objSheet1.writeNum(TransRowIndex, 8, GeneralClass.SwilConvert.ToDouble(drow["CGSTAmt"]), objExcel.oNumD2Border);
-                    objSheet1.writeNum(TransRowIndex, 9, GeneralClass.SwilConvert.ToDouble(drow["CessAmount"]), objExcel.oNumD2Border);
-                    objSheet1.writeStr(TransRowIndex, 10, GeneralClass.SwilConvert.ToString(drow["Pos"]), objExcel.oLTextBoldWrapBorder);
+                    objSheet1.writeStr(TransRowIndex, 0, GeneralClass.BrironexConvert.ToString(drow["GSTNo"]), objExcel.oLTextBoldWrapBorder);
+                    objSheet1.writeStr(TransRowIndex, 1, GeneralClass.BrironexConvert.ToString(drow["InvoiceNo"]), objExcel.oLTextBoldWrapBorder);
+                    objSheet1.writeStr(TransRowIndex, 2, GeneralClass.BrironexConvert.ToString(drow["InvoiceDate"]), objExcel.oLTextBoldWrapBorder);
+                    objSheet1.writeNum(TransRowIndex, 3, GeneralClass.BrironexConvert.ToDouble(drow["InvoiceValue"]), objExcel.oNumD2Border);
+                    objSheet1.writeNum(TransRowIndex, 4, GeneralClass.BrironexConvert.ToDouble(drow["TaxRate"]), objExcel.oNumD2Border);
+                    objSheet1.writeNum(TransRowIndex, 5, GeneralClass.BrironexConvert.ToDouble(drow["TaxableAmt"]), objExcel.oNumD2Border);
+                    objSheet1.writeNum(TransRowIndex, 6, GeneralClass.BrironexConvert.ToDouble(drow["IGSTAmt"]), objExcel.oNumD2Border);
+                    objSheet1.writeNum(TransRowIndex, 7, GeneralClass.BrironexConvert.ToDouble(drow["SGSTAmt"]), objExcel.oNumD2Border);
+                    objSheet1.writeNum(TransRowIndex, 8, GeneralClass.BrironexConvert.ToDouble(drow["CGSTAmt"]), objExcel.oNumD2Border);
+                    objSheet1.writeNum(TransRowIndex, 9, GeneralClass.BrironexConvert.ToDouble(drow["CessAmount"]), objExcel.oNumD2Border);
+                    objSheet1.writeStr(TransRowIndex, 10, GeneralClass.BrironexConvert.ToString(drow["Pos"]), objExcel.oLTextBoldWrapBorder);
                     TransRowIndex = TransRowIndex + 1;
                 }
                 // An empty bordered row closes each section, so an empty section still shows one
@@ -713,17 +713,17 @@ namespace BL.GST
 
                 foreach (DataRow drow in TableF4b2bur.Rows)
                 {
-                    objSheet1.writeStr(TransRowIndex, 0, GeneralClass.SwilConvert.ToString(drow["GSTNo"]), objExcel.oLTextBoldWrapBorder);
-                    objSheet1.writeStr(TransRowIndex, 1, GeneralClass.SwilConvert.ToString(drow["InvoiceNo"]), objExcel.oLTextBoldWrapBorder);
-                    objSheet1.writeStr(TransRowIndex, 2, GeneralClass.SwilConvert.ToString(drow["InvoiceDate"]), objExcel.oLTextBoldWrapBorder);
-                    objSheet1.writeNum(TransRowIndex, 3, GeneralClass.SwilConvert.ToDouble(drow["InvoiceValue"]), objExcel.oNumD2Border);
-                    objSheet1.writeNum(TransRowIndex, 4, GeneralClass.SwilConvert.ToDouble(drow["TaxRate"]), objExcel.oNumD2Border);
-                    objSheet1.writeNum(TransRowIndex, 5, GeneralClass.SwilConvert.ToDouble(drow["TaxableAmt"]), objExcel.oNumD2Border);
-                    objSheet1.writeNum(TransRowIndex, 6, GeneralClass.SwilConvert.ToDouble(drow["IGSTAmt"]), objExcel.oNumD2Border);
-                    objSheet1.writeNum(TransRowIndex, 7, GeneralClass.SwilConvert.ToDouble(drow["SGSTAmt"]), objExcel.oNumD2Border);
-                    objSheet1.writeNum(TransRowIndex, 8, GeneralClass.SwilConvert.ToDouble(drow["CGSTAmt"]), objExcel.oNumD2Border);
-                    objSheet1.writeNum(TransRowIndex, 9, GeneralClass.SwilConvert.ToDouble(drow["CessAmount"]), objExcel.oNumD2Border);
-                    objSheet1.writeStr(TransRowIndex, 10, GeneralClass.SwilConvert.ToString(drow["Pos"]), objExcel.oLTextBoldWrapBorder);
+                    objSheet1.writeStr(TransRowIndex, 0, GeneralClass.BrironexConvert.ToString(drow["GSTNo"]), objExcel.oLTextBoldWrapBorder);
+                    objSheet1.writeStr(TransRowIndex, 1, GeneralClass.BrironexConvert.ToString(drow["InvoiceNo"]), objExcel.oLTextBoldWrapBorder);
+                    objSheet1.writeStr(TransRowIndex, 2, GeneralClass.BrironexConvert.ToString(drow["InvoiceDate"]), objExcel.oLTextBoldWrapBorder);
+                    objSheet1.writeNum(TransRowIndex, 3, GeneralClass.BrironexConvert.ToDouble(drow["InvoiceValue"]), objExcel.oNumD2Border);
+                    objSheet1.writeNum(TransRowIndex, 4, GeneralClass.BrironexConvert.ToDouble(drow["TaxRate"]), objExcel.oNumD2Border);
+                    objSheet1.writeNum(TransRowIndex, 5, GeneralClass.BrironexConvert.ToDouble(drow["TaxableAmt"]), objExcel.oNumD2Border);
+                    objSheet1.writeNum(TransRowIndex, 6, GeneralClass.BrironexConvert.ToDouble(drow["IGSTAmt"]), objExcel.oNumD2Border);
+                    objSheet1.writeNum(TransRowIndex, 7, GeneralClass.BrironexConvert.ToDouble(drow["SGSTAmt"]), objExcel.oNumD2Border);
+                    objSheet1.writeNum(TransRowIndex, 8, GeneralClass.BrironexConvert.ToDouble(drow["CGSTAmt"]), objExcel.oNumD2Border);
+                    objSheet1.writeNum(TransRowIndex, 9, GeneralClass.BrironexConvert.ToDouble(drow["CessAmount"]), objExcel.oNumD2Border);
+                    objSheet1.writeStr(TransRowIndex, 10, GeneralClass.BrironexConvert.ToString(drow["Pos"]), objExcel.oLTextBoldWrapBorder);
                     TransRowIndex = TransRowIndex + 1;
                 }
                 objSheet1.writeStr(TransRowIndex, 0, "", objExcel.oCTextBoldWrapBorder);
@@ -862,21 +862,21 @@ namespace BL.GST
                 // alike, whereas the JSON splits them into cdnr and cdnur.
                 foreach (DataRow drow in TableF4cdn.Rows)
                 {
-                    objSheet2.writeStr(TransRowIndex, 0, GeneralClass.SwilConvert.ToString(drow["GSTNo"]), objExcel.oLTextBoldWrapBorder);
-                    objSheet2.writeStr(TransRowIndex, 1, GeneralClass.SwilConvert.ToString(drow["InvoiceNo"]), objExcel.oLTextBoldWrapBorder);
-                    objSheet2.writeStr(TransRowIndex, 2, GeneralClass.SwilConvert.ToString(drow["InvoiceDate"]), objExcel.oLTextBoldWrapBorder);
-                    objSheet2.writeStr(TransRowIndex, 3, GeneralClass.SwilConvert.ToString(drow["RGSTNo"]), objExcel.oLTextBoldWrapBorder);
-                    objSheet2.writeStr(TransRowIndex, 4, GeneralClass.SwilConvert.ToString(drow["NoteNo"]), objExcel.oLTextBoldWrapBorder);
-                    objSheet2.writeStr(TransRowIndex, 5, GeneralClass.SwilConvert.ToString(drow["NoteDate"]), objExcel.oLTextBoldWrapBorder);
-                    objSheet2.writeNum(TransRowIndex, 6, GeneralClass.SwilConvert.ToDouble(drow["NoteValue"]), objExcel.oNumD2Border);
+                    objSheet2.writeStr(TransRowIndex, 0, GeneralClass.BrironexConvert.ToString(drow["GSTNo"]), objExcel.oLTextBoldWrapBorder);
+                    objSheet2.writeStr(TransRowIndex, 1, GeneralClass.BrironexConvert.ToString(drow["InvoiceNo"]), objExcel.oLTextBoldWrapBorder);
+                    objSheet2.writeStr(TransRowIndex, 2, GeneralClass.BrironexConvert.ToString(drow["InvoiceDate"]), objExcel.oLTextBoldWrapBorder);
+                    objSheet2.writeStr(TransRowIndex, 3, GeneralClass.BrironexConvert.ToString(drow["RGSTNo"]), objExcel.oLTextBoldWrapBorder);
+                    objSheet2.writeStr(TransRowIndex, 4, GeneralClass.BrironexConvert.ToString(drow["NoteNo"]), objExcel.oLTextBoldWrapBorder);
+                    objSheet2.writeStr(TransRowIndex, 5, GeneralClass.BrironexConvert.ToString(drow["NoteDate"]), objExcel.oLTextBoldWrapBorder);
+                    objSheet2.writeNum(TransRowIndex, 6, GeneralClass.BrironexConvert.ToDouble(drow["NoteValue"]), objExcel.oNumD2Border);
 
-                    objSheet2.writeNum(TransRowIndex, 7, GeneralClass.SwilConvert.ToDouble(drow["TaxRate"]), objExcel.oNumD2Border);
-                    objSheet2.writeNum(TransRowIndex, 8, GeneralClass.SwilConvert.ToDouble(drow["TaxableAmt"]), objExcel.oNumD2Border);
-                    objSheet2.writeNum(TransRowIndex, 9, GeneralClass.SwilConvert.ToDouble(drow["IGSTAmt"]), objExcel.oNumD2Border);
-                    objSheet2.writeNum(TransRowIndex, 10, GeneralClass.SwilConvert.ToDouble(drow["SGSTAmt"]), objExcel.oNumD2Border);
-                    objSheet2.writeNum(TransRowIndex, 11, GeneralClass.SwilConvert.ToDouble(drow["CGSTAmt"]), objExcel.oNumD2Border);
-                    objSheet2.writeNum(TransRowIndex, 12, GeneralClass.SwilConvert.ToDouble(drow["CessAmount"]), objExcel.oNumD2Border);
-                    objSheet2.writeStr(TransRowIndex, 13, GeneralClass.SwilConvert.ToString(drow["Pos"]), objExcel.oLTextBoldWrapBorder);
+                    objSheet2.writeNum(TransRowIndex, 7, GeneralClass.BrironexConvert.ToDouble(drow["TaxRate"]), objExcel.oNumD2Border);
+                    objSheet2.writeNum(TransRowIndex, 8, GeneralClass.BrironexConvert.ToDouble(drow["TaxableAmt"]), objExcel.oNumD2Border);
+                    objSheet2.writeNum(TransRowIndex, 9, GeneralClass.BrironexConvert.ToDouble(drow["IGSTAmt"]), objExcel.oNumD2Border);
+                    objSheet2.writeNum(TransRowIndex, 10, GeneralClass.BrironexConvert.ToDouble(drow["SGSTAmt"]), objExcel.oNumD2Border);
+                    objSheet2.writeNum(TransRowIndex, 11, GeneralClass.BrironexConvert.ToDouble(drow["CGSTAmt"]), objExcel.oNumD2Border);
+                    objSheet2.writeNum(TransRowIndex, 12, GeneralClass.BrironexConvert.ToDouble(drow["CessAmount"]), objExcel.oNumD2Border);
+                    objSheet2.writeStr(TransRowIndex, 13, GeneralClass.BrironexConvert.ToString(drow["Pos"]), objExcel.oLTextBoldWrapBorder);
                     TransRowIndex = TransRowIndex + 1;
                 }
 
@@ -957,10 +957,10 @@ namespace BL.GST
 
 
                 // Table 6 is a single data row taken from the one summary row.
-                objSheet3.writeNum(TransRowIndex, 0, GeneralClass.SwilConvert.ToDouble(TableF4Summary.Rows[0]["TaxRate"]), objExcel.oNumD2Border);
-                objSheet3.writeNum(TransRowIndex, 1, GeneralClass.SwilConvert.ToDouble(TableF4Summary.Rows[0]["TaxableAmt"]), objExcel.oNumD2Border);
-                objSheet3.writeNum(TransRowIndex, 2, GeneralClass.SwilConvert.ToDouble(TableF4Summary.Rows[0]["CGSTAmt"]), objExcel.oNumD2Border);
-                objSheet3.writeNum(TransRowIndex, 3, GeneralClass.SwilConvert.ToDouble(TableF4Summary.Rows[0]["SGSTAmt"]), objExcel.oNumD2Border);
+                objSheet3.writeNum(TransRowIndex, 0, GeneralClass.BrironexConvert.ToDouble(TableF4Summary.Rows[0]["TaxRate"]), objExcel.oNumD2Border);
+                objSheet3.writeNum(TransRowIndex, 1, GeneralClass.BrironexConvert.ToDouble(TableF4Summary.Rows[0]["TaxableAmt"]), objExcel.oNumD2Border);
+                objSheet3.writeNum(TransRowIndex, 2, GeneralClass.BrironexConvert.ToDouble(TableF4Summary.Rows[0]["CGSTAmt"]), objExcel.oNumD2Border);
+                objSheet3.writeNum(TransRowIndex, 3, GeneralClass.BrironexConvert.ToDouble(TableF4Summary.Rows[0]["SGSTAmt"]), objExcel.oNumD2Border);
                 #endregion
 
                 // The workbook is written only here. If anything above throws, no file is written

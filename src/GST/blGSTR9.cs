@@ -99,58 +99,58 @@ namespace BL.GST
             // failing.
             if (ds.Tables[0].Rows.Count > 0)
             {
-                // SwilConvert turns the column value into a double, so a database null must come
+                // BrironexConvert turns the column value into a double, so a database null must come
                 // out as a number here for the writes below to work.
-                decFWDTaxableTxn = SwilConvert.ToDouble(ds.Tables[0].Rows[0]["TaxableAmt"]);
-                decFWDIGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[0].Rows[0]["IGSTAmt"]);
-                decFWDCGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[0].Rows[0]["CGSTAmt"]);
-                decFWDSGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[0].Rows[0]["SGSTAmt"]);
-                decFWDCessTaxAmount = SwilConvert.ToDouble(ds.Tables[0].Rows[0]["CessAmt"]);
+                decFWDTaxableTxn = BrironexConvert.ToDouble(ds.Tables[0].Rows[0]["TaxableAmt"]);
+                decFWDIGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[0].Rows[0]["IGSTAmt"]);
+                decFWDCGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[0].Rows[0]["CGSTAmt"]);
+                decFWDSGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[0].Rows[0]["SGSTAmt"]);
+                decFWDCessTaxAmount = BrironexConvert.ToDouble(ds.Tables[0].Rows[0]["CessAmt"]);
             }
 
             if (ds.Tables[1].Rows.Count > 0)
             {
-                decOutwardSuppliedB2B = SwilConvert.ToDouble(ds.Tables[1].Rows[0]["TaxableAmt"]);
-                decOutwardSuppliedB2BIGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[1].Rows[0]["IGSTAmt"]);
-                decOutwardSuppliedB2BCGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[1].Rows[0]["CGSTAmt"]);
-                decOutwardSuppliedB2BSGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[1].Rows[0]["SGSTAmt"]);
-                decOutwardSuppliedB2BCessTaxAmount = SwilConvert.ToDouble(ds.Tables[1].Rows[0]["CessAmt"]);
+                decOutwardSuppliedB2B = BrironexConvert.ToDouble(ds.Tables[1].Rows[0]["TaxableAmt"]);
+                decOutwardSuppliedB2BIGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[1].Rows[0]["IGSTAmt"]);
+                decOutwardSuppliedB2BCGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[1].Rows[0]["CGSTAmt"]);
+                decOutwardSuppliedB2BSGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[1].Rows[0]["SGSTAmt"]);
+                decOutwardSuppliedB2BCessTaxAmount = BrironexConvert.ToDouble(ds.Tables[1].Rows[0]["CessAmt"]);
             }
 
             // Zero-rated exports with tax paid return integrated tax and cess only. Central and
             // state tax are never read for this group.
             if (ds.Tables[2].Rows.Count > 0)
             {
-                decOutwardZeroNotPayment = SwilConvert.ToDouble(ds.Tables[2].Rows[0]["TaxableAmt"]);
-                decOutwardZeroNotPaymentIGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[2].Rows[0]["IGSTAmt"]);
-                decOutwardZeroNotPaymentCessTaxAmount = SwilConvert.ToDouble(ds.Tables[2].Rows[0]["CessAmt"]);
+                decOutwardZeroNotPayment = BrironexConvert.ToDouble(ds.Tables[2].Rows[0]["TaxableAmt"]);
+                decOutwardZeroNotPaymentIGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[2].Rows[0]["IGSTAmt"]);
+                decOutwardZeroNotPaymentCessTaxAmount = BrironexConvert.ToDouble(ds.Tables[2].Rows[0]["CessAmt"]);
             }
 
             if (ds.Tables[3].Rows.Count > 0)
             {
-                decOutwardReverseCharge = SwilConvert.ToDouble(ds.Tables[3].Rows[0]["TaxableAmt"]);
-                decOutwardReverseChargeIGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[3].Rows[0]["IGSTAmt"]);
-                decOutwardReverseChargeCGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[3].Rows[0]["CGSTAmt"]);
-                decOutwardReverseChargeSGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[3].Rows[0]["SGSTAmt"]);
-                decOutwardReverseChargeCessTaxAmount = SwilConvert.ToDouble(ds.Tables[3].Rows[0]["CessAmt"]);
+                decOutwardReverseCharge = BrironexConvert.ToDouble(ds.Tables[3].Rows[0]["TaxableAmt"]);
+                decOutwardReverseChargeIGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[3].Rows[0]["IGSTAmt"]);
+                decOutwardReverseChargeCGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[3].Rows[0]["CGSTAmt"]);
+                decOutwardReverseChargeSGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[3].Rows[0]["SGSTAmt"]);
+                decOutwardReverseChargeCessTaxAmount = BrironexConvert.ToDouble(ds.Tables[3].Rows[0]["CessAmt"]);
             }
 
             if (ds.Tables[4].Rows.Count > 0)
             {
-                decOutwardTxnuByCreditNoteAmount = SwilConvert.ToDouble(ds.Tables[4].Rows[0]["TaxableAmt"]);
-                decOutwardTxnuByCreditNoteIGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[4].Rows[0]["IGSTAmt"]);
-                decOutwardTxnuByCreditNoteCGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[4].Rows[0]["CGSTAmt"]);
-                decOutwardTxnuByCreditNoteSGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[4].Rows[0]["SGSTAmt"]);
-                decOutwardTxnuByCreditNoteCessTaxAmount = SwilConvert.ToDouble(ds.Tables[4].Rows[0]["CessAmt"]);
+                decOutwardTxnuByCreditNoteAmount = BrironexConvert.ToDouble(ds.Tables[4].Rows[0]["TaxableAmt"]);
+                decOutwardTxnuByCreditNoteIGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[4].Rows[0]["IGSTAmt"]);
+                decOutwardTxnuByCreditNoteCGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[4].Rows[0]["CGSTAmt"]);
+                decOutwardTxnuByCreditNoteSGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[4].Rows[0]["SGSTAmt"]);
+                decOutwardTxnuByCreditNoteCessTaxAmount = BrironexConvert.ToDouble(ds.Tables[4].Rows[0]["CessAmt"]);
             }
 
             if (ds.Tables[5].Rows.Count > 0)
             {
-                decOutwardTxnuByDebitNoteAmount = SwilConvert.ToDouble(ds.Tables[5].Rows[0]["TaxableAmt"]);
-                decOutwardTxnuByDebitNoteIGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[5].Rows[0]["IGSTAmt"]);
-                decOutwardTxnuByDebitNoteCGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[5].Rows[0]["CGSTAmt"]);
-                decOutwardTxnuByDebitNoteSGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[5].Rows[0]["SGSTAmt"]);
-                decOutwardTxnuByDebitNoteCessTaxAmount = SwilConvert.ToDouble(ds.Tables[5].Rows[0]["CessAmt"]);
+                decOutwardTxnuByDebitNoteAmount = BrironexConvert.ToDouble(ds.Tables[5].Rows[0]["TaxableAmt"]);
+                decOutwardTxnuByDebitNoteIGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[5].Rows[0]["IGSTAmt"]);
+                decOutwardTxnuByDebitNoteCGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[5].Rows[0]["CGSTAmt"]);
+                decOutwardTxnuByDebitNoteSGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[5].Rows[0]["SGSTAmt"]);
+                decOutwardTxnuByDebitNoteCessTaxAmount = BrironexConvert.ToDouble(ds.Tables[5].Rows[0]["CessAmt"]);
                 
             }
 
@@ -158,44 +158,44 @@ namespace BL.GST
             // 5.
             if (ds.Tables[6].Rows.Count > 0)
             {
-                decOutwardTaxPayableZero = SwilConvert.ToDouble(ds.Tables[6].Rows[0]["TaxableAmt"]);
+                decOutwardTaxPayableZero = BrironexConvert.ToDouble(ds.Tables[6].Rows[0]["TaxableAmt"]);
             }
 
             if (ds.Tables[7].Rows.Count > 0)
             {
-                decOutwardExempted = SwilConvert.ToDouble(ds.Tables[7].Rows[0]["TaxableAmt"]);
+                decOutwardExempted = BrironexConvert.ToDouble(ds.Tables[7].Rows[0]["TaxableAmt"]);
             }
 
             if (ds.Tables[8].Rows.Count > 0)
             {
-                decOutwardNilRated = SwilConvert.ToDouble(ds.Tables[8].Rows[0]["TaxableAmt"]);
+                decOutwardNilRated = BrironexConvert.ToDouble(ds.Tables[8].Rows[0]["TaxableAmt"]);
             }
 
             if (ds.Tables[9].Rows.Count > 0)
             {
-                decOutwardNonTaxCreditNote = SwilConvert.ToDouble(ds.Tables[9].Rows[0]["TaxableAmt"]);
+                decOutwardNonTaxCreditNote = BrironexConvert.ToDouble(ds.Tables[9].Rows[0]["TaxableAmt"]);
             }
 
             if (ds.Tables[10].Rows.Count > 0)
             {
-                decOutwardNonTaxDebitNote = SwilConvert.ToDouble(ds.Tables[10].Rows[0]["TaxableAmt"]);
+                decOutwardNonTaxDebitNote = BrironexConvert.ToDouble(ds.Tables[10].Rows[0]["TaxableAmt"]);
             }
 
             // Tables 11 and 12 fill tax variables that no row in this workbook writes out.
             if (ds.Tables[11].Rows.Count > 0)
             {
-                decOutwardTaxPayableZeroIGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[11].Rows[0]["IGSTAmt"]);
-                decOutwardTaxPayableZeroCGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[11].Rows[0]["CGSTAmt"]);
-                decOutwardTaxPayableZeroSGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[11].Rows[0]["SGSTAmt"]);
-                decOutwardTaxPayableZeroCessTaxAmount = SwilConvert.ToDouble(ds.Tables[11].Rows[0]["CessAmt"]);
+                decOutwardTaxPayableZeroIGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[11].Rows[0]["IGSTAmt"]);
+                decOutwardTaxPayableZeroCGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[11].Rows[0]["CGSTAmt"]);
+                decOutwardTaxPayableZeroSGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[11].Rows[0]["SGSTAmt"]);
+                decOutwardTaxPayableZeroCessTaxAmount = BrironexConvert.ToDouble(ds.Tables[11].Rows[0]["CessAmt"]);
             }
 
             if (ds.Tables[12].Rows.Count > 0)
             {
-                decOutwardOtherIGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[12].Rows[0]["IGSTAmt"]);
-                decOutwardOtherCGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[12].Rows[0]["CGSTAmt"]);
-                decOutwardOtherSGSTTaxAmount = SwilConvert.ToDouble(ds.Tables[12].Rows[0]["SGSTAmt"]);
-                decOutwardOtherCessTaxAmount = SwilConvert.ToDouble(ds.Tables[12].Rows[0]["CessAmt"]);
+                decOutwardOtherIGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[12].Rows[0]["IGSTAmt"]);
+                decOutwardOtherCGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[12].Rows[0]["CGSTAmt"]);
+                decOutwardOtherSGSTTaxAmount = BrironexConvert.ToDouble(ds.Tables[12].Rows[0]["SGSTAmt"]);
+                decOutwardOtherCessTaxAmount = BrironexConvert.ToDouble(ds.Tables[12].Rows[0]["CessAmt"]);
             }
 
             // Row is a zero-based row index shared by all four sheets. It is reset to 0 before
@@ -1499,12 +1499,12 @@ namespace BL.GST
                 sheet17.setMerge(Row, Row, 6, 8);
                 // Quantity, taxable value, rate and tax amounts are written as numbers, so the
                 // spreadsheet can total them.
-                sheet17.writeNum(Row, 6, SwilConvert.ToDouble(dtr["TotalQty"]), oExcel.oCTextBorderWrap);
+                sheet17.writeNum(Row, 6, BrironexConvert.ToDouble(dtr["TotalQty"]), oExcel.oCTextBorderWrap);
                 sheet17.setCellFormat(Row, 7, oExcel.oCTextBorderWrap);
                 sheet17.setCellFormat(Row, 8, oExcel.oCTextBorderWrap);
 
                 sheet17.setMerge(Row, Row, 9, 11);
-                sheet17.writeNum(Row, 9, SwilConvert.ToDouble(dtr["TaxableAmt"]), oExcel.oCTextBorderWrap);
+                sheet17.writeNum(Row, 9, BrironexConvert.ToDouble(dtr["TaxableAmt"]), oExcel.oCTextBorderWrap);
                 sheet17.setCellFormat(Row, 10, oExcel.oCTextBorderWrap);
                 sheet17.setCellFormat(Row, 11, oExcel.oCTextBorderWrap);
 
@@ -1517,27 +1517,27 @@ namespace BL.GST
                 sheet17.setCellFormat(Row, 15, oExcel.oCTextBorderWrap);
 
                 sheet17.setMerge(Row, Row, 16, 18);
-                sheet17.writeNum(Row, 16, SwilConvert.ToDouble(dtr["TaxRate"]), oExcel.oCTextBorderWrap);
+                sheet17.writeNum(Row, 16, BrironexConvert.ToDouble(dtr["TaxRate"]), oExcel.oCTextBorderWrap);
                 sheet17.setCellFormat(Row, 17, oExcel.oCTextBorderWrap);
                 sheet17.setCellFormat(Row, 18, oExcel.oCTextBorderWrap);
 
                 sheet17.setMerge(Row, Row, 19, 21);
-                sheet17.writeNum(Row, 19, SwilConvert.ToDouble(dtr["IGSTAmt"]), oExcel.oCTextBorderWrap);
+                sheet17.writeNum(Row, 19, BrironexConvert.ToDouble(dtr["IGSTAmt"]), oExcel.oCTextBorderWrap);
                 sheet17.setCellFormat(Row, 20, oExcel.oCTextBorderWrap);
                 sheet17.setCellFormat(Row, 21, oExcel.oCTextBorderWrap);
 
                 sheet17.setMerge(Row, Row, 22, 24);
-                sheet17.writeNum(Row, 22, SwilConvert.ToDouble(dtr["CGSTAmt"]), oExcel.oCTextBorderWrap);
+                sheet17.writeNum(Row, 22, BrironexConvert.ToDouble(dtr["CGSTAmt"]), oExcel.oCTextBorderWrap);
                 sheet17.setCellFormat(Row, 23, oExcel.oCTextBorderWrap);
                 sheet17.setCellFormat(Row, 24, oExcel.oCTextBorderWrap);
 
                 sheet17.setMerge(Row, Row, 25, 27);
-                sheet17.writeNum(Row, 25, SwilConvert.ToDouble(dtr["SGSTAmt"]), oExcel.oCTextBorderWrap);
+                sheet17.writeNum(Row, 25, BrironexConvert.ToDouble(dtr["SGSTAmt"]), oExcel.oCTextBorderWrap);
                 sheet17.setCellFormat(Row, 26, oExcel.oCTextBorderWrap);
                 sheet17.setCellFormat(Row, 27, oExcel.oCTextBorderWrap);
 
                 sheet17.setMerge(Row, Row, 28, 29);
-                sheet17.writeNum(Row, 28, SwilConvert.ToDouble(dtr["CessAmt"]), oExcel.oCTextBorderWrap);
+                sheet17.writeNum(Row, 28, BrironexConvert.ToDouble(dtr["CessAmt"]), oExcel.oCTextBorderWrap);
                 sheet17.setCellFormat(Row, 29, oExcel.oCTextBorderWrap);
 
                 sheet17.setMerge(Row, Row, 30, 31);
@@ -1576,12 +1576,12 @@ namespace BL.GST
                 sheet18.setCellFormat(Row, 5, oExcel.oCTextBorderWrap);
 
                 sheet18.setMerge(Row, Row, 6, 8);
-                sheet18.writeNum(Row, 6, SwilConvert.ToDouble(dtr["TotalQty"]), oExcel.oCTextBorderWrap);
+                sheet18.writeNum(Row, 6, BrironexConvert.ToDouble(dtr["TotalQty"]), oExcel.oCTextBorderWrap);
                 sheet18.setCellFormat(Row, 7, oExcel.oCTextBorderWrap);
                 sheet18.setCellFormat(Row, 8, oExcel.oCTextBorderWrap);
 
                 sheet18.setMerge(Row, Row, 9, 11);
-                sheet18.writeNum(Row, 9, SwilConvert.ToDouble(dtr["TaxableAmt"]), oExcel.oCTextBorderWrap);
+                sheet18.writeNum(Row, 9, BrironexConvert.ToDouble(dtr["TaxableAmt"]), oExcel.oCTextBorderWrap);
                 sheet18.setCellFormat(Row, 10, oExcel.oCTextBorderWrap);
                 sheet18.setCellFormat(Row, 11, oExcel.oCTextBorderWrap);
 
@@ -1592,27 +1592,27 @@ namespace BL.GST
                 sheet18.setCellFormat(Row, 15, oExcel.oCTextBorderWrap);
 
                 sheet18.setMerge(Row, Row, 16, 18);
-                sheet18.writeNum(Row, 16, SwilConvert.ToDouble(dtr["TaxRate"]), oExcel.oCTextBorderWrap);
+                sheet18.writeNum(Row, 16, BrironexConvert.ToDouble(dtr["TaxRate"]), oExcel.oCTextBorderWrap);
                 sheet18.setCellFormat(Row, 17, oExcel.oCTextBorderWrap);
                 sheet18.setCellFormat(Row, 18, oExcel.oCTextBorderWrap);
 
                 sheet18.setMerge(Row, Row, 19, 21);
-                sheet18.writeNum(Row, 19, SwilConvert.ToDouble(dtr["IGSTAmt"]), oExcel.oCTextBorderWrap);
+                sheet18.writeNum(Row, 19, BrironexConvert.ToDouble(dtr["IGSTAmt"]), oExcel.oCTextBorderWrap);
                 sheet18.setCellFormat(Row, 20, oExcel.oCTextBorderWrap);
                 sheet18.setCellFormat(Row, 21, oExcel.oCTextBorderWrap);
 
                 sheet18.setMerge(Row, Row, 22, 24);
-                sheet18.writeNum(Row, 22, SwilConvert.ToDouble(dtr["CGSTAmt"]), oExcel.oCTextBorderWrap);
+                sheet18.writeNum(Row, 22, BrironexConvert.ToDouble(dtr["CGSTAmt"]), oExcel.oCTextBorderWrap);
                 sheet18.setCellFormat(Row, 23, oExcel.oCTextBorderWrap);
                 sheet18.setCellFormat(Row, 24, oExcel.oCTextBorderWrap);
 
                 sheet18.setMerge(Row, Row, 25, 27);
-                sheet18.writeNum(Row, 25, SwilConvert.ToDouble(dtr["SGSTAmt"]), oExcel.oCTextBorderWrap);
+                sheet18.writeNum(Row, 25, BrironexConvert.ToDouble(dtr["SGSTAmt"]), oExcel.oCTextBorderWrap);
                 sheet18.setCellFormat(Row, 26, oExcel.oCTextBorderWrap);
                 sheet18.setCellFormat(Row, 27, oExcel.oCTextBorderWrap);
 
                 sheet18.setMerge(Row, Row, 28, 29);
-                sheet18.writeNum(Row, 28, SwilConvert.ToDouble(dtr["CessAmt"]), oExcel.oCTextBorderWrap);
+                sheet18.writeNum(Row, 28, BrironexConvert.ToDouble(dtr["CessAmt"]), oExcel.oCTextBorderWrap);
                 sheet18.setCellFormat(Row, 29, oExcel.oCTextBorderWrap);
 
                 sheet18.setMerge(Row, Row, 30, 31);

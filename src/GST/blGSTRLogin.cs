@@ -2,8 +2,8 @@ using GeneralClass;
 using SystemClass;
 using System;
 using System.Data;
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 
 namespace BL.GST
 {

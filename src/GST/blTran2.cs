@@ -69,28 +69,28 @@ namespace BL.GST
                     sheet2.writeStr(i, 3, row["FKLotID"].ToString());
                     sheet2.writeStr(i, 4, row["Batch"].ToString());
                     sheet2.writeStr(i, 5, row["Color"].ToString());
-                    sheet2.writeNum(i, 6, SwilConvert.ToDouble(row["MRP"]), libExcel.oNumD2Format);
-                    sheet2.writeNum(i, 7, SwilConvert.ToDouble(row["OpQty"]), libExcel.oNumD2Format);
-                    sheet2.writeNum(i, 8, SwilConvert.ToDouble(row["OutQty"]), libExcel.oNumD2Format);
-                    sheet2.writeNum(i, 9, SwilConvert.ToDouble(row["OutVal"]), libExcel.oNumD2Format);
-                    sheet2.writeNum(i, 10, SwilConvert.ToDouble(row["SGST"]), libExcel.oNumD2Format);
-                    sheet2.writeNum(i, 11, SwilConvert.ToDouble(row["CGST"]), libExcel.oNumD2Format);
-                    sheet2.writeNum(i, 12, SwilConvert.ToDouble(row["IGST"]), libExcel.oNumD2Format);
-                    sheet2.writeNum(i, 13, SwilConvert.ToDouble(row["ITC"]), libExcel.oNumD2Format);
-                    sheet2.writeNum(i, 14, SwilConvert.ToDouble(row["OpQty"])-SwilConvert.ToDouble(row["OutQty"]), libExcel.oNumD2Format);
+                    sheet2.writeNum(i, 6, BrironexConvert.ToDouble(row["MRP"]), libExcel.oNumD2Format);
+                    sheet2.writeNum(i, 7, BrironexConvert.ToDouble(row["OpQty"]), libExcel.oNumD2Format);
+                    sheet2.writeNum(i, 8, BrironexConvert.ToDouble(row["OutQty"]), libExcel.oNumD2Format);
+                    sheet2.writeNum(i, 9, BrironexConvert.ToDouble(row["OutVal"]), libExcel.oNumD2Format);
+                    sheet2.writeNum(i, 10, BrironexConvert.ToDouble(row["SGST"]), libExcel.oNumD2Format);
+                    sheet2.writeNum(i, 11, BrironexConvert.ToDouble(row["CGST"]), libExcel.oNumD2Format);
+                    sheet2.writeNum(i, 12, BrironexConvert.ToDouble(row["IGST"]), libExcel.oNumD2Format);
+                    sheet2.writeNum(i, 13, BrironexConvert.ToDouble(row["ITC"]), libExcel.oNumD2Format);
+                    sheet2.writeNum(i, 14, BrironexConvert.ToDouble(row["OpQty"])-BrironexConvert.ToDouble(row["OutQty"]), libExcel.oNumD2Format);
                     sheet2.writeStr(i, 15, row["InvoiceNo"].ToString());
                     sheet2.writeStr(i, 16, row["InvoiceDate"].ToString());
                     sheet2.writeStr(i, 17, row["RefNo"].ToString());
                     sheet2.writeStr(i, 18, row["RefDate"].ToString());
-                    sheet2.writeNum(i, 19, SwilConvert.ToDouble(row["Qty"]), libExcel.oNumD2Format);
-                    sheet2.writeNum(i, 20, SwilConvert.ToDouble(row["Rate"]), libExcel.oNumD2Format);
-                    sheet2.writeNum(i, 21, SwilConvert.ToDouble(row["Value"]), libExcel.oNumD2Format);
-                    sheet2.writeNum(i, 22, SwilConvert.ToDouble(row["TaxAmt"]), libExcel.oNumD2Format);
-                    sheet2.writeNum(i, 23, SwilConvert.ToDouble(row["ExciseAmt"]), libExcel.oNumD2Format);
+                    sheet2.writeNum(i, 19, BrironexConvert.ToDouble(row["Qty"]), libExcel.oNumD2Format);
+                    sheet2.writeNum(i, 20, BrironexConvert.ToDouble(row["Rate"]), libExcel.oNumD2Format);
+                    sheet2.writeNum(i, 21, BrironexConvert.ToDouble(row["Value"]), libExcel.oNumD2Format);
+                    sheet2.writeNum(i, 22, BrironexConvert.ToDouble(row["TaxAmt"]), libExcel.oNumD2Format);
+                    sheet2.writeNum(i, 23, BrironexConvert.ToDouble(row["ExciseAmt"]), libExcel.oNumD2Format);
                     sheet2.writeStr(i, 24, row["PTaxCode"].ToString());
                     sheet2.writeStr(i, 25, row["STaxCode"].ToString());
                     sheet2.writeStr(i, 26, row["StockLocation"].ToString());
-                    sheet2.writeNum(i, 27, SwilConvert.ToDouble(row["TaxableAmt"]), libExcel.oNumD2Format);
+                    sheet2.writeNum(i, 27, BrironexConvert.ToDouble(row["TaxableAmt"]), libExcel.oNumD2Format);
 
                     i++;
                 }
@@ -149,13 +149,13 @@ namespace BL.GST
                     {
                         sheet.writeStr(j, 0, row["HSNCode"].ToString(), libExcel.oLTextBorder);
                         sheet.writeStr(j, 1, row["Unit"].ToString(),libExcel.oLTextBorder);
-                        sheet.writeNum(j, 2, SwilConvert.ToDouble(row["Qty"]), libExcel.oNumD2Border);
-                        sheet.writeNum(j, 3, SwilConvert.ToDouble(row["OutQty"]), libExcel.oNumD2Border);
-                        sheet.writeNum(j, 4, SwilConvert.ToDouble(row["Value"]), libExcel.oNumD2Border);
-                        sheet.writeNum(j, 5, SwilConvert.ToDouble(row["CGST"]), libExcel.oNumD2Border);
-                        sheet.writeNum(j, 6, SwilConvert.ToDouble(row["IGST"]), libExcel.oNumD2Border);
-                        sheet.writeNum(j, 7, SwilConvert.ToDouble(row["ITC"]), libExcel.oNumD2Border);
-                        sheet.writeNum(j, 8, SwilConvert.ToDouble(row["Qty"])-SwilConvert.ToDouble(row["OutQty"]), libExcel.oNumD2Border);                        
+                        sheet.writeNum(j, 2, BrironexConvert.ToDouble(row["Qty"]), libExcel.oNumD2Border);
+                        sheet.writeNum(j, 3, BrironexConvert.ToDouble(row["OutQty"]), libExcel.oNumD2Border);
+                        sheet.writeNum(j, 4, BrironexConvert.ToDouble(row["Value"]), libExcel.oNumD2Border);
+                        sheet.writeNum(j, 5, BrironexConvert.ToDouble(row["CGST"]), libExcel.oNumD2Border);
+                        sheet.writeNum(j, 6, BrironexConvert.ToDouble(row["IGST"]), libExcel.oNumD2Border);
+                        sheet.writeNum(j, 7, BrironexConvert.ToDouble(row["ITC"]), libExcel.oNumD2Border);
+                        sheet.writeNum(j, 8, BrironexConvert.ToDouble(row["Qty"])-BrironexConvert.ToDouble(row["OutQty"]), libExcel.oNumD2Border);                        
                         j++;
                     }
                 }
@@ -207,12 +207,12 @@ namespace BL.GST
                     {
                         sheet.writeStr(j, 0, row["HSNCode"].ToString(), libExcel.oLTextBorder);
                         sheet.writeStr(j, 1, row["Unit"].ToString(), libExcel.oLTextBorder);
-                        sheet.writeNum(j, 2, SwilConvert.ToDouble(row["Qty"]), libExcel.oNumD2Border);
-                        sheet.writeNum(j, 3, SwilConvert.ToDouble(row["OutQty"]), libExcel.oNumD2Border);
-                        sheet.writeNum(j, 4, SwilConvert.ToDouble(row["Value"]), libExcel.oNumD2Border);
-                        sheet.writeNum(j, 5, SwilConvert.ToDouble(row["SGST"]), libExcel.oNumD2Border);
-                        sheet.writeNum(j, 6, SwilConvert.ToDouble(row["ITC"]), libExcel.oNumD2Border);
-                        sheet.writeNum(j, 7, SwilConvert.ToDouble(row["Qty"])-SwilConvert.ToDouble(row["OutQty"]), libExcel.oNumD2Border);
+                        sheet.writeNum(j, 2, BrironexConvert.ToDouble(row["Qty"]), libExcel.oNumD2Border);
+                        sheet.writeNum(j, 3, BrironexConvert.ToDouble(row["OutQty"]), libExcel.oNumD2Border);
+                        sheet.writeNum(j, 4, BrironexConvert.ToDouble(row["Value"]), libExcel.oNumD2Border);
+                        sheet.writeNum(j, 5, BrironexConvert.ToDouble(row["SGST"]), libExcel.oNumD2Border);
+                        sheet.writeNum(j, 6, BrironexConvert.ToDouble(row["ITC"]), libExcel.oNumD2Border);
+                        sheet.writeNum(j, 7, BrironexConvert.ToDouble(row["Qty"])-BrironexConvert.ToDouble(row["OutQty"]), libExcel.oNumD2Border);
                         j++;
                     }
                 }

@@ -1,7 +1,7 @@
 using BL.Main;
 using GeneralClass;
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 using SystemClass;
 using System;
 using System.Data;

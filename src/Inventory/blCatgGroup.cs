@@ -1,5 +1,5 @@
 using System;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using System.Data;
 using SystemClass;
 

@@ -1,4 +1,4 @@
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using SystemClass;
 
 namespace BL.Inventory

@@ -1,6 +1,6 @@
 using System;
 using SystemClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using GeneralClass;
 using System.Data;
 using BL.Main;

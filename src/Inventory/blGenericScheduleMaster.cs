@@ -1,6 +1,6 @@
 using System;
 using SystemClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using GeneralClass;
 using System.Data;
 using BL.Main;
@@ -81,7 +81,7 @@ namespace BL.Inventory
             long lPkId;
             char DetailFlag;
             // A positive PKScheduleID means edit ('E'); zero or a missing value means add ('A').
-            lPkId = SwilConvert.ToInt64(dsGenericSchedule.Tables[0].Rows[0]["PKScheduleID"]);
+            lPkId = BrironexConvert.ToInt64(dsGenericSchedule.Tables[0].Rows[0]["PKScheduleID"]);
             DetailFlag = lPkId>0 ? 'E': 'A';
             
             // The tag is stored here because it is read back as an Int32 when passed to the save
@@ -93,7 +93,7 @@ namespace BL.Inventory
 
             // The record id sent here comes from the PKID column, while the add/edit flag comes
             // from PKScheduleID, so both columns must be present in the first row.
-            return GlobalConnection.SetAddDataXML(SaveDataSP, dsGenericSchedule, (DataTable[])null, SwilConvert.ToInt64(dsGenericSchedule.Tables[0].Rows[0]["PKID"]), ref strEntryIDs, DetailFlag, TranTableName, SkipDetail, SwilConvert.ToInt32(dsGenericSchedule.ExtendedProperties["Tag"]), "", "", ConnectionString);
+            return GlobalConnection.SetAddDataXML(SaveDataSP, dsGenericSchedule, (DataTable[])null, BrironexConvert.ToInt64(dsGenericSchedule.Tables[0].Rows[0]["PKID"]), ref strEntryIDs, DetailFlag, TranTableName, SkipDetail, BrironexConvert.ToInt32(dsGenericSchedule.ExtendedProperties["Tag"]), "", "", ConnectionString);
         }
     }
 }

@@ -1,5 +1,5 @@
 using System.Data;
-using SwilDataControls.DataSets; 
+using BrironexDataControls.DataSets; 
 using SystemClass;
 using GeneralClass;
 using BL.Main;

@@ -2,7 +2,7 @@ using SystemClass;
 using System;
 using System.Data;
 using GeneralClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using BL.Main;
 using ErrorClass; 
 

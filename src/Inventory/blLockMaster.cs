@@ -1,5 +1,5 @@
 using System.Data;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using SystemClass;
 using GeneralClass;
 using BL.Main; 
@@ -48,12 +48,12 @@ namespace BL.Inventory
             // A lock with every filter at zero or blank would match nothing specific, so at least
             // one customer, generic, location, lot, company, group, category, product, referrer,
             // product name, brand or MRP must be set.
-            if (SwilConvert.ToInt64(dsLock.Lock_Dtl[0].FKCustomerID) == 0 && SwilConvert.ToInt64(dsLock.Lock_Dtl[0].FKGenericID) == 0 &&
-                SwilConvert.ToInt64(dsLock.Lock_Dtl[0].FKLocationID) == 0 && SwilConvert.ToInt64(dsLock.Lock_Dtl[0].FKLotID) == 0 &&
-                SwilConvert.ToInt64(dsLock.Lock_Dtl[0].FKMktCompanyID) == 0 && SwilConvert.ToInt64(dsLock.Lock_Dtl[0].FKMktGroupID) == 0 &&
-                SwilConvert.ToInt64(dsLock.Lock_Dtl[0].FKProdCatgID) == 0 && SwilConvert.ToInt64(dsLock.Lock_Dtl[0].FKProdID) == 0 &&
-                SwilConvert.ToInt64(dsLock.Lock_Dtl[0].FKReferByID) == 0 && SwilConvert.ToString(dsLock.Lock_Dtl[0].Product) == "" &&
-                SwilConvert.ToString(dsLock.Lock_Dtl[0].Brand) == "" && SwilConvert.ToDecimal(dsLock.Lock_Dtl[0].MRP) == 0)
+            if (BrironexConvert.ToInt64(dsLock.Lock_Dtl[0].FKCustomerID) == 0 && BrironexConvert.ToInt64(dsLock.Lock_Dtl[0].FKGenericID) == 0 &&
+                BrironexConvert.ToInt64(dsLock.Lock_Dtl[0].FKLocationID) == 0 && BrironexConvert.ToInt64(dsLock.Lock_Dtl[0].FKLotID) == 0 &&
+                BrironexConvert.ToInt64(dsLock.Lock_Dtl[0].FKMktCompanyID) == 0 && BrironexConvert.ToInt64(dsLock.Lock_Dtl[0].FKMktGroupID) == 0 &&
+                BrironexConvert.ToInt64(dsLock.Lock_Dtl[0].FKProdCatgID) == 0 && BrironexConvert.ToInt64(dsLock.Lock_Dtl[0].FKProdID) == 0 &&
+                BrironexConvert.ToInt64(dsLock.Lock_Dtl[0].FKReferByID) == 0 && BrironexConvert.ToString(dsLock.Lock_Dtl[0].Product) == "" &&
+                BrironexConvert.ToString(dsLock.Lock_Dtl[0].Brand) == "" && BrironexConvert.ToDecimal(dsLock.Lock_Dtl[0].MRP) == 0)
                 {
                     blSetErrorMessage(dsMessages, GlobalError.GetMessage(GlobalError.Error.Empty,"Record"), "Lock Detail");
                 }
@@ -69,7 +69,7 @@ namespace BL.Inventory
                                         dsLock.Lock_Dtl[0].FKMktGroupID, dsLock.Lock_Dtl[0].FKProdCatgID, dsLock.Lock_Dtl[0].FKProdID,
                                         dsLock.Lock_Dtl[0].FKReferByID, dsLock.Lock_Dtl[0].Product, dsLock.Lock_Dtl[0].Brand,
                                         dsLock.Lock_Dtl[0].MRP};
-            int nCount = SwilConvert.ToInt32(GlobalConnection.GetScallerValue("uspCheckDupLock", ParameterName, ParameterValue, ConnectionString));
+            int nCount = BrironexConvert.ToInt32(GlobalConnection.GetScallerValue("uspCheckDupLock", ParameterName, ParameterValue, ConnectionString));
             // A count above zero means another lock has the same filter combination.
             if(nCount > 0)
             {

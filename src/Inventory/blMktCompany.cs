@@ -1,7 +1,7 @@
 using System;
 using SystemClass;
 using GeneralClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using BL.Main;
 using ErrorClass;
 

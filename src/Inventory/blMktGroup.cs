@@ -2,7 +2,7 @@ using System;
 using SystemClass;
 using System.Data;
 using GeneralClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using BL.Main;
 using ErrorClass; 
 
@@ -107,7 +107,7 @@ namespace BL.Inventory
         {
             string[] ParameterName = { "Alias" };
             object[] ParameterValue = { Alias };
-            return SwilConvert.ToInt64(GlobalConnection.GetScallerValue("uspMktMfgIDGetByAlias", ParameterName, ParameterValue, ConnectionString));
+            return BrironexConvert.ToInt64(GlobalConnection.GetScallerValue("uspMktMfgIDGetByAlias", ParameterName, ParameterValue, ConnectionString));
         }
 
         /// <summary>
@@ -135,7 +135,7 @@ namespace BL.Inventory
             string[] ParameterName = { "GroupName" };
             object[] ParameterValue = { MfgMktName };
             Object result = new object();
-            return SwilConvert.ToInt64(GlobalConnection.ExecuteSPReturnId("uspMfgMktGetID", ParameterName, ParameterValue, result, ConnectionString));
+            return BrironexConvert.ToInt64(GlobalConnection.ExecuteSPReturnId("uspMfgMktGetID", ParameterName, ParameterValue, result, ConnectionString));
         }
 
         public bool blSetMfgMktImportRow(DataSet dsMfgMkt)
@@ -158,7 +158,7 @@ namespace BL.Inventory
                 string[] ParameterName = { "GroupID" };
                 object[] ParameterValue = { nUID };
                 strEntryIDs = GlobalConnection.ExecuteSPReturnString("uspMfgMktDeleteChk", ParameterName, ParameterValue, "OutParam", ConnectionString);
-                return SwilConvert.ToString(strEntryIDs);
+                return BrironexConvert.ToString(strEntryIDs);
             }
             catch
             {

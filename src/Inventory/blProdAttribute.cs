@@ -2,7 +2,7 @@ using System;
 using SystemClass;
 using System.Data;
 using GeneralClass;
-using SwilDataControls.DataSets; 
+using BrironexDataControls.DataSets; 
 using BL.Main;
 using ErrorClass;   
 

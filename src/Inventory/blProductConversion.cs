@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Linq;
 using SystemClass;
-using DataSets = SwilDataControls.DataSets;
+using DataSets = BrironexDataControls.DataSets;
 
 namespace BL.Inventory
 {
@@ -115,7 +115,7 @@ namespace BL.Inventory
         /// Rows with ModeForm 2 are treated as removed. Validation first marks empty rows this way,
         /// so they drop out of every later check and total.
         /// </summary>
-        public override SwilDataControls.DataSets.dsMessage blValidData()
+        public override BrironexDataControls.DataSets.dsMessage blValidData()
         {
             string ErrMsg = "";
 
@@ -255,7 +255,7 @@ namespace BL.Inventory
                 // after the prefix give the purchase factor.
                 if (drInput["Color"].ToString().Length > 11 && ((string)drInput["Color"]).Substring(0, 11) == "RateFactor:")
                 {
-                    PQRateFactor = GeneralClass.SwilConvert.ToInt32(GeneralClass.SwilConvert.ToDecimal(((string)drInput["Color"]).Substring(11, Math.Min(((string)drInput["Color"]).Length - 11, 9))));
+                    PQRateFactor = GeneralClass.BrironexConvert.ToInt32(GeneralClass.BrironexConvert.ToDecimal(((string)drInput["Color"]).Substring(11, Math.Min(((string)drInput["Color"]).Length - 11, 9))));
                 }
                 NetPurchCost += blGetGrossAmt((char)drInput["PurchaseRateUnit"], (char)drInput["QtyUnit"], (decimal)drInput["Qty"], (decimal)drInput["CostRate"], (decimal)drInput["ProdConv1"], PQRateFactor);
 
@@ -266,12 +266,12 @@ namespace BL.Inventory
             {
                 if (drOutput["Color"].ToString().Length > 11 && ((string)drOutput["Color"]).Substring(0, 11) == "RateFactor:")
                 {
-                    PQRateFactor = GeneralClass.SwilConvert.ToInt32(GeneralClass.SwilConvert.ToDecimal(((string)drOutput["Color"]).Substring(11, Math.Min(((string)drOutput["Color"]).Length - 11, 9))));
+                    PQRateFactor = GeneralClass.BrironexConvert.ToInt32(GeneralClass.BrironexConvert.ToDecimal(((string)drOutput["Color"]).Substring(11, Math.Min(((string)drOutput["Color"]).Length - 11, 9))));
 
                     // Colors longer than 31 characters also hold a sale factor, read from position
                     // 32 to the end.
                     if (((string)drOutput["Color"]).Length > 31)
-                        SQRateFactor = GeneralClass.SwilConvert.ToInt32(GeneralClass.SwilConvert.ToDecimal(((string)drOutput["Color"]).Substring(32)));
+                        SQRateFactor = GeneralClass.BrironexConvert.ToInt32(GeneralClass.BrironexConvert.ToDecimal(((string)drOutput["Color"]).Substring(32)));
 
                 }
 
@@ -295,10 +295,10 @@ namespace BL.Inventory
 
                     if (drOutput["Color"].ToString().Length > 11 && ((string)drOutput["Color"]).Substring(0, 11) == "RateFactor:")
                     {
-                        PQRateFactor = GeneralClass.SwilConvert.ToInt32(GeneralClass.SwilConvert.ToDecimal(((string)drOutput["Color"]).Substring(11, Math.Min(((string)drOutput["Color"]).Length - 11, 9))));
+                        PQRateFactor = GeneralClass.BrironexConvert.ToInt32(GeneralClass.BrironexConvert.ToDecimal(((string)drOutput["Color"]).Substring(11, Math.Min(((string)drOutput["Color"]).Length - 11, 9))));
 
                         if (((string)drOutput["Color"]).Length > 31)
-                            SQRateFactor = GeneralClass.SwilConvert.ToInt32(GeneralClass.SwilConvert.ToDecimal(((string)drOutput["Color"]).Substring(32)));
+                            SQRateFactor = GeneralClass.BrironexConvert.ToInt32(GeneralClass.BrironexConvert.ToDecimal(((string)drOutput["Color"]).Substring(32)));
                     }
                     // The rates above are per unit of the selling value. They are converted into
                     // each row's RateUnit before being stored.
@@ -322,7 +322,7 @@ namespace BL.Inventory
                 PQRateFactor = 1;
                 if (drOutput["Color"].ToString().Length > 11 && ((string)drOutput["Color"]).Substring(0, 11) == "RateFactor:")
                 {
-                    PQRateFactor = GeneralClass.SwilConvert.ToInt32(GeneralClass.SwilConvert.ToDecimal(((string)drOutput["Color"]).Substring(11, Math.Min(((string)drOutput["Color"]).Length - 11, 9))));
+                    PQRateFactor = GeneralClass.BrironexConvert.ToInt32(GeneralClass.BrironexConvert.ToDecimal(((string)drOutput["Color"]).Substring(11, Math.Min(((string)drOutput["Color"]).Length - 11, 9))));
                 }
                 drOutput["GrossAmt"] = blGetGrossAmt((char)drOutput["RateUnit"], (char)drOutput["QtyUnit"], (decimal)drOutput["Qty"], (decimal)drOutput["Rate"], (decimal)drOutput["ProdConv1"], PQRateFactor);
             }
@@ -342,7 +342,7 @@ namespace BL.Inventory
             foreach (DataRow dr in dsProdConvID.Tables[0].Rows)
             {
                 objProdConv.dsInvoice.Clear();
-                objProdConv.blGetData(GeneralClass.SwilConvert.ToInt64(dr["FKSeriesID"]), GeneralClass.SwilConvert.ToInt64(dr["ID"]), SystemClass.General.FormMode.ViewMode, false);
+                objProdConv.blGetData(GeneralClass.BrironexConvert.ToInt64(dr["FKSeriesID"]), GeneralClass.BrironexConvert.ToInt64(dr["ID"]), SystemClass.General.FormMode.ViewMode, false);
                 CalculateCostRate(objProdConv.dsInvoice, true, ref SaleCost, ref NetPurchCost, ref MRPCost);
             }
         }
@@ -456,14 +456,14 @@ namespace BL.Inventory
                          ("FKProdID = '" + drOutput["FKProdID"].ToString() + "' And ModeForm <> 2");
                         foreach (DataRow dr in DrInput)
                         {
-                            ProductConvQty = ProductConvQty + GeneralClass.SwilConvert.ToDecimal(dr["Qty"]);
+                            ProductConvQty = ProductConvQty + GeneralClass.BrironexConvert.ToDecimal(dr["Qty"]);
 
                         }
                         DataRow[] drFindRecp = this.objRecipe.dsRecipe.RecipeReturn.Select("FKProdID= '" + drOutput["FKProdID"] + "'");
                         if (drFindRecp.Length != 0)
                         {
-                            QtyUnit = GeneralClass.SwilConvert.ToChar(drFindRecp[0]["QtyUnit"]);
-                            ProductConvRate = GeneralClass.SwilConvert.ToDecimal(drFindRecp[0]["Qty"]);
+                            QtyUnit = GeneralClass.BrironexConvert.ToChar(drFindRecp[0]["QtyUnit"]);
+                            ProductConvRate = GeneralClass.BrironexConvert.ToDecimal(drFindRecp[0]["Qty"]);
                             // Both the produced quantity and the recipe output quantity are
                             // brought to unit 1 by dividing by ProdConv1, rounded to 4 places.
                             ProductConvQty = Math.Round((char)drOutput["QtyUnit"] == '1' ? ProductConvQty : ProductConvQty / (decimal)drOutput["ProdConv1"], 4, MidpointRounding.AwayFromZero);
@@ -484,11 +484,11 @@ namespace BL.Inventory
                                     DataRow[] drRecipeOutput = this.objRecipe.dsRecipe.RecipeDtl.Select("FKProdID= '" + DrOutput["FKProdID"] + "'");
                                     if (drRecipeOutput.Length != 0)
                                     {
-                                        RecipeOutQty = GeneralClass.SwilConvert.ToDecimal(drRecipeOutput[0]["Qty"]);
+                                        RecipeOutQty = GeneralClass.BrironexConvert.ToDecimal(drRecipeOutput[0]["Qty"]);
                                         foreach (DataRow drrr in drOutputs)
                                         {
-                                            RecipeSrNo = GeneralClass.SwilConvert.ToInt16(drOutputs[0]["SrNO"]);
-                                            tmpOutQty = tmpOutQty + GeneralClass.SwilConvert.ToDecimal(drrr["Qty"]);
+                                            RecipeSrNo = GeneralClass.BrironexConvert.ToInt16(drOutputs[0]["SrNO"]);
+                                            tmpOutQty = tmpOutQty + GeneralClass.BrironexConvert.ToDecimal(drrr["Qty"]);
                                         }
                                         // Only the input row matching the first row's SrNo for
                                         // that product takes the new quantity, so split input

@@ -53,12 +53,12 @@ namespace BL.Inventory
             return dsRows;
         }
 
-        public SwilDataControls.DataSets.dsListProduct blGetProdList(string Prefix, long FKProdCatgID, long FKLocationID, object TrnDate
+        public BrironexDataControls.DataSets.dsListProduct blGetProdList(string Prefix, long FKProdCatgID, long FKLocationID, object TrnDate
             , bool ExcludeVirtualProd, long FKVendorID, int ProductCount, string Brand, bool OnlyUniqueIDProducts
             , string ProdCatgFilter, bool gblboolIsAliasInProdList, string Product, string TranAlias
             ,bool LastLotRates = false,string ProductFilter=null,string LocationFilter = null)
         {
-            SwilDataControls.DataSets.dsListProduct dsRows = new SwilDataControls.DataSets.dsListProduct();
+            BrironexDataControls.DataSets.dsListProduct dsRows = new BrironexDataControls.DataSets.dsListProduct();
             // Names here and values in the array below are matched by position, so both lists must
             // keep the same order and length (17 entries).
             string[] arrSPParams = { "Prefix", "FKProdCatgID", "FKLocationID", "TrnDate", "ExcludeVirtual", "FKVendorID"
@@ -67,7 +67,7 @@ namespace BL.Inventory
             // The ShowDiscItem flag is true only when the system's DiscItemTillStock setting is on
             // and TranAlias is exactly "SINV", "SPSL", "SGRN" or "SORD"; any other alias,
             // including null, sends false.
-            object[] arrSPParamVals ={Prefix, FKProdCatgID, FKLocationID, TrnDate == DBNull.Value ? (object)DBNull.Value : GeneralClass.SwilConvert.ToDateTime(TrnDate).Date, ExcludeVirtualProd, FKVendorID
+            object[] arrSPParamVals ={Prefix, FKProdCatgID, FKLocationID, TrnDate == DBNull.Value ? (object)DBNull.Value : GeneralClass.BrironexConvert.ToDateTime(TrnDate).Date, ExcludeVirtualProd, FKVendorID
                     ,ProductCount,gblboolIsAliasInProdList,Brand,OnlyUniqueIDProducts,ProdCatgFilter,objSystemDef.UserID,Product
             , objSystemDef.DiscItemTillStock && ((TranAlias == "SINV" || TranAlias == "SPSL" || TranAlias == "SGRN" || TranAlias == "SORD") ? true : false),LastLotRates
             ,ProductFilter,LocationFilter};
@@ -79,9 +79,9 @@ namespace BL.Inventory
         /// This overload sends only the key, so the procedure falls back on its own defaults for
         /// every other filter.
         /// </summary>
-        public SwilDataControls.DataSets.dsListProduct blGetProdList(long PKID)
+        public BrironexDataControls.DataSets.dsListProduct blGetProdList(long PKID)
         {
-            SwilDataControls.DataSets.dsListProduct dsRows = new SwilDataControls.DataSets.dsListProduct();
+            BrironexDataControls.DataSets.dsListProduct dsRows = new BrironexDataControls.DataSets.dsListProduct();
             string[] arrSPParams = { "PKID" };
             object[] arrSPParamVals = { PKID };
             SystemClass.GlobalConnection.GetDataSet(dsRows, "uspGetProductList", arrSPParams, arrSPParamVals, ConnectionString);
@@ -136,7 +136,7 @@ namespace BL.Inventory
             object[] arrSPParamVals = { ProdName, ProdBrand, CategoryID, MarketingID, ManufacturingID };
             // The scalar result is converted to a long, so a caller receives a number rather than
             // the raw database value.
-            return GeneralClass.SwilConvert.ToInt64(SystemClass.GlobalConnection.GetScallerValue("uspGetPrevHighestAlias", arrSPParams, arrSPParamVals, ConnectionString));
+            return GeneralClass.BrironexConvert.ToInt64(SystemClass.GlobalConnection.GetScallerValue("uspGetPrevHighestAlias", arrSPParams, arrSPParamVals, ConnectionString));
 
         }       
     }

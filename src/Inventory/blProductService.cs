@@ -1,6 +1,6 @@
 using BL.Main;
 using GeneralClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using SystemClass;
 using System;
 using System.Collections.Generic;

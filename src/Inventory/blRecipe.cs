@@ -1,6 +1,6 @@
 using System;
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 using BL.Main;
 using GeneralClass;
 using SystemClass;
@@ -69,7 +69,7 @@ namespace BL.Inventory
 
             // Lines without a product are set to ModeForm 2 so the quantity checks below skip
             // them.
-            foreach(SwilDataRow sdr in dsRecipe.RecipeDtl)
+            foreach(BrironexDataRow sdr in dsRecipe.RecipeDtl)
             {
                 drRecipeDtl dr = (drRecipeDtl)sdr;
                 if (dr.FKProdID == 0)
@@ -91,7 +91,7 @@ namespace BL.Inventory
 
 
             // Return rows are read as drRecipeDtl, the same row type as detail rows.
-            foreach (SwilDataRow sdr in dsRecipe.RecipeReturn)
+            foreach (BrironexDataRow sdr in dsRecipe.RecipeReturn)
             {
                 drRecipeDtl dr = (drRecipeDtl)sdr;
                 if (dr.FKProdID == 0)

@@ -115,7 +115,7 @@ namespace BL.Inventory
 
             String buData = "";
 
-            return SwilConvert.ToString(GlobalConnection.ExecuteSPReturnString("uspSeriesDeleteChk", buParams, buValues, buData, ConnectionString));
+            return BrironexConvert.ToString(GlobalConnection.ExecuteSPReturnString("uspSeriesDeleteChk", buParams, buValues, buData, ConnectionString));
 
         }
         /// <summary>
@@ -181,7 +181,7 @@ namespace BL.Inventory
                 // Each row is modified in place before its values are copied into the output.
                 DataRow[] drMiss = dsRes.Tables[0].Select("PKSeriesID = " + dr["PKSeriesID"]);
                 foreach (DataRow dr1 in drMiss)
-                    EntryNo = EntryNo + "," + SwilConvert.ToString(dr1["EntryNo"]);
+                    EntryNo = EntryNo + "," + BrironexConvert.ToString(dr1["EntryNo"]);
 
                 // Drops the leading comma: ",3,7" becomes "3,7".
                 if (EntryNo.Trim().Length > 0)

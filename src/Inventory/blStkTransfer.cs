@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Linq;
 using GeneralClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 namespace BL.Inventory
 {
     class blStkTransfer : Main.blTran
@@ -88,10 +88,10 @@ namespace BL.Inventory
             dsInvoice.Detail.DueQtyColumn.Caption = "DueQty/N";
             dsInvoice.Detail.TaxCalcMethodColumn.DefaultValue = "N";
         }
-        public override SwilDataControls.DataSets.dsMessage blValidData()
+        public override BrironexDataControls.DataSets.dsMessage blValidData()
         {
             string Msg = "";
-            dsMessages = new SwilDataControls.DataSets.dsMessage();
+            dsMessages = new BrironexDataControls.DataSets.dsMessage();
             drTransaction dtRow = dsInvoice.Transaction[0];
             // Both checks only add header messages; the base validation runs only when neither
             // failed, so a missing transit or non-saleable location stops every other check from
@@ -101,7 +101,7 @@ namespace BL.Inventory
                 Msg = " " + SystemClass.GlobalError.GetMessage("TransitLoc");
                 SetHeaderMsg(Msg);
             }
-            if (SwilConvert.ToInt64(dtRow["FKNonSaleableID"]) == 0)
+            if (BrironexConvert.ToInt64(dtRow["FKNonSaleableID"]) == 0)
             {
                 Msg = " " + SystemClass.GlobalError.GetMessage("NonsaleableLoc");
                 SetHeaderMsg(Msg);
@@ -127,22 +127,22 @@ namespace BL.Inventory
             bool pQtyZero = false;
             DataRow[] dr = null;
             string[] param = { "FKUserID", "FKFormID" };
-            object[] value = { objSystemDef.UserID, SwilConvert.ToInt64(dsInvoice.ExtendedProperties["Tag"]) };
+            object[] value = { objSystemDef.UserID, BrironexConvert.ToInt64(dsInvoice.ExtendedProperties["Tag"]) };
             DataSet ds = SystemClass.GlobalConnection.GetDataSet("uspUserRightAccessGet", param, value, ConnectionString);
             if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
                 // Rights are matched on FKFormID first and on ActualFormID only when that gives no
                 // row. If both give none, or the rights query returns no table, dr is null or
                 // empty and a received transfer will throw when read.
-                dr = ds.Tables[0].Select("FKFormID=" + SwilConvert.ToInt64(dsInvoice.ExtendedProperties["Tag"]).ToString());
+                dr = ds.Tables[0].Select("FKFormID=" + BrironexConvert.ToInt64(dsInvoice.ExtendedProperties["Tag"]).ToString());
                 if (dr.Length == 0)
-                    dr = ds.Tables[0].Select("ActualFormID=" + SwilConvert.ToInt64(dsInvoice.ExtendedProperties["Tag"]).ToString());
+                    dr = ds.Tables[0].Select("ActualFormID=" + BrironexConvert.ToInt64(dsInvoice.ExtendedProperties["Tag"]).ToString());
             }
             // A received transfer may be deleted, cancelled or made draft only if the user has
             // edit right without lock-edit, or if it went straight to the non-saleable or hold
             // location. An unreceived transfer is always allowed through to the stock check.
             if ((!dsInvoice.Transaction[0].IsReceived) ||
-                (dsInvoice.Transaction[0].IsReceived && SwilConvert.ToBoolean(dr[0]["RightEdit"]) && !SwilConvert.ToBoolean(dr[0]["RightLockEdit"])) ||
+                (dsInvoice.Transaction[0].IsReceived && BrironexConvert.ToBoolean(dr[0]["RightEdit"]) && !BrironexConvert.ToBoolean(dr[0]["RightLockEdit"])) ||
                 (dsInvoice.Transaction[0].IsReceived && dsInvoice.Transaction[0].ToLocationID == dsInvoice.Transaction[0].FKNonSaleableID) ||
                 (dsInvoice.Transaction[0].IsReceived && dsInvoice.Transaction[0].ToLocationID == dsInvoice.Transaction[0].FKHoldID))
             {
@@ -203,7 +203,7 @@ namespace BL.Inventory
             {
                 // Rows with ModeForm 2 are skipped in both passes, so they are neither sent for a
                 // lot lookup nor reported as short.
-                if (SwilConvert.ToInt32(dr["ModeForm"]) != 2)
+                if (BrironexConvert.ToInt32(dr["ModeForm"]) != 2)
                 {
                     DataRow SD1 = dtSKUDtl.NewRow();
                     SD1["FKProdID"] = dr["FKProdID"];
@@ -278,8 +278,8 @@ namespace BL.Inventory
                 {
                     if (Continue)
                     {
-                        UID = SwilConvert.ToInt64(dr["ID"]);
-                        long FKSeriesID = SwilConvert.ToInt64(dr["FKSeriesID"]);
+                        UID = BrironexConvert.ToInt64(dr["ID"]);
+                        long FKSeriesID = BrironexConvert.ToInt64(dr["FKSeriesID"]);
                         blGetData(FKSeriesID, UID, SystemClass.General.FormMode.Modify);
                         if (dsStockTransfer.Tables.Count > 0 && dsStockTransfer.Tables[0].Rows.Count > 0)
                         {
@@ -288,9 +288,9 @@ namespace BL.Inventory
                             // rebuilt.
                             if (UpdateInvoice)
                                 Continue = blSaveData(true, ref extraMsg) > 0;
-                            else if (!SwilConvert.ToBoolean(dsStockTransfer.Tables[0].Rows[0]["DraftMode"]) &&
-                                SwilConvert.ToBoolean(dsStockTransfer.Tables[0].Rows[0]["PostInAc"]) &&
-                                SwilConvert.ToBoolean(dsStockTransfer.Tables[0].Rows[0]["IsReceived"]))
+                            else if (!BrironexConvert.ToBoolean(dsStockTransfer.Tables[0].Rows[0]["DraftMode"]) &&
+                                BrironexConvert.ToBoolean(dsStockTransfer.Tables[0].Rows[0]["PostInAc"]) &&
+                                BrironexConvert.ToBoolean(dsStockTransfer.Tables[0].Rows[0]["IsReceived"]))
                                 Continue = blPostingAccount(dsStockTransfer, FKSeriesID, UID, true, ref extraMsg);
                         }
                     }
@@ -351,7 +351,7 @@ namespace BL.Inventory
                         // decimal part is dropped by the Int32 conversion.
                         if (dtDetailRow["Color"].ToString().Length > 11 && ((string)dtDetailRow["Color"]).Substring(0, 11) == "RateFactor:")
                         {
-                            ConvFactor = SwilConvert.ToInt32(SwilConvert.ToDecimal(((string)dtDetailRow["Color"]).Substring(11, Math.Min(((string)dtDetailRow["Color"]).Length - 11, 9))));
+                            ConvFactor = BrironexConvert.ToInt32(BrironexConvert.ToDecimal(((string)dtDetailRow["Color"]).Substring(11, Math.Min(((string)dtDetailRow["Color"]).Length - 11, 9))));
                         }
                         decimal GrossAmt = GetBillingRate(dtDetailRow, this.objSystemDef.StockTrnValuationRate);
                         Sale += blGetGrossAmt((char)dtDetailRow["RateUnit"], (char)dtDetailRow["QtyUnit"], (decimal)dtDetailRow["Qty"], GrossAmt, (decimal)dtDetailRow["ProdConv1"], ConvFactor);
@@ -403,18 +403,18 @@ namespace BL.Inventory
             dsStockToReceive1 = objStkTrn.dsInvoice;
             foreach (DataRow Dr in dsStockToReceive.Tables[0].Rows)
             {
-                if (Bool && SwilConvert.ToBoolean(Dr["IsReceived"]) == true)
+                if (Bool && BrironexConvert.ToBoolean(Dr["IsReceived"]) == true)
                 {
                     (dsStockToReceive1 as System.Data.DataSet).Clear();
-                    FKInvID = SwilConvert.ToInt64(Dr["PKInvID"]);
-                    FKSeriesId = SwilConvert.ToInt64(Dr["FKSeriesID"]);
-                    Remarks = SwilConvert.ToString(Dr["Remarks"]);
+                    FKInvID = BrironexConvert.ToInt64(Dr["PKInvID"]);
+                    FKSeriesId = BrironexConvert.ToInt64(Dr["FKSeriesID"]);
+                    Remarks = BrironexConvert.ToString(Dr["Remarks"]);
                     objStkTrn.blGetData(FKSeriesId, FKInvID, SystemClass.General.FormMode.Modify);
                     drTransaction dtRow = dsStockToReceive1.Transaction[0];
                     dtRow.FKUserID = objSystemDef.UserID;
                     dtRow.IsReceived = true;
                     // On receipt stock moves from the in-transit location to the destination.
-                    dtRow.TempLocationID = SwilConvert.ToInt64(dtRow["ToLocationID"]);
+                    dtRow.TempLocationID = BrironexConvert.ToInt64(dtRow["ToLocationID"]);
                     // The pending quantity columns are fixed at zero while receiving, so nothing
                     // is left pending. The expressions are taken off after the save so the dataset
                     // can be edited again.
@@ -443,7 +443,7 @@ namespace BL.Inventory
                         }
                         if (Id > 0)
                         {
-                            this.blInsertRemark(FKSeriesId, Id, SwilConvert.ToInt32(dsStockToReceive1.ExtendedProperties["Tag"]), Remarks);
+                            this.blInsertRemark(FKSeriesId, Id, BrironexConvert.ToInt32(dsStockToReceive1.ExtendedProperties["Tag"]), Remarks);
                         }
 
                         dsStockToReceive1.Detail.pTotalQtyColumn.Expression = null;
@@ -462,7 +462,7 @@ namespace BL.Inventory
             long Id = 0;
             string JS1 = "";
             string JS2 = "";
-            Id = SwilConvert.ToInt64(dsStockTransfer.Tables[0].Rows[0]["PKInvID"]);
+            Id = BrironexConvert.ToInt64(dsStockTransfer.Tables[0].Rows[0]["PKInvID"]);
             // A PKInvID above zero means an existing record, so the action is edit; 'A' is used
             // otherwise.
             char ActionType = (Id > 0 ? 'E' : 'A');
@@ -483,7 +483,7 @@ namespace BL.Inventory
             long Id = 0;
             string JS1 = "";
             string JS2 = "";
-            Id = SwilConvert.ToInt64(dsStockTransfer.Tables[0].Rows[0]["PKInvID"]);
+            Id = BrironexConvert.ToInt64(dsStockTransfer.Tables[0].Rows[0]["PKInvID"]);
             char ActionType = (Id > 0 ? 'E' : 'A');
             Id = SystemClass.GlobalConnection.SetAddDataXML
             ("uspSTChangeLocation", dsStockTransfer, ActionType, Id, "tblStockTransfer_Trn", ref JS1, ref JS2, 0, "", "", ExtraParamArray, ExtraValueArray, ConnectionString);
@@ -521,31 +521,31 @@ namespace BL.Inventory
         {
             foreach (DataRow dr in dsExpData.Tables[0].Rows)
             {
-                if (SwilConvert.ToBoolean(dr["Select"]))
+                if (BrironexConvert.ToBoolean(dr["Select"]))
                 {
-                    DataRow[] dRow = dsInvoice.Detail.GetSelectedRows("FKProdID = " + SwilConvert.ToInt64(dr["FKProdID"]).ToString() + " And FKLotID = " + SwilConvert.ToInt64(dr["LotNo"]).ToString() + " And ModeForm<>" + (long)SystemClass.General.FormMode.Modify);
+                    DataRow[] dRow = dsInvoice.Detail.GetSelectedRows("FKProdID = " + BrironexConvert.ToInt64(dr["FKProdID"]).ToString() + " And FKLotID = " + BrironexConvert.ToInt64(dr["LotNo"]).ToString() + " And ModeForm<>" + (long)SystemClass.General.FormMode.Modify);
                     if (dRow.Length == 0)
                     {
-                        if (SwilConvert.ToDecimal(dr["Stock(Unit1)"]) > 0)
+                        if (BrironexConvert.ToDecimal(dr["Stock(Unit1)"]) > 0)
                         {
                             drDetail dtDetailRow = dsInvoice.Detail.GetNewRow();
                             dsInvoice.Detail.AddRow(dtDetailRow);
-                            dtDetailRow["FKProdID"] = SwilConvert.ToInt64(dr["FKProdID"]);
-                            dtDetailRow.FKLotID = SwilConvert.ToInt64(dr["LotNo"]);
-                            dtDetailRow["FKLocationID"] = SwilConvert.ToInt64(dr["FKLocationId"]);
+                            dtDetailRow["FKProdID"] = BrironexConvert.ToInt64(dr["FKProdID"]);
+                            dtDetailRow.FKLotID = BrironexConvert.ToInt64(dr["LotNo"]);
+                            dtDetailRow["FKLocationID"] = BrironexConvert.ToInt64(dr["FKLocationId"]);
                             blGetSetProductDetails(dtDetailRow, false, dtDetailRow.FKLotID, false, true);
                             // Quantity is taken in loose units only when the product sells loose,
                             // the transaction uses loose units and the source has a unit-2 stock
                             // column; otherwise the unit-1 stock is used.
                             if (dsProduct.Product[0].SellLoose && dsInvoice.Transaction[0].SellLooseUnit && dsExpData.Tables[0].Columns.Contains("Stock(Unit2)"))
                             {
-                                dtDetailRow["Qty"] = SwilConvert.ToDecimal(dr["Stock(Unit2)"]);
+                                dtDetailRow["Qty"] = BrironexConvert.ToDecimal(dr["Stock(Unit2)"]);
                                 dtDetailRow["QtyUnit"] = '2';
                                 dtDetailRow["QtyUnitDesc"] = dtDetailRow["Unit2"];
                             }
                             else
                             {
-                                dtDetailRow["Qty"] = SwilConvert.ToDecimal(dr["Stock(Unit1)"]);
+                                dtDetailRow["Qty"] = BrironexConvert.ToDecimal(dr["Stock(Unit1)"]);
                                 dtDetailRow["QtyUnit"] = '1';
                                 dtDetailRow["QtyUnitDesc"] = dtDetailRow["Unit1"];
                             }

@@ -1,4 +1,4 @@
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using SystemClass;
 using GeneralClass;
 
@@ -158,7 +158,7 @@ namespace BL.Job_Work
                 // "RateFactor:12" the factor is 12.
                 if (drR["Color"].ToString().Length > 11 && ((string)drR["Color"]).Substring(0, 11) == "RateFactor:")
                 {
-                    RateFactor = (GeneralClass.SwilConvert.ToInt32(GeneralClass.SwilConvert.ToDecimal(((string)drR["Color"]).Substring(11, System.Math.Min(((string)drR["Color"]).Length - 11, 9)))));
+                    RateFactor = (GeneralClass.BrironexConvert.ToInt32(GeneralClass.BrironexConvert.ToDecimal(((string)drR["Color"]).Substring(11, System.Math.Min(((string)drR["Color"]).Length - 11, 9)))));
                 }
                 // RateFactor carries over from the last row that held the prefix, so a row without
                 // it uses the previous row's factor and not 1.
@@ -170,11 +170,11 @@ namespace BL.Job_Work
             {
                 if (dr["Color"].ToString().Length > 11 && ((string)dr["Color"]).Substring(0, 11) == "RateFactor:")
                 {
-                    RateFactor = GeneralClass.SwilConvert.ToInt32(GeneralClass.SwilConvert.ToDecimal(((string)dr["Color"]).Substring(11, System.Math.Min(((string)dr["Color"]).Length - 11, 9))));
+                    RateFactor = GeneralClass.BrironexConvert.ToInt32(GeneralClass.BrironexConvert.ToDecimal(((string)dr["Color"]).Substring(11, System.Math.Min(((string)dr["Color"]).Length - 11, 9))));
                     // For Color longer than 31 characters, the MRP factor is read from position 32
                     // to the end of the string.
                     if (((string)dr["Color"]).Length > 31)
-                        MRPFactor = GeneralClass.SwilConvert.ToInt32(GeneralClass.SwilConvert.ToDecimal(((string)dr["Color"]).Substring(32)));
+                        MRPFactor = GeneralClass.BrironexConvert.ToInt32(GeneralClass.BrironexConvert.ToDecimal(((string)dr["Color"]).Substring(32)));
                 }
                 SaleCost += blGetGrossAmt((char)dr["MRPUnit"], (char)dr["QtyUnit"], (decimal)dr["Qty"], (decimal)dr["SaleRate"], (decimal)dr["ProdConv1"], MRPFactor);
                 MRPCost += blGetGrossAmt((char)dr["MRPUnit"], (char)dr["QtyUnit"], (decimal)dr["Qty"], (decimal)dr["MRP"], (decimal)dr["ProdConv1"], MRPFactor);
@@ -193,9 +193,9 @@ namespace BL.Job_Work
                     apptCost = RCostRate / SaleCost * (decimal)dr["SaleRate"];
                     if (dr["Color"].ToString().Length > 11 && ((string)dr["Color"]).Substring(0, 11) == "RateFactor:")
                     {
-                        RateFactor = GeneralClass.SwilConvert.ToInt32(GeneralClass.SwilConvert.ToDecimal(((string)dr["Color"]).Substring(11, System.Math.Min(((string)dr["Color"]).Length - 11 ,9))));
+                        RateFactor = GeneralClass.BrironexConvert.ToInt32(GeneralClass.BrironexConvert.ToDecimal(((string)dr["Color"]).Substring(11, System.Math.Min(((string)dr["Color"]).Length - 11 ,9))));
                         if (((string)dr["Color"]).Length > 31)
-                            MRPFactor = GeneralClass.SwilConvert.ToInt32(GeneralClass.SwilConvert.ToDecimal(((string)dr["Color"]).Substring(32)));
+                            MRPFactor = GeneralClass.BrironexConvert.ToInt32(GeneralClass.BrironexConvert.ToDecimal(((string)dr["Color"]).Substring(32)));
                     }
                     //The rate is coverted to MinorUnit
                     ConvertRate((char)dr["MRPUnit"], (char)dr["RateUnit"], (decimal)dr["ProdConv1"], MRPFactor, RateFactor, ref rate);

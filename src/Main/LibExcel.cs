@@ -264,17 +264,17 @@ namespace BL.Main
                        //switch type of data and assign value into report field
                        if (dcII.DataType == typeof(decimal) || dcII.DataType == typeof(int))
                        {
-                           // A DBNull or otherwise unconvertible cell becomes whatever SwilConvert
+                           // A DBNull or otherwise unconvertible cell becomes whatever BrironexConvert
                            // returns for it, not an empty cell.
-                           oSheet.writeNum(m_j, m_jC, SwilConvert.ToDouble(dr[dcII.ColumnName]));
+                           oSheet.writeNum(m_j, m_jC, BrironexConvert.ToDouble(dr[dcII.ColumnName]));
                        }
                        else if (dcII.DataType == typeof(bool))
                        {
-                           oSheet.writeBool(m_j, m_jC, SwilConvert.ToBoolean(dr[dcII.ColumnName]));
+                           oSheet.writeBool(m_j, m_jC, BrironexConvert.ToBoolean(dr[dcII.ColumnName]));
                        }
                        else
                        {
-                           oSheet.writeStr(m_j, m_jC, SwilConvert.ToString(dr[dcII.ColumnName]));
+                           oSheet.writeStr(m_j, m_jC, BrironexConvert.ToString(dr[dcII.ColumnName]));
                        }
                        m_jC = m_jC + 1;
                    }

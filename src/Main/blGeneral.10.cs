@@ -30,37 +30,37 @@ namespace BL.Main
 
                 if (dsCSVFormat != null && dsCSVFormat.Tables.Count > 0 && dsCSVFormat.Tables[0].Rows.Count > 0)
                 {
-                    if (SwilConvert.ToBoolean(dsCSVFormat.Tables[0].Rows[0]["ForGST"]) == true)
+                    if (BrironexConvert.ToBoolean(dsCSVFormat.Tables[0].Rows[0]["ForGST"]) == true)
                     {
                         IsGSTFormat = true;
                     }
                 }
                 int LineCount = 0;
-                char SplitChar = SwilConvert.ToChar(dsCSVFormat.Tables[0].Rows[0]["SepratedBy"]);
+                char SplitChar = BrironexConvert.ToChar(dsCSVFormat.Tables[0].Rows[0]["SepratedBy"]);
 
                 #region Multi File
                 DataRow drFormat = dsCSVFormat.Tables[0].Rows[0];
-                bool IsColHeader = SwilConvert.ToBoolean(drFormat["IsColumnHeading"]);
-                bool IsFooterHeader = SwilConvert.ToBoolean(drFormat["IsFooterHeading"]);
-                bool IsDetailHeader = SwilConvert.ToBoolean(drFormat["IsDetailHeading"]);
+                bool IsColHeader = BrironexConvert.ToBoolean(drFormat["IsColumnHeading"]);
+                bool IsFooterHeader = BrironexConvert.ToBoolean(drFormat["IsFooterHeading"]);
+                bool IsDetailHeader = BrironexConvert.ToBoolean(drFormat["IsDetailHeading"]);
 
-                string DetailLineID = SwilConvert.ToString(drFormat["DetailLineID"]) == "" ? "T" : drFormat["DetailLineID"].ToString();
-                string HeaderLineID = SwilConvert.ToString(drFormat["HeaderLineID"]) == "" ? "H" : drFormat["HeaderLineID"].ToString();
-                string FooterLineID = SwilConvert.ToString(drFormat["FooterLineID"]) == "" ? "F" : drFormat["FooterLineID"].ToString();
+                string DetailLineID = BrironexConvert.ToString(drFormat["DetailLineID"]) == "" ? "T" : drFormat["DetailLineID"].ToString();
+                string HeaderLineID = BrironexConvert.ToString(drFormat["HeaderLineID"]) == "" ? "H" : drFormat["HeaderLineID"].ToString();
+                string FooterLineID = BrironexConvert.ToString(drFormat["FooterLineID"]) == "" ? "F" : drFormat["FooterLineID"].ToString();
 
-                string DetailColLineID = SwilConvert.ToString(drFormat["DetailColLineID"]);
-                string HeaderColLineID = SwilConvert.ToString(drFormat["HeaderColLineID"]);
-                string FooterColLineID = SwilConvert.ToString(drFormat["FooterColLineID"]);
+                string DetailColLineID = BrironexConvert.ToString(drFormat["DetailColLineID"]);
+                string HeaderColLineID = BrironexConvert.ToString(drFormat["HeaderColLineID"]);
+                string FooterColLineID = BrironexConvert.ToString(drFormat["FooterColLineID"]);
 
                 DataRow[] drRecordType = dsCSVFormat.Tables[1].Select("SwilField='Type Of Record'");
                 if (drRecordType.Length > 0)
                 {
-                    LineTypeID = SwilConvert.ToInt16(drRecordType[0]["MapFieldID"]);
+                    LineTypeID = BrironexConvert.ToInt16(drRecordType[0]["MapFieldID"]);
                 }
 
-                bool IsHeaderMulti = SwilConvert.ToBoolean(drFormat["IsMultiHeader"]);
-                bool IsFooterMulti = SwilConvert.ToBoolean(drFormat["IsMultiFooter"]);
-                bool IsDetailMulti = SwilConvert.ToBoolean(drFormat["IsMultiDetail"]);
+                bool IsHeaderMulti = BrironexConvert.ToBoolean(drFormat["IsMultiHeader"]);
+                bool IsFooterMulti = BrironexConvert.ToBoolean(drFormat["IsMultiFooter"]);
+                bool IsDetailMulti = BrironexConvert.ToBoolean(drFormat["IsMultiDetail"]);
 
                 // Protects separators inside double quotes. A separator inside a quoted pair is
                 // swapped for 'Ê', the line is split, and then the 'Ê' is turned back into the
@@ -75,13 +75,13 @@ namespace BL.Main
                     StringBuilder data = new StringBuilder();
                     string Line1 = null;
 
-                    short HeaderChkChar = SwilConvert.ToInt16(drFormat["HeaderChkChar"]);
-                    short FooterChkChar = SwilConvert.ToInt16(drFormat["FooterChkChar"]);
-                    short DetailChkChar = SwilConvert.ToInt16(drFormat["DetailChkChar"]);
+                    short HeaderChkChar = BrironexConvert.ToInt16(drFormat["HeaderChkChar"]);
+                    short FooterChkChar = BrironexConvert.ToInt16(drFormat["FooterChkChar"]);
+                    short DetailChkChar = BrironexConvert.ToInt16(drFormat["DetailChkChar"]);
 
-                    short HeaderRepChar = SwilConvert.ToInt16(drFormat["HeaderRepChar"]);
-                    short FooterRepChar = SwilConvert.ToInt16(drFormat["FooterRepChar"]);
-                    short DetailRepChar = SwilConvert.ToInt16(drFormat["DetailRepChar"]);
+                    short HeaderRepChar = BrironexConvert.ToInt16(drFormat["HeaderRepChar"]);
+                    short FooterRepChar = BrironexConvert.ToInt16(drFormat["FooterRepChar"]);
+                    short DetailRepChar = BrironexConvert.ToInt16(drFormat["DetailRepChar"]);
 
 
                     while (!file.EndOfStream)
@@ -103,7 +103,7 @@ namespace BL.Main
                                 LineType = DataRowArrayFormat[LineTypeID];
                             }
                             // Lines with an empty type field add nothing to the merged output.
-                            if (SwilConvert.ToString(LineType).Length > 0)
+                            if (BrironexConvert.ToString(LineType).Length > 0)
                             {
                                 ChLine = LineType.Substring(0, 1);
                                 // SetData may read further lines from the file and writes merged
@@ -153,7 +153,7 @@ namespace BL.Main
                 }
                 else
                 {
-                    LineTypeID = SwilConvert.ToInt16(drRecordType[0]["MapFieldID"]);
+                    LineTypeID = BrironexConvert.ToInt16(drRecordType[0]["MapFieldID"]);
                 }
                 while (line != null)
                 {
@@ -190,7 +190,7 @@ namespace BL.Main
                         int i = 0;
                         foreach (DataRow dr in drHeader)
                         {
-                            Length = SwilConvert.ToInt16(dr["ColWidth"]);
+                            Length = BrironexConvert.ToInt16(dr["ColWidth"]);
                             DataRowArrayFormat[i] = line.Substring(Start, Length);
                             Start += Length;
                             i++;
@@ -223,7 +223,7 @@ namespace BL.Main
                                 DataRow[] drHeaderInv = dsCSVFormat.Tables[1].Select("LineID='H' And SwilFieldID=2");
                                 if (drHeaderInv.Length > 0)
                                 {
-                                    tempTypeA = SwilConvert.ToString(DataRowArrayFormat[SwilConvert.ToInt16(drHeaderInv[0]["MapFieldID"])]);
+                                    tempTypeA = BrironexConvert.ToString(DataRowArrayFormat[BrironexConvert.ToInt16(drHeaderInv[0]["MapFieldID"])]);
                                 }
                                 else
                                 {
@@ -349,7 +349,7 @@ namespace BL.Main
                 DataRow[] drHeader = null;
                 int ColNo = 0;
 
-                char SplitChar = SwilConvert.ToChar(dsCSVFormat.Tables[0].Rows[0]["SepratedBy"]);
+                char SplitChar = BrironexConvert.ToChar(dsCSVFormat.Tables[0].Rows[0]["SepratedBy"]);
                 DataRow drFormat = dsCSVFormat.Tables[0].Rows[0];
 
                 string line = file.ReadLine();
@@ -482,7 +482,7 @@ namespace BL.Main
             bool IsEmpty = true;
             foreach (string item in DataRow)
             {
-                if (SwilConvert.ToString(item).Length > 0)
+                if (BrironexConvert.ToString(item).Length > 0)
                 {
                     return false;
                 }
@@ -508,7 +508,7 @@ namespace BL.Main
             if (IsMultiHeader == true && ChLine == HeaderLineID)
             {
                 string TChk = LineType.Substring(0, HeaderChkChar);
-                DataRowArrayFormat[LineTypeID] = SwilConvert.ToString(DataRowArrayFormat[LineTypeID].Substring(HeaderRepChar));
+                DataRowArrayFormat[LineTypeID] = BrironexConvert.ToString(DataRowArrayFormat[LineTypeID].Substring(HeaderRepChar));
                 MultiInSingleLine = HeaderLineID + ";" + String.Join(SplitChar.ToString(), DataRowArrayFormat);
                 Line = sr.ReadLine();
 
@@ -521,9 +521,9 @@ namespace BL.Main
                     ChLine = LineType.Substring(0, 1);
                     // For example, with HeaderChkChar 2, type fields H1A and H1B belong to the
                     // same record, but H2A starts a new one.
-                    if (ChLine == HeaderLineID && TChk == SwilConvert.ToString(DataRowArrayFormat[LineTypeID]).Substring(0, HeaderChkChar))
+                    if (ChLine == HeaderLineID && TChk == BrironexConvert.ToString(DataRowArrayFormat[LineTypeID]).Substring(0, HeaderChkChar))
                     {
-                        DataRowArrayFormat[LineTypeID] = SwilConvert.ToString(DataRowArrayFormat[LineTypeID].Substring(HeaderRepChar));
+                        DataRowArrayFormat[LineTypeID] = BrironexConvert.ToString(DataRowArrayFormat[LineTypeID].Substring(HeaderRepChar));
                         MultiInSingleLine = MultiInSingleLine + String.Join(SplitChar.ToString(), DataRowArrayFormat);
                         Line = sr.ReadLine();
                     }
@@ -545,7 +545,7 @@ namespace BL.Main
             if (IsMultiFooter == true && ChLine == FooterLineID)
             {
                 string TChk = LineType.Substring(0, FooterChkChar);
-                DataRowArrayFormat[LineTypeID] = SwilConvert.ToString(DataRowArrayFormat[LineTypeID].Substring(FooterRepChar));
+                DataRowArrayFormat[LineTypeID] = BrironexConvert.ToString(DataRowArrayFormat[LineTypeID].Substring(FooterRepChar));
                 MultiInSingleLine = FooterLineID + ";" + String.Join(SplitChar.ToString(), DataRowArrayFormat);
                 Line = sr.ReadLine();
 
@@ -556,9 +556,9 @@ namespace BL.Main
                     DataRowArrayFormat = DataRowArrayFormat.Select(x => x.Replace('Ê', SplitChar)).ToArray();
                     LineType = DataRowArrayFormat[LineTypeID];
                     ChLine = LineType.Substring(0, 1);
-                    if (ChLine == FooterLineID && TChk == SwilConvert.ToString(DataRowArrayFormat[LineTypeID]).Substring(0, FooterChkChar))
+                    if (ChLine == FooterLineID && TChk == BrironexConvert.ToString(DataRowArrayFormat[LineTypeID]).Substring(0, FooterChkChar))
                     {
-                        DataRowArrayFormat[LineTypeID] = SwilConvert.ToString(DataRowArrayFormat[LineTypeID].Substring(FooterRepChar));
+                        DataRowArrayFormat[LineTypeID] = BrironexConvert.ToString(DataRowArrayFormat[LineTypeID].Substring(FooterRepChar));
                         MultiInSingleLine = MultiInSingleLine + String.Join(SplitChar.ToString(), DataRowArrayFormat);
                         Line = sr.ReadLine();
                     }
@@ -579,7 +579,7 @@ namespace BL.Main
             if (IsMultiDetail == true && ChLine == DetailLineID)
             {
                 string TChk = LineType.Substring(0, DetailChkChar);
-                DataRowArrayFormat[LineTypeID] = SwilConvert.ToString(DataRowArrayFormat[LineTypeID].Substring(DetailRepChar));
+                DataRowArrayFormat[LineTypeID] = BrironexConvert.ToString(DataRowArrayFormat[LineTypeID].Substring(DetailRepChar));
                 MultiInSingleLine = DetailLineID + ";" + String.Join(SplitChar.ToString(), DataRowArrayFormat);
                 Line = sr.ReadLine();
 
@@ -590,9 +590,9 @@ namespace BL.Main
                     DataRowArrayFormat = DataRowArrayFormat.Select(x => x.Replace('Ê', SplitChar)).ToArray();
                     LineType = DataRowArrayFormat[LineTypeID];
                     ChLine = LineType.Substring(0, 1);
-                    if (ChLine == DetailLineID && TChk == SwilConvert.ToString(DataRowArrayFormat[LineTypeID]).Substring(0, DetailChkChar))
+                    if (ChLine == DetailLineID && TChk == BrironexConvert.ToString(DataRowArrayFormat[LineTypeID]).Substring(0, DetailChkChar))
                     {
-                        DataRowArrayFormat[LineTypeID] = SwilConvert.ToString(DataRowArrayFormat[LineTypeID].Substring(DetailRepChar));
+                        DataRowArrayFormat[LineTypeID] = BrironexConvert.ToString(DataRowArrayFormat[LineTypeID].Substring(DetailRepChar));
                         // Detail continuations end with ';', and that trailing ';' is the
                         // character removed when the record is written.
                         MultiInSingleLine = MultiInSingleLine + String.Join(SplitChar.ToString(), DataRowArrayFormat) + ";";

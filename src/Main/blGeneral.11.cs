@@ -11,7 +11,7 @@ using System.Data.OleDb;
 using System.Transactions;
 using System.Net.Mail;
 using System.Text.RegularExpressions;
-using SwilDataControls;
+using BrironexDataControls;
 using System.Globalization;
 
 namespace BL.Main
@@ -28,7 +28,7 @@ namespace BL.Main
         /// </summary>
         private void AddDataToArray(DataSet dsCSVFormat, string[] DataRowArrayFormat, ref string[] DataRowArray, char LineType, DataRow[] drLineDef)
         {
-            DataRowArray[0] = SwilConvert.ToString(LineType);
+            DataRowArray[0] = BrironexConvert.ToString(LineType);
             // The drLineDef argument is replaced here, so whatever the caller passes in is never
             // read.
             drLineDef = dsCSVFormat.Tables[1].Select("LineID='" + LineType + "'");
@@ -39,10 +39,10 @@ namespace BL.Main
                     DataRow[] drCSVColumnData = dsCSVFormat.Tables[1].Select("LineID='" + LineType + "'And SwilFieldID=" + dr["SwilFieldID"]);
                     if (drCSVColumnData.Length > 0)
                     {
-                        int SwilColumnPosition = SwilConvert.ToInt16(drCSVColumnData[0]["SwilFieldID"]);
-                        int MapColumnPosition = SwilConvert.ToInt16(drCSVColumnData[0]["MapFieldID"]);
-                        string SwilColumnFormat = SwilConvert.ToString(drCSVColumnData[0]["ColFormat"]);
-                        string SwilColumnName = SwilConvert.ToString(drCSVColumnData[0]["SwilField"]);
+                        int SwilColumnPosition = BrironexConvert.ToInt16(drCSVColumnData[0]["SwilFieldID"]);
+                        int MapColumnPosition = BrironexConvert.ToInt16(drCSVColumnData[0]["MapFieldID"]);
+                        string SwilColumnFormat = BrironexConvert.ToString(drCSVColumnData[0]["ColFormat"]);
+                        string SwilColumnName = BrironexConvert.ToString(drCSVColumnData[0]["SwilField"]);
                         // Fields named "UNUSED" (any case) or "Type Of Record" are never copied,
                         // so their output slots keep their existing values.
                         if (SwilColumnName.ToUpper() != "UNUSED" && SwilColumnName != "Type Of Record")
@@ -510,7 +510,7 @@ namespace BL.Main
                             }
                             // This runs even when no format applies or the value was blanked, so
                             // the raw or empty source value still reaches the output slot.
-                            DataRowArray[SwilColumnPosition] = SwilConvert.ToString(DataRowArrayFormat[MapColumnPosition]);
+                            DataRowArray[SwilColumnPosition] = BrironexConvert.ToString(DataRowArrayFormat[MapColumnPosition]);
                         }
                     }
                 }
@@ -585,10 +585,10 @@ namespace BL.Main
                                 // A non-item line is not padded, so fewer than eight fields throws
                                 // here and that row is logged as not imported.
                                 if (split[4] != null) drAddData["Rate"] = split[4];
-                                if (SwilConvert.ToString(split[5]).Length > 0) drAddData["AppliedOn"] = split[5];
+                                if (BrironexConvert.ToString(split[5]).Length > 0) drAddData["AppliedOn"] = split[5];
                     
-                                if (SwilConvert.ToString(split[6]).Length > 0) drAddData["FromDate"] = split[6];
-                                if (SwilConvert.ToString(split[7]).Length > 0) drAddData["ToDate"] = split[7];                             
+                                if (BrironexConvert.ToString(split[6]).Length > 0) drAddData["FromDate"] = split[6];
+                                if (BrironexConvert.ToString(split[7]).Length > 0) drAddData["ToDate"] = split[7];                             
                             }
 
                             catch (Exception er)
@@ -600,9 +600,9 @@ namespace BL.Main
                                 {
                                     tmpStr = "Product Not Import:\n";
                                 }
-                                if (SwilConvert.ToString(drAddData["NameToDisplay"]).Length > 0)
+                                if (BrironexConvert.ToString(drAddData["NameToDisplay"]).Length > 0)
                                 {
-                                    tmpStr = tmpStr + SwilConvert.ToString(drAddData["NameToDisplay"]);
+                                    tmpStr = tmpStr + BrironexConvert.ToString(drAddData["NameToDisplay"]);
                                 }
                                 // j counts every line, including failed ones, so the reported row
                                 // number is the line's position in the input.
@@ -650,9 +650,9 @@ namespace BL.Main
                         // Cells in a DataTable hold DBNull rather than null, so this check always
                         // passes and "Rate" is always assigned.
                         if (dsImport.Tables[0].Rows[i][4] != null) drAddData["Rate"] = dsImport.Tables[0].Rows[i][4];
-                        if (SwilConvert.ToString(dsImport.Tables[0].Rows[i][5]).Length > 0) drAddData["AppliedOn"] = dsImport.Tables[0].Rows[i][5];
-                        if (SwilConvert.ToString(dsImport.Tables[0].Rows[i][6]).Length > 0) drAddData["FromDate"] = SystemClass.General.GetDate(SwilConvert.ToString(dsImport.Tables[0].Rows[i][6]));
-                        if (SwilConvert.ToString(dsImport.Tables[0].Rows[i][7]).Length > 0) drAddData["ToDate"] = SystemClass.General.GetDate(SwilConvert.ToString(dsImport.Tables[0].Rows[i][7]));
+                        if (BrironexConvert.ToString(dsImport.Tables[0].Rows[i][5]).Length > 0) drAddData["AppliedOn"] = dsImport.Tables[0].Rows[i][5];
+                        if (BrironexConvert.ToString(dsImport.Tables[0].Rows[i][6]).Length > 0) drAddData["FromDate"] = SystemClass.General.GetDate(BrironexConvert.ToString(dsImport.Tables[0].Rows[i][6]));
+                        if (BrironexConvert.ToString(dsImport.Tables[0].Rows[i][7]).Length > 0) drAddData["ToDate"] = SystemClass.General.GetDate(BrironexConvert.ToString(dsImport.Tables[0].Rows[i][7]));
                     }
                 }
             }

@@ -74,7 +74,7 @@ namespace BL.Main
                         // day\month\year, e.g. 5\3\2024. That is longer than 4 characters, so line
                         // 281 still parses it.
                         if (StrArray[3].Trim().Length == 0)
-                            StrArray[3] = SwilConvert.ToDateTime(DateTime.Today).Day.ToString() + "\\" + SwilConvert.ToDateTime(DateTime.Today).Month.ToString() + "\\" + SwilConvert.ToDateTime(DateTime.Today).Year.ToString();
+                            StrArray[3] = BrironexConvert.ToDateTime(DateTime.Today).Day.ToString() + "\\" + BrironexConvert.ToDateTime(DateTime.Today).Month.ToString() + "\\" + BrironexConvert.ToDateTime(DateTime.Today).Year.ToString();
                         if (StrArray[6].Trim().Length == 0)
                             StrArray[6] = "false";
                         if (StrArray[7].Trim().Length == 0)
@@ -352,7 +352,7 @@ namespace BL.Main
                                     // The numeric ID is derived from the document number with
                                     // spaces removed. Every following T line is stamped with this
                                     // ID, which is what links detail rows to their header.
-                                    ID = SystemClass.General.GetNumber(GeneralClass.SwilConvert.ToString(dRow["DocumentNo"]).Replace(" ", ""));
+                                    ID = SystemClass.General.GetNumber(GeneralClass.BrironexConvert.ToString(dRow["DocumentNo"]).Replace(" ", ""));
                                     dRow["ID"] = ID;
                                 }
                                 catch (Exception ex)
@@ -435,7 +435,7 @@ namespace BL.Main
                                         dRow["MRP"] = StrArray[12].TrimEnd('-');
                                         if (dRow.Table.Columns.Contains("MRPToPrint"))
                                             dRow["MRPToPrint"] = dRow["MRP"];
-                                        dRow["AddLT"] = SwilConvert.ToBoolean(StrArray[13]);
+                                        dRow["AddLT"] = BrironexConvert.ToBoolean(StrArray[13]);
                                         dRow["Qty"] = StrArray[15].TrimEnd('-');
                                         dRow["FreeQty"] = StrArray[16].TrimEnd('-');
                                         dRow["TradeDisc"] = StrArray[17].TrimEnd('-');
@@ -507,7 +507,7 @@ namespace BL.Main
                                         dRow["MRP"] = StrArray[16].TrimEnd('-');
                                         if (dRow.Table.Columns.Contains("MRPToPrint"))
                                             dRow["MRPToPrint"] = StrArray[16].TrimEnd('-');
-                                        dRow["AddLT"] = SwilConvert.ToBoolean(StrArray[17]);
+                                        dRow["AddLT"] = BrironexConvert.ToBoolean(StrArray[17]);
                                         dRow["ExciseRate"] = StrArray[18].TrimEnd('-');
                                         dRow["Qty"] = StrArray[20].TrimEnd('-');
                                         dRow["FreeQty"] = StrArray[21].TrimEnd('-');
@@ -565,8 +565,8 @@ namespace BL.Main
                                         GodownName = "Product Not Import:\n";
                                     // Reading NameToDisplay here works only if field 5 was
                                     // assigned before the failure; otherwise the name is left out.
-                                    if (SwilConvert.ToString(dRow["NameToDisplay"]).Length > 0)
-                                        GodownName = GodownName + SwilConvert.ToString(dRow["NameToDisplay"]);
+                                    if (BrironexConvert.ToString(dRow["NameToDisplay"]).Length > 0)
+                                        GodownName = GodownName + BrironexConvert.ToString(dRow["NameToDisplay"]);
                                     GodownName = GodownName + " at Row No." + intRowCount + "\n";
                                     dRow.Table.Rows.Remove(dRow);
                                     // The same failure text is appended to the Remarks of the
@@ -669,11 +669,11 @@ namespace BL.Main
                         // Expiry is MM/YY and is set to the last day of that month. For example,
                         // "03/25" gives 2025-03-31 and "02/24" gives 2024-02-29. Substring(3)
                         // assumes a two-character month and one separator.
-                        int month = SwilConvert.ToInt16(StrDate.Substring(0, 2));
-                        int year = 2000 + SwilConvert.ToInt16(StrDate.Substring(3));
+                        int month = BrironexConvert.ToInt16(StrDate.Substring(0, 2));
+                        int year = 2000 + BrironexConvert.ToInt16(StrDate.Substring(3));
                         int day = DateTime.DaysInMonth(year, month);
                         DateTime DT = new DateTime(year, month, day);
-                        dRow["ExpiryDate"] = SwilConvert.ToDateTime(DT);
+                        dRow["ExpiryDate"] = BrironexConvert.ToDateTime(DT);
                     }
                     dRow["Rate"] = strArray[10];
                     dRow["MRPToPrint"] = dRow["MRP"] = strArray[11];

@@ -26,7 +26,7 @@ namespace BL.Main
                 foreach (DataRow drMain in dsMain.Tables[0].Rows)
                 {
                     DataRow drCommon = dsCommon.Tables[0].NewRow();
-                    SetTranDetail(drCommon, drMain, IdentityFieldName, FKPostingID, BranchNo, SwilConvert.ToChar(TranAlias.Substring(0, 1)), RateInclusiveTax,BranchName);
+                    SetTranDetail(drCommon, drMain, IdentityFieldName, FKPostingID, BranchNo, BrironexConvert.ToChar(TranAlias.Substring(0, 1)), RateInclusiveTax,BranchName);
 
                     dsCommon.Tables[0].Rows.Add(drCommon);
 
@@ -82,7 +82,7 @@ namespace BL.Main
                 // skipped, so they never reach the exchange set.
                 foreach (DataRow dr in dsMain.Tables[1].Rows)//Detail
                 {
-                    if (SwilConvert.ToInt32(dr["ModeForm"]) != (int)enumMode.Delete)
+                    if (BrironexConvert.ToInt32(dr["ModeForm"]) != (int)enumMode.Delete)
                     {
                         DataRow drCommon = dsCommon.Tables[1].NewRow();
                         SetDetail(drCommon, dr, TranAlias, BranchNo, ExportDistRate, ExportTradeRate, ExportSaleRate, ExportSaleTax, ExportStockDate, dsListTax);
@@ -101,7 +101,7 @@ namespace BL.Main
             {
                 foreach (DataRow drMain in dsMain.Tables["BillingHead_Dtl"].Rows)
                 {
-                    if (SwilConvert.ToInt16(drMain["ModeForm"]) != (int)enumMode.Delete)
+                    if (BrironexConvert.ToInt16(drMain["ModeForm"]) != (int)enumMode.Delete)
                     {
                         DataRow drCommon = dsCommon.Tables["BillingHead_Dtl"].NewRow();
 
@@ -145,7 +145,7 @@ namespace BL.Main
             {
                 foreach (DataRow drMain in dsMain.Tables["ProdUniqueMas"].Rows)
                 {
-                    if (SwilConvert.ToInt16(drMain["ModeForm"]) != (int)enumMode.Delete)
+                    if (BrironexConvert.ToInt16(drMain["ModeForm"]) != (int)enumMode.Delete)
                     {
                         DataRow drCommon = dsCommon.Tables["ProdUnique_Mas"].NewRow();
 
@@ -163,7 +163,7 @@ namespace BL.Main
                         drCommon["Sold"] = drMain["Sold"];
                         // An Image value of -1 is left out, so the target column keeps its
                         // default.
-                        if (SwilConvert.ToInt64(drMain["Image"]) != -1)
+                        if (BrironexConvert.ToInt64(drMain["Image"]) != -1)
                             drCommon["Image"] = drMain["Image"];
 
                         // Exported rows are always marked with ModeForm 0, whatever mode the
@@ -201,7 +201,7 @@ namespace BL.Main
                 }
                 foreach (DataRow drMain in dsMain.Tables["SalesInvAdj_Dtl"].Rows)
                 {
-                    if (SwilConvert.ToInt32(drMain["ModeForm"]) != (int)enumMode.Delete)
+                    if (BrironexConvert.ToInt32(drMain["ModeForm"]) != (int)enumMode.Delete)
                     {
                         DataRow drCommon = dsCommon.Tables["InvAdj_Dtl"].NewRow();
 
@@ -217,7 +217,7 @@ namespace BL.Main
                         if (drMain.Table.Columns.Contains("EntryNo"))
                             drCommon["EntryNo"] = drMain["EntryNo"];
 
-                        drCommon["FKAccountID"] = SwilConvert.ToInt64(drMain["FKAccountID"]);
+                        drCommon["FKAccountID"] = BrironexConvert.ToInt64(drMain["FKAccountID"]);
                         drCommon["CreditAmt"] = drMain["CreditAmt"];
                         drCommon["AdjAmt"] = drMain["AdjAmt"];
                         drCommon["EntryRemark"] = drMain["Remark"];
@@ -231,7 +231,7 @@ namespace BL.Main
                         // BillProd holds the series id and PK holds the document id. The merge is
                         // skipped when the source row has no PK column.
                         if (strReturnType != "" && drMain.Table.Columns.Contains(PK))
-                            dsCommon.Tables["InvAdjProdDtl"].Merge(blGetTrnData(strReturnType, SwilConvert.ToInt64(drMain[BillProd]), SwilConvert.ToInt64(drMain[PK]), false).Tables["Detail"].Copy());
+                            dsCommon.Tables["InvAdjProdDtl"].Merge(blGetTrnData(strReturnType, BrironexConvert.ToInt64(drMain[BillProd]), BrironexConvert.ToInt64(drMain[PK]), false).Tables["Detail"].Copy());
 
                         dsCommon.Tables["InvAdj_Dtl"].Rows.Add(drCommon);
                     }
@@ -251,7 +251,7 @@ namespace BL.Main
                 }
                 foreach (DataRow drMain in dsMain.Tables["PurchaseInvAdj_Dtl"].Rows)
                 {
-                    if (SwilConvert.ToInt16(drMain["ModeForm"]) != (int)enumMode.Delete)
+                    if (BrironexConvert.ToInt16(drMain["ModeForm"]) != (int)enumMode.Delete)
                     {
                         // The check sits inside the loop, so the table is created on the first
                         // non-deleted row only. If every row is deleted, InvAdjProdDtl is never
@@ -276,7 +276,7 @@ namespace BL.Main
                         if (drMain.Table.Columns.Contains("EntryNo"))
                             drCommon["EntryNo"] = drMain["EntryNo"];
 
-                        drCommon["FKAccountID"] = SwilConvert.ToInt64(drMain["FKAccountID"]);
+                        drCommon["FKAccountID"] = BrironexConvert.ToInt64(drMain["FKAccountID"]);
                         drCommon["CreditAmt"] = drMain["CreditAmt"];
                         drCommon["AdjAmt"] = drMain["AdjAmt"];
                         drCommon["EntryRemark"] = drMain["Remark"];
@@ -285,7 +285,7 @@ namespace BL.Main
                         // Pulls the product lines of the linked purchase credit note into the
                         // shared InvAdjProdDtl table.
                         if (strReturnType != "" && drMain.Table.Columns.Contains(PK))
-                            dsCommon.Tables["InvAdjProdDtl"].Merge(blGetTrnData(strReturnType, SwilConvert.ToInt64(drMain[BillProd]), SwilConvert.ToInt64(drMain[PK]), false).Tables["Detail"].Copy());
+                            dsCommon.Tables["InvAdjProdDtl"].Merge(blGetTrnData(strReturnType, BrironexConvert.ToInt64(drMain[BillProd]), BrironexConvert.ToInt64(drMain[PK]), false).Tables["Detail"].Copy());
 
                         dsCommon.Tables["InvAdj_Dtl"].Rows.Add(drCommon);
                     }
@@ -302,7 +302,7 @@ namespace BL.Main
                 {
                     foreach (DataRow drMain in dsMain.Tables["ServSalesInv_Dtl"].Rows)
                     {
-                        if (SwilConvert.ToInt32(drMain["ModeForm"]) != (int)enumMode.Delete)
+                        if (BrironexConvert.ToInt32(drMain["ModeForm"]) != (int)enumMode.Delete)
                         {
                             DataRow drCommon = dsCommon.Tables["ServInv_Dtl"].NewRow();
 
@@ -360,7 +360,7 @@ namespace BL.Main
                 {
                     foreach (DataRow drMain in dsMain.Tables["ServPurchaseInv_Dtl"].Rows)
                     {
-                        if (SwilConvert.ToInt32(drMain["ModeForm"]) != (int)enumMode.Delete)
+                        if (BrironexConvert.ToInt32(drMain["ModeForm"]) != (int)enumMode.Delete)
                         {
                             DataRow drCommon = dsCommon.Tables["ServInv_Dtl"].NewRow();
                             
@@ -478,7 +478,7 @@ namespace BL.Main
             drCommon["MasterRegNo"] = objSystemDef.MasterRegSrNo;
             drCommon["ID"] = drMain["PKInvID"];
             // INVID is read here but not used later in this method.
-            long INVID = SwilConvert.ToInt64(drMain["PKInvID"]);
+            long INVID = BrironexConvert.ToInt64(drMain["PKInvID"]);
             drCommon["SeriesID"] = drMain["FKSeriesID"];
             if (drMain.Table.Columns.Contains("Series"))
             {
@@ -497,7 +497,7 @@ namespace BL.Main
                 BL.CommonUI.blCustomer bl = new BL.CommonUI.blCustomer(ConnectionString, objSystemDef, objReturnTypes);
                 if (drMain.Table.Columns.Contains("License 1"))
                 {
-                    drCommon["PartyRegNo"] = SwilConvert.ToString(drMain["License 1"]);
+                    drCommon["PartyRegNo"] = BrironexConvert.ToString(drMain["License 1"]);
                 }
                 drCommon["PartyID"] = drMain["FKPartyID"];
                 drCommon["PartyAddress"] = drMain["Address"];
@@ -518,7 +518,7 @@ namespace BL.Main
 
                 // Master-data values win over the invoice values. The invoice's own Customer and
                 // Address are used only when the lookup returns no row.
-                bl.blGetCustomerList(SwilConvert.ToInt64(drMain["FKPartyID"]));
+                bl.blGetCustomerList(BrironexConvert.ToInt64(drMain["FKPartyID"]));
                 if (bl.dsPartyList.Transaction.Count > 0)
                 {
                     drParty = bl.dsPartyList.Transaction[0];
@@ -527,8 +527,8 @@ namespace BL.Main
                 // master when one is found.
                 if (drParty != null)
                 {
-                    drCommon["PartyName"] = SwilConvert.ToString(drParty["Customer"]);
-                    drCommon["PartyAdd1"] = SwilConvert.ToString(drParty["Address"]);
+                    drCommon["PartyName"] = BrironexConvert.ToString(drParty["Customer"]);
+                    drCommon["PartyAdd1"] = BrironexConvert.ToString(drParty["Address"]);
                     drCommon["PartyStation"] = drParty["Station"];
                     drCommon["PartyAlias"] = drParty["Alias"];
                     drCommon["Phone1"] = drParty["Phone1"];
@@ -557,7 +557,7 @@ namespace BL.Main
             {
                 DataRow drParty = null;
                 BL.CommonUI.blVendorMaster obj = new BL.CommonUI.blVendorMaster(ConnectionString, objSystemDef, objReturnTypes);
-                obj.blGetVendorList(SwilConvert.ToInt64(drMain["FKPartyID"]));
+                obj.blGetVendorList(BrironexConvert.ToInt64(drMain["FKPartyID"]));
                 if (obj.dsPartyList.Transaction.Count > 0)
                 {
                     drParty = obj.dsPartyList.Transaction[0];
@@ -568,8 +568,8 @@ namespace BL.Main
                 // lookup returns nothing, and PartyState is not set.
                 if (drParty != null)
                 {
-                    drCommon["PartyName"] = SwilConvert.ToString(drParty["Vendor"]);
-                    drCommon["PartyAdd1"] = SwilConvert.ToString(drParty["Address"]);
+                    drCommon["PartyName"] = BrironexConvert.ToString(drParty["Vendor"]);
+                    drCommon["PartyAdd1"] = BrironexConvert.ToString(drParty["Address"]);
                     drCommon["PartyStation"] = drParty["Station"];
                     drCommon["PartyAlias"] = drParty["Alias"];
                     drCommon["Phone1"] = drParty["Phone1"];
@@ -668,15 +668,15 @@ namespace BL.Main
                     }
                     // Payment type precedence is credit card, then cheque, then credit, then cash.
                     // An invoice flagged as both cheque and credit card is labelled "Credit Card".
-                    if (SwilConvert.ToBoolean(drMain["CreditCard"]))
+                    if (BrironexConvert.ToBoolean(drMain["CreditCard"]))
                     {
                         drCommon["TranType"] = "Credit Card";
                     }
-                    else if (SwilConvert.ToBoolean(drMain["Cheque"]))
+                    else if (BrironexConvert.ToBoolean(drMain["Cheque"]))
                     {
                         drCommon["TranType"] = "Cheque";
                     }
-                    else if (SwilConvert.ToBoolean(drMain["Credit"]))
+                    else if (BrironexConvert.ToBoolean(drMain["Credit"]))
                     {
                         // This branch reads the Credit column, which is only checked for existence
                         // in the block above.
@@ -738,7 +738,7 @@ namespace BL.Main
             // DocumentNo is Series followed directly by EntryNo, with no separator. Example:
             // series "SI" with entry 105 gives "SI105". Series is read here even though it is
             // copied above only when the column exists.
-            drCommon["DocumentNo"] = SwilConvert.ToString(drMain["Series"]) + SwilConvert.ToString(drMain["EntryNo"]);
+            drCommon["DocumentNo"] = BrironexConvert.ToString(drMain["Series"]) + BrironexConvert.ToString(drMain["EntryNo"]);
             if (drMain.Table.Columns.Contains("Remarks"))
             {
                 drCommon["Remarks"] = drMain["Remarks"];
@@ -762,7 +762,7 @@ namespace BL.Main
             {
                 // Blank delivery dates are skipped so the target keeps its default instead of
                 // receiving an empty value.
-                if (SwilConvert.ToString(drMain["DeliveryDate"]) != "")
+                if (BrironexConvert.ToString(drMain["DeliveryDate"]) != "")
                 {
                     drCommon["DeliveryDate"] = drMain["DeliveryDate"];
                 }

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Data.SQLite;
 using GeneralClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using System.Net;
 using Microsoft.CSharp;
 using System.IO;
@@ -113,27 +113,27 @@ namespace BL.Main
                 drCommon["ReturnTypeID"] = drMain["ReturnTypeID"];
                 // A return type ID matching none of the known IDs leaves ReturnType unset rather
                 // than blank.
-                if (GeneralClass.SwilConvert.ToInt64(drMain["ReturnTypeID"]) == base.objReturnTypes.ExpiryID)
+                if (GeneralClass.BrironexConvert.ToInt64(drMain["ReturnTypeID"]) == base.objReturnTypes.ExpiryID)
                 {
                     drCommon["ReturnType"] = "Expired";
                 }
-                else if (GeneralClass.SwilConvert.ToInt64(drMain["ReturnTypeID"]) == base.objReturnTypes.ShelfExpiryID)
+                else if (GeneralClass.BrironexConvert.ToInt64(drMain["ReturnTypeID"]) == base.objReturnTypes.ShelfExpiryID)
                 {
                     drCommon["ReturnType"] = "Shelf Expired";
                 }
-                else if (GeneralClass.SwilConvert.ToInt64(drMain["ReturnTypeID"]) == base.objReturnTypes.DamagedID)
+                else if (GeneralClass.BrironexConvert.ToInt64(drMain["ReturnTypeID"]) == base.objReturnTypes.DamagedID)
                 {
                     drCommon["ReturnType"] = "Damaged";
                 }
-                else if (GeneralClass.SwilConvert.ToInt64(drMain["ReturnTypeID"]) == base.objReturnTypes.SaleableID)
+                else if (GeneralClass.BrironexConvert.ToInt64(drMain["ReturnTypeID"]) == base.objReturnTypes.SaleableID)
                 {
                     drCommon["ReturnType"] = "Saleable";
                 }
-                else if (GeneralClass.SwilConvert.ToInt64(drMain["ReturnTypeID"]) == base.objReturnTypes.PriceDiffID)
+                else if (GeneralClass.BrironexConvert.ToInt64(drMain["ReturnTypeID"]) == base.objReturnTypes.PriceDiffID)
                 {
                     drCommon["ReturnType"] = "Price Difference";
                 }
-                else if (GeneralClass.SwilConvert.ToInt64(drMain["ReturnTypeID"]) == base.objReturnTypes.RecdShortID)
+                else if (GeneralClass.BrironexConvert.ToInt64(drMain["ReturnTypeID"]) == base.objReturnTypes.RecdShortID)
                 {
                     drCommon["ReturnType"] = "Received Short";
                 }
@@ -149,7 +149,7 @@ namespace BL.Main
                 objProduct.ConnectionString = this.ConnectionString;
                 // FKLotID is read from drCommon, which is filled only when drMain has an FKLotID
                 // column; without it the value converts from the row default.
-                DataSet dsPL = objProduct.blGetProductByLot(GeneralClass.SwilConvert.ToInt64(drCommon["FKProdID"]), GeneralClass.SwilConvert.ToInt64(drCommon["FKLotID"]));
+                DataSet dsPL = objProduct.blGetProductByLot(GeneralClass.BrironexConvert.ToInt64(drCommon["FKProdID"]), GeneralClass.BrironexConvert.ToInt64(drCommon["FKLotID"]));
                 if (dsPL.Tables.Count > 0)
                 {
                     if (dsPL.Tables[0].Rows.Count > 0)
@@ -223,7 +223,7 @@ namespace BL.Main
             // Rows.Find needs dsTax.Tables[0] to carry a primary key on the tax ID, otherwise it
             // throws. A missing tax row is not an error: Code, TaxRate and STaxCode are simply
             // left unset.
-            DataRow drTax = dsTax.Tables[0].Rows.Find(SwilConvert.ToInt64(drMain["FKTaxID"]));
+            DataRow drTax = dsTax.Tables[0].Rows.Find(BrironexConvert.ToInt64(drMain["FKTaxID"]));
             if (drTax != null)
             {
                 drCommon["Code"] = drTax["TaxCode"];
@@ -251,7 +251,7 @@ namespace BL.Main
                         // qualify.
                         if (drTax["AppliedOn"].ToString() == "P")
                         {
-                            decimal RateVal = SwilConvert.ToDecimal(drTax["TaxRate"]) + SwilConvert.ToDecimal(drTax["SCRate"]);
+                            decimal RateVal = BrironexConvert.ToDecimal(drTax["TaxRate"]) + BrironexConvert.ToDecimal(drTax["SCRate"]);
                             // RateVal.ToString() follows the current culture; the filter
                             // expression expects a period as decimal separator, so a comma-decimal
                             // culture would change or break this match.
@@ -267,7 +267,7 @@ namespace BL.Main
                             // names it as its with- or without-form counterpart; only if none does
                             // is it matched on rate, using TaxRate alone rather than TaxRate plus
                             // SCRate.
-                            if (SwilConvert.ToChar(drTax["WithinInterState"]) == 'I')
+                            if (BrironexConvert.ToChar(drTax["WithinInterState"]) == 'I')
                             {
                                 DataRow[] dr1 = SystemClass.General.gbldsTax.Tables[0].Select("Status='C' And AppliedOn='S' And ForVAT = " + drTax["ForVAT"].ToString() + " And WithinInterState = 'S' And TaxType = '" + drTax["TaxType"].ToString() + "' And (FKTaxIDWithCForm=" + drTax["PKTaxID"].ToString() + " Or FKTaxIDWithoutCForm=" + drTax["PKTaxID"].ToString() + ")");
                                 if (dr1.Length > 0)
@@ -380,7 +380,7 @@ namespace BL.Main
             }
             if (drMain.Table.Columns.Contains("FKMfgGroupId"))
             {
-                drCommon["FKMfgGroupId"] = GeneralClass.SwilConvert.ToInt64(drMain["FKMfgGroupId"]);
+                drCommon["FKMfgGroupId"] = GeneralClass.BrironexConvert.ToInt64(drMain["FKMfgGroupId"]);
             }
             if (drMain.Table.Columns.Contains("ProdStrength"))
             {
@@ -404,19 +404,19 @@ namespace BL.Main
             }
             if (drMain.Table.Columns.Contains("FKChallanID"))
             {
-                drCommon["FKChallanID"] = GeneralClass.SwilConvert.ToInt64(drMain["FKChallanID"]);
+                drCommon["FKChallanID"] = GeneralClass.BrironexConvert.ToInt64(drMain["FKChallanID"]);
             }
             if (drMain.Table.Columns.Contains("FKChallanSrID"))
             {
-                drCommon["FKChallanSrID"] = GeneralClass.SwilConvert.ToInt64(drMain["FKChallanSrID"]);
+                drCommon["FKChallanSrID"] = GeneralClass.BrironexConvert.ToInt64(drMain["FKChallanSrID"]);
             }
             if (drMain.Table.Columns.Contains("ChallanSrNo"))
             {
-                drCommon["ChallanSrNo"] = GeneralClass.SwilConvert.ToInt64(drMain["ChallanSrNo"]);
+                drCommon["ChallanSrNo"] = GeneralClass.BrironexConvert.ToInt64(drMain["ChallanSrNo"]);
             }
             if (drMain.Table.Columns.Contains("ChallanNo"))
             {
-                drCommon["ChallanNo"] = GeneralClass.SwilConvert.ToString(drMain["ChallanNo"]);
+                drCommon["ChallanNo"] = GeneralClass.BrironexConvert.ToString(drMain["ChallanNo"]);
             }
             if (drMain.Table.Columns.Contains("InvoiceNo"))
             {
@@ -473,7 +473,7 @@ namespace BL.Main
         /// </summary>
         private void SetPoints(DataSet dsCommon, DataRow drMain)
         {
-            DataSet dsPoints = blGetPoints(GeneralClass.SwilConvert.ToInt64(drMain["PKInvID"]), GeneralClass.SwilConvert.ToInt64(drMain["FKSeriesID"]), GeneralClass.SwilConvert.ToInt64(drMain["FKPartyID"]), GeneralClass.SwilConvert.ToDateTime(drMain["EntryDate"]));
+            DataSet dsPoints = blGetPoints(GeneralClass.BrironexConvert.ToInt64(drMain["PKInvID"]), GeneralClass.BrironexConvert.ToInt64(drMain["FKSeriesID"]), GeneralClass.BrironexConvert.ToInt64(drMain["FKPartyID"]), GeneralClass.BrironexConvert.ToDateTime(drMain["EntryDate"]));
             if (dsPoints.Tables.Count > 0)
             {
                 if (!dsCommon.Tables.Contains("PointsLedger"))

@@ -2,8 +2,8 @@ using System;
 using GeneralClass;
 using System.Data;
 using SystemClass;
-using SwilDataControls.DataSets;
-using SwilDataControls.WinControls;
+using BrironexDataControls.DataSets;
+using BrironexDataControls.WinControls;
 using BL.Purchase;
 using BL.Sale;
 using BL.Inventory;
@@ -141,7 +141,7 @@ namespace BL.Main
         }
 
         #region "Report Parameter"
-        public void blGetRptDefaultParameter(SwilDataControls.DataSets.dsParameter ds, string RptName)
+        public void blGetRptDefaultParameter(BrironexDataControls.DataSets.dsParameter ds, string RptName)
         {
             string[] paramName = new string[] { "RptName", "UserID" };
             object[] paramValue = new object[] { RptName, objSystemDef.UserID };
@@ -153,7 +153,7 @@ namespace BL.Main
         /// Overload for loading another user's saved parameters, such as defaults kept under a
         /// different user ID.
         /// </summary>
-        public void blGetRptDefaultParameter(SwilDataControls.DataSets.dsParameter ds, string RptName, long UserID)
+        public void blGetRptDefaultParameter(BrironexDataControls.DataSets.dsParameter ds, string RptName, long UserID)
         {
             string[] paramName = new string[] { "RptName", "UserID" };
             object[] paramValue = new object[] { RptName, UserID };
@@ -308,7 +308,7 @@ namespace BL.Main
             string[] paramName = new string[] { "tblName", "IDColumn", "SeriesID", "EntryNo", "EntryDate" };
             object[] paramValue = new object[] { tbl, Col, SeriesID,EntryNo,EntryDate };
             retID = SystemClass.GlobalConnection.ExecuteSPReturn("uspGetnUIDIfExist", paramName, paramValue,retID, ConnectionString);
-            return SwilConvert.ToInt64(retID);
+            return BrironexConvert.ToInt64(retID);
         }
 
         /// <summary>
@@ -323,7 +323,7 @@ namespace BL.Main
             string[] paramName = new string[] { "tblName", "IDColumn", "SeriesID", "ID" };
             object[] paramValue = new object[] { tbl, Col, SeriesID.ToString(),ID.ToString() };
             retID = SystemClass.GlobalConnection.ExecuteSPReturn("uspIsIDExist", paramName, paramValue, retID, ConnectionString);
-            return  (SwilConvert.ToInt64(retID) > 0 ? true : false);
+            return  (BrironexConvert.ToInt64(retID) > 0 ? true : false);
         }
         #region "Repair"
         public DataSet blGetDtlNotInTrn()
@@ -394,7 +394,7 @@ namespace BL.Main
 
         #region UniqueID
 
-        public void blGetUniqueIDByName(SwilDataControls.DataSets.dtProdUnique dtUnique, string UniqueIDName, long FKProdID, long FKLocationID)
+        public void blGetUniqueIDByName(BrironexDataControls.DataSets.dtProdUnique dtUnique, string UniqueIDName, long FKProdID, long FKLocationID)
         {
             string[] paramName = new string[] { "UniqueIDName", "FKProdID", "FKLocationID" };
             object[] paramValue = new object[] { UniqueIDName, FKProdID, FKLocationID };
@@ -445,14 +445,14 @@ namespace BL.Main
         public long blIsTranExist()
         {
             long retID = 0;
-            retID = SwilConvert.ToInt64(SystemClass.GlobalConnection.ExecuteSPReturnId("uspISTranExist",null, null, (object)retID, ConnectionString));
+            retID = BrironexConvert.ToInt64(SystemClass.GlobalConnection.ExecuteSPReturnId("uspISTranExist",null, null, (object)retID, ConnectionString));
             return retID;
         }
         
         public long blIsProdExist()
         {
             long retID = 0;
-            retID = SwilConvert.ToInt64(SystemClass.GlobalConnection.ExecuteSPReturnId("uspIsProdExist", null, null, (object)retID, ConnectionString));
+            retID = BrironexConvert.ToInt64(SystemClass.GlobalConnection.ExecuteSPReturnId("uspIsProdExist", null, null, (object)retID, ConnectionString));
             return retID;
         }
         #endregion
@@ -477,35 +477,35 @@ namespace BL.Main
         public decimal GetBillingRate(DataRow dr, string BillingRate)
         {
             decimal Rt=0.0m;
-            if ( objSystemDef.UseLotWiseRate && SwilConvert.ToInt64(dr["FKLinkedProdID"]) != -1)
+            if ( objSystemDef.UseLotWiseRate && BrironexConvert.ToInt64(dr["FKLinkedProdID"]) != -1)
             {
                 if (BillingRate == "M")
-                    Rt = SwilConvert.ToDecimal(dr["MRP"]);
+                    Rt = BrironexConvert.ToDecimal(dr["MRP"]);
                 else if (BillingRate == "S")
-                    Rt = SwilConvert.ToDecimal(dr["SaleRate"]);
+                    Rt = BrironexConvert.ToDecimal(dr["SaleRate"]);
                 else if (BillingRate == "P" && dr.Table.Columns.Contains("PurchaseRate"))
-                    Rt = SwilConvert.ToDecimal(dr["PurchaseRate"]);
+                    Rt = BrironexConvert.ToDecimal(dr["PurchaseRate"]);
                 else if (BillingRate == "D")
-                    Rt = SwilConvert.ToDecimal(dr["DistributionRate"]);
+                    Rt = BrironexConvert.ToDecimal(dr["DistributionRate"]);
                 else if (BillingRate == "T")
-                    Rt = SwilConvert.ToDecimal(dr["TradeRate"]);
+                    Rt = BrironexConvert.ToDecimal(dr["TradeRate"]);
                 else if (BillingRate == "C")
-                    Rt = SwilConvert.ToDecimal(dr["CostRate"]);
+                    Rt = BrironexConvert.ToDecimal(dr["CostRate"]);
             }
             else
             {
                 if (BillingRate == "M")
-                    Rt = SwilConvert.ToDecimal(dr["ProdMRP"]);
+                    Rt = BrironexConvert.ToDecimal(dr["ProdMRP"]);
                 else if (BillingRate == "S")
-                    Rt = SwilConvert.ToDecimal(dr["ProdSaleRate"]);
+                    Rt = BrironexConvert.ToDecimal(dr["ProdSaleRate"]);
                 else if (BillingRate == "P")
-                    Rt = SwilConvert.ToDecimal(dr["ProdPurchaseRate"]);
+                    Rt = BrironexConvert.ToDecimal(dr["ProdPurchaseRate"]);
                 else if (BillingRate == "D")
-                    Rt = SwilConvert.ToDecimal(dr["ProdDistributionRate"]);
+                    Rt = BrironexConvert.ToDecimal(dr["ProdDistributionRate"]);
                 else if (BillingRate == "T")
-                    Rt = SwilConvert.ToDecimal(dr["ProdTradeRate"]);
+                    Rt = BrironexConvert.ToDecimal(dr["ProdTradeRate"]);
                 else if (BillingRate == "C")
-                    Rt = SwilConvert.ToDecimal(dr["ProdPurchaseRate"]);
+                    Rt = BrironexConvert.ToDecimal(dr["ProdPurchaseRate"]);
             }
 
             return Rt;

@@ -3,8 +3,8 @@ using System.Text;
 using System.Data;
 using GeneralClass;
 using SystemClass;
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 
 
 
@@ -43,7 +43,7 @@ namespace BL.Main
                         dFreeQty = 0;
                         ldQty = 0;
                         ldFreeQty = 0;
-                        string strProdStrength = SwilConvert.ToString(dr1["ProdStrength"]);
+                        string strProdStrength = BrironexConvert.ToString(dr1["ProdStrength"]);
                         string strBatch = "";
                         int intSlashPos = 0;
                         int intCount = 1;
@@ -68,16 +68,16 @@ namespace BL.Main
                             dr1["Batch" + intCount.ToString()] = strBatch;
                             intCount += 1;
                         }
-                        if (SwilConvert.ToChar(dr1["ModeForm"]) < 2)
+                        if (BrironexConvert.ToChar(dr1["ModeForm"]) < 2)
                         {
                             // Rows are matched on product, full ProdStrength and Color; single
                             // quotes are doubled so names containing them do not break the filter
                             // expression.
-                            DataRow[] drGetQty = dsInvoice.Tables[1].Select("FKProdID=" + SwilConvert.ToInt64(dr1["FKProdID"]).ToString() + " And ProdStrength ='" + SwilConvert.ToString(dr1["ProdStrength"]).Replace("'", "''") + "' And Color ='" + SwilConvert.ToString(dr1["Color"]).Replace("'", "''") + "'");
+                            DataRow[] drGetQty = dsInvoice.Tables[1].Select("FKProdID=" + BrironexConvert.ToInt64(dr1["FKProdID"]).ToString() + " And ProdStrength ='" + BrironexConvert.ToString(dr1["ProdStrength"]).Replace("'", "''") + "' And Color ='" + BrironexConvert.ToString(dr1["Color"]).Replace("'", "''") + "'");
                             for (int i = 0; i < drGetQty.Length; i++)
                             {
-                                ldQty = SwilConvert.ToDecimal(drGetQty[i]["Qty"]);
-                                ldFreeQty = SwilConvert.ToDecimal(drGetQty[i]["FreeQty"]);
+                                ldQty = BrironexConvert.ToDecimal(drGetQty[i]["Qty"]);
+                                ldFreeQty = BrironexConvert.ToDecimal(drGetQty[i]["FreeQty"]);
                                 dQty += ldQty;
                                 dFreeQty += ldFreeQty;
                                 // Only columns Batch1 to Batch30 are searched, so a batch beyond
@@ -86,20 +86,20 @@ namespace BL.Main
                                 // columns.
                                 for (int j = 0; j < 30; j++)
                                 {
-                                    if (SwilConvert.ToString(dr1["Batch" + (j + 1).ToString()]) == SwilConvert.ToString(drGetQty[i]["Batch"]))
+                                    if (BrironexConvert.ToString(dr1["Batch" + (j + 1).ToString()]) == BrironexConvert.ToString(drGetQty[i]["Batch"]))
                                     {
                                         dr1["Batch" + (j + 1).ToString()] = drGetQty[i]["Batch"];
                                         // Quantities are added rather than set, so several rows
                                         // for the same batch accumulate into one column; the
-                                        // column must hold a value SwilConvert can read as a
+                                        // column must hold a value BrironexConvert can read as a
                                         // number before the first add.
-                                        dr1["Qty" + (j + 1).ToString()] = SwilConvert.ToDecimal(dr1["Qty" + (j + 1).ToString()]) + SwilConvert.ToDecimal(drGetQty[i]["Qty"]);
-                                        dr1["FreeQty" + (j + 1).ToString()] = SwilConvert.ToDecimal(dr1["FreeQty" + (j + 1).ToString()]) + SwilConvert.ToDecimal(drGetQty[i]["FreeQty"]);
+                                        dr1["Qty" + (j + 1).ToString()] = BrironexConvert.ToDecimal(dr1["Qty" + (j + 1).ToString()]) + BrironexConvert.ToDecimal(drGetQty[i]["Qty"]);
+                                        dr1["FreeQty" + (j + 1).ToString()] = BrironexConvert.ToDecimal(dr1["FreeQty" + (j + 1).ToString()]) + BrironexConvert.ToDecimal(drGetQty[i]["FreeQty"]);
                                         // Every matching row after the first is tagged by adding 5
                                         // to its ModeForm, which also lifts it out of the ModeForm
                                         // below 2 test for any later pass.
                                         if (i > 0)
-                                            drGetQty[i]["ModeForm"] = SwilConvert.ToInt32(drGetQty[i]["ModeForm"]) + 5;
+                                            drGetQty[i]["ModeForm"] = BrironexConvert.ToInt32(drGetQty[i]["ModeForm"]) + 5;
                                     }
                                 }
                             }
@@ -135,9 +135,9 @@ namespace BL.Main
                 foreach (DataRow drRptChange in dsGridRptFormat.Tables[0].Select("Isnull(NewFormatName,'')<>''"))
                 {
                     DataSet dsGridRptTemp = new DataSet();
-                    string Format = SwilConvert.ToString(drRptChange["Format"]);
-                    string OldName = SwilConvert.ToString(drRptChange["FormatName"]);
-                    string NewName = SwilConvert.ToString(drRptChange["NewFormatName"]);
+                    string Format = BrironexConvert.ToString(drRptChange["Format"]);
+                    string OldName = BrironexConvert.ToString(drRptChange["FormatName"]);
+                    string NewName = BrironexConvert.ToString(drRptChange["NewFormatName"]);
                     if (Format != "")
                     {
                         // The stored XML is read as UTF-16 bytes, matching Encoding.Unicode; a
@@ -151,7 +151,7 @@ namespace BL.Main
                             {
                                 // Replace changes every occurrence of the old name inside Name,
                                 // not only an exact match.
-                                drTemp["Name"] = SwilConvert.ToString(drTemp["Name"]).Replace(OldName, NewName);
+                                drTemp["Name"] = BrironexConvert.ToString(drTemp["Name"]).Replace(OldName, NewName);
                             }
                             drRptChange["Format"] = dsGridRptTemp.GetXml();
                             dsGridRptTemp.Tables[0].AcceptChanges();
@@ -187,8 +187,8 @@ namespace BL.Main
             // refreshes the flags but not this table.
             if (!SystemClass.General.gbldsRecentDocument.Tables.Contains("LastDiscType"))
                 SystemClass.General.gbldsRecentDocument.Tables.Add(dt.Copy());
-            objSystemDef.ApplyDiscounts = dsTemp.Tables.Count > 1 && dsTemp.Tables[1].Rows.Count > 0 && SwilConvert.ToInt64(dsTemp.Tables[1].Rows[0]["DiscCount"]) > 0;
-            objSystemDef.ApplyPromotion = dsTemp.Tables.Count > 2 && dsTemp.Tables[2].Rows.Count > 0 && SwilConvert.ToInt64(dsTemp.Tables[2].Rows[0]["PromoCount"]) > 0;
+            objSystemDef.ApplyDiscounts = dsTemp.Tables.Count > 1 && dsTemp.Tables[1].Rows.Count > 0 && BrironexConvert.ToInt64(dsTemp.Tables[1].Rows[0]["DiscCount"]) > 0;
+            objSystemDef.ApplyPromotion = dsTemp.Tables.Count > 2 && dsTemp.Tables[2].Rows.Count > 0 && BrironexConvert.ToInt64(dsTemp.Tables[2].Rows[0]["PromoCount"]) > 0;
         }
 
         public void blTranLastSeriesGet()
@@ -294,7 +294,7 @@ namespace BL.Main
 
             string[] strParam = new string[] { "UserID", "RoleName" };
             object[] objValue = new object[] { FKUserID, RoleName };
-            result = SwilConvert.ToInt64(GlobalConnection.GetScallerValue("uspCheckUserByID", strParam, objValue, ConnectionString)) > 0;
+            result = BrironexConvert.ToInt64(GlobalConnection.GetScallerValue("uspCheckUserByID", strParam, objValue, ConnectionString)) > 0;
             return result;
         }
 
@@ -303,7 +303,7 @@ namespace BL.Main
             bool result = false;
             string[] strParam = new string[] { "UserID", "RoleName" };
             object[] objValue = new object[] { UserID, RoleName };
-            result = SwilConvert.ToInt64(GlobalConnection.GetScallerValue("uspCheckUserByID", strParam, objValue, ConnectionString)) > 0;
+            result = BrironexConvert.ToInt64(GlobalConnection.GetScallerValue("uspCheckUserByID", strParam, objValue, ConnectionString)) > 0;
             return result;
         }
 
@@ -357,7 +357,7 @@ namespace BL.Main
             object oFKID = new object();
             // The procedure's returned id counts as a clash when above zero; zero or less means
             // the barcode is free.
-            bolValid = SwilConvert.ToInt64(GlobalConnection.ExecuteSPReturnId("uspDuplicateBarcodeChk", strParam, objValue, oFKID, ConnectionString)) <= 0;
+            bolValid = BrironexConvert.ToInt64(GlobalConnection.ExecuteSPReturnId("uspDuplicateBarcodeChk", strParam, objValue, oFKID, ConnectionString)) <= 0;
             return bolValid;
         }
 
@@ -367,7 +367,7 @@ namespace BL.Main
             string[] strParam = new string[] { "ProdID", "LotAlias" };
             object[] objValue = new object[] { ProdID, LotAlias };
             object oFKID = new object();
-            bolValid = SwilConvert.ToInt64(GlobalConnection.ExecuteSPReturnId("uspDuplicateLotAliasChk", strParam, objValue, oFKID, ConnectionString)) <= 0;
+            bolValid = BrironexConvert.ToInt64(GlobalConnection.ExecuteSPReturnId("uspDuplicateLotAliasChk", strParam, objValue, oFKID, ConnectionString)) <= 0;
             return bolValid;
         }
 
@@ -376,7 +376,7 @@ namespace BL.Main
             string[] strParam = new string[] { "FKUserID", "MachineID" };
             object[] objValue = new object[] { objSystemDef.UserID, objSystemDef.MachineID };
             Object result = GlobalConnection.GetScallerValue("uspGetConnectedUsersCount", strParam, objValue, ConnectionString);
-            return SwilConvert.ToInt32(result);
+            return BrironexConvert.ToInt32(result);
         }
 
         public DataSet blGetColumnDetail(String TableName, String ColumnName)
@@ -390,8 +390,8 @@ namespace BL.Main
         {
             string[] strParam = new string[] { "tblName", "IDColumn", "FKSeriesID", "nUID" };
             // Series and id are sent as strings, as the procedure expects.
-            object[] objValue = new object[] { tblName, IDColumn, SwilConvert.ToString(FKSeriesID), SwilConvert.ToString(nUID) };
-            return SwilConvert.ToInt64(GlobalConnection.GetScallerValue("uspGetEntryNo", strParam, objValue, ConnectionString));
+            object[] objValue = new object[] { tblName, IDColumn, BrironexConvert.ToString(FKSeriesID), BrironexConvert.ToString(nUID) };
+            return BrironexConvert.ToInt64(GlobalConnection.GetScallerValue("uspGetEntryNo", strParam, objValue, ConnectionString));
         }
 
         /// <summary>
@@ -409,9 +409,9 @@ namespace BL.Main
             FKPostAccID = 0;
             if (DS != null && DS.Tables.Count > 0 && DS.Tables[0].Rows.Count > 0)
             {
-                FKCustomerID = SwilConvert.ToInt64(((DataTable)DS.Tables[0]).Rows[0]["PKCustomerID"]);
-                FKPostAccID = SwilConvert.ToInt64(((DataTable)DS.Tables[0]).Rows[0]["FKPostingID"]);
-                WalkInAccount = SwilConvert.ToString(((DataTable)DS.Tables[0]).Rows[0]["Account"]);
+                FKCustomerID = BrironexConvert.ToInt64(((DataTable)DS.Tables[0]).Rows[0]["PKCustomerID"]);
+                FKPostAccID = BrironexConvert.ToInt64(((DataTable)DS.Tables[0]).Rows[0]["FKPostingID"]);
+                WalkInAccount = BrironexConvert.ToString(((DataTable)DS.Tables[0]).Rows[0]["Account"]);
             }
         }
 
@@ -420,11 +420,11 @@ namespace BL.Main
             DataSet DS = GlobalConnection.GetDataSet("uspGetWalkInDetail", ConnectionString);
             if (DS != null && DS.Tables.Count > 0 && DS.Tables[0].Rows.Count > 0)
             {
-                objSystemDef.WalkInCustomer = SwilConvert.ToInt64(((DataTable)DS.Tables[0]).Rows[0]["PKCustomerID"]);
-                objSystemDef.WalkInPostinAc = SwilConvert.ToInt64(((DataTable)DS.Tables[0]).Rows[0]["FKPostingID"]);
-                objSystemDef.WalkInAccount = SwilConvert.ToString(((DataTable)DS.Tables[0]).Rows[0]["Account"]);
+                objSystemDef.WalkInCustomer = BrironexConvert.ToInt64(((DataTable)DS.Tables[0]).Rows[0]["PKCustomerID"]);
+                objSystemDef.WalkInPostinAc = BrironexConvert.ToInt64(((DataTable)DS.Tables[0]).Rows[0]["FKPostingID"]);
+                objSystemDef.WalkInAccount = BrironexConvert.ToString(((DataTable)DS.Tables[0]).Rows[0]["Account"]);
                 // The alias is appended in brackets only when present, e.g. "Cash (CS)".
-                objSystemDef.WalkInCustomerName = SwilConvert.ToString(((DataTable)DS.Tables[0]).Rows[0]["Customer"]) + (SwilConvert.ToString(((DataTable)DS.Tables[0]).Rows[0]["Alias"]) != "" ? " (" + SwilConvert.ToString(((DataTable)DS.Tables[0]).Rows[0]["Alias"]) + ")" : "");
+                objSystemDef.WalkInCustomerName = BrironexConvert.ToString(((DataTable)DS.Tables[0]).Rows[0]["Customer"]) + (BrironexConvert.ToString(((DataTable)DS.Tables[0]).Rows[0]["Alias"]) != "" ? " (" + BrironexConvert.ToString(((DataTable)DS.Tables[0]).Rows[0]["Alias"]) + ")" : "");
             }
         }
 
@@ -432,7 +432,7 @@ namespace BL.Main
         {
             String[] strParams = new String[] { "ProdID" };
             Object[] objValues = new Object[] { ProdID };
-            return SwilConvert.ToInt64(GlobalConnection.GetScallerValue("uspGetVirtualProdLot", strParams, objValues, ConnectionString));
+            return BrironexConvert.ToInt64(GlobalConnection.GetScallerValue("uspGetVirtualProdLot", strParams, objValues, ConnectionString));
         }
 
         public void blSetVirtualProdLot(dsPurchase dsInvoice)
@@ -444,12 +444,12 @@ namespace BL.Main
                 drDetail[] drcVirtualCheck = dsInvoice.Detail.GetSelectedRows("IsVirtual=1 And FKLotID<=0 And (FKLinkedProdID=-1 Or CauseOfVirtual=1)");
                 foreach (drDetail dr in drcVirtualCheck)
                 {
-                    ((DataRow)dr)["FKLotID"] = blGetVirtualProdLot(SwilConvert.ToInt64(((DataRow)dr)["FKProdID"]));
+                    ((DataRow)dr)["FKLotID"] = blGetVirtualProdLot(BrironexConvert.ToInt64(((DataRow)dr)["FKProdID"]));
                 }
                 drcVirtualCheck = dsInvoice.Return.GetSelectedRows("IsVirtual=1 And FKLotID<=0 And (FKLinkedProdID=-1 Or CauseOfVirtual=1)");
                 foreach (drDetail dr in drcVirtualCheck)
                 {
-                    ((DataRow)dr)["FKLotID"] = blGetVirtualProdLot(SwilConvert.ToInt64(((DataRow)dr)["FKProdID"]));
+                    ((DataRow)dr)["FKLotID"] = blGetVirtualProdLot(BrironexConvert.ToInt64(((DataRow)dr)["FKProdID"]));
                 }
             }
         }
@@ -598,14 +598,14 @@ namespace BL.Main
             {
                 if (dsFormat.Tables[0].Rows.Count > 0)
                 {
-                    strFormatFileName = SwilConvert.ToString(dsFormat.Tables[0].Rows[0]["FormatName"]);
+                    strFormatFileName = BrironexConvert.ToString(dsFormat.Tables[0].Rows[0]["FormatName"]);
                 }
                 // Tables[1] and Tables[2] are read whenever any table comes back, so the procedure
                 // must return all three.
                 SetParameters(ref IsDotMatrix, ref NoOfCopies, ref PageLength, ref strFormatFileName, ref IsThermal, ref PrinterName, dsFormat.Tables[1], ref Collate);
                 if (dsFormat.Tables[2].Rows.Count > 0)
                 {
-                    Format = SwilConvert.ToString(dsFormat.Tables[2].Rows[0]["Format"]);
+                    Format = BrironexConvert.ToString(dsFormat.Tables[2].Rows[0]["Format"]);
                 }
             }
             return strFormatFileName;
@@ -644,17 +644,17 @@ namespace BL.Main
                 // Tables[2] only when it is newer.
                 if (dsFormatMem.Tables.Count > 0 && dsFormatMem.Tables[0].Columns.Contains("DATE_MODIFIED"))
                 {
-                    dtRptModDateMem = SwilConvert.ToDateTime(dsFormatMem.Tables[0].Rows[0]["DATE_MODIFIED"]);
+                    dtRptModDateMem = BrironexConvert.ToDateTime(dsFormatMem.Tables[0].Rows[0]["DATE_MODIFIED"]);
                 }
                 // A cache with three tables keeps the format in the third; an older layout keeps
                 // it in the second table.
                 if (dsFormatMem.Tables.Count > 2)
                 {
-                    dtFormatModDateMem = SwilConvert.ToDateTime(dsFormatMem.Tables[2].Rows[0]["DATE_MODIFIED"]);
+                    dtFormatModDateMem = BrironexConvert.ToDateTime(dsFormatMem.Tables[2].Rows[0]["DATE_MODIFIED"]);
                 }
                 else if (dsFormatMem.Tables.Count > 1 && dsFormatMem.Tables[1].Columns.Contains("Format"))
                 {
-                    dtFormatModDateMem = SwilConvert.ToDateTime(dsFormatMem.Tables[1].Rows[0]["DATE_MODIFIED"]);
+                    dtFormatModDateMem = BrironexConvert.ToDateTime(dsFormatMem.Tables[1].Rows[0]["DATE_MODIFIED"]);
                 }
             }
 
@@ -668,14 +668,14 @@ namespace BL.Main
             {
                 if (dsFormat.Tables[0].Rows.Count > 0)
                 {
-                    strFormatFileName = SwilConvert.ToString(dsFormat.Tables[0].Rows[0]["FormatName"]);
+                    strFormatFileName = BrironexConvert.ToString(dsFormat.Tables[0].Rows[0]["FormatName"]);
                 }
                 SetParameters(ref IsDotMatrix, ref NoOfCopies, ref PageLength, ref strFormatFileName, ref IsThermal, ref PrinterName, dsFormat.Tables[1], ref Collate);
                 if (dsFormat.Tables[2].Rows.Count > 0)
                 {
                     StringBuilder strbuilder = new StringBuilder();
                     StringBuilder strbuilderNew = new StringBuilder();
-                    Format = SwilConvert.ToString(dsFormat.Tables[2].Rows[0]["Format"]);
+                    Format = BrironexConvert.ToString(dsFormat.Tables[2].Rows[0]["Format"]);
                     strbuilder.Append(dsFormat.GetXml());
                     SystemClass.General.Encrypt(strbuilder, strbuilderNew);
                     // A returned format is newer, so the whole result set is encrypted and written
@@ -687,11 +687,11 @@ namespace BL.Main
                 }
                 else if (dsFormatMem != null && dsFormatMem.Tables.Count > 2 && dsFormatMem.Tables[2].Rows.Count > 0)
                 {
-                    Format = SwilConvert.ToString(dsFormatMem.Tables[2].Rows[0]["Format"]);
+                    Format = BrironexConvert.ToString(dsFormatMem.Tables[2].Rows[0]["Format"]);
                 }
                 else if (dsFormatMem != null && dsFormatMem.Tables.Count > 1 && dsFormatMem.Tables[1].Columns.Contains("Format") && dsFormatMem.Tables[1].Rows.Count > 0)
                 {
-                    Format = SwilConvert.ToString(dsFormatMem.Tables[1].Rows[0]["Format"]);
+                    Format = BrironexConvert.ToString(dsFormatMem.Tables[1].Rows[0]["Format"]);
                 }
             }
             return strFormatFileName;
@@ -721,33 +721,33 @@ namespace BL.Main
             {
                 foreach (DataRow dr in dtParameter.Rows)
                 {
-                    if (SwilConvert.ToString(dr["ParameterName"]) == "UseDotMatrix" || SwilConvert.ToString(dr["ParameterName"]) == "IsDotMatrix")
+                    if (BrironexConvert.ToString(dr["ParameterName"]) == "UseDotMatrix" || BrironexConvert.ToString(dr["ParameterName"]) == "IsDotMatrix")
                     {
-                        IsDotMatrix = SwilConvert.ToBoolean(dr["ParameterValue"]);
+                        IsDotMatrix = BrironexConvert.ToBoolean(dr["ParameterValue"]);
                     }
-                    else if (PrintFormatFileName == "" && SwilConvert.ToString(dr["ParameterName"]) == "PrintFormatFileName")
+                    else if (PrintFormatFileName == "" && BrironexConvert.ToString(dr["ParameterName"]) == "PrintFormatFileName")
                     {
-                        PrintFormatFileName = SwilConvert.ToString(dr["ParameterValue"]);
+                        PrintFormatFileName = BrironexConvert.ToString(dr["ParameterValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["ParameterName"]) == "NoOfCopies")
+                    else if (BrironexConvert.ToString(dr["ParameterName"]) == "NoOfCopies")
                     {
-                        NoOfCopies = SwilConvert.ToInt16(dr["ParameterValue"]);
+                        NoOfCopies = BrironexConvert.ToInt16(dr["ParameterValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["ParameterName"]) == "PageLength")
+                    else if (BrironexConvert.ToString(dr["ParameterName"]) == "PageLength")
                     {
-                        PageLength = SwilConvert.ToInt16(dr["ParameterValue"]);
+                        PageLength = BrironexConvert.ToInt16(dr["ParameterValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["ParameterName"]) == "IsThermal")
+                    else if (BrironexConvert.ToString(dr["ParameterName"]) == "IsThermal")
                     {
-                        IsThermal = SwilConvert.ToBoolean(dr["ParameterValue"]);
+                        IsThermal = BrironexConvert.ToBoolean(dr["ParameterValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["ParameterName"]) == "PrinterName")
+                    else if (BrironexConvert.ToString(dr["ParameterName"]) == "PrinterName")
                     {
-                        PrinterName = SwilConvert.ToString(dr["ParameterValue"]);
+                        PrinterName = BrironexConvert.ToString(dr["ParameterValue"]);
                     }
-                    else if (SwilConvert.ToString(dr["ParameterName"]) == "Collate")
+                    else if (BrironexConvert.ToString(dr["ParameterName"]) == "Collate")
                     {
-                        Collate = SwilConvert.ToBoolean(dr["ParameterValue"]);
+                        Collate = BrironexConvert.ToBoolean(dr["ParameterValue"]);
                     }
                 }
             }

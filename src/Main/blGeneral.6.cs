@@ -5,7 +5,7 @@ using System.IO;
 using System.Linq;
 using GeneralClass;
 using C1.C1Zip;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using System.Data.SqlTypes;
 using System.IO.Compression;
 namespace BL.Main
@@ -23,18 +23,18 @@ namespace BL.Main
                 {
                     // Either parameter name sets the dot-matrix flag; if both appear, the later
                     // row wins.
-                    if (GeneralClass.SwilConvert.ToString(dr["ParameterName"]) == "UseDotMatrix" || GeneralClass.SwilConvert.ToString(dr["ParameterName"]) == "IsDotMatrix")
-                        IsDotMatrix = GeneralClass.SwilConvert.ToBoolean(dr["ParameterValue"]);
-                    else if (PrintFormatFileName == "" && GeneralClass.SwilConvert.ToString(dr["ParameterName"]) == "PrintFormatFileName")
-                        PrintFormatFileName = GeneralClass.SwilConvert.ToString(dr["ParameterValue"]);
-                    else if (GeneralClass.SwilConvert.ToString(dr["ParameterName"]) == "NoOfCopies")
-                        NoOfCopies = GeneralClass.SwilConvert.ToInt16(dr["ParameterValue"]);
-                    else if (GeneralClass.SwilConvert.ToString(dr["ParameterName"]) == "PageLength")
-                        PageLength = GeneralClass.SwilConvert.ToInt16(dr["ParameterValue"]);
-                    else if (GeneralClass.SwilConvert.ToString(dr["ParameterName"]) == "IsThermal")
-                        IsThermal = GeneralClass.SwilConvert.ToBoolean(dr["ParameterValue"]);
-                    else if (GeneralClass.SwilConvert.ToString(dr["ParameterName"]) == "PrinterName")
-                        PrinterName = GeneralClass.SwilConvert.ToString(dr["ParameterValue"]);
+                    if (GeneralClass.BrironexConvert.ToString(dr["ParameterName"]) == "UseDotMatrix" || GeneralClass.BrironexConvert.ToString(dr["ParameterName"]) == "IsDotMatrix")
+                        IsDotMatrix = GeneralClass.BrironexConvert.ToBoolean(dr["ParameterValue"]);
+                    else if (PrintFormatFileName == "" && GeneralClass.BrironexConvert.ToString(dr["ParameterName"]) == "PrintFormatFileName")
+                        PrintFormatFileName = GeneralClass.BrironexConvert.ToString(dr["ParameterValue"]);
+                    else if (GeneralClass.BrironexConvert.ToString(dr["ParameterName"]) == "NoOfCopies")
+                        NoOfCopies = GeneralClass.BrironexConvert.ToInt16(dr["ParameterValue"]);
+                    else if (GeneralClass.BrironexConvert.ToString(dr["ParameterName"]) == "PageLength")
+                        PageLength = GeneralClass.BrironexConvert.ToInt16(dr["ParameterValue"]);
+                    else if (GeneralClass.BrironexConvert.ToString(dr["ParameterName"]) == "IsThermal")
+                        IsThermal = GeneralClass.BrironexConvert.ToBoolean(dr["ParameterValue"]);
+                    else if (GeneralClass.BrironexConvert.ToString(dr["ParameterName"]) == "PrinterName")
+                        PrinterName = GeneralClass.BrironexConvert.ToString(dr["ParameterValue"]);
                 }
             }
         }
@@ -88,7 +88,7 @@ namespace BL.Main
             object[] values = { strOutput,path, objSystemDef.UserID,RoleWise };
             // Success means the procedure returned a positive value; zero, null or a non-number
             // count as failure.
-            return SwilConvert.ToInt64(SystemClass.GlobalConnection.ExecuteSPReturn("uspXMLDocAddUpd", parameters, values, 0, ConnectionString)) > 0;
+            return BrironexConvert.ToInt64(SystemClass.GlobalConnection.ExecuteSPReturn("uspXMLDocAddUpd", parameters, values, 0, ConnectionString)) > 0;
         }
         public bool blGridLayoutsDelete(string FormName, string GridName)
         {
@@ -125,13 +125,13 @@ namespace BL.Main
         {
             string[] parameters = new string[] { "XMLFile", "FormName", "GridName", "FKUserID","SetAsDefault","RoleFilter" };
             object[] values = { strOutput, FormName, GridName, objSystemDef.UserID,SetAsDefault,strFilterRole };
-            return SwilConvert.ToInt64(SystemClass.GlobalConnection.ExecuteSPReturn("uspGridLayoutsAddUpd", parameters, values, 0, ConnectionString)) > 0;
+            return BrironexConvert.ToInt64(SystemClass.GlobalConnection.ExecuteSPReturn("uspGridLayoutsAddUpd", parameters, values, 0, ConnectionString)) > 0;
         }
         public bool blSaveGridLayouts(string strOutput, string FormName, string GridName,long FKRoleID)
         {
             string[] parameters = new string[] { "XMLFile", "FormName", "GridName","FKRoleID", "FKUserID" };
             object[] values = { strOutput, FormName, GridName,FKRoleID, objSystemDef.UserID };
-            return SwilConvert.ToInt64(SystemClass.GlobalConnection.ExecuteSPReturn("uspGridLayoutsAddUpd", parameters, values, 0, ConnectionString)) > 0;
+            return BrironexConvert.ToInt64(SystemClass.GlobalConnection.ExecuteSPReturn("uspGridLayoutsAddUpd", parameters, values, 0, ConnectionString)) > 0;
         }
         /// <summary>
         /// When switching from the master database, its connection string is kept in
@@ -204,7 +204,7 @@ namespace BL.Main
             string DBName = "RetailGraph";
             if (SystemClass.General.gblstrDBName != null && SystemClass.General.gblstrDBName != "") DBName = SystemClass.General.gblstrDBName;
             SystemClass.ReturnValue objRetVal = SystemClass.GlobalConnection.RunBackupDb(lOpenDlg, FromSchedule, dbPath, DBName, ConnectionString);
-            if (SwilConvert.ToBoolean(objRetVal.ResultData))
+            if (BrironexConvert.ToBoolean(objRetVal.ResultData))
             {
                 if (File.Exists(dbPath))
                 {
@@ -233,7 +233,7 @@ namespace BL.Main
                     if (dbPath.ToLower().EndsWith(".bak")) strPath = dbPath.Substring(0, dbPath.Length - 4);
                     strPath += "Log.bak";
                     SystemClass.ReturnValue objRetVal1 = SystemClass.GlobalConnection.RunBackupDb(lOpenDlg, FromSchedule, strPath, SystemClass.General.gblstrLogDBName, ConnectionString);
-                    if (SwilConvert.ToBoolean(objRetVal1.ResultData))
+                    if (BrironexConvert.ToBoolean(objRetVal1.ResultData))
                     {
                         // A log backup is zipped only when the main archive was created; otherwise
                         // its .bak file stays on disk.
@@ -257,7 +257,7 @@ namespace BL.Main
                     if (dbPath.ToLower().EndsWith(".bak")) strPath = dbPath.Substring(0, dbPath.Length - 4);
                     strPath += "Img.bak";
                     SystemClass.ReturnValue objRetVal1 = SystemClass.GlobalConnection.RunBackupDb(lOpenDlg, FromSchedule, strPath, SystemClass.General.gblstrImageDBName, ConnectionString);
-                    if (SwilConvert.ToBoolean(objRetVal1.ResultData))
+                    if (BrironexConvert.ToBoolean(objRetVal1.ResultData))
                     {
                         if (File.Exists(strPath) && objZip != null)
                         {
@@ -302,7 +302,7 @@ namespace BL.Main
         {
             string[] parameters = new string[] { "PartyAlias", "PartyType" };
             object[] values = { PartyAlias, PartyType };
-            return GeneralClass.SwilConvert.ToInt64(SystemClass.GlobalConnection.GetScallerValue("uspGetPartyIDByAlias", parameters, values, ConnectionString));
+            return GeneralClass.BrironexConvert.ToInt64(SystemClass.GlobalConnection.GetScallerValue("uspGetPartyIDByAlias", parameters, values, ConnectionString));
         }
         /// <summary>
         /// Picks the ID-list procedure and its parameters by transaction alias; an alias with no
@@ -704,7 +704,7 @@ namespace BL.Main
             {
                 // Empty tables or tables without MasterType keep the name the query gave them.
                 if (dt.Rows.Count > 0 && dt.Columns.Contains("MasterType"))
-                dt.TableName = SwilConvert.ToString(dt.Rows[0]["MasterType"]);
+                dt.TableName = BrironexConvert.ToString(dt.Rows[0]["MasterType"]);
             }
             return dsTemp;
         }

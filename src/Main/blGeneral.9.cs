@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using GeneralClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using BL.Inventory;
 using BL.Registration;
 using BL.SalesAndPurchase;
@@ -34,24 +34,24 @@ namespace BL.Main
             /// </summary>
             private void ImportHSNCSV(DataRow drMaster,  long ProdID, object SalesTaxRate = null)
             {
-                string strHSNCode = GeneralClass.SwilConvert.ToString(drMaster["HSNCODE"]).Trim();
+                string strHSNCode = GeneralClass.BrironexConvert.ToString(drMaster["HSNCODE"]).Trim();
                 if (strHSNCode.Length > 0)
                 {
                     long lngID = 0;
                     long lngGSTID = 0;
                     blHSNMaster objblHSNMaster = new blHSNMaster(ConnectionString, objSystemDef, objReturnTypes);
-                    string[] Fields = new string[] { "tblHSN_Mas", "HSNCODE", GeneralClass.SwilConvert.ToString(drMaster["HSNCODE"]), "STAXRATE", SalesTaxRate == null ? GeneralClass.SwilConvert.ToString(drMaster["SalesTaxRate"]) : GeneralClass.SwilConvert.ToString(SalesTaxRate), "PKHSNID", "0" };
+                    string[] Fields = new string[] { "tblHSN_Mas", "HSNCODE", GeneralClass.BrironexConvert.ToString(drMaster["HSNCODE"]), "STAXRATE", SalesTaxRate == null ? GeneralClass.BrironexConvert.ToString(drMaster["SalesTaxRate"]) : GeneralClass.BrironexConvert.ToString(SalesTaxRate), "PKHSNID", "0" };
                     DataSet dsDuplicate = GetDuplicateRow(Fields, "uspCheckDupHSN");
                     // No duplicate for this code and rate, so a new HSN record is created. It is
                     // only created when a GST code exists for that tax rate.
                     if (dsDuplicate.Tables[0].Rows.Count == 0)
                     {
                         string[] USPArgument = new string[] { "@SaleTaxRate" };
-                        object[] USPArgumentValue = new object[] { SalesTaxRate == null ? GeneralClass.SwilConvert.ToDecimal(drMaster["SalesTaxRate"]) : GeneralClass.SwilConvert.ToDecimal(SalesTaxRate) };
+                        object[] USPArgumentValue = new object[] { SalesTaxRate == null ? GeneralClass.BrironexConvert.ToDecimal(drMaster["SalesTaxRate"]) : GeneralClass.BrironexConvert.ToDecimal(SalesTaxRate) };
                         DataSet dsGSTCodeDetail = SystemClass.GlobalConnection.GetDataSet("uspGetGSTCodebyTaxRate", USPArgument, USPArgumentValue, ConnectionString);
                         if (dsGSTCodeDetail.Tables[0].Rows.Count > 0)
                         {
-                            lngGSTID = GeneralClass.SwilConvert.ToInt64(dsGSTCodeDetail.Tables[0].Rows[0]["PKGSTID"]);
+                            lngGSTID = GeneralClass.BrironexConvert.ToInt64(dsGSTCodeDetail.Tables[0].Rows[0]["PKGSTID"]);
                         }
                         // With no matching GST code, lngID stays 0 and the product update below
                         // still runs with FKHSNID 0.
@@ -75,7 +75,7 @@ namespace BL.Main
                     }
                     else
                     {
-                        lngID = GeneralClass.SwilConvert.ToInt64(dsDuplicate.Tables[0].Rows[0]["PKHSNID"]);
+                        lngID = GeneralClass.BrironexConvert.ToInt64(dsDuplicate.Tables[0].Rows[0]["PKHSNID"]);
                     }
                     //Product
                     string[] argnames = new string[] { "FKProdID", "FKHSNID", "HSNCODE","FKUserID" };
@@ -100,7 +100,7 @@ namespace BL.Main
                         dsStation dsChk = objblStation.dsStation;
                         drStation drChk = dsChk.Station_Mas.GetNewRow();
                         dsChk.Station_Mas.AddRow(drChk);
-                        drChk.Station = GeneralClass.SwilConvert.ToString(dr["PartyMasterName"]);
+                        drChk.Station = GeneralClass.BrironexConvert.ToString(dr["PartyMasterName"]);
                         drChk.FKUserID = objSystemDef.UserID;
                         drChk.PKID = 0;
                         //Import
@@ -127,10 +127,10 @@ namespace BL.Main
 
                     foreach (DataRow dr in dsExport.Tables["HSN_Mas"].Rows)
                     {
-                        DataRow[] drRows = dsLinkedID.Tables["HSN"].Select("PartyMasterID=" + GeneralClass.SwilConvert.ToInt64(dr["PKID"]).ToString());
+                        DataRow[] drRows = dsLinkedID.Tables["HSN"].Select("PartyMasterID=" + GeneralClass.BrironexConvert.ToInt64(dr["PKID"]).ToString());
                         // Only rows marked -1 are created. Export rows with no link row are
                         // skipped.
-                        if (drRows.Length > 0 && GeneralClass.SwilConvert.ToString(drRows[0]["FKLinkedID"]) == "-1")
+                        if (drRows.Length > 0 && GeneralClass.BrironexConvert.ToString(drRows[0]["FKLinkedID"]) == "-1")
                         {
                             // The GST code is matched by exact text. With no match, FKGSTID is
                             // left unset on the new row.
@@ -139,13 +139,13 @@ namespace BL.Main
                             dsHSN dsChk = objblHSNMaster.dsHSN;
                             drHSN drChk = dsChk.HSN_Mas.GetNewRow();
                             dsChk.HSN_Mas.AddRow(drChk);
-                            drChk.HSNCODE = GeneralClass.SwilConvert.ToString(dr["HSNCODE"]);
-                            drChk.Description = GeneralClass.SwilConvert.ToString(dr["Description"]);
-                            drChk.ShortDesc = GeneralClass.SwilConvert.ToString(dr["ShortDesc"]);
-                            drChk.Exempted = GeneralClass.SwilConvert.ToBoolean(dr["Exempted"]);
+                            drChk.HSNCODE = GeneralClass.BrironexConvert.ToString(dr["HSNCODE"]);
+                            drChk.Description = GeneralClass.BrironexConvert.ToString(dr["Description"]);
+                            drChk.ShortDesc = GeneralClass.BrironexConvert.ToString(dr["ShortDesc"]);
+                            drChk.Exempted = GeneralClass.BrironexConvert.ToBoolean(dr["Exempted"]);
                             if (drGSTRows.Length > 0)
                             {
-                                drChk.FKGSTID = GeneralClass.SwilConvert.ToInt64(drGSTRows[0]["PKID"]);
+                                drChk.FKGSTID = GeneralClass.BrironexConvert.ToInt64(drGSTRows[0]["PKID"]);
                             }
                             drChk.FKUserID = objSystemDef.UserID;
                             drChk.PKID = 0;
@@ -168,15 +168,15 @@ namespace BL.Main
                     string strMessage = "";
                     foreach (DataRow dr in dsExport.Tables["GenericSchedule_Mas"].Rows)
                     {
-                        DataRow[] drRows = dsLinkedID.Tables["Schedule"].Select("PartyMasterID=" + GeneralClass.SwilConvert.ToInt64(dr["PKID"]).ToString());
-                        if (drRows.Length > 0 && GeneralClass.SwilConvert.ToString(drRows[0]["FKLinkedID"]) == "-1")
+                        DataRow[] drRows = dsLinkedID.Tables["Schedule"].Select("PartyMasterID=" + GeneralClass.BrironexConvert.ToInt64(dr["PKID"]).ToString());
+                        if (drRows.Length > 0 && GeneralClass.BrironexConvert.ToString(drRows[0]["FKLinkedID"]) == "-1")
                         {
                             dsGenericSchedule dsChk = objblGenericScheduleMaster.dsGenericSchedule;
                             drGenericSchedule drChk = dsChk.Generic_Mas.GetNewRow();
                             dsChk.Generic_Mas.AddRow(drChk);
-                            drChk.Schedule = GeneralClass.SwilConvert.ToString(dr["Schedule"]);
-                            drChk.ScheduleColor = GeneralClass.SwilConvert.ToString(dr["ScheduleColor"]);
-                            drChk.Description = GeneralClass.SwilConvert.ToString(dr["Description"]);
+                            drChk.Schedule = GeneralClass.BrironexConvert.ToString(dr["Schedule"]);
+                            drChk.ScheduleColor = GeneralClass.BrironexConvert.ToString(dr["ScheduleColor"]);
+                            drChk.Description = GeneralClass.BrironexConvert.ToString(dr["Description"]);
                             drChk.FKUserID = objSystemDef.UserID;
                             drChk.PKID = 0;
                             //Import
@@ -203,26 +203,26 @@ namespace BL.Main
 
                     foreach (DataRow dr in dsExport.Tables["Generic_Mas"].Rows)
                     {
-                        DataRow[] drRows = dsLinkedID.Tables["GenericName"].Select("PartyMasterID=" + GeneralClass.SwilConvert.ToInt64(dr["PKID"]).ToString());
+                        DataRow[] drRows = dsLinkedID.Tables["GenericName"].Select("PartyMasterID=" + GeneralClass.BrironexConvert.ToInt64(dr["PKID"]).ToString());
                         //not yet linked
-                        if (GeneralClass.SwilConvert.ToString(drRows[0]["FKLinkedID"]) == "-1")
+                        if (GeneralClass.BrironexConvert.ToString(drRows[0]["FKLinkedID"]) == "-1")
                         {
                             //not  found in the linked ids
                             if (dr.Table.Columns.Contains("FKUserID")) dr["FKUserID"] = objSystemDef.UserID;
-                            objblGenericMaster.blGetUniqueData(GeneralClass.SwilConvert.ToInt64(dr["PKID"]), SystemClass.General.FormMode.Add);
+                            objblGenericMaster.blGetUniqueData(GeneralClass.BrironexConvert.ToInt64(dr["PKID"]), SystemClass.General.FormMode.Add);
                             dsGeneric dsChk = objblGenericMaster.dsGeneric;
 
                             DataRow[] drGSTRows = dsGenericSchedule.Tables[0].Select("Schedule='" + dr["Schedule"].ToString() + "'");
                             if (drGSTRows.Length > 0)
                             {
-                                dr["FKScheduleID"] = GeneralClass.SwilConvert.ToInt64(drGSTRows[0]["PKID"]);
+                                dr["FKScheduleID"] = GeneralClass.BrironexConvert.ToInt64(drGSTRows[0]["PKID"]);
                             }
                             //Import
                             if (dsChk.Tables[0].Rows.Count == 0 && !IsUseAlias)
                             {
                                 dsChk.Generic_Mas.AddNewRowByItemArray(dr);
                                 objblGenericMaster.blGenericImportRowNew(dsChk);
-                                drRows[0]["FKLinkedID"] = GeneralClass.SwilConvert.ToInt64(dr["PKID"]);
+                                drRows[0]["FKLinkedID"] = GeneralClass.BrironexConvert.ToInt64(dr["PKID"]);
                             }
                             else
                             {
@@ -242,7 +242,7 @@ namespace BL.Main
                             if(TranAlias == "PROD" && !IsUseAlias) //found in the linked ids
                             {
                                 //Update
-                                objblGenericMaster.blGetUniqueData(GeneralClass.SwilConvert.ToInt64(dr["PKID"]), SystemClass.General.FormMode.Edit);
+                                objblGenericMaster.blGetUniqueData(GeneralClass.BrironexConvert.ToInt64(dr["PKID"]), SystemClass.General.FormMode.Edit);
                                 dsGeneric dsChkP = objblGenericMaster.dsGeneric;
                                 if (dr.Table.Columns.Contains("FKUserID"))
                                 {
@@ -279,17 +279,17 @@ namespace BL.Main
                         // This flag turns false on any failed key lookup, and the save is then
                         // skipped for this product only.
                         bool IsTranClear = true;
-                        DataRow[] drRows = dsLinkedID.Tables["Product"].Select("PartyMasterID=" + GeneralClass.SwilConvert.ToInt64(dr["PKID"]).ToString());
+                        DataRow[] drRows = dsLinkedID.Tables["Product"].Select("PartyMasterID=" + GeneralClass.BrironexConvert.ToInt64(dr["PKID"]).ToString());
                         //not yet linked
-                        if (GeneralClass.SwilConvert.ToString(drRows[0]["FKLinkedID"]) == "-1")
+                        if (GeneralClass.BrironexConvert.ToString(drRows[0]["FKLinkedID"]) == "-1")
                         {
-                            objblProductMaster.blGetUniqueData(GeneralClass.SwilConvert.ToInt64(dr["PKID"]), SystemClass.General.FormMode.Add);
+                            objblProductMaster.blGetUniqueData(GeneralClass.BrironexConvert.ToInt64(dr["PKID"]), SystemClass.General.FormMode.Add);
                             dsProductMaster dsProd = objblProductMaster.dsProduct;
                             if (dr.Table.Columns.Contains("FKUserID")) dr["FKUserID"] = objSystemDef.UserID;
                             // The manufacturer group is never taken from the export. It is cleared
                             // on insert and kept from the existing row on update.
                             if (dr.Table.Columns.Contains("FKMfgGroupID")) dr["FKMfgGroupID"] = DBNull.Value;
-                            long lngMktGrpID = SetID(dsLinkedID, "MktGroup", GeneralClass.SwilConvert.ToInt64(dr["FKMktGroupID"]), ref strMessage);
+                            long lngMktGrpID = SetID(dsLinkedID, "MktGroup", GeneralClass.BrironexConvert.ToInt64(dr["FKMktGroupID"]), ref strMessage);
                             if (lngMktGrpID == 0)
                             {
                                 blSetErrorMessage(dsMessages, strMessage, "Product");
@@ -299,7 +299,7 @@ namespace BL.Main
                                 dr["FKMktGroupID"] = lngMktGrpID;
                             // lngMktGrpID is reused as the result variable for every lookup, not
                             // only the market group.
-                            lngMktGrpID = SetID(dsLinkedID, "Tax", GeneralClass.SwilConvert.ToInt64(dr["FKPurchaseTaxID"]), ref strMessage);
+                            lngMktGrpID = SetID(dsLinkedID, "Tax", GeneralClass.BrironexConvert.ToInt64(dr["FKPurchaseTaxID"]), ref strMessage);
                             if (lngMktGrpID == 0)
                             {
                                 blSetErrorMessage(dsMessages, strMessage, "Product");
@@ -307,7 +307,7 @@ namespace BL.Main
                             }
                             else
                                 dr["FKPurchaseTaxID"] = lngMktGrpID;
-                            lngMktGrpID = SetID(dsLinkedID, "Tax", GeneralClass.SwilConvert.ToInt64(dr["FKSaleTaxID"]), ref strMessage);
+                            lngMktGrpID = SetID(dsLinkedID, "Tax", GeneralClass.BrironexConvert.ToInt64(dr["FKSaleTaxID"]), ref strMessage);
                             if (lngMktGrpID == 0)
                             {
                                 blSetErrorMessage(dsMessages, strMessage, "Product");
@@ -315,7 +315,7 @@ namespace BL.Main
                             }
                             else
                                 dr["FKSaleTaxID"] = lngMktGrpID;
-                            lngMktGrpID = SetID(dsLinkedID, "Category", GeneralClass.SwilConvert.ToInt64(dr["FKProdCatgId"]), ref strMessage);
+                            lngMktGrpID = SetID(dsLinkedID, "Category", GeneralClass.BrironexConvert.ToInt64(dr["FKProdCatgId"]), ref strMessage);
                             if (lngMktGrpID == 0)
                             {
                                 blSetErrorMessage(dsMessages, strMessage, "Product");
@@ -325,9 +325,9 @@ namespace BL.Main
                                 dr["FKProdCatgId"] = lngMktGrpID;
                             // HSN is optional. A zero or absent FKHSNID, or a missing HSN link
                             // table, is stored as null instead of failing.
-                            if (dsLinkedID.Tables.Contains("HSN") && dr.Table.Columns.Contains("FKHSNID") && GeneralClass.SwilConvert.ToInt64(dr["FKHSNID"]) > 0)
+                            if (dsLinkedID.Tables.Contains("HSN") && dr.Table.Columns.Contains("FKHSNID") && GeneralClass.BrironexConvert.ToInt64(dr["FKHSNID"]) > 0)
                             {
-                                lngMktGrpID = SetID(dsLinkedID, "HSN", GeneralClass.SwilConvert.ToInt64(dr["FKHSNID"]), ref strMessage);
+                                lngMktGrpID = SetID(dsLinkedID, "HSN", GeneralClass.BrironexConvert.ToInt64(dr["FKHSNID"]), ref strMessage);
                                 if (lngMktGrpID == 0)
                                 {
                                     blSetErrorMessage(dsMessages, strMessage, "Product");
@@ -340,14 +340,14 @@ namespace BL.Main
                                 dr["FKHSNID"] = DBNull.Value;
                             if (dsExport.Tables.Contains("ProdAttr_Dtl"))
                             {
-                                DataRow[] drAttrRows = dsExport.Tables["ProdAttr_Dtl"].Select("FKProdID = " + GeneralClass.SwilConvert.ToInt64(dr["PKID"]).ToString());
+                                DataRow[] drAttrRows = dsExport.Tables["ProdAttr_Dtl"].Select("FKProdID = " + GeneralClass.BrironexConvert.ToInt64(dr["PKID"]).ToString());
                                 if (drAttrRows.Length > 0)
                                 {
                                     foreach (DataRow drAttrRow in drAttrRows)
                                     {
                                         // An unmapped attribute silently becomes ID 0 or an
                                         // unchanged negative value. It is not reported.
-                                        drAttrRow["PKID"] = SetID(dsLinkedID, "Attribute", GeneralClass.SwilConvert.ToInt64(drAttrRow["PKID"]), ref strMessage);
+                                        drAttrRow["PKID"] = SetID(dsLinkedID, "Attribute", GeneralClass.BrironexConvert.ToInt64(drAttrRow["PKID"]), ref strMessage);
                                         drAttrRow["FKProdID"] = DBNull.Value;
                                         dsProd.ProductAttribute.AddNewRowByItemArray(drAttrRow);
                                     }
@@ -355,9 +355,9 @@ namespace BL.Main
                             }
                             // Generic names are optional as well. A failed lookup nulls the field
                             // instead of blocking the product.
-                            if (dsLinkedID.Tables.Contains("GenericName") && dr.Table.Columns.Contains("FKGenericID1") && GeneralClass.SwilConvert.ToInt64(dr["FKGenericID1"]) > 0)
+                            if (dsLinkedID.Tables.Contains("GenericName") && dr.Table.Columns.Contains("FKGenericID1") && GeneralClass.BrironexConvert.ToInt64(dr["FKGenericID1"]) > 0)
                             {
-                                lngMktGrpID = SetID(dsLinkedID, "GenericName", GeneralClass.SwilConvert.ToInt64(dr["FKGenericID1"]), ref strMessage);
+                                lngMktGrpID = SetID(dsLinkedID, "GenericName", GeneralClass.BrironexConvert.ToInt64(dr["FKGenericID1"]), ref strMessage);
                                 if (lngMktGrpID == 0)
                                 {
                                     dr["FKGenericID1"] = DBNull.Value;
@@ -372,9 +372,9 @@ namespace BL.Main
                                 dr["FKGenericID1"] = DBNull.Value;
                             }
 
-                            if (dsLinkedID.Tables.Contains("GenericName") && dr.Table.Columns.Contains("FKGenericID2") && GeneralClass.SwilConvert.ToInt64(dr["FKGenericID2"]) > 0)
+                            if (dsLinkedID.Tables.Contains("GenericName") && dr.Table.Columns.Contains("FKGenericID2") && GeneralClass.BrironexConvert.ToInt64(dr["FKGenericID2"]) > 0)
                             {
-                                lngMktGrpID = SetID(dsLinkedID, "GenericName", GeneralClass.SwilConvert.ToInt64(dr["FKGenericID2"]), ref strMessage);
+                                lngMktGrpID = SetID(dsLinkedID, "GenericName", GeneralClass.BrironexConvert.ToInt64(dr["FKGenericID2"]), ref strMessage);
                                 if (lngMktGrpID == 0)
                                 {
                                     dr["FKGenericID2"] = DBNull.Value;
@@ -401,7 +401,7 @@ namespace BL.Main
                                         dsProd.Product.AddNewRowByItemArray(dr);
                                         objblProductMaster.blImportProductDataRow(dsProd);
                                     }
-                                    drRows[0]["FKLinkedID"] = GeneralClass.SwilConvert.ToInt64(dr["PKID"]);
+                                    drRows[0]["FKLinkedID"] = GeneralClass.BrironexConvert.ToInt64(dr["PKID"]);
                                 }
                                 else
                                 {
@@ -426,13 +426,13 @@ namespace BL.Main
                             if (TranAlias == "PROD" && !IsUseAlias)
                             {
                                 //Update
-                                objblProductMaster.blGetUniqueData(GeneralClass.SwilConvert.ToInt64(dr["PKID"]), SystemClass.General.FormMode.Edit);
+                                objblProductMaster.blGetUniqueData(GeneralClass.BrironexConvert.ToInt64(dr["PKID"]), SystemClass.General.FormMode.Edit);
                                 dsProductMaster dsProd = objblProductMaster.dsProduct;
                                 if (dr.Table.Columns.Contains("FKUserID"))
                                 {
                                     dr["FKUserID"] = objSystemDef.UserID;
                                 }
-                                long lngMktGrpID = SetID(dsLinkedID, "MktGroup", GeneralClass.SwilConvert.ToInt64(dr["FKMktGroupID"]), ref strMessage);
+                                long lngMktGrpID = SetID(dsLinkedID, "MktGroup", GeneralClass.BrironexConvert.ToInt64(dr["FKMktGroupID"]), ref strMessage);
                                 if (lngMktGrpID == 0)
                                 {
                                     blSetErrorMessage(dsMessages, strMessage, "Product");
@@ -440,7 +440,7 @@ namespace BL.Main
                                 }
                                 else
                                     dr["FKMktGroupID"] = lngMktGrpID;
-                                lngMktGrpID = SetID(dsLinkedID, "Category", GeneralClass.SwilConvert.ToInt64(dr["FKProdCatgId"]), ref strMessage);
+                                lngMktGrpID = SetID(dsLinkedID, "Category", GeneralClass.BrironexConvert.ToInt64(dr["FKProdCatgId"]), ref strMessage);
                                 if (lngMktGrpID == 0)
                                 {
                                     blSetErrorMessage(dsMessages, strMessage, "Product");
@@ -448,9 +448,9 @@ namespace BL.Main
                                 }
                                 else
                                     dr["FKProdCatgId"] = lngMktGrpID;
-                                if (dsLinkedID.Tables.Contains("HSN") && dr.Table.Columns.Contains("FKHSNID") && GeneralClass.SwilConvert.ToInt64(dr["FKHSNID"]) > 0)
+                                if (dsLinkedID.Tables.Contains("HSN") && dr.Table.Columns.Contains("FKHSNID") && GeneralClass.BrironexConvert.ToInt64(dr["FKHSNID"]) > 0)
                                 {
-                                    lngMktGrpID = SetID(dsLinkedID, "HSN", GeneralClass.SwilConvert.ToInt64(dr["FKHSNID"]), ref strMessage);
+                                    lngMktGrpID = SetID(dsLinkedID, "HSN", GeneralClass.BrironexConvert.ToInt64(dr["FKHSNID"]), ref strMessage);
                                     if (lngMktGrpID == 0)
                                     {
                                         blSetErrorMessage(dsMessages, strMessage, "Product");
@@ -467,12 +467,12 @@ namespace BL.Main
                                 {
                                     drAttr.ModeForm = 2;
                                 }
-                                DataRow[] drAttrRows = dsExport.Tables.Contains("ProdAttr_Dtl") ? dsExport.Tables["ProdAttr_Dtl"].Select("FKProdID = " + GeneralClass.SwilConvert.ToInt64(dr["PKID"]).ToString()) : new DataRow[0];
+                                DataRow[] drAttrRows = dsExport.Tables.Contains("ProdAttr_Dtl") ? dsExport.Tables["ProdAttr_Dtl"].Select("FKProdID = " + GeneralClass.BrironexConvert.ToInt64(dr["PKID"]).ToString()) : new DataRow[0];
                                 if (drAttrRows.Length > 0)
                                 {
                                     foreach (DataRow drAttrRow in drAttrRows)
                                     {
-                                        drAttrRow["PKID"] = SetID(dsLinkedID, "Attribute", GeneralClass.SwilConvert.ToInt64(drAttrRow["PKID"]), ref strMessage);
+                                        drAttrRow["PKID"] = SetID(dsLinkedID, "Attribute", GeneralClass.BrironexConvert.ToInt64(drAttrRow["PKID"]), ref strMessage);
                                         dsProd.ProductAttribute.AddNewRowByItemArray(drAttrRow);
                                     }
                                 }
@@ -513,9 +513,9 @@ namespace BL.Main
                     {
                         // CSV products are matched by display name, not ID. Single quotes are
                         // doubled to keep the Select filter valid.
-                        DataRow[] drRows = dsLinkedID.Tables["Product"].Select("PartyMasterName='" + GeneralClass.SwilConvert.ToString(dr["NameToDisplay"]).Replace("'", "''") + "'");
+                        DataRow[] drRows = dsLinkedID.Tables["Product"].Select("PartyMasterName='" + GeneralClass.BrironexConvert.ToString(dr["NameToDisplay"]).Replace("'", "''") + "'");
                         //not yet linked
-                        if (GeneralClass.SwilConvert.ToString(drRows[0]["FKLinkedID"]) == "-1")
+                        if (GeneralClass.BrironexConvert.ToString(drRows[0]["FKLinkedID"]) == "-1")
                         {
                             lngID = objblProductMaster.blImportProductDataFromCSV(dr);
                             //Import
@@ -552,7 +552,7 @@ namespace BL.Main
                             // the UpdateHSN setting is on.
                             if (objSystemDef.UpdateHSN)
                             {
-                                ImportHSN(dr,GeneralClass.SwilConvert.ToInt64(drRows[0]["FKLinkedID"]));
+                                ImportHSN(dr,GeneralClass.BrironexConvert.ToInt64(drRows[0]["FKLinkedID"]));
                             }
                         }
                     }
@@ -573,13 +573,13 @@ namespace BL.Main
                     // When the table exists but ID is 0 or negative, msg is cleared and the ID is
                     // returned unchanged. Callers therefore see 0 for 0 and a negative value for a
                     // negative ID, and a negative ID does not count as a failure.
-                    if (GeneralClass.SwilConvert.ToInt64(ID) > 0)
+                    if (GeneralClass.BrironexConvert.ToInt64(ID) > 0)
                     {
                         DataRow[] drLinkedRows = dsLinkedID.Tables[TableName].Select("PartyMasterID=" + ID.ToString());
                         if (drLinkedRows.Length > 0)
                         {
-                            if (GeneralClass.SwilConvert.ToInt64(drLinkedRows[0]["FKLinkedID"]) > 0)
-                                ID = GeneralClass.SwilConvert.ToInt64(drLinkedRows[0]["FKLinkedID"]);
+                            if (GeneralClass.BrironexConvert.ToInt64(drLinkedRows[0]["FKLinkedID"]) > 0)
+                                ID = GeneralClass.BrironexConvert.ToInt64(drLinkedRows[0]["FKLinkedID"]);
                             else
                             {
                                 ID = 0;
@@ -627,7 +627,7 @@ namespace BL.Main
 
             /// <summary>
             /// Returns true when the procedure's scalar is a positive number. A null or non-numeric
-            /// result reads as false, assuming SwilConvert returns 0 for them.
+            /// result reads as false, assuming BrironexConvert returns 0 for them.
             /// </summary>
             public bool blIsBarcodeChanged(long FKProdID, long Barcode, long FKLotID, string Batch, string Color,
             decimal MRP, object ExpiryDate, object MfgDate, long FKMfgGroupID, decimal SaleRate, DateTime StockDate, string LotAlias)
@@ -635,7 +635,7 @@ namespace BL.Main
                 string[] argnames = new string[] { "FKProdID", "Barcode", "FKLotID", "Batch", "Color", "MRP", "ExpiryDate", "MfgDate", "FKMfgGroupID", "SaleRate","StockDate", "LotAlias" };
                 object[] argvalues = new object[] { FKProdID, Barcode, FKLotID, Batch, Color, MRP, ExpiryDate, MfgDate, FKMfgGroupID, SaleRate,StockDate,LotAlias };
                 object objResult = SystemClass.GlobalConnection.GetScallerValue("uspIsBarcodeChanged", argnames, argvalues, ConnectionString);
-                return GeneralClass.SwilConvert.ToInt32(objResult) > 0;
+                return GeneralClass.BrironexConvert.ToInt32(objResult) > 0;
             }
 
             public bool blPrintBarcodeLogCountGet(long FKProdID, long FKLotID)
@@ -643,7 +643,7 @@ namespace BL.Main
                 string[] argnames = new string[] { "FKProdID", "FKLotID" };
                 object[] argvalues = new object[] { FKProdID, FKLotID };
                 object objResult = SystemClass.GlobalConnection.GetScallerValue("uspPrintBarcodeLogGet", argnames, argvalues, ConnectionString);
-                return GeneralClass.SwilConvert.ToInt32(objResult) > 0;
+                return GeneralClass.BrironexConvert.ToInt32(objResult) > 0;
             }
 
             public bool blIsLotIDChanged(long FKProdID, long Barcode, long FKLotID, string Batch, string Color,
@@ -652,7 +652,7 @@ namespace BL.Main
                 string[] argnames = new string[] { "FKProdID", "Barcode", "FKLotID", "Batch", "Color", "MRP", "ExpiryDate", "MfgDate", "FKMfgGroupID", "SaleRate", "StockDate" };
                 object[] argvalues = new object[] { FKProdID, Barcode, FKLotID, Batch, Color, MRP, ExpiryDate, MfgDate, FKMfgGroupID, SaleRate, StockDate };
                 object objResult = SystemClass.GlobalConnection.GetScallerValue("uspIsLotIDChanged", argnames, argvalues, ConnectionString);
-                return GeneralClass.SwilConvert.ToInt32(objResult) > 0;
+                return GeneralClass.BrironexConvert.ToInt32(objResult) > 0;
             }
         #endregion
 

@@ -8,7 +8,7 @@ namespace BL.Main
 
     using BL.CommonUI;
 
-    using SwilDataControls.DataSets;
+    using BrironexDataControls.DataSets;
 
     using GeneralClass;
 
@@ -540,7 +540,7 @@ namespace BL.Main
             long nLot = 0;
             // No parameters are sent. The last lot number is read from the procedure's return
             // value and converted to a long.
-            return SwilConvert.ToInt64(
+            return BrironexConvert.ToInt64(
                 GlobalConnection.ExecuteSPReturn("uspProductLastLotNo", null, null, nLot, this.ConnectionString));
         }
 
@@ -561,7 +561,7 @@ namespace BL.Main
             // The result is converted to a long at the end, so the procedure's return must be
             // numeric for the id to be usable.
             lngFKID = GlobalConnection.ExecuteSPReturnId(uspname, ParamName, ParamValues, lngFKID, this.ConnectionString);
-            return SwilConvert.ToInt64(lngFKID);
+            return BrironexConvert.ToInt64(lngFKID);
         }
 
         /// <summary>
@@ -712,17 +712,17 @@ namespace BL.Main
                     // The first column is read as the row's id. An id above zero edits the
                     // existing record ('E'). Zero, a negative or an empty value adds a new one
                     // ('A'). Rows whose first column is not the key would be classed wrongly.
-                    nUID = SwilConvert.ToInt64(dr[0]);
+                    nUID = BrironexConvert.ToInt64(dr[0]);
                     char tran = nUID > 0 ? 'E' : 'A';
                     // The Tag extended property of the whole set is passed with every row. nUID is
                     // overwritten on each pass, so the value returned is the one from the last row
                     // only.
-                    nUID = GlobalConnection.SetMappedDataSet(procedureName, dsRow, tableName, nUID, tran, tableName, SwilConvert.ToInt64(ds.ExtendedProperties["Tag"]), this.ConnectionString);
+                    nUID = GlobalConnection.SetMappedDataSet(procedureName, dsRow, tableName, nUID, tran, tableName, BrironexConvert.ToInt64(ds.ExtendedProperties["Tag"]), this.ConnectionString);
                 }
 
                 // One activity-log entry covers the whole import, not one per row. It is written
                 // only when at least one row was present.
-                this.blSetActLog(this.objSystemDef.UserID, -1, SwilConvert.ToInt64(SystemClass.General.Options.Cat_ExcelImport), 'E', "Excel Import " + FormName);
+                this.blSetActLog(this.objSystemDef.UserID, -1, BrironexConvert.ToInt64(SystemClass.General.Options.Cat_ExcelImport), 'E', "Excel Import " + FormName);
             }
 
             // With no rows, the method returns the nUID passed in, unchanged.
@@ -742,7 +742,7 @@ namespace BL.Main
             ds.Tables.Add(GlobalConnection.GetDataTable("uspSeriesNameGet", "SeriesID", SeriesID, this.ConnectionString));
             if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
-                return SwilConvert.ToString(ds.Tables[0].Rows[0]["Series"]);
+                return BrironexConvert.ToString(ds.Tables[0].Rows[0]["Series"]);
             }
             else
             {
@@ -857,7 +857,7 @@ namespace BL.Main
 
             if (dtLoc != null && dtLoc.Rows.Count > 0)
             {
-                return SwilConvert.ToInt64(dtLoc.Rows[0]["FKLocationID"]);
+                return BrironexConvert.ToInt64(dtLoc.Rows[0]["FKLocationID"]);
             }
             else
             {
@@ -993,7 +993,7 @@ namespace BL.Main
                 DataSet ds = this.blGetSystemDefault(SystemClass.General.objSystemDef.UserID);
                 SystemClass.General.SetSysDefToGeneral(ds, SystemClass.General.objSystemDef.UserID, this.objSystemDef);
                 blCurrency bl2 = new blCurrency(this.ConnectionString, this.objSystemDef, this.objReturnTypes);
-                bl2.blGetUniqueData(SwilConvert.ToInt64(this.objSystemDef.HomeCurrency), SystemClass.General.FormMode.Edit);
+                bl2.blGetUniqueData(BrironexConvert.ToInt64(this.objSystemDef.HomeCurrency), SystemClass.General.FormMode.Edit);
                 if (bl2.dsCurrency.Currency_Mas.Count > 0)
                 {
                     this.objSystemDef.HomeCurrencyName = bl2.dsCurrency.Currency_Mas[0].Currency;

@@ -1,5 +1,5 @@
 using GeneralClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using SystemClass;
 using System;
 using System.Collections;
@@ -194,7 +194,7 @@ namespace BL.Main
                             // Table 0, row 0, column 0 holds the billing-location count. The code
                             // expects that row to exist whenever NoOfRegLocations is above 0.
                             DataSet ds = objLocation.blBillingLocationCount();
-                            int NoOfLocation = GeneralClass.SwilConvert.ToInt32(ds.Tables[0].Rows[0][0]);
+                            int NoOfLocation = GeneralClass.BrironexConvert.ToInt32(ds.Tables[0].Rows[0][0]);
                             long FKLogIDMaster = 0;
                             // When a second table comes back, every row in it blocks the login.
                             // Row 0 supplies the user count and branch name for the message.
@@ -287,7 +287,7 @@ namespace BL.Main
                         // uspGetVersion, when that table has rows.
                         if (dsWS.Tables.Count > 2 && dsWS.Tables[2].Rows.Count > 0)
                         {
-                            objSystemDef.WebServiceUri = SwilConvert.ToString(dsWS.Tables[2].Rows[0]["SysDefValue"]);
+                            objSystemDef.WebServiceUri = BrironexConvert.ToString(dsWS.Tables[2].Rows[0]["SysDefValue"]);
                         }
                         //V1.2
                         if (blCheckVersion(true, localUserID, VersionNo, ref ErrorMsg))
@@ -334,17 +334,17 @@ namespace BL.Main
                                     foreach (DataRow drBranch in SystemClass.General.gbldsUserLocation.Tables[0].Rows)
                                     {
                                         // Rows with an FKBranchID of 0 or less are skipped.
-                                        if (GeneralClass.SwilConvert.ToInt64(drBranch["FKBranchID"]) > 0)
+                                        if (GeneralClass.BrironexConvert.ToInt64(drBranch["FKBranchID"]) > 0)
                                         {
                                             // A branch whose name, address or station differs from
                                             // the registration, ignoring case and outer spaces,
                                             // must pass its own branch password check.
-                                            if (GeneralClass.SwilConvert .ToString(objSystemDef.RegTo).Trim().ToUpper()  != GeneralClass.SwilConvert.ToString(drBranch["BranchName"]).Trim().ToUpper() ||
-                                               GeneralClass.SwilConvert.ToString(objSystemDef.RegAddress).Trim().ToUpper() != GeneralClass.SwilConvert.ToString(drBranch["BranchAddress"]).Trim().ToUpper() ||
-                                                GeneralClass.SwilConvert.ToString(objSystemDef.RegStation).Trim().ToUpper() != GeneralClass.SwilConvert.ToString(drBranch["BranchStation"]).Trim().ToUpper())
+                                            if (GeneralClass.BrironexConvert .ToString(objSystemDef.RegTo).Trim().ToUpper()  != GeneralClass.BrironexConvert.ToString(drBranch["BranchName"]).Trim().ToUpper() ||
+                                               GeneralClass.BrironexConvert.ToString(objSystemDef.RegAddress).Trim().ToUpper() != GeneralClass.BrironexConvert.ToString(drBranch["BranchAddress"]).Trim().ToUpper() ||
+                                                GeneralClass.BrironexConvert.ToString(objSystemDef.RegStation).Trim().ToUpper() != GeneralClass.BrironexConvert.ToString(drBranch["BranchStation"]).Trim().ToUpper())
 
                                             {
-                                                if (!blValidateLock(GeneralClass.SwilConvert.ToString(drBranch["BranchName"]), GeneralClass.SwilConvert.ToString(drBranch["BranchAddress"]), GeneralClass.SwilConvert.ToString(drBranch["BranchStation"]), GeneralClass.SwilConvert.ToString(drBranch["BranchPassword"]), true, ref ErrorMsg, VersionNo))
+                                                if (!blValidateLock(GeneralClass.BrironexConvert.ToString(drBranch["BranchName"]), GeneralClass.BrironexConvert.ToString(drBranch["BranchAddress"]), GeneralClass.BrironexConvert.ToString(drBranch["BranchStation"]), GeneralClass.BrironexConvert.ToString(drBranch["BranchPassword"]), true, ref ErrorMsg, VersionNo))
                                                 {
                                                     blUpdateLogin(localUserID, 0);
                                                     // Reuses -1, the code also used for the
@@ -411,7 +411,7 @@ namespace BL.Main
 
                             //Added On 24 March 2012
                             //Set the accounting Process Date To Login Date
-                            SwilDataControls.DataSets.dsSysDefaults dsSysDefToSave = new SwilDataControls.DataSets.dsSysDefaults();
+                            BrironexDataControls.DataSets.dsSysDefaults dsSysDefToSave = new BrironexDataControls.DataSets.dsSysDefaults();
                             DataRow[] drs = dsDefaults.Tables[0].Select("SysDefKey = 'CurrFRDate' And FKUserID = " + localUserID.ToString());
                             if (drs.Length != 0)
                             {
@@ -554,7 +554,7 @@ namespace BL.Main
 
                             // The typed dataset is taken before blGetUniqueData fills it. dtTemp
                             // is its first table, the user record used below.
-                            SwilDataControls.DataSets.dsEmployeeUserMas dsEmpUser = objEmpMas.dsEmpUser;
+                            BrironexDataControls.DataSets.dsEmployeeUserMas dsEmpUser = objEmpMas.dsEmpUser;
                             objEmpMas.blGetUniqueData(localUserID, SystemClass.General.FormMode.Modify);
                             DataTable dtTemp = dsEmpUser.Tables[0];
 
@@ -583,24 +583,24 @@ namespace BL.Main
                                     DataRow[] drs1 = dsEmpUser.Tables["UserLoc"].Select("Select=true");
                                     // Counts selected locations with a positive ID, leaving out
                                     // the non-saleable, hold and in-transit stock locations.
-                                    objSystemDef.UserLocationCount = GeneralClass.SwilConvert.ToInt32(dsEmpUser.Tables["UserLoc"].Compute("Count(FKLocationID)", "Select=true And FKLocationID > 0 And FKLocationID <> " + objSystemDef.NonSalableStockLoc.ToString() + "And FKLocationID <> " + objSystemDef.HoldStockLoc.ToString() + "And FKLocationID <> " + objSystemDef.InTransitStockLoc.ToString()));
+                                    objSystemDef.UserLocationCount = GeneralClass.BrironexConvert.ToInt32(dsEmpUser.Tables["UserLoc"].Compute("Count(FKLocationID)", "Select=true And FKLocationID > 0 And FKLocationID <> " + objSystemDef.NonSalableStockLoc.ToString() + "And FKLocationID <> " + objSystemDef.HoldStockLoc.ToString() + "And FKLocationID <> " + objSystemDef.InTransitStockLoc.ToString()));
                                     for (int i = 0; i < drs1.Length; i++)
                                     {
-                                        objSystemDef.UserLocation = objSystemDef.UserLocation + "," + SwilConvert.ToString(drs1[i]["StockLocation"]);
+                                        objSystemDef.UserLocation = objSystemDef.UserLocation + "," + BrironexConvert.ToString(drs1[i]["StockLocation"]);
                                         // Each location ID is padded to 12 characters. For
                                         // example, ID 7 becomes "7" followed by 11 spaces, so the
                                         // list entries have a fixed width.
-                                        objSystemDef.UserLocationID = objSystemDef.UserLocationID + "," + SwilConvert.ToString(drs1[i]["FKLocationID"]).PadRight(12, ' ');
+                                        objSystemDef.UserLocationID = objSystemDef.UserLocationID + "," + BrironexConvert.ToString(drs1[i]["FKLocationID"]).PadRight(12, ' ');
 
                                         // The default location is the first selected one that is
                                         // positive and not a special stock location.
-                                        if (objSystemDef.UserDefLocationID == 0 && GeneralClass.SwilConvert.ToInt64(drs1[i]["FKLocationID"]) > 0
-                                            && GeneralClass.SwilConvert.ToInt64(drs1[i]["FKLocationID"]) != objSystemDef.NonSalableStockLoc
-                                                && GeneralClass.SwilConvert.ToInt64(drs1[i]["FKLocationID"]) != objSystemDef.HoldStockLoc
-                                                    && GeneralClass.SwilConvert.ToInt64(drs1[i]["FKLocationID"]) != objSystemDef.InTransitStockLoc)
+                                        if (objSystemDef.UserDefLocationID == 0 && GeneralClass.BrironexConvert.ToInt64(drs1[i]["FKLocationID"]) > 0
+                                            && GeneralClass.BrironexConvert.ToInt64(drs1[i]["FKLocationID"]) != objSystemDef.NonSalableStockLoc
+                                                && GeneralClass.BrironexConvert.ToInt64(drs1[i]["FKLocationID"]) != objSystemDef.HoldStockLoc
+                                                    && GeneralClass.BrironexConvert.ToInt64(drs1[i]["FKLocationID"]) != objSystemDef.InTransitStockLoc)
                                         {
-                                            objSystemDef.UserDefLocationID = GeneralClass.SwilConvert.ToInt64(drs1[i]["FKLocationID"]);
-                                            objSystemDef.UserDefLocation = SwilConvert.ToString(drs1[i]["StockLocation"]);
+                                            objSystemDef.UserDefLocationID = GeneralClass.BrironexConvert.ToInt64(drs1[i]["FKLocationID"]);
+                                            objSystemDef.UserDefLocation = BrironexConvert.ToString(drs1[i]["StockLocation"]);
                                         }
                                     }
                                     if (objSystemDef.UserLocation != null)
@@ -628,7 +628,7 @@ namespace BL.Main
                                     if (dsdate != null && dsdate.Tables.Count > 0 && dsdate.Tables[0].Rows.Count > 0)
                                     {
                                         string VerName = dsdate.Tables[0].Rows[0]["VerName"].ToString();
-                                        DateTime dt = SwilConvert.ToDateTime(dsdate.Tables[0].Rows[0]["DATE_MODIFIED"]);
+                                        DateTime dt = BrironexConvert.ToDateTime(dsdate.Tables[0].Rows[0]["DATE_MODIFIED"]);
                                         // Only database version names starting with "3.2.13" get a
                                         // grace period, counted from DATE_MODIFIED. Any other
                                         // version blocks at once.
@@ -666,53 +666,53 @@ namespace BL.Main
                             // The lock dates are reset before the user record sets them again.
                             objSystemDef.LockDate = System.DateTime.MinValue;
                             objSystemDef.LockDateMax = System.DateTime.MinValue;
-                            objSystemDef.DefaultSeries = SwilConvert.ToString(dtTemp.Rows[0]["DefaultSeries"]).Trim();
-                            objSystemDef.RestrictedSeries = SwilConvert.ToString(dtTemp.Rows[0]["RestrictedSeries"]);
-                            objSystemDef.BranchType = SwilConvert.ToString(dtTemp.Rows[0]["BranchType"]);
+                            objSystemDef.DefaultSeries = BrironexConvert.ToString(dtTemp.Rows[0]["DefaultSeries"]).Trim();
+                            objSystemDef.RestrictedSeries = BrironexConvert.ToString(dtTemp.Rows[0]["RestrictedSeries"]);
+                            objSystemDef.BranchType = BrironexConvert.ToString(dtTemp.Rows[0]["BranchType"]);
                             // A login from the master company keeps the branch name, station,
                             // address and station ID already in objSystemDef.
                             if (!IsFromMasterDB)    //Added on 05 Jun 2010, Incase Authorized user, Else No Changes
                             {
-                                objSystemDef.BranchName = SwilConvert.ToString(dtTemp.Rows[0]["Branch"]);
-                                objSystemDef.BranchStation = SwilConvert.ToString(dtTemp.Rows[0]["BranchStation"]);
-                                objSystemDef.BranchAdd = SwilConvert.ToString(dtTemp.Rows[0]["BranchAdd"]);
-                                objSystemDef.FKBranchStationID = SwilConvert.ToInt64(dtTemp.Rows[0]["FKBranchStationID"]); //V3.6 FKBranchStation
+                                objSystemDef.BranchName = BrironexConvert.ToString(dtTemp.Rows[0]["Branch"]);
+                                objSystemDef.BranchStation = BrironexConvert.ToString(dtTemp.Rows[0]["BranchStation"]);
+                                objSystemDef.BranchAdd = BrironexConvert.ToString(dtTemp.Rows[0]["BranchAdd"]);
+                                objSystemDef.FKBranchStationID = BrironexConvert.ToInt64(dtTemp.Rows[0]["FKBranchStationID"]); //V3.6 FKBranchStation
                             }
-                            objSystemDef.BranchContact1 = SwilConvert.ToString(dtTemp.Rows[0]["BranchContact1"]);
-                            objSystemDef.BranchContact2 = SwilConvert.ToString(dtTemp.Rows[0]["BranchContact2"]);    //V1.9
-                            objSystemDef.BranchLIC1 = SwilConvert.ToString(dtTemp.Rows[0]["BranchLIC1"]);
-                            objSystemDef.BranchGSTIN = SwilConvert.ToString(dtTemp.Rows[0]["BranchGST"]);                //V3.0
+                            objSystemDef.BranchContact1 = BrironexConvert.ToString(dtTemp.Rows[0]["BranchContact1"]);
+                            objSystemDef.BranchContact2 = BrironexConvert.ToString(dtTemp.Rows[0]["BranchContact2"]);    //V1.9
+                            objSystemDef.BranchLIC1 = BrironexConvert.ToString(dtTemp.Rows[0]["BranchLIC1"]);
+                            objSystemDef.BranchGSTIN = BrironexConvert.ToString(dtTemp.Rows[0]["BranchGST"]);                //V3.0
                             // An empty GST date is stored as DateTime.MinValue.
-                            objSystemDef.BranchGSTDate = (string.IsNullOrWhiteSpace(dtTemp.Rows[0]["BranchGSTDate"].ToString())) ? DateTime.MinValue : SwilConvert.ToDateTime(dtTemp.Rows[0]["BranchGSTDate"]);                //V3.0
-                            objSystemDef.BranchComposition = SwilConvert.ToBoolean(dtTemp.Rows[0]["BranchComposition"]);                //V3.0
-                            if (!String.IsNullOrEmpty(SwilConvert.ToString(dtTemp.Rows[0]["BranchCompIDate"]))) objSystemDef.BranchCompIDate = SwilConvert.ToDateTime(dtTemp.Rows[0]["BranchCompIDate"]);
-                            if (!String.IsNullOrEmpty(SwilConvert.ToString(dtTemp.Rows[0]["BranchCompVDate"]))) objSystemDef.BranchCompVDate = SwilConvert.ToDateTime(dtTemp.Rows[0]["BranchCompVDate"]);
-                            objSystemDef.BranchPincode = SwilConvert.ToString(dtTemp.Rows[0]["BranchPincode"]);            //V2.0
-                            objSystemDef.BranchAlias = SwilConvert.ToString(dtTemp.Rows[0]["BranchAlias"]);            //V1.9
-                            objSystemDef.BranchNo = SwilConvert.ToInt64(dtTemp.Rows[0]["BranchNo"]);                      //V1.9
+                            objSystemDef.BranchGSTDate = (string.IsNullOrWhiteSpace(dtTemp.Rows[0]["BranchGSTDate"].ToString())) ? DateTime.MinValue : BrironexConvert.ToDateTime(dtTemp.Rows[0]["BranchGSTDate"]);                //V3.0
+                            objSystemDef.BranchComposition = BrironexConvert.ToBoolean(dtTemp.Rows[0]["BranchComposition"]);                //V3.0
+                            if (!String.IsNullOrEmpty(BrironexConvert.ToString(dtTemp.Rows[0]["BranchCompIDate"]))) objSystemDef.BranchCompIDate = BrironexConvert.ToDateTime(dtTemp.Rows[0]["BranchCompIDate"]);
+                            if (!String.IsNullOrEmpty(BrironexConvert.ToString(dtTemp.Rows[0]["BranchCompVDate"]))) objSystemDef.BranchCompVDate = BrironexConvert.ToDateTime(dtTemp.Rows[0]["BranchCompVDate"]);
+                            objSystemDef.BranchPincode = BrironexConvert.ToString(dtTemp.Rows[0]["BranchPincode"]);            //V2.0
+                            objSystemDef.BranchAlias = BrironexConvert.ToString(dtTemp.Rows[0]["BranchAlias"]);            //V1.9
+                            objSystemDef.BranchNo = BrironexConvert.ToInt64(dtTemp.Rows[0]["BranchNo"]);                      //V1.9
                             //V1.9.2
-                            objSystemDef.BranchEmail = SwilConvert.ToString(dtTemp.Rows[0]["BranchEmail"]);
-                            objSystemDef.BranchPAN = SwilConvert.ToString(dtTemp.Rows[0]["BranchPAN"]);                      //V4.1
-                            objSystemDef.EnableParty = SwilConvert.ToBoolean(dtTemp.Rows[0]["EnableParty"]);                  //V3.6
-                            objSystemDef.WebSocketPort = (int)SwilConvert.ToInt16(dtTemp.Rows[0]["WebSocketPort"]);                       //V3.7
-                            objSystemDef.PrintCount = (int)SwilConvert.ToInt16(dtTemp.Rows[0]["PrintCount"]);                         //V4.0
-                            objSystemDef.MastersFromHO = SwilConvert.ToBoolean(dtTemp.Rows[0]["MastersFromHO"]);             //V3.5
-                            objSystemDef.ERPUserID = SwilConvert.ToString(dtTemp.Rows[0]["ERPUserID"]);                      //V4.0.1
+                            objSystemDef.BranchEmail = BrironexConvert.ToString(dtTemp.Rows[0]["BranchEmail"]);
+                            objSystemDef.BranchPAN = BrironexConvert.ToString(dtTemp.Rows[0]["BranchPAN"]);                      //V4.1
+                            objSystemDef.EnableParty = BrironexConvert.ToBoolean(dtTemp.Rows[0]["EnableParty"]);                  //V3.6
+                            objSystemDef.WebSocketPort = (int)BrironexConvert.ToInt16(dtTemp.Rows[0]["WebSocketPort"]);                       //V3.7
+                            objSystemDef.PrintCount = (int)BrironexConvert.ToInt16(dtTemp.Rows[0]["PrintCount"]);                         //V4.0
+                            objSystemDef.MastersFromHO = BrironexConvert.ToBoolean(dtTemp.Rows[0]["MastersFromHO"]);             //V3.5
+                            objSystemDef.ERPUserID = BrironexConvert.ToString(dtTemp.Rows[0]["ERPUserID"]);                      //V4.0.1
                             // An empty LockDate keeps MinValue. A LockDays value of "0" skips the
                             // widening below.
                             if (dtTemp.Rows[0]["LockDate"].ToString() != "")
                             {
-                                objSystemDef.LockDate = GeneralClass.SwilConvert.ToDateTime(dtTemp.Rows[0]["LockDate"]);
+                                objSystemDef.LockDate = GeneralClass.BrironexConvert.ToDateTime(dtTemp.Rows[0]["LockDate"]);
                             }
                             if (objSystemDef.LockDate != System.DateTime.MinValue && dtTemp.Rows[0]["LockDays"].ToString() != "0")
                             {
                                 // The lock window is widened by LockDays each way. For example, a
                                 // LockDate of 10 Mar with 5 days gives a minimum of 5 Mar and a
                                 // maximum of 15 Mar.
-                                objSystemDef.LockDateMax = objSystemDef.LockDate.AddDays(GeneralClass.SwilConvert.ToInt64(dtTemp.Rows[0]["LockDays"]));
-                                objSystemDef.LockDate = objSystemDef.LockDate.AddDays(GeneralClass.SwilConvert.ToInt64(dtTemp.Rows[0]["LockDays"]) * -1);
+                                objSystemDef.LockDateMax = objSystemDef.LockDate.AddDays(GeneralClass.BrironexConvert.ToInt64(dtTemp.Rows[0]["LockDays"]));
+                                objSystemDef.LockDate = objSystemDef.LockDate.AddDays(GeneralClass.BrironexConvert.ToInt64(dtTemp.Rows[0]["LockDays"]) * -1);
                                 // ' incase Locking days is 5 days Min Date = Lock Date - LockDays, Max Date = Lock date + 5 Days.
-                                objSystemDef.UserLockDays = GeneralClass.SwilConvert.ToInt32(dtTemp.Rows[0]["LockDays"]);       //V1.8.2
+                                objSystemDef.UserLockDays = GeneralClass.BrironexConvert.ToInt32(dtTemp.Rows[0]["LockDays"]);       //V1.8.2
                             }
                             // The user's lock date is never earlier than the financial-year lock
                             // date worked out above.
@@ -723,7 +723,7 @@ namespace BL.Main
 
                             if (dtTemp.Rows[0]["RptLockDate"].ToString() != "")
                             {
-                                objSystemDef.RptLockDate = GeneralClass.SwilConvert.ToDateTime(dtTemp.Rows[0]["RptLockDate"]);
+                                objSystemDef.RptLockDate = GeneralClass.BrironexConvert.ToDateTime(dtTemp.Rows[0]["RptLockDate"]);
                             }
                             else
                             {
@@ -733,10 +733,10 @@ namespace BL.Main
                             // and UserRptLockDays are cleared.
                             if (objSystemDef.RptLockDate != System.DateTime.MinValue && dtTemp.Rows[0]["RptLockDays"].ToString() != "0")
                             {
-                                objSystemDef.RptLockDateMax = objSystemDef.RptLockDate.AddDays(GeneralClass.SwilConvert.ToInt64(dtTemp.Rows[0]["RptLockDays"]));
-                                objSystemDef.RptLockDate = objSystemDef.RptLockDate.AddDays(GeneralClass.SwilConvert.ToInt64(dtTemp.Rows[0]["RptLockDays"]) * -1);
+                                objSystemDef.RptLockDateMax = objSystemDef.RptLockDate.AddDays(GeneralClass.BrironexConvert.ToInt64(dtTemp.Rows[0]["RptLockDays"]));
+                                objSystemDef.RptLockDate = objSystemDef.RptLockDate.AddDays(GeneralClass.BrironexConvert.ToInt64(dtTemp.Rows[0]["RptLockDays"]) * -1);
                                 // ' incase Locking days is 5 days Min Date = Lock Date - LockDays, Max Date = Lock date + 5 Days.
-                                objSystemDef.UserRptLockDays = GeneralClass.SwilConvert.ToInt32(dtTemp.Rows[0]["RptLockDays"]);      //V4.1
+                                objSystemDef.UserRptLockDays = GeneralClass.BrironexConvert.ToInt32(dtTemp.Rows[0]["RptLockDays"]);      //V4.1
                             }
                             else
                             {
@@ -746,13 +746,13 @@ namespace BL.Main
 
                             // The session is closed when the user is inactive or past ExpiryDate.
                             // The method then falls through and returns 0.
-                            if (GeneralClass.SwilConvert.ToChar(dtTemp.Rows[0]["status"]) == 'I')
+                            if (GeneralClass.BrironexConvert.ToChar(dtTemp.Rows[0]["status"]) == 'I')
                             {
                                 ErrorMsg = SystemClass.GlobalError.GetMessage("InActUser");
                                 blUpdateLogin(localUserID, 0);
                                 localUserID = 0;
                             }
-                            else if (GeneralClass.SwilConvert.ToDateTime(dtTemp.Rows[0]["ExpiryDate"]) < DateTime.Today)
+                            else if (GeneralClass.BrironexConvert.ToDateTime(dtTemp.Rows[0]["ExpiryDate"]) < DateTime.Today)
                             {
                                 ErrorMsg = SystemClass.GlobalError.GetMessage("ExpUser");
                                 blUpdateLogin(localUserID, 0);
@@ -859,7 +859,7 @@ namespace BL.Main
                         {
                             BL.Inventory.blStockLocation objLocation = new BL.Inventory.blStockLocation(ConnectionString, objSystemDef, objReturnTypes);
                             DataSet ds = objLocation.blBillingLocationCount();
-                            int NoOfLocation = GeneralClass.SwilConvert.ToInt32(ds.Tables[0].Rows[0][0]);
+                            int NoOfLocation = GeneralClass.BrironexConvert.ToInt32(ds.Tables[0].Rows[0][0]);
                             long FKLogIDMaster = 0;
                             if (ds.Tables.Count == 2)
                             {
@@ -912,7 +912,7 @@ namespace BL.Main
                         DataSet dsws = SystemClass.GlobalConnection.GetDataSet("uspGetVersion", ConnectionString);
                         if (dsws.Tables.Count > 2 && dsws.Tables[2].Rows.Count > 0)
                         {
-                            objSystemDef.WebServiceUri = SwilConvert.ToString(dsws.Tables[2].Rows[0]["SysDefValue"]);
+                            objSystemDef.WebServiceUri = BrironexConvert.ToString(dsws.Tables[2].Rows[0]["SysDefValue"]);
                         }
                         if (blCheckVersion(true, localUserID, VersionNo, ref ErrorMsg))
                         {
@@ -926,13 +926,13 @@ namespace BL.Main
                                 {
                                     foreach (DataRow drBranch in SystemClass.General.gbldsUserLocation.Tables[0].Rows)
                                     {
-                                        if (GeneralClass.SwilConvert.ToInt64(drBranch["FKBranchID"]) > 0)
+                                        if (GeneralClass.BrironexConvert.ToInt64(drBranch["FKBranchID"]) > 0)
                                         {
-                                            if (GeneralClass.SwilConvert.ToString(objSystemDef.RegTo).Trim().ToUpper() != GeneralClass.SwilConvert.ToString(drBranch["BranchName"]).Trim().ToUpper() ||
-                                              GeneralClass.SwilConvert .ToString(objSystemDef.RegAddress).Trim().ToUpper() != GeneralClass.SwilConvert.ToString(drBranch["BranchAddress"]).Trim().ToUpper() ||
-                                                GeneralClass.SwilConvert.ToString(objSystemDef.RegStation).Trim().ToUpper() != GeneralClass.SwilConvert.ToString(drBranch["BranchStation"]).Trim().ToUpper())
+                                            if (GeneralClass.BrironexConvert.ToString(objSystemDef.RegTo).Trim().ToUpper() != GeneralClass.BrironexConvert.ToString(drBranch["BranchName"]).Trim().ToUpper() ||
+                                              GeneralClass.BrironexConvert .ToString(objSystemDef.RegAddress).Trim().ToUpper() != GeneralClass.BrironexConvert.ToString(drBranch["BranchAddress"]).Trim().ToUpper() ||
+                                                GeneralClass.BrironexConvert.ToString(objSystemDef.RegStation).Trim().ToUpper() != GeneralClass.BrironexConvert.ToString(drBranch["BranchStation"]).Trim().ToUpper())
                                             {
-                                                if (!blValidateLock(GeneralClass.SwilConvert.ToString(drBranch["BranchName"]), GeneralClass.SwilConvert.ToString(drBranch["BranchAddress"]), GeneralClass.SwilConvert.ToString(drBranch["BranchStation"]), GeneralClass.SwilConvert.ToString(drBranch["BranchPassword"]), true, ref ErrorMsg, VersionNo))
+                                                if (!blValidateLock(GeneralClass.BrironexConvert.ToString(drBranch["BranchName"]), GeneralClass.BrironexConvert.ToString(drBranch["BranchAddress"]), GeneralClass.BrironexConvert.ToString(drBranch["BranchStation"]), GeneralClass.BrironexConvert.ToString(drBranch["BranchPassword"]), true, ref ErrorMsg, VersionNo))
                                                 {
                                                     blUpdateLogin(localUserID, 0);
                                                     localUserID = -1;
@@ -982,7 +982,7 @@ namespace BL.Main
 
                             //Added On 24 March 2012
                             //Set the accounting Process Date To Login Date
-                            SwilDataControls.DataSets.dsSysDefaults dsSysDefToSave = new SwilDataControls.DataSets.dsSysDefaults();
+                            BrironexDataControls.DataSets.dsSysDefaults dsSysDefToSave = new BrironexDataControls.DataSets.dsSysDefaults();
                             DataRow[] drs = dsDefaults.Tables[0].Select("SysDefKey = 'CurrFRDate' And FKUserID = " + localUserID.ToString());
                             if (drs.Length != 0)
                             {
@@ -1093,7 +1093,7 @@ namespace BL.Main
                                 dtLockDate = objSystemDef.CurrFRDate.AddDays(-1);
                             }
 
-                            SwilDataControls.DataSets.dsEmployeeUserMas dsEmpUser = objEmpMas.dsEmpUser;
+                            BrironexDataControls.DataSets.dsEmployeeUserMas dsEmpUser = objEmpMas.dsEmpUser;
                             objEmpMas.blGetUniqueData(localUserID, SystemClass.General.FormMode.Modify);
                             DataTable dtTemp = dsEmpUser.Tables[0];
 
@@ -1118,19 +1118,19 @@ namespace BL.Main
 
                                     //Get the locations which user can access
                                     DataRow[] drs1 = dsEmpUser.Tables["UserLoc"].Select("Select=true");
-                                    objSystemDef.UserLocationCount = GeneralClass.SwilConvert.ToInt32(dsEmpUser.Tables["UserLoc"].Compute("Count(FKLocationID)", "Select=true And FKLocationID > 0 And FKLocationID <> " + objSystemDef.NonSalableStockLoc.ToString() + "And FKLocationID <> " + objSystemDef.HoldStockLoc.ToString() + "And FKLocationID <> " + objSystemDef.InTransitStockLoc.ToString()));
+                                    objSystemDef.UserLocationCount = GeneralClass.BrironexConvert.ToInt32(dsEmpUser.Tables["UserLoc"].Compute("Count(FKLocationID)", "Select=true And FKLocationID > 0 And FKLocationID <> " + objSystemDef.NonSalableStockLoc.ToString() + "And FKLocationID <> " + objSystemDef.HoldStockLoc.ToString() + "And FKLocationID <> " + objSystemDef.InTransitStockLoc.ToString()));
                                     for (int i = 0; i < drs1.Length; i++)
                                     {
-                                        objSystemDef.UserLocation = objSystemDef.UserLocation + "," + SwilConvert.ToString(drs1[i]["StockLocation"]);
-                                        objSystemDef.UserLocationID = objSystemDef.UserLocationID + "," + SwilConvert.ToString(drs1[i]["FKLocationID"]).PadRight(12, ' ');
+                                        objSystemDef.UserLocation = objSystemDef.UserLocation + "," + BrironexConvert.ToString(drs1[i]["StockLocation"]);
+                                        objSystemDef.UserLocationID = objSystemDef.UserLocationID + "," + BrironexConvert.ToString(drs1[i]["FKLocationID"]).PadRight(12, ' ');
 
-                                        if (objSystemDef.UserDefLocationID == 0 && GeneralClass.SwilConvert.ToInt64(drs1[i]["FKLocationID"]) > 0
-                                            && GeneralClass.SwilConvert.ToInt64(drs1[i]["FKLocationID"]) != objSystemDef.NonSalableStockLoc
-                                                && GeneralClass.SwilConvert.ToInt64(drs1[i]["FKLocationID"]) != objSystemDef.HoldStockLoc
-                                                    && GeneralClass.SwilConvert.ToInt64(drs1[i]["FKLocationID"]) != objSystemDef.InTransitStockLoc)
+                                        if (objSystemDef.UserDefLocationID == 0 && GeneralClass.BrironexConvert.ToInt64(drs1[i]["FKLocationID"]) > 0
+                                            && GeneralClass.BrironexConvert.ToInt64(drs1[i]["FKLocationID"]) != objSystemDef.NonSalableStockLoc
+                                                && GeneralClass.BrironexConvert.ToInt64(drs1[i]["FKLocationID"]) != objSystemDef.HoldStockLoc
+                                                    && GeneralClass.BrironexConvert.ToInt64(drs1[i]["FKLocationID"]) != objSystemDef.InTransitStockLoc)
                                         {
-                                            objSystemDef.UserDefLocationID = GeneralClass.SwilConvert.ToInt64(drs1[i]["FKLocationID"]);
-                                            objSystemDef.UserDefLocation = SwilConvert.ToString(drs1[i]["StockLocation"]);
+                                            objSystemDef.UserDefLocationID = GeneralClass.BrironexConvert.ToInt64(drs1[i]["FKLocationID"]);
+                                            objSystemDef.UserDefLocation = BrironexConvert.ToString(drs1[i]["StockLocation"]);
                                         }
                                     }
                                     if (objSystemDef.UserLocation != null)
@@ -1156,7 +1156,7 @@ namespace BL.Main
                                     if (dsdate != null && dsdate.Tables.Count > 0 && dsdate.Tables[0].Rows.Count > 0)
                                     {
                                         string VerName = dsdate.Tables[0].Rows[0]["VerName"].ToString();
-                                        DateTime dt = SwilConvert.ToDateTime(dsdate.Tables[0].Rows[0]["DATE_MODIFIED"]);
+                                        DateTime dt = BrironexConvert.ToDateTime(dsdate.Tables[0].Rows[0]["DATE_MODIFIED"]);
                                         if (VerName.Substring(0, 6) == "3.2.13")
                                         {
                                             if (DateTime.Now.Date.Subtract(dt.Date) > TimeSpan.FromDays(30))
@@ -1175,40 +1175,40 @@ namespace BL.Main
                             objGeneral.blGetWalkInDetail();
                             objSystemDef.LockDate = System.DateTime.MinValue;
                             objSystemDef.LockDateMax = System.DateTime.MinValue;
-                            objSystemDef.DefaultSeries = SwilConvert.ToString(dtTemp.Rows[0]["DefaultSeries"]).Trim();
-                            objSystemDef.RestrictedSeries = SwilConvert.ToString(dtTemp.Rows[0]["RestrictedSeries"]);
-                            objSystemDef.BranchType = SwilConvert.ToString(dtTemp.Rows[0]["BranchType"]);
-                            objSystemDef.BranchName = SwilConvert.ToString(dtTemp.Rows[0]["Branch"]);
-                            objSystemDef.BranchStation = SwilConvert.ToString(dtTemp.Rows[0]["BranchStation"]);
-                            objSystemDef.BranchAdd = SwilConvert.ToString(dtTemp.Rows[0]["BranchAdd"]);
-                            objSystemDef.FKBranchStationID = SwilConvert.ToInt64(dtTemp.Rows[0]["FKBranchStationID"]); //V3.6 FKBranchStation
-                            objSystemDef.BranchContact1 = SwilConvert.ToString(dtTemp.Rows[0]["BranchContact1"]);
-                            objSystemDef.BranchContact2 = SwilConvert.ToString(dtTemp.Rows[0]["BranchContact2"]);    //V1.9
-                            objSystemDef.BranchLIC1 = SwilConvert.ToString(dtTemp.Rows[0]["BranchLIC1"]);
-                            objSystemDef.BranchGSTIN = SwilConvert.ToString(dtTemp.Rows[0]["BranchGST"]);                //V3.0
-                            objSystemDef.BranchGSTDate = (string.IsNullOrWhiteSpace(dtTemp.Rows[0]["BranchGSTDate"].ToString())) ? DateTime.MinValue : SwilConvert.ToDateTime(dtTemp.Rows[0]["BranchGSTDate"]);                //V3.0
-                            objSystemDef.BranchComposition = SwilConvert.ToBoolean(dtTemp.Rows[0]["BranchComposition"]);                //V3.0
-                            if (!String.IsNullOrEmpty(SwilConvert.ToString(dtTemp.Rows[0]["BranchCompIDate"]))) objSystemDef.BranchCompIDate = SwilConvert.ToDateTime(dtTemp.Rows[0]["BranchCompIDate"]);
-                            if (!String.IsNullOrEmpty(SwilConvert.ToString(dtTemp.Rows[0]["BranchCompVDate"]))) objSystemDef.BranchCompVDate = SwilConvert.ToDateTime(dtTemp.Rows[0]["BranchCompVDate"]);
-                            objSystemDef.BranchPincode = SwilConvert.ToString(dtTemp.Rows[0]["BranchPincode"]);            //V2.0
-                            objSystemDef.BranchAlias = SwilConvert.ToString(dtTemp.Rows[0]["BranchAlias"]);            //V1.9
-                            objSystemDef.BranchNo = SwilConvert.ToInt64(dtTemp.Rows[0]["BranchNo"]);                      //V1.9
-                            objSystemDef.BranchPAN = SwilConvert.ToString(dtTemp.Rows[0]["BranchPAN"]);                      //V4.1
-                            objSystemDef.EnableParty = SwilConvert.ToBoolean(dtTemp.Rows[0]["EnableParty"]);                  //V3.6
-                            objSystemDef.WebSocketPort = (int)SwilConvert.ToInt16(dtTemp.Rows[0]["WebSocketPort"]);                       //V3.7
-                            objSystemDef.PrintCount = (int)SwilConvert.ToInt16(dtTemp.Rows[0]["PrintCount"]);                         //V4.0
-                            objSystemDef.MastersFromHO = SwilConvert.ToBoolean(dtTemp.Rows[0]["MastersFromHO"]);             //V3.5
-                            objSystemDef.ERPUserID = SwilConvert.ToString(dtTemp.Rows[0]["ERPUserID"]);                      //V4.0.1
+                            objSystemDef.DefaultSeries = BrironexConvert.ToString(dtTemp.Rows[0]["DefaultSeries"]).Trim();
+                            objSystemDef.RestrictedSeries = BrironexConvert.ToString(dtTemp.Rows[0]["RestrictedSeries"]);
+                            objSystemDef.BranchType = BrironexConvert.ToString(dtTemp.Rows[0]["BranchType"]);
+                            objSystemDef.BranchName = BrironexConvert.ToString(dtTemp.Rows[0]["Branch"]);
+                            objSystemDef.BranchStation = BrironexConvert.ToString(dtTemp.Rows[0]["BranchStation"]);
+                            objSystemDef.BranchAdd = BrironexConvert.ToString(dtTemp.Rows[0]["BranchAdd"]);
+                            objSystemDef.FKBranchStationID = BrironexConvert.ToInt64(dtTemp.Rows[0]["FKBranchStationID"]); //V3.6 FKBranchStation
+                            objSystemDef.BranchContact1 = BrironexConvert.ToString(dtTemp.Rows[0]["BranchContact1"]);
+                            objSystemDef.BranchContact2 = BrironexConvert.ToString(dtTemp.Rows[0]["BranchContact2"]);    //V1.9
+                            objSystemDef.BranchLIC1 = BrironexConvert.ToString(dtTemp.Rows[0]["BranchLIC1"]);
+                            objSystemDef.BranchGSTIN = BrironexConvert.ToString(dtTemp.Rows[0]["BranchGST"]);                //V3.0
+                            objSystemDef.BranchGSTDate = (string.IsNullOrWhiteSpace(dtTemp.Rows[0]["BranchGSTDate"].ToString())) ? DateTime.MinValue : BrironexConvert.ToDateTime(dtTemp.Rows[0]["BranchGSTDate"]);                //V3.0
+                            objSystemDef.BranchComposition = BrironexConvert.ToBoolean(dtTemp.Rows[0]["BranchComposition"]);                //V3.0
+                            if (!String.IsNullOrEmpty(BrironexConvert.ToString(dtTemp.Rows[0]["BranchCompIDate"]))) objSystemDef.BranchCompIDate = BrironexConvert.ToDateTime(dtTemp.Rows[0]["BranchCompIDate"]);
+                            if (!String.IsNullOrEmpty(BrironexConvert.ToString(dtTemp.Rows[0]["BranchCompVDate"]))) objSystemDef.BranchCompVDate = BrironexConvert.ToDateTime(dtTemp.Rows[0]["BranchCompVDate"]);
+                            objSystemDef.BranchPincode = BrironexConvert.ToString(dtTemp.Rows[0]["BranchPincode"]);            //V2.0
+                            objSystemDef.BranchAlias = BrironexConvert.ToString(dtTemp.Rows[0]["BranchAlias"]);            //V1.9
+                            objSystemDef.BranchNo = BrironexConvert.ToInt64(dtTemp.Rows[0]["BranchNo"]);                      //V1.9
+                            objSystemDef.BranchPAN = BrironexConvert.ToString(dtTemp.Rows[0]["BranchPAN"]);                      //V4.1
+                            objSystemDef.EnableParty = BrironexConvert.ToBoolean(dtTemp.Rows[0]["EnableParty"]);                  //V3.6
+                            objSystemDef.WebSocketPort = (int)BrironexConvert.ToInt16(dtTemp.Rows[0]["WebSocketPort"]);                       //V3.7
+                            objSystemDef.PrintCount = (int)BrironexConvert.ToInt16(dtTemp.Rows[0]["PrintCount"]);                         //V4.0
+                            objSystemDef.MastersFromHO = BrironexConvert.ToBoolean(dtTemp.Rows[0]["MastersFromHO"]);             //V3.5
+                            objSystemDef.ERPUserID = BrironexConvert.ToString(dtTemp.Rows[0]["ERPUserID"]);                      //V4.0.1
                             if (dtTemp.Rows[0]["LockDate"].ToString() != "")
                             {
-                                objSystemDef.LockDate = GeneralClass.SwilConvert.ToDateTime(dtTemp.Rows[0]["LockDate"]);
+                                objSystemDef.LockDate = GeneralClass.BrironexConvert.ToDateTime(dtTemp.Rows[0]["LockDate"]);
                             }
                             if (objSystemDef.LockDate != System.DateTime.MinValue && dtTemp.Rows[0]["LockDays"].ToString() != "0")
                             {
-                                objSystemDef.LockDateMax = objSystemDef.LockDate.AddDays(GeneralClass.SwilConvert.ToInt64(dtTemp.Rows[0]["LockDays"]));
-                                objSystemDef.LockDate = objSystemDef.LockDate.AddDays(GeneralClass.SwilConvert.ToInt64(dtTemp.Rows[0]["LockDays"]) * -1);
+                                objSystemDef.LockDateMax = objSystemDef.LockDate.AddDays(GeneralClass.BrironexConvert.ToInt64(dtTemp.Rows[0]["LockDays"]));
+                                objSystemDef.LockDate = objSystemDef.LockDate.AddDays(GeneralClass.BrironexConvert.ToInt64(dtTemp.Rows[0]["LockDays"]) * -1);
                                 // ' incase Locking days is 5 days Min Date = Lock Date - LockDays, Max Date = Lock date + 5 Days.
-                                objSystemDef.UserLockDays = GeneralClass.SwilConvert.ToInt32(dtTemp.Rows[0]["LockDays"]);       //V1.8.2
+                                objSystemDef.UserLockDays = GeneralClass.BrironexConvert.ToInt32(dtTemp.Rows[0]["LockDays"]);       //V1.8.2
                             }
                             if (objSystemDef.LockDate < dtLockDate) //Added On 16 Jul 2012
                             {
@@ -1217,7 +1217,7 @@ namespace BL.Main
 
                             if (dtTemp.Rows[0]["RptLockDate"].ToString() != "")
                             {
-                                objSystemDef.RptLockDate = GeneralClass.SwilConvert.ToDateTime(dtTemp.Rows[0]["RptLockDate"]);
+                                objSystemDef.RptLockDate = GeneralClass.BrironexConvert.ToDateTime(dtTemp.Rows[0]["RptLockDate"]);
                             }
                             else
                             {
@@ -1225,10 +1225,10 @@ namespace BL.Main
                             }
                             if (objSystemDef.RptLockDate != System.DateTime.MinValue && dtTemp.Rows[0]["RptLockDays"].ToString() != "0")
                             {
-                                objSystemDef.RptLockDateMax = objSystemDef.RptLockDate.AddDays(GeneralClass.SwilConvert.ToInt64(dtTemp.Rows[0]["RptLockDays"]));
-                                objSystemDef.RptLockDate = objSystemDef.RptLockDate.AddDays(GeneralClass.SwilConvert.ToInt64(dtTemp.Rows[0]["RptLockDays"]) * -1);
+                                objSystemDef.RptLockDateMax = objSystemDef.RptLockDate.AddDays(GeneralClass.BrironexConvert.ToInt64(dtTemp.Rows[0]["RptLockDays"]));
+                                objSystemDef.RptLockDate = objSystemDef.RptLockDate.AddDays(GeneralClass.BrironexConvert.ToInt64(dtTemp.Rows[0]["RptLockDays"]) * -1);
                                 // ' incase Locking days is 5 days Min Date = Lock Date - LockDays, Max Date = Lock date + 5 Days.
-                                objSystemDef.UserRptLockDays = GeneralClass.SwilConvert.ToInt32(dtTemp.Rows[0]["RptLockDays"]);      //V4.1
+                                objSystemDef.UserRptLockDays = GeneralClass.BrironexConvert.ToInt32(dtTemp.Rows[0]["RptLockDays"]);      //V4.1
                             }
                             else
                             {
@@ -1236,13 +1236,13 @@ namespace BL.Main
                                 objSystemDef.UserRptLockDays = 0;
                             }
 
-                            if (GeneralClass.SwilConvert.ToChar(dtTemp.Rows[0]["status"]) == 'I')
+                            if (GeneralClass.BrironexConvert.ToChar(dtTemp.Rows[0]["status"]) == 'I')
                             {
                                 ErrorMsg = SystemClass.GlobalError.GetMessage("InActUser");
                                 blUpdateLogin(localUserID, 0);
                                 localUserID = 0;
                             }
-                            else if (GeneralClass.SwilConvert.ToDateTime(dtTemp.Rows[0]["ExpiryDate"]) < DateTime.Today)
+                            else if (GeneralClass.BrironexConvert.ToDateTime(dtTemp.Rows[0]["ExpiryDate"]) < DateTime.Today)
                             {
                                 ErrorMsg = SystemClass.GlobalError.GetMessage("ExpUser");
                                 blUpdateLogin(localUserID, 0);
@@ -1285,8 +1285,8 @@ namespace BL.Main
         /// </summary>
         public DataSet blValidateLoginWeb(string loginName, string password, string MachineID, ref string ErrorMsg)
         {
-            SwilDataControls.DataSets.dsMessage returnData;
-            returnData = new SwilDataControls.DataSets.dsMessage();
+            BrironexDataControls.DataSets.dsMessage returnData;
+            returnData = new BrironexDataControls.DataSets.dsMessage();
 
             long localUserID = 0;
             // The registration lock is checked first. When it fails, the response carries ID 0 and
@@ -1340,7 +1340,7 @@ namespace BL.Main
                         {
                             BL.Inventory.blStockLocation objLocation = new BL.Inventory.blStockLocation(ConnectionString, objSystemDef, objReturnTypes);
                             DataSet ds = objLocation.blBillingLocationCount();
-                            int NoOfLocation = GeneralClass.SwilConvert.ToInt32(ds.Tables[0].Rows[0][0]);
+                            int NoOfLocation = GeneralClass.BrironexConvert.ToInt32(ds.Tables[0].Rows[0][0]);
 
                             if (NoOfLocation > objSystemDef.NoOfRegLocations)
                             {
@@ -1364,7 +1364,7 @@ namespace BL.Main
                             SystemClass.General.GetDatabaseInfo();         //Added On 26 May 2010 For connecting Current / Else Other DB Again
 
                             BL.CommonUI.blCurrency objCurrency = new BL.CommonUI.blCurrency(ConnectionString, objSystemDef, objReturnTypes);
-                            objCurrency.blGetUniqueData(GeneralClass.SwilConvert.ToInt64(objSystemDef.HomeCurrency), SystemClass.General.FormMode.Modify);
+                            objCurrency.blGetUniqueData(GeneralClass.BrironexConvert.ToInt64(objSystemDef.HomeCurrency), SystemClass.General.FormMode.Modify);
                             if (objCurrency.dsCurrency.Currency_Mas.Count > 0)
                             {
                                 objSystemDef.HomeCurrencyName = objCurrency.dsCurrency.Currency_Mas[0].Currency;
@@ -1387,7 +1387,7 @@ namespace BL.Main
                                 objSystemDef.BranchAlias = objBranch.dsBranch.Branch_Mas[0].Alias;
                                 objSystemDef.BranchNo = objBranch.dsBranch.Branch_Mas[0].No;
                                 objSystemDef.BranchStation = objBranch.dsBranch.Branch_Mas[0].Station;
-                                objSystemDef.EnableParty = SwilConvert.ToBoolean(objBranch.dsBranch.Branch_Mas[0]["EnableParty"]);
+                                objSystemDef.EnableParty = BrironexConvert.ToBoolean(objBranch.dsBranch.Branch_Mas[0]["EnableParty"]);
                             }
                             else
                             {
@@ -1404,7 +1404,7 @@ namespace BL.Main
 
                             //Added On 24 March 2012
                             //Set the accounting Process Date To Login Date
-                            SwilDataControls.DataSets.dsSysDefaults dsSysDefToSave = new SwilDataControls.DataSets.dsSysDefaults();
+                            BrironexDataControls.DataSets.dsSysDefaults dsSysDefToSave = new BrironexDataControls.DataSets.dsSysDefaults();
                             DataRow[] drs = dsDefaults.Tables[0].Select("SysDefKey = 'CurrFRDate' And FKUserID = " + localUserID.ToString());
                             if (drs.Length != 0)
                             {
@@ -1460,9 +1460,9 @@ namespace BL.Main
                     localUserID = 0;
                 }
             }
-            blSetwrnMess(returnData, GeneralClass.SwilConvert.ToString(localUserID), "");
-            blSetwrnMess(returnData, GeneralClass.SwilConvert.ToString(objSystemDef.IsAdmin), "IsAdmin");
-            blSetwrnMess(returnData, GeneralClass.SwilConvert.ToString(objSystemDef.IsPurchaseManager), "IsPurchaseManager");
+            blSetwrnMess(returnData, GeneralClass.BrironexConvert.ToString(localUserID), "");
+            blSetwrnMess(returnData, GeneralClass.BrironexConvert.ToString(objSystemDef.IsAdmin), "IsAdmin");
+            blSetwrnMess(returnData, GeneralClass.BrironexConvert.ToString(objSystemDef.IsPurchaseManager), "IsPurchaseManager");
             return returnData;
 
         }
@@ -1481,7 +1481,7 @@ namespace BL.Main
             String[] spParams = { "UserName", "Password", "MacAddress", "AppName", "SalesPerson" };
             // The password is AES-encrypted before it is sent to uspValidateLoginApp.
             object[] spValues = { loginName, GeneralClass.AESEncryption.Encrypt(password), MacAddress, AppName, SalesPerson };
-            localUserID = GeneralClass.SwilConvert.ToInt64(SystemClass.GlobalConnection.ExecuteSPReturnId("uspValidateLoginApp", spParams, spValues, nullID, ConnectionString));
+            localUserID = GeneralClass.BrironexConvert.ToInt64(SystemClass.GlobalConnection.ExecuteSPReturnId("uspValidateLoginApp", spParams, spValues, nullID, ConnectionString));
             return localUserID;
         }
 
@@ -1495,42 +1495,42 @@ namespace BL.Main
             DataRow[] drReturn = dtReturnType.Select("ReturnTypeDesc = 'Saleable'");
             if (drReturn.Length != 0)
             {
-                objReturnTypes.SaleableID = GeneralClass.SwilConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
+                objReturnTypes.SaleableID = GeneralClass.BrironexConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
                 objReturnTypes.Saleable = drReturn[0]["ReturnTypeDesc"].ToString();
             }
 
             drReturn = dtReturnType.Select("ReturnTypeDesc = 'Expired'");
             if (drReturn.Length != 0)
             {
-                objReturnTypes.ExpiryID = GeneralClass.SwilConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
+                objReturnTypes.ExpiryID = GeneralClass.BrironexConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
                 objReturnTypes.Expiry = drReturn[0]["ReturnTypeDesc"].ToString();
             }
 
             drReturn = dtReturnType.Select("ReturnTypeDesc = 'Shelf Expired'");
             if (drReturn.Length != 0)
             {
-                objReturnTypes.ShelfExpiryID = GeneralClass.SwilConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
+                objReturnTypes.ShelfExpiryID = GeneralClass.BrironexConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
                 objReturnTypes.ShelfExpiry = drReturn[0]["ReturnTypeDesc"].ToString();
             }
 
             drReturn = dtReturnType.Select("ReturnTypeDesc = 'Damaged'");
             if (drReturn.Length != 0)
             {
-                objReturnTypes.DamagedID = GeneralClass.SwilConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
+                objReturnTypes.DamagedID = GeneralClass.BrironexConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
                 objReturnTypes.Damaged = drReturn[0]["ReturnTypeDesc"].ToString();
             }
 
             drReturn = dtReturnType.Select("ReturnTypeDesc = 'Price Difference'");
             if (drReturn.Length != 0)
             {
-                objReturnTypes.PriceDiffID = GeneralClass.SwilConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
+                objReturnTypes.PriceDiffID = GeneralClass.BrironexConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
                 objReturnTypes.PriceDiff = drReturn[0]["ReturnTypeDesc"].ToString();
             }
             //V3.0
             drReturn = dtReturnType.Select("ReturnTypeDesc = 'Received Short'");
             if (drReturn.Length != 0)
             {
-                objReturnTypes.RecdShortID = GeneralClass.SwilConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
+                objReturnTypes.RecdShortID = GeneralClass.BrironexConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
                 objReturnTypes.RecdShort = drReturn[0]["ReturnTypeDesc"].ToString();
             }
             //V4.6
@@ -1538,34 +1538,34 @@ namespace BL.Main
             drReturn = dtReturnType.Select("ReturnTypeDesc = 'Replacement'");
             if (drReturn.Length != 0)
             {
-                objReturnTypes.ReplID = GeneralClass.SwilConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
+                objReturnTypes.ReplID = GeneralClass.BrironexConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
                 objReturnTypes.Repl = drReturn[0]["ReturnTypeDesc"].ToString();
             }
             drReturn = dtReturnType.Select("ReturnTypeDesc = 'MRP To MRP Saleable'");
             if (drReturn.Length != 0)
             {
-                objReturnTypes.MRPSaleableID = GeneralClass.SwilConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
+                objReturnTypes.MRPSaleableID = GeneralClass.BrironexConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
                 objReturnTypes.MRPSaleable = drReturn[0]["ReturnTypeDesc"].ToString();
             }
 
             drReturn = dtReturnType.Select("ReturnTypeDesc = 'MRP To MRP Expired'");
             if (drReturn.Length != 0)
             {
-                objReturnTypes.MRPExpiryID = GeneralClass.SwilConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
+                objReturnTypes.MRPExpiryID = GeneralClass.BrironexConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
                 objReturnTypes.MRPExpiry = drReturn[0]["ReturnTypeDesc"].ToString();
             }
 
             drReturn = dtReturnType.Select("ReturnTypeDesc = 'MRP To MRP Damaged'");
             if (drReturn.Length != 0)
             {
-                objReturnTypes.MRPDamagedID = GeneralClass.SwilConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
+                objReturnTypes.MRPDamagedID = GeneralClass.BrironexConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
                 objReturnTypes.MRPDamaged = drReturn[0]["ReturnTypeDesc"].ToString();
             }
 
             drReturn = dtReturnType.Select("ReturnTypeDesc = 'MRP To MRP Replacement'");
             if (drReturn.Length != 0)
             {
-                objReturnTypes.MRPReplID = GeneralClass.SwilConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
+                objReturnTypes.MRPReplID = GeneralClass.BrironexConvert.ToInt64(drReturn[0]["PKReturnTypeID"]);
                 objReturnTypes.MRPRepl = drReturn[0]["ReturnTypeDesc"].ToString();
             }
 
@@ -1647,14 +1647,14 @@ namespace BL.Main
             //'Return Multiple values... 
             if (!OnlyValidate)
             {
-                MachineID = GeneralClass.SwilConvert.ToString(spValuesO[0]);
-                objSystemDef.FKRoleID = GeneralClass.SwilConvert.ToInt64(spValuesO[1]);
-                localStatus = GeneralClass.SwilConvert.ToInt64(spValuesO[2]);
-                objSystemDef.PKLogID = GeneralClass.SwilConvert.ToInt64(spValuesO[3]);
+                MachineID = GeneralClass.BrironexConvert.ToString(spValuesO[0]);
+                objSystemDef.FKRoleID = GeneralClass.BrironexConvert.ToInt64(spValuesO[1]);
+                localStatus = GeneralClass.BrironexConvert.ToInt64(spValuesO[2]);
+                objSystemDef.PKLogID = GeneralClass.BrironexConvert.ToInt64(spValuesO[3]);
             }
             else
             {
-                localStatus = GeneralClass.SwilConvert.ToInt64(spValuesO[2]);
+                localStatus = GeneralClass.BrironexConvert.ToInt64(spValuesO[2]);
             }
             return localStatus;
         }
@@ -1679,10 +1679,10 @@ namespace BL.Main
             object[] spValuesO = { localMachineID, localUserID, 0, 0 };
             SystemClass.GlobalConnection.ExecuteSP("uspValidateLogin", spParamsM, spValuesM, spParamsO, spValuesO, ConnectionString);
             //'Get Multiple values... 
-            MachineID = GeneralClass.SwilConvert.ToString(spValuesO[0]);
-            objSystemDef.FKRoleID = GeneralClass.SwilConvert.ToInt64(spValuesO[1]);
-            localStatus = GeneralClass.SwilConvert.ToInt64(spValuesO[2]);
-            objSystemDef.PKLogID = GeneralClass.SwilConvert.ToInt64(spValuesO[3]);
+            MachineID = GeneralClass.BrironexConvert.ToString(spValuesO[0]);
+            objSystemDef.FKRoleID = GeneralClass.BrironexConvert.ToInt64(spValuesO[1]);
+            localStatus = GeneralClass.BrironexConvert.ToInt64(spValuesO[2]);
+            objSystemDef.PKLogID = GeneralClass.BrironexConvert.ToInt64(spValuesO[3]);
             return localStatus;
         }
 
@@ -1720,7 +1720,7 @@ namespace BL.Main
                                 // ValidTill 1 Mar still allows login on 22 Mar but not on 23 Mar.
                                 if (objSystemDef.ValidTill.Date.AddDays(21) < System.DateTime.Now.Date)
                                 {
-                                    ErrorMsg = SystemClass.GlobalError.GetMessage("SerDiscon", SwilConvert.ToString(objSystemDef.ValidTill.GetDateTimeFormats(SystemClass.General.objGl)[103]).Substring(0, 16), "Services Discontinued");
+                                    ErrorMsg = SystemClass.GlobalError.GetMessage("SerDiscon", BrironexConvert.ToString(objSystemDef.ValidTill.GetDateTimeFormats(SystemClass.General.objGl)[103]).Substring(0, 16), "Services Discontinued");
                                     lRegistration = false;
                                 }
                                 else
@@ -1803,15 +1803,15 @@ namespace BL.Main
             DataSet ds = SystemClass.GlobalConnection.ExecuteQuery(query, ConnectionString);
             if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
-                DateTime min = GeneralClass.SwilConvert.ToDateTime(ds.Tables[0].Rows[0]["MinDate"]);
-                DateTime max = GeneralClass.SwilConvert.ToDateTime(ds.Tables[0].Rows[0]["MaxDate"]);
+                DateTime min = GeneralClass.BrironexConvert.ToDateTime(ds.Tables[0].Rows[0]["MinDate"]);
+                DateTime max = GeneralClass.BrironexConvert.ToDateTime(ds.Tables[0].Rows[0]["MaxDate"]);
                 //V3.2.11 // 45 days demo period
                 if (max.Date.Subtract(min.Date).Days > 45)
                     lblnRegistration = false;
                 // When the latest invoice is dated after today, the application's current date is
                 // moved to that invoice date.
                 if (max.Date > DateTime.Now.Date) //V3.2.13
-                    SystemClass.General.gbldtCurrentDate = GeneralClass.SwilConvert.ToDateTime(max); //V3.2.13
+                    SystemClass.General.gbldtCurrentDate = GeneralClass.BrironexConvert.ToDateTime(max); //V3.2.13
             }
             if (!lblnRegistration)
             {
@@ -2029,31 +2029,31 @@ namespace BL.Main
             switch (System.DateTime.Today.Month)
             {
                 case 1:
-                    return SwilConvert.ToChar(SwilConvert.ToChar('J') + 1);
+                    return BrironexConvert.ToChar(BrironexConvert.ToChar('J') + 1);
                 case 2:
-                    return SwilConvert.ToChar(SwilConvert.ToChar('F') + 1);
+                    return BrironexConvert.ToChar(BrironexConvert.ToChar('F') + 1);
                 case 3:
-                    return SwilConvert.ToChar(SwilConvert.ToChar('M') + 1);
+                    return BrironexConvert.ToChar(BrironexConvert.ToChar('M') + 1);
                 case 4:
-                    return SwilConvert.ToChar(SwilConvert.ToChar('A') + 1);
+                    return BrironexConvert.ToChar(BrironexConvert.ToChar('A') + 1);
                 case 5:
-                    return SwilConvert.ToChar(SwilConvert.ToChar('M') + 1);
+                    return BrironexConvert.ToChar(BrironexConvert.ToChar('M') + 1);
                 case 6:
-                    return SwilConvert.ToChar(SwilConvert.ToChar('J') + 1);
+                    return BrironexConvert.ToChar(BrironexConvert.ToChar('J') + 1);
                 case 7:
-                    return SwilConvert.ToChar(SwilConvert.ToChar('J') + 1);
+                    return BrironexConvert.ToChar(BrironexConvert.ToChar('J') + 1);
                 case 8:
-                    return SwilConvert.ToChar(SwilConvert.ToChar('A') + 1);
+                    return BrironexConvert.ToChar(BrironexConvert.ToChar('A') + 1);
                 case 9:
-                    return SwilConvert.ToChar(SwilConvert.ToChar('S') + 1);
+                    return BrironexConvert.ToChar(BrironexConvert.ToChar('S') + 1);
                 case 10:
-                    return SwilConvert.ToChar(SwilConvert.ToChar('O') + 1);
+                    return BrironexConvert.ToChar(BrironexConvert.ToChar('O') + 1);
                 case 11:
-                    return SwilConvert.ToChar(SwilConvert.ToChar('N') + 1);
+                    return BrironexConvert.ToChar(BrironexConvert.ToChar('N') + 1);
                 case 12:
-                    return SwilConvert.ToChar(SwilConvert.ToChar('D') + 1);
+                    return BrironexConvert.ToChar(BrironexConvert.ToChar('D') + 1);
                 default:
-                    return SwilConvert.ToChar(SwilConvert.ToChar('D') + 1);
+                    return BrironexConvert.ToChar(BrironexConvert.ToChar('D') + 1);
             }
         }
 
@@ -2182,13 +2182,13 @@ namespace BL.Main
             String[] spParami = { "FKUserID", "FromDate" };
             // Needs gbldsCounterBal loaded with a LoginTime in its first row. That time is the
             // start of the closing-balance period.
-            object[] spValuesi = { objSystemDef.UserID, SwilConvert.ToDateTime(General.gbldsCounterBal.Tables[0].Rows[0]["LoginTime"]) };
+            object[] spValuesi = { objSystemDef.UserID, BrironexConvert.ToDateTime(General.gbldsCounterBal.Tables[0].Rows[0]["LoginTime"]) };
             return SystemClass.GlobalConnection.GetDataSet("uspCounterClBalGet", spParami, spValuesi, ConnectionString);
         }
 
         public long blSetCounterBalDtl(DataSet dsCounterBal)
         {
-            long lngReturn = SwilConvert.ToInt64(dsCounterBal.Tables[0].Rows[0]["PKCounterBalID"]);
+            long lngReturn = BrironexConvert.ToInt64(dsCounterBal.Tables[0].Rows[0]["PKCounterBalID"]);
             // An existing PKCounterBalID means edit ('E'), otherwise add ('A'). The stored
             // procedure returns the saved ID.
             char chrMode = lngReturn > 0 ? 'E' : 'A';
@@ -2223,14 +2223,14 @@ namespace BL.Main
                 {
                     for (int j = 0; j < localDataSet.Tables[0].Rows.Count; j++)
                     {
-                        strMachineID = GeneralClass.SwilConvert.ToString(localDataSet.Tables[0].Rows[j]["LogMachineID"]);
+                        strMachineID = GeneralClass.BrironexConvert.ToString(localDataSet.Tables[0].Rows[j]["LogMachineID"]);
                         // A trailing 4-digit session ID is stripped before comparing with network
                         // computer names. The code requires IDs of at least 4 characters.
                         if (SystemClass.General.IsDigit(strMachineID.Substring(strMachineID.Length - 4, 4)))
                         {
                             strMachineID = strMachineID.Substring(0, strMachineID.Length - 4);
                         }
-                        if (GeneralClass.SwilConvert.ToString(alComputers[i]) == strMachineID)
+                        if (GeneralClass.BrironexConvert.ToString(alComputers[i]) == strMachineID)
                         {
                             Connected = true;
                             break;
@@ -2271,7 +2271,7 @@ namespace BL.Main
             ReturnValue retVal;
             retVal = blTestConnection(SystemClass.General.gblstrServerName, SystemClass.General.gblstrUID, SystemClass.General.gblstrPassword, SystemClass.General.gblstrDBName);
             //Get the Connection ResultData
-            if (SwilConvert.ToInt32(retVal.ResultData) == 1)
+            if (BrironexConvert.ToInt32(retVal.ResultData) == 1)
             {
                 if (SystemClass.General.gblboolUploadOnline)
                 {
@@ -2387,26 +2387,26 @@ namespace BL.Main
             blUserMaster localUserMas = new blUserMaster(ConnectionString, objSystemDef, objReturnTypes);
             localUserMas.blGetUniqueData(UserID, General.FormMode.Modify);
             System.Data.DataTable dtTemp = localUserMas.dsEmpUser.Tables[0];
-            objSystemDef.BranchName = SwilConvert.ToString(dtTemp.Rows[0]["Branch"]);
-            objSystemDef.BranchType = SwilConvert.ToString(dtTemp.Rows[0]["BranchType"]);
-            objSystemDef.BranchStation = SwilConvert.ToString(dtTemp.Rows[0]["BranchStation"]);
-            objSystemDef.BranchAdd = SwilConvert.ToString(dtTemp.Rows[0]["BranchAdd"]);
-            objSystemDef.BranchContact1 = SwilConvert.ToString(dtTemp.Rows[0]["BranchContact1"]);
-            objSystemDef.BranchContact2 = SwilConvert.ToString(dtTemp.Rows[0]["BranchContact2"]);
-            objSystemDef.BranchLIC1 = SwilConvert.ToString(dtTemp.Rows[0]["BranchLIC1"]);
-            objSystemDef.BranchGSTIN = SwilConvert.ToString(dtTemp.Rows[0]["BranchGST"]);
-            objSystemDef.BranchPincode = SwilConvert.ToString(dtTemp.Rows[0]["BranchPincode"]);
-            objSystemDef.BranchAlias = SwilConvert.ToString(dtTemp.Rows[0]["BranchAlias"]);
-            objSystemDef.BranchNo = SwilConvert.ToInt64(dtTemp.Rows[0]["BranchNo"]);
-            objSystemDef.EnableParty = SwilConvert.ToBoolean(dtTemp.Rows[0]["EnableParty"]);
-            objSystemDef.BranchPAN = SwilConvert.ToString(dtTemp.Rows[0]["BranchPAN"]); //V4.1
+            objSystemDef.BranchName = BrironexConvert.ToString(dtTemp.Rows[0]["Branch"]);
+            objSystemDef.BranchType = BrironexConvert.ToString(dtTemp.Rows[0]["BranchType"]);
+            objSystemDef.BranchStation = BrironexConvert.ToString(dtTemp.Rows[0]["BranchStation"]);
+            objSystemDef.BranchAdd = BrironexConvert.ToString(dtTemp.Rows[0]["BranchAdd"]);
+            objSystemDef.BranchContact1 = BrironexConvert.ToString(dtTemp.Rows[0]["BranchContact1"]);
+            objSystemDef.BranchContact2 = BrironexConvert.ToString(dtTemp.Rows[0]["BranchContact2"]);
+            objSystemDef.BranchLIC1 = BrironexConvert.ToString(dtTemp.Rows[0]["BranchLIC1"]);
+            objSystemDef.BranchGSTIN = BrironexConvert.ToString(dtTemp.Rows[0]["BranchGST"]);
+            objSystemDef.BranchPincode = BrironexConvert.ToString(dtTemp.Rows[0]["BranchPincode"]);
+            objSystemDef.BranchAlias = BrironexConvert.ToString(dtTemp.Rows[0]["BranchAlias"]);
+            objSystemDef.BranchNo = BrironexConvert.ToInt64(dtTemp.Rows[0]["BranchNo"]);
+            objSystemDef.EnableParty = BrironexConvert.ToBoolean(dtTemp.Rows[0]["EnableParty"]);
+            objSystemDef.BranchPAN = BrironexConvert.ToString(dtTemp.Rows[0]["BranchPAN"]); //V4.1
         }
 
         //V1.8.2
         public void blGetMsgDtl()
         {
             // Connection is tested first. When offline, built-in default messages are used.
-            Boolean blnValCon = (SwilConvert.ToInt32(blTestConnection(SystemClass.General.gblstrServerName, SystemClass.General.gblstrUID, SystemClass.General.gblstrPassword, SystemClass.General.gblstrDBName).ResultData) == 1);
+            Boolean blnValCon = (BrironexConvert.ToInt32(blTestConnection(SystemClass.General.gblstrServerName, SystemClass.General.gblstrUID, SystemClass.General.gblstrPassword, SystemClass.General.gblstrDBName).ResultData) == 1);
             if (blnValCon)
             {
                 if (SystemClass.GlobalError.gbldsMsgDtl == null || SystemClass.GlobalError.gbldsMsgDtl.Tables.Count == 0)

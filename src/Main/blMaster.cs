@@ -1,13 +1,13 @@
 using System;
 using System.Data;
 using System.Linq;
-using SwilDataControls.DataSets;
-using SwilDataControls;
+using BrironexDataControls.DataSets;
+using BrironexDataControls;
 using GeneralClass;
 using SystemClass;
 using SqlClass;
 using CryptographyEncod;
-using SwilDataControls.ListSet;
+using BrironexDataControls.ListSet;
 using BL.Logics;
 
 namespace BL.Main
@@ -15,8 +15,8 @@ namespace BL.Main
     internal class blMaster : blBase
     {
 
-        public SwilDataSet dsMasterList; //Complete Quarry Table
-        public SwilDataSet dsMaster; //Working DataSet
+        public BrironexDataSet dsMasterList; //Complete Quarry Table
+        public BrironexDataSet dsMaster; //Working DataSet
         public dsMessage dsMessages; //Validation Error Messages
         protected string AliasColName;
         protected string[] ExtraParramArray;
@@ -39,17 +39,17 @@ namespace BL.Main
             DataSet dsFormRights;
             // The form ID comes from the dataset's "Tag" property, so Tag must be set before this
             // is called.
-            dsFormRights = SystemClass.GlobalConnection.GetDataSet("uspUserRightAccessGet", new string[] { "FKUserID", "FKFormID" }, new object[] { objSystemDef.UserID, SwilConvert.ToInt64(dsMaster.ExtendedProperties["Tag"]) }, ConnectionString);
+            dsFormRights = SystemClass.GlobalConnection.GetDataSet("uspUserRightAccessGet", new string[] { "FKUserID", "FKFormID" }, new object[] { objSystemDef.UserID, BrironexConvert.ToInt64(dsMaster.ExtendedProperties["Tag"]) }, ConnectionString);
             dsFormRights.Tables[0].PrimaryKey = new DataColumn[] { dsFormRights.Tables[0].Columns["FKFormID"] };
             if (dsFormRights != null)
             {
-                DataRow dr = dsFormRights.Tables[0].Rows.Find(SwilConvert.ToInt64(dsMaster.ExtendedProperties["Tag"]));
+                DataRow dr = dsFormRights.Tables[0].Rows.Find(BrironexConvert.ToInt64(dsMaster.ExtendedProperties["Tag"]));
                 if (dr != null)
                 {
                     dsMaster.ExtendedProperties["SPName"] = dr["SPName"];
                     // The stored connection is encrypted; it is decrypted here and later used by
                     // blValidDataSP to run the validation procedure in another database.
-                    dsMaster.ExtendedProperties["Connection"] = GeneralClass.AESEncryption.Decrypt(SwilConvert.ToString(dr["Connection"]));
+                    dsMaster.ExtendedProperties["Connection"] = GeneralClass.AESEncryption.Decrypt(BrironexConvert.ToString(dr["Connection"]));
                     dsMaster.ExtendedProperties["ValidateSPName"] = dr["ValidateSPName"];
                 }
             }
@@ -106,12 +106,12 @@ namespace BL.Main
                     {
                         dsMaster.Tables[0].Columns.Add("Remarks");
                     }
-                    DataSet dsRemark = blGetRemark(SwilConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]), nUID, SwilConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]));
+                    DataSet dsRemark = blGetRemark(BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]), nUID, BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]));
                     if (dsRemark.Tables.Count > 0)
                     {
                         if (dsRemark.Tables[0].Rows.Count > 0)
                         {
-                            dsMaster.Tables[0].Rows[0]["Remarks"] = SwilConvert.ToString(dsRemark.Tables[0].Rows[0][0]);
+                            dsMaster.Tables[0].Rows[0]["Remarks"] = BrironexConvert.ToString(dsRemark.Tables[0].Rows[0][0]);
                         }
                     }
                 }
@@ -139,7 +139,7 @@ namespace BL.Main
         {
             string[] paramArray = { "TranTableName" };
             object[] ValueArray = { TranTableName };
-            return SwilConvert.ToInt64(SystemClass.GlobalConnection.GetScallerValue("uspGetTotalRecCount", paramArray, ValueArray, ConnectionString));
+            return BrironexConvert.ToInt64(SystemClass.GlobalConnection.GetScallerValue("uspGetTotalRecCount", paramArray, ValueArray, ConnectionString));
         }
         public void CreateNewLicRow(string IDField)
         {
@@ -171,7 +171,7 @@ namespace BL.Main
                 // A licence whose validity date falls before its issue date is reported; each
                 // number is followed by ", ", so a non-empty result always ends with that
                 // separator.
-                if (SwilConvert.ToDateTime(dr["ValidTill"]) < SwilConvert.ToDateTime(dr["IssueDate"]))
+                if (BrironexConvert.ToDateTime(dr["ValidTill"]) < BrironexConvert.ToDateTime(dr["IssueDate"]))
                     licno = licno + dr["No"]?.ToString() + ", ";
             }
             return licno;
@@ -226,7 +226,7 @@ namespace BL.Main
         {
             // Rows[0] of table 0 is read throughout without a count check, so the working dataset
             // must already hold the party's main row.
-            string AccountName = SwilConvert.ToString(dsMaster.Tables[0].Rows[0]["Party"]);
+            string AccountName = BrironexConvert.ToString(dsMaster.Tables[0].Rows[0]["Party"]);
 
             Account.blLedgerAccount objblLedgerAccount = new Account.blLedgerAccount(ConnectionString, objSystemDef, objReturnTypes);
             // Loading with ID 0 in new-form mode clears the ledger dataset, giving an empty record
@@ -237,17 +237,17 @@ namespace BL.Main
             drAccountMas.PKID = 0;
             drAccountMas.Account = AccountName;
             drAccountMas.FKAccGrpID = FKAccGrpID;
-            drAccountMas.Alias = SwilConvert.ToString(dsMaster.Tables[0].Rows[0]["Alias"]);
+            drAccountMas.Alias = BrironexConvert.ToString(dsMaster.Tables[0].Rows[0]["Alias"]);
             drAccountMas.OpBal = 0.0M;
             drAccountMas.CurrBalCrDr = "Cr";
-            drAccountMas.Address = SwilConvert.ToString(dsMaster.Tables[0].Rows[0]["Address"]);
-            drAccountMas.FKStationID = SwilConvert.ToInt64(dsMaster.Tables[0].Rows[0]["FKStationID"]);
-            drAccountMas.FKLocalityID = SwilConvert.ToInt64(dsMaster.Tables[0].Rows[0]["FKLocalityID"]);
-            drAccountMas.Pincode = SwilConvert.ToString(dsMaster.Tables[0].Rows[0]["Pincode"]);
-            drAccountMas.FKUserID = SwilConvert.ToInt64(SystemClass.General.objSystemDef.UserID);
-            drAccountMas.Phone1 = SwilConvert.ToString(dsMaster.Tables[0].Rows[0]["Phone1"]);
-            drAccountMas.Phone2 = SwilConvert.ToString(dsMaster.Tables[0].Rows[0]["Phone2"]);
-            drAccountMas.Email = SwilConvert.ToString(dsMaster.Tables[0].Rows[0]["Email"]);
+            drAccountMas.Address = BrironexConvert.ToString(dsMaster.Tables[0].Rows[0]["Address"]);
+            drAccountMas.FKStationID = BrironexConvert.ToInt64(dsMaster.Tables[0].Rows[0]["FKStationID"]);
+            drAccountMas.FKLocalityID = BrironexConvert.ToInt64(dsMaster.Tables[0].Rows[0]["FKLocalityID"]);
+            drAccountMas.Pincode = BrironexConvert.ToString(dsMaster.Tables[0].Rows[0]["Pincode"]);
+            drAccountMas.FKUserID = BrironexConvert.ToInt64(SystemClass.General.objSystemDef.UserID);
+            drAccountMas.Phone1 = BrironexConvert.ToString(dsMaster.Tables[0].Rows[0]["Phone1"]);
+            drAccountMas.Phone2 = BrironexConvert.ToString(dsMaster.Tables[0].Rows[0]["Phone2"]);
+            drAccountMas.Email = BrironexConvert.ToString(dsMaster.Tables[0].Rows[0]["Email"]);
             drAccountMas["GSTNo"] = dsMaster.Tables[0].Rows[0]["GSTNo"];
             drAccountMas["GSTDate"] = dsMaster.Tables[0].Rows[0]["GSTDate"];
             drAccountMas["GSTVDate"] = dsMaster.Tables[0].Rows[0]["GSTVDate"];
@@ -258,10 +258,10 @@ namespace BL.Main
                 // LicDetail rows as Tables[1] of this dataset; the new-form load on the ledger
                 // object is what supplies them.
                 localDataSet.LicDetail[dr.Table.Rows.IndexOf(dr)].FKAccountID = 0;
-                localDataSet.LicDetail[dr.Table.Rows.IndexOf(dr)].Description = SwilConvert.ToString(dr["Description"]);
-                localDataSet.LicDetail[dr.Table.Rows.IndexOf(dr)].No = SwilConvert.ToString(dr["No"]);
-                localDataSet.LicDetail[dr.Table.Rows.IndexOf(dr)].IssueDate = SwilConvert.ToDateTime(dr["IssueDate"]);
-                localDataSet.LicDetail[dr.Table.Rows.IndexOf(dr)].ValidTill = SwilConvert.ToDateTime(dr["ValidTill"]);
+                localDataSet.LicDetail[dr.Table.Rows.IndexOf(dr)].Description = BrironexConvert.ToString(dr["Description"]);
+                localDataSet.LicDetail[dr.Table.Rows.IndexOf(dr)].No = BrironexConvert.ToString(dr["No"]);
+                localDataSet.LicDetail[dr.Table.Rows.IndexOf(dr)].IssueDate = BrironexConvert.ToDateTime(dr["IssueDate"]);
+                localDataSet.LicDetail[dr.Table.Rows.IndexOf(dr)].ValidTill = BrironexConvert.ToDateTime(dr["ValidTill"]);
             }
             // Only licence slots with an empty number are marked for deletion, so a slot that was
             // filled in on the customer or vendor is carried over and saved with the account.
@@ -270,8 +270,8 @@ namespace BL.Main
             {
                 dr["ModeForm"] = (int)SystemClass.General.FormMode.Delete;
             }
-            drAccountMas.FKBankID = SwilConvert.ToInt64(dsMaster.Tables[0].Rows[0]["FKBankID"]);
-            drAccountMas.AccountNo = SwilConvert.ToString(dsMaster.Tables[0].Rows[0]["AccountNo"]);
+            drAccountMas.FKBankID = BrironexConvert.ToInt64(dsMaster.Tables[0].Rows[0]["FKBankID"]);
+            drAccountMas.AccountNo = BrironexConvert.ToString(dsMaster.Tables[0].Rows[0]["AccountNo"]);
             localDataSet.AccountMas.AddRow(drAccountMas);
 
             // Posting ID 0 together with the account name marks this party as linked to a ledger
@@ -296,17 +296,17 @@ namespace BL.Main
             // dataset.
             if (UniqueColumn1 == string.Empty)
             {
-                paramName = new string[] { TranTableName, (UniqueColInTable == "") ? UniqueColumn : UniqueColInTable, SwilConvert.ToString(dsMaster.Tables[0].Rows[0][UniqueColumn]), PKIDColumn, SwilConvert.ToString(dsMaster.Tables[0].Rows[0]["PKID"]) };
+                paramName = new string[] { TranTableName, (UniqueColInTable == "") ? UniqueColumn : UniqueColInTable, BrironexConvert.ToString(dsMaster.Tables[0].Rows[0][UniqueColumn]), PKIDColumn, BrironexConvert.ToString(dsMaster.Tables[0].Rows[0]["PKID"]) };
             }
             else if (UniqueColumn2 != string.Empty)
             {
-                paramName = new string[] { TranTableName, (UniqueColInTable == "") ? UniqueColumn : UniqueColInTable, SwilConvert.ToString(dsMaster.Tables[0].Rows[0][UniqueColumn]),
-                    UniqueColumn1, SwilConvert.ToString(dsMaster.Tables[0].Rows[0][UniqueColumn1]), UniqueColumn2, SwilConvert.ToString(dsMaster.Tables[0].Rows[0][UniqueColumn2]),
-                    "","", PKIDColumn, SwilConvert.ToString(dsMaster.Tables[0].Rows[0]["PKID"]) };
+                paramName = new string[] { TranTableName, (UniqueColInTable == "") ? UniqueColumn : UniqueColInTable, BrironexConvert.ToString(dsMaster.Tables[0].Rows[0][UniqueColumn]),
+                    UniqueColumn1, BrironexConvert.ToString(dsMaster.Tables[0].Rows[0][UniqueColumn1]), UniqueColumn2, BrironexConvert.ToString(dsMaster.Tables[0].Rows[0][UniqueColumn2]),
+                    "","", PKIDColumn, BrironexConvert.ToString(dsMaster.Tables[0].Rows[0]["PKID"]) };
             }
             else
             {
-                paramName = new string[] { TranTableName, (UniqueColInTable == "") ? UniqueColumn : UniqueColInTable, SwilConvert.ToString(dsMaster.Tables[0].Rows[0][UniqueColumn]), UniqueColumn1, SwilConvert.ToString(dsMaster.Tables[0].Rows[0][UniqueColumn1]), PKIDColumn, SwilConvert.ToString(dsMaster.Tables[0].Rows[0]["PKID"]) };
+                paramName = new string[] { TranTableName, (UniqueColInTable == "") ? UniqueColumn : UniqueColInTable, BrironexConvert.ToString(dsMaster.Tables[0].Rows[0][UniqueColumn]), UniqueColumn1, BrironexConvert.ToString(dsMaster.Tables[0].Rows[0][UniqueColumn1]), PKIDColumn, BrironexConvert.ToString(dsMaster.Tables[0].Rows[0]["PKID"]) };
             }
             string msg = blGeneral.blCheckDuplicate(paramName, CheckDuplicateSP);
             return msg;
@@ -315,18 +315,18 @@ namespace BL.Main
         public void CheckDuplicateAlias(dsMessage dsMessage, ref int Flag)
         {
             // An empty alias is not checked, so several records may share a blank alias.
-            if (SwilConvert.ToString(dsMaster.Tables[0].Rows[0]["Alias"]) != string.Empty)
+            if (BrironexConvert.ToString(dsMaster.Tables[0].Rows[0]["Alias"]) != string.Empty)
             {
                 blGeneral blGeneral = new blGeneral(ConnectionString, objSystemDef, objReturnTypes);
                 string[] paramName;
 
-                paramName = new string[] { TranTableName, "Alias", SwilConvert.ToString(dsMaster.Tables[0].Rows[0]["Alias"]), PKIDColumn, SwilConvert.ToString(dsMaster.Tables[0].Rows[0]["PKID"]) };
+                paramName = new string[] { TranTableName, "Alias", BrironexConvert.ToString(dsMaster.Tables[0].Rows[0]["Alias"]), PKIDColumn, BrironexConvert.ToString(dsMaster.Tables[0].Rows[0]["PKID"]) };
                 // An empty procedure name is passed here, so the helper's default duplicate check
                 // is used rather than CheckDuplicateSP.
                 string msg = blGeneral.blCheckDuplicate(paramName, "");
                 if (msg.Length > 0)
                 {
-                    blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("Unique", "Alias"), SwilConvert.ToString(dsMaster.Tables[0].Rows[0]["Alias"]));
+                    blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("Unique", "Alias"), BrironexConvert.ToString(dsMaster.Tables[0].Rows[0]["Alias"]));
                     // Flag is only ever set to 0 here, never back to 1, so callers must set it
                     // before calling.
                     Flag = 0;
@@ -340,7 +340,7 @@ namespace BL.Main
             string[] paramName;
             // The PKID sent is always 0, so any existing ledger account with the same name and
             // alias counts as a duplicate, even for a party already linked to one.
-            paramName = new string[] { "tblAccount_Mas", "Account", SwilConvert.ToString(dsMaster.Tables[0].Rows[0]["Party"]), "Alias", SwilConvert.ToString(dsMaster.Tables[0].Rows[0]["Alias"]), "PKAccountId", "0" };
+            paramName = new string[] { "tblAccount_Mas", "Account", BrironexConvert.ToString(dsMaster.Tables[0].Rows[0]["Party"]), "Alias", BrironexConvert.ToString(dsMaster.Tables[0].Rows[0]["Alias"]), "PKAccountId", "0" };
             string msg = blGeneral.blCheckDuplicate(paramName, "");
             return msg.Length > 0;
 
@@ -364,7 +364,7 @@ namespace BL.Main
             char cModeForm;
             // Any mode other than new form, including an unset mode that converts to 0, is sent as
             // an edit ('E').
-            if (SwilConvert.ToInt32(dsMaster.ExtendedProperties["ModeForm"]) == (Int32)SystemClass.General.FormMode.NewForm)
+            if (BrironexConvert.ToInt32(dsMaster.ExtendedProperties["ModeForm"]) == (Int32)SystemClass.General.FormMode.NewForm)
             {
                 cModeForm = 'A';
             }
@@ -384,8 +384,8 @@ namespace BL.Main
             {
                 string UpdateStatus = "";
                 retVal = SystemClass.GlobalConnection.SetAddDataXML(SaveDataSP, dsMaster, dataTablesArray,
-                SwilConvert.ToInt64(dsMaster.Tables[0].Rows[0]["PKID"]), cModeForm, TranTableName, IsImport,
-                SwilConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]), "", "", ref UpdateStatus, ExtraParramArray, ExtraValueArray, ref ErrMsg, ConnectionString);
+                BrironexConvert.ToInt64(dsMaster.Tables[0].Rows[0]["PKID"]), cModeForm, TranTableName, IsImport,
+                BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]), "", "", ref UpdateStatus, ExtraParramArray, ExtraValueArray, ref ErrMsg, ConnectionString);
                 if (UpdateStatus != "")
                 {
                     // A status about an expiry date differing from an earlier lot of the same
@@ -403,7 +403,7 @@ namespace BL.Main
             else
             {
                 retVal = SystemClass.GlobalConnection.SetAddDataXML(SaveDataSP, dsMaster, dataTablesArray,
-                   SwilConvert.ToInt64(dsMaster.Tables[0].Rows[0]["PKID"]), ref ErrMsg, cModeForm, TranTableName, IsImport, SwilConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]), "", "", ConnectionString);
+                   BrironexConvert.ToInt64(dsMaster.Tables[0].Rows[0]["PKID"]), ref ErrMsg, cModeForm, TranTableName, IsImport, BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]), "", "", ConnectionString);
 
                 // On this path -1 from the save call is taken to mean the record was already
                 // changed elsewhere.
@@ -422,16 +422,16 @@ namespace BL.Main
                 // checked below keep their descriptive text in another column.
                 object IDDescription = dsMaster.Tables[0].Rows[0][1]; //just for sure
 
-                if (SwilConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.ExpenseMethod || (Int32)SwilConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.ExpenseGroup)
+                if (BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.ExpenseMethod || (Int32)BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.ExpenseGroup)
                 {
                     IDDescription = dsMaster.Tables[0].Rows[0]["During"];
                 }
-                else if (SwilConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.GroupFormMenu
-                      || (Int32)SwilConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.FormMaster)
+                else if (BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.GroupFormMenu
+                      || (Int32)BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.FormMaster)
                 {
                     IDDescription = dsMaster.Tables[0].Rows[0]["Attribute"];
                 }
-                else if (SwilConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.FormName)
+                else if (BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.FormName)
                 {
                     IDDescription = dsMaster.Tables[0].Rows[0]["Name"];
                 }
@@ -439,7 +439,7 @@ namespace BL.Main
                 string[] paramArray = { "AddData", "FKFormID", "FKID", "EntryDate", "IsMasterDelete", "pFKUserID", "pDATE_MODIFIED", "FKUserID", "DBName", "Description" };
                 // The user and modified date come from the snapshot, so the log records who
                 // changed the record before this save, while FKUserID holds the current user.
-                object[] ValueArray = { dsLogDtl.GetXml(), SwilConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]), retVal, DateTime.Now, false,
+                object[] ValueArray = { dsLogDtl.GetXml(), BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]), retVal, DateTime.Now, false,
                     dsLogDtl.Tables[0].Rows[0]["FKUserID"], dsLogDtl.Tables[0].Rows[0]["DATE_MODIFIED"], objSystemDef.UserID,
                     SystemClass.General.gblstrLogDBName, IDDescription };
                 SystemClass.GlobalConnection.ExecuteSP("uspMasterLogAddUpd", paramArray, ValueArray, ConnectionString);
@@ -454,7 +454,7 @@ namespace BL.Main
             // new form and 'E' otherwise.
             return SystemClass.GlobalConnection.GetDataSetFromOtherDB(ds, dsMaster.ExtendedProperties["ValidateSPName"].ToString()
                 , dsMaster.ExtendedProperties["Connection"].ToString(), new string[] { "AddData", "ModeForm" },
-                new object[] { dsMaster.GetXml(), SwilConvert.ToInt32(dsMaster.ExtendedProperties["ModeForm"]) == (Int32)SystemClass.General.FormMode.NewForm ? 'A' : 'E' },
+                new object[] { dsMaster.GetXml(), BrironexConvert.ToInt32(dsMaster.ExtendedProperties["ModeForm"]) == (Int32)SystemClass.General.FormMode.NewForm ? 'A' : 'E' },
                 ConnectionString);
         }
         public virtual string blCheckReferences()
@@ -469,12 +469,12 @@ namespace BL.Main
                 if (RefColumn == string.Empty)
                 {
                     paramName = new string[] { PKIDColumn };
-                    ParamValue = new object[] { SwilConvert.ToString(dsMaster.Tables[0].Rows[0]["PKID"]) };
+                    ParamValue = new object[] { BrironexConvert.ToString(dsMaster.Tables[0].Rows[0]["PKID"]) };
                 }
                 else
                 {
                     paramName = new string[] { RefColumn };
-                    ParamValue = new object[] { SwilConvert.ToString(dsMaster.Tables[0].Rows[0][RefColumn]) };
+                    ParamValue = new object[] { BrironexConvert.ToString(dsMaster.Tables[0].Rows[0][RefColumn]) };
                 }
                 // A null procedure name and an empty one both skip the check and return an empty
                 // message, meaning no references found.
@@ -486,7 +486,7 @@ namespace BL.Main
         public virtual bool blDeleteData()
         {
             // The main table is expected to hold exactly one row, the record being deleted.
-            long pkid = SwilConvert.ToInt64(dsMaster.Tables[0].Rows[0]["PKID"]); // PKid found in 0 table always 1 row
+            long pkid = BrironexConvert.ToInt64(dsMaster.Tables[0].Rows[0]["PKID"]); // PKid found in 0 table always 1 row
             return blDeleteData(pkid);
         }
         public virtual bool blDeleteData(long PKID)
@@ -494,21 +494,21 @@ namespace BL.Main
             // Taken before the delete runs, while the record can still be read back for the log.
             blSetMasterLog(true);
             object IDDescription = dsMaster.Tables[0].Rows[0][1]; //just for sure
-            if (SwilConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.ExpenseMethod || (Int32)SwilConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.ExpenseGroup)
+            if (BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.ExpenseMethod || (Int32)BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.ExpenseGroup)
             {
                 IDDescription = dsMaster.Tables[0].Rows[0]["During"];
             }
-            else if (SwilConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.GroupFormMenu
-                || (Int32)SwilConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.FormMaster)
+            else if (BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.GroupFormMenu
+                || (Int32)BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.FormMaster)
             {
                 IDDescription = dsMaster.Tables[0].Rows[0]["Attribute"];
             }
-            else if (SwilConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.FormName)
+            else if (BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.FormName)
             {
                 IDDescription = dsMaster.Tables[0].Rows[0]["Name"];
             }
             bool IsSuccess = SystemClass.GlobalConnection.ExecuteSPReturn(DeleteDataSP, new string[] { PKIDColumn, "FKFormID" },
-                new object[] { PKID, SwilConvert.ToInt64(dsMaster.ExtendedProperties["Tag"]) }, ConnectionString);
+                new object[] { PKID, BrironexConvert.ToInt64(dsMaster.ExtendedProperties["Tag"]) }, ConnectionString);
 
             // The log is written only when the delete reports success and a snapshot was taken.
             if (IsSuccess == true && dsLogDtl != null && dsLogDtl.Tables.Count > 0 && dsLogDtl.Tables[0].Rows.Count > 0)
@@ -516,7 +516,7 @@ namespace BL.Main
                 // Unlike the save log, this call passes no log database name and marks the entry
                 // as a master delete.
                 string[] paramArray = { "AddData", "FKFormID", "FKID", "EntryDate", "IsMasterDelete", "pFKUserID", "pDATE_MODIFIED", "FKUserID", "Description" };
-                object[] ValueArray = { dsLogDtl.GetXml(), SwilConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]), PKID, DateTime.Now, true,
+                object[] ValueArray = { dsLogDtl.GetXml(), BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]), PKID, DateTime.Now, true,
                     dsLogDtl.Tables[0].Rows[0]["FKUserID"], dsLogDtl.Tables[0].Rows[0]["DATE_MODIFIED"], objSystemDef.UserID, IDDescription };
                 SystemClass.GlobalConnection.ExecuteSPReturn("uspMasterLogAddUpd", paramArray, ValueArray, ConnectionString);
             }
@@ -538,7 +538,7 @@ namespace BL.Main
                 // 100000000001; a stored "100000000005" yields "100000000006".
                 if (string.IsNullOrEmpty(_alias) || _alias == "0")
                     _alias = "100000000000";
-                _alias = SwilConvert.ToString(SwilConvert.ToInt64(_alias) + 1);
+                _alias = BrironexConvert.ToString(BrironexConvert.ToInt64(_alias) + 1);
             }
             else
             {
@@ -573,7 +573,7 @@ namespace BL.Main
 
         public void blSetMasterLog(bool IsMasterDelete)
         {
-            long UID = SwilConvert.ToInt64(dsMaster.Tables[0].Rows[0]["PKID"]);
+            long UID = BrironexConvert.ToInt64(dsMaster.Tables[0].Rows[0]["PKID"]);
             // A PKID of 0 or less is a new record with nothing stored to snapshot; dsLogDtl is
             // then null and both the save and the delete skip writing a log entry.
             if (UID > 0)
@@ -584,12 +584,12 @@ namespace BL.Main
                 SystemClass.GlobalConnection.GetDataSet(dsLogDtl, GetUniqueDataSP, new string[] { "MainID" }, new object[] { UID }, ConnectionString);
                 if (dsLogDtl.Tables[0].Columns.Contains("Remarks") && dsLogDtl.Tables[0].Rows.Count > 0)
                 {
-                    DataSet dsRemark = blGetRemark(SwilConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]), UID, SwilConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]));
+                    DataSet dsRemark = blGetRemark(BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]), UID, BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]));
                     if (dsRemark.Tables.Count > 0)
                     {
                         if (dsRemark.Tables[0].Rows.Count > 0)
                         {
-                            dsLogDtl.Tables[0].Rows[0]["Remarks"] = SwilConvert.ToString(dsRemark.Tables[0].Rows[0][0]);
+                            dsLogDtl.Tables[0].Rows[0]["Remarks"] = BrironexConvert.ToString(dsRemark.Tables[0].Rows[0][0]);
                         }
                     }
                 }

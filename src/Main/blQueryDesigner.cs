@@ -18,9 +18,9 @@ namespace BL.Main
     /// </summary>
     class blQueryDesigner : blMaster
     {
-        public SwilDataControls.DataSets.dsQueryMas dsQueryDesigner;
-        public SwilDataControls.DataSets.dsQueryStepMas dsQueryList;
-        public SwilDataControls.DataSets.dsQueryStepMas dsQuery;
+        public BrironexDataControls.DataSets.dsQueryMas dsQueryDesigner;
+        public BrironexDataControls.DataSets.dsQueryStepMas dsQueryList;
+        public BrironexDataControls.DataSets.dsQueryStepMas dsQuery;
         
         public long nUID = 0;
         public blQueryDesigner()
@@ -37,11 +37,11 @@ namespace BL.Main
         {
             // The same dataset instance is published to the base class and kept here, so base load
             // and save calls and this class's encrypt and decrypt hooks work on the same rows.
-            this.dsMasterList = dsQueryList = new SwilDataControls.DataSets.dsQueryStepMas();
-            this.dsMaster = dsQuery = new SwilDataControls.DataSets.dsQueryStepMas();
+            this.dsMasterList = dsQueryList = new BrironexDataControls.DataSets.dsQueryStepMas();
+            this.dsMaster = dsQuery = new BrironexDataControls.DataSets.dsQueryStepMas();
             // Holds the query header and its step list (Query_Mas / Query_Dtl), kept apart from
             // the single-step dataset above.
-            this.dsQueryDesigner = new SwilDataControls.DataSets.dsQueryMas();
+            this.dsQueryDesigner = new BrironexDataControls.DataSets.dsQueryMas();
 
             GetDataSP = "uspGetAllQuery";
             GetDataForListSP = "uspGetAllQuery";
@@ -120,7 +120,7 @@ namespace BL.Main
             // detail table starts at 1.
             dsQueryDesigner.Tables["Query_Dtl"].Columns["SrNo"].AutoIncrement = true;
             DataRow []dr=dsQueryDesigner.Tables["Query_Dtl"].Select("SrNo=Max(SrNo)");
-            if (dr.Length > 0)  dsQueryDesigner.Tables["Query_Dtl"].Columns["SrNo"].AutoIncrementSeed = SwilConvert.ToInt64(dr[0]["SrNo"]) + 1;
+            if (dr.Length > 0)  dsQueryDesigner.Tables["Query_Dtl"].Columns["SrNo"].AutoIncrementSeed = BrironexConvert.ToInt64(dr[0]["SrNo"]) + 1;
             else dsQueryDesigner.Tables["Query_Dtl"].Columns["SrNo"].AutoIncrementSeed = 1;
 
             return dsQueryDesigner;
@@ -134,7 +134,7 @@ namespace BL.Main
         {
             if (dsQueryDesigner.Tables[0].Rows.Count > 0)
             {
-                nUID = SwilConvert.ToInt64(dsQueryDesigner.Tables[0].Rows[0]["PKID"]);
+                nUID = BrironexConvert.ToInt64(dsQueryDesigner.Tables[0].Rows[0]["PKID"]);
                 // A PKID of 0 or less means a new record and uses mode 'A'. A positive PKID edits
                 // that record with mode 'E'. The returned id then replaces nUID.
                 char tMode = nUID > 0 ? 'E' : 'A';
@@ -150,7 +150,7 @@ namespace BL.Main
         {
             if (dsQueryDesigner.Tables[0].Rows.Count > 0)
             {
-                nUID = SwilConvert.ToInt64(dsQueryDesigner.Tables[0].Rows[0]["PKID"]);
+                nUID = BrironexConvert.ToInt64(dsQueryDesigner.Tables[0].Rows[0]["PKID"]);
                 char tMode = nUID > 0 ? 'E' : 'A';
                 nUID = SystemClass.GlobalConnection.SetAddDataXML("uspQueryAddUpd", dsQueryDesigner, tMode, nUID, "tblQuery_Mas", ConnectionString);
             }
@@ -262,7 +262,7 @@ namespace BL.Main
         {
             if (dsQuery.Tables[0].Rows.Count > 0)
             {
-                nUID = SwilConvert.ToInt64(dsQuery.Tables[0].Rows[0]["PKID"]);
+                nUID = BrironexConvert.ToInt64(dsQuery.Tables[0].Rows[0]["PKID"]);
                 char tMode = nUID > 0 ? 'E' : 'A';
                 nUID = SystemClass.GlobalConnection.SetAddDataXML("uspQueryAddUpd", dsQuery, tMode, nUID, "tblQueryStepName_Mas", ConnectionString);
             }
@@ -275,7 +275,7 @@ namespace BL.Main
             string[] strParameters = { "QueryName" };
             object[] Values = { QueryStepName };
 
-            return  SwilConvert.ToInt64(GlobalConnection.ExecuteSPReturnId("uspGetQueryIDbyName", strParameters, Values, nID, ConnectionString));                 
+            return  BrironexConvert.ToInt64(GlobalConnection.ExecuteSPReturnId("uspGetQueryIDbyName", strParameters, Values, nID, ConnectionString));                 
         }
 
         public long blGetQueryDtlIDbyName(string QueryName)
@@ -284,16 +284,16 @@ namespace BL.Main
             string[] strParameters = { "QueryName" };
             object[] Values = { QueryName };
 
-            return SwilConvert.ToInt64(GlobalConnection.ExecuteSPReturnId("uspGetQueryDtlIDbyName", strParameters, Values, nID, ConnectionString));
+            return BrironexConvert.ToInt64(GlobalConnection.ExecuteSPReturnId("uspGetQueryDtlIDbyName", strParameters, Values, nID, ConnectionString));
         }
 
         /// <summary>
         /// Both empty-field checks run first. The duplicate check runs only when both pass (i stays
         /// 1). Assumes QueryStep_Mas holds at least one row.
         /// </summary>
-        public override SwilDataControls.DataSets.dsMessage blValidData()
+        public override BrironexDataControls.DataSets.dsMessage blValidData()
         {
-            dsMessages = new SwilDataControls.DataSets.dsMessage();
+            dsMessages = new BrironexDataControls.DataSets.dsMessage();
             int i = 1;
 
             if (dsQuery.QueryStep_Mas[0].QueryStepName.Trim().Length == 0)
@@ -333,7 +333,7 @@ namespace BL.Main
                 string[] paramArray = { "FromDate", "ToDate", "ID", "FilterProduct", "FilterCustomer", "FilterVendor", "FilterAccount", "Filter1", "Filter2","AddData","RetailGraphUserID", "FKLocationID" };
                 // AddData sits at index 9. It starts as the string form of null and is replaced
                 // below by the previous step's XML when that dataset has tables.
-                object[] valueArray = { DateFrom, DateUpto, ID, ProductFilter, CustomerFilter, VendorFilter, AccountFilter, Filter1, Filter2,SwilConvert.ToString(newdataset), objSystemDef.UserID,objSystemDef.UserDefLocationID };
+                object[] valueArray = { DateFrom, DateUpto, ID, ProductFilter, CustomerFilter, VendorFilter, AccountFilter, Filter1, Filter2,BrironexConvert.ToString(newdataset), objSystemDef.UserID,objSystemDef.UserDefLocationID };
                 if (connectionstr != string.Empty)
                 {
                     if (dsPrevDataset != null && dsPrevDataset.Tables.Count > 0)
@@ -408,7 +408,7 @@ namespace BL.Main
                 {
                     // With no connection string, newdataset is still null at this point, so
                     // AddData gets the string form of null and not the previous step's XML.
-                    valueArray[i] = SwilConvert.ToString(newdataset);
+                    valueArray[i] = BrironexConvert.ToString(newdataset);
                 }
                 if (paramArray != null)
                 {
@@ -425,7 +425,7 @@ namespace BL.Main
                     if (ds != null && ds.Tables.Count > 0)
                     {
                         ds.Tables[0].Columns.Add("StepID", typeof(int));
-                        ds.Tables[0].Columns["StepID"].Expression = SwilConvert.ToString(StepID);
+                        ds.Tables[0].Columns["StepID"].Expression = BrironexConvert.ToString(StepID);
                         ds.Tables[0].Columns["StepID"].SetOrdinal(0);
                     }
                     return ds;
@@ -465,7 +465,7 @@ namespace BL.Main
                 // mean a single plain run.
                 if (dsPrevDataset != null && dsPrevDataset.Tables.Count > 0 && dsPrevDataset.Tables[0].Columns.Contains("Continue") && dsPrevDataset.Tables[0].Rows.Count > 0)
                 {
-                    bContinue = SwilConvert.ToBoolean(dsPrevDataset.Tables[0].Rows[0]["Continue"]);
+                    bContinue = BrironexConvert.ToBoolean(dsPrevDataset.Tables[0].Rows[0]["Continue"]);
                 }
                 else
                 {
@@ -486,7 +486,7 @@ namespace BL.Main
                 }
                 else
                 {
-                    valueArray[i] = SwilConvert.ToString(newdataset);
+                    valueArray[i] = BrironexConvert.ToString(newdataset);
                 }
                 if (paramArray != null)
                 {
@@ -515,14 +515,14 @@ namespace BL.Main
                     // Looks up the next two steps in the step list (table 1, filtered by FKQueryID
                     // and StepID). A match needs QueryStepID > 0 to count.
                     dr = dsQueryList.Tables[1].Select("FKQueryID = " + QueryID.ToString() + " And StepID = " + (StepID + 1).ToString());
-                    if (dr.Length > 0 && SwilConvert.ToInt64(dr[0]["QueryStepID"]) > 0)
+                    if (dr.Length > 0 && BrironexConvert.ToInt64(dr[0]["QueryStepID"]) > 0)
                     {
                         connectionstr1 = GetQueryConnection(QueryID, StepID + 1, ref newconnectionstr1);
                         newqueryString1 = newconnectionstr1;
                     }
 
                     drNext = dsQueryList.Tables[1].Select("FKQueryID = " + QueryID.ToString() + " And StepID = " + (StepID + 2).ToString());
-                    if (drNext.Length > 0 && SwilConvert.ToInt64(drNext[0]["QueryStepID"]) > 0)
+                    if (drNext.Length > 0 && BrironexConvert.ToInt64(drNext[0]["QueryStepID"]) > 0)
                     {
                         connectionstr2 = GetQueryConnection(QueryID, StepID + 2, ref newconnectionstr2);
                         newqueryString2 = newconnectionstr2;
@@ -577,12 +577,12 @@ namespace BL.Main
                         if (ds != null && ds.Tables.Count > 0)
                         {
                             ds.Tables[0].Columns.Add("StepID", typeof(int));
-                            ds.Tables[0].Columns["StepID"].Expression = SwilConvert.ToString(StepID);
+                            ds.Tables[0].Columns["StepID"].Expression = BrironexConvert.ToString(StepID);
                             ds.Tables[0].Columns["StepID"].SetOrdinal(0);
                         }
                         // The follow-on steps get this row's result as @AddData and the row id as
                         // @ID. Their results are not added to the returned dataset.
-                        if (dr.Length> 0 && SwilConvert.ToInt64(dr[0]["QueryStepID"]) > 0)
+                        if (dr.Length> 0 && BrironexConvert.ToInt64(dr[0]["QueryStepID"]) > 0)
                         {
                             string[] stepParamArray = new string[2] {"@AddData", "@ID" };
                             object[] stepValueArray = new object[2] { ds.GetXml(), ID };
@@ -597,7 +597,7 @@ namespace BL.Main
                             DataSet dsbrand = new DataSet();
                             dsbrand = SystemClass.GlobalConnection.GetDataSetFromOtherDB(dsbrand, connectionstr1, stepParamArray, stepValueArray, newconnectionstr1, ConnectionString);
 
-                            if (drNext.Length > 0 && SwilConvert.ToInt64(drNext[0]["QueryStepID"]) > 0)
+                            if (drNext.Length > 0 && BrironexConvert.ToInt64(drNext[0]["QueryStepID"]) > 0)
                             {
                                 stepParamArray = new string[2] {"@AddData", "@ID" };
                                 stepValueArray = new object[2] { dsbrand.GetXml(), ID };
@@ -624,7 +624,7 @@ namespace BL.Main
                     if (ds != null && ds.Tables.Count > 0)
                     {
                         ds.Tables[0].Columns.Add("StepID", typeof(int));
-                        ds.Tables[0].Columns["StepID"].Expression = SwilConvert.ToString(StepID);
+                        ds.Tables[0].Columns["StepID"].Expression = BrironexConvert.ToString(StepID);
                         ds.Tables[0].Columns["StepID"].SetOrdinal(0);
                     }
                     return ds;
@@ -705,7 +705,7 @@ namespace BL.Main
                         // time of day is dropped. For example, 5 Mar 2024 14:30 becomes
                         // '2024/3/5'.
                         query = query +
-                         "Set " + (paramArray[i].StartsWith("@") ? paramArray[i] : "@" + paramArray[i]) + "='" + SwilConvert.ToDateTime(valueArray[i]).Year.ToString() + "/" + SwilConvert.ToDateTime(valueArray[i]).Month.ToString() + "/" + SwilConvert.ToDateTime(valueArray[i]).Day.ToString() + "'\r\n";
+                         "Set " + (paramArray[i].StartsWith("@") ? paramArray[i] : "@" + paramArray[i]) + "='" + BrironexConvert.ToDateTime(valueArray[i]).Year.ToString() + "/" + BrironexConvert.ToDateTime(valueArray[i]).Month.ToString() + "/" + BrironexConvert.ToDateTime(valueArray[i]).Day.ToString() + "'\r\n";
                     }
                     else if (valueArray[i].GetType() == typeof(Int32) || valueArray[i].GetType() == typeof(Int64) || valueArray[i].GetType() == typeof(Decimal))
                     {
@@ -741,8 +741,8 @@ namespace BL.Main
             dt = SystemClass.GlobalConnection.GetDataTable("uspGetQueryConnection", paramArray, valueArray, ConnectionString);
             if (dt.Rows.Count > 0)
             {
-                connectionstr = AESEncryption.Decrypt(SwilConvert.ToString(dt.Rows[0]["Connection"])); 
-                strQuery = SwilConvert.ToString(dt.Rows[0]["QueryString"]);
+                connectionstr = AESEncryption.Decrypt(BrironexConvert.ToString(dt.Rows[0]["Connection"])); 
+                strQuery = BrironexConvert.ToString(dt.Rows[0]["QueryString"]);
             }
             return connectionstr;
         }

@@ -10,8 +10,8 @@ namespace BL.Main
     /// </summary>
     class blQueryStepDesigner : blMaster
     {
-        public SwilDataControls.DataSets.dsQueryMas dsQueryList;
-        public SwilDataControls.DataSets.dsQueryMas dsQuery;
+        public BrironexDataControls.DataSets.dsQueryMas dsQueryList;
+        public BrironexDataControls.DataSets.dsQueryMas dsQuery;
         public DataSet dsQueryDesigner= new DataSet();
         
         public long nUID = 0;
@@ -27,8 +27,8 @@ namespace BL.Main
 
         private void SetDefaults()
         {
-            this.dsMasterList = dsQueryList = new SwilDataControls.DataSets.dsQueryMas();
-            this.dsMaster = dsQuery = new SwilDataControls.DataSets.dsQueryMas();
+            this.dsMasterList = dsQueryList = new BrironexDataControls.DataSets.dsQueryMas();
+            this.dsMaster = dsQuery = new BrironexDataControls.DataSets.dsQueryMas();
 
             GetDataSP = "uspQueryDesignerGetAll";
             GetDataForListSP = "uspQueryDesignerGetAll";
@@ -42,16 +42,16 @@ namespace BL.Main
             GetUniqueDataSP = "uspQueryDesignerUniqueGet";
         }
 
-        public override SwilDataControls.DataSets.dsMessage blValidData()
+        public override BrironexDataControls.DataSets.dsMessage blValidData()
         {
-            dsMessages = new SwilDataControls.DataSets.dsMessage();
+            dsMessages = new BrironexDataControls.DataSets.dsMessage();
             // Assumes Query_Mas holds at least one row. Every error is added, so one call can
             // report the name and several bad steps together.
             if (this.dsQuery.Query_Mas[0].QueryName.Trim().Length == 0)
             {
                 blSetErrorMessage(dsMessages, GlobalError.GetMessage("Qry"), "Query");
             }
-            foreach (SwilDataControls.DataSets.drQueryDtl oRow in this.dsQuery.Query_Dtl.Rows)
+            foreach (BrironexDataControls.DataSets.drQueryDtl oRow in this.dsQuery.Query_Dtl.Rows)
             {
                 // Step numbers must be positive, because the steps are looked up and run by
                 // StepID.

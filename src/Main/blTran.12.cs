@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using System.Linq;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using BL.Inventory;
 using SystemClass;
 using GeneralClass;
@@ -30,9 +30,9 @@ namespace BL.Main
 
             // Only the first row of the user's details is read; with no row, or with
             // AllowSalCrLimit off, the sale over the limit is refused.
-            if (dsUserRights.Tables[0].Rows.Count > 0 && GeneralClass.SwilConvert.ToBoolean(dsUserRights.Tables[0].Rows[0]["AllowSalCrLimit"]))
+            if (dsUserRights.Tables[0].Rows.Count > 0 && GeneralClass.BrironexConvert.ToBoolean(dsUserRights.Tables[0].Rows[0]["AllowSalCrLimit"]))
             {
-                decimal AdditionalCreditLimit = GeneralClass.SwilConvert.ToDecimal(dsUserRights.Tables[0].Rows[0]["AddCrLimit"]);
+                decimal AdditionalCreditLimit = GeneralClass.BrironexConvert.ToDecimal(dsUserRights.Tables[0].Rows[0]["AddCrLimit"]);
 
                 // A zero or negative extra percentage grants nothing, so the user gets no more
                 // room than the party's own limit.
@@ -63,7 +63,7 @@ namespace BL.Main
         {
             string[] PropName = { "FKSeriesID", "EntryNo", "IsNext", "TableName", "ColumnName", "FKUserID", "FKPartyID","TranType" };
             object[] PropValue = { FKSeriesID, EntryNo, IsNext, TranTableName, UniqueColumn, objSystemDef.UserID, FKPartyID, TranType };
-            return GeneralClass.SwilConvert.ToInt64(SystemClass.GlobalConnection.GetScallerValue("uspGetIDForNavigation", PropName, PropValue, ConnectionString));
+            return GeneralClass.BrironexConvert.ToInt64(SystemClass.GlobalConnection.GetScallerValue("uspGetIDForNavigation", PropName, PropValue, ConnectionString));
         }
 
         public void blGetShelfDetail(dsShelfDetail dsShelfDetail)
@@ -79,7 +79,7 @@ namespace BL.Main
         {
             string[] PropName = { "FkSeriesID", "CurrFrDate", "CurrToDate" };
             object[] PropValue = { FKSeriesID, objSystemDef.CurrFRDate, objSystemDef.CurrTODate };
-            return GeneralClass.SwilConvert.ToInt64(SystemClass.GlobalConnection.GetScallerValue("uspGetLastEntryNoofSeries", PropName, PropValue, ConnectionString));
+            return GeneralClass.BrironexConvert.ToInt64(SystemClass.GlobalConnection.GetScallerValue("uspGetLastEntryNoofSeries", PropName, PropValue, ConnectionString));
         }
 
         public dsMessage blSetOrderData(DataTable dtOrder, bool UseOrderBatchColor)
@@ -104,16 +104,16 @@ namespace BL.Main
                     // A free-quantity scheme message is raised only for ticked lines whose
                     // quantity is below the scheme's trigger quantity, and only the first matching
                     // promotion is checked.
-                    if (GeneralClass.SwilConvert.ToBoolean(drOrder["Status"]) && objSystemDef.ShowSchemeOnQty)
+                    if (GeneralClass.BrironexConvert.ToBoolean(drOrder["Status"]) && objSystemDef.ShowSchemeOnQty)
                     {
                         dtPromotions dtPromotions = blGetProductPromotions(drOrder);
                         DataRow[] drM = dtPromotions.Select("PromotionDuring='S' And Promotion='FQ' And PromotionApplyQty<>0 and FKProdID=" + drOrder["FKProdID"].ToString());
 
                         if (drM.Length != 0)
                         {
-                            if ((decimal)drOrder["Qty"] < GeneralClass.SwilConvert.ToDecimal(drM[0]["PromotionApplyQty"]))
+                            if ((decimal)drOrder["Qty"] < GeneralClass.BrironexConvert.ToDecimal(drM[0]["PromotionApplyQty"]))
                             {
-                                blSetErrorMessage(dsMessage, "Scheme : " + GeneralClass.SwilConvert.ToDecimal(drM[0]["PromotionApplyQty"]).ToString() + " + " + GeneralClass.SwilConvert.ToDecimal(drM[0]["PromotionQty"]).ToString(), drOrder["NameToDisplay"].ToString());
+                                blSetErrorMessage(dsMessage, "Scheme : " + GeneralClass.BrironexConvert.ToDecimal(drM[0]["PromotionApplyQty"]).ToString() + " + " + GeneralClass.BrironexConvert.ToDecimal(drM[0]["PromotionQty"]).ToString(), drOrder["NameToDisplay"].ToString());
                             }
                         }
                     }
@@ -152,22 +152,22 @@ namespace BL.Main
 
             if (dr.Length != 0)
             {
-                if (!GeneralClass.SwilConvert.ToBoolean(drOrder["Status"]))
+                if (!GeneralClass.BrironexConvert.ToBoolean(drOrder["Status"]))
                 {
                     dr[0]["ModeForm"] = 2;
                 }
             }
             else
             {
-                if (GeneralClass.SwilConvert.ToBoolean(drOrder["Status"]))
+                if (GeneralClass.BrironexConvert.ToBoolean(drOrder["Status"]))
                 {
                     blSetData(dsInvoice.Detail, drOrder, "FKOrderID", "FKOrderSrID", "OrderSrNo", ref TrnNo, 0, "", false, UseOrderBatchColor);
                     // An order can carry an advance receipt; it is adjusted only when both receipt
                     // ID and series are positive.
                     if (drOrder.Table.Columns.Contains("FKRcptID"))
                     {
-                        FKRcptID = GeneralClass.SwilConvert.ToInt64(drOrder["FKRcptID"]);
-                        FKRcptSrID = GeneralClass.SwilConvert.ToInt64(drOrder["FKRcptSrID"]);
+                        FKRcptID = GeneralClass.BrironexConvert.ToInt64(drOrder["FKRcptID"]);
+                        FKRcptSrID = GeneralClass.BrironexConvert.ToInt64(drOrder["FKRcptSrID"]);
 
                         if (FKRcptID > 0 && FKRcptSrID > 0)
                         {
@@ -201,7 +201,7 @@ namespace BL.Main
                 dr = DetailTable.GetSelectedRows("FKChallanID = " + drChallan["ID"].ToString() + " And ChallanSrNo = " + drChallan["SrNo"].ToString() + " And FKChallanSrID = " + ((long)drChallan["FKSeriesID"]).ToString() + " And ModeForm <> 2");
                 if (dr.Length != 0)
                 {
-                    if (!GeneralClass.SwilConvert.ToBoolean(drChallan["Status"]))
+                    if (!GeneralClass.BrironexConvert.ToBoolean(drChallan["Status"]))
                     {
                         dr[0]["ModeForm"] = 2;
 
@@ -231,7 +231,7 @@ namespace BL.Main
                 }
                 else
                 {
-                    if (GeneralClass.SwilConvert.ToBoolean(drChallan["Status"]))
+                    if (GeneralClass.BrironexConvert.ToBoolean(drChallan["Status"]))
                     {
                         blSetData(DetailTable, drChallan, "FKChallanID", "FKChallanSrID", "ChallanSrNo", ref TrnNo, 0, "", IsReturn, false);
                         //ProdUnique stock detail
@@ -251,7 +251,7 @@ namespace BL.Main
 
                                 foreach (DataRow drD in drDS)
                                 {
-                                    dr[0]["PKProdUniqueID"] = GeneralClass.SwilConvert.ToInt64(drD["PKProdUniqueID"]);
+                                    dr[0]["PKProdUniqueID"] = GeneralClass.BrironexConvert.ToInt64(drD["PKProdUniqueID"]);
 
                                     // A unique item already loaded for this challan line is only
                                     // flagged sold; otherwise it is copied in and linked back to
@@ -309,8 +309,8 @@ namespace BL.Main
 
                         if (drChallan.Table.Columns.Contains("FKRcptID"))
                         {
-                            FKRcptID = GeneralClass.SwilConvert.ToInt64(drChallan["FKRcptID"]);
-                            FKRcptSrID = GeneralClass.SwilConvert.ToInt64(drChallan["FKRcptSrID"]);
+                            FKRcptID = GeneralClass.BrironexConvert.ToInt64(drChallan["FKRcptID"]);
+                            FKRcptSrID = GeneralClass.BrironexConvert.ToInt64(drChallan["FKRcptSrID"]);
 
                             if (FKRcptID > 0 && FKRcptSrID > 0)
                             {
@@ -439,10 +439,10 @@ namespace BL.Main
                         // QtyUnit 1 means quantity is already in order units; otherwise it is
                         // divided by ProdConv1, so 24 pieces at a conversion of 12 lower the due
                         // quantity by 2.
-                        if (GeneralClass.SwilConvert.ToChar(dri["QtyUnit"]) == '1') //if conv is given
-                            drOrder["DueQty"] = GeneralClass.SwilConvert.ToDecimal(drOrder["DueQty"]) - GeneralClass.SwilConvert.ToDecimal(dri["Qty"]);
+                        if (GeneralClass.BrironexConvert.ToChar(dri["QtyUnit"]) == '1') //if conv is given
+                            drOrder["DueQty"] = GeneralClass.BrironexConvert.ToDecimal(drOrder["DueQty"]) - GeneralClass.BrironexConvert.ToDecimal(dri["Qty"]);
                         else
-                            drOrder["DueQty"] = GeneralClass.SwilConvert.ToDecimal(drOrder["DueQty"]) - GeneralClass.SwilConvert.ToDecimal(dri["Qty"]) / GeneralClass.SwilConvert.ToDecimal(dri["ProdConv1"]);
+                            drOrder["DueQty"] = GeneralClass.BrironexConvert.ToDecimal(drOrder["DueQty"]) - GeneralClass.BrironexConvert.ToDecimal(dri["Qty"]) / GeneralClass.BrironexConvert.ToDecimal(dri["ProdConv1"]);
                     }
                 }
             }
@@ -458,14 +458,14 @@ namespace BL.Main
 
             foreach (drDetail drRow in drRemark)
             {
-                if (GeneralClass.SwilConvert.ToInt64(drRow["ModeForm"]) == 2)
+                if (GeneralClass.BrironexConvert.ToInt64(drRow["ModeForm"]) == 2)
                 {
                 }
                 else
                 {
                     // Return and note lines taken from an invoice keep their original discounts
                     // and rates.
-                    if (GeneralClass.SwilConvert.ToInt64(drRow["FKInvoiceID"]) > 0 && GeneralClass.SwilConvert.ToInt64(drRow["FKInvoiceSrID"]) > 0 && (TranAlias == "SDRN" || TranAlias == "SCRN" || TranAlias == "SRTN" || TranAlias == "PCRN" || TranAlias == "PDRN" || TranAlias == "PRTN"))
+                    if (GeneralClass.BrironexConvert.ToInt64(drRow["FKInvoiceID"]) > 0 && GeneralClass.BrironexConvert.ToInt64(drRow["FKInvoiceSrID"]) > 0 && (TranAlias == "SDRN" || TranAlias == "SCRN" || TranAlias == "SRTN" || TranAlias == "PCRN" || TranAlias == "PDRN" || TranAlias == "PRTN"))
                     {
                     }
                     else

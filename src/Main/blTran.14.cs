@@ -3,8 +3,8 @@ using System.Linq;
 using System.Data;
 
 using GeneralClass;
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 
 using objSystemDef = GeneralClass.clsSystemDef;
 
@@ -14,19 +14,19 @@ namespace BL.Main
     {
         #region Tax
 
-        private void SetTaxDetails(dsPurchase dsInvoice, SwilDataRow dr, int AddLess, bool IsReturn, bool IsBillingHead)
+        private void SetTaxDetails(dsPurchase dsInvoice, BrironexDataRow dr, int AddLess, bool IsReturn, bool IsBillingHead)
         {
-            if (SwilConvert.ToInt64(dr["FKTaxID"]) > 0)
+            if (BrironexConvert.ToInt64(dr["FKTaxID"]) > 0)
             {
                 long lngSPPostAccID, lngTPostAccID, lngSCPostAccID, lngAdSCPostAccID, lngAdSCPostAccID1, lngAdSCPostAccID2, lngAdSCPostAccID3, lngRCMTPostAccID, lngRCMSCPostAccID, lngRCMAdSCPostAccID;
                 drTaxDetail drTaxDtl;
-                drTaxMaster drTax = FindTaxRow(SwilConvert.ToInt64(dr["FKTaxID"]));
+                drTaxMaster drTax = FindTaxRow(BrironexConvert.ToInt64(dr["FKTaxID"]));
 
                 // A billing-head line posts to its own account, not the tax master's purchase
                 // account. For a 'T' document the branch-transfer purchase account is used only
                 // when one is set (> 0).
                 if (IsBillingHead)
-                    lngSPPostAccID = SwilConvert.ToInt64(dr["FKAccountID"]);
+                    lngSPPostAccID = BrironexConvert.ToInt64(dr["FKAccountID"]);
                 else
                     lngSPPostAccID = (dsInvoice.Transaction[0].DocType == 'T' && drTax.FKBTSPPostAccID > 0) ? drTax.FKBTSPPostAccID : drTax.FKSPPostAccID;
 
@@ -45,7 +45,7 @@ namespace BL.Main
                 lngAdSCPostAccID2 = drTax.FKAdSCPostAccID2 == 0 ? lngTPostAccID : drTax.FKAdSCPostAccID2;
                 lngAdSCPostAccID3 = drTax.FKAdSCPostAccID3 == 0 ? lngTPostAccID : drTax.FKAdSCPostAccID3;
 
-                char chrCalcMethod = SwilConvert.ToChar(dr["TaxCalcMethod"]);
+                char chrCalcMethod = BrironexConvert.ToChar(dr["TaxCalcMethod"]);
                 // For 'R' and 'N' the tax is not tracked separately. Every tax component account
                 // is made equal to the posting account, so the tax lands with the purchase or
                 // return amount.
@@ -56,7 +56,7 @@ namespace BL.Main
                     // account.
                     if (dr.Table.Columns.Contains("ReturnTypeID"))
                     {
-                        long lngReturnTypeID = SwilConvert.ToInt64(dr["ReturnTypeID"]);
+                        long lngReturnTypeID = BrironexConvert.ToInt64(dr["ReturnTypeID"]);
                         // Saleable and received-short returns post to the tax master's return
                         // account, or its branch-transfer version on 'T' documents. If the return
                         // account is zero, the purchase account stays and the components still
@@ -81,7 +81,7 @@ namespace BL.Main
                 // The detail row is keyed on tax, method and every posting account. Lines with the
                 // same tax but different accounts, such as a saleable and a damaged return, build
                 // separate rows. Adding or dropping a key part changes how lines merge.
-                object[] objKey = new object[] { SwilConvert.ToInt64(dr["FKTaxID"]), chrCalcMethod, lngSPPostAccID, lngTPostAccID, lngSCPostAccID, lngAdSCPostAccID, lngAdSCPostAccID1, lngAdSCPostAccID2, lngAdSCPostAccID3 };
+                object[] objKey = new object[] { BrironexConvert.ToInt64(dr["FKTaxID"]), chrCalcMethod, lngSPPostAccID, lngTPostAccID, lngSCPostAccID, lngAdSCPostAccID, lngAdSCPostAccID1, lngAdSCPostAccID2, lngAdSCPostAccID3 };
                 drTaxDtl = dsInvoice.TaxDetail.Find(objKey);
 
                 decimal decAmount;
@@ -90,14 +90,14 @@ namespace BL.Main
                 // out of it. Example: GrossAmt 118 with TaxAmt 18 gives a base of 100.
                 if (drTax.TaxOnDC)
                 {
-                    decAmount = SwilConvert.ToDecimal(dr["GrossAmt"]);
-                    string strBillingRate = SwilConvert.ToString(dsInvoice.Transaction[0].BillingRate);
+                    decAmount = BrironexConvert.ToDecimal(dr["GrossAmt"]);
+                    string strBillingRate = BrironexConvert.ToString(dsInvoice.Transaction[0].BillingRate);
                     if ((objSystemDef.RateInclusiveTax && strBillingRate == "S") || (objSystemDef.DRateInclusiveTax && strBillingRate == "D") ||
                         (objSystemDef.TRateInclusiveTax && strBillingRate == "T") || strBillingRate == "M")
-                        decAmount -= SwilConvert.ToDecimal(dr["TaxAmt"]);
+                        decAmount -= BrironexConvert.ToDecimal(dr["TaxAmt"]);
                 }
                 else
-                    decAmount = SwilConvert.ToDecimal(dr["TotalAftDisc"]);
+                    decAmount = BrironexConvert.ToDecimal(dr["TotalAftDisc"]);
 
                 // The first line for a key creates the row and sets its rates, codes and accounts.
                 // Later lines only add to the amounts, so those descriptive fields always come
@@ -105,22 +105,22 @@ namespace BL.Main
                 if (drTaxDtl == null)
                 {
                     drTaxDtl = dsInvoice.TaxDetail.GetNewRow();
-                    drTaxDtl.FKTaxID = SwilConvert.ToInt64(dr["FKTaxID"]);
-                    drTaxDtl.TaxCode = SwilConvert.ToString(dr["TaxCode"]);
-                    drTaxDtl.TaxRate = SwilConvert.ToDecimal(dr["TaxRate"]);
-                    drTaxDtl.SCRate = SwilConvert.ToDecimal(dr["SCRate"]);
-                    drTaxDtl.AdSCRate = SwilConvert.ToDecimal(dr["AdSCRate"]);
-                    drTaxDtl.AdSCRate1 = SwilConvert.ToDecimal(dr["AdSCRate1"]);
-                    drTaxDtl.AdSCRate2 = SwilConvert.ToDecimal(dr["AdSCRate2"]);
-                    drTaxDtl.AdSCRate3 = SwilConvert.ToDecimal(dr["AdSCRate3"]);
+                    drTaxDtl.FKTaxID = BrironexConvert.ToInt64(dr["FKTaxID"]);
+                    drTaxDtl.TaxCode = BrironexConvert.ToString(dr["TaxCode"]);
+                    drTaxDtl.TaxRate = BrironexConvert.ToDecimal(dr["TaxRate"]);
+                    drTaxDtl.SCRate = BrironexConvert.ToDecimal(dr["SCRate"]);
+                    drTaxDtl.AdSCRate = BrironexConvert.ToDecimal(dr["AdSCRate"]);
+                    drTaxDtl.AdSCRate1 = BrironexConvert.ToDecimal(dr["AdSCRate1"]);
+                    drTaxDtl.AdSCRate2 = BrironexConvert.ToDecimal(dr["AdSCRate2"]);
+                    drTaxDtl.AdSCRate3 = BrironexConvert.ToDecimal(dr["AdSCRate3"]);
                     // Billing-head lines add no gross or discount figures; only their posting
                     // amounts count.
                     if (!IsBillingHead)
                     {
-                        drTaxDtl.GrossAmt = SwilConvert.ToDecimal(dr["GrossAmt"]);
-                        drTaxDtl.TradeDiscAmt = SwilConvert.ToDecimal(dr["TradeDiscAmt"]);
-                        drTaxDtl.SchemeDiscAmt = SwilConvert.ToDecimal(dr["SchemeDiscAmt"]);
-                        drTaxDtl.LotDiscAmt = SwilConvert.ToDecimal(dr["LotDisc"]);
+                        drTaxDtl.GrossAmt = BrironexConvert.ToDecimal(dr["GrossAmt"]);
+                        drTaxDtl.TradeDiscAmt = BrironexConvert.ToDecimal(dr["TradeDiscAmt"]);
+                        drTaxDtl.SchemeDiscAmt = BrironexConvert.ToDecimal(dr["SchemeDiscAmt"]);
+                        drTaxDtl.LotDiscAmt = BrironexConvert.ToDecimal(dr["LotDisc"]);
                     }
                     // AddLess gives the sign of every accumulated amount. Example: AddLess -1 with
                     // a base of 100 adds -100 to PostingAmt.
@@ -128,13 +128,13 @@ namespace BL.Main
                     // The discount total is kept only for tax-on-DC lines, because only there does
                     // the base include the discount.
                     if (drTax.TaxOnDC && !IsBillingHead)
-                        drTaxDtl.DiscAmt = AddLess * (SwilConvert.ToDecimal(dr["TradeDiscAmt"]) + SwilConvert.ToDecimal(dr["SchemeDiscAmt"]) + SwilConvert.ToDecimal(dr["LotDisc"]));
+                        drTaxDtl.DiscAmt = AddLess * (BrironexConvert.ToDecimal(dr["TradeDiscAmt"]) + BrironexConvert.ToDecimal(dr["SchemeDiscAmt"]) + BrironexConvert.ToDecimal(dr["LotDisc"]));
                     // Posting amounts also feed a return-side (Adj) or invoice-side (Inv) total.
                     // PostingAmt is therefore their sum, given the same AddLess.
                     if (IsReturn)
                     {
                         drTaxDtl.AdjPostingAmt = AddLess * decAmount;
-                        drTaxDtl.AdjMRPAmt = AddLess * SwilConvert.ToDecimal(dr["MRPAmount"]);
+                        drTaxDtl.AdjMRPAmt = AddLess * BrironexConvert.ToDecimal(dr["MRPAmount"]);
                     }
                     else
                     {
@@ -142,46 +142,46 @@ namespace BL.Main
                         // Billing-head lines give no invoice MRP amount, but on the return side
                         // their MRP is still added.
                         if (!IsBillingHead)
-                            drTaxDtl.InvMRPAmt = AddLess * SwilConvert.ToDecimal(dr["MRPAmount"]);
+                            drTaxDtl.InvMRPAmt = AddLess * BrironexConvert.ToDecimal(dr["MRPAmount"]);
                     }
                     // 'T' keeps the taxable, tax and surcharge figures apart for claiming. 'R'
                     // folds the tax into the posting amount instead. 'N' adds neither, so its tax
                     // stays out of these totals.
                     if (chrCalcMethod == 'T')
                     {
-                        drTaxDtl.TaxableAmt = AddLess * SwilConvert.ToDecimal(dr["TaxableAmt"]);
-                        drTaxDtl.TaxAmt = AddLess * SwilConvert.ToDecimal(dr["TaxAmt"]);
-                        drTaxDtl.SCAmt = AddLess * SwilConvert.ToDecimal(dr["SCAmt"]);
-                        drTaxDtl.AdSCAmt = AddLess * SwilConvert.ToDecimal(dr["AdSCAmt"]);
-                        drTaxDtl.SCOnAmt = AddLess * SwilConvert.ToDecimal(dr["SCOnAmt"]);
-                        drTaxDtl.AdSCOnAmt = AddLess * SwilConvert.ToDecimal(dr["AdSCOnAmt"]);
-                        drTaxDtl.AdSCAmt1 = AddLess * SwilConvert.ToDecimal(dr["AdSCAmt1"]);
-                        drTaxDtl.AdSCOnAmt1 = AddLess * SwilConvert.ToDecimal(dr["AdSCOnAmt1"]);
-                        drTaxDtl.AdSCAmt2 = AddLess * SwilConvert.ToDecimal(dr["AdSCAmt2"]);
-                        drTaxDtl.AdSCOnAmt2 = AddLess * SwilConvert.ToDecimal(dr["AdSCOnAmt2"]);
-                        drTaxDtl.AdSCAmt3 = AddLess * SwilConvert.ToDecimal(dr["AdSCAmt3"]);
-                        drTaxDtl.AdSCOnAmt3 = AddLess * SwilConvert.ToDecimal(dr["AdSCOnAmt3"]);
+                        drTaxDtl.TaxableAmt = AddLess * BrironexConvert.ToDecimal(dr["TaxableAmt"]);
+                        drTaxDtl.TaxAmt = AddLess * BrironexConvert.ToDecimal(dr["TaxAmt"]);
+                        drTaxDtl.SCAmt = AddLess * BrironexConvert.ToDecimal(dr["SCAmt"]);
+                        drTaxDtl.AdSCAmt = AddLess * BrironexConvert.ToDecimal(dr["AdSCAmt"]);
+                        drTaxDtl.SCOnAmt = AddLess * BrironexConvert.ToDecimal(dr["SCOnAmt"]);
+                        drTaxDtl.AdSCOnAmt = AddLess * BrironexConvert.ToDecimal(dr["AdSCOnAmt"]);
+                        drTaxDtl.AdSCAmt1 = AddLess * BrironexConvert.ToDecimal(dr["AdSCAmt1"]);
+                        drTaxDtl.AdSCOnAmt1 = AddLess * BrironexConvert.ToDecimal(dr["AdSCOnAmt1"]);
+                        drTaxDtl.AdSCAmt2 = AddLess * BrironexConvert.ToDecimal(dr["AdSCAmt2"]);
+                        drTaxDtl.AdSCOnAmt2 = AddLess * BrironexConvert.ToDecimal(dr["AdSCOnAmt2"]);
+                        drTaxDtl.AdSCAmt3 = AddLess * BrironexConvert.ToDecimal(dr["AdSCAmt3"]);
+                        drTaxDtl.AdSCOnAmt3 = AddLess * BrironexConvert.ToDecimal(dr["AdSCOnAmt3"]);
                         if (IsReturn)
-                            drTaxDtl.AdjTaxableAmt = AddLess * SwilConvert.ToDecimal(dr["TaxableAmt"]);
+                            drTaxDtl.AdjTaxableAmt = AddLess * BrironexConvert.ToDecimal(dr["TaxableAmt"]);
                         else
-                            drTaxDtl.InvTaxableAmt = AddLess * SwilConvert.ToDecimal(dr["TaxableAmt"]);
+                            drTaxDtl.InvTaxableAmt = AddLess * BrironexConvert.ToDecimal(dr["TaxableAmt"]);
                     }
                     else if (chrCalcMethod == 'R')
                     {
                         // For 'R' the tax is added to the same amount that was posted, because its
                         // account already equals the posting account.
-                        drTaxDtl.PostingAmt += AddLess * SwilConvert.ToDecimal(dr["TaxAmt"]);
+                        drTaxDtl.PostingAmt += AddLess * BrironexConvert.ToDecimal(dr["TaxAmt"]);
                         if (IsReturn)
-                            drTaxDtl.AdjPostingAmt += AddLess * SwilConvert.ToDecimal(dr["TaxAmt"]);
+                            drTaxDtl.AdjPostingAmt += AddLess * BrironexConvert.ToDecimal(dr["TaxAmt"]);
                         else
-                            drTaxDtl.InvPostingAmt += AddLess * SwilConvert.ToDecimal(dr["TaxAmt"]);
+                            drTaxDtl.InvPostingAmt += AddLess * BrironexConvert.ToDecimal(dr["TaxAmt"]);
                     }
                     // These fields are written only when the row is created and stay fixed while
                     // later lines merge into it.
                     drTaxDtl.TaxCalcMethod = chrCalcMethod;
-                    drTaxDtl.TaxCalcMethodDesc = SwilConvert.ToString(dr["TaxCalcMethodDesc"]);
-                    drTaxDtl.NewFKTaxID = SwilConvert.ToInt64(dr["FKTaxID"]);
-                    drTaxDtl.NewTaxCode = SwilConvert.ToString(dr["TaxCode"]);
+                    drTaxDtl.TaxCalcMethodDesc = BrironexConvert.ToString(dr["TaxCalcMethodDesc"]);
+                    drTaxDtl.NewFKTaxID = BrironexConvert.ToInt64(dr["FKTaxID"]);
+                    drTaxDtl.NewTaxCode = BrironexConvert.ToString(dr["TaxCode"]);
                     drTaxDtl.FKSPPostAccID = lngSPPostAccID;
                     drTaxDtl.FKTPostAccID = lngTPostAccID;
                     drTaxDtl.FKSCPostAccID = lngSCPostAccID;
@@ -200,51 +200,51 @@ namespace BL.Main
                     // key's total would depend on whether a line came first.
                     if (!IsBillingHead)
                     {
-                        drTaxDtl.GrossAmt += SwilConvert.ToDecimal(dr["GrossAmt"]);
-                        drTaxDtl.TradeDiscAmt += SwilConvert.ToDecimal(dr["TradeDiscAmt"]);
-                        drTaxDtl.SchemeDiscAmt += SwilConvert.ToDecimal(dr["SchemeDiscAmt"]);
-                        drTaxDtl.LotDiscAmt += SwilConvert.ToDecimal(dr["LotDisc"]);
+                        drTaxDtl.GrossAmt += BrironexConvert.ToDecimal(dr["GrossAmt"]);
+                        drTaxDtl.TradeDiscAmt += BrironexConvert.ToDecimal(dr["TradeDiscAmt"]);
+                        drTaxDtl.SchemeDiscAmt += BrironexConvert.ToDecimal(dr["SchemeDiscAmt"]);
+                        drTaxDtl.LotDiscAmt += BrironexConvert.ToDecimal(dr["LotDisc"]);
                     }
                     drTaxDtl.PostingAmt += AddLess * decAmount;
                     if (drTax.TaxOnDC && !IsBillingHead)
-                        drTaxDtl.DiscAmt += AddLess * (SwilConvert.ToDecimal(dr["TradeDiscAmt"]) + SwilConvert.ToDecimal(dr["SchemeDiscAmt"]) + SwilConvert.ToDecimal(dr["LotDisc"]));
+                        drTaxDtl.DiscAmt += AddLess * (BrironexConvert.ToDecimal(dr["TradeDiscAmt"]) + BrironexConvert.ToDecimal(dr["SchemeDiscAmt"]) + BrironexConvert.ToDecimal(dr["LotDisc"]));
                     if (IsReturn)
                     {
                         drTaxDtl.AdjPostingAmt += AddLess * decAmount;
-                        drTaxDtl.AdjMRPAmt += AddLess * SwilConvert.ToDecimal(dr["MRPAmount"]);
+                        drTaxDtl.AdjMRPAmt += AddLess * BrironexConvert.ToDecimal(dr["MRPAmount"]);
                     }
                     else
                     {
                         drTaxDtl.InvPostingAmt += AddLess * decAmount;
                         if (!IsBillingHead)
-                            drTaxDtl.InvMRPAmt += AddLess * SwilConvert.ToDecimal(dr["MRPAmount"]);
+                            drTaxDtl.InvMRPAmt += AddLess * BrironexConvert.ToDecimal(dr["MRPAmount"]);
                     }
                     if (chrCalcMethod == 'T')
                     {
-                        drTaxDtl.TaxableAmt += AddLess * SwilConvert.ToDecimal(dr["TaxableAmt"]);
-                        drTaxDtl.TaxAmt += AddLess * SwilConvert.ToDecimal(dr["TaxAmt"]);
-                        drTaxDtl.SCAmt += AddLess * SwilConvert.ToDecimal(dr["SCAmt"]);
-                        drTaxDtl.AdSCAmt += AddLess * SwilConvert.ToDecimal(dr["AdSCAmt"]);
-                        drTaxDtl.SCOnAmt += AddLess * SwilConvert.ToDecimal(dr["SCOnAmt"]);
-                        drTaxDtl.AdSCOnAmt += AddLess * SwilConvert.ToDecimal(dr["AdSCOnAmt"]);
-                        drTaxDtl.AdSCAmt1 += AddLess * SwilConvert.ToDecimal(dr["AdSCAmt1"]);
-                        drTaxDtl.AdSCOnAmt1 += AddLess * SwilConvert.ToDecimal(dr["AdSCOnAmt1"]);
-                        drTaxDtl.AdSCAmt2 += AddLess * SwilConvert.ToDecimal(dr["AdSCAmt2"]);
-                        drTaxDtl.AdSCOnAmt2 += AddLess * SwilConvert.ToDecimal(dr["AdSCOnAmt2"]);
-                        drTaxDtl.AdSCAmt3 += AddLess * SwilConvert.ToDecimal(dr["AdSCAmt3"]);
-                        drTaxDtl.AdSCOnAmt3 += AddLess * SwilConvert.ToDecimal(dr["AdSCOnAmt3"]);
+                        drTaxDtl.TaxableAmt += AddLess * BrironexConvert.ToDecimal(dr["TaxableAmt"]);
+                        drTaxDtl.TaxAmt += AddLess * BrironexConvert.ToDecimal(dr["TaxAmt"]);
+                        drTaxDtl.SCAmt += AddLess * BrironexConvert.ToDecimal(dr["SCAmt"]);
+                        drTaxDtl.AdSCAmt += AddLess * BrironexConvert.ToDecimal(dr["AdSCAmt"]);
+                        drTaxDtl.SCOnAmt += AddLess * BrironexConvert.ToDecimal(dr["SCOnAmt"]);
+                        drTaxDtl.AdSCOnAmt += AddLess * BrironexConvert.ToDecimal(dr["AdSCOnAmt"]);
+                        drTaxDtl.AdSCAmt1 += AddLess * BrironexConvert.ToDecimal(dr["AdSCAmt1"]);
+                        drTaxDtl.AdSCOnAmt1 += AddLess * BrironexConvert.ToDecimal(dr["AdSCOnAmt1"]);
+                        drTaxDtl.AdSCAmt2 += AddLess * BrironexConvert.ToDecimal(dr["AdSCAmt2"]);
+                        drTaxDtl.AdSCOnAmt2 += AddLess * BrironexConvert.ToDecimal(dr["AdSCOnAmt2"]);
+                        drTaxDtl.AdSCAmt3 += AddLess * BrironexConvert.ToDecimal(dr["AdSCAmt3"]);
+                        drTaxDtl.AdSCOnAmt3 += AddLess * BrironexConvert.ToDecimal(dr["AdSCOnAmt3"]);
                         if (IsReturn)
-                            drTaxDtl.AdjTaxableAmt += AddLess * SwilConvert.ToDecimal(dr["TaxableAmt"]);
+                            drTaxDtl.AdjTaxableAmt += AddLess * BrironexConvert.ToDecimal(dr["TaxableAmt"]);
                         else
-                            drTaxDtl.InvTaxableAmt += AddLess * SwilConvert.ToDecimal(dr["TaxableAmt"]);
+                            drTaxDtl.InvTaxableAmt += AddLess * BrironexConvert.ToDecimal(dr["TaxableAmt"]);
                     }
                     else if (chrCalcMethod == 'R')
                     {
-                        drTaxDtl.PostingAmt += AddLess * SwilConvert.ToDecimal(dr["TaxAmt"]);
+                        drTaxDtl.PostingAmt += AddLess * BrironexConvert.ToDecimal(dr["TaxAmt"]);
                         if (IsReturn)
-                            drTaxDtl.AdjPostingAmt += AddLess * SwilConvert.ToDecimal(dr["TaxAmt"]);
+                            drTaxDtl.AdjPostingAmt += AddLess * BrironexConvert.ToDecimal(dr["TaxAmt"]);
                         else
-                            drTaxDtl.InvPostingAmt += AddLess * SwilConvert.ToDecimal(dr["TaxAmt"]);
+                            drTaxDtl.InvPostingAmt += AddLess * BrironexConvert.ToDecimal(dr["TaxAmt"]);
                     }
                 }
             }
@@ -268,7 +268,7 @@ namespace BL.Main
             {
                 if ((int)drDetail["ModeForm"] != 2)
                 {
-                    if (SwilConvert.ToInt64(drDetail["FKTaxID"]) > 0 && !SwilConvert.ToBoolean(drDetail["CauseOfVirtual"]))
+                    if (BrironexConvert.ToInt64(drDetail["FKTaxID"]) > 0 && !BrironexConvert.ToBoolean(drDetail["CauseOfVirtual"]))
                     {
                         // Looks up the existing category and tax row. Both values are numeric ids,
                         // so the filter needs no quoting.
@@ -300,12 +300,12 @@ namespace BL.Main
                         {
                             // Merges this line into the existing row, so a category and tax pair
                             // gives one summary row however many lines it has.
-                            drow[0]["InvoiceAmt"] = SwilConvert.ToDecimal(drow[0]["InvoiceAmt"]) + Math.Round((decimal)drDetail["TotalAftDisc"], 4, MidpointRounding.AwayFromZero);
-                            drow[0]["TaxableAmt"] = SwilConvert.ToDecimal(drow[0]["TaxableAmt"]) + Math.Round((decimal)drDetail["TaxableAmt"], 4, MidpointRounding.AwayFromZero);
-                            drow[0]["TaxAmt"] = SwilConvert.ToDecimal(drow[0]["TaxAmt"]) + Math.Round((decimal)drDetail["TaxAmt"], 4, MidpointRounding.AwayFromZero);
-                            drow[0]["ICAmt"] = SwilConvert.ToDecimal(drow[0]["ICAmt"]) + Math.Round((decimal)drDetail["ICAmt"], 4, MidpointRounding.AwayFromZero);
-                            drow[0]["SCAmt"] = SwilConvert.ToDecimal(drow[0]["SCAmt"]) + Math.Round((decimal)drDetail["SCAmt"], 4, MidpointRounding.AwayFromZero);
-                            drow[0]["AdSCAmt"] = SwilConvert.ToDecimal(drow[0]["AdSCAmt"]) + Math.Round((decimal)drDetail["AdSCAmt"], 4, MidpointRounding.AwayFromZero);
+                            drow[0]["InvoiceAmt"] = BrironexConvert.ToDecimal(drow[0]["InvoiceAmt"]) + Math.Round((decimal)drDetail["TotalAftDisc"], 4, MidpointRounding.AwayFromZero);
+                            drow[0]["TaxableAmt"] = BrironexConvert.ToDecimal(drow[0]["TaxableAmt"]) + Math.Round((decimal)drDetail["TaxableAmt"], 4, MidpointRounding.AwayFromZero);
+                            drow[0]["TaxAmt"] = BrironexConvert.ToDecimal(drow[0]["TaxAmt"]) + Math.Round((decimal)drDetail["TaxAmt"], 4, MidpointRounding.AwayFromZero);
+                            drow[0]["ICAmt"] = BrironexConvert.ToDecimal(drow[0]["ICAmt"]) + Math.Round((decimal)drDetail["ICAmt"], 4, MidpointRounding.AwayFromZero);
+                            drow[0]["SCAmt"] = BrironexConvert.ToDecimal(drow[0]["SCAmt"]) + Math.Round((decimal)drDetail["SCAmt"], 4, MidpointRounding.AwayFromZero);
+                            drow[0]["AdSCAmt"] = BrironexConvert.ToDecimal(drow[0]["AdSCAmt"]) + Math.Round((decimal)drDetail["AdSCAmt"], 4, MidpointRounding.AwayFromZero);
                     }
                 }
             }
@@ -314,7 +314,7 @@ namespace BL.Main
             {
                 if ((int)drReturn["ModeForm"] != 2)
                 {
-                    if (SwilConvert.ToInt64(drReturn["FKTaxID"]) > 0 && !SwilConvert.ToBoolean(drReturn["CauseOfVirtual"]))
+                    if (BrironexConvert.ToInt64(drReturn["FKTaxID"]) > 0 && !BrironexConvert.ToBoolean(drReturn["CauseOfVirtual"]))
                     {
                         // Replacement returns add positively. Expiry, shelf-expiry, damaged,
                         // saleable, received-short and price-difference returns subtract. Any
@@ -353,12 +353,12 @@ namespace BL.Main
                         }
                 else
                 {
-                            drow[0]["InvoiceAmt"] = SwilConvert.ToDecimal(drow[0]["InvoiceAmt"]) + iVal * Math.Round((decimal)drReturn["TotalAftDisc"], 4, MidpointRounding.AwayFromZero);
-                            drow[0]["TaxableAmt"] = SwilConvert.ToDecimal(drow[0]["TaxableAmt"]) + iVal * Math.Round((decimal)drReturn["TaxableAmt"], 4, MidpointRounding.AwayFromZero);
-                            drow[0]["TaxAmt"] = SwilConvert.ToDecimal(drow[0]["TaxAmt"]) + iVal * Math.Round((decimal)drReturn["TaxAmt"], 4, MidpointRounding.AwayFromZero);
-                            drow[0]["ICAmt"] = SwilConvert.ToDecimal(drow[0]["ICAmt"]) + iVal * Math.Round((decimal)drReturn["ICAmt"], 4, MidpointRounding.AwayFromZero);
-                            drow[0]["SCAmt"] = SwilConvert.ToDecimal(drow[0]["SCAmt"]) + iVal * Math.Round((decimal)drReturn["SCAmt"], 4, MidpointRounding.AwayFromZero);
-                            drow[0]["AdSCAmt"] = SwilConvert.ToDecimal(drow[0]["AdSCAmt"]) + iVal * Math.Round((decimal)drReturn["AdSCAmt"], 4, MidpointRounding.AwayFromZero);
+                            drow[0]["InvoiceAmt"] = BrironexConvert.ToDecimal(drow[0]["InvoiceAmt"]) + iVal * Math.Round((decimal)drReturn["TotalAftDisc"], 4, MidpointRounding.AwayFromZero);
+                            drow[0]["TaxableAmt"] = BrironexConvert.ToDecimal(drow[0]["TaxableAmt"]) + iVal * Math.Round((decimal)drReturn["TaxableAmt"], 4, MidpointRounding.AwayFromZero);
+                            drow[0]["TaxAmt"] = BrironexConvert.ToDecimal(drow[0]["TaxAmt"]) + iVal * Math.Round((decimal)drReturn["TaxAmt"], 4, MidpointRounding.AwayFromZero);
+                            drow[0]["ICAmt"] = BrironexConvert.ToDecimal(drow[0]["ICAmt"]) + iVal * Math.Round((decimal)drReturn["ICAmt"], 4, MidpointRounding.AwayFromZero);
+                            drow[0]["SCAmt"] = BrironexConvert.ToDecimal(drow[0]["SCAmt"]) + iVal * Math.Round((decimal)drReturn["SCAmt"], 4, MidpointRounding.AwayFromZero);
+                            drow[0]["AdSCAmt"] = BrironexConvert.ToDecimal(drow[0]["AdSCAmt"]) + iVal * Math.Round((decimal)drReturn["AdSCAmt"], 4, MidpointRounding.AwayFromZero);
         }
     }
 }

@@ -8,7 +8,7 @@ using JoiMoneyDLL;
 using Microsoft.Data.SqlClient;
 using libxl;
 using System.Threading;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 
 using BL.Main;
 
@@ -36,7 +36,7 @@ namespace BL.Main
             //Validation For Checking EntryDate Lock
             string errMessage = "";
             int succFlag = 1;
-            long InPartyid = SwilConvert.ToInt64(dsInvoice.Transaction[0].FKPartyID);
+            long InPartyid = BrironexConvert.ToInt64(dsInvoice.Transaction[0].FKPartyID);
             #region Error Defination
             dsMessages = new dsMessage();
             #endregion
@@ -70,8 +70,8 @@ namespace BL.Main
                 // A customer is created only when there is no party id, both the name and the
                 // alias are filled in, and AutoAddCustomer is set. If any of these is missing, the
                 // later walk-in or mandatory-party checks handle the document.
-                if (((dsInvoice.Transaction[0].FKPartyID == 0) && (SwilConvert.ToString(dsInvoice.Transaction[0]["Party"]) != "")
-                    && (SwilConvert.ToString(dsInvoice.Transaction[0]["PartyAlias"]) != "")) && ((bool)dsInvoice.Transaction[0]["AutoAddCustomer"] == true))
+                if (((dsInvoice.Transaction[0].FKPartyID == 0) && (BrironexConvert.ToString(dsInvoice.Transaction[0]["Party"]) != "")
+                    && (BrironexConvert.ToString(dsInvoice.Transaction[0]["PartyAlias"]) != "")) && ((bool)dsInvoice.Transaction[0]["AutoAddCustomer"] == true))
                 {
                     string strMessage = "";
                     BL.CommonUI.blCustomer obj = new BL.CommonUI.blCustomer(ConnectionString, objSystemDef, objReturnTypes);
@@ -123,8 +123,8 @@ namespace BL.Main
                             // The invoice posting account is taken from the saved customer. This
                             // keeps it equal to the party account that the mismatch check further
                             // down compares against.
-                            dsInvoice.Transaction[0].FKPostAccID = SwilConvert.ToInt64(dsAcc.Tables[0].Rows[0]["FKPostingID"]);
-                            dsInvoice.Transaction[0].PostingAccount = SwilConvert.ToString(dsAcc.Tables[0].Rows[0]["Account"]);
+                            dsInvoice.Transaction[0].FKPostAccID = BrironexConvert.ToInt64(dsAcc.Tables[0].Rows[0]["FKPostingID"]);
+                            dsInvoice.Transaction[0].PostingAccount = BrironexConvert.ToString(dsAcc.Tables[0].Rows[0]["Account"]);
                         }
                     }
                     #endregion
@@ -166,10 +166,10 @@ namespace BL.Main
                 }
                 // This only runs when both ids are positive. The posting account on the document
                 // must equal the account stored for the party.
-                if (ValidateParty && SwilConvert.ToInt64(dsInvoice.Transaction[0]["FKPartyID"]) > 0
-                    && SwilConvert.ToInt64(dsInvoice.Transaction[0]["FKPostAccID"]) > 0)
+                if (ValidateParty && BrironexConvert.ToInt64(dsInvoice.Transaction[0]["FKPartyID"]) > 0
+                    && BrironexConvert.ToInt64(dsInvoice.Transaction[0]["FKPostAccID"]) > 0)
                 {
-                    long transactionpartyaccoutid = SwilConvert.ToInt64(dsInvoice.Transaction[0]["FKPostAccID"]);
+                    long transactionpartyaccoutid = BrironexConvert.ToInt64(dsInvoice.Transaction[0]["FKPostAccID"]);
                     long PartyAccoutId = 0;
                     string custvendor = "";
                     // Any TranType other than 'P' or 'S' sends an empty type code to the
@@ -187,7 +187,7 @@ namespace BL.Main
                     DataSet ds = SystemClass.GlobalConnection.GetDataSet("uspGetCustVendAccID", parameterNames, parametervalues, ConnectionString);
                     if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
                     {
-                        PartyAccoutId = SwilConvert.ToInt64(ds.Tables[0].Rows[0]["FKPostingID"]);
+                        PartyAccoutId = BrironexConvert.ToInt64(ds.Tables[0].Rows[0]["FKPostingID"]);
                     }
                     // If the procedure returns no row, PartyAccoutId stays 0, and this always
                     // differs from the positive transaction account, so the document is refused.
@@ -201,7 +201,7 @@ namespace BL.Main
                 #endregion
 
                 //to check whether entrydate entered
-                if (SwilConvert.ToString(dsInvoice.Tables[dsInvoice.Transaction.TableName].Rows[0]["EntryDate"]) == "")
+                if (BrironexConvert.ToString(dsInvoice.Tables[dsInvoice.Transaction.TableName].Rows[0]["EntryDate"]) == "")
                 {
                     //date should be mandatory                                    
                     errMessage += "," + SystemClass.GlobalError.GetMessage("EntryDt");
@@ -228,7 +228,7 @@ namespace BL.Main
                     }
                 }
                 //to check whether refdate entered
-                if (SwilConvert.ToString(dsInvoice.Tables[dsInvoice.Transaction.TableName].Rows[0]["GRDate"]) == "")
+                if (BrironexConvert.ToString(dsInvoice.Tables[dsInvoice.Transaction.TableName].Rows[0]["GRDate"]) == "")
                 {
                     //date should be mandatory                                    
                     errMessage += "," + SystemClass.GlobalError.GetMessage("RefDt");
@@ -255,7 +255,7 @@ namespace BL.Main
                     errMessage += ", " + SystemClass.GlobalError.GetMessage("DiffRef");
                     succFlag = 0;
                 }
-                if (IsMandatoryCheckedBy && SwilConvert.ToInt64(dsInvoice.Transaction[0]["FKSalesPerID"]) == 0)
+                if (IsMandatoryCheckedBy && BrironexConvert.ToInt64(dsInvoice.Transaction[0]["FKSalesPerID"]) == 0)
                 {
                     errMessage += ", " + SystemClass.GlobalError.GetMessage("ChkBy");
                     succFlag = 0;
@@ -311,12 +311,12 @@ namespace BL.Main
                                         // Rows are scanned in order, so the last non-empty row
                                         // with the matching name is used. Values are parsed with
                                         // the shared culture objGl.
-                                        if (ds.Tables[0].Rows[i]["ParameterName"].ToString() == Lockdate_Parameter && SwilConvert.ToString(ds.Tables[0].Rows[i]["ParameterValue"]) != "") LockDate = Convert.ToDateTime(ds.Tables[0].Rows[i]["ParameterValue"], SystemClass.General.objGl);
+                                        if (ds.Tables[0].Rows[i]["ParameterName"].ToString() == Lockdate_Parameter && BrironexConvert.ToString(ds.Tables[0].Rows[i]["ParameterValue"]) != "") LockDate = Convert.ToDateTime(ds.Tables[0].Rows[i]["ParameterValue"], SystemClass.General.objGl);
                                     }
 
                                     // An entry dated on the lock date itself is refused (the test
                                     // is >=), unlike the LockDate check above, which also uses <=.
-                                    if (LockDate != null && Convert.ToDateTime(LockDate, SystemClass.General.objGl).Date >= SwilConvert.ToDateTime(dsInvoice.Transaction[0]["EntryDate"]).Date)
+                                    if (LockDate != null && Convert.ToDateTime(LockDate, SystemClass.General.objGl).Date >= BrironexConvert.ToDateTime(dsInvoice.Transaction[0]["EntryDate"]).Date)
                                     {
                                         errMessage += ", Wrong Entry Date, GST Lock Date Is " + SystemClass.General.SetDate(Convert.ToDateTime(LockDate, SystemClass.General.objGl));
                                         succFlag = 0;
@@ -328,14 +328,14 @@ namespace BL.Main
                     }
                     // The stock lock is skipped for these aliases and for DocType 'R'. It reads
                     // only the first parameter row.
-                    if (TranAlias != "LTRI" && TranAlias != "PORD" && TranAlias != "SDRN" && TranAlias != "PCRN" && SwilConvert.ToChar(dsInvoice.Transaction[0]["DocType"]) != 'R' && (TranType == 'S' || TranType == 'P' || TranType == 'I'))
+                    if (TranAlias != "LTRI" && TranAlias != "PORD" && TranAlias != "SDRN" && TranAlias != "PCRN" && BrironexConvert.ToChar(dsInvoice.Transaction[0]["DocType"]) != 'R' && (TranType == 'S' || TranType == 'P' || TranType == 'I'))
                     {
                         object LockDate = null;
                         DataSet ds = this.objblGeneral.GetRptParameter("StkLockDate", 0);
-                        if (ds.Tables[0].Rows.Count > 0 && SwilConvert.ToString(ds.Tables[0].Rows[0]["ParameterValue"]) != "")
+                        if (ds.Tables[0].Rows.Count > 0 && BrironexConvert.ToString(ds.Tables[0].Rows[0]["ParameterValue"]) != "")
                         {
                             LockDate = Convert.ToDateTime(ds.Tables[0].Rows[0]["ParameterValue"], SystemClass.General.objGl);
-                            if (LockDate != null && Convert.ToDateTime(LockDate, SystemClass.General.objGl).Date >= SwilConvert.ToDateTime(dsInvoice.Transaction[0]["EntryDate"]).Date)
+                            if (LockDate != null && Convert.ToDateTime(LockDate, SystemClass.General.objGl).Date >= BrironexConvert.ToDateTime(dsInvoice.Transaction[0]["EntryDate"]).Date)
                             {
                                 errMessage += ", Wrong Entry Date, Stock Lock Date Is " + SystemClass.General.SetDate(Convert.ToDateTime(LockDate, SystemClass.General.objGl));
                                 succFlag = 0;
@@ -384,7 +384,7 @@ namespace BL.Main
                     // saving again does not append a copy.
                     foreach (drDetail dr in this.dsInvoice.Tables[this.dsInvoice.Detail.TableName].Rows)
                     {
-                        if (SwilConvert.ToString(dr["DiscDtl"]) != "")
+                        if (BrironexConvert.ToString(dr["DiscDtl"]) != "")
                         {
                             string Discdetails = dr["Remarks"].ToString();
                             if (Discdetails.Contains("~DISC"))
@@ -394,9 +394,9 @@ namespace BL.Main
                                 // characters are removed from index 3, which leaves "abc".
                                 dr["Remarks"] = ((string)dr["Remarks"]).Remove(Discdetails.IndexOf("DISC"), Discdetails.IndexOf("~DISC") + 5 - Discdetails.IndexOf("DISC"));
                             }
-                            dr["Remarks"] = dr["Remarks"] + "DISC" + SwilConvert.ToString(dr["DiscDtl"]) + "~DISC";
+                            dr["Remarks"] = dr["Remarks"] + "DISC" + BrironexConvert.ToString(dr["DiscDtl"]) + "~DISC";
                         }
-                        if (SwilConvert.ToString(dr["PromoDtl"]) != "")
+                        if (BrironexConvert.ToString(dr["PromoDtl"]) != "")
                         {
                             
                             string Promodetails = dr["Remarks"].ToString();
@@ -404,7 +404,7 @@ namespace BL.Main
                             {
                                 dr["Remarks"] = ((string)dr["Remarks"]).Remove(Promodetails.IndexOf("PROM"), Promodetails.IndexOf("~PROM") + 5 - Promodetails.IndexOf("PROM"));
                             }
-                            dr["Remarks"] = dr["Remarks"] + "PROM" + SwilConvert.ToString(dr["PromoDtl"]) + "~PROM";
+                            dr["Remarks"] = dr["Remarks"] + "PROM" + BrironexConvert.ToString(dr["PromoDtl"]) + "~PROM";
                         }
                         if (dr["InvNoToPrint"].ToString() != "")
                         {                           
@@ -417,22 +417,22 @@ namespace BL.Main
                             }
                             // The invoice number and the date are joined by the "Ê" separator
                             // inside the block.
-                            dr["Remarks"] = dr["Remarks"] + "INVTOPRINT" + SwilConvert.ToString(dr["InvNoToPrint"]) + "Ê"+ SwilConvert.ToDateTimeString(dr["InvDateToPrint"]) + "~INVTOPRINT";
+                            dr["Remarks"] = dr["Remarks"] + "INVTOPRINT" + BrironexConvert.ToString(dr["InvNoToPrint"]) + "Ê"+ BrironexConvert.ToDateTimeString(dr["InvDateToPrint"]) + "~INVTOPRINT";
                         }
                     }
                     // Return lines get the same DISC and PROM blocks but no INVTOPRINT block.
                     foreach (drDetail dr in this.dsInvoice.Tables[this.dsInvoice.Return.TableName].Rows)
                     {
-                        if (SwilConvert.ToString(dr["DiscDtl"]) != "")
+                        if (BrironexConvert.ToString(dr["DiscDtl"]) != "")
                         {
                             string Discdetails = dr["Remarks"].ToString();
                             if (Discdetails.Contains("~DISC"))
                             {
                                 dr["Remarks"] = ((string)dr["Remarks"]).Remove(Discdetails.IndexOf("DISC"), Discdetails.IndexOf("~DISC") + 5 - Discdetails.IndexOf("DISC"));
                             }
-                            dr["Remarks"] = dr["Remarks"] + "DISC" + SwilConvert.ToString(dr["DiscDtl"]) + "~DISC";
+                            dr["Remarks"] = dr["Remarks"] + "DISC" + BrironexConvert.ToString(dr["DiscDtl"]) + "~DISC";
                         }
-                        if (SwilConvert.ToString(dr["PromoDtl"]) != "")
+                        if (BrironexConvert.ToString(dr["PromoDtl"]) != "")
                         {
                             
                             string Promodetails = dr["Remarks"].ToString();
@@ -440,7 +440,7 @@ namespace BL.Main
                             {
                                 dr["Remarks"] = ((string)dr["Remarks"]).Remove(Promodetails.IndexOf("PROM"), Promodetails.IndexOf("~PROM") + 5 - Promodetails.IndexOf("PROM"));
                             }
-                            dr["Remarks"] = dr["Remarks"] + "PROM" + SwilConvert.ToString(dr["PromoDtl"]) + "~Prom";
+                            dr["Remarks"] = dr["Remarks"] + "PROM" + BrironexConvert.ToString(dr["PromoDtl"]) + "~Prom";
                         }
                     }
                     #endregion
@@ -499,7 +499,7 @@ namespace BL.Main
         /// </summary>
         public void blValidateSP(ref string errMessage, ref int Flag)
         {
-            if (SwilConvert.ToString(this.dsInvoice.ExtendedProperties["ValidateSPName"]) != "")
+            if (BrironexConvert.ToString(this.dsInvoice.ExtendedProperties["ValidateSPName"]) != "")
             {
                 DataSet ds = blValidDataSP();
                 if (ds.Tables.Count > 0)
@@ -530,7 +530,7 @@ namespace BL.Main
                         {
                             foreach (DataRow dr in dt.Rows)
                             {
-                                long line = SwilConvert.ToInt64(dr["SrNo"]);
+                                long line = BrironexConvert.ToInt64(dr["SrNo"]);
                                 // Rows with SrNo 0 or less are ignored.
                                 if (line > 0)
                                 {
@@ -589,7 +589,7 @@ namespace BL.Main
                 {
                     drMessage drErrorMessage = dsMessages.Warnings.GetNewRow();
                     drErrorMessage.MessageCenter = "Free Qty";
-                    drErrorMessage.Message = SwilConvert.ToString(drow["NameToDisplay"]) + " contains only free quantity";
+                    drErrorMessage.Message = BrironexConvert.ToString(drow["NameToDisplay"]) + " contains only free quantity";
                     dsMessages.Warnings.AddRow(drErrorMessage);
                 }
             }
@@ -600,7 +600,7 @@ namespace BL.Main
             string[] parameterNames = { "AddData", "ModeForm" };
             // The whole dataset is sent as XML. ModeForm Add is sent as 'A' and every other mode
             // as 'E'.
-            object[] parametervalues = { this.dsInvoice.GetXml(), SwilConvert.ToInt32(this.dsInvoice.ExtendedProperties["ModeForm"]) == (int)modeForm.Add ? 'A' : (object)'E' };
+            object[] parametervalues = { this.dsInvoice.GetXml(), BrironexConvert.ToInt32(this.dsInvoice.ExtendedProperties["ModeForm"]) == (int)modeForm.Add ? 'A' : (object)'E' };
             return SystemClass.GlobalConnection.GetDataSetFromOtherDB(ds, this.dsInvoice.ExtendedProperties["ValidateSPName"].ToString(), this.dsInvoice.ExtendedProperties["Connection"].ToString(), parameterNames, parametervalues, this.ConnectionString);
         }
         public void blCheckEntryDate()
@@ -625,8 +625,8 @@ namespace BL.Main
 
                 if (dtRecord != null && dtRecord.Rows.Count > 0)
                 {
-                    Islocked = GeneralClass.SwilConvert.ToBoolean(dtRecord.Rows[0]["IsLocked"]);
-                    Elock = GeneralClass.SwilConvert.ToBoolean(dtRecord.Rows[0]["ELocked"]);
+                    Islocked = GeneralClass.BrironexConvert.ToBoolean(dtRecord.Rows[0]["IsLocked"]);
+                    Elock = GeneralClass.BrironexConvert.ToBoolean(dtRecord.Rows[0]["ELocked"]);
                 }
                 // IsLocked blocks only new documents (PKInvID = 0). ELocked blocks edits as well.
                 if ((Islocked && this.dsInvoice.Transaction[0].PKInvID == 0))

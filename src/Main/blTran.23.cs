@@ -7,8 +7,8 @@ using System.Drawing;
 using GeneralClass;
 using ExceptionClass;
 using SystemClass;
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 using DL.Tables;
 using BL.Tables;
 using BL.Sales;
@@ -36,8 +36,8 @@ namespace BL.Main
         {
             // Both rates are rounded to the amount rounding factor first, so the margins match the
             // rounded figures shown on the line.
-            decimal netSellingRateTemp = SwilConvert.Round(netSellingRate, objSystemDef.AmountRoundOfFactor);
-            decimal netPurRateTemp = SwilConvert.Round(netPurRate, objSystemDef.AmountRoundOfFactor);
+            decimal netSellingRateTemp = BrironexConvert.Round(netSellingRate, objSystemDef.AmountRoundOfFactor);
+            decimal netPurRateTemp = BrironexConvert.Round(netPurRate, objSystemDef.AmountRoundOfFactor);
 
             // The guard uses the unrounded selling rate. When it is zero or negative, none of the
             // three ref margins is assigned and each keeps the value the caller passed in.
@@ -63,7 +63,7 @@ namespace BL.Main
 
                 // The customer margin compares the selling rate with the sale rate on MRP. The
                 // selling rate is rounded here with away-from-zero midpoints, which may differ
-                // from the SwilConvert.Round used above.
+                // from the BrironexConvert.Round used above.
                 if (SaleRateOnMRP > 0)
                     customerMarginCalc = Math.Round((SaleRateOnMRP - Math.Round(netSellingRate, objSystemDef.AmountRoundOfFactor, MidpointRounding.AwayFromZero)) / SaleRateOnMRP * 100, 2, MidpointRounding.AwayFromZero);
                 else
@@ -87,7 +87,7 @@ namespace BL.Main
             decimal AdSCAmt1 = 0, AdSCAmt2 = 0, AdSCAmt3 = 0;
             bool ForPacking = false, IsMRPTaxApplied = false;
             string GroupName = "";
-            long FKTaxID = GeneralClass.SwilConvert.ToInt64(drInvoice["FKTaxID"]);
+            long FKTaxID = GeneralClass.BrironexConvert.ToInt64(drInvoice["FKTaxID"]);
 
             char RateUnit = (char)drInvoice["RateUnit"];
 
@@ -98,19 +98,19 @@ namespace BL.Main
             switch (BillingRate)
             {
                 case "S":
-                    SaleRate = GeneralClass.SwilConvert.ToDecimal(drInvoice["SaleRate"]);
+                    SaleRate = GeneralClass.BrironexConvert.ToDecimal(drInvoice["SaleRate"]);
                     break;
                 case "T":
-                    SaleRate = GeneralClass.SwilConvert.ToDecimal(drInvoice["TradeRate"]);
+                    SaleRate = GeneralClass.BrironexConvert.ToDecimal(drInvoice["TradeRate"]);
                     break;
                 case "D":
-                    SaleRate = GeneralClass.SwilConvert.ToDecimal(drInvoice["DistributionRate"]);
+                    SaleRate = GeneralClass.BrironexConvert.ToDecimal(drInvoice["DistributionRate"]);
                     break;
                 case "M":
-                    SaleRate = GeneralClass.SwilConvert.ToDecimal(drInvoice["MRP"]);
+                    SaleRate = GeneralClass.BrironexConvert.ToDecimal(drInvoice["MRP"]);
                     break;
                 default:
-                    SaleRate = GeneralClass.SwilConvert.ToDecimal(drInvoice["SaleRate"]);
+                    SaleRate = GeneralClass.BrironexConvert.ToDecimal(drInvoice["SaleRate"]);
                     break;
 
             }
@@ -285,8 +285,8 @@ namespace BL.Main
 
             }
 
-            decimal TotQty = SwilConvert.ToDecimal(drInvoice["TotQty"]);
-            decimal TotalQty = SwilConvert.ToDecimal(drInvoice["TotalQty"]);
+            decimal TotQty = BrironexConvert.ToDecimal(drInvoice["TotQty"]);
+            decimal TotalQty = BrironexConvert.ToDecimal(drInvoice["TotalQty"]);
 
             // A zero quantity is replaced by 1 so the per-unit divisions below cannot divide by
             // zero.
@@ -299,10 +299,10 @@ namespace BL.Main
                 TotalQty = 1;
             }
 
-            NetRate = GeneralClass.SwilConvert.ToDecimal(drInvoice["Rate"]);
+            NetRate = GeneralClass.BrironexConvert.ToDecimal(drInvoice["Rate"]);
             // The discount columns hold line totals, so they are spread over TotQty to get a
             // per-unit deduction.
-            NetRate -= (GeneralClass.SwilConvert.ToDecimal(drInvoice["SchemeDiscAmt"]) + GeneralClass.SwilConvert.ToDecimal(drInvoice["TradeDiscAmt"]) + GeneralClass.SwilConvert.ToDecimal(drInvoice["LotDisc"])) / TotQty;
+            NetRate -= (GeneralClass.BrironexConvert.ToDecimal(drInvoice["SchemeDiscAmt"]) + GeneralClass.BrironexConvert.ToDecimal(drInvoice["TradeDiscAmt"]) + GeneralClass.BrironexConvert.ToDecimal(drInvoice["LotDisc"])) / TotQty;
 
             // Rescales the per-unit rate from TotQty to TotalQty. For example, rate 100 with 30 of
             // discounts over TotQty 3 gives 90. With TotalQty 4, that becomes 90 * 3 / 4 = 67.5.
@@ -319,13 +319,13 @@ namespace BL.Main
 
                 // For tax-inclusive billing, the line's tax amount is taken out per unit, so
                 // NetRate compares with a cost that excludes tax.
-                NetRate -= (GeneralClass.SwilConvert.ToDecimal(drInvoice["TaxAmt"]) / TotalQty);
+                NetRate -= (GeneralClass.BrironexConvert.ToDecimal(drInvoice["TaxAmt"]) / TotalQty);
             }
 
-            string SchemeDiscType = GeneralClass.SwilConvert.ToString(drInvoice["SchemeDiscType"]);
+            string SchemeDiscType = GeneralClass.BrironexConvert.ToString(drInvoice["SchemeDiscType"]);
             decimal SchemeDiscAmt = 0, TradeDiscAmt = 0;
 
-            decimal SchemeDisc = GeneralClass.SwilConvert.ToDecimal(drInvoice["SchemeDisc"]);
+            decimal SchemeDisc = GeneralClass.BrironexConvert.ToDecimal(drInvoice["SchemeDisc"]);
 
             // Scheme discounts of type P (percent) and R (flat amount) apply before the trade
             // discount. Types A and T are applied after it, further down.
@@ -344,11 +344,11 @@ namespace BL.Main
                 }
             }
 
-            if (GeneralClass.SwilConvert.ToDecimal(drInvoice["TradeDisc"]) > decimal.Zero)
+            if (GeneralClass.BrironexConvert.ToDecimal(drInvoice["TradeDisc"]) > decimal.Zero)
             {
                 // The trade discount is a percentage of the sale rate left after a P/R scheme
                 // discount. For example, sale 100, scheme P 10 and trade 5 give 90 * 5% = 4.5.
-                TradeDiscAmt = (SaleRate - SchemeDiscAmt) * (GeneralClass.SwilConvert.ToDecimal(drInvoice["TradeDisc"]) / 100);
+                TradeDiscAmt = (SaleRate - SchemeDiscAmt) * (GeneralClass.BrironexConvert.ToDecimal(drInvoice["TradeDisc"]) / 100);
             }
 
             // Type A is a percentage of the rate after trade discount, and type T is a flat
@@ -371,22 +371,22 @@ namespace BL.Main
 
             // The lot discount is taken off as it is stored, without dividing by quantity, unlike
             // in NetRate above.
-            NetSaleRate = SaleRate - SchemeDiscAmt - TradeDiscAmt - GeneralClass.SwilConvert.ToDecimal(drInvoice["LotDisc"]);
+            NetSaleRate = SaleRate - SchemeDiscAmt - TradeDiscAmt - GeneralClass.BrironexConvert.ToDecimal(drInvoice["LotDisc"]);
 
             // When purchase rates include tax and the purchase tax is not VAT, the per-unit tax is
             // added back to both net rates so they sit on the same basis as the cost rate.
             if (objSystemDef.AddTaxInPurRate && !drPurTax.ForVAT)
             {
 
-                NetRate += (GeneralClass.SwilConvert.ToDecimal(drInvoice["TaxAmt"]) / TotalQty);
-                NetSaleRate += (GeneralClass.SwilConvert.ToDecimal(drInvoice["TaxAmt"]) / TotalQty);
+                NetRate += (GeneralClass.BrironexConvert.ToDecimal(drInvoice["TaxAmt"]) / TotalQty);
+                NetSaleRate += (GeneralClass.BrironexConvert.ToDecimal(drInvoice["TaxAmt"]) / TotalQty);
 
             }
 
             // MRPRate excludes the computed tax amount. This stays equal to the full MRP when the
             // line has no tax ID.
             MRPRate = (decimal)drInvoice["MRP"] - TaxAmtonMRP;
-            PurchaseRate = GeneralClass.SwilConvert.ToDecimal(drInvoice["PurchaseRate"]);
+            PurchaseRate = GeneralClass.BrironexConvert.ToDecimal(drInvoice["PurchaseRate"]);
             // SET MARGINS
 
             #region Vendor Margin
@@ -394,7 +394,7 @@ namespace BL.Main
             {
                 // Vendor margin uses the stored PurchaseRate against the tax-exclusive sale rate,
                 // rounded to the amount factor. The other margins are not rounded.
-                VendorMargin = GeneralClass.SwilConvert.Round(((SaleRate - GeneralClass.SwilConvert.ToDecimal(drInvoice["PurchaseRate"])) * 100 / SaleRate), objSystemDef.AmountRoundOfFactor);
+                VendorMargin = GeneralClass.BrironexConvert.Round(((SaleRate - GeneralClass.BrironexConvert.ToDecimal(drInvoice["PurchaseRate"])) * 100 / SaleRate), objSystemDef.AmountRoundOfFactor);
             }
             else
             {
@@ -420,7 +420,7 @@ namespace BL.Main
             {
                 // The billing and sale-rate margins both measure against the stored CostRate, on
                 // NetRate and NetSaleRate respectively.
-                BillingRateMargin = ((NetRate - GeneralClass.SwilConvert.ToDecimal(drInvoice["CostRate"])) * 100 / NetRate);
+                BillingRateMargin = ((NetRate - GeneralClass.BrironexConvert.ToDecimal(drInvoice["CostRate"])) * 100 / NetRate);
             }
             else
             {
@@ -431,7 +431,7 @@ namespace BL.Main
             #region Sale Rate Margin
             if (NetSaleRate > decimal.Zero)
             {
-                SaleRateMargin = ((NetSaleRate - GeneralClass.SwilConvert.ToDecimal(drInvoice["CostRate"])) * 100 / NetSaleRate);
+                SaleRateMargin = ((NetSaleRate - GeneralClass.BrironexConvert.ToDecimal(drInvoice["CostRate"])) * 100 / NetSaleRate);
             }
             else
             {
@@ -473,7 +473,7 @@ namespace BL.Main
         public bool blSetPurchaseChallan(DataSets.dsPurchase dsAlreadyPurchased, string TableName)
         {
             // The location ID is padded right to 12 characters before the series lookup.
-            DataSet dsSeries = objblGeneral.blGetSeriesList(TranAlias, GeneralClass.SwilConvert.ToString(dsAlreadyPurchased.Transaction[0].FKLocationID).PadRight(12), DBNull.Value);
+            DataSet dsSeries = objblGeneral.blGetSeriesList(TranAlias, GeneralClass.BrironexConvert.ToString(dsAlreadyPurchased.Transaction[0].FKLocationID).PadRight(12), DBNull.Value);
             dtDetail dt;
             dt = (dtDetail)dsAlreadyPurchased.Tables[TableName];
 
@@ -485,8 +485,8 @@ namespace BL.Main
                 // If a challan already exists for this date and location, its ID and entry number
                 // are reused. Otherwise both stay 0.
                 long FKInvID = blGetAlreadyPurchasedID(dsAlreadyPurchased.Transaction[0].EntryDate, dsAlreadyPurchased.Transaction[0].FKLocationID, ref EntryNo);
-                long FKSeriesID = GeneralClass.SwilConvert.ToInt64(dsSeries.Tables[0].Rows[0]["PKSeriesID"]);
-                string Series = GeneralClass.SwilConvert.ToString(dsSeries.Tables[0].Rows[0]["Series"]);
+                long FKSeriesID = GeneralClass.BrironexConvert.ToInt64(dsSeries.Tables[0].Rows[0]["PKSeriesID"]);
+                string Series = GeneralClass.BrironexConvert.ToString(dsSeries.Tables[0].Rows[0]["Series"]);
 
                 // Serial numbers continue from the highest one already on the challan, so appended
                 // lines do not collide with it.
@@ -563,8 +563,8 @@ namespace BL.Main
 
             if (dtTable.Rows.Count > 0)
             {
-                FKInvID = GeneralClass.SwilConvert.ToInt64(dtTable.Rows[0]["PKID"]);
-                EntryNo = GeneralClass.SwilConvert.ToInt64(dtTable.Rows[0]["EntryNo"]);
+                FKInvID = GeneralClass.BrironexConvert.ToInt64(dtTable.Rows[0]["PKID"]);
+                EntryNo = GeneralClass.BrironexConvert.ToInt64(dtTable.Rows[0]["EntryNo"]);
             }
 
             return FKInvID;
@@ -666,7 +666,7 @@ namespace BL.Main
             string[] propname = new string[] { "FKSeriesID", "MainID", "TableName", "IDColumnName", "TranAlias" };
             object[] propvalue = new object[] { FKSeriesID, ChallanID, "tblPurchaseInv_Dtl", "FKID", "PPSL" };
 
-            return GeneralClass.SwilConvert.ToInt64(SystemClass.GlobalConnection.ExecuteSPReturnId("uspMaxSrNoGet", propname, propvalue, SrNo, ConnectionString));
+            return GeneralClass.BrironexConvert.ToInt64(SystemClass.GlobalConnection.ExecuteSPReturnId("uspMaxSrNoGet", propname, propvalue, SrNo, ConnectionString));
         }
         public void blSetOrderBookByInvoice(DataSets.dsPurchase dsSales)
         {
@@ -697,7 +697,7 @@ namespace BL.Main
             dsInvoice.Detail.IDColumn.DefaultValue = OrderID;
             // Serial numbers continue from the highest one already stored under the placeholder
             // ID.
-            long SrNo = GeneralClass.SwilConvert.ToInt64(blGetOrderBookMaxSrNo(0, OrderID)) + 1;
+            long SrNo = GeneralClass.BrironexConvert.ToInt64(blGetOrderBookMaxSrNo(0, OrderID)) + 1;
 
             BL.Purchase.blPurchaseOrderBook objPurchaseOrderBook = new BL.Purchase.blPurchaseOrderBook(ConnectionString, objSystemDef, objReturnTypes);
 
@@ -707,7 +707,7 @@ namespace BL.Main
             // row to exist.
             DataSet dsSeries = objblGeneral.blGetSeriesList("POBK", "", null, dsSales.Transaction[0].FKPartyID);
 
-            objPurchaseOrderBook.blGetData(GeneralClass.SwilConvert.ToInt64(dsSeries.Tables[0].Rows[0]["PKSeriesID"]), OrderID, SystemClass.General.FormMode.Open, false);
+            objPurchaseOrderBook.blGetData(GeneralClass.BrironexConvert.ToInt64(dsSeries.Tables[0].Rows[0]["PKSeriesID"]), OrderID, SystemClass.General.FormMode.Open, false);
 
             // A header is created only when loading returned none. An existing header keeps its
             // own values.
@@ -718,7 +718,7 @@ namespace BL.Main
                 dsInvoice.Transaction.AddRow(drHeader);
 
                 dsInvoice.Transaction[0].PKInvID = OrderID;
-                dsInvoice.Transaction[0].FKSeriesID = GeneralClass.SwilConvert.ToInt64(dsSeries.Tables[0].Rows[0]["PKSeriesID"]);
+                dsInvoice.Transaction[0].FKSeriesID = GeneralClass.BrironexConvert.ToInt64(dsSeries.Tables[0].Rows[0]["PKSeriesID"]);
                 dsInvoice.Transaction[0].EntryDate = dsSales.Transaction[0].EntryDate;
 
             }

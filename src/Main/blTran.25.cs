@@ -5,8 +5,8 @@ using System;
 using System.Data;
 using System.Linq;
 using RestSharp;
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 using ERPViewModel;
 using ErrorClass;
 
@@ -39,19 +39,19 @@ namespace BL.Main
                     break;
                 case "InvoiceNo":
                     // The message is appended here, unlike the product case, which replaces it.
-                    sErrMsg += blSetInvoiceDetails(false, SwilConvert.ToString(ColumnValue), drInvoice, IsReturn, updatingInvoice: true, applyScheme: ApplyScheme);
+                    sErrMsg += blSetInvoiceDetails(false, BrironexConvert.ToString(ColumnValue), drInvoice, IsReturn, updatingInvoice: true, applyScheme: ApplyScheme);
                     break;
                 case "OrderNo":
                     if (ColumnValue.ToString() != "")
                     {
                         // Only dr[0] is used. An order number with no matching row in InvList
                         // throws an index exception instead of leaving the line unchanged.
-                        drDetail[] dr = dsOrderList.InvList.GetSelectedRows("ValID = '" + SwilConvert.ToString(ColumnValue) + "'");
+                        drDetail[] dr = dsOrderList.InvList.GetSelectedRows("ValID = '" + BrironexConvert.ToString(ColumnValue) + "'");
                         blSetData(dr[0], "FKOrderID", "FKOrderSrID", "OrderSrNo", drInvoice, 0, "", false);
                     }
                     break;
                 case "ReturnNo":
-                    blSetReturnDetails(false, SwilConvert.ToString(ColumnValue), drInvoice);
+                    blSetReturnDetails(false, BrironexConvert.ToString(ColumnValue), drInvoice);
                     break;
                 case "MRPToPrint":
                     // The sale rate is recalculated from the held pMRP and pSaleRate only while
@@ -59,7 +59,7 @@ namespace BL.Main
                     // used for one edit only.
                     if (TranAlias == "SINV" && objSystemDef.EditMRP && objSystemDef.ReCalcSalRate && pMRP > 0.0m)
                     {
-                        drInvoice["Rate"] = GetCaculatedSaleRate(pMRP, pSaleRate, SwilConvert.ToDecimal(ColumnValue));
+                        drInvoice["Rate"] = GetCaculatedSaleRate(pMRP, pSaleRate, BrironexConvert.ToDecimal(ColumnValue));
                         pMRP = pSaleRate = 0;
                     }
                     break;
@@ -82,7 +82,7 @@ namespace BL.Main
                             // when the last excise should be picked, the excise type is one of the
                             // listed codes and no batches are loaded yet. Without the reload, the
                             // lookup below would search an empty or stale Batch table.
-                            if ((SwilConvert.ToBoolean(drInvoice["IsExpiryApplied"]) || SwilConvert.ToBoolean(drInvoice["IsMfgDateApplied"])) || (objSystemDef.PickLastExcise && (TranAlias == "PINV" || TranAlias == "PPSL" || TranAlias == "PGRN") && (ExciseType == 'I' || ExciseType == 'R' || ExciseType == 'A' || ExciseType == 'P' || ExciseType == '%' || ExciseType == 'M' || ExciseType == 'B') && dsProduct.Batch.Count == 0))
+                            if ((BrironexConvert.ToBoolean(drInvoice["IsExpiryApplied"]) || BrironexConvert.ToBoolean(drInvoice["IsMfgDateApplied"])) || (objSystemDef.PickLastExcise && (TranAlias == "PINV" || TranAlias == "PPSL" || TranAlias == "PGRN") && (ExciseType == 'I' || ExciseType == 'R' || ExciseType == 'A' || ExciseType == 'P' || ExciseType == '%' || ExciseType == 'M' || ExciseType == 'B') && dsProduct.Batch.Count == 0))
                             {
                                 blGetProductDetails("", drInvoice, IsReturn, updatingInvoice: true);
                             }
@@ -144,12 +144,12 @@ namespace BL.Main
                                         // The old MRP and the old rate are scaled to the new MRP.
                                         // GetCaculatedSaleRate takes the new MRP as its third
                                         // argument.
-                                        drInvoice["Rate"] = GetCaculatedSaleRate(OldMRPValue, pRate, SwilConvert.ToDecimal(ColumnValue));
+                                        drInvoice["Rate"] = GetCaculatedSaleRate(OldMRPValue, pRate, BrironexConvert.ToDecimal(ColumnValue));
                                     }
                                 }
                                 else if (CalculateRateOnMRP)
                                 {
-                                    drInvoice["Rate"] = GetCaculatedSaleRate(OldMRPValue, pRate, SwilConvert.ToDecimal(ColumnValue));
+                                    drInvoice["Rate"] = GetCaculatedSaleRate(OldMRPValue, pRate, BrironexConvert.ToDecimal(ColumnValue));
                                 }
                             }
                             if (ColumnName == "MRP")
@@ -172,11 +172,11 @@ namespace BL.Main
                         else if ((char)drInvoice["StockFlag"] == 'N')
                         {
                             // only to set Name when variant not selected
-                            if (ColumnName == "Batch" && SwilConvert.ToString(drInvoice["BatchToPrint"]) == "")
+                            if (ColumnName == "Batch" && BrironexConvert.ToString(drInvoice["BatchToPrint"]) == "")
                             {
                                 drInvoice["BatchToPrint"] = drInvoice["Batch"];
                             }
-                            else if (ColumnName == "Color" && SwilConvert.ToString(drInvoice["ColorToPrint"]) == "")
+                            else if (ColumnName == "Color" && BrironexConvert.ToString(drInvoice["ColorToPrint"]) == "")
                             {
                                 drInvoice["ColorToPrint"] = drInvoice["Color"];
                             }
@@ -287,7 +287,7 @@ namespace BL.Main
                             // tag. For example, "TD   10.00" reads back 10.00. A manual change
                             // adds the marker TDM. The string must have at least nine characters
                             // after the tag, or Substring throws.
-                            decimal tradediscBeforeManual = SwilConvert.ToDecimal(((string)drInvoice["DiscDtl"]).Substring(((string)drInvoice["DiscDtl"]).IndexOf("TD") + 2, 9));
+                            decimal tradediscBeforeManual = BrironexConvert.ToDecimal(((string)drInvoice["DiscDtl"]).Substring(((string)drInvoice["DiscDtl"]).IndexOf("TD") + 2, 9));
                             if ((decimal)drInvoice["TradeDisc"] != tradediscBeforeManual)
                             {
                                 drInvoice["DiscDtl"] = (string)drInvoice["DiscDtl"] + "TDM";
@@ -295,15 +295,15 @@ namespace BL.Main
                         }
                         // EditedDisc gains a ~TD~ marker on every edit, even when the value did
                         // not change, so the marker can repeat.
-                        drInvoice["EditedDisc"] = SwilConvert.ToString(drInvoice["EditedDisc"]) + "~TD~";
+                        drInvoice["EditedDisc"] = BrironexConvert.ToString(drInvoice["EditedDisc"]) + "~TD~";
                         if ((string)drInvoice["PromoDtl"] != "" && ((string)drInvoice["PromoDtl"]).Contains("~PRTD"))
                         {
-                            decimal tradediscBeforeManual = SwilConvert.ToDecimal(((string)drInvoice["PromoDtl"]).Substring(((string)drInvoice["PromoDtl"]).IndexOf("PRTD") + 4, 9));
+                            decimal tradediscBeforeManual = BrironexConvert.ToDecimal(((string)drInvoice["PromoDtl"]).Substring(((string)drInvoice["PromoDtl"]).IndexOf("PRTD") + 4, 9));
                             // The PromoDtl marker is added only when a promotion value above zero
                             // was stored and the new value differs from it.
                             if (tradediscBeforeManual > 0 && tradediscBeforeManual != (decimal)drInvoice["TradeDisc"])
                             {
-                                drInvoice["PromoDtl"] = SwilConvert.ToString(drInvoice["PromoDtl"]) + "PRTDM";
+                                drInvoice["PromoDtl"] = BrironexConvert.ToString(drInvoice["PromoDtl"]) + "PRTDM";
                             }
                         }
                         break;
@@ -315,7 +315,7 @@ namespace BL.Main
                         {
                             if ((string)drInvoice["DiscDtl"] != "" && ((string)drInvoice["DiscDtl"]).Contains("SDR"))
                             {
-                                decimal tradediscBeforeManual = SwilConvert.ToDecimal(((string)drInvoice["DiscDtl"]).Substring(((string)drInvoice["DiscDtl"]).IndexOf("SDR") + 3, 9));
+                                decimal tradediscBeforeManual = BrironexConvert.ToDecimal(((string)drInvoice["DiscDtl"]).Substring(((string)drInvoice["DiscDtl"]).IndexOf("SDR") + 3, 9));
                                 if ((decimal)drInvoice["SchemeDisc"] != tradediscBeforeManual)
                                 {
                                     drInvoice["DiscDtl"] = (string)drInvoice["DiscDtl"] + "SRDM";
@@ -323,10 +323,10 @@ namespace BL.Main
                             }
                             if ((string)drInvoice["PromoDtl"] != "" && ((string)drInvoice["PromoDtl"]).Contains("~PRSR"))
                             {
-                                decimal tradediscBeforeManual = SwilConvert.ToDecimal(((string)drInvoice["PromoDtl"]).Substring(((string)drInvoice["PromoDtl"]).IndexOf("PRSR") + 4, 9));
+                                decimal tradediscBeforeManual = BrironexConvert.ToDecimal(((string)drInvoice["PromoDtl"]).Substring(((string)drInvoice["PromoDtl"]).IndexOf("PRSR") + 4, 9));
                                 if (tradediscBeforeManual > 0 && tradediscBeforeManual != (decimal)drInvoice["SchemeDisc"])
                                 {
-                                    drInvoice["PromoDtl"] = SwilConvert.ToString(drInvoice["PromoDtl"]) + "PRSRM";
+                                    drInvoice["PromoDtl"] = BrironexConvert.ToString(drInvoice["PromoDtl"]) + "PRSRM";
                                 }
                             }
                         }
@@ -334,7 +334,7 @@ namespace BL.Main
                         {
                             if ((string)drInvoice["DiscDtl"] != "" && ((string)drInvoice["DiscDtl"]).Contains("SD"))
                             {
-                                decimal tradediscBeforeManual = SwilConvert.ToDecimal(((string)drInvoice["DiscDtl"]).Substring(((string)drInvoice["DiscDtl"]).IndexOf("SD") + 2, 9));
+                                decimal tradediscBeforeManual = BrironexConvert.ToDecimal(((string)drInvoice["DiscDtl"]).Substring(((string)drInvoice["DiscDtl"]).IndexOf("SD") + 2, 9));
                                 if ((decimal)drInvoice["SchemeDisc"] != tradediscBeforeManual)
                                 {
                                     drInvoice["DiscDtl"] = (string)drInvoice["DiscDtl"] + "SDM";
@@ -342,34 +342,34 @@ namespace BL.Main
                             }
                             if ((string)drInvoice["PromoDtl"] != "" && ((string)drInvoice["PromoDtl"]).Contains("~PRSP"))
                             {
-                                decimal tradediscBeforeManual = SwilConvert.ToDecimal(((string)drInvoice["PromoDtl"]).Substring(((string)drInvoice["PromoDtl"]).IndexOf("PRSP") + 4, 9));
+                                decimal tradediscBeforeManual = BrironexConvert.ToDecimal(((string)drInvoice["PromoDtl"]).Substring(((string)drInvoice["PromoDtl"]).IndexOf("PRSP") + 4, 9));
                                 if (tradediscBeforeManual > 0 && tradediscBeforeManual != (decimal)drInvoice["SchemeDisc"])
                                 {
-                                    drInvoice["PromoDtl"] = SwilConvert.ToString(drInvoice["PromoDtl"]) + "PRSPM";
+                                    drInvoice["PromoDtl"] = BrironexConvert.ToString(drInvoice["PromoDtl"]) + "PRSPM";
                                 }
                             }
                         }
-                        drInvoice["EditedDisc"] = SwilConvert.ToString(drInvoice["EditedDisc"]) + "~SD~";
+                        drInvoice["EditedDisc"] = BrironexConvert.ToString(drInvoice["EditedDisc"]) + "~SD~";
                         break;
                     case "LotDisc":
                         if ((string)drInvoice["DiscDtl"] != "" && ((string)drInvoice["DiscDtl"]).Contains("LD"))
                         {
-                            decimal tradediscBeforeManual = SwilConvert.ToDecimal(((string)drInvoice["DiscDtl"]).Substring(((string)drInvoice["DiscDtl"]).IndexOf("LD") + 2, 9));
+                            decimal tradediscBeforeManual = BrironexConvert.ToDecimal(((string)drInvoice["DiscDtl"]).Substring(((string)drInvoice["DiscDtl"]).IndexOf("LD") + 2, 9));
                             if ((decimal)drInvoice["LotDisc"] != tradediscBeforeManual)
                             {
                                 drInvoice["DiscDtl"] = (string)drInvoice["DiscDtl"] + "LDM";
                             }
                         }
-                        drInvoice["EditedDisc"] = SwilConvert.ToString(drInvoice["EditedDisc"]) + "~LD~";
+                        drInvoice["EditedDisc"] = BrironexConvert.ToString(drInvoice["EditedDisc"]) + "~LD~";
                         break;
                     case "SchemeDiscType":
                         // The type is kept in pSchemeDiscType so that later scheme calculations
                         // can use it.
-                        pSchemeDiscType = SwilConvert.ToChar(ColumnValue);
-                        drInvoice["EditedDisc"] = SwilConvert.ToString(drInvoice["EditedDisc"]) + "~SD~";
+                        pSchemeDiscType = BrironexConvert.ToChar(ColumnValue);
+                        drInvoice["EditedDisc"] = BrironexConvert.ToString(drInvoice["EditedDisc"]) + "~SD~";
                         break;
                     case "ExciseRate":
-                        pExciseRate = SwilConvert.ToDecimal(ColumnValue);
+                        pExciseRate = BrironexConvert.ToDecimal(ColumnValue);
                         break;
                     case "ActualStock":
                         SetActualStock(drInvoice);
@@ -412,19 +412,19 @@ namespace BL.Main
                         }
                         break;
                     case "Scheme":
-                        if (SwilConvert.ToString(ColumnValue).Contains("+"))
+                        if (BrironexConvert.ToString(ColumnValue).Contains("+"))
                         {
                             // A scheme written "a+b" is split into the charged quantity a and the
                             // free quantity b. For example, "10+2" gives Charged 10, Free 2 and
                             // FreeQty 0. A plain number is used as FreeQty instead. The two forms
                             // never stay filled together.
-                            drInvoice["Charged"] = SwilConvert.ToDecimal(SwilConvert.ToString(ColumnValue).Substring(0, SwilConvert.ToString(ColumnValue).IndexOf("+")));
-                            drInvoice["Free"] = SwilConvert.ToDecimal(SwilConvert.ToString(ColumnValue).Substring(SwilConvert.ToString(ColumnValue).IndexOf("+") + 1));
+                            drInvoice["Charged"] = BrironexConvert.ToDecimal(BrironexConvert.ToString(ColumnValue).Substring(0, BrironexConvert.ToString(ColumnValue).IndexOf("+")));
+                            drInvoice["Free"] = BrironexConvert.ToDecimal(BrironexConvert.ToString(ColumnValue).Substring(BrironexConvert.ToString(ColumnValue).IndexOf("+") + 1));
                             drInvoice["FreeQty"] = 0;
                         }
                         else
                         {
-                            drInvoice["FreeQty"] = SwilConvert.ToDecimal(ColumnValue);
+                            drInvoice["FreeQty"] = BrironexConvert.ToDecimal(ColumnValue);
                             drInvoice["Charged"] = 0;
                             drInvoice["Free"] = 0;
                         }
@@ -439,17 +439,17 @@ namespace BL.Main
                     case "FreeQty":
                         // The scheme is switched to a flat free quantity only when FreeQty is
                         // positive. A zero leaves Scheme, Charged and Free unchanged.
-                        if (SwilConvert.ToDecimal(drInvoice["FreeQty"]) > 0)
+                        if (BrironexConvert.ToDecimal(drInvoice["FreeQty"]) > 0)
                         {
                             drInvoice["Scheme"] = drInvoice["FreeQty"].ToString();
                             drInvoice["Charged"] = 0;
                             drInvoice["Free"] = 0;
                             if ((string)drInvoice["PromoDtl"] != "" && ((string)drInvoice["PromoDtl"]).Contains("PRFQ"))
                             {
-                                decimal schemediscBeforeManual = SwilConvert.ToDecimal(((string)drInvoice["PromoDtl"]).Substring(((string)drInvoice["PromoDtl"]).IndexOf("PRFQ") + 4, 9));
+                                decimal schemediscBeforeManual = BrironexConvert.ToDecimal(((string)drInvoice["PromoDtl"]).Substring(((string)drInvoice["PromoDtl"]).IndexOf("PRFQ") + 4, 9));
                                 if (schemediscBeforeManual > 0 && schemediscBeforeManual != (decimal)drInvoice["FreeQty"])
                                 {
-                                    drInvoice["PromoDtl"] = SwilConvert.ToString(drInvoice["PromoDtl"]) + "PRFQM";
+                                    drInvoice["PromoDtl"] = BrironexConvert.ToString(drInvoice["PromoDtl"]) + "PRFQM";
                                 }
                             }
                         }
@@ -471,11 +471,11 @@ namespace BL.Main
                         // The minimum apply quantity is read from the database only when it is
                         // still zero and half schemes are not allowed. A database result of zero
                         // leaves it unchanged.
-                        if (SwilConvert.ToDecimal(drInvoice["MinApplyQty"]) == 0 && !objSystemDef.CreateHalfScheme)
+                        if (BrironexConvert.ToDecimal(drInvoice["MinApplyQty"]) == 0 && !objSystemDef.CreateHalfScheme)
                         {
                             string[] colNames = { "FKProdID" };
                             object[] colValues = { drInvoice["FKProdID"] };
-                            decimal MinApplyQty = SwilConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetMinApplyQty", colNames, colValues, ConnectionString));
+                            decimal MinApplyQty = BrironexConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetMinApplyQty", colNames, colValues, ConnectionString));
                             if (MinApplyQty > 0)
                             {
                                 drInvoice["MinApplyQty"] = MinApplyQty;
@@ -492,30 +492,30 @@ namespace BL.Main
                     {
                         // The source invoice is filled in automatically only when none is set yet,
                         // the item is batch-tracked and the product or batch has just been chosen.
-                        if (objSystemDef.AutoInvInRtn && drInvoice.FKInvoiceID == 0 && SwilConvert.ToBoolean(drInvoice["IsBatchApplied"]) &&
+                        if (objSystemDef.AutoInvInRtn && drInvoice.FKInvoiceID == 0 && BrironexConvert.ToBoolean(drInvoice["IsBatchApplied"]) &&
                             (ColumnName == "Batch" || ColumnName == "NameToDisplay" || ColumnName == "Barcode" || ColumnName == "FKProdID" || ColumnName == "LotAlias") &&
-                            (SwilConvert.ToString(drInvoice["Batch"]) != "" || drInvoice.FKLotID > 0))
+                            (BrironexConvert.ToString(drInvoice["Batch"]) != "" || drInvoice.FKLotID > 0))
                         {
                             if (drInvoice.FKLotID > 0)
                             {
                                 blGetInvoice(dsInvoiceList, null, (long)drInvoice["FKProdID"], "", drInvoice.FKLotID);
                                 if (dsInvoiceList.Tables[0].Rows.Count > 0)
                                 {
-                                    blSetAutoInvoiceDetails(SwilConvert.ToString(dsInvoiceList.Tables[0].Rows[0]["InvoiceNo"]), drInvoice);
+                                    blSetAutoInvoiceDetails(BrironexConvert.ToString(dsInvoiceList.Tables[0].Rows[0]["InvoiceNo"]), drInvoice);
                                 }
                             }
                             else
                             {
-                                blGetInvoice(dsInvoiceList, null, (long)drInvoice["FKProdID"], "", 0, SwilConvert.ToString(drInvoice["Batch"]));
+                                blGetInvoice(dsInvoiceList, null, (long)drInvoice["FKProdID"], "", 0, BrironexConvert.ToString(drInvoice["Batch"]));
                                 if (dsInvoiceList.Tables[0].Rows.Count > 0)
                                 {
                                     string sFilter = "MRP=" + (drInvoice["MRP"]?.ToString());
-                                    if (SwilConvert.ToBoolean(drInvoice["IsColorApplied"]) && SwilConvert.ToString(drInvoice["Color"]) != "")
+                                    if (BrironexConvert.ToBoolean(drInvoice["IsColorApplied"]) && BrironexConvert.ToString(drInvoice["Color"]) != "")
                                     {
                                         sFilter += " And Color='" + drInvoice["Color"]?.ToString() + "'";
                                     }
 
-                                    if (SwilConvert.ToBoolean(drInvoice["IsExpiryApplied"]) && SwilConvert.ToString(drInvoice["ExpiryDate"]) != "")
+                                    if (BrironexConvert.ToBoolean(drInvoice["IsExpiryApplied"]) && BrironexConvert.ToString(drInvoice["ExpiryDate"]) != "")
                                     {
                                         sFilter += " And ExpiryDate='" + drInvoice["ExpiryDate"]?.ToString() + "'";
                                     }
@@ -526,11 +526,11 @@ namespace BL.Main
                                     DataRow[] dr = dsInvoiceList.Tables[0].Select(sFilter, "InvoiceDate Desc");
                                     if (dr.Length > 0)
                                     {
-                                        blSetAutoInvoiceDetails(SwilConvert.ToString(dr[0]["InvoiceNo"]), drInvoice);
+                                        blSetAutoInvoiceDetails(BrironexConvert.ToString(dr[0]["InvoiceNo"]), drInvoice);
                                     }
                                     else
                                     {
-                                        blSetAutoInvoiceDetails(SwilConvert.ToString(dsInvoiceList.Tables[0].Rows[0]["InvoiceNo"]), drInvoice);
+                                        blSetAutoInvoiceDetails(BrironexConvert.ToString(dsInvoiceList.Tables[0].Rows[0]["InvoiceNo"]), drInvoice);
                                     }
                                 }
                             }

@@ -4,10 +4,10 @@ using OLDBConnection = System.Data.OleDb.OleDbConnection;
 using OLDBCommand = System.Data.OleDb.OleDbCommand;
 using GeneralClass;
 
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using MessageClass.DataSets;
 
-using SwilDataControls;
+using BrironexDataControls;
 using System.ComponentModel.Design;
 using System.Security.Cryptography;
 using System.Runtime;
@@ -35,7 +35,7 @@ namespace BL.Main
         /// Copies the four margins computed for a sale ("S") onto the row. The other outputs are
         /// computed but not stored.
         /// </summary>
-        private void SetProdMargin(SwilDataControls.DataSets.drDetail drInvoice)
+        private void SetProdMargin(BrironexDataControls.DataSets.drDetail drInvoice)
         {
             decimal TaxAmt = (decimal)drInvoice["TaxAmt"];
 
@@ -64,7 +64,7 @@ namespace BL.Main
         /// Called after the expiry date changes. In MM/yy mode it snaps the expiry date to the
         /// configured day of its month, then recomputes BestBefore from the manufacturing date.
         /// </summary>
-        private void SetMfgDate(SwilDataControls.DataSets.drDetail drInvoice)
+        private void SetMfgDate(BrironexDataControls.DataSets.drDetail drInvoice)
         {
             if ((bool)drInvoice["IsExpiryApplied"] && drInvoice["ExpiryDate"] != DBNull.Value)
             {
@@ -72,20 +72,20 @@ namespace BL.Main
                 // BestBefore is 0 or there is no manufacturing date.
                 if (objSystemDef.DateFormatMfgExp == "MM/yy" && ((int)drInvoice["BestBefore"] == 0 || drInvoice["MfgDate"] == DBNull.Value))
                 {
-                    if(SwilConvert.ToDateTime(drInvoice["ExpiryDate"]).Day != 1)
+                    if(BrironexConvert.ToDateTime(drInvoice["ExpiryDate"]).Day != 1)
                     {
                         // Moves the date to the 1st of its month. Example: 17 Mar becomes 1 Mar,
                         // which then becomes 15 Mar under "15th" or 31 Mar under "Last".
-                        drInvoice["ExpiryDate"] = SwilConvert.ToDateTime(drInvoice["ExpiryDate"]).AddDays(1 - SwilConvert.ToDateTime(drInvoice["ExpiryDate"]).Day);
+                        drInvoice["ExpiryDate"] = BrironexConvert.ToDateTime(drInvoice["ExpiryDate"]).AddDays(1 - BrironexConvert.ToDateTime(drInvoice["ExpiryDate"]).Day);
                     }
 
                     if (objSystemDef.ExpiryDay == "15th")
                     {
-                        drInvoice["ExpiryDate"] = SwilConvert.ToDateTime(drInvoice["ExpiryDate"]).AddDays(14);
+                        drInvoice["ExpiryDate"] = BrironexConvert.ToDateTime(drInvoice["ExpiryDate"]).AddDays(14);
                     }
                     else if (objSystemDef.ExpiryDay == "Last")
                     {
-                        drInvoice["ExpiryDate"] = SwilConvert.ToDateTime(drInvoice["ExpiryDate"]).AddMonths(1).AddDays(-1);
+                        drInvoice["ExpiryDate"] = BrironexConvert.ToDateTime(drInvoice["ExpiryDate"]).AddMonths(1).AddDays(-1);
                     }
                 }
 
@@ -93,7 +93,7 @@ namespace BL.Main
                 {
                     // Fractions are truncated, and Year uses 365 days and Month uses 30 days.
                     // Example: 400 days gives 1 year or 13 months.
-                    int DayDiff = (SwilConvert.ToDateTime(drInvoice["ExpiryDate"]) - SwilConvert.ToDateTime(drInvoice["MfgDate"])).Days;
+                    int DayDiff = (BrironexConvert.ToDateTime(drInvoice["ExpiryDate"]) - BrironexConvert.ToDateTime(drInvoice["MfgDate"])).Days;
                     if ((string)drInvoice["BestBeforeUnit"] == "Year")
                     {
                         drInvoice["BestBefore"] = DayDiff / 365;
@@ -114,24 +114,24 @@ namespace BL.Main
         /// Called after the manufacturing date changes. It aligns that date in MM/yy mode, then
         /// derives the expiry date from BestBefore when BestBefore is non-zero.
         /// </summary>
-        private void SetExpiryDate(SwilDataControls.DataSets.drDetail drInvoice)
+        private void SetExpiryDate(BrironexDataControls.DataSets.drDetail drInvoice)
         {
             if ((bool)drInvoice["IsExpiryApplied"] && drInvoice["MfgDate"] != DBNull.Value)
             {
                 if (objSystemDef.DateFormatMfgExp == "MM/yy")
                 {
-                    if (SwilConvert.ToDateTime(drInvoice["MfgDate"]).Day != 1)
+                    if (BrironexConvert.ToDateTime(drInvoice["MfgDate"]).Day != 1)
                     {
-                        drInvoice["MfgDate"] = SwilConvert.ToDateTime(drInvoice["MfgDate"]).AddDays(1 - SwilConvert.ToDateTime(drInvoice["MfgDate"]).Day);
+                        drInvoice["MfgDate"] = BrironexConvert.ToDateTime(drInvoice["MfgDate"]).AddDays(1 - BrironexConvert.ToDateTime(drInvoice["MfgDate"]).Day);
                     }
 
                     if (objSystemDef.ExpiryDay == "15th")
                     {
-                        drInvoice["MfgDate"] = SwilConvert.ToDateTime(drInvoice["MfgDate"]).AddDays(14);
+                        drInvoice["MfgDate"] = BrironexConvert.ToDateTime(drInvoice["MfgDate"]).AddDays(14);
                     }
                     else if (objSystemDef.ExpiryDay == "Last")
                     {
-                        drInvoice["MfgDate"] = SwilConvert.ToDateTime(drInvoice["MfgDate"]).AddMonths(1).AddDays(-1);
+                        drInvoice["MfgDate"] = BrironexConvert.ToDateTime(drInvoice["MfgDate"]).AddMonths(1).AddDays(-1);
                     }
 
                 }
@@ -141,25 +141,25 @@ namespace BL.Main
                 {                     
                     if ((string)drInvoice["BestBeforeUnit"] == "Year")
                     {
-                        drInvoice["ExpiryDate"] = SwilConvert.ToDateTime(drInvoice["MfgDate"]).AddYears((int)drInvoice["BestBefore"]);
+                        drInvoice["ExpiryDate"] = BrironexConvert.ToDateTime(drInvoice["MfgDate"]).AddYears((int)drInvoice["BestBefore"]);
                         if (objSystemDef.ExpiryDay == "1St")
-                            SwilConvert.ToDateTime(drInvoice["ExpiryDate"]).AddDays(-1);
+                            BrironexConvert.ToDateTime(drInvoice["ExpiryDate"]).AddDays(-1);
                     }
                     else if ((string)drInvoice["BestBeforeUnit"] == "Month")
                     {
-                        drInvoice["ExpiryDate"] = SwilConvert.ToDateTime(drInvoice["MfgDate"]).AddMonths((int)drInvoice["BestBefore"]);
+                        drInvoice["ExpiryDate"] = BrironexConvert.ToDateTime(drInvoice["MfgDate"]).AddMonths((int)drInvoice["BestBefore"]);
                         if(objSystemDef.ExpiryDay == "1st")
-                            SwilConvert.ToDateTime(drInvoice["ExpiryDate"]).AddDays(-1);
+                            BrironexConvert.ToDateTime(drInvoice["ExpiryDate"]).AddDays(-1);
                     }
                     else if ((string)drInvoice["BestBeforeUnit"] == "Day")
                     {
-                        drInvoice["ExpiryDate"] = SwilConvert.ToDateTime(drInvoice["MfgDate"]).AddDays((int)drInvoice["BestBefore"]);
+                        drInvoice["ExpiryDate"] = BrironexConvert.ToDateTime(drInvoice["MfgDate"]).AddDays((int)drInvoice["BestBefore"]);
                     }                    
                 }
             }
         }
 
-        public void SetActualStock(SwilDataControls.DataSets.drDetail drInvoice)
+        public void SetActualStock(BrironexDataControls.DataSets.drDetail drInvoice)
         {
             if ((long)drInvoice["FKProdID"] > 0)
             {
@@ -199,7 +199,7 @@ namespace BL.Main
         /// Sets the row direction from the transaction's StockFlag. On returns the direction flips,
         /// except for the two replacement return types, which keep the transaction direction.
         /// </summary>
-        public void SetStockFlag(SwilDataControls.DataSets.drDetail drInvoice, bool IsReturn)
+        public void SetStockFlag(BrironexDataControls.DataSets.drDetail drInvoice, bool IsReturn)
         {
             if (this.StockFlag == 'O' & IsReturn == true)
             {
@@ -263,9 +263,9 @@ namespace BL.Main
         /// transaction entry date. Filters run from narrowest to broadest; the first one that
         /// returns rows wins.
         /// </summary>
-        private void SetRatesByLastLot(SwilDataControls.DataSets.drDetail drInvoice, string ColumnName, bool IsReturn)
+        private void SetRatesByLastLot(BrironexDataControls.DataSets.drDetail drInvoice, string ColumnName, bool IsReturn)
         {
-            SwilDataControls.DataSets.drBatch[] drBatches = null;
+            BrironexDataControls.DataSets.drBatch[] drBatches = null;
             // Loads batch data once when nothing is cached, so later lookups run only against the
             // in-memory table.
             if (dsProduct.Batch.Count == 0) 
@@ -387,7 +387,7 @@ namespace BL.Main
         /// promotions and may append an empty entry row. Returns the free-item warning text from
         /// CheckStock, or an empty string.
         /// </summary>
-        private string SetProductAfterUpdate(SwilDataControls.DataSets.drDetail drInvoice, bool IsReturn, string ColumnName, object ColumnValue, bool SetTotal = true, bool IsAuto = false)
+        private string SetProductAfterUpdate(BrironexDataControls.DataSets.drDetail drInvoice, bool IsReturn, string ColumnName, object ColumnValue, bool SetTotal = true, bool IsAuto = false)
         {
             string PrintFreeItemWarning = "";
             dtDetail DetailTable = drInvoice.dtDetail;
@@ -416,7 +416,7 @@ namespace BL.Main
                PrintFreeItemWarning = CheckStock(drInvoice);
                 // Promotions apply only to positive quantities, so shortage rows and zero rows get
                 // none.
-                if(SwilConvert.ToDecimal(drInvoice["Qty"]) > 0)
+                if(BrironexConvert.ToDecimal(drInvoice["Qty"]) > 0)
                 {
                     blApplyProductPromotion(drInvoice,true, false,true);
                 }
@@ -437,7 +437,7 @@ namespace BL.Main
                         // have unique-ID records loaded.
                         if (!(bool)drInvoice["IsUniqueIDApplied"] || (((char)drInvoice["StockFlag"] == 'O' || (char)drInvoice["StockFlag"] == 'A') && dsProduct.ProdUniqueMas.Count > 0))
                         {
-                            if (SwilConvert.ToInt64(drInvoice["FKProdID"]) > 0)
+                            if (BrironexConvert.ToInt64(drInvoice["FKProdID"]) > 0)
                             {
                                 drDetail drInvoiceNew = drInvoice.dtDetail.GetNewRow();
                                 // The new row is appended to the same table as the edited line, so
@@ -461,7 +461,7 @@ namespace BL.Main
             
             // Margins are filled only on SINV and SPSL lines with a product and default quantity
             // on, after all rates above are final.
-            if ((TranAlias == "SINV" || TranAlias == "SPSL") && SwilConvert.ToInt64(drInvoice["FKProdID"]) > 0 && dsInvoice.Transaction[0].DefQty)
+            if ((TranAlias == "SINV" || TranAlias == "SPSL") && BrironexConvert.ToInt64(drInvoice["FKProdID"]) > 0 && dsInvoice.Transaction[0].DefQty)
             {
                     SetProdMargin(drInvoice);
             }

@@ -2,10 +2,10 @@ using System;
 using System.Data;
 using System.Linq;
 using Variables = GeneralClass.Constants;
-using SwilDataControls;
+using BrironexDataControls;
 using BL;
 using GeneralClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 
 namespace BL.Main
 {
@@ -64,7 +64,7 @@ namespace BL.Main
                             // limit of 10, so TotalQty 11 fails and 10 passes.
                             if ((decimal)drInvoice["TotalQty"] > Math.Max((decimal)drInvoice["CurrQty"] + (decimal)drInvoice["pTotalQty"], (decimal)drInvoice["SKUStock"] + (decimal)drInvoice["pTotalQty"]))
                             {
-                                strMessage = SystemClass.GlobalError.GetMessage("StkNotAvl", GeneralClass.SwilConvert.ToString(GeneralClass.SwilConvert.RoundQty(Math.Max((decimal)drInvoice["CurrQty"] + (decimal)drInvoice["pTotalQty"], (decimal)drInvoice["SKUStock"] + (decimal)drInvoice["pTotalQty"]), objSystemDef.NumberFormat)));
+                                strMessage = SystemClass.GlobalError.GetMessage("StkNotAvl", GeneralClass.BrironexConvert.ToString(GeneralClass.BrironexConvert.RoundQty(Math.Max((decimal)drInvoice["CurrQty"] + (decimal)drInvoice["pTotalQty"], (decimal)drInvoice["SKUStock"] + (decimal)drInvoice["pTotalQty"]), objSystemDef.NumberFormat)));
                             }
                         }
                         else
@@ -73,7 +73,7 @@ namespace BL.Main
                             // pTotalQty 2 allow up to 7.
                             if ((decimal)drInvoice["TotalQty"] > (decimal)drInvoice["SKUStock"] + (decimal)drInvoice["pTotalQty"])
                             {
-                                strMessage = SystemClass.GlobalError.GetMessage("StkNotAvl", GeneralClass.SwilConvert.ToString(GeneralClass.SwilConvert.RoundQty((decimal)drInvoice["SKUStock"] + (decimal)drInvoice["pTotalQty"], objSystemDef.NumberFormat)));
+                                strMessage = SystemClass.GlobalError.GetMessage("StkNotAvl", GeneralClass.BrironexConvert.ToString(GeneralClass.BrironexConvert.RoundQty((decimal)drInvoice["SKUStock"] + (decimal)drInvoice["pTotalQty"], objSystemDef.NumberFormat)));
                             }
                         }
                     }
@@ -85,7 +85,7 @@ namespace BL.Main
                         // the expiry date. Example: entry on the 1st with 30 days flags any lot
                         // expiring on or before the 31st. Only dates are compared, so the time of
                         // day is ignored.
-                        if ((dsInvoice.Transaction[0].EntryDate.AddDays(objSystemDef.NoOfDaysNearExp)).Date >= GeneralClass.SwilConvert.ToDateTime(drInvoice["ExpiryDate"]).Date)
+                        if ((dsInvoice.Transaction[0].EntryDate.AddDays(objSystemDef.NoOfDaysNearExp)).Date >= GeneralClass.BrironexConvert.ToDateTime(drInvoice["ExpiryDate"]).Date)
                         {
                             strMessage = SystemClass.GlobalError.GetMessage("NearExp");
                         }
@@ -149,7 +149,7 @@ namespace BL.Main
                 if ((bool)drInvoice["IsVirtual"])
                 {
                     long ProdID = (long)drInvoice["FKProdID"];
-                    drDetail[] drProds = dtInvoiceDetail.GetSelectedRows("Isnull(ReturnTypeID,0)=" + GeneralClass.SwilConvert.ToInt64(drInvoice["ReturnTypeID"])
+                    drDetail[] drProds = dtInvoiceDetail.GetSelectedRows("Isnull(ReturnTypeID,0)=" + GeneralClass.BrironexConvert.ToInt64(drInvoice["ReturnTypeID"])
                         + " And ModeForm <>" + (int)Variables.Modeform.Delete + "  And Isnull(IsVirtual,0)=1 And FKProdID = " + ProdID);
 
                     // Only the first matching virtual row is recalculated.
@@ -244,7 +244,7 @@ namespace BL.Main
                 }
                 bool bShelfExp = false;
                 // Shelf-expiry returns ask the lookup to include shelf-expired lots.
-                if (GeneralClass.SwilConvert.ToInt64(drInvoice["ReturnTypeID"]) > 0)
+                if (GeneralClass.BrironexConvert.ToInt64(drInvoice["ReturnTypeID"]) > 0)
                 {
                     if ((long)drInvoice["ReturnTypeID"] == objReturnTypes.ShelfExpiryID)
                         bShelfExp = true;

@@ -3,8 +3,8 @@ using GeneralClass;
 using SystemClass;
 using ErrorClass;
 using System.Data;
-using SwilDataControls.DataSets;
-using SwilDataControls.DataSets.dsSetTableAdapters;
+using BrironexDataControls.DataSets;
+using BrironexDataControls.DataSets.dsSetTableAdapters;
 using System.Data.OleDb;
 using System.ServiceModel;
 using MessageClass;
@@ -36,7 +36,7 @@ namespace BL.Main
             string strFilter1 = " And ReturnTypeID =" + ((long)drInvoice["ReturnTypeID"]).ToString() + " And IsNUll(FKOrderID,0)=" + (drInvoice.FKOrderID).ToString() + " And IsNUll(FKOrderSrID,0)=" + (drInvoice.FKOrderSrID).ToString() + " And IsNull(FKChallanID,0)=" + (drInvoice.FKChallanID).ToString() + " And IsNull(FKChallanSrID,0)=" + (drInvoice.FKChallanSrID).ToString();
             // This sum of component gross values is computed before any rows are added. It is
             // recomputed later once the component rates have changed.
-            decimal VirtualGrossAmt = SwilConvert.ToDecimal(dtInvoice.Compute("Sum(GrossAmt)", "Isnull(CauseOfVirtual,0)=1 And ModeForm<>2 And FKLinkedProdID = " + FKProdID.ToString() + strFilter1));
+            decimal VirtualGrossAmt = BrironexConvert.ToDecimal(dtInvoice.Compute("Sum(GrossAmt)", "Isnull(CauseOfVirtual,0)=1 And ModeForm<>2 And FKLinkedProdID = " + FKProdID.ToString() + strFilter1));
             long FKLinkedProdID = drInvoice.FKLinkedProdID;
             DataSet dsVirtualProds = blGetLinkActualProduct(FKProdID, false, dsInvoice.Transaction[0].EntryDate);
             decimal Parts;
@@ -51,7 +51,7 @@ namespace BL.Main
                     foreach (DataRow rData in dsVirtualProds.Tables[0].Rows)
                     {
                         drDetail drExisting = null;
-                        long AFKProdID = SwilConvert.ToInt64(rData["AFKProdID"]);
+                        long AFKProdID = BrironexConvert.ToInt64(rData["AFKProdID"]);
                         drDetail[] Rows = dtInvoice.GetSelectedRows(" FKProdID = " + AFKProdID.ToString() + "And FKLinkedProdID = " + FKProdID.ToString() + strFilter1);
 
                         // Only a product change, signalled by ColumnName "NameToDisplay", creates
@@ -65,12 +65,12 @@ namespace BL.Main
                                 drExisting["CauseOfVirtual"] = true;
                                 drExisting["FKProdID"] = AFKProdID;
                                 blGetSetProductDetails(drExisting, IsReturn, true, false, false, true, true);
-                                drExisting["QtyUnit"] = SwilConvert.ToChar(rData["QtyUnit"]);
-                                drExisting["FreeQtyUnit"] = SwilConvert.ToChar(rData["QtyUnit"]);
+                                drExisting["QtyUnit"] = BrironexConvert.ToChar(rData["QtyUnit"]);
+                                drExisting["FreeQtyUnit"] = BrironexConvert.ToChar(rData["QtyUnit"]);
                                 // The unit description follows the unit code: '1' maps to Unit1
                                 // and anything else maps to Unit2.
-                                drExisting["QtyUnitDesc"] = SwilConvert.ToChar(drExisting["QtyUnit"]) == '1' ? drExisting["Unit1"] : drExisting["Unit2"];
-                                drExisting["FreeQtyUnitDesc"] = SwilConvert.ToChar(drExisting["FreeQtyUnit"]) == '1' ? drExisting["Unit1"] : drExisting["Unit2"];
+                                drExisting["QtyUnitDesc"] = BrironexConvert.ToChar(drExisting["QtyUnit"]) == '1' ? drExisting["Unit1"] : drExisting["Unit2"];
+                                drExisting["FreeQtyUnitDesc"] = BrironexConvert.ToChar(drExisting["FreeQtyUnit"]) == '1' ? drExisting["Unit1"] : drExisting["Unit2"];
                                 drExisting.FKLinkedProdID = FKProdID;
                                 drExisting["ReturnTypeID"] = (long)drInvoice["ReturnTypeID"];
                                 dtInvoice.AddRow(drExisting);
@@ -93,7 +93,7 @@ namespace BL.Main
                                 // rates are shared out again.
                                 if (ColumnName != "Rate")
                                 {
-                                    char QtyUnit = SwilConvert.ToChar(rData["QtyUnit"]);
+                                    char QtyUnit = BrironexConvert.ToChar(rData["QtyUnit"]);
                                     // After a product change the component quantity is taken from
                                     // the bundle's charged quantity.
                                     if (ColumnName == "NameToDisplay") TargetColumn = "Qty";
@@ -104,7 +104,7 @@ namespace BL.Main
                                     if (QtyUnit == '1') Parts = TargetColumn == "Qty" ? (decimal)drInvoice["TotQty"] : (decimal)drInvoice["TotFreeQty"];
                                     else Parts = TargetColumn == "Qty" ? (decimal)drInvoice["TotQtyUnit2"] : (decimal)drInvoice["TotFreeQtyUnit2"];
 
-                                    drExisting[TargetColumn] = Parts * SwilConvert.ToDecimal(rData["Qty"]);
+                                    drExisting[TargetColumn] = Parts * BrironexConvert.ToDecimal(rData["Qty"]);
 
                                     blCalculateExpression(drExisting, TranType);
                                 }
@@ -114,9 +114,9 @@ namespace BL.Main
                                 // example, gross 1000 at ratio 25 with TotQty 5 gives a rate of
                                 // 1000 * 0.25 / 5 = 50. Components with a ratio of 0 are priced in
                                 // the second pass below.
-                                if (SwilConvert.ToDecimal(rData["ValueRatio"]) > 0 && TotQty > 0)
+                                if (BrironexConvert.ToDecimal(rData["ValueRatio"]) > 0 && TotQty > 0)
                                 {
-                                    drExisting["Rate"] = GrossAmt * (SwilConvert.ToDecimal(rData["ValueRatio"]) / 100) / TotQty;
+                                    drExisting["Rate"] = GrossAmt * (BrironexConvert.ToDecimal(rData["ValueRatio"]) / 100) / TotQty;
                                 }
                                 // The rate is always stated per Unit1 because TotQty is counted in
                                 // Unit1.
@@ -146,16 +146,16 @@ namespace BL.Main
                     {
                         // The sum is recomputed because the first pass changed the component gross
                         // values.
-                        VirtualGrossAmt = SwilConvert.ToDecimal(dtInvoice.Compute("Sum(GrossAmt)", "Isnull(CauseOfVirtual,0)=1 And ModeForm<>2 And FKLinkedProdID = " + FKProdID.ToString() + strFilter1));
+                        VirtualGrossAmt = BrironexConvert.ToDecimal(dtInvoice.Compute("Sum(GrossAmt)", "Isnull(CauseOfVirtual,0)=1 And ModeForm<>2 And FKLinkedProdID = " + FKProdID.ToString() + strFilter1));
                         // When the component gross sum is zero, this pass is skipped, which avoids
                         // dividing by zero.
                         if (VirtualGrossAmt > 0)
                         {
                             foreach (DataRow rData in dsVirtualProds.Tables[0].Rows)
                             {
-                                long AFKProdID = SwilConvert.ToInt64(rData["AFKProdID"]);
+                                long AFKProdID = BrironexConvert.ToInt64(rData["AFKProdID"]);
                                 drDetail[] Rows = dtInvoice.GetSelectedRows("FKProdID = " + AFKProdID.ToString() + " And FKLinkedProdID = " + FKProdID.ToString() + strFilter1);
-                                if (Rows.Length > 0 && SwilConvert.ToDecimal(rData["ValueRatio"]) == 0 && (decimal)Rows[0]["TotalQty"] > 0)
+                                if (Rows.Length > 0 && BrironexConvert.ToDecimal(rData["ValueRatio"]) == 0 && (decimal)Rows[0]["TotalQty"] > 0)
                                 {
                                     drDetail drExisting = Rows[0];
                                     Rows[0]["Rate"] = GrossAmt / VirtualGrossAmt * (decimal)Rows[0]["GrossAmt"] / (decimal)Rows[0]["TotalQty"];
@@ -176,7 +176,7 @@ namespace BL.Main
                 // values, divided by its quantity.
                 if ((decimal)drInvoice["Rate"] == 0 && (decimal)drInvoice["TotQty"] > 0)
                 {
-                    VirtualGrossAmt = SwilConvert.ToDecimal(dtInvoice.Compute("Sum(GrossAmt)", "Isnull(CauseOfVirtual,0)=1 And ModeForm<>2 And FKLinkedProdID = " + FKProdID.ToString() + strFilter1));
+                    VirtualGrossAmt = BrironexConvert.ToDecimal(dtInvoice.Compute("Sum(GrossAmt)", "Isnull(CauseOfVirtual,0)=1 And ModeForm<>2 And FKLinkedProdID = " + FKProdID.ToString() + strFilter1));
                     if (VirtualGrossAmt > 0)
                     {
                         drInvoice["Rate"] = VirtualGrossAmt / (decimal)drInvoice["TotQty"];
@@ -189,7 +189,7 @@ namespace BL.Main
             {
                 // This sum has no CauseOfVirtual or ModeForm filter. It adds up every row linked
                 // to the bundle that matches the same return, order and challan keys.
-                VirtualGrossAmt = SwilConvert.ToDecimal(dtInvoice.Compute("Sum(GrossAmt)", "FKLinkedProdID = " + FKLinkedProdID.ToString() + strFilter1));
+                VirtualGrossAmt = BrironexConvert.ToDecimal(dtInvoice.Compute("Sum(GrossAmt)", "FKLinkedProdID = " + FKLinkedProdID.ToString() + strFilter1));
                 drDetail[] rows = dtInvoice.GetSelectedRows("FKLinkedProdID = -1 And ModeForm<>2 And FKProdID=" + FKLinkedProdID.ToString() + strFilter1);
                 if (rows.Length > 0 && (decimal)rows[0]["TotQty"] > 0)
                 {
@@ -395,7 +395,7 @@ namespace BL.Main
                             // It is still copied in either case.
                             if (TranAlias == "SCRN" || TranAlias == "SDRN")
                             {
-                                if (SwilConvert.ToDecimal(drow["SchemeDisc"]) > 0)
+                                if (BrironexConvert.ToDecimal(drow["SchemeDisc"]) > 0)
                                 {
                                     Status = Status + "Scheme discount is applied on " + drow["NameToDisplay"]?.ToString() + "\r\n";
                                 }

@@ -2,10 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 using GeneralClass;
-using SwilDataControls.BaseClasses;
+using BrironexDataControls.BaseClasses;
 
 namespace BL.Main
 {
@@ -78,8 +78,8 @@ namespace BL.Main
                 // For issuing transactions, stock is requested only for live rows that are not
                 // linked (-1), not taken from a challan, and not price-difference lines.
                 if(StockFlag == 'O' && (int)sr["ModeForm"] != 2
-                    && SwilConvert.ToInt64(sr["FKLinkedProdID"]) != -1
-                    && SwilConvert.ToInt64(sr["FKChallanID"]) == 0
+                    && BrironexConvert.ToInt64(sr["FKLinkedProdID"]) != -1
+                    && BrironexConvert.ToInt64(sr["FKChallanID"]) == 0
                     && (long)sr["ReturnTypeID"] != objReturnTypes.PriceDiffID)
                     SetSKURow(dtSKUDetail, sr);
             }
@@ -177,7 +177,7 @@ namespace BL.Main
                     }
                     // The invoice number and its date are joined by the character shown, inside
                     // the INVTOPRINT tags.
-                    sr["Remarks"] = sr["Remarks"].ToString() + "INVTOPRINT" + (string)sr["InvNoToPrint"] + "Ê" + SwilConvert.ToDateTimeString(sr["InvDateToPrint"]) + "~INVTOPRINT";
+                    sr["Remarks"] = sr["Remarks"].ToString() + "INVTOPRINT" + (string)sr["InvNoToPrint"] + "Ê" + BrironexConvert.ToDateTimeString(sr["InvDateToPrint"]) + "~INVTOPRINT";
                 }
                 // Each call overwrites ok, so only the result for the last row is kept here.
                 // Messages added along the way still fail the save at the end.
@@ -187,18 +187,18 @@ namespace BL.Main
                     ok = CheckDetail(sr, false, false, ref ErrMsg);
                 }
                 // check order due qty if pDraft is true
-                if (SwilConvert.ToInt64(sr["ModeForm"]) != 2 && (TranAlias == "SINV" || TranAlias == "SPSL" || TranAlias == "PINV" || TranAlias == "PPSL") && ((sr.FKOrderID != 0 && dsInvoice.Transaction[0].pDraftMode) && !dsInvoice.Transaction[0].DraftMode))
+                if (BrironexConvert.ToInt64(sr["ModeForm"]) != 2 && (TranAlias == "SINV" || TranAlias == "SPSL" || TranAlias == "PINV" || TranAlias == "PPSL") && ((sr.FKOrderID != 0 && dsInvoice.Transaction[0].pDraftMode) && !dsInvoice.Transaction[0].DraftMode))
                 {
                     decimal orderdueqty = blGetOrderDueQty(sr.FKOrderSrID, sr.FKOrderID, sr.OrderSrNo);
                     // The row's previously saved quantity is added back before the comparison, so
                     // the row's own earlier quantity is not counted against it.
-                    orderdueqty = orderdueqty + SwilConvert.ToDecimal(sr["pTotalQty"]);
+                    orderdueqty = orderdueqty + BrironexConvert.ToDecimal(sr["pTotalQty"]);
 
                     if (orderdueqty <= 0)
                     {
                         // A new document gets a blocking message. Editing an existing one only
                         // gets a warning.
-                        char modeform = (SwilConvert.ToInt32(dsInvoice.ExtendedProperties["ModeForm"]) == (int)LMSEntityInfo.ModeForm.New) ? 'A' : 'E';
+                        char modeform = (BrironexConvert.ToInt32(dsInvoice.ExtendedProperties["ModeForm"]) == (int)LMSEntityInfo.ModeForm.New) ? 'A' : 'E';
                         if (modeform == 'A')
                         {
                             drMessage dr = dsMessages.Messages.GetNewRow();
@@ -218,12 +218,12 @@ namespace BL.Main
 
                 // For returns and notes against an invoice, the invoice series must belong to the
                 // header location, unless different locations are allowed.
-                if (SwilConvert.ToInt64(sr["ModeForm"]) != 2 && SwilConvert.ToInt64(sr["FKInvoiceID"]) > 0 && SwilConvert.ToInt64(sr["FKInvoiceSrID"]) > 0
+                if (BrironexConvert.ToInt64(sr["ModeForm"]) != 2 && BrironexConvert.ToInt64(sr["FKInvoiceID"]) > 0 && BrironexConvert.ToInt64(sr["FKInvoiceSrID"]) > 0
                     && ((TranAlias == "SDRN" || TranAlias == "SCRN" || TranAlias == "SRTN" || TranAlias == "PCRN" || TranAlias == "PDRN" || TranAlias == "PRTN")
                     && !objSystemDef.AllowDiffLocInvInRtn))
                 {
-                    Int64 OLocationID = SwilConvert.ToInt64(objblGeneral.blGetSeriesDtl(SwilConvert.ToInt64(sr["FKInvoiceSrID"])).Tables[0].Rows[0]["FKLocationID"]);
-                    if (OLocationID != SwilConvert.ToInt64(dsInvoice.Transaction[0]["FKLocationID"]))
+                    Int64 OLocationID = BrironexConvert.ToInt64(objblGeneral.blGetSeriesDtl(BrironexConvert.ToInt64(sr["FKInvoiceSrID"])).Tables[0].Rows[0]["FKLocationID"]);
+                    if (OLocationID != BrironexConvert.ToInt64(dsInvoice.Transaction[0]["FKLocationID"]))
                     {
                         ok = false;
                         drMessage dr = dsMessages.Messages.GetNewRow();
@@ -319,12 +319,12 @@ namespace BL.Main
 
         private void ValidateDiscTax(drDetail drDtl)
         {
-            if (SwilConvert.ToInt64(drDtl["FKTaxID"]) > 0)
+            if (BrironexConvert.ToInt64(drDtl["FKTaxID"]) > 0)
             {
-                drTaxMaster drTax = FindTaxRow(SwilConvert.ToInt64(drDtl["FKTaxID"]));
+                drTaxMaster drTax = FindTaxRow(BrironexConvert.ToInt64(drDtl["FKTaxID"]));
                 // A discontinued tax only warns, and only when its discontinuation date is on or
                 // before the entry date.
-                if (SwilConvert.ToString(drTax["Status"]) == "D" && SwilConvert.ToDateTime(drTax["DiscDate"]) <= dsInvoice.Transaction[0].EntryDate)
+                if (BrironexConvert.ToString(drTax["Status"]) == "D" && BrironexConvert.ToDateTime(drTax["DiscDate"]) <= dsInvoice.Transaction[0].EntryDate)
                 {
                     drMessage dr = dsMessages.Warnings.GetNewRow();
                     dr["MessageCenter"] = "Detail";
@@ -489,11 +489,11 @@ namespace BL.Main
                 // DiscDtl starts with "ID", then the discount ID in a 20-character field
                 // (characters 2-21). The amount is read from characters 27-46. A shorter string
                 // throws.
-                DiscID = SwilConvert.ToInt64(((string)dr["DiscDtl"]).Substring(2, 20));
+                DiscID = BrironexConvert.ToInt64(((string)dr["DiscDtl"]).Substring(2, 20));
                 if (DiscID > 0)
                 {
                     pChanged = false;
-                    dDiscAmt = SwilConvert.ToDecimal(((string)dr["DiscDtl"]).Substring(27, 20));
+                    dDiscAmt = BrironexConvert.ToDecimal(((string)dr["DiscDtl"]).Substring(27, 20));
                     if (dDiscAmt > 0)
                     {
                         // Each discount kind is reset only when its marker (TDM, SDM, LDM) is
@@ -501,19 +501,19 @@ namespace BL.Main
                         // eligible totals of all rows that carry the same discount ID. The Like
                         // filter rebuilds that padded ID prefix, so it must match the layout read
                         // above.
-                        if (!(((string)dr["DiscDtl"]).Contains("TDM")) && (dDiscAmt > SwilConvert.ToDecimal(((DataTable)dsInvoice.Detail).Compute("Sum(TotalAftDisc)+Sum(TradeDiscAmt)+Sum(SchemeDiscAmt)+Sum(LotDisc)", "DiscDtl Like 'ID" + DiscID.ToString().PadRight(20, ' ') + "%'"))))
+                        if (!(((string)dr["DiscDtl"]).Contains("TDM")) && (dDiscAmt > BrironexConvert.ToDecimal(((DataTable)dsInvoice.Detail).Compute("Sum(TotalAftDisc)+Sum(TradeDiscAmt)+Sum(SchemeDiscAmt)+Sum(LotDisc)", "DiscDtl Like 'ID" + DiscID.ToString().PadRight(20, ' ') + "%'"))))
                         {
                             dr["TradeDisc"] = 0;
                             pChanged = true;
                             ChangedInd = true;
                         }
-                        if (!(((string)dr["DiscDtl"]).Contains("SDM")) && (dDiscAmt > SwilConvert.ToDecimal(((DataTable)dsInvoice.Detail).Compute("Sum(TotalAftDisc)+Sum(TradeDiscAmt)+Sum(SchemeDiscAmt)+Sum(LotDisc)", "DiscDtl Like 'ID" + DiscID.ToString().PadRight(20, ' ') + "%'"))))
+                        if (!(((string)dr["DiscDtl"]).Contains("SDM")) && (dDiscAmt > BrironexConvert.ToDecimal(((DataTable)dsInvoice.Detail).Compute("Sum(TotalAftDisc)+Sum(TradeDiscAmt)+Sum(SchemeDiscAmt)+Sum(LotDisc)", "DiscDtl Like 'ID" + DiscID.ToString().PadRight(20, ' ') + "%'"))))
                         {
                             dr["SchemeDisc"] = 0;
                             pChanged = true;
                             ChangedInd = true;
                         }
-                        if (!(((string)dr["DiscDtl"]).Contains("LDM")) && (dDiscAmt > SwilConvert.ToDecimal(((DataTable)dsInvoice.Detail).Compute("Sum(TotalAftDisc)+Sum(TradeDiscAmt)+Sum(SchemeDiscAmt)+Sum(LotDisc)", "DiscDtl Like 'ID" + DiscID.ToString().PadRight(20, ' ') + "%'"))))
+                        if (!(((string)dr["DiscDtl"]).Contains("LDM")) && (dDiscAmt > BrironexConvert.ToDecimal(((DataTable)dsInvoice.Detail).Compute("Sum(TotalAftDisc)+Sum(TradeDiscAmt)+Sum(SchemeDiscAmt)+Sum(LotDisc)", "DiscDtl Like 'ID" + DiscID.ToString().PadRight(20, ' ') + "%'"))))
                         {
                             dr["LotDisc"] = 0;
                             pChanged = true;
@@ -529,26 +529,26 @@ namespace BL.Main
             drDetails = dsInvoice.Return.GetSelectedRows("DiscDtl<>''", "SrNo");
             foreach (drDetail dr in drDetails)
             {
-                DiscID = SwilConvert.ToInt64(((string)dr["DiscDtl"]).Substring(2, 20));
+                DiscID = BrironexConvert.ToInt64(((string)dr["DiscDtl"]).Substring(2, 20));
                 if (DiscID > 0)
                 {
                     pChanged = false;
-                    dDiscAmt = SwilConvert.ToDecimal(((string)dr["DiscDtl"]).Substring(27, 20));
+                    dDiscAmt = BrironexConvert.ToDecimal(((string)dr["DiscDtl"]).Substring(27, 20));
                     if (dDiscAmt > 0)
                     {
-                        if (!(((string)dr["DiscDtl"]).Contains("TDM")) && (dDiscAmt > SwilConvert.ToDecimal(((DataTable)dsInvoice.Return).Compute("Sum(TotalAftDisc)+Sum(TradeDiscAmt)+Sum(SchemeDiscAmt)+Sum(LotDisc)", "DiscDtl Like 'ID" + DiscID.ToString().PadRight(20, ' ') + "%'"))))
+                        if (!(((string)dr["DiscDtl"]).Contains("TDM")) && (dDiscAmt > BrironexConvert.ToDecimal(((DataTable)dsInvoice.Return).Compute("Sum(TotalAftDisc)+Sum(TradeDiscAmt)+Sum(SchemeDiscAmt)+Sum(LotDisc)", "DiscDtl Like 'ID" + DiscID.ToString().PadRight(20, ' ') + "%'"))))
                         {
                             dr["TradeDisc"] = 0;
                             pChanged = true;
                             ChangedInd = true;
                         }
-                        if (!(((string)dr["DiscDtl"]).Contains("SDM")) && (dDiscAmt > SwilConvert.ToDecimal(((DataTable)dsInvoice.Return).Compute("Sum(TotalAftDisc)+Sum(TradeDiscAmt)+Sum(SchemeDiscAmt)+Sum(LotDisc)", "DiscDtl Like 'ID" + DiscID.ToString().PadRight(20, ' ') + "%'"))))
+                        if (!(((string)dr["DiscDtl"]).Contains("SDM")) && (dDiscAmt > BrironexConvert.ToDecimal(((DataTable)dsInvoice.Return).Compute("Sum(TotalAftDisc)+Sum(TradeDiscAmt)+Sum(SchemeDiscAmt)+Sum(LotDisc)", "DiscDtl Like 'ID" + DiscID.ToString().PadRight(20, ' ') + "%'"))))
                         {
                             dr["SchemeDisc"] = 0;
                             pChanged = true;
                             ChangedInd = true;
                         }
-                        if (!(((string)dr["DiscDtl"]).Contains("LDM")) && (dDiscAmt > SwilConvert.ToDecimal(((DataTable)dsInvoice.Return).Compute("Sum(TotalAftDisc)+Sum(TradeDiscAmt)+Sum(SchemeDiscAmt)+Sum(LotDisc)", "DiscDtl Like 'ID" + DiscID.ToString().PadRight(20, ' ') + "%'"))))
+                        if (!(((string)dr["DiscDtl"]).Contains("LDM")) && (dDiscAmt > BrironexConvert.ToDecimal(((DataTable)dsInvoice.Return).Compute("Sum(TotalAftDisc)+Sum(TradeDiscAmt)+Sum(SchemeDiscAmt)+Sum(LotDisc)", "DiscDtl Like 'ID" + DiscID.ToString().PadRight(20, ' ') + "%'"))))
                         {
                             dr["LotDisc"] = 0;
                             pChanged = true;

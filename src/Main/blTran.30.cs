@@ -3,7 +3,7 @@ using System.Data;
 using Swil.DBManager;
 using GeneralClass;
 using JSMS;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using JoiMoney;
 using EShopClasses;
 using Payment;
@@ -243,7 +243,7 @@ namespace BL.Main
 
             drInvoice["UploadEInvoice"] = drSeries["UploadEInvoice"];
             drInvoice["ReturnType"] = drSeries["ReturnType"];
-            IsMandatoryCheckedBy = SwilConvert.ToBoolean(drSeries["CheckedByMandatory"]);
+            IsMandatoryCheckedBy = BrironexConvert.ToBoolean(drSeries["CheckedByMandatory"]);
             if ((long)drInvoice["FKNonSaleableID"] == 0)
                 drInvoice["FKNonSaleableID"] = objSystemDef.NonSalableStockLoc;
             if ((long)drInvoice["FKHoldID"] == 0)
@@ -251,11 +251,11 @@ namespace BL.Main
 
             // These fields are set from the series only for an unsaved invoice (PKInvID 0), so
             // changing the series on a saved invoice keeps them.
-            if (SwilConvert.ToInt64(drInvoice["PKInvID"]) == 0)
+            if (BrironexConvert.ToInt64(drInvoice["PKInvID"]) == 0)
             {
                 // The refer-by is replaced only when empty or still equal to the previous series'
                 // default, so a value the user picked is kept.
-                if (SwilConvert.ToInt64(drInvoice["FKReferByID1"]) == 0 || (SwilConvert.ToInt64(drInvoice["FKReferByID1"]) > 0 && SwilConvert.ToInt64(drInvoice["FKReferByID1"]) == SwilConvert.ToInt64(drInvoice["FKSeriesReferByID"])))
+                if (BrironexConvert.ToInt64(drInvoice["FKReferByID1"]) == 0 || (BrironexConvert.ToInt64(drInvoice["FKReferByID1"]) > 0 && BrironexConvert.ToInt64(drInvoice["FKReferByID1"]) == BrironexConvert.ToInt64(drInvoice["FKSeriesReferByID"])))
                     drInvoice["FKReferByID1"] = drSeries["FKReferByID"];
                 drInvoice["ReferBy1"] = drSeries["ReferBy"];
                 drInvoice["RateHikeBy"] = drSeries["RateHikeBy"];
@@ -271,11 +271,11 @@ namespace BL.Main
             // when empty or still holding the old series account, so this must run before
             // FKSeriesBankAcID is overwritten. Held receipts and payments (RCPH, PYMH) take it
             // only when empty.
-            if ((TranAlias == "RCPT" || TranAlias == "PYMT") && SwilConvert.ToBoolean(drInvoice["Cheque"]) && (SwilConvert.ToInt64(drInvoice["FKBankPostID"]) == 0 || SwilConvert.ToInt64(drInvoice["FKBankPostID"]) == SwilConvert.ToInt64(drInvoice["FKSeriesBankAcID"])))
+            if ((TranAlias == "RCPT" || TranAlias == "PYMT") && BrironexConvert.ToBoolean(drInvoice["Cheque"]) && (BrironexConvert.ToInt64(drInvoice["FKBankPostID"]) == 0 || BrironexConvert.ToInt64(drInvoice["FKBankPostID"]) == BrironexConvert.ToInt64(drInvoice["FKSeriesBankAcID"])))
                 drInvoice["FKBankPostID"] = drSeries["FKBankAccountID"];
-            else if ((TranAlias == "RCPH" || TranAlias == "PYMH") && SwilConvert.ToInt64(drInvoice["FKBankPostID"]) == 0)
+            else if ((TranAlias == "RCPH" || TranAlias == "PYMH") && BrironexConvert.ToInt64(drInvoice["FKBankPostID"]) == 0)
                 drInvoice["FKBankPostID"] = drSeries["FKBankAccountID"];
-            else if (TranAlias == "ADJS" && (SwilConvert.ToInt64(drInvoice["FKPostAccID"]) == 0 || SwilConvert.ToInt64(drInvoice["FKPostAccID"]) == SwilConvert.ToInt64(drInvoice["FKSeriesBankAcID"])))
+            else if (TranAlias == "ADJS" && (BrironexConvert.ToInt64(drInvoice["FKPostAccID"]) == 0 || BrironexConvert.ToInt64(drInvoice["FKPostAccID"]) == BrironexConvert.ToInt64(drInvoice["FKSeriesBankAcID"])))
                 drInvoice["FKPostAccID"] = drSeries["FKBankAccountID"];
             drInvoice["FKSeriesBankAcID"] = drSeries["FKBankAccountID"];
             drInvoice["BranchGSTIN"] = drSeries["BranchGSTIN"];
@@ -396,7 +396,7 @@ namespace BL.Main
                         string[] ParameterName = { "FKProdID", "Barcode", "FKLocationID" };
                         object[] ParameterValue = { drInvoice["FKProdID"], drInvoice["Barcode"], drInvoice["FKLocationID"] };
 
-                        decimal Stock = SwilConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetSKUStock", ParameterName, ParameterValue, this.ConnectionString));
+                        decimal Stock = BrironexConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetSKUStock", ParameterName, ParameterValue, this.ConnectionString));
 
                         drInvoice.FKLotID = 0;
                         drInvoice["Stock"] = Stock;

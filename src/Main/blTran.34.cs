@@ -97,8 +97,8 @@ namespace BL.Main
             if ((dr["Color"].ToString().Length > 11) &&
                 ((string)dr["Color"]).Substring(0, 11) == "RateFactor:")
             {
-                RateFactor = GeneralClass.SwilConvert.ToInt32(
-                                GeneralClass.SwilConvert.ToDecimal(((string)dr["Color"]).Substring(11,
+                RateFactor = GeneralClass.BrironexConvert.ToInt32(
+                                GeneralClass.BrironexConvert.ToDecimal(((string)dr["Color"]).Substring(11,
                                     (((string)dr["Color"]).Length - 11) < 9 ? ((string)dr["Color"]).Length - 11 : 9)));
             }
 
@@ -219,8 +219,8 @@ namespace BL.Main
                     else if ((char)drTax["AdSCAppliedOn3"] == 'N')
                         TaxAmountInTax = TaxAmountInTax + AdSCRate3 + ((tmpTaxAmountInTax * AdSCRate3) / 100);
                 }
-                CessInRs = GeneralClass.SwilConvert.ToDecimal(drTax["CessInRs"]);
-                CessUnit = GeneralClass.SwilConvert.ToChar(drTax["CessUnit"]);
+                CessInRs = GeneralClass.BrironexConvert.ToDecimal(drTax["CessInRs"]);
+                CessUnit = GeneralClass.BrironexConvert.ToChar(drTax["CessUnit"]);
                 // A cess quoted in money per unit is taken off the rate before tax is backed out
                 // of it; the cess is converted to the rate unit via ProdConv1 when the units
                 // differ.
@@ -303,8 +303,8 @@ namespace BL.Main
             // GrossAmtOrg1 keeps the unrounded gross so percentage scheme discounts are taken
             // before rounding.
             decimal GrossAmtOrg1 = GrossAmt;          
-            GrossAmt = GeneralClass.SwilConvert.Round(GrossAmt, objSystemDef.AmountRoundOfFactor);        
-            GrossAmtOrg = GeneralClass.SwilConvert.Round(GrossAmtOrg, objSystemDef.AmountRoundOfFactor);
+            GrossAmt = GeneralClass.BrironexConvert.Round(GrossAmt, objSystemDef.AmountRoundOfFactor);        
+            GrossAmtOrg = GeneralClass.BrironexConvert.Round(GrossAmtOrg, objSystemDef.AmountRoundOfFactor);
             
 
             #endregion ---- Calculate Gross Amount ----
@@ -325,8 +325,8 @@ namespace BL.Main
 
             // The scheme amount is re-derived as a difference of rounded totals, so gross minus
             // scheme always equals the rounded net with no cent drift.
-            decimal AmtAftSchemeDisc = GeneralClass.SwilConvert.Round(GrossAmtOrg1 - SchemeDiscAmt, objSystemDef.AmountRoundOfFactor);
-            SchemeDiscAmt = GeneralClass.SwilConvert.Round(GrossAmt - AmtAftSchemeDisc, objSystemDef.AmountRoundOfFactor);
+            decimal AmtAftSchemeDisc = GeneralClass.BrironexConvert.Round(GrossAmtOrg1 - SchemeDiscAmt, objSystemDef.AmountRoundOfFactor);
+            SchemeDiscAmt = GeneralClass.BrironexConvert.Round(GrossAmt - AmtAftSchemeDisc, objSystemDef.AmountRoundOfFactor);
 
             #endregion ---- Calculate Scheme Amount ----
 
@@ -341,14 +341,14 @@ namespace BL.Main
             decimal ExciseRate = 0;
             char ExciseType = 'I';
             // Complusory to convert MRP amount to proper format as amount will rounded off to Amount Round of Factor
-            decimal MRPAmount = GeneralClass.SwilConvert.Round(blGetGrossAmt(MRPUnit, QtyUnit, QtyToCharge, MRP, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
+            decimal MRPAmount = GeneralClass.BrironexConvert.Round(blGetGrossAmt(MRPUnit, QtyUnit, QtyToCharge, MRP, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
 
             // Not Inclusive are Calculated Before Trade Discount
             if (dr.Table.Columns.Contains("ExciseRate"))
             {
                 decimal Amt = 0;
-                ExciseRate = GeneralClass.SwilConvert.ToDecimal(dr["ExciseRate"]);
-                ExciseType = GeneralClass.SwilConvert.ToChar(dr["ExciseType"]);
+                ExciseRate = GeneralClass.BrironexConvert.ToDecimal(dr["ExciseRate"]);
+                ExciseType = GeneralClass.BrironexConvert.ToChar(dr["ExciseType"]);
                 // Excise is reset first so that an unrecognised excise type leaves zero rather
                 // than a stale amount.
                 dr["ExciseAmt"] = 0;
@@ -357,19 +357,19 @@ namespace BL.Main
                 // top through AmtToAdd.
                 if (ExciseType == 'I')
                 {
-                    Amt = GeneralClass.SwilConvert.Round(blGetGrossAmt(RateUnit, QtyUnit, QtyToCharge, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
+                    Amt = GeneralClass.BrironexConvert.Round(blGetGrossAmt(RateUnit, QtyUnit, QtyToCharge, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
                     // With a negative trade discount the excise is deducted only when
                     // LessByOnNegDisc is set; type 'B' ignores that setting.
                     if (TradeDisc >= 0 || objSystemDef.LessByOnNegDisc)
                     {
                         ExciseAmtToReduce = Amt;
                     }
-                    Amt = Amt + GeneralClass.SwilConvert.Round(blGetGrossAmt(RateUnit, FreeQtyUnit, QtyToFree, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
+                    Amt = Amt + GeneralClass.BrironexConvert.Round(blGetGrossAmt(RateUnit, FreeQtyUnit, QtyToFree, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
                 }
                 else if (ExciseType == 'R')
                 {
-                    Amt = GeneralClass.SwilConvert.Round(blGetGrossAmt(RateUnit, QtyUnit, QtyToCharge, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
-                    Amt = Amt + GeneralClass.SwilConvert.Round(blGetGrossAmt(RateUnit, FreeQtyUnit, QtyToFree, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
+                    Amt = GeneralClass.BrironexConvert.Round(blGetGrossAmt(RateUnit, QtyUnit, QtyToCharge, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
+                    Amt = Amt + GeneralClass.BrironexConvert.Round(blGetGrossAmt(RateUnit, FreeQtyUnit, QtyToFree, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
                     AmtToAdd = Amt;
                 }
                 else if (ExciseType == 'P')
@@ -377,54 +377,54 @@ namespace BL.Main
                     // Backs out an included percentage: at rate 110 and excise 10, 110 - 110 * 100
                     // / 110 = 10 per unit.
                     ExciseRate = Rate - (Rate * ((decimal)100 / ((decimal)100 + ExciseRate)));
-                    Amt = GeneralClass.SwilConvert.Round(blGetGrossAmt(RateUnit, QtyUnit, QtyToCharge, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
+                    Amt = GeneralClass.BrironexConvert.Round(blGetGrossAmt(RateUnit, QtyUnit, QtyToCharge, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
                     if (TradeDisc >= 0 || objSystemDef.LessByOnNegDisc)
                     {
                         ExciseAmtToReduce = Amt;
                     }
-                    Amt = Amt + GeneralClass.SwilConvert.Round(blGetGrossAmt(RateUnit, FreeQtyUnit, QtyToFree, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
+                    Amt = Amt + GeneralClass.BrironexConvert.Round(blGetGrossAmt(RateUnit, FreeQtyUnit, QtyToFree, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
                 }
                 else if (ExciseType == 'D')
                 {
                     ExciseRate = Rate * ExciseRate / 100;
-                    Amt = GeneralClass.SwilConvert.Round(blGetGrossAmt(RateUnit, QtyUnit, QtyToCharge, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
+                    Amt = GeneralClass.BrironexConvert.Round(blGetGrossAmt(RateUnit, QtyUnit, QtyToCharge, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
                     if (TradeDisc >= 0 || objSystemDef.LessByOnNegDisc)
                     {
                         ExciseAmtToReduce = Amt;
                     }
-                    Amt = Amt + GeneralClass.SwilConvert.Round(blGetGrossAmt(RateUnit, FreeQtyUnit, QtyToFree, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
+                    Amt = Amt + GeneralClass.BrironexConvert.Round(blGetGrossAmt(RateUnit, FreeQtyUnit, QtyToFree, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
                 }
                 else if (ExciseType == '%')
                 {
                     ExciseRate = Rate * ExciseRate / 100;
-                    Amt = GeneralClass.SwilConvert.Round(blGetGrossAmt(RateUnit, QtyUnit, QtyToCharge, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
-                    Amt = Amt + GeneralClass.SwilConvert.Round(blGetGrossAmt(RateUnit, FreeQtyUnit, QtyToFree, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
+                    Amt = GeneralClass.BrironexConvert.Round(blGetGrossAmt(RateUnit, QtyUnit, QtyToCharge, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
+                    Amt = Amt + GeneralClass.BrironexConvert.Round(blGetGrossAmt(RateUnit, FreeQtyUnit, QtyToFree, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
                     AmtToAdd = Amt;
                 }
                 else if (ExciseType == 'M')
                 {
                     // Excise type 'M' is a percentage of MRP and is computed in the MRP unit.
                     ExciseRate = MRP * ExciseRate / 100;
-                    Amt = GeneralClass.SwilConvert.Round(blGetGrossAmt(MRPUnit, QtyUnit, QtyToCharge, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
-                    Amt = Amt + GeneralClass.SwilConvert.Round(blGetGrossAmt(MRPUnit, FreeQtyUnit, QtyToFree, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
+                    Amt = GeneralClass.BrironexConvert.Round(blGetGrossAmt(MRPUnit, QtyUnit, QtyToCharge, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
+                    Amt = Amt + GeneralClass.BrironexConvert.Round(blGetGrossAmt(MRPUnit, FreeQtyUnit, QtyToFree, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
                     AmtToAdd = Amt;
                 }
                 else if (ExciseType == 'A')
                 {
-                    Amt = GeneralClass.SwilConvert.Round(blGetGrossAmt(RateUnit, QtyUnit, QtyToCharge, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
+                    Amt = GeneralClass.BrironexConvert.Round(blGetGrossAmt(RateUnit, QtyUnit, QtyToCharge, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
                     if (TradeDisc >= 0 || objSystemDef.LessByOnNegDisc)
                     {
                         ExciseAmtToReduce = Amt;
                     }
                     // For type 'A' only the free quantity's excise is added to the line; the
                     // charged part is treated as included.
-                    AmtToAdd = GeneralClass.SwilConvert.Round(blGetGrossAmt(RateUnit, FreeQtyUnit, QtyToFree, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
+                    AmtToAdd = GeneralClass.BrironexConvert.Round(blGetGrossAmt(RateUnit, FreeQtyUnit, QtyToFree, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
                     Amt = Amt + AmtToAdd;
                 }
                 else if (ExciseType == 'B')
                 {
                     ExciseRate = Rate - (Rate * ((decimal)100 / ((decimal)100 + ExciseRate)));
-                    Amt = GeneralClass.SwilConvert.Round(blGetGrossAmt(RateUnit, QtyUnit, QtyToCharge, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
+                    Amt = GeneralClass.BrironexConvert.Round(blGetGrossAmt(RateUnit, QtyUnit, QtyToCharge, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
                     if (TradeDisc >= 0)
                     {
                         ExciseAmtToReduce = Amt;
@@ -432,7 +432,7 @@ namespace BL.Main
                     // The 'B' free-quantity excise is charged at a straight percentage of the
                     // rate, unlike the backed-out charged part.
                     ExciseRate = Rate * (decimal)dr["ExciseRate"] / 100;
-                    AmtToAdd = GeneralClass.SwilConvert.Round(blGetGrossAmt(RateUnit, FreeQtyUnit, QtyToFree, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
+                    AmtToAdd = GeneralClass.BrironexConvert.Round(blGetGrossAmt(RateUnit, FreeQtyUnit, QtyToFree, ExciseRate, ProdConv1, 1), objSystemDef.AmountRoundOfFactor);
                     Amt = Amt + AmtToAdd;
                 }
                 dr["ExciseAmt"] = Amt;
@@ -450,10 +450,10 @@ namespace BL.Main
             // example (1000 - 50 - 100) * 10% = 85.
             TradeDiscAmt = (GrossAmt - ExciseAmtToReduce - SchemeDiscAmt) * (TradeDisc / 100);
             AmtAftSchemeDisc = AmtAftSchemeDisc - ExciseAmtToReduce;
-            decimal AmtAftTradeDisc = GeneralClass.SwilConvert.Round(AmtAftSchemeDisc - TradeDiscAmt, objSystemDef.AmountRoundOfFactor);
+            decimal AmtAftTradeDisc = GeneralClass.BrironexConvert.Round(AmtAftSchemeDisc - TradeDiscAmt, objSystemDef.AmountRoundOfFactor);
             // As with the scheme, the discount is restated as a difference of rounded totals to
             // keep the line balanced.
-            TradeDiscAmt = GeneralClass.SwilConvert.Round(AmtAftSchemeDisc - AmtAftTradeDisc, objSystemDef.AmountRoundOfFactor);
+            TradeDiscAmt = GeneralClass.BrironexConvert.Round(AmtAftSchemeDisc - AmtAftTradeDisc, objSystemDef.AmountRoundOfFactor);
 
             #endregion ---- Calcuate Trade Disc Amount and (Gross - Discount) ----
 
@@ -474,8 +474,8 @@ namespace BL.Main
                     SchemeDiscAmt = blGetGrossAmt(RateUnit, QtyUnit, QtyToCharge, SchemeDisc, ProdConv1, 1);
                 }
 
-                AmtAftSchemeDisc = GeneralClass.SwilConvert.Round(AmtAftTradeDisc - SchemeDiscAmt, objSystemDef.AmountRoundOfFactor);
-                SchemeDiscAmt = GeneralClass.SwilConvert.Round(AmtAftTradeDisc - AmtAftSchemeDisc, objSystemDef.AmountRoundOfFactor);
+                AmtAftSchemeDisc = GeneralClass.BrironexConvert.Round(AmtAftTradeDisc - SchemeDiscAmt, objSystemDef.AmountRoundOfFactor);
+                SchemeDiscAmt = GeneralClass.BrironexConvert.Round(AmtAftTradeDisc - AmtAftSchemeDisc, objSystemDef.AmountRoundOfFactor);
             }
 
             // product option is include tax as purchase rate
@@ -543,8 +543,8 @@ namespace BL.Main
                 }
 
                 // in SCM; products master has CESS associated with it. when cess has value then we have to exclude it from gross amount (as it is inclusive tax)
-                CessInRs = GeneralClass.SwilConvert.ToDecimal(drTax["CessInRs"]);
-                CessUnit = GeneralClass.SwilConvert.ToChar(drTax["CessUnit"]);
+                CessInRs = GeneralClass.BrironexConvert.ToDecimal(drTax["CessInRs"]);
+                CessUnit = GeneralClass.BrironexConvert.ToChar(drTax["CessUnit"]);
                 if (CessInRs > 0)
                 {
                     if (CessUnit != QtyUnit)
@@ -562,7 +562,7 @@ namespace BL.Main
                 // Amount Exclusive Tax = (GrossAmt - SchemeDiscAmt - TradeDiscAmt - LotDiscAmt - Cess) * (100/ (100 + TaxPercentage))
                 TotalAftDisc = (GrossAmt - SchemeDiscAmt - TradeDiscAmt - LotDisc - CessInRs) * (100 / (100 + TaxAmountInTax));
                 // An IC rate, when present, is backed out as a second, separate step after tax.
-                if (GeneralClass.SwilConvert.ToDecimal(drTax["ICRate"]) > 0)
+                if (GeneralClass.BrironexConvert.ToDecimal(drTax["ICRate"]) > 0)
                     TotalAftDisc = TotalAftDisc * (100 / (100 + (decimal)drTax["ICRate"]));
             }
             else
@@ -578,7 +578,7 @@ namespace BL.Main
 
             #endregion ---- Final Calculcation With Reference to Scheme Disc and Lot Discounts Type ----
 
-            TotalAftDisc = GeneralClass.SwilConvert.Round(TotalAftDisc, objSystemDef.AmountRoundOfFactor);
+            TotalAftDisc = GeneralClass.BrironexConvert.Round(TotalAftDisc, objSystemDef.AmountRoundOfFactor);
             
             #region  ---- Update TotalAftDisc and Set Column Values ----
 
@@ -633,7 +633,7 @@ namespace BL.Main
                 TaxCalcMethod = 'T';
             }
             // A blank method falls back to 'T', as when no method column exists.
-            if (TaxCalcMethod == GeneralClass.SwilConvert.ToChar(""))
+            if (TaxCalcMethod == GeneralClass.BrironexConvert.ToChar(""))
             {
                 TaxCalcMethod = 'T';
             }
@@ -760,7 +760,7 @@ namespace BL.Main
                     (objSystemDef.DRateInclusiveTax && BillingRate == "D") ||
                     (objSystemDef.TRateInclusiveTax && BillingRate == "T") ||
                     (BillingRate == "M")))
-                TotalAftDisc = GeneralClass.SwilConvert.Round(GrossAmt - SchemeDiscAmt - TradeDiscAmt - LotDisc - TaxAmt - ICAmt, objSystemDef.AmountRoundOfFactor);
+                TotalAftDisc = GeneralClass.BrironexConvert.Round(GrossAmt - SchemeDiscAmt - TradeDiscAmt - LotDisc - TaxAmt - ICAmt, objSystemDef.AmountRoundOfFactor);
 
             TotalAftDisc = TotalAftDisc + ICAmt;
             // Without AddLT, a line whose total plus tax exceeds the MRP value is capped at MRP,
@@ -768,7 +768,7 @@ namespace BL.Main
             // 1000 gives tax 1000 - 900 / 1062 * 1000 = 152.54.
             if (!AddLT && MRPAmount > 0 && TotalAftDisc + TaxAmt > MRPAmount)
             {
-                TaxAmt = GeneralClass.SwilConvert.Round(MRPAmount - ((TotalAftDisc / (TotalAftDisc + TaxAmt)) * MRPAmount), objSystemDef.AmountRoundOfFactor);
+                TaxAmt = GeneralClass.BrironexConvert.Round(MRPAmount - ((TotalAftDisc / (TotalAftDisc + TaxAmt)) * MRPAmount), objSystemDef.AmountRoundOfFactor);
                 TotalAftDisc = MRPAmount - TaxAmt;
                 // Re-prices the capped line as a single unit in unit 1 so that the surcharge
                 // amounts agree with the capped totals; TaxAmt comes back through ref.
@@ -839,7 +839,7 @@ namespace BL.Main
                 ) &&
                 (dr.Table.DataSet != null && dr.Table.DataSet.Tables[0].Rows.Count > 0) &&
                 (dr.Table.DataSet.Tables[0].Columns.Contains("IsReceived")) &&
-                (GeneralClass.SwilConvert.ToBoolean(dr.Table.DataSet.Tables[0].Rows[0]["IsReceived"])))
+                (GeneralClass.BrironexConvert.ToBoolean(dr.Table.DataSet.Tables[0].Rows[0]["IsReceived"])))
             {
                 dr["FinalAmt"] = TotalAftDisc;
             }
@@ -851,7 +851,7 @@ namespace BL.Main
             // free ones included.
             if (((decimal)dr["TotalQty"]) > 0)
             {
-                dr["NetRate"] = GeneralClass.SwilConvert.Round((TotalAftDisc + TaxAmt) / ((decimal)dr["TotalQty"]), objSystemDef.AmountRoundOfFactor);
+                dr["NetRate"] = GeneralClass.BrironexConvert.Round((TotalAftDisc + TaxAmt) / ((decimal)dr["TotalQty"]), objSystemDef.AmountRoundOfFactor);
             }
             else
             {
@@ -951,7 +951,7 @@ namespace BL.Main
                     }
                 }
 
-                dr["NetSalesRate"] = GeneralClass.SwilConvert.Round(BaseRate, objSystemDef.AmountRoundOfFactor);
+                dr["NetSalesRate"] = GeneralClass.BrironexConvert.Round(BaseRate, objSystemDef.AmountRoundOfFactor);
             }
 
         }
@@ -970,7 +970,7 @@ namespace BL.Main
                     foreach (DataRow dr in ds.Tables[TableName].Rows)
                     {
                         if (ds.Tables[TableName].Columns.Contains("FKProdID"))
-                            if (GeneralClass.SwilConvert.ToInt64(dr["FKProdID"]) > 0)
+                            if (GeneralClass.BrironexConvert.ToInt64(dr["FKProdID"]) > 0)
                                 blCalculateExpression(dr, TranType);
                     }
                 }

@@ -2,7 +2,7 @@ using BL.Inventory;
 using GeneralClass;
 using Microsoft.Data.SqlClient;
 using SeleniumAutomation;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using SystemClass;
 using System;
 using System.Data;
@@ -94,7 +94,7 @@ namespace BL.Main
 				{
 					Rate = Rate * ProdConv1 / (decimal)RateFactor / (ProdConv1 / (decimal)MRPFactor);
 				}
-				Rate = SwilConvert.Round(Rate, this.objSystemDef.AmountRoundOfFactor);
+				Rate = BrironexConvert.Round(Rate, this.objSystemDef.AmountRoundOfFactor);
 			}
 		}
 
@@ -107,9 +107,9 @@ namespace BL.Main
 				{
 					for (int i = 0; i < ds.Tables["BillingHead_Dtl"].Rows.Count; i++)
 					{
-						decimal d = SwilConvert.ToDecimal(ds.Tables["BillingHead_Dtl"].Rows[i]["GrossAmt"]);
-						decimal d2 = SwilConvert.ToDecimal(ds.Tables["BillingHead_Dtl"].Rows[i]["TaxAmt"]);
-						decimal d3 = SwilConvert.ToDecimal(ds.Tables["BillingHead_Dtl"].Rows[i]["ICAmt"]);
+						decimal d = BrironexConvert.ToDecimal(ds.Tables["BillingHead_Dtl"].Rows[i]["GrossAmt"]);
+						decimal d2 = BrironexConvert.ToDecimal(ds.Tables["BillingHead_Dtl"].Rows[i]["TaxAmt"]);
+						decimal d3 = BrironexConvert.ToDecimal(ds.Tables["BillingHead_Dtl"].Rows[i]["ICAmt"]);
 						// TotalAftDisc is GrossAmt plus ICAmt, and FinalAmt adds TaxAmt, e.g. 100
 						// + 5 + 18 = 123.
 						decimal d4 = d + d3;
@@ -135,9 +135,9 @@ namespace BL.Main
 		{
 			foreach (DataRow dataRow in dsInvoice.Tables[TableName].Rows)
 			{
-				if (SwilConvert.ToInt64(dataRow["FKLinkedProdID"]) == -1L)
+				if (BrironexConvert.ToInt64(dataRow["FKLinkedProdID"]) == -1L)
 				{
-					long num = SwilConvert.ToInt64(dataRow["FKProdID"]);
+					long num = BrironexConvert.ToInt64(dataRow["FKProdID"]);
 					// Every row linked to a virtual product (FKLinkedProdID -1) is marked with
 					// CauseOfVirtual.
 					DataRow[] array = dsInvoice.Tables[TableName].Select("FKLinkedProdID = " + num.ToString());
@@ -156,7 +156,7 @@ namespace BL.Main
 		public void blSetExpiryDeduction(drDetail drInvoice, dsPurchase dsInvoice)
 		{
 			DateTime dateTime;
-			if (SwilConvert.ToBoolean(this.objSystemDef.DeductionByLRDate))
+			if (BrironexConvert.ToBoolean(this.objSystemDef.DeductionByLRDate))
 			{
 				dateTime = dsInvoice.Transaction[0].LRDate;
 			}
@@ -169,7 +169,7 @@ namespace BL.Main
 			// per settings) is deducted 100%; otherwise DeductionExpired applies.
 			if ((long)drInvoice["ReturnTypeID"] == this.objReturnTypes.ExpiryID || (long)drInvoice["ReturnTypeID"] == this.objReturnTypes.ShelfExpiryID)
 			{
-				if ((int)drInvoice["DeductionDays"] > 0 && (char)drInvoice["StockFlag"] == 'I' && drInvoice["ExpiryDate"] != DBNull.Value && dateTime.Subtract(SwilConvert.ToDateTime(drInvoice["ExpiryDate"])).Days > (int)drInvoice["DeductionDays"])
+				if ((int)drInvoice["DeductionDays"] > 0 && (char)drInvoice["StockFlag"] == 'I' && drInvoice["ExpiryDate"] != DBNull.Value && dateTime.Subtract(BrironexConvert.ToDateTime(drInvoice["ExpiryDate"])).Days > (int)drInvoice["DeductionDays"])
 				{
 					drInvoice["Deduction"] = 100;
 				}
@@ -201,7 +201,7 @@ namespace BL.Main
 			
 			if (dataSet.Tables[0].Rows.Count > 0)
 			{
-				UDFName = SwilConvert.ToString(dataSet.Tables[0].Rows[0]["UDFName"]);
+				UDFName = BrironexConvert.ToString(dataSet.Tables[0].Rows[0]["UDFName"]);
 				return dataSet.Tables[0].Rows[0]["GridXMLFile"].ToString();
 			}
 			return "";
@@ -240,7 +240,7 @@ namespace BL.Main
 					if (NameToDisplay.Length > 6)
 					{
 						text2 = NameToDisplay.Substring(0, Math.Max(NameToDisplay.Length - 6, 0));
-						d = (decimal)SwilConvert.ToInt64(NameToDisplay.Substring(NameToDisplay.Length - 6));
+						d = (decimal)BrironexConvert.ToInt64(NameToDisplay.Substring(NameToDisplay.Length - 6));
 					}
 					else
 					{
@@ -274,11 +274,11 @@ namespace BL.Main
 				FKProdID = 0L;
 			}
 			bool flag2 = false;
-			if (SwilConvert.ToInt64(drInvoice["ReturnTypeID"]) > 0L && (long)drInvoice["ReturnTypeID"] == this.objReturnTypes.ShelfExpiryID)
+			if (BrironexConvert.ToInt64(drInvoice["ReturnTypeID"]) > 0L && (long)drInvoice["ReturnTypeID"] == this.objReturnTypes.ShelfExpiryID)
 			{
 				flag2 = true;
 			}
-			this.objblProduct.blGetProductByBarcode(dsProduct, text2, SwilConvert.ToInt64(drInvoice["FKLocationID"]), FKProdID, drInvoice.FKLotID, ZeroQty, dsInvoice.Transaction[0].EntryDate, NameToDisplay, dsInvoice.Transaction[0].ProdCatgFilter, dsInvoice.Transaction[0].FKLocationID, ItemByBarcode, this.TranAlias, flag2, FKVendorID, ProdVendorWise, true);
+			this.objblProduct.blGetProductByBarcode(dsProduct, text2, BrironexConvert.ToInt64(drInvoice["FKLocationID"]), FKProdID, drInvoice.FKLotID, ZeroQty, dsInvoice.Transaction[0].EntryDate, NameToDisplay, dsInvoice.Transaction[0].ProdCatgFilter, dsInvoice.Transaction[0].FKLocationID, ItemByBarcode, this.TranAlias, flag2, FKVendorID, ProdVendorWise, true);
 			drDetail[] array = null;
 			drDetail drDetail2;
 			if (text2 != "0")
@@ -346,7 +346,7 @@ namespace BL.Main
 					drInvoice["BarcodeScaned"] = true;
 					// No line was merged, so this row keeps the scanned barcode as a number.
 					// Non-numeric text here would fail the conversion.
-					drInvoice["Barcode"] = SwilConvert.ToInt64(text2);
+					drInvoice["Barcode"] = BrironexConvert.ToInt64(text2);
 					drInvoice.AcceptChanges();
 				}
 			}
@@ -398,7 +398,7 @@ namespace BL.Main
 				DataSet dataSet = this.blGetLinkActualProduct(pKID, false, dsInvoice.Transaction[0].EntryDate);
 				if (dataSet.Tables.Count > 0 && dataSet.Tables[0].Rows.Count > 0)
 				{
-					array = dtDetail.GetSelectedRows("IsNull(ReturnTypeID,0)=" + SwilConvert.ToInt64(drInvoice["ReturnTypeID"]).ToString() + " And ModeForm <>2  And FKProdID = " + pKID.ToString());
+					array = dtDetail.GetSelectedRows("IsNull(ReturnTypeID,0)=" + BrironexConvert.ToInt64(drInvoice["ReturnTypeID"]).ToString() + " And ModeForm <>2  And FKProdID = " + pKID.ToString());
 					if (array.Length >= 1)
 					{
 						dsProduct.Clear();
@@ -441,7 +441,7 @@ namespace BL.Main
 			// Merges by moving the matched line's values into the current row, but only when the
 			// match is an ordinary line (no unique ID, ModeForm 0) sitting at least two rows
 			// above; otherwise the match itself is incremented in place.
-			if (!SwilConvert.ToBoolean(drInv["IsUniqueIDApplied"]) && SwilConvert.ToInt16(drInv["ModeForm"]) == 0 && drInvoice.Table.Rows.IndexOf(drInvoice) - drInv.Table.Rows.IndexOf(drInv) > 1)
+			if (!BrironexConvert.ToBoolean(drInv["IsUniqueIDApplied"]) && BrironexConvert.ToInt16(drInv["ModeForm"]) == 0 && drInvoice.Table.Rows.IndexOf(drInvoice) - drInv.Table.Rows.IndexOf(drInv) > 1)
 			{
 				drInvoice.ItemArray = drInv.ItemArray;
 				if ((decimal)drInv["ActualStock"] > 0m)

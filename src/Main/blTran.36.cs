@@ -1,6 +1,6 @@
 using GeneralClass;
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 using System;
 using System.Data;
 
@@ -20,7 +20,7 @@ namespace BL.Main
             if (dsProduct.Product.Count > 0)
             {
                 dsPurchase dsPurchase = (dsPurchase)drInv.dtDetail.DataSet;
-                string strTranAlias = SwilConvert.ToString(dsPurchase.ExtendedProperties["TranAlias"]);
+                string strTranAlias = BrironexConvert.ToString(dsPurchase.ExtendedProperties["TranAlias"]);
                 drProduct drProduct = dsProduct.Product[0];
                 drInv["FKProdID"] = drProduct.PKID;
                 drInv["NameToDisplay"] = drProduct.NameToDisplay;
@@ -78,7 +78,7 @@ namespace BL.Main
                 // for this line. That is when AutoOpenBatchList is off, when the issue type is
                 // 'O', or when the line is virtual. Otherwise MRP stays 0 until a lot or batch
                 // fills it.
-                if (!(dsPurchase.Transaction[0].AutoOpenBatchList && ((char)drInv["IssueType"]) != 'O') || ((dsPurchase.Transaction[0].AutoOpenBatchList && SwilConvert.ToBoolean(drInv["CauseOfVirtual"]))))
+                if (!(dsPurchase.Transaction[0].AutoOpenBatchList && ((char)drInv["IssueType"]) != 'O') || ((dsPurchase.Transaction[0].AutoOpenBatchList && BrironexConvert.ToBoolean(drInv["CauseOfVirtual"]))))
                 {
                     if (TranType == 'P')
                     {
@@ -92,7 +92,7 @@ namespace BL.Main
                         drInv["Rate"] = ((TranType == 'P') ? drProduct.PurchaseRate : drProduct.SaleRate);
                     }
                 }
-                drInv["RateUnit"] = ((TranType == 'P') ? SwilConvert.ToChar(drProduct.PurchaseRateUnit) : SwilConvert.ToChar(drProduct.MRPSaleRateUnit));
+                drInv["RateUnit"] = ((TranType == 'P') ? BrironexConvert.ToChar(drProduct.PurchaseRateUnit) : BrironexConvert.ToChar(drProduct.MRPSaleRateUnit));
                 drInv["MRPUnit"] = drProduct.MRPSaleRateUnit;
                 drInv["SaleRate"] = drProduct.SaleRate;
                 drInv["SuggestedRate"] = drProduct.SuggestedRate;
@@ -207,7 +207,7 @@ namespace BL.Main
                 drInv["Unit2"] = drProduct.Unit2;
                 drInv["TradeDisc"] = TradeDisc;
                 drInv["SchemeDisc"] = 0;
-                drInv["SchemeDiscType"] = SwilConvert.ToString(SchemeDiscType);
+                drInv["SchemeDiscType"] = BrironexConvert.ToString(SchemeDiscType);
                 drInv["LotDisc"] = 0;
                 drInv["TaxAmt"] = 0;
                 drInv["TaxableAmt"] = 0;
@@ -243,7 +243,7 @@ namespace BL.Main
                     // quantity already set on the row is not overwritten. This test converts the
                     // barcode with ToInt64 and takes its first character, so it depends on Barcode
                     // holding a non-empty value.
-                    if (!objSystemDef.AddWeightWithBarcode || (objSystemDef.AddWeightWithBarcode && SwilConvert.ToInt64(drInv["Barcode"]) > 0L && !drInv["Barcode"].ToString().Substring(0, 1).Equals("1")))
+                    if (!objSystemDef.AddWeightWithBarcode || (objSystemDef.AddWeightWithBarcode && BrironexConvert.ToInt64(drInv["Barcode"]) > 0L && !drInv["Barcode"].ToString().Substring(0, 1).Equals("1")))
                     {
                         if ((char)drInv["StockFlag"] != 'A')
                         {
@@ -254,11 +254,11 @@ namespace BL.Main
                             drInv["ActualStock"] = 1;
                         }
                     }
-                    else if ((char)drInv["StockFlag"] != 'A' && SwilConvert.ToDecimal(drInv["Qty"]) == 0m)
+                    else if ((char)drInv["StockFlag"] != 'A' && BrironexConvert.ToDecimal(drInv["Qty"]) == 0m)
                     {
                         drInv["Qty"] = 1;
                     }
-                    else if (SwilConvert.ToDecimal(drInv["Qty"]) == 0m)
+                    else if (BrironexConvert.ToDecimal(drInv["Qty"]) == 0m)
                     {
                         drInv["ActualStock"] = 1;
                     }
@@ -293,7 +293,7 @@ namespace BL.Main
                         {
                             drInv["ExciseRate"] = drLot["PurchaseExciseRate"];
                         }
-                        pExciseRate = SwilConvert.ToDecimal(drInv["ExciseRate"]);
+                        pExciseRate = BrironexConvert.ToDecimal(drInv["ExciseRate"]);
                     }
                     else if (dsProduct.Batch.Count > 0)
                     {
@@ -308,7 +308,7 @@ namespace BL.Main
                             {
                                 drInv["ExciseRate"] = selectedRows[0]["PurchaseExciseRate"];
                             }
-                            pExciseRate = SwilConvert.ToDecimal(drInv["ExciseRate"]);
+                            pExciseRate = BrironexConvert.ToDecimal(drInv["ExciseRate"]);
                         }
                     }
                     else if (pExciseRate > 0m)
@@ -420,7 +420,7 @@ namespace BL.Main
                     // presets it here instead. A barcode starting with "1" under
                     // AddWeightWithBarcode is left alone so the quantity carried by that barcode
                     // is kept.
-                    if (!dsPurchase.Transaction[0].DefQty && (!objSystemDef.AddWeightWithBarcode || (objSystemDef.AddWeightWithBarcode && SwilConvert.ToInt64(drInv["Barcode"]) > 0L && !drInv["Barcode"].ToString().Substring(0, 1).Equals("1"))))
+                    if (!dsPurchase.Transaction[0].DefQty && (!objSystemDef.AddWeightWithBarcode || (objSystemDef.AddWeightWithBarcode && BrironexConvert.ToInt64(drInv["Barcode"]) > 0L && !drInv["Barcode"].ToString().Substring(0, 1).Equals("1"))))
                     {
                         if ((char)drInv["StockFlag"] != 'A')
                         {
@@ -448,7 +448,7 @@ namespace BL.Main
                         SetTaxID(drInv, TranType, dsPurchase, strTranAlias, drLot2);
                     }
                 }
-                else if ((((IsAuto || !dsPurchase.Transaction[0].AutoOpenBatchList) && (char)drInv["StockFlag"] == 'O') || (dsPurchase.Transaction[0].AutoOpenBatchList && SwilConvert.ToBoolean(drInv["CauseOfVirtual"]))) && dsProduct.Batch.Count > 0)
+                else if ((((IsAuto || !dsPurchase.Transaction[0].AutoOpenBatchList) && (char)drInv["StockFlag"] == 'O') || (dsPurchase.Transaction[0].AutoOpenBatchList && BrironexConvert.ToBoolean(drInv["CauseOfVirtual"]))) && dsProduct.Batch.Count > 0)
                 {
                     drBatch drBatch = null;
                     // With negative stock allowed and no stock in the first batch, the first batch
@@ -520,7 +520,7 @@ namespace BL.Main
                 }
                 else if ((bool)drInv["BarcodeScaned"])
                 {
-                    if (!dsPurchase.Transaction[0].DefQty && (!objSystemDef.AddWeightWithBarcode || (objSystemDef.AddWeightWithBarcode && SwilConvert.ToInt64(drInv["Barcode"]) > 0L && !drInv["Barcode"].ToString().Substring(0, 1).Equals("1"))))
+                    if (!dsPurchase.Transaction[0].DefQty && (!objSystemDef.AddWeightWithBarcode || (objSystemDef.AddWeightWithBarcode && BrironexConvert.ToInt64(drInv["Barcode"]) > 0L && !drInv["Barcode"].ToString().Substring(0, 1).Equals("1"))))
                     {
                         if ((char)drInv["StockFlag"] != 'A')
                         {

@@ -45,7 +45,7 @@ namespace BL.Main
                     else
                         oMRPValue = oMRPValue / ProdConv1;
                 }
-                oMRPValue = GeneralClass.SwilConvert.Round(oMRPValue, objSystemDef.AmountRoundOfFactor);
+                oMRPValue = GeneralClass.BrironexConvert.Round(oMRPValue, objSystemDef.AmountRoundOfFactor);
 
                 if (tRow != null)
                 {
@@ -59,21 +59,21 @@ namespace BL.Main
                         //no need to calculate tax for all the items except rcm items.
                     }
                     else {
-                        TaxOnMRP = GeneralClass.SwilConvert.ToBoolean(tRow["TaxOnMRP"]);
-                        TaxCode = GeneralClass.SwilConvert.ToString(tRow["TaxCode"]);
-                        TaxOnFG = GeneralClass.SwilConvert.ToBoolean(tRow["TaxOnFG"]);
+                        TaxOnMRP = GeneralClass.BrironexConvert.ToBoolean(tRow["TaxOnMRP"]);
+                        TaxCode = GeneralClass.BrironexConvert.ToString(tRow["TaxCode"]);
+                        TaxOnFG = GeneralClass.BrironexConvert.ToBoolean(tRow["TaxOnFG"]);
 
                         // This is the default base, and each branch below may replace it.
                         TaxableAmt = TotalAftDisc;
 
                         #region IC
 
-                        ICRate = GeneralClass.SwilConvert.ToDecimal(tRow["ICRate"]);
+                        ICRate = GeneralClass.BrironexConvert.ToDecimal(tRow["ICRate"]);
                         if (ICRate > 0)
                         {
                             // Inter-state charge on MRP uses MRP times quantity in place of the
                             // line amount. Free goods are valued at MRP too when ICOnFG is set.
-                            if (GeneralClass.SwilConvert.ToBoolean(tRow["ICOnMRP"]))
+                            if (GeneralClass.BrironexConvert.ToBoolean(tRow["ICOnMRP"]))
                             {
                                 TaxableAmt = MRP * Qty;
                                 if (MRPUnit != QtyUnit)
@@ -83,9 +83,9 @@ namespace BL.Main
                                     else
                                         TaxableAmt = TaxableAmt / ProdConv1;
                                 }
-                                TaxableAmt = GeneralClass.SwilConvert.Round(TaxableAmt, objSystemDef.AmountRoundOfFactor);
+                                TaxableAmt = GeneralClass.BrironexConvert.Round(TaxableAmt, objSystemDef.AmountRoundOfFactor);
 
-                                if (GeneralClass.SwilConvert.ToBoolean(tRow["ICOnFG"]))
+                                if (GeneralClass.BrironexConvert.ToBoolean(tRow["ICOnFG"]))
                                 {
                                     Val = MRP * FreeQty;
                                     if (MRPUnit != FreeQtyUnit)
@@ -95,14 +95,14 @@ namespace BL.Main
                                         else
                                             Val = Val / ProdConv1;
                                     }
-                                    Val = GeneralClass.SwilConvert.Round(Val, objSystemDef.AmountRoundOfFactor);
+                                    Val = GeneralClass.BrironexConvert.Round(Val, objSystemDef.AmountRoundOfFactor);
                                 }
                             }
                             else
                             {
                                 // ICOnDC picks the gross amount before discount. Otherwise the
                                 // amount after discount is used.
-                                if (GeneralClass.SwilConvert.ToBoolean(tRow["ICOnDC"]))
+                                if (GeneralClass.BrironexConvert.ToBoolean(tRow["ICOnDC"]))
                                 {
                                     TaxableAmt = GrossAmt;
                                 }
@@ -111,7 +111,7 @@ namespace BL.Main
                                     TaxableAmt = TotalAftDisc;
                                 }
 
-                                if (GeneralClass.SwilConvert.ToBoolean(tRow["ICOnFG"]))
+                                if (GeneralClass.BrironexConvert.ToBoolean(tRow["ICOnFG"]))
                                 {
                                     Val = Rate * FreeQty;
                                     if (RateUnit != FreeQtyUnit)
@@ -121,13 +121,13 @@ namespace BL.Main
                                         else
                                             Val = Val / ProdConv1;
                                     }
-                                    Val = GeneralClass.SwilConvert.Round(Val, objSystemDef.AmountRoundOfFactor);
+                                    Val = GeneralClass.BrironexConvert.Round(Val, objSystemDef.AmountRoundOfFactor);
                                 }
 
                             }
                             // Val holds the free-goods value only when ICOnFG is set, so it is
                             // added only under the same flag.
-                            if (GeneralClass.SwilConvert.ToBoolean(tRow["ICOnFG"]))
+                            if (GeneralClass.BrironexConvert.ToBoolean(tRow["ICOnFG"]))
                             {
                                 TaxableAmt = TaxableAmt + Val;
                             }
@@ -136,9 +136,9 @@ namespace BL.Main
                             // The ICDRate reduction applies when ICDTVFor is "ALL" or when
                             // yLTExtra is false. For example, ICAmt 50 with ICDRate 10 becomes 45.
                             if (tRow["ICDTVFor"].ToString() == "ALL" || !yLTExtra)
-                                ICAmt = ICAmt - ICAmt * (GeneralClass.SwilConvert.ToDecimal(tRow["ICDRate"]) / 100);
+                                ICAmt = ICAmt - ICAmt * (GeneralClass.BrironexConvert.ToDecimal(tRow["ICDRate"]) / 100);
 
-                            ICAmt = GeneralClass.SwilConvert.Round(ICAmt, objSystemDef.AmountRoundOfFactor);
+                            ICAmt = GeneralClass.BrironexConvert.Round(ICAmt, objSystemDef.AmountRoundOfFactor);
 
                         }
 
@@ -146,11 +146,11 @@ namespace BL.Main
 
                         #region Tax
 
-                        TaxPer = GeneralClass.SwilConvert.ToDecimal(tRow["TaxRate"]);
+                        TaxPer = GeneralClass.BrironexConvert.ToDecimal(tRow["TaxRate"]);
                         // The tax base is rebuilt from scratch here, so the IC branch's taxable
                         // value only carries over through ICAmt. On the MRP path ICAmt is not
                         // added to the base.
-                        if (GeneralClass.SwilConvert.ToBoolean(tRow["TaxOnMRP"]))
+                        if (GeneralClass.BrironexConvert.ToBoolean(tRow["TaxOnMRP"]))
                         {
                             TaxableAmt = MRP * Qty;
                             if (MRPUnit != QtyUnit)
@@ -160,9 +160,9 @@ namespace BL.Main
                                 else
                                     TaxableAmt = TaxableAmt / ProdConv1;
                             }
-                            TaxableAmt = GeneralClass.SwilConvert.Round(TaxableAmt, objSystemDef.AmountRoundOfFactor);
+                            TaxableAmt = GeneralClass.BrironexConvert.Round(TaxableAmt, objSystemDef.AmountRoundOfFactor);
 
-                            if (GeneralClass.SwilConvert.ToBoolean(tRow["TaxOnFG"]))
+                            if (GeneralClass.BrironexConvert.ToBoolean(tRow["TaxOnFG"]))
                             {
                                 Val = MRP * FreeQty;
 
@@ -173,13 +173,13 @@ namespace BL.Main
                                     else
                                         Val = Val / ProdConv1;
                                 }
-                                Val = GeneralClass.SwilConvert.Round(Val, objSystemDef.AmountRoundOfFactor);
+                                Val = GeneralClass.BrironexConvert.Round(Val, objSystemDef.AmountRoundOfFactor);
                             }
                         }
                         else
                         {
 
-                            if (GeneralClass.SwilConvert.ToBoolean(tRow["TaxOnDC"]))
+                            if (GeneralClass.BrironexConvert.ToBoolean(tRow["TaxOnDC"]))
                             {
                                 TaxableAmt = GrossAmt;
                             }
@@ -188,7 +188,7 @@ namespace BL.Main
                                 TaxableAmt = TotalAftDisc;
                             }
 
-                            if (GeneralClass.SwilConvert.ToBoolean(tRow["TaxOnFG"]))
+                            if (GeneralClass.BrironexConvert.ToBoolean(tRow["TaxOnFG"]))
                             {
                                 Val = Rate * FreeQty;
                                 if (RateUnit != FreeQtyUnit)
@@ -198,7 +198,7 @@ namespace BL.Main
                                     else
                                         Val = Val / ProdConv1;
                                 }
-                                Val = GeneralClass.SwilConvert.Round(Val, objSystemDef.AmountRoundOfFactor);
+                                Val = GeneralClass.BrironexConvert.Round(Val, objSystemDef.AmountRoundOfFactor);
                             }
 
                             // Tax is charged on the amount plus the inter-state charge. For
@@ -208,7 +208,7 @@ namespace BL.Main
 
                         // Val here is the tax-side free-goods value. If TaxOnFG is false, Val may
                         // still hold the IC free-goods value but it is not added.
-                        if (GeneralClass.SwilConvert.ToBoolean(tRow["TaxOnFG"]))
+                        if (GeneralClass.BrironexConvert.ToBoolean(tRow["TaxOnFG"]))
                         {
                             TaxableAmt = TaxableAmt + Val;
                         }
@@ -218,8 +218,8 @@ namespace BL.Main
                             // and it stays lowered for every surcharge base below. A base of 1000
                             // with TaxDRate 20 becomes 800.
                             if (tRow["TaxDTVFor"].ToString() == "ALL" || !yLTExtra)
-                                if (GeneralClass.SwilConvert.ToDecimal(tRow["TaxDRate"]) > 0)
-                                    TaxableAmt = GeneralClass.SwilConvert.Round(TaxableAmt - (TaxableAmt * (GeneralClass.SwilConvert.ToDecimal(tRow["TaxDRate"]) / 100)), objSystemDef.AmountRoundOfFactor);
+                                if (GeneralClass.BrironexConvert.ToDecimal(tRow["TaxDRate"]) > 0)
+                                    TaxableAmt = GeneralClass.BrironexConvert.Round(TaxableAmt - (TaxableAmt * (GeneralClass.BrironexConvert.ToDecimal(tRow["TaxDRate"]) / 100)), objSystemDef.AmountRoundOfFactor);
                             // Tax is rounded away from zero to TaxRoundOfFactor places, which can
                             // differ from the amount rounding used elsewhere.
                             TaxAmt = Math.Round(TaxableAmt * (TaxPer / 100), TaxRoundOfFactor, MidpointRounding.AwayFromZero);
@@ -229,13 +229,13 @@ namespace BL.Main
 
                         #region SC
 
-                        SCRate = GeneralClass.SwilConvert.ToDecimal(tRow["SCRate"]);
+                        SCRate = GeneralClass.BrironexConvert.ToDecimal(tRow["SCRate"]);
                         if (SCRate > 0)
                         {
                             // The surcharge base codes are 'S' for taxable value, 'T' for base
                             // tax, 'N' for the two together, and 'M' for the MRP value. Any other
                             // code gives a zero base and so a zero surcharge.
-                            switch (GeneralClass.SwilConvert.ToChar(tRow["SCAppliedOn"]))
+                            switch (GeneralClass.BrironexConvert.ToChar(tRow["SCAppliedOn"]))
                             {
                                 case 'S':
                                     SCOnAmt = TaxableAmt; break;
@@ -248,20 +248,20 @@ namespace BL.Main
                                 default:
                                     SCOnAmt = 0; break;
                             }
-                            SCOnAmt = GeneralClass.SwilConvert.Round(SCOnAmt, objSystemDef.AmountRoundOfFactor);
+                            SCOnAmt = GeneralClass.BrironexConvert.Round(SCOnAmt, objSystemDef.AmountRoundOfFactor);
 
                             // The surcharge is rounded twice: first to the tax precision away from
                             // zero, then to the amount precision.
                             SCAmt = Math.Round(SCOnAmt * (SCRate / 100), TaxRoundOfFactor, MidpointRounding.AwayFromZero);
-                            SCAmt = GeneralClass.SwilConvert.Round(SCAmt, objSystemDef.AmountRoundOfFactor);
+                            SCAmt = GeneralClass.BrironexConvert.Round(SCAmt, objSystemDef.AmountRoundOfFactor);
                         }
 
                         // The additional surcharges repeat the same base codes and the same
                         // two-step rounding, each with its own rate and base column.
-                        AdSCRate = GeneralClass.SwilConvert.ToDecimal(tRow["AdSCRate"]);
+                        AdSCRate = GeneralClass.BrironexConvert.ToDecimal(tRow["AdSCRate"]);
                         if (AdSCRate > 0)
                         {
-                            switch (GeneralClass.SwilConvert.ToChar(tRow["AdSCAppliedOn"]))
+                            switch (GeneralClass.BrironexConvert.ToChar(tRow["AdSCAppliedOn"]))
                             {
                                 case 'S':
                                     AdSCOnAmt = TaxableAmt; break;
@@ -274,16 +274,16 @@ namespace BL.Main
                                 default:
                                     AdSCOnAmt = 0; break;
                             }
-                            AdSCOnAmt = GeneralClass.SwilConvert.Round(AdSCOnAmt, objSystemDef.AmountRoundOfFactor);
+                            AdSCOnAmt = GeneralClass.BrironexConvert.Round(AdSCOnAmt, objSystemDef.AmountRoundOfFactor);
                             AdSCAmt = Math.Round(AdSCOnAmt * (AdSCRate / 100), TaxRoundOfFactor, MidpointRounding.AwayFromZero);
-                            AdSCAmt = GeneralClass.SwilConvert.Round(AdSCAmt, objSystemDef.AmountRoundOfFactor);
+                            AdSCAmt = GeneralClass.BrironexConvert.Round(AdSCAmt, objSystemDef.AmountRoundOfFactor);
 
                         }
 
-                        AdSCRate1 = GeneralClass.SwilConvert.ToDecimal(tRow["AdSCRate1"]);
+                        AdSCRate1 = GeneralClass.BrironexConvert.ToDecimal(tRow["AdSCRate1"]);
                         if (AdSCRate1 > 0)
                         {
-                            switch (GeneralClass.SwilConvert.ToChar(tRow["AdSCAppliedOn1"]))
+                            switch (GeneralClass.BrironexConvert.ToChar(tRow["AdSCAppliedOn1"]))
                             {
                                 case 'S':
                                     AdSCOnAmt1 = TaxableAmt; break;
@@ -296,15 +296,15 @@ namespace BL.Main
                                 default:
                                     AdSCOnAmt1 = 0; break;
                             }
-                            AdSCOnAmt1 = GeneralClass.SwilConvert.Round(AdSCOnAmt1, objSystemDef.AmountRoundOfFactor);
+                            AdSCOnAmt1 = GeneralClass.BrironexConvert.Round(AdSCOnAmt1, objSystemDef.AmountRoundOfFactor);
                             AdSCAmt1 = Math.Round(AdSCOnAmt1 * (AdSCRate1 / 100), TaxRoundOfFactor, MidpointRounding.AwayFromZero);
-                            AdSCAmt1 = GeneralClass.SwilConvert.Round(AdSCAmt1, objSystemDef.AmountRoundOfFactor);
+                            AdSCAmt1 = GeneralClass.BrironexConvert.Round(AdSCAmt1, objSystemDef.AmountRoundOfFactor);
 
                         }
-                        AdSCRate2 = GeneralClass.SwilConvert.ToDecimal(tRow["AdSCRate2"]);
+                        AdSCRate2 = GeneralClass.BrironexConvert.ToDecimal(tRow["AdSCRate2"]);
                         if (AdSCRate2 > 0)
                         {
-                            switch (GeneralClass.SwilConvert.ToChar(tRow["AdSCAppliedOn2"]))
+                            switch (GeneralClass.BrironexConvert.ToChar(tRow["AdSCAppliedOn2"]))
                             {
                                 case 'S':
                                     AdSCOnAmt2 = TaxableAmt; break;
@@ -317,15 +317,15 @@ namespace BL.Main
                                 default:
                                     AdSCOnAmt2 = 0; break;
                             }
-                            AdSCOnAmt2 = GeneralClass.SwilConvert.Round(AdSCOnAmt2, objSystemDef.AmountRoundOfFactor);
+                            AdSCOnAmt2 = GeneralClass.BrironexConvert.Round(AdSCOnAmt2, objSystemDef.AmountRoundOfFactor);
                             AdSCAmt2 = Math.Round(AdSCOnAmt2 * (AdSCRate2 / 100), TaxRoundOfFactor, MidpointRounding.AwayFromZero);
-                            AdSCAmt2 = GeneralClass.SwilConvert.Round(AdSCAmt2, objSystemDef.AmountRoundOfFactor);
+                            AdSCAmt2 = GeneralClass.BrironexConvert.Round(AdSCAmt2, objSystemDef.AmountRoundOfFactor);
                         }
 
-                        AdSCRate3 = GeneralClass.SwilConvert.ToDecimal(tRow["AdSCRate3"]);
+                        AdSCRate3 = GeneralClass.BrironexConvert.ToDecimal(tRow["AdSCRate3"]);
                         if (AdSCRate3 > 0)
                         {
-                            switch (GeneralClass.SwilConvert.ToChar(tRow["AdSCAppliedOn3"]))
+                            switch (GeneralClass.BrironexConvert.ToChar(tRow["AdSCAppliedOn3"]))
                             {
                                 case 'S':
                                     AdSCOnAmt3 = TaxableAmt; break;
@@ -338,9 +338,9 @@ namespace BL.Main
                                 default:
                                     AdSCOnAmt3 = 0; break;
                             }
-                            AdSCOnAmt3 = GeneralClass.SwilConvert.Round(AdSCOnAmt3, objSystemDef.AmountRoundOfFactor);
+                            AdSCOnAmt3 = GeneralClass.BrironexConvert.Round(AdSCOnAmt3, objSystemDef.AmountRoundOfFactor);
                             AdSCAmt3 = Math.Round(AdSCOnAmt3 * (AdSCRate3 / 100), TaxRoundOfFactor, MidpointRounding.AwayFromZero);
-                            AdSCAmt3 = GeneralClass.SwilConvert.Round(AdSCAmt3, objSystemDef.AmountRoundOfFactor);
+                            AdSCAmt3 = GeneralClass.BrironexConvert.Round(AdSCAmt3, objSystemDef.AmountRoundOfFactor);
 
                         }
 
@@ -348,8 +348,8 @@ namespace BL.Main
                         // rounded, so this part is not rounded by itself. For example, 10 units at
                         // 2 gives 20; with a unit mismatch, multiply or divide by ProdConv1 as
                         // above.
-                        decimal lTempAmt = GeneralClass.SwilConvert.ToDecimal(tRow["CessInRs"]);
-                        char lCessUnit = GeneralClass.SwilConvert.ToChar(tRow["CessUnit"]);
+                        decimal lTempAmt = GeneralClass.BrironexConvert.ToDecimal(tRow["CessInRs"]);
+                        char lCessUnit = GeneralClass.BrironexConvert.ToChar(tRow["CessUnit"]);
                         if (lTempAmt > decimal.Zero)
                         {
                             Val = Qty * lTempAmt;
@@ -369,7 +369,7 @@ namespace BL.Main
 
                         // The returned TaxAmt includes the surcharges and cess. The base tax alone
                         // is not kept in any out value.
-                        TaxAmt = GeneralClass.SwilConvert.Round(TaxAmt + SCAmt + AdSCAmt + AdSCAmt1 + AdSCAmt2 + AdSCAmt3, objSystemDef.AmountRoundOfFactor);
+                        TaxAmt = GeneralClass.BrironexConvert.Round(TaxAmt + SCAmt + AdSCAmt + AdSCAmt1 + AdSCAmt2 + AdSCAmt3, objSystemDef.AmountRoundOfFactor);
 
                         #endregion SC
                     }
@@ -405,25 +405,25 @@ namespace BL.Main
                     //no need to calculate tax for all the items except rcm items.
                 }
                 else {
-                TaxCode = GeneralClass.SwilConvert.ToString(dsTax.Tables[0].Rows[0]["Code"]);
-                ICRate = GeneralClass.SwilConvert.ToDecimal(dsTax.Tables[0].Rows[0]["ICRate"]);
+                TaxCode = GeneralClass.BrironexConvert.ToString(dsTax.Tables[0].Rows[0]["Code"]);
+                ICRate = GeneralClass.BrironexConvert.ToDecimal(dsTax.Tables[0].Rows[0]["ICRate"]);
                 if (ICRate > 0)
                 {
-                    ICAmt = GeneralClass.SwilConvert.Round(TaxableAmt * (ICRate / 100), objSystemDef.AmountRoundOfFactor);
+                    ICAmt = GeneralClass.BrironexConvert.Round(TaxableAmt * (ICRate / 100), objSystemDef.AmountRoundOfFactor);
                 }
-                TaxPer = GeneralClass.SwilConvert.ToDecimal(dsTax.Tables[0].Rows[0]["TaxRate"]);
+                TaxPer = GeneralClass.BrironexConvert.ToDecimal(dsTax.Tables[0].Rows[0]["TaxRate"]);
                 if (TaxPer > 0.0M)
                 {
                     // IC is added to the local taxable value only when TaxPer is positive. The
                     // surcharges below then see that raised base.
                     TaxableAmt += ICAmt;
-                    TaxAmt = GeneralClass.SwilConvert.Round(TaxableAmt * (TaxPer / 100), objSystemDef.AmountRoundOfFactor);
+                    TaxAmt = GeneralClass.BrironexConvert.Round(TaxableAmt * (TaxPer / 100), objSystemDef.AmountRoundOfFactor);
                 }
 
-                SCRate = GeneralClass.SwilConvert.ToDecimal(dsTax.Tables[0].Rows[0]["SCRate"]);
+                SCRate = GeneralClass.BrironexConvert.ToDecimal(dsTax.Tables[0].Rows[0]["SCRate"]);
                 if (SCRate > 0)
                 {
-                    switch (GeneralClass.SwilConvert.ToChar(dsTax.Tables[0].Rows[0]["SCAppliedOn"]))
+                    switch (GeneralClass.BrironexConvert.ToChar(dsTax.Tables[0].Rows[0]["SCAppliedOn"]))
                     {
                         case 'S':
                             SCOnAmt = TaxableAmt; break;
@@ -438,16 +438,16 @@ namespace BL.Main
                         default:
                             SCOnAmt = 0; break;
                     }
-                    SCOnAmt = GeneralClass.SwilConvert.Round(SCOnAmt, objSystemDef.AmountRoundOfFactor);
+                    SCOnAmt = GeneralClass.BrironexConvert.Round(SCOnAmt, objSystemDef.AmountRoundOfFactor);
 
                     SCAmt = SCOnAmt * (SCRate / 100);
-                    SCAmt = GeneralClass.SwilConvert.Round(SCAmt, objSystemDef.AmountRoundOfFactor);
+                    SCAmt = GeneralClass.BrironexConvert.Round(SCAmt, objSystemDef.AmountRoundOfFactor);
                 }
 
-                AdSCRate = GeneralClass.SwilConvert.ToDecimal(dsTax.Tables[0].Rows[0]["AdSCRate"]);
+                AdSCRate = GeneralClass.BrironexConvert.ToDecimal(dsTax.Tables[0].Rows[0]["AdSCRate"]);
                 if (AdSCRate > 0)
                 {
-                    switch (GeneralClass.SwilConvert.ToChar(dsTax.Tables[0].Rows[0]["AdSCAppliedOn"]))
+                    switch (GeneralClass.BrironexConvert.ToChar(dsTax.Tables[0].Rows[0]["AdSCAppliedOn"]))
                     {
                         case 'S':
                             AdSCOnAmt = TaxableAmt; break;
@@ -460,15 +460,15 @@ namespace BL.Main
                         default:
                             AdSCOnAmt = 0; break;
                     }
-                    AdSCOnAmt = GeneralClass.SwilConvert.Round(AdSCOnAmt, objSystemDef.AmountRoundOfFactor);
+                    AdSCOnAmt = GeneralClass.BrironexConvert.Round(AdSCOnAmt, objSystemDef.AmountRoundOfFactor);
                     AdSCAmt = AdSCOnAmt * (AdSCRate / 100);
-                    AdSCAmt = GeneralClass.SwilConvert.Round(AdSCAmt, objSystemDef.AmountRoundOfFactor);
+                    AdSCAmt = GeneralClass.BrironexConvert.Round(AdSCAmt, objSystemDef.AmountRoundOfFactor);
                 }
 
-                AdSCRate1 = GeneralClass.SwilConvert.ToDecimal(dsTax.Tables[0].Rows[0]["AdSCRate1"]);
+                AdSCRate1 = GeneralClass.BrironexConvert.ToDecimal(dsTax.Tables[0].Rows[0]["AdSCRate1"]);
                 if (AdSCRate1 > 0)
                 {
-                    switch (GeneralClass.SwilConvert.ToChar(dsTax.Tables[0].Rows[0]["AdSCAppliedOn1"]))
+                    switch (GeneralClass.BrironexConvert.ToChar(dsTax.Tables[0].Rows[0]["AdSCAppliedOn1"]))
                     {
                         case 'S':
                             AdSCOnAmt1 = TaxableAmt; break;
@@ -481,15 +481,15 @@ namespace BL.Main
                         default:
                             AdSCOnAmt1 = 0; break;
                     }
-                    AdSCOnAmt1 = GeneralClass.SwilConvert.Round(AdSCOnAmt1, objSystemDef.AmountRoundOfFactor);
+                    AdSCOnAmt1 = GeneralClass.BrironexConvert.Round(AdSCOnAmt1, objSystemDef.AmountRoundOfFactor);
                     AdSCAmt1 = AdSCOnAmt1 * (AdSCRate1 / 100);
-                    AdSCAmt1 = GeneralClass.SwilConvert.Round(AdSCAmt1, objSystemDef.AmountRoundOfFactor);
+                    AdSCAmt1 = GeneralClass.BrironexConvert.Round(AdSCAmt1, objSystemDef.AmountRoundOfFactor);
 
                 }
-                AdSCRate2 = GeneralClass.SwilConvert.ToDecimal(dsTax.Tables[0].Rows[0]["AdSCRate2"]);
+                AdSCRate2 = GeneralClass.BrironexConvert.ToDecimal(dsTax.Tables[0].Rows[0]["AdSCRate2"]);
                 if (AdSCRate2 > 0)
                 {
-                    switch (GeneralClass.SwilConvert.ToChar(dsTax.Tables[0].Rows[0]["AdSCAppliedOn2"]))
+                    switch (GeneralClass.BrironexConvert.ToChar(dsTax.Tables[0].Rows[0]["AdSCAppliedOn2"]))
                     {
                         case 'S':
                             AdSCOnAmt2 = TaxableAmt; break;
@@ -502,15 +502,15 @@ namespace BL.Main
                         default:
                             AdSCOnAmt2 = 0; break;
                     }
-                    AdSCOnAmt2 = GeneralClass.SwilConvert.Round(AdSCOnAmt2, objSystemDef.AmountRoundOfFactor);
+                    AdSCOnAmt2 = GeneralClass.BrironexConvert.Round(AdSCOnAmt2, objSystemDef.AmountRoundOfFactor);
                     AdSCAmt2 = AdSCOnAmt2 * (AdSCRate2 / 100);
-                    AdSCAmt2 = GeneralClass.SwilConvert.Round(AdSCAmt2, objSystemDef.AmountRoundOfFactor);
+                    AdSCAmt2 = GeneralClass.BrironexConvert.Round(AdSCAmt2, objSystemDef.AmountRoundOfFactor);
                 }
 
-                AdSCRate3 = GeneralClass.SwilConvert.ToDecimal(dsTax.Tables[0].Rows[0]["AdSCRate3"]);
+                AdSCRate3 = GeneralClass.BrironexConvert.ToDecimal(dsTax.Tables[0].Rows[0]["AdSCRate3"]);
                 if (AdSCRate3 > 0)
                 {
-                    switch (GeneralClass.SwilConvert.ToChar(dsTax.Tables[0].Rows[0]["AdSCAppliedOn3"]))
+                    switch (GeneralClass.BrironexConvert.ToChar(dsTax.Tables[0].Rows[0]["AdSCAppliedOn3"]))
                     {
                         case 'S':
                             AdSCOnAmt3 = TaxableAmt; break;
@@ -523,12 +523,12 @@ namespace BL.Main
                         default:
                             AdSCOnAmt3 = 0; break;
                     }
-                    AdSCOnAmt3 = GeneralClass.SwilConvert.Round(AdSCOnAmt3, objSystemDef.AmountRoundOfFactor);
+                    AdSCOnAmt3 = GeneralClass.BrironexConvert.Round(AdSCOnAmt3, objSystemDef.AmountRoundOfFactor);
                     AdSCAmt3 = AdSCOnAmt3 * (AdSCRate3 / 100);
-                    AdSCAmt3 = GeneralClass.SwilConvert.Round(AdSCAmt3, objSystemDef.AmountRoundOfFactor);
+                    AdSCAmt3 = GeneralClass.BrironexConvert.Round(AdSCAmt3, objSystemDef.AmountRoundOfFactor);
                 }
 
-                TaxAmt = GeneralClass.SwilConvert.Round(TaxAmt + SCAmt + AdSCAmt + AdSCAmt1 + AdSCAmt2 + AdSCAmt3, objSystemDef.AmountRoundOfFactor);
+                TaxAmt = GeneralClass.BrironexConvert.Round(TaxAmt + SCAmt + AdSCAmt + AdSCAmt1 + AdSCAmt2 + AdSCAmt3, objSystemDef.AmountRoundOfFactor);
                 }
             }
             return TaxAmt;
@@ -559,22 +559,22 @@ namespace BL.Main
                     // PurchRtnTaxCalcMethod takes priority over TaxCalcMethod. A table with
                     // neither column counts as 'N', meaning no tax.
                     if (Row.Table.Columns.Contains("PurchRtnTaxCalcMethod"))
-                        lTaxCalcMethod = GeneralClass.SwilConvert.ToChar(Row["PurchRtnTaxCalcMethod"]);
+                        lTaxCalcMethod = GeneralClass.BrironexConvert.ToChar(Row["PurchRtnTaxCalcMethod"]);
                     else if (Row.Table.Columns.Contains("TaxCalcMethod"))
-                        lTaxCalcMethod = GeneralClass.SwilConvert.ToChar(Row["TaxCalcMethod"]);
+                        lTaxCalcMethod = GeneralClass.BrironexConvert.ToChar(Row["TaxCalcMethod"]);
                     else
                         lTaxCalcMethod = 'N';
 
                     if (lTaxCalcMethod != 'N')
                     {
 
-                        TaxID = GeneralClass.SwilConvert.ToInt64(Row["FKTaxID"]);
+                        TaxID = GeneralClass.BrironexConvert.ToInt64(Row["FKTaxID"]);
                         // Rows without a positive tax and account id keep their old values, and
                         // they are not zeroed either.
-                        if (TaxID > 0 && GeneralClass.SwilConvert.ToInt64(Row["FKAccountID"]) > 0)
+                        if (TaxID > 0 && GeneralClass.BrironexConvert.ToInt64(Row["FKAccountID"]) > 0)
                         {
 
-                            TaxableAmt = GeneralClass.SwilConvert.ToDecimal(Row["GrossAmt"]);
+                            TaxableAmt = GeneralClass.BrironexConvert.ToDecimal(Row["GrossAmt"]);
                             // ProductTaxAmt is passed by ref and also assigned the return value.
                             // Both hold the same total.
                             ProductTaxAmt = blCalculateTaxAmt(TaxID, ref ICAmt, ref ProductTaxAmt, ref TaxCode, ref TaxPer, TaxableAmt, ref ICRate, ref SCRate, ref AdSCRate, ref SCAmt, ref AdSCAmt, ref SCOnAmt, ref AdSCOnAmt,
@@ -667,7 +667,7 @@ namespace BL.Main
             {
                 // The two character codes are added together. For example, '1' (49) plus '2' (50)
                 // gives 99, which is 'c'.
-                tempInt = GeneralClass.SwilConvert.ToChar(tempPass.Substring(counter, 1)) + GeneralClass.SwilConvert.ToChar(tempPass.Substring(counter - 1, 1));
+                tempInt = GeneralClass.BrironexConvert.ToChar(tempPass.Substring(counter, 1)) + GeneralClass.BrironexConvert.ToChar(tempPass.Substring(counter - 1, 1));
 
                 // Only sums that fall in the digit, upper-case or lower-case ASCII ranges become
                 // characters. Otherwise the current character is copied as it is.

@@ -6,13 +6,13 @@ namespace BL.Main
 {
     partial class blTran : blBase
     {
-        public bool blCheckDetail(SwilDataControls.DataSets.drDetail dr, bool CalledFromRowChange, string errMess, string wrnMess, bool retValue, ref string ReturnMsg)
+        public bool blCheckDetail(BrironexDataControls.DataSets.drDetail dr, bool CalledFromRowChange, string errMess, string wrnMess, bool retValue, ref string ReturnMsg)
         {
             // Browse mode skips every check and returns retValue exactly as passed in, leaving
             // ReturnMsg untouched.
             if ((int)dr["ModeForm"] != (int)ScreenMode.Browse)
             {
-                SwilDataControls.DataSets.drStockMessage[] drStockMessages = null;
+                BrironexDataControls.DataSets.drStockMessage[] drStockMessages = null;
                 if (dsMessages != null)
                 {
                     if ((char)dr["StockFlag"] == 'O')
@@ -32,7 +32,7 @@ namespace BL.Main
                             // strength contains "/". The second is when CurrQty is zero.
                             bool batchNotRequired = CalledFromRowChange && (int)dr["ModeForm"] == (int)ScreenMode.Insert
                                 && ((dsInvoice.Transaction[0].MultiQtyEditor && dr["ProdStrength"].ToString().Contains("/"))
-                                    || SwilConvert.ToDecimal(dr["CurrQty"]) == 0);
+                                    || BrironexConvert.ToDecimal(dr["CurrQty"]) == 0);
                             if (!batchNotRequired)
                             {
                                 errMess = errMess + "," + SystemClass.GlobalError.GetMessage("Batch");
@@ -61,7 +61,7 @@ namespace BL.Main
                     if ((bool)dr.IsExpiryApplied && dr.FKChallanID == 0 && dr.ExpiryDate != System.DBNull.Value && ((long)dr.ReturnTypeID != objReturnTypes.ExpiryID) && ((long)dr.ReturnTypeID != objReturnTypes.DamagedID) && ((long)dr.ReturnTypeID != objReturnTypes.MRPExpiryID) && ((long)dr.ReturnTypeID != objReturnTypes.MRPDamagedID) && ((long)dr.ReturnTypeID != objReturnTypes.ShelfExpiryID) && ((long)dr.ReturnTypeID != objReturnTypes.PriceDiffID) && (this.TranAlias != "LTRN") && (this.TranAlias != "ADJS"))
                     {
                         // Expiry on or before the invoice date is an error, not a warning.
-                        if (SwilConvert.ToDateTime(dr.ExpiryDate).Date <= invDate)
+                        if (BrironexConvert.ToDateTime(dr.ExpiryDate).Date <= invDate)
                         {
                             errMess = errMess + "," + SystemClass.GlobalError.GetMessage("ExpProd");
                             retValue = false;
@@ -70,7 +70,7 @@ namespace BL.Main
                         {
                             // With an entry date of 1 Jan and NoOfDaysNearExp = 30, an expiry up
                             // to 31 Jan warns and 1 Feb does not.
-                            if (invDate.AddDays(objSystemDef.NoOfDaysNearExp).Date >= (SwilConvert.ToDateTime(dr.ExpiryDate).Date))
+                            if (invDate.AddDays(objSystemDef.NoOfDaysNearExp).Date >= (BrironexConvert.ToDateTime(dr.ExpiryDate).Date))
                             {
                                 wrnMess = wrnMess + "," + SystemClass.GlobalError.GetMessage("NearExp");
                             }
@@ -98,7 +98,7 @@ namespace BL.Main
                                 // allowed, only get a warning.
                                 if (!objSystemDef.SaleBelowCostRate && TranType != 'P')
                                 {
-                                    if (SwilConvert.ToDecimal(objSystemDef.MinMargin) > 0)
+                                    if (BrironexConvert.ToDecimal(objSystemDef.MinMargin) > 0)
                                         errMess = errMess + "," + SystemClass.GlobalError.GetMessage("SaleCostMargin");
                                     else
                                         errMess = errMess + "," + SystemClass.GlobalError.GetMessage("SaleCost");
@@ -106,7 +106,7 @@ namespace BL.Main
                                 }
                                 else
                                 {
-                                    if (SwilConvert.ToDecimal(objSystemDef.MinMargin) > 0)
+                                    if (BrironexConvert.ToDecimal(objSystemDef.MinMargin) > 0)
                                         wrnMess = wrnMess + "," + SystemClass.GlobalError.GetMessage("SaleCostMargin");
                                     else
                                         wrnMess = wrnMess + "," + SystemClass.GlobalError.GetMessage("SaleCost");
@@ -134,7 +134,7 @@ namespace BL.Main
         }
 
 
-        public string blSetMessage(SwilDataControls.DataSets.drDetail dr, bool CalledFromRowChange, string errMess, string wrnMess, bool retValue)
+        public string blSetMessage(BrironexDataControls.DataSets.drDetail dr, bool CalledFromRowChange, string errMess, string wrnMess, bool retValue)
         {
             string returnValue = "";
             // The lot number is appended only when FKLotID is positive, and MRP only when it is
@@ -142,8 +142,8 @@ namespace BL.Main
             string prodDetail = (string)dr["NameToDisplay"]
                                 + (dr["Batch"].ToString() != "" ? " Batch:" + (string)dr["Batch"] : "")
                                 + (dr["Color"].ToString() != "" ? " Color:" + (string)dr["Color"] : "")
-                                + ((decimal)dr["MRP"] > 0 ? " MRP:" + SwilConvert.ToString(dr["MRP"]) : "")
-                                + (dr.FKLotID > 0 ? " Lot No:" + SwilConvert.ToString(dr.FKLotID) : "");
+                                + ((decimal)dr["MRP"] > 0 ? " MRP:" + BrironexConvert.ToString(dr["MRP"]) : "")
+                                + (dr.FKLotID > 0 ? " Lot No:" + BrironexConvert.ToString(dr.FKLotID) : "");
             // Substring(2) drops the first two characters of the accumulated text. So when
             // retValue is false, errMess must hold at least two characters, or Substring throws.
             if (CalledFromRowChange)
@@ -171,7 +171,7 @@ namespace BL.Main
             return returnValue;
         }
 
-        public void blCheckQtyNRate(SwilDataControls.DataSets.drDetail dr, ref string errMess, ref string wrnMess, ref bool retValue,bool CalledFromRowChange)
+        public void blCheckQtyNRate(BrironexDataControls.DataSets.drDetail dr, ref string errMess, ref string wrnMess, ref bool retValue,bool CalledFromRowChange)
         {
             if (CheckZeroQtyNRate)
             {
@@ -201,7 +201,7 @@ namespace BL.Main
                         // Free quantity without a promotion is rejected only when no line for the
                         // same product carries a paid Qty. The sum covers every detail row of that
                         // product, not just this one.
-                        decimal TotQty = SwilConvert.ToDecimal(dsInvoice.Detail.Compute("Sum(Qty)", "FKProdID=" + SwilConvert.ToInt64(dr.FKProdID)));
+                        decimal TotQty = BrironexConvert.ToDecimal(dsInvoice.Detail.Compute("Sum(Qty)", "FKProdID=" + BrironexConvert.ToInt64(dr.FKProdID)));
                         if (TotQty == 0)
                         {
                             errMess = errMess + ", Free Qty ";
@@ -253,7 +253,7 @@ namespace BL.Main
                  {
                     if ((decimal)dr.TotalQty != (int)(decimal)dr.TotalQty)
                     {
-                        errMess = errMess + ", Decimal Qty not allowed for Product contains <= 1 in Packing " + SwilConvert.ToString(dr.QtyUnitDesc) + "\r\n";
+                        errMess = errMess + ", Decimal Qty not allowed for Product contains <= 1 in Packing " + BrironexConvert.ToString(dr.QtyUnitDesc) + "\r\n";
                         retValue = false;
                     }
                 }
@@ -272,12 +272,12 @@ namespace BL.Main
                     }
                     // The promotion qualifying and free quantities are held in the same unit as
                     // Qty, so they are checked with the same 0.1 tolerance.
-                    if (SwilConvert.ToDecimal(dr.SaleCharged) - (int)SwilConvert.ToDecimal(dr.SaleCharged) > .1m)
+                    if (BrironexConvert.ToDecimal(dr.SaleCharged) - (int)BrironexConvert.ToDecimal(dr.SaleCharged) > .1m)
                     {
                         errMess = errMess + "," + SystemClass.GlobalError.GetMessage("DeciInPromo", "Sales Qualifying Qty", (string)dr.QtyUnitDesc);
                         retValue = false;
                     }
-                    if (SwilConvert.ToDecimal(dr.SaleFree) - (int)SwilConvert.ToDecimal(dr.SaleFree) > .1m)
+                    if (BrironexConvert.ToDecimal(dr.SaleFree) - (int)BrironexConvert.ToDecimal(dr.SaleFree) > .1m)
                     {
                         errMess = errMess + "," + SystemClass.GlobalError.GetMessage("DeciInPromo", "Sales Free Qty", (string)dr.QtyUnitDesc);
                         retValue = false;
@@ -328,7 +328,7 @@ namespace BL.Main
                     errMess = errMess + "," + SystemClass.GlobalError.GetMessage("ZeroPromo", "Sales Free Qty");
                     retValue = false;
                 }
-                Decimal tot = SwilConvert.ToDecimal(dr.SaleCharged) + SwilConvert.ToDecimal(dr.SaleFree);
+                Decimal tot = BrironexConvert.ToDecimal(dr.SaleCharged) + BrironexConvert.ToDecimal(dr.SaleFree);
 
                 // The sum must be whole with no tolerance. For example, 1.5 + 0.5 = 2 passes, but
                 // 1.5 + 1 = 2.5 fails.

@@ -109,15 +109,15 @@ namespace BL.Main
                                 // Trans is replaced outright here, so anything set on it before
                                 // table 0 is handled is lost. Later cases fill properties on this
                                 // new object, which is why table 0 must come first.
-                                Trans = SwilJsonConvert.DeserializeObject<EO.Transaction.TransactionModel>(data);
+                                Trans = BrironexJsonConvert.DeserializeObject<EO.Transaction.TransactionModel>(data);
                                 // PKID is copied from PKInvID so that later lookups keyed on PKID,
                                 // such as the remark lookup, use the invoice's own key.
                                 Trans.PKID =Trans.PKInvID;
                                 // The form ID travels as the dataset's "Tag" extended property and
                                 // is needed with the series and key to fetch the remark.
-                                var dsm = blGetRemark(Trans.FKSeriesID, Trans.PKID, SwilConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"]));
+                                var dsm = blGetRemark(Trans.FKSeriesID, Trans.PKID, BrironexConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"]));
                                 if (dsm.Tables[0].Rows.Count > 0)
-                                    Trans.Remarks = SwilConvert.ToString(dsm.Tables[0].Rows[0][0]);
+                                    Trans.Remarks = BrironexConvert.ToString(dsm.Tables[0].Rows[0][0]);
 
                                 // ExtraInfo is optional; its first row's Remarks becomes the
                                 // shipping address remark only when the table exists and has a
@@ -125,7 +125,7 @@ namespace BL.Main
                                 if (dsInvoice.Tables.Contains("ExtraInfo"))
                                 {
                                     if (dsInvoice.Tables["ExtraInfo"].Rows.Count > 0)
-                                        Trans.ShippingAddressRemark = SwilConvert.ToString(dsInvoice.Tables["ExtraInfo"].Rows[0]["Remarks"]);
+                                        Trans.ShippingAddressRemark = BrironexConvert.ToString(dsInvoice.Tables["ExtraInfo"].Rows[0]["Remarks"]);
                                 }
 
                                 // Each billing rate code has its own system setting for
@@ -140,7 +140,7 @@ namespace BL.Main
                             }
                             break;
                         case 1:
-                            Trans.TransDetail = SwilJsonConvert.DeserializeObject<List<EO.Transaction.TransDetailModel>>(JSONString);
+                            Trans.TransDetail = BrironexJsonConvert.DeserializeObject<List<EO.Transaction.TransDetailModel>>(JSONString);
                             foreach (EO.Transaction.TransDetailModel Dtl in Trans.TransDetail)
                             {
                                 SetSchemeDiscType(Dtl);
@@ -148,12 +148,12 @@ namespace BL.Main
                             }
                             break;
                         case 2:
-                            Trans.AdjustmentsHdr = SwilJsonConvert.DeserializeObject<List<EO.Transaction.AdjustmentsModel>>(JSONString);
+                            Trans.AdjustmentsHdr = BrironexJsonConvert.DeserializeObject<List<EO.Transaction.AdjustmentsModel>>(JSONString);
                             if (Trans.AdjustmentsHdr != null && Trans.AdjustmentsHdr.Count > 0)
                                 Trans.AdjustmentsHdr[0].AmountCrDr = Trans.AdjustmentsHdr.Select(a => a.AdjAmt).Sum();
                             break;
                         case 3:
-                            Trans.DtReturn = SwilJsonConvert.DeserializeObject<List<EO.Transaction.TransDetailModel>>(JSONString);
+                            Trans.DtReturn = BrironexJsonConvert.DeserializeObject<List<EO.Transaction.TransDetailModel>>(JSONString);
                             foreach (EO.Transaction.TransDetailModel Dtl in Trans.DtReturn)
                             {
                                 SetSchemeDiscType(Dtl);
@@ -161,28 +161,28 @@ namespace BL.Main
                             }
                             break;
                         case 4:
-                            Trans.AdvanceAdj = SwilJsonConvert.DeserializeObject<List<EO.Transaction.AdvanceAdjModel>>(JSONString);
+                            Trans.AdvanceAdj = BrironexJsonConvert.DeserializeObject<List<EO.Transaction.AdvanceAdjModel>>(JSONString);
                             break;
                         case 5:
-                            Trans.BillingHeadDtl = SwilJsonConvert.DeserializeObject<List<ERP.Data.ViewModel.Master.BillingHeadDtlModel>>(JSONString);
+                            Trans.BillingHeadDtl = BrironexJsonConvert.DeserializeObject<List<ERP.Data.ViewModel.Master.BillingHeadDtlModel>>(JSONString);
                             break;
                             case 6:
-							Trans.ProdUnqMas = SwilJsonConvert.DeserializeObject<List<ERP.Data.ViewModel.Master.ProdUniqueMas>>(JSONString);
+							Trans.ProdUnqMas = BrironexJsonConvert.DeserializeObject<List<ERP.Data.ViewModel.Master.ProdUniqueMas>>(JSONString);
 							break;
 							case 7:
-							Trans.ProdUnqMasReturn = SwilJsonConvert.DeserializeObject<List<ERP.Data.ViewModel.Master.ProdUniqueMas>>(JSONString);
+							Trans.ProdUnqMasReturn = BrironexJsonConvert.DeserializeObject<List<ERP.Data.ViewModel.Master.ProdUniqueMas>>(JSONString);
 							break;
 								case 8:
-							Trans.PaymentDtl = SwilJsonConvert.DeserializeObject<List<EO.Transaction.PaymentDtlModel>>(JSONString);
+							Trans.PaymentDtl = BrironexJsonConvert.DeserializeObject<List<EO.Transaction.PaymentDtlModel>>(JSONString);
 							break;
 							case 9:
 							// The e-way table holds a single object, so its brackets are stripped
 							// the same way as the header; the same one-row rule applies.
 							var dataDtlWay = JSONString.ToString().Replace("[", "").Replace("]", "");
-							Trans.dtEWayDetail = SwilJsonConvert.DeserializeObject<EWayDetailModel>(dataDtlWay);
+							Trans.dtEWayDetail = BrironexJsonConvert.DeserializeObject<EWayDetailModel>(dataDtlWay);
 							break;
                         case 10:
-							Trans.InvProdAttrLnk = SwilJsonConvert.DeserializeObject<List<InvProdAttrLnkModel>>(JSONString);
+							Trans.InvProdAttrLnk = BrironexJsonConvert.DeserializeObject<List<InvProdAttrLnkModel>>(JSONString);
 							break;
 
 					}
@@ -257,11 +257,11 @@ namespace BL.Main
         public void SetExtProperties(EO.Transaction.ExtendedProperties ExtProperties)
         {
             ExtProperties.TranAlias = dsInvoice.ExtendedProperties["TranAlias"].ToString();
-            ExtProperties.FKFormID = SwilConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"].ToString());
+            ExtProperties.FKFormID = BrironexConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"].ToString());
             ExtProperties.TranType = dsInvoice.ExtendedProperties["TranType"].ToString();
             ExtProperties.StockFlag = dsInvoice.ExtendedProperties["StockFlag"].ToString();
-            ExtProperties.PostInAc = SwilConvert.ToBoolean(dsInvoice.ExtendedProperties["PostInAc"]);
-            ExtProperties.DocType = SwilConvert.ToString(dsInvoice.ExtendedProperties["DocType"]);
+            ExtProperties.PostInAc = BrironexConvert.ToBoolean(dsInvoice.ExtendedProperties["PostInAc"]);
+            ExtProperties.DocType = BrironexConvert.ToString(dsInvoice.ExtendedProperties["DocType"]);
             ExtProperties.TableName = TranTableName;
             ExtProperties.UniqueColumn = UniqueColumn;
         }
@@ -287,20 +287,20 @@ namespace BL.Main
                 {
                     DataRow drrights = tbl.Tables[0].Rows[0];
 
-                    ExtProperties.SPName = SwilConvert.ToString(drrights["SPName"]);
+                    ExtProperties.SPName = BrironexConvert.ToString(drrights["SPName"]);
                     // The connection string is stored encrypted in the rights row and is decrypted
                     // before use.
-                    ExtProperties.Connection = AESEncryption.Decrypt(SwilConvert.ToString(drrights["Connection"]));
-                    ExtProperties.ValidateSPName = SwilConvert.ToString(drrights["ValidateSPName"]);
-                    ExtProperties.PostSPName = SwilConvert.ToString(drrights["PostSPName"]);
+                    ExtProperties.Connection = AESEncryption.Decrypt(BrironexConvert.ToString(drrights["Connection"]));
+                    ExtProperties.ValidateSPName = BrironexConvert.ToString(drrights["ValidateSPName"]);
+                    ExtProperties.PostSPName = BrironexConvert.ToString(drrights["PostSPName"]);
 
-                    EditRights.IsNewButton = EditRights.IsNewButton && SwilConvert.ToBoolean(drrights["RightAdd"]);
+                    EditRights.IsNewButton = EditRights.IsNewButton && BrironexConvert.ToBoolean(drrights["RightAdd"]);
                     // Saving a new document counts as adding, so Save is gated by RightAdd here
                     // and gated again by RightEdit below when an existing document is opened.
-                    EditRights.IsSaveButton = EditRights.IsSaveButton && SwilConvert.ToBoolean(drrights["RightAdd"]);
-                    EditRights.IsPrintButton = EditRights.IsPrintButton && SwilConvert.ToBoolean(drrights["RightPrint"]);
-                    EditRights.IsBrowseButton = EditRights.IsBrowseButton && SwilConvert.ToBoolean(drrights["RightBrowse"]);
-                    EditRights.IsSaveAsDraftButton = EditRights.IsSaveAsDraftButton && SwilConvert.ToBoolean(drrights["RightDraft"]);
+                    EditRights.IsSaveButton = EditRights.IsSaveButton && BrironexConvert.ToBoolean(drrights["RightAdd"]);
+                    EditRights.IsPrintButton = EditRights.IsPrintButton && BrironexConvert.ToBoolean(drrights["RightPrint"]);
+                    EditRights.IsBrowseButton = EditRights.IsBrowseButton && BrironexConvert.ToBoolean(drrights["RightBrowse"]);
+                    EditRights.IsSaveAsDraftButton = EditRights.IsSaveAsDraftButton && BrironexConvert.ToBoolean(drrights["RightDraft"]);
                     EditRights.IsPreviewButton = EditRights.IsPreviewButton;
                     // Only receipt, payment and these voucher aliases may save while locked; every
                     // other alias has it turned off.
@@ -317,13 +317,13 @@ namespace BL.Main
                     // SetEditRights are skipped entirely.
                     if (ModeForm == 1)
                         return;
-                    else if (SwilConvert.ToString(TrnStatus).Trim() == "C" || !DraftMode)
+                    else if (BrironexConvert.ToString(TrnStatus).Trim() == "C" || !DraftMode)
                     {
-                        EditRights.IsSaveButton = EditRights.IsSaveButton && SwilConvert.ToBoolean(drrights["RightEdit"]);
-                        EditRights.IsCancelButton = EditRights.IsCancelButton && SwilConvert.ToBoolean(drrights["RightCancel"]);
-                        EditRights.IsDeleteButton = EditRights.IsDeleteButton && SwilConvert.ToBoolean(drrights["RightDelete"]);
-                        EditRights.IsConvertToDraftButton = EditRights.IsConvertToDraftButton && SwilConvert.ToBoolean(drrights["RightDelete"]);
-                        EditRights.IsRecallButton = EditRights.IsRecallButton && SwilConvert.ToBoolean(drrights["RightDelete"]);
+                        EditRights.IsSaveButton = EditRights.IsSaveButton && BrironexConvert.ToBoolean(drrights["RightEdit"]);
+                        EditRights.IsCancelButton = EditRights.IsCancelButton && BrironexConvert.ToBoolean(drrights["RightCancel"]);
+                        EditRights.IsDeleteButton = EditRights.IsDeleteButton && BrironexConvert.ToBoolean(drrights["RightDelete"]);
+                        EditRights.IsConvertToDraftButton = EditRights.IsConvertToDraftButton && BrironexConvert.ToBoolean(drrights["RightDelete"]);
+                        EditRights.IsRecallButton = EditRights.IsRecallButton && BrironexConvert.ToBoolean(drrights["RightDelete"]);
                         EditRights.IsOpenVoucherButton = EditRights.IsOpenVoucherButton;
                     }
                     SetEditRights(EditRights, drrights, PKID,ref FormHeading);

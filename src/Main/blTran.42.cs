@@ -3,7 +3,7 @@ using System.Data;
 using System.Linq;
 using ERP.Data.ViewModel.Transaction;
 using GeneralClass;
-using SwilDataControls;
+using BrironexDataControls;
 using Azure;
 using System.Net.Http;
 using SystemClass;
@@ -38,7 +38,7 @@ namespace BL.Main
                 {
                     // The lock date is pulled back by the row's LockExtendDays. With lock date
                     // 31st and LockExtendDays 5, entries dated on or before the 26th are blocked.
-                    if (SwilConvert.ToDateTime(dsInvoice.Tables[0].Rows[0]["EntryDate"]).Date <= SystemClass.General.objSystemDef.LockDate.Date.AddDays(-1 * SwilConvert.ToInt16(dsInvoice.Tables[0].Rows[0]["LockExtendDays"])))
+                    if (BrironexConvert.ToDateTime(dsInvoice.Tables[0].Rows[0]["EntryDate"]).Date <= SystemClass.General.objSystemDef.LockDate.Date.AddDays(-1 * BrironexConvert.ToInt16(dsInvoice.Tables[0].Rows[0]["LockExtendDays"])))
                     {
                         EditRights.IsSaveButton = EditRights.IsDeleteButton =EditRights.IsCancelButton =EditRights.IsConvertToDraftButton =EditRights.AllowSaveBeforePrint = false;
                     }
@@ -47,11 +47,11 @@ namespace BL.Main
                 // Rows carrying this PKID skip the location check.
                 if (PKID != 99999999999999999)
                 {
-                    long LocationID = SwilConvert.ToInt64(dsInvoice.Tables[0].Rows[0]["FKLocationID"]);
+                    long LocationID = BrironexConvert.ToInt64(dsInvoice.Tables[0].Rows[0]["FKLocationID"]);
                     // UserLocationID is matched against IDs right-padded to 12 characters, so
                     // location 45 is searched for as "45" plus ten spaces. A null list skips the
                     // check.
-                    if (SystemClass.General.objSystemDef.UserLocationID != null && !SystemClass.General.objSystemDef.UserLocationID.Contains(SwilConvert.ToString(LocationID).PadRight(12,' ')))
+                    if (SystemClass.General.objSystemDef.UserLocationID != null && !SystemClass.General.objSystemDef.UserLocationID.Contains(BrironexConvert.ToString(LocationID).PadRight(12,' ')))
                     {
                         EditRights.IsSaveButton = EditRights.IsDeleteButton = EditRights.IsCancelButton = EditRights.IsConvertToDraftButton = EditRights.AllowSaveBeforePrint = false;
                     }
@@ -60,7 +60,7 @@ namespace BL.Main
                 DataRow dr = dsInvoice.Tables[0].Rows[0];
                 // TrnStatus "C" marks a cancelled entry. Only Recall keeps its default, and
                 // IsLocked keeps the draft rules below from switching Delete back on.
-                if (dsInvoice.Tables[0].Columns.Contains("TrnStatus") && SwilConvert.ToString(dr["TrnStatus"]).Trim() == "C")
+                if (dsInvoice.Tables[0].Columns.Contains("TrnStatus") && BrironexConvert.ToString(dr["TrnStatus"]).Trim() == "C")
                 {
                     IsLocked = true;
                     FormHeading = FormHeading + " (Cancelled)";
@@ -77,7 +77,7 @@ namespace BL.Main
                 {
                     if (!IsLocked)
                     {
-                        bool IsDraft = SwilConvert.ToBoolean(dr["DraftMode"]);
+                        bool IsDraft = BrironexConvert.ToBoolean(dr["DraftMode"]);
                         // Save as Draft stays on only while the entry is still a draft.
                         EditRights.IsSaveAsDraftButton = EditRights.IsSaveAsDraftButton && IsDraft;
                         if (IsDraft)
@@ -91,26 +91,26 @@ namespace BL.Main
                     // For anything other than sales or purchase orders, a non-empty StatusMessage
                     // means other documents refer to this entry, so deleting, cancelling and
                     // drafting are turned off. Orders are handled in the print-count section.
-                    if (TranAlias != "SORD" && TranAlias != "PORD" && dsInvoice.Tables[0].Columns.Contains("StatusMessage") && SwilConvert.ToString(dr["StatusMessage"]).Trim() != "" && SwilConvert.ToString(dr["StatusMessage"]).Trim() != "")
+                    if (TranAlias != "SORD" && TranAlias != "PORD" && dsInvoice.Tables[0].Columns.Contains("StatusMessage") && BrironexConvert.ToString(dr["StatusMessage"]).Trim() != "" && BrironexConvert.ToString(dr["StatusMessage"]).Trim() != "")
                     {
                         EditRights.IsSaveAsDraftButton = EditRights.IsDeleteButton = EditRights.IsCancelButton = EditRights.IsConvertToDraftButton = false;
                         // RCPH and cheque-deposit messages are handled by the checks further down.
-                        if ((TranAlias != "RCPH" && !(SwilConvert.ToString(dr["StatusMessage"]).Contains("Cheque Deposit"))))
+                        if ((TranAlias != "RCPH" && !(BrironexConvert.ToString(dr["StatusMessage"]).Contains("Cheque Deposit"))))
                         {
                             EditRights.IsLocked = true;
                             EditRights.IsSaveAsDraftButton = EditRights.IsDeleteButton = EditRights.IsCancelButton = EditRights.IsConvertToDraftButton = false;
-                            if (AllowLockedSave == false || (TranAlias == "RCPT" && (SwilConvert.ToString(dr["StatusMessage"]).Contains("Receipt") || SwilConvert.ToString(dr["StatusMessage"]).Contains("Auto Generate"))))
+                            if (AllowLockedSave == false || (TranAlias == "RCPT" && (BrironexConvert.ToString(dr["StatusMessage"]).Contains("Receipt") || BrironexConvert.ToString(dr["StatusMessage"]).Contains("Auto Generate"))))
                             {
                                 EditRights.IsSaveButton = EditRights.AllowSaveBeforePrint= false;
                             }
                         }
 
-                        if (TranAlias != "RCPH" && TranAlias != "RCPT" && (SwilConvert.ToString(dr["StatusMessage"]).Contains("Cheque Deposit")))
+                        if (TranAlias != "RCPH" && TranAlias != "RCPT" && (BrironexConvert.ToString(dr["StatusMessage"]).Contains("Cheque Deposit")))
                         {
                             EditRights.IsLocked = true;
                             EditRights.IsSaveButton = EditRights.AllowSaveBeforePrint = false;
                         }
-                        if (TranAlias == "RCPT" && (SwilConvert.ToString(dr["StatusMessage"]).Contains("Cheque Deposit")))
+                        if (TranAlias == "RCPT" && (BrironexConvert.ToString(dr["StatusMessage"]).Contains("Cheque Deposit")))
                         {
                             EditRights.IsLocked = true;
                             EditRights.IsSaveAsDraftButton = EditRights.IsDeleteButton = EditRights.IsCancelButton = EditRights.IsConvertToDraftButton = false;
@@ -119,34 +119,34 @@ namespace BL.Main
                         // entries that were just blocked. They apply only while AllowLockedSave is
                         // still false, so the receipt and payment blocks further down, which set
                         // it to true, are not undone.
-                        if (TranAlias == "SINV" && SwilConvert.ToString(dr["StatusMessage"]).Contains("Receipt") && !SwilConvert.ToString(dr["StatusMessage"]).Contains("Cheque Deposit") && AllowLockedSave == false && SystemClass.General.objSystemDef.AllowEditAfterRcpt == true)
+                        if (TranAlias == "SINV" && BrironexConvert.ToString(dr["StatusMessage"]).Contains("Receipt") && !BrironexConvert.ToString(dr["StatusMessage"]).Contains("Cheque Deposit") && AllowLockedSave == false && SystemClass.General.objSystemDef.AllowEditAfterRcpt == true)
                         {
                             EditRights.IsSaveButton = EditRights.AllowSaveBeforePrint = true;
                         }
-                        if (TranAlias == "PINV" && SwilConvert.ToString(dr["StatusMessage"]).Contains("Payment") && AllowLockedSave == false && SystemClass.General.objSystemDef.AllowEditAfterPymt == true)
+                        if (TranAlias == "PINV" && BrironexConvert.ToString(dr["StatusMessage"]).Contains("Payment") && AllowLockedSave == false && SystemClass.General.objSystemDef.AllowEditAfterPymt == true)
                         {
                             EditRights.IsSaveButton = EditRights.AllowSaveBeforePrint = true;
                         }
-                        if ((TranAlias == "SCRN" || TranAlias == "SDRN" || TranAlias == "SINV") && (SwilConvert.ToString(dr["StatusMessage"]).Contains("Adjustment")
-                            || SwilConvert.ToString(dr["StatusMessage"]).Contains("Receipt")
-                            || SwilConvert.ToString(dr["StatusMessage"]).Contains("Adjustment(Voucher)")) && !SwilConvert.ToString(dr["StatusMessage"]).Contains("Cheque Deposit") && AllowLockedSave == false)
+                        if ((TranAlias == "SCRN" || TranAlias == "SDRN" || TranAlias == "SINV") && (BrironexConvert.ToString(dr["StatusMessage"]).Contains("Adjustment")
+                            || BrironexConvert.ToString(dr["StatusMessage"]).Contains("Receipt")
+                            || BrironexConvert.ToString(dr["StatusMessage"]).Contains("Adjustment(Voucher)")) && !BrironexConvert.ToString(dr["StatusMessage"]).Contains("Cheque Deposit") && AllowLockedSave == false)
                         {
                             EditRights.IsSaveButton = EditRights.AllowSaveBeforePrint = true;
                         }
-                        if (TranAlias == "CHDP" && SwilConvert.ToString(dr["StatusMessage"]).Contains("Cheque Dishanoured") && AllowLockedSave == false)
+                        if (TranAlias == "CHDP" && BrironexConvert.ToString(dr["StatusMessage"]).Contains("Cheque Dishanoured") && AllowLockedSave == false)
                         {
                             EditRights.IsSaveButton = EditRights.AllowSaveBeforePrint = true;
                         }
 
-                        if (TranAlias == "CHDP" && SwilConvert.ToString(dr["StatusMessage"]).Contains("Cheque Dishanoured") && AllowLockedSave == false)
+                        if (TranAlias == "CHDP" && BrironexConvert.ToString(dr["StatusMessage"]).Contains("Cheque Dishanoured") && AllowLockedSave == false)
                         {
                             EditRights.IsSaveButton = EditRights.AllowSaveBeforePrint = true;
                         }
                         // A sales invoice adjusted against a credit or debit note keeps the lock,
                         // and its message is combined with any CrNoteExists text instead of being
                         // replaced.
-                        if (TranAlias == "SINV" && SwilConvert.ToString(dr["StatusMessage"]).Contains("Adjustment") &&
-                            (SwilConvert.ToString(dr["StatusMessage"]).Contains("SCRN") || SwilConvert.ToString(dr["StatusMessage"]).Contains("SDRN")))
+                        if (TranAlias == "SINV" && BrironexConvert.ToString(dr["StatusMessage"]).Contains("Adjustment") &&
+                            (BrironexConvert.ToString(dr["StatusMessage"]).Contains("SCRN") || BrironexConvert.ToString(dr["StatusMessage"]).Contains("SDRN")))
                         {
                             EditRights.IsLocked = true;
                             IsLockDateWarning = false;
@@ -175,7 +175,7 @@ namespace BL.Main
                             {
                                 if (dr1["ParameterName"].ToString() == GstLockField)
                                 {
-                                    if (SwilConvert.ToString(dr1["ParameterValue"]) != "")
+                                    if (BrironexConvert.ToString(dr1["ParameterValue"]) != "")
                                     {
                                         // The stored value is parsed with the application culture
                                         // General.objGl.
@@ -183,7 +183,7 @@ namespace BL.Main
                                     }
                                 }
                             }
-                            if (LockDate != null && ((Convert.ToDateTime(LockDate, General.objGl)).Date >= SwilConvert.ToDateTime(dr["EntryDate"]).Date))
+                            if (LockDate != null && ((Convert.ToDateTime(LockDate, General.objGl)).Date >= BrironexConvert.ToDateTime(dr["EntryDate"]).Date))
                             {
                                 EditRights.LockDesc = "GST Lock Date: " + Convert.ToDateTime(LockDate, General.objGl).ToString();
                                 EditRights.IsLocked = true;
@@ -191,47 +191,47 @@ namespace BL.Main
                             }
                         }
                     }
-                    if (TranAlias == "V_JR" && dsInvoice.Tables[0].Columns.Contains("PaymentCounter") && SwilConvert.ToInt16(dr["PaymentCounter"]) > 0)
+                    if (TranAlias == "V_JR" && dsInvoice.Tables[0].Columns.Contains("PaymentCounter") && BrironexConvert.ToInt16(dr["PaymentCounter"]) > 0)
                     {
                         EditRights.LockDesc = "Payment Counter Entry";
                         EditRights.IsLocked = true;
                         EditRights.IsSaveAsDraftButton = EditRights.IsDeleteButton = EditRights.IsCancelButton = EditRights.IsConvertToDraftButton = EditRights.IsSaveButton = false;
                     }
-                    if (TranAlias == "SINV" && dsInvoice.Tables[0].Columns.Contains("SalesStatement") && SwilConvert.ToInt16(dr["SalesStatement"]) > 0)
+                    if (TranAlias == "SINV" && dsInvoice.Tables[0].Columns.Contains("SalesStatement") && BrironexConvert.ToInt16(dr["SalesStatement"]) > 0)
                     {
                         EditRights.LockDesc = "Statement Generated";
                         EditRights.IsLocked = true;
                         EditRights.IsSaveAsDraftButton = EditRights.IsDeleteButton = EditRights.IsCancelButton = EditRights.IsConvertToDraftButton = EditRights.IsSaveButton = false;
                     }
                     // Any text in CrNoteExists locks the entry, but buttons are left as they are.
-                    if(dsInvoice.Tables[0].Columns.Contains("CrNoteExists") && SwilConvert.ToString(dsInvoice.Tables[0].Rows[0]["CrNoteExists"]).Length>0)
+                    if(dsInvoice.Tables[0].Columns.Contains("CrNoteExists") && BrironexConvert.ToString(dsInvoice.Tables[0].Rows[0]["CrNoteExists"]).Length>0)
                     {
                         if(IsLockDateWarning)
                         {
-                            EditRights.LockDesc = SwilConvert.ToString(dsInvoice.Tables[0].Rows[0]["CrNoteExists"]);
+                            EditRights.LockDesc = BrironexConvert.ToString(dsInvoice.Tables[0].Rows[0]["CrNoteExists"]);
                         }
                         else
                         {
-                            EditRights.LockDesc += SwilConvert.ToString(dsInvoice.Tables[0].Rows[0]["CrNoteExists"]);
+                            EditRights.LockDesc += BrironexConvert.ToString(dsInvoice.Tables[0].Rows[0]["CrNoteExists"]);
                         }
                         IsLockDateWarning = false;
                         EditRights.IsLocked = true;
                     }
                     // An exact "IRN Generated" status still allows cancelling. A message that only
                     // contains it, alongside other links, blocks every change.
-                    if (TranAlias == "SINV" && SwilConvert.ToString(dr["StatusMessage"]) == "IRN Generated")
+                    if (TranAlias == "SINV" && BrironexConvert.ToString(dr["StatusMessage"]) == "IRN Generated")
                     {
-                         EditRights.LockDesc = SwilConvert.ToString(dr["StatusMessage"]);
+                         EditRights.LockDesc = BrironexConvert.ToString(dr["StatusMessage"]);
                          EditRights.IsCancelButton = true;
                         EditRights.IsSaveAsDraftButton = EditRights.IsDeleteButton = EditRights.IsConvertToDraftButton = false;
                     }
-                    else if (TranAlias == "SINV" && SwilConvert.ToString(dr["StatusMessage"]).Contains("IRN Generated"))
+                    else if (TranAlias == "SINV" && BrironexConvert.ToString(dr["StatusMessage"]).Contains("IRN Generated"))
                     {
                         EditRights.IsSaveButton = EditRights.IsSaveAsDraftButton = EditRights.IsDeleteButton = EditRights.IsCancelButton = EditRights.IsConvertToDraftButton = false;
-                        EditRights.LockDesc = SwilConvert.ToString(dr["StatusMessage"]);
+                        EditRights.LockDesc = BrironexConvert.ToString(dr["StatusMessage"]);
                         EditRights.IsLocked = true;
                     }
-                    if (TranAlias == "SINV" && SwilConvert.ToString(dr["StatusMessage"]).Contains("Receipt") && SystemClass.General.objSystemDef.AllowEditAfterRcpt==false)
+                    if (TranAlias == "SINV" && BrironexConvert.ToString(dr["StatusMessage"]).Contains("Receipt") && SystemClass.General.objSystemDef.AllowEditAfterRcpt==false)
                     {
                         EditRights.IsLocked = true;
                         // Setting AllowLockedSave here changes the result of later calls that test
@@ -239,7 +239,7 @@ namespace BL.Main
                         AllowLockedSave = true;
                         EditRights.IsSaveButton =EditRights.AllowSaveBeforePrint= false;
                     }
-                    if (TranAlias == "PINV" && SwilConvert.ToString(dr["StatusMessage"]).Contains("Payment") && SystemClass.General.objSystemDef.AllowEditAfterPymt == false)
+                    if (TranAlias == "PINV" && BrironexConvert.ToString(dr["StatusMessage"]).Contains("Payment") && SystemClass.General.objSystemDef.AllowEditAfterPymt == false)
                     {
                         EditRights.IsLocked = true;
                         AllowLockedSave = true;
@@ -249,16 +249,16 @@ namespace BL.Main
                 #region **** Edit Rights Check after print=>CPL_315
                 // This uses the DraftMode column without checking that it exists, so that column
                 // has to be present whenever PRINT_COUNT is.
-                if (dsInvoice.Tables[0].Columns.Contains("PRINT_COUNT") && !(SwilConvert.ToBoolean(dsInvoice.Tables[0].Rows[0]["DraftMode"])))
+                if (dsInvoice.Tables[0].Columns.Contains("PRINT_COUNT") && !(BrironexConvert.ToBoolean(dsInvoice.Tables[0].Rows[0]["DraftMode"])))
                 {
-                    int PrintCount = SwilConvert.ToInt32(dr["PRINT_COUNT"]);
+                    int PrintCount = BrironexConvert.ToInt32(dr["PRINT_COUNT"]);
                     // Once an entry has been printed the configured number of times, editing,
                     // deleting or reprinting needs both the normal right and its matching "Lock"
                     // right.
                     if (PrintCount >= objSystemDef.PrintCount)
                     {
-                        if (SwilConvert.ToBoolean(drRights["RightEdit"]) 
-                            && SwilConvert.ToBoolean(drRights["RightLockEdit"]))
+                        if (BrironexConvert.ToBoolean(drRights["RightEdit"]) 
+                            && BrironexConvert.ToBoolean(drRights["RightLockEdit"]))
                         {
                             EditRights.IsSaveButton = EditRights.IsSaveButton;
                         }
@@ -266,8 +266,8 @@ namespace BL.Main
                         {
                             EditRights.IsSaveButton = false;
                         }
-                        if (SwilConvert.ToBoolean(drRights["RightDelete"])
-                            && SwilConvert.ToBoolean(drRights["RightLockDelete"]))
+                        if (BrironexConvert.ToBoolean(drRights["RightDelete"])
+                            && BrironexConvert.ToBoolean(drRights["RightLockDelete"]))
                         {
                             EditRights.IsDeleteButton = EditRights.IsDeleteButton;
                             EditRights.IsConvertToDraftButton = EditRights.IsConvertToDraftButton;
@@ -276,8 +276,8 @@ namespace BL.Main
                         {
                             EditRights.IsDeleteButton =EditRights.IsConvertToDraftButton = false;
                         }
-                        if (SwilConvert.ToBoolean(drRights["RightPrint"])
-                            && SwilConvert.ToBoolean(drRights["RightLockPrint"]))
+                        if (BrironexConvert.ToBoolean(drRights["RightPrint"])
+                            && BrironexConvert.ToBoolean(drRights["RightLockPrint"]))
                         {
                             EditRights.IsPrintButton = EditRights.IsPrintButton;
                         }
@@ -290,16 +290,16 @@ namespace BL.Main
                     // right and the lock-edit right.
                     if(TranAlias == "SORD" || TranAlias == "PORD")
                     {
-                        if (SwilConvert.ToBoolean(drRights["RightEdit"])
-                            && SwilConvert.ToBoolean(drRights["RightLockEdit"]))
+                        if (BrironexConvert.ToBoolean(drRights["RightEdit"])
+                            && BrironexConvert.ToBoolean(drRights["RightLockEdit"]))
                         {
                         }
                         else
                         {
-                            if (dsInvoice.Tables[0].Columns.Contains("StatusMessage") && SwilConvert.ToString(dr["StatusMessage"]).Trim() != "")
+                            if (dsInvoice.Tables[0].Columns.Contains("StatusMessage") && BrironexConvert.ToString(dr["StatusMessage"]).Trim() != "")
                             {
                                 EditRights.IsSaveButton = EditRights.IsDeleteButton = false;
-                                EditRights.LockDesc = SwilConvert.ToString(dr["StatusMessage"]).Trim();
+                                EditRights.LockDesc = BrironexConvert.ToString(dr["StatusMessage"]).Trim();
                                 EditRights.IsLocked = true;
                             }
                         }
@@ -358,7 +358,7 @@ namespace BL.Main
             {
                 if (ds.Tables[0].Rows.Count > 0)
                 {
-                    FormatName = SwilConvert.ToString(ds.Tables[0].Rows[0]["FormatName"]);
+                    FormatName = BrironexConvert.ToString(ds.Tables[0].Rows[0]["FormatName"]);
                 }
             }
             return FormatName;

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using GeneralClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using SystemClass;
 using ERPViewModel;
 using RestSharp;
@@ -62,7 +62,7 @@ namespace BL.Main
                     DataTable dt = GlobalConnection.GetDataTable("uspGetTDS", _Param, _values, ConnectionString);
                     if (dt != null && dt.Rows.Count > 0)
                     {
-                        decimal TDSCollected = SwilConvert.ToDecimal(dt.Rows[0]["NetAmount"]);
+                        decimal TDSCollected = BrironexConvert.ToDecimal(dt.Rows[0]["NetAmount"]);
                         // TDS is worked out on the net amount excluding tax.
                         decimal InvNetAmt = dsInvoice.Transaction[0].NetAmt - dsInvoice.Transaction[0].TaxAmt;
                         drBillingHead[] drTDS = dsInvoice.BillingHeadDtl.GetSelectedRows("ModeForm<>2 And FKBillingHeadID=" + ((TranAlias == "PINV")? objSystemDef.BHTDSCollected : objSystemDef.BHTDSDeducted));
@@ -80,9 +80,9 @@ namespace BL.Main
                             // If there is no such row, the rate without PAN applies.
                             foreach (DataRow dr in dsParty.LicDtl.Rows)
                             {
-                                if (SwilConvert.ToString(dr["Description"]) == objSystemDef.LicenseNoForPAN)
+                                if (BrironexConvert.ToString(dr["Description"]) == objSystemDef.LicenseNoForPAN)
                                 {
-                                    LicNo = SwilConvert.ToString(dr["No"]);
+                                    LicNo = BrironexConvert.ToString(dr["No"]);
                                 }
                             }
                             // An empty licence number means the party has no PAN, so the rate
@@ -112,7 +112,7 @@ namespace BL.Main
                             {
                                 // The rate is a percentage. The result is rounded to the amount
                                 // rounding factor before it is stored or shown.
-                                TDSAmt = SwilConvert.Round(TDSOnAmount * TDSRate / 100, objSystemDef.AmountRoundOfFactor);
+                                TDSAmt = BrironexConvert.Round(TDSOnAmount * TDSRate / 100, objSystemDef.AmountRoundOfFactor);
                                 dsInvoice.Transaction[0]["TDS"] = TDSAmt;//Set TDS Amount
                                 if (drTDS.Length > 0)
                                 {
@@ -129,10 +129,10 @@ namespace BL.Main
                                         // are negative while Amount keeps the positive value.
                                         dr.TotalAftDisc = dr.FinalAmt = dr.GrossAmt = (-1) * TDSAmt;
                                         dr.Amount = TDSAmt;
-                                        dr.Remarks = Math.Round(TDSRate, 3, MidpointRounding.AwayFromZero).ToString() + "% of " + SwilConvert.Round(TDSOnAmount, objSystemDef.AmountRoundOfFactor).ToString();
+                                        dr.Remarks = Math.Round(TDSRate, 3, MidpointRounding.AwayFromZero).ToString() + "% of " + BrironexConvert.Round(TDSOnAmount, objSystemDef.AmountRoundOfFactor).ToString();
                                         blSetwrnMess(dsMessages, GlobalError.GetMessage("TDSDeducted"
-                                             , SwilConvert.Round(TDSAmt, objSystemDef.AmountRoundOfFactor).ToString()
-                                             , Math.Round(TDSRate, 3, MidpointRounding.AwayFromZero).ToString(), SwilConvert.Round(TDSOnAmount, objSystemDef.AmountRoundOfFactor).ToString()), "TDS Applied");
+                                             , BrironexConvert.Round(TDSAmt, objSystemDef.AmountRoundOfFactor).ToString()
+                                             , Math.Round(TDSRate, 3, MidpointRounding.AwayFromZero).ToString(), BrironexConvert.Round(TDSOnAmount, objSystemDef.AmountRoundOfFactor).ToString()), "TDS Applied");
                                     }
                                 }
                                 else
@@ -143,11 +143,11 @@ namespace BL.Main
                                     dr.TotalAftDisc = (-1) * TDSAmt;
                                     dr.FinalAmt = (-1) * TDSAmt;
                                     dr.Amount = TDSAmt;
-                                    dr.Remarks = Math.Round(TDSRate, 3, MidpointRounding.AwayFromZero).ToString() + "% of " + SwilConvert.Round(TDSOnAmount, objSystemDef.AmountRoundOfFactor).ToString();
+                                    dr.Remarks = Math.Round(TDSRate, 3, MidpointRounding.AwayFromZero).ToString() + "% of " + BrironexConvert.Round(TDSOnAmount, objSystemDef.AmountRoundOfFactor).ToString();
                                     dsInvoice.BillingHeadDtl.AddRow(dr);
                                     blSetwrnMess(dsMessages, GlobalError.GetMessage("TDSDeducted"
-                                        , SwilConvert.Round(TDSAmt, objSystemDef.AmountRoundOfFactor).ToString()
-                                        , Math.Round(TDSRate, 3, MidpointRounding.AwayFromZero).ToString(), SwilConvert.Round(TDSOnAmount, objSystemDef.AmountRoundOfFactor).ToString()), "TDS Applied");
+                                        , BrironexConvert.Round(TDSAmt, objSystemDef.AmountRoundOfFactor).ToString()
+                                        , Math.Round(TDSRate, 3, MidpointRounding.AwayFromZero).ToString(), BrironexConvert.Round(TDSOnAmount, objSystemDef.AmountRoundOfFactor).ToString()), "TDS Applied");
                                 }
                             }
                             else
@@ -183,7 +183,7 @@ namespace BL.Main
                     DataTable dt = GlobalConnection.GetDataTable("uspGetTCS", _Param, _values, ConnectionString);
                     if (dt != null && dt.Rows.Count > 0)
                     {
-                        decimal SalesAmount = SwilConvert.ToDecimal(dt.Rows[0]["NetSales"]);
+                        decimal SalesAmount = BrironexConvert.ToDecimal(dt.Rows[0]["NetSales"]);
                         // TCS is worked out on the full net amount, including tax.
                         decimal InvNetAmt = dsInvoice.Transaction[0].NetAmt;
                         drBillingHead[] drTDS = dsInvoice.BillingHeadDtl.GetSelectedRows("ModeForm<>2 And FKBillingHeadID=" + objSystemDef.BHTCSCollected);
@@ -199,9 +199,9 @@ namespace BL.Main
                             string LicNo = "";
                             foreach (DataRow dr in dsParty.LicDtl.Rows)
                             {
-                                if (SwilConvert.ToString(dr["Description"]) == objSystemDef.LicenseNoForPAN)
+                                if (BrironexConvert.ToString(dr["Description"]) == objSystemDef.LicenseNoForPAN)
                                 {
-                                    LicNo = SwilConvert.ToString(dr["No"]);
+                                    LicNo = BrironexConvert.ToString(dr["No"]);
                                 }
                             }
                             // Entries before the revision date use the current rates. Entries on
@@ -243,7 +243,7 @@ namespace BL.Main
                             }
                             if (TDSOnAmount > 0)
                             {
-                                TDSAmt = SwilConvert.Round(TDSOnAmount * TDSRate / 100, objSystemDef.AmountRoundOfFactor);
+                                TDSAmt = BrironexConvert.Round(TDSOnAmount * TDSRate / 100, objSystemDef.AmountRoundOfFactor);
                                 if (drTDS.Length > 0)
                                 {
                                     drBillingHead dr = drTDS[0];
@@ -253,10 +253,10 @@ namespace BL.Main
                                     if (dr.GrossAmt != TDSAmt)
                                     {
                                         dr.GrossAmt = dr.TotalAftDisc = dr.FinalAmt = dr.Amount = TDSAmt;
-                                        dr.Remarks = Math.Round(TDSRate, 3, MidpointRounding.AwayFromZero).ToString() + "% of " + SwilConvert.Round(TDSOnAmount, objSystemDef.AmountRoundOfFactor).ToString();
+                                        dr.Remarks = Math.Round(TDSRate, 3, MidpointRounding.AwayFromZero).ToString() + "% of " + BrironexConvert.Round(TDSOnAmount, objSystemDef.AmountRoundOfFactor).ToString();
                                         blSetwrnMess(dsMessages, GlobalError.GetMessage("TCSAdded"
-                                             , SwilConvert.Round(TDSAmt, objSystemDef.AmountRoundOfFactor).ToString()
-                                             , Math.Round(TDSRate, 3, MidpointRounding.AwayFromZero).ToString(), SwilConvert.Round(TDSOnAmount, objSystemDef.AmountRoundOfFactor).ToString()), "TCS Applied");
+                                             , BrironexConvert.Round(TDSAmt, objSystemDef.AmountRoundOfFactor).ToString()
+                                             , Math.Round(TDSRate, 3, MidpointRounding.AwayFromZero).ToString(), BrironexConvert.Round(TDSOnAmount, objSystemDef.AmountRoundOfFactor).ToString()), "TCS Applied");
                                     }
                                 }
                                 else
@@ -266,14 +266,14 @@ namespace BL.Main
                                     dr.GrossAmt = TDSAmt;
                                     // Reads back the value just set in GrossAmt, so all three
                                     // amount columns match.
-                                    dr.TotalAftDisc = SwilConvert.ToDecimal(dr["GrossAmt"]);
-                                    dr.FinalAmt = SwilConvert.ToDecimal(dr["GrossAmt"]);
+                                    dr.TotalAftDisc = BrironexConvert.ToDecimal(dr["GrossAmt"]);
+                                    dr.FinalAmt = BrironexConvert.ToDecimal(dr["GrossAmt"]);
                                     dr.Amount = TDSAmt;
-                                    dr.Remarks = Math.Round(TDSRate, 3, MidpointRounding.AwayFromZero).ToString() + "% of " + SwilConvert.Round(TDSOnAmount, objSystemDef.AmountRoundOfFactor).ToString();
+                                    dr.Remarks = Math.Round(TDSRate, 3, MidpointRounding.AwayFromZero).ToString() + "% of " + BrironexConvert.Round(TDSOnAmount, objSystemDef.AmountRoundOfFactor).ToString();
                                     dsInvoice.BillingHeadDtl.AddRow(dr);
                                     blSetwrnMess(dsMessages, GlobalError.GetMessage("TCSAdded"
-                                        , SwilConvert.Round(TDSAmt, objSystemDef.AmountRoundOfFactor).ToString()
-                                        , Math.Round(TDSRate, 3, MidpointRounding.AwayFromZero).ToString(), SwilConvert.Round(TDSOnAmount, objSystemDef.AmountRoundOfFactor).ToString()), "TCS Applied");
+                                        , BrironexConvert.Round(TDSAmt, objSystemDef.AmountRoundOfFactor).ToString()
+                                        , Math.Round(TDSRate, 3, MidpointRounding.AwayFromZero).ToString(), BrironexConvert.Round(TDSOnAmount, objSystemDef.AmountRoundOfFactor).ToString()), "TCS Applied");
                                 }
                             }
                             else
@@ -325,7 +325,7 @@ namespace BL.Main
                         DataTable dt = GlobalConnection.GetDataTable("uspGetTDS", _Param, _values, ConnectionString);
                         if (dt != null && dt.Rows.Count > 0)
                         {
-                            decimal TDSCollected = SwilConvert.ToDecimal(dt.Rows[0]["NetAmount"]);
+                            decimal TDSCollected = BrironexConvert.ToDecimal(dt.Rows[0]["NetAmount"]);
                             decimal InvNetAmt = dsInvoice.Transaction[0].NetAmt - dsInvoice.Transaction[0].TaxAmt;
                             if (TDSCollected + InvNetAmt >= objSystemDef.TDSLimit)
                             {
@@ -335,9 +335,9 @@ namespace BL.Main
                                 string LicNo = "";
                                 foreach (DataRow dr in dsParty.LicDtl.Rows)
                                 {
-                                    if (SwilConvert.ToString(dr["Description"]) == objSystemDef.LicenseNoForPAN)
+                                    if (BrironexConvert.ToString(dr["Description"]) == objSystemDef.LicenseNoForPAN)
                                     {
-                                        LicNo = SwilConvert.ToString(dr["No"]);
+                                        LicNo = BrironexConvert.ToString(dr["No"]);
                                     }
                                 }
                                 if (LicNo == "")//Without PAN
@@ -358,11 +358,11 @@ namespace BL.Main
                                 }
                                 if (TDSOnAmount > 0)
                                 {
-                                    TDSAmt = SwilConvert.Round(TDSOnAmount * TDSRate / 100, objSystemDef.AmountRoundOfFactor);
+                                    TDSAmt = BrironexConvert.Round(TDSOnAmount * TDSRate / 100, objSystemDef.AmountRoundOfFactor);
                                     // The TDS amount goes into Remarks between the same two
                                     // markers removed above, so the next pass can find it and
                                     // replace it.
-                                    dsInvoice.Transaction[0].Remarks += "ÊTDS" + SwilConvert.Round(TDSAmt, objSystemDef.AmountRoundOfFactor) + "~TDSÊ";
+                                    dsInvoice.Transaction[0].Remarks += "ÊTDS" + BrironexConvert.Round(TDSAmt, objSystemDef.AmountRoundOfFactor) + "~TDSÊ";
                                     dsInvoice.Transaction[0]["TDS"] = TDSAmt;//Set TDS Amount
                                 }
                             }
@@ -401,7 +401,7 @@ namespace BL.Main
                         dsInvoice.Transaction[0].OtherAdjAmt = dsInvoice.Transaction[0].VendorInvAmt - (NetAmt - OtherAdjAmt);
                         // Replaces the old other adjustment with the new one inside NetAmt.
                         dsInvoice.Transaction[0].NetAmt = dsInvoice.Transaction[0].NetAmt - OtherAdjAmt + dsInvoice.Transaction[0].OtherAdjAmt;
-                        blSetwrnMess(dsMessages, GlobalError.GetMessage("VendNetAmt", SwilConvert.ToString(dsInvoice.Transaction[0].VendorInvAmt - NetAmt)), "Difference in Bill Amount");
+                        blSetwrnMess(dsMessages, GlobalError.GetMessage("VendNetAmt", BrironexConvert.ToString(dsInvoice.Transaction[0].VendorInvAmt - NetAmt)), "Difference in Bill Amount");
                     }
                 }
                 //Validate Payment Detail
@@ -421,21 +421,21 @@ namespace BL.Main
             {
                 foreach (drDetail dr in dsInvoice.Detail.Rows)
                 {
-                    if (SwilConvert.ToInt16(dr["ModeForm"]) != 2
-                        && !SwilConvert.ToString(dr["Scheme"]).Contains("+"))
+                    if (BrironexConvert.ToInt16(dr["ModeForm"]) != 2
+                        && !BrironexConvert.ToString(dr["Scheme"]).Contains("+"))
                     {
                         dtPromotions dsPromo = blGetProductPromotions(dr);
                         long PKID = 0;
                         decimal SUMQty = 0, SUMFreeQty = 0;
                         drPromotions[] dPromotions = null;
-                        string promoDtl = SwilConvert.ToString(dr["PromoDtl"]);
+                        string promoDtl = BrironexConvert.ToString(dr["PromoDtl"]);
                         if (promoDtl.Contains("~PRSC"))
                         {
                             // The promotion key is the 29 characters starting at "PRSC". The
                             // promotion ID is the 20 characters after the 4-letter prefix. A
                             // shorter PromoDtl throws an exception from Substring.
                             string PromoDtl = promoDtl.Substring(promoDtl.IndexOf("PRSC"), 29);
-                            PKID = SwilConvert.ToInt64(promoDtl.Substring(promoDtl.IndexOf("PRSC") + 4, 20));
+                            PKID = BrironexConvert.ToInt64(promoDtl.Substring(promoDtl.IndexOf("PRSC") + 4, 20));
                             dPromotions = dsPromo.GetSelectedRows("PKID=" + PKID);
                             if (dPromotions != null && dPromotions.Length > 0)
                             {
@@ -481,8 +481,8 @@ namespace BL.Main
                         }
                         if (dPromotions != null && dPromotions.Length > 0)
                         {
-                            decimal PromoApplyQty = SwilConvert.ToDecimal(dPromotions[0]["PromotionApplyQty"]);
-                            decimal PromoQty = SwilConvert.ToDecimal(dPromotions[0]["PromotionQty"]);
+                            decimal PromoApplyQty = BrironexConvert.ToDecimal(dPromotions[0]["PromotionApplyQty"]);
+                            decimal PromoQty = BrironexConvert.ToDecimal(dPromotions[0]["PromotionQty"]);
                             // Both totals must be exact multiples of the scheme quantities, and
                             // some free quantity must be present. For example, with an apply
                             // quantity of 10 and a promotion quantity of 2, quantities 20 and 4
@@ -512,8 +512,8 @@ namespace BL.Main
         public void blValidatePaymentDetail(ref string errMessage, ref int Flag)
         {
             //Validate Payment Detail
-            decimal AdvAdjAmt = SwilConvert.ToDecimal(dsInvoice.AdvanceAdj.Compute("Sum(Amount)+ Sum(Interest)", " ModeForm <> 2"));
-            decimal AdjAmt = SwilConvert.ToDecimal(dsInvoice.AdjustmentsHdr.Compute("Sum(AmountCrDr)", "ModeForm <> 2"));
+            decimal AdvAdjAmt = BrironexConvert.ToDecimal(dsInvoice.AdvanceAdj.Compute("Sum(Amount)+ Sum(Interest)", " ModeForm <> 2"));
+            decimal AdjAmt = BrironexConvert.ToDecimal(dsInvoice.AdjustmentsHdr.Compute("Sum(AmountCrDr)", "ModeForm <> 2"));
             // Credit is raised to cover at least what is already adjusted against the invoice.
             if (dsInvoice.Transaction[0].CreditAmt < (AdvAdjAmt + AdjAmt))
             {
@@ -527,12 +527,12 @@ namespace BL.Main
             }
             // Runs only if the earlier checks passed. It compares the adjustments already saved
             // against this invoice in the database with the net amount.
-            if (Flag == 1 && (TranAlias == "SCRN" || TranAlias == "SDRN" || TranAlias == "SINV") && SwilConvert.ToString(dsInvoice.Transaction[0]["StatusMessage"]).Contains("Adjustment"))
+            if (Flag == 1 && (TranAlias == "SCRN" || TranAlias == "SDRN" || TranAlias == "SINV") && BrironexConvert.ToString(dsInvoice.Transaction[0]["StatusMessage"]).Contains("Adjustment"))
             {
                 decimal Adj = 0;
                 string[] param = { "FKID", "FKSeriesID" };
                 object[] val = { dsInvoice.Transaction[0].PKInvID, dsInvoice.Transaction[0].FKSeriesID };
-                Adj = SwilConvert.ToDecimal(GlobalConnection.GetScallerValue("uspGetTotalAdjustmentAmt", param, val, ConnectionString));
+                Adj = BrironexConvert.ToDecimal(GlobalConnection.GetScallerValue("uspGetTotalAdjustmentAmt", param, val, ConnectionString));
                 if (Adj > dsInvoice.Transaction[0].NetAmt)
                 {
                     errMessage += "," + GlobalError.GetMessage("AdjNetAmt");
@@ -581,7 +581,7 @@ namespace BL.Main
                 // Any balance still left means the payment split does not cover the invoice.
                 if (dsInvoice.Transaction[0].BalAmt > 0)
                 {
-                    errMessage += "," + GlobalError.GetMessage("AdjRemain", SwilConvert.ToString(dsInvoice.Transaction[0].BalAmt - dsInvoice.Transaction[0].AdvanceAdjAmt));
+                    errMessage += "," + GlobalError.GetMessage("AdjRemain", BrironexConvert.ToString(dsInvoice.Transaction[0].BalAmt - dsInvoice.Transaction[0].AdvanceAdjAmt));
                     Flag = 0;
                 }
             }
@@ -596,20 +596,20 @@ namespace BL.Main
             DataSet ds = GlobalConnection.GetDataSet("uspBillingHeadUniqueGet", "MainID", FKBillingHeadID, ConnectionString);
             if (ds.Tables[0].Rows.Count > 0)
             {
-                drBillingHead.FKBillingHeadID = SwilConvert.ToInt64(ds.Tables[0].Rows[0]["PKID"]);
-                drBillingHead.FKAccountID = SwilConvert.ToInt64(ds.Tables[0].Rows[0]["FKAccountID"]);
-                drBillingHead.Account = SwilConvert.ToString(ds.Tables[0].Rows[0]["Account"]);
-                drBillingHead.BillingHead = SwilConvert.ToString(ds.Tables[0].Rows[0]["BillingHead"]);
-                drBillingHead.TaxCalcMethodDesc = SwilConvert.ToString(ds.Tables[0].Rows[0]["TaxCalcMethodDesc"]);
+                drBillingHead.FKBillingHeadID = BrironexConvert.ToInt64(ds.Tables[0].Rows[0]["PKID"]);
+                drBillingHead.FKAccountID = BrironexConvert.ToInt64(ds.Tables[0].Rows[0]["FKAccountID"]);
+                drBillingHead.Account = BrironexConvert.ToString(ds.Tables[0].Rows[0]["Account"]);
+                drBillingHead.BillingHead = BrironexConvert.ToString(ds.Tables[0].Rows[0]["BillingHead"]);
+                drBillingHead.TaxCalcMethodDesc = BrironexConvert.ToString(ds.Tables[0].Rows[0]["TaxCalcMethodDesc"]);
                 // TaxCalcMethod is set only when present, so a blank value is not converted to a
                 // char.
-                if (SwilConvert.ToString(ds.Tables[0].Rows[0]["TaxCalcMethod"]).Trim().Length != 0)
-                    drBillingHead["TaxCalcMethod"] = SwilConvert.ToChar(ds.Tables[0].Rows[0]["TaxCalcMethod"]);
-                drBillingHead.FKTaxID = SwilConvert.ToInt64(ds.Tables[0].Rows[0]["FKTaxID"]);
-                drBillingHead.TaxCode = SwilConvert.ToString(ds.Tables[0].Rows[0]["TaxCode"]);
+                if (BrironexConvert.ToString(ds.Tables[0].Rows[0]["TaxCalcMethod"]).Trim().Length != 0)
+                    drBillingHead["TaxCalcMethod"] = BrironexConvert.ToChar(ds.Tables[0].Rows[0]["TaxCalcMethod"]);
+                drBillingHead.FKTaxID = BrironexConvert.ToInt64(ds.Tables[0].Rows[0]["FKTaxID"]);
+                drBillingHead.TaxCode = BrironexConvert.ToString(ds.Tables[0].Rows[0]["TaxCode"]);
 
-                drBillingHead.AddLess = SwilConvert.ToString(ds.Tables[0].Rows[0]["AddLess"]);
-                drBillingHead.AddLessDesc = SwilConvert.ToString(ds.Tables[0].Rows[0]["AddLessDesc"]);
+                drBillingHead.AddLess = BrironexConvert.ToString(ds.Tables[0].Rows[0]["AddLess"]);
+                drBillingHead.AddLessDesc = BrironexConvert.ToString(ds.Tables[0].Rows[0]["AddLessDesc"]);
             }
         }
         /// <summary>
@@ -620,7 +620,7 @@ namespace BL.Main
         {
             string[] Param = { "TableName", "ColumnName", "SeriesNo", "FKSeriesID", "EntryDate" };
             object[] Values = { TranTableName, UniqueColumn, dsInvoice.Transaction[0].EntryNo, dsInvoice.Transaction[0].FKSeriesID, dsInvoice.Transaction[0].EntryDate.Date };
-            return SwilConvert.ToInt64(GlobalConnection.GetScallerValue("uspIsSeriesNoExist", Param, Values, ConnectionString));
+            return BrironexConvert.ToInt64(GlobalConnection.GetScallerValue("uspIsSeriesNoExist", Param, Values, ConnectionString));
         }
         public decimal blGetCustPoints(long FKCustomerID, DateTime InvDate)
         {
@@ -637,7 +637,7 @@ namespace BL.Main
             // No rows returns 0 points.
             if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
-                points = SwilConvert.ToDecimal(ds.Tables[0].Rows[0][0]);
+                points = BrironexConvert.ToDecimal(ds.Tables[0].Rows[0][0]);
             }
             return points;
         }

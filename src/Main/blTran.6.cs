@@ -4,8 +4,8 @@ using System.Linq;
 using SystemClass;
 using GeneralClass;
 using System.Text.RegularExpressions;
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 
 
 namespace BL.Main
@@ -59,9 +59,9 @@ namespace BL.Main
                                 // characters for the factor. A value is read from index 32 onward
                                 // only when the text is longer than 31 characters. For example,
                                 // "RateFactor:12" gives RateFactor = 12.
-                                RateFactor = SwilConvert.ToInt32(((string)drd["Color"]).Substring(11, Math.Min(((string)drd["Color"]).Length-11, 9)));
+                                RateFactor = BrironexConvert.ToInt32(((string)drd["Color"]).Substring(11, Math.Min(((string)drd["Color"]).Length-11, 9)));
                                 if(((string)drd["Color"]).Length>31)
-                                    FKRateFactor = SwilConvert.ToInt32(((string)drd["Color"]).Substring(32));
+                                    FKRateFactor = BrironexConvert.ToInt32(((string)drd["Color"]).Substring(32));
                             }
                         }
 
@@ -73,16 +73,16 @@ namespace BL.Main
                         {
                             // The rates for the column are read even when its quantity is zero.
                             // They are used only if the column produces a row.
-                            SaleRate = SwilConvert.ToDecimal(drd["SaleRate" + intMulti.ToString()]);
-                            MRP = SwilConvert.ToDecimal(drd["MRP" + intMulti.ToString()]);
-                            TradeRate = SwilConvert.ToDecimal(drd["TradeRate" + intMulti.ToString()]);
-                            DistributionRate = SwilConvert.ToDecimal(drd["DistributionRate" + intMulti.ToString()]);
-                            Rate = SwilConvert.ToDecimal(drd["Rate" + intMulti.ToString()]);
+                            SaleRate = BrironexConvert.ToDecimal(drd["SaleRate" + intMulti.ToString()]);
+                            MRP = BrironexConvert.ToDecimal(drd["MRP" + intMulti.ToString()]);
+                            TradeRate = BrironexConvert.ToDecimal(drd["TradeRate" + intMulti.ToString()]);
+                            DistributionRate = BrironexConvert.ToDecimal(drd["DistributionRate" + intMulti.ToString()]);
+                            Rate = BrironexConvert.ToDecimal(drd["Rate" + intMulti.ToString()]);
 
                             // Only columns whose quantity is above zero produce a line. If no
                             // column is positive, the source row is left as it is and IsRowAdded
                             // stays false.
-                            if (SwilConvert.ToDecimal(drd["Qty" + intMulti.ToString()]) > 0)
+                            if (BrironexConvert.ToDecimal(drd["Qty" + intMulti.ToString()]) > 0)
                             {
                                 IsRowAdded = true;
                                 if (IsFirstRow)
@@ -389,7 +389,7 @@ namespace BL.Main
                                     // source row before the split. For example, a source gross of
                                     // 1000 with a lot discount of 50 and a row gross of 400 gives
                                     // 400 / 1000 * 50 = 20.
-                                    dr["LotDisc"] = SwilConvert.ToDecimal(dr["GrossAmt"]) / grossAmt * lotDisc;
+                                    dr["LotDisc"] = BrironexConvert.ToDecimal(dr["GrossAmt"]) / grossAmt * lotDisc;
                                 }
                                 if (IsFirstRow)
                                 {
@@ -411,13 +411,13 @@ namespace BL.Main
                         DataRow[] arrdrSR = dtDetail.Select("SrNo=Max(SrNo)");
                         int SRNo = 1;
                         if (arrdrSR.Length > 0)
-                            SRNo = SwilConvert.ToInt32(arrdrSR[0]["SrNo"]) + 1;
+                            SRNo = BrironexConvert.ToInt32(arrdrSR[0]["SrNo"]) + 1;
                         
                         foreach (DataRow dr1 in dtDetail.Rows)
                         {
                             // The filter here matches the one used to select the source rows, so
                             // only split rows in ModeForm 0 are renumbered.
-                            if (dr1["ModeForm"].ToString() == "0" &&SwilConvert.ToString( dr1["ProdStrength"]).Contains("/"))
+                            if (dr1["ModeForm"].ToString() == "0" &&BrironexConvert.ToString( dr1["ProdStrength"]).Contains("/"))
                             {
                                 dr1["SrNo"] = SRNo;
                                 SRNo++;
@@ -455,7 +455,7 @@ namespace BL.Main
                 // receipts.
                 if (ds.Tables[0].Rows.Count > 0)
                 {
-                    msg = "Cheque No: " + ChequeNo + ", already used in Receipt:" + GeneralClass.SwilConvert.ToString(ds.Tables[0].Rows[0]["EntryNo"]);
+                    msg = "Cheque No: " + ChequeNo + ", already used in Receipt:" + GeneralClass.BrironexConvert.ToString(ds.Tables[0].Rows[0]["EntryNo"]);
                 }
             }
             return msg;

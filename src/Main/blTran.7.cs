@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using System.Data;
 using GeneralClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 
 
 namespace BL.Main
@@ -67,8 +67,8 @@ namespace BL.Main
 
 					if (dsInvoice.Detail != null)
 					{
-                        SwilDataControls.DataSets.drDetail[] dr = null;
-                        SwilDataControls.DataSets.drDetail[] dr2 = null;
+                        BrironexDataControls.DataSets.drDetail[] dr = null;
+                        BrironexDataControls.DataSets.drDetail[] dr2 = null;
 						// PJ_R vouchers skip the lot check entirely.
 						if (TranAlias != "PJ_R")
 						{
@@ -76,13 +76,13 @@ namespace BL.Main
                             // are also exempt from needing a lot.
                             if (objSystemDef.AutoAlreadyPurchase)
 							{
-                                dr = (SwilDataControls.DataSets.drDetail[])dsInvoice.Detail.GetSelectedRows("StockFlag='O' And IsNull(IsAlreadyPurchased,0) = 0 And IsNull(AutoAlreadyPurchased,0) = 0 And FKLotID = 0 And ModeForm <> 2 And IsNull(FKLinkedProdID,0) <> -1 And ReturnTypeID <> " + objReturnTypes.PriceDiffID.ToString());
-                                dr2 = (SwilDataControls.DataSets.drDetail[])dsInvoice.Return.GetSelectedRows("StockFlag='O' And IsNull(IsAlreadyPurchased,0) = 0  And IsNull(AutoAlreadyPurchased,0) = 0 And FKLotID = 0 And ModeForm <> 2 And IsNull(FKLinkedProdID,0) <> -1 And ReturnTypeID <>" + objReturnTypes.PriceDiffID.ToString());
+                                dr = (BrironexDataControls.DataSets.drDetail[])dsInvoice.Detail.GetSelectedRows("StockFlag='O' And IsNull(IsAlreadyPurchased,0) = 0 And IsNull(AutoAlreadyPurchased,0) = 0 And FKLotID = 0 And ModeForm <> 2 And IsNull(FKLinkedProdID,0) <> -1 And ReturnTypeID <> " + objReturnTypes.PriceDiffID.ToString());
+                                dr2 = (BrironexDataControls.DataSets.drDetail[])dsInvoice.Return.GetSelectedRows("StockFlag='O' And IsNull(IsAlreadyPurchased,0) = 0  And IsNull(AutoAlreadyPurchased,0) = 0 And FKLotID = 0 And ModeForm <> 2 And IsNull(FKLinkedProdID,0) <> -1 And ReturnTypeID <>" + objReturnTypes.PriceDiffID.ToString());
 							}
 							else
 							{
-                                dr = (SwilDataControls.DataSets.drDetail[])dsInvoice.Detail.GetSelectedRows("StockFlag='O' And IsNull(AutoAlreadyPurchased,0) = 0 And FKLotID = 0 And ModeForm <> 2 And IsNull(FKLinkedProdID,0) <> -1 And ReturnTypeID <> " + objReturnTypes.PriceDiffID.ToString());
-                                dr2 = (SwilDataControls.DataSets.drDetail[])dsInvoice.Return.GetSelectedRows("StockFlag='O' And IsNull(AutoAlreadyPurchased,0) = 0 And FKLotID = 0 And ModeForm <> 2 And IsNull(FKLinkedProdID,0) <> -1 And ReturnTypeID <>" + objReturnTypes.PriceDiffID.ToString());
+                                dr = (BrironexDataControls.DataSets.drDetail[])dsInvoice.Detail.GetSelectedRows("StockFlag='O' And IsNull(AutoAlreadyPurchased,0) = 0 And FKLotID = 0 And ModeForm <> 2 And IsNull(FKLinkedProdID,0) <> -1 And ReturnTypeID <> " + objReturnTypes.PriceDiffID.ToString());
+                                dr2 = (BrironexDataControls.DataSets.drDetail[])dsInvoice.Return.GetSelectedRows("StockFlag='O' And IsNull(AutoAlreadyPurchased,0) = 0 And FKLotID = 0 And ModeForm <> 2 And IsNull(FKLinkedProdID,0) <> -1 And ReturnTypeID <>" + objReturnTypes.PriceDiffID.ToString());
 							}
                             // Draft vouchers may be saved with outgoing lines that have no lot.
                             // Otherwise, with ShowMsg set the save fails, and without it the
@@ -97,9 +97,9 @@ namespace BL.Main
 								}
 								else
 								{
-                                    foreach (SwilDataControls.DataSets.drDetail r in dr)
+                                    foreach (BrironexDataControls.DataSets.drDetail r in dr)
                                         r["ModeForm"] = 2;
-									foreach (SwilDataControls.DataSets.drDetail r in dr2)
+									foreach (BrironexDataControls.DataSets.drDetail r in dr2)
 										r["ModeForm"] = 2;
 								}
 							}
@@ -111,8 +111,8 @@ namespace BL.Main
                             // add/less line.
                             if (TranType != 'A' && TranType != 'R' && TranType != 'N')
                             {
-                                dr = (SwilDataControls.DataSets.drDetail[])dsInvoice.Detail.GetSelectedRows("ModeForm <> 2 ");
-                                SwilDataControls.DataSets.drBillingHead[] dr1 = (SwilDataControls.DataSets.drBillingHead[])dsInvoice.BillingHeadDtl.GetSelectedRows("ModeForm <> 2 ");
+                                dr = (BrironexDataControls.DataSets.drDetail[])dsInvoice.Detail.GetSelectedRows("ModeForm <> 2 ");
+                                BrironexDataControls.DataSets.drBillingHead[] dr1 = (BrironexDataControls.DataSets.drBillingHead[])dsInvoice.BillingHeadDtl.GetSelectedRows("ModeForm <> 2 ");
                                 // A voucher needs at least one live product line or one add/less
                                 // line.
                                 if (dr.Length == 0 && dr1.Length == 0)
@@ -125,7 +125,7 @@ namespace BL.Main
 
 						if (CheckReturnCount == true)
 						{
-                            dr2 = (SwilDataControls.DataSets.drDetail[])dsInvoice.Return.GetSelectedRows("ModeForm <> 2 ");
+                            dr2 = (BrironexDataControls.DataSets.drDetail[])dsInvoice.Return.GetSelectedRows("ModeForm <> 2 ");
 							if (dr2.Length == 0)
 							{
 								ErrorMessage += "Please Select At Least One Product Or Add/Less\r\n";
@@ -182,7 +182,7 @@ namespace BL.Main
 					ConstraintErrMsg = "";
                     AdjErrMsg = "";
 					// ModeForm 1 means add ('A'). Every other value is treated as an edit ('E').
-					char operationMode = SwilConvert.ToInt32(dsInvoice.ExtendedProperties["ModeForm"]) == 1 ? 'A' : 'E';
+					char operationMode = BrironexConvert.ToInt32(dsInvoice.ExtendedProperties["ModeForm"]) == 1 ? 'A' : 'E';
 
 					//------UploadEInvoice----//
 					bool eInvoiceUpload = true; string partyGSTNo = "";
@@ -206,7 +206,7 @@ namespace BL.Main
                         if (CallSPWBT)
 						{
                             bool saveSp = false;
-                            PkSrId = SystemClass.GlobalConnection.SetAddDataXML(SaveDataSP, dtList, operationMode, PkSrId, TranTableName, ref ConstraintErrMsg, ref AdjErrMsg, SwilConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"]), dsInvoice.Transaction[0].Connection, dsInvoice.Transaction[0].SPName, true, ref saveSp, ExtraParamArray, ExtraValueArray, ConnectionString, ref dsExtraSpOutput);
+                            PkSrId = SystemClass.GlobalConnection.SetAddDataXML(SaveDataSP, dtList, operationMode, PkSrId, TranTableName, ref ConstraintErrMsg, ref AdjErrMsg, BrironexConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"]), dsInvoice.Transaction[0].Connection, dsInvoice.Transaction[0].SPName, true, ref saveSp, ExtraParamArray, ExtraValueArray, ConnectionString, ref dsExtraSpOutput);
 
 							if (PkSrId > 0)
 							{
@@ -217,7 +217,7 @@ namespace BL.Main
                                         // The extra remarks are saved against the new key and the
                                         // series captured before the save.
                                         string[] prmNames1 = { "Remarks", "nUID", "FKSeriesID" };
-                                        object[] prmValues1 = { SwilConvert.ToString(dsInvoice.Tables["ExtraInfo"].Rows[0]["Remarks"]), PkSrId, FKSeriesId};
+                                        object[] prmValues1 = { BrironexConvert.ToString(dsInvoice.Tables["ExtraInfo"].Rows[0]["Remarks"]), PkSrId, FKSeriesId};
                                         DataSet ds1 = SystemClass.GlobalConnection.SetAddData("uspSaveTrnExtraInfo", prmNames1, prmValues1, ConnectionString);
                                     }
 
@@ -311,7 +311,7 @@ namespace BL.Main
                                                 // allowed, so 10 is reported.
                                                 Qty = Qty + (decimal)dr["pTotalQty"];
                                                 if ((decimal)dr["TotalQty"] > Qty)
-                                                    strMsg += ", Qty Cannot Be Greater Than Due Qty of ChallanNo " + SwilConvert.ToString(dr["ChallanNo"]) + " for " + (string)dr["NameToDisplay"];
+                                                    strMsg += ", Qty Cannot Be Greater Than Due Qty of ChallanNo " + BrironexConvert.ToString(dr["ChallanNo"]) + " for " + (string)dr["NameToDisplay"];
                                             }
                                         }
                                         foreach (drDetail dr in dsInvoice.Return)
@@ -347,7 +347,7 @@ namespace BL.Main
                                         {
                                             if ((decimal)dr["TotalQty"] < (decimal)dr["pTotalQty"] && (decimal)dr["DueQty"] < ((decimal)dr["pTotalQty"] - (decimal)dr["TotalQty"]))
                                             {
-                                                strMsg += ", Qty Cannot Be Less Than Adjusted Qty in Invoices " + SwilConvert.ToString(dr["ChallanNo"]) + "for " + (string)dr["NameToDisplay"];
+                                                strMsg += ", Qty Cannot Be Less Than Adjusted Qty in Invoices " + BrironexConvert.ToString(dr["ChallanNo"]) + "for " + (string)dr["NameToDisplay"];
                                             }
                                         }
                                         // If no line explains the check failure, the raw
@@ -370,7 +370,7 @@ namespace BL.Main
                         }
                         else
                         {
-                            PkSrId = SystemClass.GlobalConnection.SetAddDataXML(SaveDataSP, dtList, operationMode, PkSrId, TranTableName, ref ConstraintErrMsg, ref AdjErrMsg, SwilConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"]), dsInvoice.Transaction[0].Connection, dsInvoice.Transaction[0].SPName, ExtraParamArray, ExtraValueArray, ConnectionString, ref dsExtraSpOutput);
+                            PkSrId = SystemClass.GlobalConnection.SetAddDataXML(SaveDataSP, dtList, operationMode, PkSrId, TranTableName, ref ConstraintErrMsg, ref AdjErrMsg, BrironexConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"]), dsInvoice.Transaction[0].Connection, dsInvoice.Transaction[0].SPName, ExtraParamArray, ExtraValueArray, ConnectionString, ref dsExtraSpOutput);
 
                             if (PkSrId > 0)
                             {
@@ -418,12 +418,12 @@ namespace BL.Main
                             dtList = new DataTable[1];
                             dtList[0] = dsInvoice.Tables["ImageDtl"];
 
-                            PkSrId = SystemClass.GlobalConnection.SetAddDataXML(SaveDataSP, dtList, dsInvoice, operationMode, PkSrId, TranTableName, ref ConstraintErrMsg, ref AdjErrMsg, SwilConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"]), dsInvoice.Transaction[0].Connection, dsInvoice.Transaction[0].SPName, ExtraParamArray, ExtraValueArray, ConnectionString);
+                            PkSrId = SystemClass.GlobalConnection.SetAddDataXML(SaveDataSP, dtList, dsInvoice, operationMode, PkSrId, TranTableName, ref ConstraintErrMsg, ref AdjErrMsg, BrironexConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"]), dsInvoice.Transaction[0].Connection, dsInvoice.Transaction[0].SPName, ExtraParamArray, ExtraValueArray, ConnectionString);
 
                         }
                         else
                         {
-                            PkSrId = SystemClass.GlobalConnection.SetAddDataXML(SaveDataSP, dsInvoice, operationMode, PkSrId, TranTableName, ref ConstraintErrMsg, ref AdjErrMsg, SwilConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"]), dsInvoice.Transaction[0].Connection, dsInvoice.Transaction[0].SPName, ExtraParamArray, ExtraValueArray, ConnectionString);
+                            PkSrId = SystemClass.GlobalConnection.SetAddDataXML(SaveDataSP, dsInvoice, operationMode, PkSrId, TranTableName, ref ConstraintErrMsg, ref AdjErrMsg, BrironexConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"]), dsInvoice.Transaction[0].Connection, dsInvoice.Transaction[0].SPName, ExtraParamArray, ExtraValueArray, ConnectionString);
                         }
 
 						if (ConstraintErrMsg != "")

@@ -1,6 +1,6 @@
 using System;
 using System.Linq;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using GeneralClass;
 using BL.CommonUI;
 using BL.Inventory;
@@ -358,18 +358,18 @@ namespace BL.Main
             System.Data.DataSet dst = SystemClass.GlobalConnection.GetDataSet("uspGetLastEntryDate", strParameter, strValue, ConnectionString);
             if (dst.Tables.Count > 0 && dst.Tables[0].Rows.Count > 0)
             {
-                bool blDraftMode = GeneralClass.SwilConvert.ToBoolean(dst.Tables[0].Rows[0]["DraftMode"]);
+                bool blDraftMode = GeneralClass.BrironexConvert.ToBoolean(dst.Tables[0].Rows[0]["DraftMode"]);
                 // A missing previous or next date falls back to the entry date itself, so that
                 // side of the check always passes.
                 if (dst.Tables[0].Rows[0]["prevEntryDate"] == DBNull.Value)
                     PrevDate = dsInvoice.Transaction[0].EntryDate.Date;
                 else
-                    PrevDate = GeneralClass.SwilConvert.ToDateTime(dst.Tables[0].Rows[0]["prevEntryDate"]);
+                    PrevDate = GeneralClass.BrironexConvert.ToDateTime(dst.Tables[0].Rows[0]["prevEntryDate"]);
 
                 if (dst.Tables[0].Rows[0]["NextEntryDate"] == DBNull.Value)
                     NextDate = dsInvoice.Transaction[0].EntryDate.Date;
                 else
-                    NextDate = GeneralClass.SwilConvert.ToDateTime(dst.Tables[0].Rows[0]["NextEntryDate"]);
+                    NextDate = GeneralClass.BrironexConvert.ToDateTime(dst.Tables[0].Rows[0]["NextEntryDate"]);
 
                 // For a draft, the date may not be earlier than the next entry date. For a new
                 // entry (PKInvID 0), it may not be earlier than the previous date. An existing
@@ -381,7 +381,7 @@ namespace BL.Main
                         retValue = false;
                         // Index 8 of GetDateTimeFormats picks one culture-dependent display
                         // format; the text shown depends on the current culture.
-                        blSetErrorMessage(dsMessages, "Entries Generated On Next Dates (" + GeneralClass.SwilConvert.ToDateTime(NextDate).GetDateTimeFormats()[8] + ") , Prevoius Date Entries Not Allowed", "Invalid Date");
+                        blSetErrorMessage(dsMessages, "Entries Generated On Next Dates (" + GeneralClass.BrironexConvert.ToDateTime(NextDate).GetDateTimeFormats()[8] + ") , Prevoius Date Entries Not Allowed", "Invalid Date");
                     }
                 }
                 else if (dsInvoice.Transaction[0].PKInvID == 0)
@@ -389,7 +389,7 @@ namespace BL.Main
                     if (dsInvoice.Transaction[0].EntryDate.Date < PrevDate.Date)
                     {
                         retValue = false;
-                        blSetErrorMessage(dsMessages, "Entries Generated On Next Dates (" + GeneralClass.SwilConvert.ToDateTime(PrevDate).GetDateTimeFormats()[8] + ") , Prevoius Date Entries Not Allowed", "Invalid Date");
+                        blSetErrorMessage(dsMessages, "Entries Generated On Next Dates (" + GeneralClass.BrironexConvert.ToDateTime(PrevDate).GetDateTimeFormats()[8] + ") , Prevoius Date Entries Not Allowed", "Invalid Date");
                     }
                 }
                 else
@@ -398,9 +398,9 @@ namespace BL.Main
                     {
                         retValue = false;
                         if (dsInvoice.Transaction[0].EntryDate.Date < PrevDate)
-                            blSetErrorMessage(dsMessages, "Entry Date Cannot Less Than " + GeneralClass.SwilConvert.ToDateTime(PrevDate).GetDateTimeFormats()[8], "Invalid Date");
+                            blSetErrorMessage(dsMessages, "Entry Date Cannot Less Than " + GeneralClass.BrironexConvert.ToDateTime(PrevDate).GetDateTimeFormats()[8], "Invalid Date");
                         else if (dsInvoice.Transaction[0].EntryDate.Date > NextDate)
-                            blSetErrorMessage(dsMessages, "Entry Date Cannot Greater Than " + GeneralClass.SwilConvert.ToDateTime(NextDate).GetDateTimeFormats()[8], "Invalid Date");
+                            blSetErrorMessage(dsMessages, "Entry Date Cannot Greater Than " + GeneralClass.BrironexConvert.ToDateTime(NextDate).GetDateTimeFormats()[8], "Invalid Date");
                     }
                 }
             }
@@ -415,15 +415,15 @@ namespace BL.Main
             {
                 string[] strParam = new string[] { "FKSeriesID", "PKID", "FKFormID", "DateModified" };
                 // The form id is read from the dataset's "Tag" extended property; a missing tag is
-                // converted by SwilConvert.ToInt32.
-                object[] value = new object[] { FKSeriesID, nUID, GeneralClass.SwilConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"]), DateModified };
+                // converted by BrironexConvert.ToInt32.
+                object[] value = new object[] { FKSeriesID, nUID, GeneralClass.BrironexConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"]), DateModified };
 
                 ret = SystemClass.GlobalConnection.ExecuteSPReturnWithLock(DeleteDataSP, strParam, value, ConnectionString);
             }
             else
             {
                 string[] strParam = new string[] { "FKSeriesID", "PKID", "FKFormID", "DateModified", "DBName" };
-                object[] value = new object[] { FKSeriesID, nUID, GeneralClass.SwilConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"]), DateModified, SystemClass.General.gblstrImageDBName };
+                object[] value = new object[] { FKSeriesID, nUID, GeneralClass.BrironexConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"]), DateModified, SystemClass.General.gblstrImageDBName };
                 ret = SystemClass.GlobalConnection.ExecuteSPReturnWithLock(DeleteDataSP, strParam, value, ConnectionString);
             }
             return ret;

@@ -6,8 +6,8 @@ using System;
 using System.Data;
 using GeneralClass;
 using SystemClass;
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
     
     #endregion
 
@@ -98,7 +98,7 @@ using SwilDataControls.DataSets;
                     if (FrmtBarcode.Length == 13 && FrmtBarcode.Substring(0, 3) != "999" && !(objSystemDef.AddWeightWithBarcode && FrmtBarcode.Substring(0, 1) == "1"))
                     {
                         int Chksum = EAN13Checksum.Checksum(dr.Barcode.ToString());
-                        if (Chksum != GeneralClass.SwilConvert.ToInt16(dr.Barcode.ToString().Substring(dr.Barcode.ToString().Length - 1, 1)))
+                        if (Chksum != GeneralClass.BrironexConvert.ToInt16(dr.Barcode.ToString().Substring(dr.Barcode.ToString().Length - 1, 1)))
                         {
                             WarnMessage += "," + GlobalError.GetMessage("InvalidChecksum");
                         }
@@ -127,28 +127,28 @@ using SwilDataControls.DataSets;
                             dr.FKLotID = (long)dt.Rows[0]["PKLotID"];
                             dr.Barcode = (long)dt.Rows[0]["Barcode"];
                         }
-                        if (GeneralClass.SwilConvert.ToDecimal(dr.CostRate) != GeneralClass.SwilConvert.ToDecimal(dt.Rows[0]["CostRate"]))
+                        if (GeneralClass.BrironexConvert.ToDecimal(dr.CostRate) != GeneralClass.BrironexConvert.ToDecimal(dt.Rows[0]["CostRate"]))
                         {
                             WarnMessage += "," + GlobalError.GetMessage("CostDifPrev",
-                                GeneralClass.SwilConvert.Round(dt.Rows[0]["CostRate"],
-                                    objSystemDef.AmountRoundOfFactor).ToString(), GeneralClass.SwilConvert.Round(dr.CostRate,
+                                GeneralClass.BrironexConvert.Round(dt.Rows[0]["CostRate"],
+                                    objSystemDef.AmountRoundOfFactor).ToString(), GeneralClass.BrironexConvert.Round(dr.CostRate,
                                     objSystemDef.AmountRoundOfFactor).ToString(), dr.SKUDefinition);
                         }
                     }
                 }
 
-                if (dr.StockFlag == 'I' && GeneralClass.SwilConvert.ToString(dr["LotAlias"]) != "")
+                if (dr.StockFlag == 'I' && GeneralClass.BrironexConvert.ToString(dr["LotAlias"]) != "")
                 {
                     // The same lot alias on a live line for a different product in this entry is
                     // an error. Quotes are doubled so that the alias stays a literal in the
                     // filter.
-                    DataRow[] drsDup = dr.Table.Select("ModeForm<>2 And LotAlias = '" + GeneralClass.SwilConvert.ToString(dr["LotAlias"]).Replace("'", "''") + "' And FKProdID <> " + dr.FKProdID);
+                    DataRow[] drsDup = dr.Table.Select("ModeForm<>2 And LotAlias = '" + GeneralClass.BrironexConvert.ToString(dr["LotAlias"]).Replace("'", "''") + "' And FKProdID <> " + dr.FKProdID);
                     if (drsDup.Length > 0)
                     {
                         ErrorMessage += "," + GlobalError.GetMessage("DupLotAlias");
                         Valid = false;
                     }
-                    if (!objblGeneral.blIsValidLotAlias(dr.FKProdID, GeneralClass.SwilConvert.ToString(dr["LotAlias"])))
+                    if (!objblGeneral.blIsValidLotAlias(dr.FKProdID, GeneralClass.BrironexConvert.ToString(dr["LotAlias"])))
                     {
                         ErrorMessage += "," + GlobalError.GetMessage("DupLotAlias");
                         Valid = false;
@@ -212,7 +212,7 @@ using SwilDataControls.DataSets;
                         decimal RetQty;
                         if (dr.ReturnTypeID == objReturnTypes.PriceDiffID)
                         {
-                            RetQty = GeneralClass.SwilConvert.ToDecimal(dr.Table.Compute("Sum(TotalQty)", "FKInvoiceSrID=" + dr.FKInvoiceSrID.ToString() + " And FKInvoiceID=" + dr.FKInvoiceID.ToString() + " And InvoiceSrNo=" + dr["InvoiceSrNo"].ToString()));
+                            RetQty = GeneralClass.BrironexConvert.ToDecimal(dr.Table.Compute("Sum(TotalQty)", "FKInvoiceSrID=" + dr.FKInvoiceSrID.ToString() + " And FKInvoiceID=" + dr.FKInvoiceID.ToString() + " And InvoiceSrNo=" + dr["InvoiceSrNo"].ToString()));
                         }
                         else
                         {
@@ -220,7 +220,7 @@ using SwilDataControls.DataSets;
                             // this row. It nets off previously saved quantities so that only the
                             // change is sent to the stored check. For price-difference returns the
                             // full total is used instead, because nothing was netted earlier.
-                            RetQty = GeneralClass.SwilConvert.ToDecimal(dr.Table.Compute("Sum(TotalQty)-Sum(pTotalQty)", "FKInvoiceSrID=" + dr.FKInvoiceSrID.ToString() + " And FKInvoiceID=" + dr.FKInvoiceID.ToString() + " And InvoiceSrNo=" + dr["InvoiceSrNo"].ToString()));
+                            RetQty = GeneralClass.BrironexConvert.ToDecimal(dr.Table.Compute("Sum(TotalQty)-Sum(pTotalQty)", "FKInvoiceSrID=" + dr.FKInvoiceSrID.ToString() + " And FKInvoiceID=" + dr.FKInvoiceID.ToString() + " And InvoiceSrNo=" + dr["InvoiceSrNo"].ToString()));
                         }
                         // A failure here only adds a warning and leaves Valid unchanged, so an
                         // over-return against an invoice does not block saving.
@@ -272,7 +272,7 @@ using SwilDataControls.DataSets;
                                 if (!IsReturn && dr1.Length == 0 && (TranAlias == "PINV" || TranAlias == "PPSL"))                                
                                 {
                                     BL.Inventory.blProdCategory objblPC = new BL.Inventory.blProdCategory(ConnectionString, objSystemDef, objReturnTypes);
-                                    objblPC.blGetUniqueData(GeneralClass.SwilConvert.ToInt64(dr["FKProdCatgID"]), General.FormMode.ReadOnly);
+                                    objblPC.blGetUniqueData(GeneralClass.BrironexConvert.ToInt64(dr["FKProdCatgID"]), General.FormMode.ReadOnly);
                                     if (objblPC.dsProdCategory.ProdCatg_Mas.Count > 0 && (objblPC.dsProdCategory.ProdCatg_Mas[0].NoOfPrompt > 0 || !objSystemDef.AutoGenUniqueID))
                                     {
                                         ErrorMessage += "," + GlobalError.GetMessage("NoUniq");
@@ -282,7 +282,7 @@ using SwilDataControls.DataSets;
                                 else if (IsReturn && dr1.Length == 0 && TranAlias == "CONV")
                                 {
                                     BL.Inventory.blProdCategory objblPC = new BL.Inventory.blProdCategory(ConnectionString, objSystemDef, objReturnTypes);
-                                    objblPC.blGetUniqueData(GeneralClass.SwilConvert.ToInt64(dr["FKProdCatgID"]), General.FormMode.ReadOnly);
+                                    objblPC.blGetUniqueData(GeneralClass.BrironexConvert.ToInt64(dr["FKProdCatgID"]), General.FormMode.ReadOnly);
                                     if (objblPC.dsProdCategory.ProdCatg_Mas.Count > 0 && (objblPC.dsProdCategory.ProdCatg_Mas[0].NoOfPrompt > 0 || !objSystemDef.AutoGenUniqueID))
                                     {
                                         ErrorMessage += "," + GlobalError.GetMessage("NoUniq");
@@ -408,7 +408,7 @@ using SwilDataControls.DataSets;
                             {
                                 foreach (drProdUnique drProdUniqueMassDr in drs)
                                 {
-                                    if (GeneralClass.SwilConvert.ToInt64(drProdUniqueMassDr["FKLotID"]) != GeneralClass.SwilConvert.ToInt64(dr.FKLotID))
+                                    if (GeneralClass.BrironexConvert.ToInt64(drProdUniqueMassDr["FKLotID"]) != GeneralClass.BrironexConvert.ToInt64(dr.FKLotID))
                                     {
                                         ErrorMessage += "," + GlobalError.GetMessage("InvalidLot");
                                         Valid = false;
@@ -549,9 +549,9 @@ using SwilDataControls.DataSets;
 
                 // Tax-inclusive sales returns need an invoice number unless returns without an
                 // invoice are allowed.
-                if (GeneralClass.SwilConvert.ToChar(dr.TaxCalcMethod) == 'T' && !objSystemDef.AllowRtnWithoutInv && (TranAlias == "SRTN" || TranAlias == "SCRN"))
+                if (GeneralClass.BrironexConvert.ToChar(dr.TaxCalcMethod) == 'T' && !objSystemDef.AllowRtnWithoutInv && (TranAlias == "SRTN" || TranAlias == "SCRN"))
                 {
-                    if (GeneralClass.SwilConvert.ToString(dr.InvoiceNo) == "")
+                    if (GeneralClass.BrironexConvert.ToString(dr.InvoiceNo) == "")
                     {
                         ErrorMessage += ", " + GlobalError.GetMessage("SelInvNo", dr.NameToDisplay);
                         Valid = false;
@@ -582,19 +582,19 @@ using SwilDataControls.DataSets;
 
 
                 // A printed invoice number needs a printed date.
-                if (dr["InvNoToPrint"].ToString() != "" && GeneralClass.SwilConvert.ToDateTimeString(dr.InvDateToPrint) == "")
+                if (dr["InvNoToPrint"].ToString() != "" && GeneralClass.BrironexConvert.ToDateTimeString(dr.InvDateToPrint) == "")
                 {
                     ErrorMessage += ", " + GlobalError.GetMessage("SelDt", dr.NameToDisplay);
                     Valid = false;
                 }
                 // A taxable series ('T') rejects exempted lines and an exempt series ('E') rejects
                 // taxable ones. Any other series type accepts both.
-                if (this.dsInvoice.Transaction[0].SeriesTaxType == "T" && GeneralClass.SwilConvert.ToBoolean(dr.Exempted))
+                if (this.dsInvoice.Transaction[0].SeriesTaxType == "T" && GeneralClass.BrironexConvert.ToBoolean(dr.Exempted))
                 {
                     ErrorMessage += ", " + GlobalError.GetMessage("Exempted");
                     Valid = false;
                 }
-                else if (this.dsInvoice.Transaction[0].SeriesTaxType == "E" && !GeneralClass.SwilConvert.ToBoolean(dr.Exempted))
+                else if (this.dsInvoice.Transaction[0].SeriesTaxType == "E" && !GeneralClass.BrironexConvert.ToBoolean(dr.Exempted))
                 {
                     ErrorMessage += ", " + GlobalError.GetMessage("Taxable");
                     Valid = false;
@@ -632,7 +632,7 @@ using SwilDataControls.DataSets;
             {
                 string[] paramFieldNames = { "FKSeriesID", "PKID", "SrNo" };
                 object[] paramFieldValues = { FKSeriesID, FKInvID, SrNo };
-                return GeneralClass.SwilConvert.ToDecimal(GlobalConnection.GetScallerValue(GetDueQtySP, paramFieldNames, paramFieldValues, ConnectionString));
+                return GeneralClass.BrironexConvert.ToDecimal(GlobalConnection.GetScallerValue(GetDueQtySP, paramFieldNames, paramFieldValues, ConnectionString));
             }
         }
 
@@ -654,7 +654,7 @@ using SwilDataControls.DataSets;
             {
                 string[] paramFieldNames = { "FKSeriesID", "PKID", "SrNo" };
                 object[] paramFieldValues = { FKSeriesID, FKInvID, SrNo };
-                return GeneralClass.SwilConvert.ToDecimal(GlobalConnection.GetScallerValue(GetReturnDueQtySP, paramFieldNames, paramFieldValues, ConnectionString));
+                return GeneralClass.BrironexConvert.ToDecimal(GlobalConnection.GetScallerValue(GetReturnDueQtySP, paramFieldNames, paramFieldValues, ConnectionString));
             }
         }
 
@@ -678,7 +678,7 @@ using SwilDataControls.DataSets;
                 string[] paramFieldNames = { "FKSeriesID", "PKID", "SrNo", "QtyDiff" };
                 object[] paramFieldValues = { FKSeriesID, FKInvID, SrNo, QtyDiff };
                 objOutput = GlobalConnection.ExecuteSPReturn(GetReturnQtySP, paramFieldNames, paramFieldValues, objOutput, ConnectionString);
-                return GeneralClass.SwilConvert.ToBoolean(objOutput);
+                return GeneralClass.BrironexConvert.ToBoolean(objOutput);
             }
         }
         

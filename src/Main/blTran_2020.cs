@@ -1,7 +1,7 @@
 using ERPControls;
 using ERPViewModel;
 using GeneralClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using System;
 using System.Data;
 
@@ -20,10 +20,10 @@ namespace BL.Main
                 // quantity and the rate are in different units. ProdConv1 multiplies when the free
                 // goods are in unit 1 and divides otherwise. Example: 2 free in unit 1, Rate 5 in
                 // unit 2, ProdConv1 10 gives 100.
-                decimal num = SwilConvert.Round(((char)dr["RateUnit"] != (char)dr["FreeQtyUnit"]) ? (((char)dr["FreeQtyUnit"] == '1') ? ((decimal)dr["FreeQty"] * (decimal)dr["Rate"] * (decimal)dr["ProdConv1"]) : ((decimal)dr["FreeQty"] * (decimal)dr["Rate"] / (decimal)dr["ProdConv1"])) : ((decimal)dr["FreeQty"] * (decimal)dr["Rate"]), objSystemDef.AmountRoundOfFactor);
-                decimal num2 = SwilConvert.Round((decimal)dr["FreeQty"] * (decimal)dr["SchemeDisc"], objSystemDef.AmountRoundOfFactor);
+                decimal num = BrironexConvert.Round(((char)dr["RateUnit"] != (char)dr["FreeQtyUnit"]) ? (((char)dr["FreeQtyUnit"] == '1') ? ((decimal)dr["FreeQty"] * (decimal)dr["Rate"] * (decimal)dr["ProdConv1"]) : ((decimal)dr["FreeQty"] * (decimal)dr["Rate"] / (decimal)dr["ProdConv1"])) : ((decimal)dr["FreeQty"] * (decimal)dr["Rate"]), objSystemDef.AmountRoundOfFactor);
+                decimal num2 = BrironexConvert.Round((decimal)dr["FreeQty"] * (decimal)dr["SchemeDisc"], objSystemDef.AmountRoundOfFactor);
                 // The trade discount is applied after the scheme discount, on the remainder.
-                decimal num3 = SwilConvert.Round((num - num2) * ((decimal)dr["TradeDisc"] / 100M), objSystemDef.AmountRoundOfFactor);
+                decimal num3 = BrironexConvert.Round((num - num2) * ((decimal)dr["TradeDisc"] / 100M), objSystemDef.AmountRoundOfFactor);
                 // A zero gross keeps the net at 0 rather than letting the lot discount make it
                 // negative.
                 decimal num4 = (num == 0M) ? 0M : (num - (num2 + num3 + (decimal)dr["LotDisc"]));
@@ -39,7 +39,7 @@ namespace BL.Main
 
         public void blCalculateSalesRate(drDetail drInvoice, bool PurRateFlag, bool IsComposition, string CallingColumn = "", bool IsSaleRate = true, bool IsTradeRate = true, bool IsDistributionRate = true)
         {
-            if (SwilConvert.ToInt64(drInvoice["FKProdID"]) > 0L)
+            if (BrironexConvert.ToInt64(drInvoice["FKProdID"]) > 0L)
             {
                 string text = (string)drInvoice["SaleRateCalcMethod"];
                 decimal discountPer = (decimal)drInvoice["DiscountPer"];
@@ -108,14 +108,14 @@ namespace BL.Main
                 {
                     // The RateFactor value is read from up to 9 characters after the 11-character
                     // "RateFactor:" prefix, so a longer number is cut off at 9 digits.
-                    num3 = SwilConvert.ToInt32(((string)drInvoice["Color"]).Substring(11, Math.Min(((string)drInvoice["Color"]).Length - 11, 9)));
+                    num3 = BrironexConvert.ToInt32(((string)drInvoice["Color"]).Substring(11, Math.Min(((string)drInvoice["Color"]).Length - 11, 9)));
                     if (((string)drInvoice["Color"]).Length > 31)
                     {
                         // The MRP factor is taken from position 32 onward, which assumes the
                         // "RateFactor:" block fills a fixed width of 32 characters. Any string
                         // longer than 31 characters is read this way, whatever sits between the
                         // two values.
-                        num4 = SwilConvert.ToInt32(((string)drInvoice["Color"]).Substring(32));
+                        num4 = BrironexConvert.ToInt32(((string)drInvoice["Color"]).Substring(32));
                     }
                 }
                 if (PurRateFlag)
@@ -153,11 +153,11 @@ namespace BL.Main
                                 // When tax is on MRP, the tax is a flat MRP times rate that is
                                 // removed from the net rate. Otherwise the net rate is divided
                                 // back out. Example: 118 at 18% gives 100.
-                                drInvoice["SaleRate"] = SwilConvert.Round((decimal)drInvoice["NetSalesRate"] - mRP * num2 / 100M, objSystemDef.AmountRoundOfFactor);
+                                drInvoice["SaleRate"] = BrironexConvert.Round((decimal)drInvoice["NetSalesRate"] - mRP * num2 / 100M, objSystemDef.AmountRoundOfFactor);
                             }
                             else
                             {
-                                drInvoice["SaleRate"] = SwilConvert.Round(100M / (100M + num2) * (decimal)drInvoice["NetSalesRate"], objSystemDef.AmountRoundOfFactor);
+                                drInvoice["SaleRate"] = BrironexConvert.Round(100M / (100M + num2) * (decimal)drInvoice["NetSalesRate"], objSystemDef.AmountRoundOfFactor);
                             }
                         }
                     }
@@ -181,7 +181,7 @@ namespace BL.Main
                             }
                             else
                             {
-                                drInvoice["SaleRate"] = SwilConvert.Round((decimal)drInvoice["MRP"] * (100M / (100M + num2)), objSystemDef.AmountRoundOfFactor);
+                                drInvoice["SaleRate"] = BrironexConvert.Round((decimal)drInvoice["MRP"] * (100M / (100M + num2)), objSystemDef.AmountRoundOfFactor);
                             }
                         }
                     }
@@ -206,7 +206,7 @@ namespace BL.Main
                         {
                             marginOnAmt = rate2;
                         }
-                        marginAmt = SwilConvert.Round(marginOnAmt * marginPer / 100M, objSystemDef.AmountRoundOfFactor);
+                        marginAmt = BrironexConvert.Round(marginOnAmt * marginPer / 100M, objSystemDef.AmountRoundOfFactor);
                         num6 = rate2 + marginAmt;
                         // The derived rate is converted from the purchase-rate unit to the MRP
                         // unit before tax is added, so that tax is worked on the MRP-unit rate.
@@ -240,7 +240,7 @@ namespace BL.Main
                                 // Discount on "D" treats the rate as already marked up, so the
                                 // discount base is 100/(100+d) of the rate. Example: 110 at 10%
                                 // gives a base of 100, a discount of 10 and a rate of 100.
-                                discountOnAmt = SwilConvert.Round(100M / (100M + discountPer) * num6, objSystemDef.AmountRoundOfFactor);
+                                discountOnAmt = BrironexConvert.Round(100M / (100M + discountPer) * num6, objSystemDef.AmountRoundOfFactor);
                             }
                             else if (discountOn == "S")
                             {
@@ -252,7 +252,7 @@ namespace BL.Main
                                 // the cost rate, not of the rate.
                                 discountOnAmt = mRP - costRate;
                             }
-                            discountAmt = SwilConvert.Round(discountOnAmt * discountPer / 100M, objSystemDef.AmountRoundOfFactor);
+                            discountAmt = BrironexConvert.Round(discountOnAmt * discountPer / 100M, objSystemDef.AmountRoundOfFactor);
                             // A negative discount amount, which can occur when cost exceeds MRP
                             // under "M", is ignored rather than raising the rate.
                             if (discountAmt > 0M)
@@ -288,16 +288,16 @@ namespace BL.Main
                     drInvoice["DiscountPer"] = discountPer;
                     drInvoice["DiscountOnAmt"] = discountOnAmt;
                     drInvoice["DiscountAmt"] = discountAmt;
-                    drInvoice["SaleRate"] = SwilConvert.Round(num6, objSystemDef.AmountRoundOfFactor);
-                    drInvoice["SuggestedRate"] = SwilConvert.Round(num6, objSystemDef.AmountRoundOfFactor);
+                    drInvoice["SaleRate"] = BrironexConvert.Round(num6, objSystemDef.AmountRoundOfFactor);
+                    drInvoice["SuggestedRate"] = BrironexConvert.Round(num6, objSystemDef.AmountRoundOfFactor);
                     if (objSystemDef.RateInclusiveTax)
                     {
-                        drInvoice["NetSalesRate"] = SwilConvert.Round(num6, objSystemDef.AmountRoundOfFactor);
+                        drInvoice["NetSalesRate"] = BrironexConvert.Round(num6, objSystemDef.AmountRoundOfFactor);
                     }
                     else
                     {
                         decimal result2 = blCalculateTaxAmt(num, (long)drInvoice["FKProdID"], (bool)drInvoice["AddLT"], mRP, mRPUnit, (decimal)drInvoice["SaleRate"], mRPUnit, 1M, mRPUnit, 0.0M, mRPUnit, (decimal)drInvoice["ProdConv1"], (decimal)drInvoice["SaleRate"], (decimal)drInvoice["SaleRate"], ref iCAmt, ref salesTaxAmt, ref taxableAmt, ref taxPer, ref iCRate, ref sCRate, ref adSCRate, ref taxOnMRP, ref taxOnFG, ref taxCode, 'S', ref sCAmt, ref adSCAmt, ref sCOnAmt, ref adSCOnAmt, ref adSCRate1, ref adSCAmt1, ref adSCOnAmt1, ref adSCRate2, ref adSCAmt2, ref adSCOnAmt2, ref adSCRate3, ref adSCAmt3, ref adSCOnAmt3);
-                        drInvoice["NetSalesRate"] = SwilConvert.Round(num6 + result2, objSystemDef.AmountRoundOfFactor);
+                        drInvoice["NetSalesRate"] = BrironexConvert.Round(num6 + result2, objSystemDef.AmountRoundOfFactor);
                     }
                     // For methods other than "M" and "V", MRP is derived after the sale rate, the
                     // opposite order to those two methods.
@@ -449,8 +449,8 @@ namespace BL.Main
                     drInvoice["SaleTaxRate"] = TaxPer;
 
 
-                decimal num2 = SwilConvert.ToDecimal(dataRow["CessInRs"]);
-                char mrPUnit = SwilConvert.ToChar(dataRow["CessUnit"]);
+                decimal num2 = BrironexConvert.ToDecimal(dataRow["CessInRs"]);
+                char mrPUnit = BrironexConvert.ToChar(dataRow["CessUnit"]);
                 decimal num3 = MRP;
                 if (num2 > 0M)
                 {
@@ -471,7 +471,7 @@ namespace BL.Main
                 }
                 // The taxable base is the MRP less cess, backed out of the total rate:
                 // 100/(100+TaxPer). Example: MRP 118 at 18% gives a taxable amount of 100.
-                VATAmt = blCalculateTaxAmt(TaxID, (long)drInvoice["FKProdID"], (bool)drInvoice["AddLT"], MRP, MRPUnit, SwilConvert.Round(100M / (100M + TaxPer) * num3, objSystemDef.AmountRoundOfFactor), MRPUnit, 1M, MRPUnit, 0.0M, MRPUnit, (decimal)drInvoice["ProdConv1"], SwilConvert.Round(100M / (100M + TaxPer) * num3, objSystemDef.AmountRoundOfFactor), SwilConvert.Round(100M / (100M + TaxPer) * num3, objSystemDef.AmountRoundOfFactor), ref ICAmt, ref SalesTaxAmt, ref TaxableAmt, ref TaxPer, ref ICRate, ref SCRate, ref AdSCRate, ref TaxOnMRP, ref TaxOnFG, ref TaxCode, 'S', ref SCAmt, ref AdSCAmt, ref SCOnAmt, ref AdSCOnAmt, ref AdSCRate1, ref AdSCAmt1, ref AdSCOnAmt1, ref AdSCRate2, ref AdSCAmt2, ref AdSCOnAmt2, ref AdSCRate3, ref AdSCAmt3, ref AdSCOnAmt3);
+                VATAmt = blCalculateTaxAmt(TaxID, (long)drInvoice["FKProdID"], (bool)drInvoice["AddLT"], MRP, MRPUnit, BrironexConvert.Round(100M / (100M + TaxPer) * num3, objSystemDef.AmountRoundOfFactor), MRPUnit, 1M, MRPUnit, 0.0M, MRPUnit, (decimal)drInvoice["ProdConv1"], BrironexConvert.Round(100M / (100M + TaxPer) * num3, objSystemDef.AmountRoundOfFactor), BrironexConvert.Round(100M / (100M + TaxPer) * num3, objSystemDef.AmountRoundOfFactor), ref ICAmt, ref SalesTaxAmt, ref TaxableAmt, ref TaxPer, ref ICRate, ref SCRate, ref AdSCRate, ref TaxOnMRP, ref TaxOnFG, ref TaxCode, 'S', ref SCAmt, ref AdSCAmt, ref SCOnAmt, ref AdSCOnAmt, ref AdSCRate1, ref AdSCAmt1, ref AdSCOnAmt1, ref AdSCRate2, ref AdSCAmt2, ref AdSCOnAmt2, ref AdSCRate3, ref AdSCAmt3, ref AdSCOnAmt3);
                 // When no tax row is found, SaleRateOnMRP and VATAmt stay at their passed-in
                 // values. The caller passes zeros, which disables the cap.
                 SaleRateOnMRP = MRP - VATAmt;
@@ -514,14 +514,14 @@ namespace BL.Main
             {
                 xTraRateOn = (string)drInvDtl["TradeRateOn"];
                 xTraRateMargin = (decimal)drInvDtl["TradeRateMargin"];
-                xTraRateRoundoff = SwilConvert.ToDecimal(drInvDtl["TradeRateRoundoff"]);
+                xTraRateRoundoff = BrironexConvert.ToDecimal(drInvDtl["TradeRateRoundoff"]);
                 xTraRate = (decimal)drInvDtl["TradeRate"];
             }
             else
             {
                 xTraRateOn = (string)drInvDtl["DistRateOn"];
                 xTraRateMargin = (decimal)drInvDtl["DistRateMargin"];
-                xTraRateRoundoff = SwilConvert.ToDecimal(drInvDtl["DistRateRoundOff"]);
+                xTraRateRoundoff = BrironexConvert.ToDecimal(drInvDtl["DistRateRoundOff"]);
                 xTraRate = (decimal)drInvDtl["DistributionRate"];
             }
             // An empty base means no trade or distribution rate is configured, so the stored rate
@@ -565,9 +565,9 @@ namespace BL.Main
             // The trade rate is written only when the trade rate is enabled. A call for a trade
             // rate while that setting is off falls through to the distribution rate column.
             if (IsTradeRate && objSystemDef.TradeRate)
-                drInvDtl["TradeRate"] = SwilConvert.Round(xTraRate, objSystemDef.AmountRoundOfFactor);
+                drInvDtl["TradeRate"] = BrironexConvert.Round(xTraRate, objSystemDef.AmountRoundOfFactor);
             else if (objSystemDef.DistributionRate)
-                drInvDtl["DistributionRate"] = SwilConvert.Round(xTraRate, objSystemDef.AmountRoundOfFactor);
+                drInvDtl["DistributionRate"] = BrironexConvert.Round(xTraRate, objSystemDef.AmountRoundOfFactor);
         }
     }
 }

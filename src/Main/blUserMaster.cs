@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Transactions;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using SystemClass;
 using LMSViewModel.Models;
 using GeneralClass;
@@ -139,7 +139,7 @@ internal class blUserMaster : blMaster
                 valid = 0;
             }
 
-            if (GeneralClass.SwilConvert.ToString(dsEmpUser.Transaction[0]["ExpiryDate"]) == string.Empty)
+            if (GeneralClass.BrironexConvert.ToString(dsEmpUser.Transaction[0]["ExpiryDate"]) == string.Empty)
             {
                 blSetErrorMessage(dsMessages, GlobalError.GetMessage("ExpDt"), "Expiry Date");
                 valid = 0;
@@ -154,7 +154,7 @@ internal class blUserMaster : blMaster
 
             // Expiry before today is checked only while valid is 1; the empty-expiry check above
             // clears valid first, so an empty date never reaches this conversion.
-            if (valid == 1 && GeneralClass.SwilConvert.ToDateTime(dsEmpUser.Transaction[0].ExpiryDate) < DateTime.Today)
+            if (valid == 1 && GeneralClass.BrironexConvert.ToDateTime(dsEmpUser.Transaction[0].ExpiryDate) < DateTime.Today)
             {
                 blSetErrorMessage(dsMessages, GlobalError.GetMessage("NtLessThan", "Expiry Date", "Today Date"), "Expiry Date");
                 valid = 0;
@@ -247,7 +247,7 @@ internal class blUserMaster : blMaster
             blGeneral blGen = new blGeneral(ConnectionString, objSystemDef, objReturnTypes);
             // The current PKID goes into the check so the record being edited is not counted as
             // its own duplicate; 0 for a new user.
-            string[] _params = { TranTableName, "ERPUserID", dsEmpUser.Transaction[0].ERPUserID, PKIDColumn, GeneralClass.SwilConvert.ToString(dsEmpUser.Transaction[0].PKID) };
+            string[] _params = { TranTableName, "ERPUserID", dsEmpUser.Transaction[0].ERPUserID, PKIDColumn, GeneralClass.BrironexConvert.ToString(dsEmpUser.Transaction[0].PKID) };
             string x = blGen.blCheckDuplicate(_params, CheckDuplicateSP);
             return x;
         }
@@ -255,7 +255,7 @@ internal class blUserMaster : blMaster
         public string CheckDuplicateMobileNo()
         {
             blGeneral blGen = new blGeneral(ConnectionString, objSystemDef, objReturnTypes);
-            string[] _params = { TranTableName, "MobileNo", dsEmpUser.Transaction[0].MobileNo, PKIDColumn, GeneralClass.SwilConvert.ToString(dsEmpUser.Transaction[0].PKID) };
+            string[] _params = { TranTableName, "MobileNo", dsEmpUser.Transaction[0].MobileNo, PKIDColumn, GeneralClass.BrironexConvert.ToString(dsEmpUser.Transaction[0].PKID) };
             string x = blGen.blCheckDuplicate(_params, CheckDuplicateSP);
             return x;
         }
@@ -272,7 +272,7 @@ internal class blUserMaster : blMaster
 
             objEmp = GlobalConnection.ExecuteSPReturnId("uspUserCheck", arrParam, arrValue, objEmp, ConnectionString);
 
-            return (GeneralClass.SwilConvert.ToInt64(objEmp) > 0);
+            return (GeneralClass.BrironexConvert.ToInt64(objEmp) > 0);
         }
 
         public bool blSetPwd(string Password, long UserID)
@@ -343,7 +343,7 @@ internal class blUserMaster : blMaster
                         drEmpUserMas drEmpUserMas = dsEmpUser.Transaction[0];
                         drEmpUserMas.UserName = objData.UserName;
                         drEmpUserMas.Pwd = objData.Pwd;
-                        drEmpUserMas.Type = GeneralClass.SwilConvert.ToChar(objData.Type);
+                        drEmpUserMas.Type = GeneralClass.BrironexConvert.ToChar(objData.Type);
                         drEmpUserMas.Employee = objData.Employee;
                         // Single quotes are doubled so a name such as O'Neil does not break the
                         // filter expression.
@@ -356,7 +356,7 @@ internal class blUserMaster : blMaster
                             DataSet dsEmpSearch = blGen.blList("tblEmp_Mas", "PKEmpID", "Employee", "Employee", "Employee='" + employeeFilterValue + "'", false, false);
                             if(dsEmpSearch != null && dsEmpSearch.Tables.Count>0 && dsEmpSearch.Tables[0].Rows.Count >0)
                             {
-                                drEmpUserMas.FKEmpID = GeneralClass.SwilConvert.ToInt64(dsEmpSearch.Tables[0].Rows[0]["PKEmpID"]);
+                                drEmpUserMas.FKEmpID = GeneralClass.BrironexConvert.ToInt64(dsEmpSearch.Tables[0].Rows[0]["PKEmpID"]);
                             }
                         }
                         else 
@@ -364,12 +364,12 @@ internal class blUserMaster : blMaster
                             DataSet dsEmpSearch = blGen.blList("tblGuestUser_Mas", "PKGuestUserID", "GuestUser", "GuestUser", "GuestUser='" + employeeFilterValue + "'", false, false);
                             if (dsEmpSearch != null && dsEmpSearch.Tables.Count > 0 && dsEmpSearch.Tables[0].Rows.Count > 0)
                             {
-                                drEmpUserMas.FKEmpID = GeneralClass.SwilConvert.ToInt64(dsEmpSearch.Tables[0].Rows[0]["PKGuestUserID"]);
+                                drEmpUserMas.FKEmpID = GeneralClass.BrironexConvert.ToInt64(dsEmpSearch.Tables[0].Rows[0]["PKGuestUserID"]);
                             }
                         }
                         drEmpUserMas.ERPUserID = objData.ERPUserID;
                         drEmpUserMas.MobileNo = objData.MobileNo;
-                        drEmpUserMas.Status = GeneralClass.SwilConvert.ToChar(objData.Status);
+                        drEmpUserMas.Status = GeneralClass.BrironexConvert.ToChar(objData.Status);
                         drEmpUserMas.ExpiryDate = objData.ExpiryDate;
                         if (objData.LockDate.HasValue)
                             drEmpUserMas["LockDate"] = objData.LockDate;
@@ -416,29 +416,29 @@ internal class blUserMaster : blMaster
                             drUserLoc.Select = true;
                             dsEmpUser.UserLoc.AddRow(drUserLoc);
                         }
-                        SetSysDefValues("AllowProdSelection", GeneralClass.SwilConvert.ToString(objData.AllowProdSel));
-                        SetSysDefValues("EditNoAlias", GeneralClass.SwilConvert.ToString(objData.EditAlias));
-                        SetSysDefValues("EditMRP", GeneralClass.SwilConvert.ToString(objData.EditMRP));
-                        SetSysDefValues("EditDate", GeneralClass.SwilConvert.ToString(objData.EditDate));
-                        SetSysDefValues("EditRate", GeneralClass.SwilConvert.ToString(objData.EditRate));
-                        SetSysDefValues("EditDisc", GeneralClass.SwilConvert.ToString(objData.EditDisc));
-                        SetSysDefValues("EditCashDisc", GeneralClass.SwilConvert.ToString(objData.EditCashDisc));
-                        SetSysDefValues("ReCalcSalRate", GeneralClass.SwilConvert.ToString(objData.RecalcSaleRate));
-                        SetSysDefValues("EditableColor", GeneralClass.SwilConvert.ToString(objData.EditColor));
-                        SetSysDefValues("ReduceDiscFreeQty", GeneralClass.SwilConvert.ToString(objData.ReduceDiscFreeQty));
-                        SetSysDefValues("EditableBatch", GeneralClass.SwilConvert.ToString(objData.EditBatch));
-                        SetSysDefValues("EditDiscForPur", GeneralClass.SwilConvert.ToString(objData.EditDiscForPur));
-                        SetSysDefValues("EditPurDateForPur", GeneralClass.SwilConvert.ToString(objData.EditDateForPur));
-                        SetSysDefValues("EditPurRateForPur", GeneralClass.SwilConvert.ToString(objData.EditRateForPur));
-                        SetSysDefValues("EditSalesPayMode", GeneralClass.SwilConvert.ToString(objData.EditSalesPayMode));
-                        SetSysDefValues("EditPurchasePayMode", GeneralClass.SwilConvert.ToString(objData.EditPurPayMode));
-                        SetSysDefValues("MinOverDueAmt", GeneralClass.SwilConvert.ToString(objData.MinOverDueAmt));
-                        SetSysDefValues("MaxOverDueDays", GeneralClass.SwilConvert.ToString(objData.MaxOverDueDays));
-                        SetSysDefValues("OverDueFlag", GeneralClass.SwilConvert.ToString(objData.OverDueFlag));
-                        SetSysDefValues("EditPromoProdQty", GeneralClass.SwilConvert.ToString(objData.EditPromoProdQty));
-                        SetSysDefValues("AllowProdSelInPurRtn", GeneralClass.SwilConvert.ToString(objData.AllowProdSelInPurRtn));
-                        SetSysDefValues("AllowAddLess", GeneralClass.SwilConvert.ToString(objData.AllowAddLess));
-                        SetSysDefValues("SaleBelowCostRate", GeneralClass.SwilConvert.ToString(objData.SaleBelowCostRate));
+                        SetSysDefValues("AllowProdSelection", GeneralClass.BrironexConvert.ToString(objData.AllowProdSel));
+                        SetSysDefValues("EditNoAlias", GeneralClass.BrironexConvert.ToString(objData.EditAlias));
+                        SetSysDefValues("EditMRP", GeneralClass.BrironexConvert.ToString(objData.EditMRP));
+                        SetSysDefValues("EditDate", GeneralClass.BrironexConvert.ToString(objData.EditDate));
+                        SetSysDefValues("EditRate", GeneralClass.BrironexConvert.ToString(objData.EditRate));
+                        SetSysDefValues("EditDisc", GeneralClass.BrironexConvert.ToString(objData.EditDisc));
+                        SetSysDefValues("EditCashDisc", GeneralClass.BrironexConvert.ToString(objData.EditCashDisc));
+                        SetSysDefValues("ReCalcSalRate", GeneralClass.BrironexConvert.ToString(objData.RecalcSaleRate));
+                        SetSysDefValues("EditableColor", GeneralClass.BrironexConvert.ToString(objData.EditColor));
+                        SetSysDefValues("ReduceDiscFreeQty", GeneralClass.BrironexConvert.ToString(objData.ReduceDiscFreeQty));
+                        SetSysDefValues("EditableBatch", GeneralClass.BrironexConvert.ToString(objData.EditBatch));
+                        SetSysDefValues("EditDiscForPur", GeneralClass.BrironexConvert.ToString(objData.EditDiscForPur));
+                        SetSysDefValues("EditPurDateForPur", GeneralClass.BrironexConvert.ToString(objData.EditDateForPur));
+                        SetSysDefValues("EditPurRateForPur", GeneralClass.BrironexConvert.ToString(objData.EditRateForPur));
+                        SetSysDefValues("EditSalesPayMode", GeneralClass.BrironexConvert.ToString(objData.EditSalesPayMode));
+                        SetSysDefValues("EditPurchasePayMode", GeneralClass.BrironexConvert.ToString(objData.EditPurPayMode));
+                        SetSysDefValues("MinOverDueAmt", GeneralClass.BrironexConvert.ToString(objData.MinOverDueAmt));
+                        SetSysDefValues("MaxOverDueDays", GeneralClass.BrironexConvert.ToString(objData.MaxOverDueDays));
+                        SetSysDefValues("OverDueFlag", GeneralClass.BrironexConvert.ToString(objData.OverDueFlag));
+                        SetSysDefValues("EditPromoProdQty", GeneralClass.BrironexConvert.ToString(objData.EditPromoProdQty));
+                        SetSysDefValues("AllowProdSelInPurRtn", GeneralClass.BrironexConvert.ToString(objData.AllowProdSelInPurRtn));
+                        SetSysDefValues("AllowAddLess", GeneralClass.BrironexConvert.ToString(objData.AllowAddLess));
+                        SetSysDefValues("SaleBelowCostRate", GeneralClass.BrironexConvert.ToString(objData.SaleBelowCostRate));
                         // Accepting the changes makes the permission rows look unchanged to
                         // anything that reads their row state during the save.
                         dsEmpUser.SysDefault.AcceptChanges();

@@ -1,5 +1,5 @@
 using GeneralClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using System;
 
 namespace BL.Payroll
@@ -47,30 +47,30 @@ namespace BL.Payroll
         /// Only row 0 of GuestUser_Mas is checked, so the row must exist before this is called.
         /// Every failure adds its own message, so several can come back in one call.
         /// </summary>
-        public override SwilDataControls.DataSets.dsMessage blValidData()
+        public override BrironexDataControls.DataSets.dsMessage blValidData()
         {
-            dsMessages = new SwilDataControls.DataSets.dsMessage();
-            if (((SwilDataControls.DataSets.drGuestUser)dsGuestUser.GuestUser_Mas[0]).Prifix.Trim().Length == 0)
+            dsMessages = new BrironexDataControls.DataSets.dsMessage();
+            if (((BrironexDataControls.DataSets.drGuestUser)dsGuestUser.GuestUser_Mas[0]).Prifix.Trim().Length == 0)
             {
                 blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("Empty", "Prefix Name"), "Prefix Name");
             }
-            if(((SwilDataControls.DataSets.drGuestUser)dsGuestUser.GuestUser_Mas[0]).FName.Trim().Length == 0)
+            if(((BrironexDataControls.DataSets.drGuestUser)dsGuestUser.GuestUser_Mas[0]).FName.Trim().Length == 0)
             {
                 blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("Empty", "First Name"), "First Name");
             }
-            if (((SwilDataControls.DataSets.drGuestUser)dsGuestUser.GuestUser_Mas[0]).FKCompanyID <= 0)
+            if (((BrironexDataControls.DataSets.drGuestUser)dsGuestUser.GuestUser_Mas[0]).FKCompanyID <= 0)
             {
                 blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("Empty", "Company Name"), "Company Name");
             }
-            if (((SwilDataControls.DataSets.drGuestUser)dsGuestUser.GuestUser_Mas[0]).DOJ.ToString() == string.Empty)
+            if (((BrironexDataControls.DataSets.drGuestUser)dsGuestUser.GuestUser_Mas[0]).DOJ.ToString() == string.Empty)
             {
                 blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("Empty", "Joining Date"), "Joining Date");
             }
             // The station check runs only when both fields are non-empty, so a blank address or
             // station never raises the error. The match is case-sensitive.
-            if (((SwilDataControls.DataSets.drGuestUser)(object)dsGuestUser.GuestUser_Mas[0]).Address.Length > 0 && ((SwilDataControls.DataSets.drGuestUser)(object)dsGuestUser.GuestUser_Mas[0]).Station.Length > 0)
+            if (((BrironexDataControls.DataSets.drGuestUser)(object)dsGuestUser.GuestUser_Mas[0]).Address.Length > 0 && ((BrironexDataControls.DataSets.drGuestUser)(object)dsGuestUser.GuestUser_Mas[0]).Station.Length > 0)
             {
-                if (((SwilDataControls.DataSets.drGuestUser)(object)dsGuestUser.GuestUser_Mas[0]).Address.Contains(((SwilDataControls.DataSets.drGuestUser)(object)dsGuestUser.GuestUser_Mas[0]).Station))
+                if (((BrironexDataControls.DataSets.drGuestUser)(object)dsGuestUser.GuestUser_Mas[0]).Address.Contains(((BrironexDataControls.DataSets.drGuestUser)(object)dsGuestUser.GuestUser_Mas[0]).Station))
                 {
                     blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("StationInAddPart"), "Address");
                 }

@@ -1,5 +1,5 @@
 using GeneralClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -76,7 +76,7 @@ namespace BL.Payroll
         public override dsMessage blValidData()
         {
             dsMessages = new dsMessage();
-            SwilDataControls.DataSets.drSalaryHeadTrn dr = (SwilDataControls.DataSets.drSalaryHeadTrn)dsInvoice.Transaction[0];
+            BrironexDataControls.DataSets.drSalaryHeadTrn dr = (BrironexDataControls.DataSets.drSalaryHeadTrn)dsInvoice.Transaction[0];
             int IsValidate = 1;
             if (dsInvoice.Transaction[0].FKSalesPerID == 0)
             {
@@ -213,14 +213,14 @@ namespace BL.Payroll
             long PKMonthID = 0;
             string[] ParName = { "EmpID", "SalYear"};
             object[] ParValue = { EmpID, SalYear};
-            return SwilConvert.ToInt64(SystemClass.GlobalConnection.ExecuteSPReturnId("uspPRAttendenceGetMaxMonth", ParName, ParValue, PKMonthID, ConnectionString));
+            return BrironexConvert.ToInt64(SystemClass.GlobalConnection.ExecuteSPReturnId("uspPRAttendenceGetMaxMonth", ParName, ParValue, PKMonthID, ConnectionString));
         }
         private decimal blGetGrossSalByEmp(long EmpID, long MonthID, long SalYear, decimal Leaveded)
         {
             decimal GrossSalary = 0;
             string[] ParName = { "EmpID", "MonthID", "Salyear", "Leaveded" };
             object[] ParValue = { EmpID, MonthID, SalYear, Leaveded };
-            return SwilConvert.ToDecimal(SystemClass.GlobalConnection.ExecuteSPReturn("uspPRGetGrossSalByEmp", ParName, ParValue, GrossSalary, ConnectionString));
+            return BrironexConvert.ToDecimal(SystemClass.GlobalConnection.ExecuteSPReturn("uspPRGetGrossSalByEmp", ParName, ParValue, GrossSalary, ConnectionString));
         }
         /// <summary>
         /// Checks each active head, matched to the master head list by name, against its
@@ -236,9 +236,9 @@ namespace BL.Payroll
             dsSalHead = objSalHead.dsSalaryHeadList;
             objSalHead.blGetData();
             long EmpID = dsInvoice.Transaction[0].FKSalesPerID;
-            long SalYear = ((SwilDataControls.DataSets.drSalaryHeadTrn)(object)dsInvoice.Transaction[0]).SalYear;
-            long MonthID = ((SwilDataControls.DataSets.drSalaryHeadTrn)(object)dsInvoice.Transaction[0]).FKMonthID;
-            decimal Leaveded = ((SwilDataControls.DataSets.drSalaryHeadTrn)(object)dsInvoice.Transaction[0]).EmpLeaveDedu;
+            long SalYear = ((BrironexDataControls.DataSets.drSalaryHeadTrn)(object)dsInvoice.Transaction[0]).SalYear;
+            long MonthID = ((BrironexDataControls.DataSets.drSalaryHeadTrn)(object)dsInvoice.Transaction[0]).FKMonthID;
+            decimal Leaveded = ((BrironexDataControls.DataSets.drSalaryHeadTrn)(object)dsInvoice.Transaction[0]).EmpLeaveDedu;
             for (int j = 0; j < dsSalHead.Tables[0].Rows.Count; j++)
             {
                 for (int i = 0; i < ((System.Data.DataTable)(object)dsInvoice.SalHeadAttn).Rows.Count; i++)
@@ -250,63 +250,63 @@ namespace BL.Payroll
 
                             if (dsSalHead.Tables[0].Rows[j]["CriteriaType"] != System.DBNull.Value)
                             {
-                                if (SwilConvert.ToInt16(dsSalHead.SalaryHead[j].CriteriaType) == (int)GlobalEmployeeType.EmployeeType.Company ||
-                                    SwilConvert.ToInt16(dsSalHead.SalaryHead[j].CriteriaType) == (int)GlobalEmployeeType.EmployeeType.Common)
+                                if (BrironexConvert.ToInt16(dsSalHead.SalaryHead[j].CriteriaType) == (int)GlobalEmployeeType.EmployeeType.Company ||
+                                    BrironexConvert.ToInt16(dsSalHead.SalaryHead[j].CriteriaType) == (int)GlobalEmployeeType.EmployeeType.Common)
                                 {
                                     // Criteria codes 0 to 5 require the gross salary to be <, >,
                                     // <=, >=, == or != the criteria value. For example, code 2
                                     // with value 15000 fails when gross is 15001.
-                                    if (SwilConvert.ToInt16(dsSalHead.SalaryHead[j].Criteria) == 0)
+                                    if (BrironexConvert.ToInt16(dsSalHead.SalaryHead[j].Criteria) == 0)
                                     {
-                                        if (!(((SwilDataControls.DataSets.drSalaryHeadTrn)(object)dsInvoice.Transaction[0]).GrossSalary < SwilConvert.ToDecimal(dsSalHead.SalaryHead[j].CriteriaValue)))
+                                        if (!(((BrironexDataControls.DataSets.drSalaryHeadTrn)(object)dsInvoice.Transaction[0]).GrossSalary < BrironexConvert.ToDecimal(dsSalHead.SalaryHead[j].CriteriaValue)))
                                         {
                                             dsInvoice.SalHeadAttn[i].ModeForm = 2;
-                                            blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("InValCriGross", SwilConvert.ToString(dsSalHead.SalaryHead[j].CriteriaValue)), " Criteria Gross Salary");
+                                            blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("InValCriGross", BrironexConvert.ToString(dsSalHead.SalaryHead[j].CriteriaValue)), " Criteria Gross Salary");
                                             return false;
                                         }
                                     }
-                                    if (SwilConvert.ToInt16(dsSalHead.SalaryHead[j].Criteria) == 1)
+                                    if (BrironexConvert.ToInt16(dsSalHead.SalaryHead[j].Criteria) == 1)
                                     {
-                                        if (!(((SwilDataControls.DataSets.drSalaryHeadTrn)(object)dsInvoice.Transaction[0]).GrossSalary > SwilConvert.ToDecimal(dsSalHead.SalaryHead[j].CriteriaValue)))
+                                        if (!(((BrironexDataControls.DataSets.drSalaryHeadTrn)(object)dsInvoice.Transaction[0]).GrossSalary > BrironexConvert.ToDecimal(dsSalHead.SalaryHead[j].CriteriaValue)))
                                         {
                                             dsInvoice.SalHeadAttn[i].ModeForm = 2;
-                                            blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("InValCriGross", SwilConvert.ToString(dsSalHead.SalaryHead[j].CriteriaValue)), "Criteria Gross Salary");
+                                            blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("InValCriGross", BrironexConvert.ToString(dsSalHead.SalaryHead[j].CriteriaValue)), "Criteria Gross Salary");
                                             return false;
                                         }
                                     }
-                                    if (SwilConvert.ToInt16(dsSalHead.SalaryHead[j].Criteria) == 2)
+                                    if (BrironexConvert.ToInt16(dsSalHead.SalaryHead[j].Criteria) == 2)
                                     {
-                                        if (!(((SwilDataControls.DataSets.drSalaryHeadTrn)(object)dsInvoice.Transaction[0]).GrossSalary <= SwilConvert.ToDecimal(dsSalHead.SalaryHead[j].CriteriaValue)))
+                                        if (!(((BrironexDataControls.DataSets.drSalaryHeadTrn)(object)dsInvoice.Transaction[0]).GrossSalary <= BrironexConvert.ToDecimal(dsSalHead.SalaryHead[j].CriteriaValue)))
                                         {
                                             dsInvoice.SalHeadAttn[i].ModeForm = 2;
-                                            blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("HeadAccoCriSal", dsInvoice.SalHeadAttn[i].SalHeadName, SwilConvert.ToString(dsSalHead.SalaryHead[j].CriteriaValue)), "CriteriaValue");
+                                            blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("HeadAccoCriSal", dsInvoice.SalHeadAttn[i].SalHeadName, BrironexConvert.ToString(dsSalHead.SalaryHead[j].CriteriaValue)), "CriteriaValue");
                                             return false;
                                         }
                                     }
-                                    if (SwilConvert.ToInt16(dsSalHead.SalaryHead[j].Criteria) == 3)
+                                    if (BrironexConvert.ToInt16(dsSalHead.SalaryHead[j].Criteria) == 3)
                                     {
-                                        if (!(((SwilDataControls.DataSets.drSalaryHeadTrn)(object)dsInvoice.Transaction[0]).GrossSalary >= SwilConvert.ToDecimal(dsSalHead.SalaryHead[j].CriteriaValue)))
+                                        if (!(((BrironexDataControls.DataSets.drSalaryHeadTrn)(object)dsInvoice.Transaction[0]).GrossSalary >= BrironexConvert.ToDecimal(dsSalHead.SalaryHead[j].CriteriaValue)))
                                         {
                                             dsInvoice.SalHeadAttn[i].ModeForm = 2;
-                                            blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("HeadAccoCriSal", dsInvoice.SalHeadAttn[i].SalHeadName, SwilConvert.ToString(dsSalHead.SalaryHead[j].CriteriaValue)), "CriteriaValue");
+                                            blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("HeadAccoCriSal", dsInvoice.SalHeadAttn[i].SalHeadName, BrironexConvert.ToString(dsSalHead.SalaryHead[j].CriteriaValue)), "CriteriaValue");
                                             return false;
                                         }
                                     }
-                                    if (SwilConvert.ToInt16(dsSalHead.SalaryHead[j].Criteria) == 4)
+                                    if (BrironexConvert.ToInt16(dsSalHead.SalaryHead[j].Criteria) == 4)
                                     {
-                                        if (!(((SwilDataControls.DataSets.drSalaryHeadTrn)(object)dsInvoice.Transaction[0]).GrossSalary == SwilConvert.ToDecimal(dsSalHead.SalaryHead[j].CriteriaValue)))
+                                        if (!(((BrironexDataControls.DataSets.drSalaryHeadTrn)(object)dsInvoice.Transaction[0]).GrossSalary == BrironexConvert.ToDecimal(dsSalHead.SalaryHead[j].CriteriaValue)))
                                         {
                                             dsInvoice.SalHeadAttn[i].ModeForm = 2;
-                                            blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("InValCriGross", SwilConvert.ToString(dsSalHead.SalaryHead[j].CriteriaValue)), "CriteriaValue");
+                                            blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("InValCriGross", BrironexConvert.ToString(dsSalHead.SalaryHead[j].CriteriaValue)), "CriteriaValue");
                                             return false;
                                         }
                                     }
-                                    if (SwilConvert.ToInt16(dsSalHead.SalaryHead[j].Criteria) == 5)
+                                    if (BrironexConvert.ToInt16(dsSalHead.SalaryHead[j].Criteria) == 5)
                                     {
-                                        if (!(((SwilDataControls.DataSets.drSalaryHeadTrn)(object)dsInvoice.Transaction[0]).GrossSalary != SwilConvert.ToDecimal(dsSalHead.SalaryHead[j].CriteriaValue)))
+                                        if (!(((BrironexDataControls.DataSets.drSalaryHeadTrn)(object)dsInvoice.Transaction[0]).GrossSalary != BrironexConvert.ToDecimal(dsSalHead.SalaryHead[j].CriteriaValue)))
                                         {
                                             dsInvoice.SalHeadAttn[i].ModeForm = 2;
-                                            blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("InValCriGross", SwilConvert.ToString(dsSalHead.SalaryHead[j].CriteriaValue)), "CriteriaValue");
+                                            blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("InValCriGross", BrironexConvert.ToString(dsSalHead.SalaryHead[j].CriteriaValue)), "CriteriaValue");
                                             return false;
                                         }
                                     }
@@ -337,7 +337,7 @@ namespace BL.Payroll
             decimal BalLeave = 0;
             string[] ParName = { "EmpID" };
             object[] ParValue = { EmpID };
-            return SwilConvert.ToDecimal(SystemClass.GlobalConnection.ExecuteSPReturn("uspPRAttendenceLeaveBalDtl", ParName, ParValue, BalLeave, ConnectionString));
+            return BrironexConvert.ToDecimal(SystemClass.GlobalConnection.ExecuteSPReturn("uspPRAttendenceLeaveBalDtl", ParName, ParValue, BalLeave, ConnectionString));
         }
 
         /// <summary>
@@ -385,7 +385,7 @@ namespace BL.Payroll
         {
             if (((System.Data.DataTable)dsMonthSal.SalaryHeadTrn).Rows.Count > 0)
             {
-                SwilDataControls.DataSets.drSalaryHeadTrn dr = (SwilDataControls.DataSets.drSalaryHeadTrn)(object)dsMonthSal.SalaryHeadTrn[0];
+                BrironexDataControls.DataSets.drSalaryHeadTrn dr = (BrironexDataControls.DataSets.drSalaryHeadTrn)(object)dsMonthSal.SalaryHeadTrn[0];
                 decimal SalCTC = dr.SalCTC;
                 decimal WorkingDays = dr.WorkingDays;
                 // Overtime counts as extra days: 26 working days plus 2 overtime days at factor
@@ -400,7 +400,7 @@ namespace BL.Payroll
                 dr.BasicPayable = NetSalary = GrossSalary = objSystemDef.RoundBasicSalary
                     ? Math.Round(((dr.BasicSal / 30) * WorkingDays), 0, MidpointRounding.AwayFromZero)
                     : ((dr.BasicSal / 30) * WorkingDays);
-                foreach (SwilDataControls.DataSets.drSalStructureDtl dr1 in ((System.Data.DataTable)((SwilDataControls.DataSets.dsPurchase)dsMonthSal).SalHeadAttn).Rows)
+                foreach (BrironexDataControls.DataSets.drSalStructureDtl dr1 in ((System.Data.DataTable)((BrironexDataControls.DataSets.dsPurchase)dsMonthSal).SalHeadAttn).Rows)
                 {
                     long FormulaType = dr1.SalHeadFormula;
                     switch (FormulaType)
@@ -429,7 +429,7 @@ namespace BL.Payroll
                             break;
                     }
                 }
-                foreach (SwilDataControls.DataSets.drSalStructureDtl drHead in ((System.Data.DataTable)((SwilDataControls.DataSets.dsPurchase)dsMonthSal).SalHeadAttn).Rows)
+                foreach (BrironexDataControls.DataSets.drSalStructureDtl drHead in ((System.Data.DataTable)((BrironexDataControls.DataSets.dsPurchase)dsMonthSal).SalHeadAttn).Rows)
                 {
                     // Gross-percentage heads are not added to GrossSalary, so they never feed into
                     // their own base.
@@ -438,7 +438,7 @@ namespace BL.Payroll
                         drHead.SaleHeadAmount = objblGeneral.RoundAmount(((drHead.SalHeadValue * GrossSalary) / 100), drHead.RoundOfFactor);
                     }
                 }
-                foreach (SwilDataControls.DataSets.drSalStructureDtl drHead in ((System.Data.DataTable)((SwilDataControls.DataSets.dsPurchase)dsMonthSal).SalHeadAttn).Rows)
+                foreach (BrironexDataControls.DataSets.drSalStructureDtl drHead in ((System.Data.DataTable)((BrironexDataControls.DataSets.dsPurchase)dsMonthSal).SalHeadAttn).Rows)
                 {
                     // Rounding is applied again, so gross-percentage heads are also rounded up or
                     // down here. Heads already rounded do not change. Heads with ModeForm 2 still
@@ -463,7 +463,7 @@ namespace BL.Payroll
             }
 
         }
-        void GetCalculatedGrossSalary(SwilDataControls.DataSets.drSalStructureDtl dr)
+        void GetCalculatedGrossSalary(BrironexDataControls.DataSets.drSalStructureDtl dr)
         {
             RoundSalary(dr);
             if (dr.SalHeadType == (long)BL.Payroll.blSalaryHead.EnumSalaryHead.Addition && dr.ModeForm != 2) GrossSalary += dr.SaleHeadAmount;
@@ -472,7 +472,7 @@ namespace BL.Payroll
         /// Rounding up takes priority when both flags are set. Otherwise the amount is left as it
         /// is.
         /// </summary>
-        private static void RoundSalary(SwilDataControls.DataSets.drSalStructureDtl dr)
+        private static void RoundSalary(BrironexDataControls.DataSets.drSalStructureDtl dr)
         {
             if (dr.RoundOfToNext) dr.SaleHeadAmount = Math.Ceiling(dr.SaleHeadAmount);
             else if (dr.RoundOfToPrev) dr.SaleHeadAmount = Math.Floor(dr.SaleHeadAmount);
@@ -514,14 +514,14 @@ namespace BL.Payroll
                                 string jsonValue = json.ToString().Replace("[", "").Replace("]", "");
                                 // Replaces the model created above, so the ModeForm set earlier is
                                 // overwritten by whatever the header row holds.
-                                objtrans = GeneralClass.SwilJsonConvert.DeserializeObject<MonthlySalaryModel >(jsonValue);
+                                objtrans = GeneralClass.BrironexJsonConvert.DeserializeObject<MonthlySalaryModel >(jsonValue);
                                 objtrans.PKID = objtrans.PKInvID;
                                 break;
                             case 1:
-                                objtrans.TransDetail = GeneralClass.SwilJsonConvert.DeserializeObject<List<MonthlySalaryDetailModel>>(json);
+                                objtrans.TransDetail = GeneralClass.BrironexJsonConvert.DeserializeObject<List<MonthlySalaryDetailModel>>(json);
                                 break;
                             case 2:
-                                objtrans.EmpAdvanceDtl = GeneralClass.SwilJsonConvert.DeserializeObject<List<EmpAdvanceDtl>>(json);
+                                objtrans.EmpAdvanceDtl = GeneralClass.BrironexJsonConvert.DeserializeObject<List<EmpAdvanceDtl>>(json);
                                 break;
                         }
                     }

@@ -1,7 +1,7 @@
 using System;
 using GeneralClass;
 using System.Data;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 
 namespace BL.Purchase
 {
@@ -110,7 +110,7 @@ namespace BL.Purchase
                             {
                                 // The location ID is right-padded with spaces to 12 characters
                                 // before it is passed as the series filter.
-                                dsSeriesDtl = objblGeneral.blGetSeriesList(objPurchaseOrderSales.TranAlias, SwilConvert.ToString(drDtl.FKLocationID).PadRight(12, ' '), DBNull.Value);
+                                dsSeriesDtl = objblGeneral.blGetSeriesList(objPurchaseOrderSales.TranAlias, BrironexConvert.ToString(drDtl.FKLocationID).PadRight(12, ' '), DBNull.Value);
                                 if (dsSeriesDtl.Tables.Count > 0 && dsSeriesDtl.Tables[0].Rows.Count > 0)
                                 {
                                     drSeriesTemp = dsSeriesDtl.Tables[0].Rows[0];
@@ -154,7 +154,7 @@ namespace BL.Purchase
                                 dsPurchaseOrderSales.Clear();
                                 drTransaction drTranTemp = dsPurchaseOrderSales.Transaction.GetNewRow();
                                 drTranTemp.PKInvID = 0;
-                                drTranTemp.FKSeriesID = SwilConvert.ToInt64(drSeriesTemp["PKSeriesID"]);
+                                drTranTemp.FKSeriesID = BrironexConvert.ToInt64(drSeriesTemp["PKSeriesID"]);
                                 dsPurchaseOrderSales.Transaction.AddRow(drTranTemp);
 
                                 // The series info is applied after the header row is added, so it
@@ -188,7 +188,7 @@ namespace BL.Purchase
                             drDtlNew["Color"] = drDtl["Color"];
                             // The location is taken from the series row rather than from the
                             // booked row.
-                            drDtlNew["FKLocationID"] = SwilConvert.ToInt64(drSeriesTemp["FKLocationID"]);
+                            drDtlNew["FKLocationID"] = BrironexConvert.ToInt64(drSeriesTemp["FKLocationID"]);
                             drDtlNew["Qty"] = drDtl["Qty"];
                             drDtlNew["QtyUnit"] = drDtl["QtyUnit"];
                             drDtlNew["FreeQty"] = drDtl["FreeQty"];
@@ -225,8 +225,8 @@ namespace BL.Purchase
                         DataTable[] dtTempTableLists = { dtDetail };
                         // A ModeForm extended property of 1 means add ('A'); any other value means
                         // edit ('E').
-                        Char ConChk = SwilConvert.ToInt32(((SwilDataControls.SwilDataSet)dsInvoice).ExtendedProperties["ModeForm"]) == 1 ? 'A' : 'E';
-                        i = SystemClass.GlobalConnection.SetAddDataXML("uspOrderBookAddUpd", dtTempTableLists, ConChk, i, TranTableName, ref ConstraintErrMsg, ref AdjErrMsg, SwilConvert.ToInt32(((SwilDataControls.SwilDataSet)dsInvoice).ExtendedProperties["Tag"]), dsInvoice.Transaction[0].Connection, dsInvoice.Transaction[0].SPName, true, ref dbIfOk, ExtraParamArray, ExtraValueArray, ConnectionString, ref dsExtraSpOutput);
+                        Char ConChk = BrironexConvert.ToInt32(((BrironexDataControls.BrironexDataSet)dsInvoice).ExtendedProperties["ModeForm"]) == 1 ? 'A' : 'E';
+                        i = SystemClass.GlobalConnection.SetAddDataXML("uspOrderBookAddUpd", dtTempTableLists, ConChk, i, TranTableName, ref ConstraintErrMsg, ref AdjErrMsg, BrironexConvert.ToInt32(((BrironexDataControls.BrironexDataSet)dsInvoice).ExtendedProperties["Tag"]), dsInvoice.Transaction[0].Connection, dsInvoice.Transaction[0].SPName, true, ref dbIfOk, ExtraParamArray, ExtraValueArray, ConnectionString, ref dsExtraSpOutput);
                     }
                 }
             }
@@ -261,20 +261,20 @@ namespace BL.Purchase
             System.Data.DataSet dsSeries = objblGeneral.blGetSeriesList(TranAlias, "", null, 0);
             // This assumes the series list for TranAlias has at least one row; an empty result
             // throws here.
-            Int64 SeriesId = SwilConvert.ToInt64(dsSeries.Tables[0].Rows[0]["PKSeriesID"]);
+            Int64 SeriesId = BrironexConvert.ToInt64(dsSeries.Tables[0].Rows[0]["PKSeriesID"]);
             dsPurchase dsOrderBook=dsPurchaseOrder;
             // dsInvoice is replaced by the caller's dataset, so every later change and save works
             // on that dataset.
             dsInvoice = dsPurchaseOrder;
             // For POBK, numbering continues from the stored order-book maximum serial number.
             // Otherwise it continues from the highest SrNo already in the detail table.
-            Int64 SrNoOrder = TranAlias == "POBK" ? SwilConvert.ToInt64(blGetOrderBookMaxSrNo(0, InvoiceSrNO)) + 1 : SwilConvert.ToInt64(dsInvoice.Detail.ComputeMax("SrNo")) + 1;
+            Int64 SrNoOrder = TranAlias == "POBK" ? BrironexConvert.ToInt64(blGetOrderBookMaxSrNo(0, InvoiceSrNO)) + 1 : BrironexConvert.ToInt64(dsInvoice.Detail.ComputeMax("SrNo")) + 1;
             DataToTransactionTable(IsVandorWise, SeriesId);
             if (IsReorderReport && TranAlias == "POBK")
             {
                 blPurchaseOrderBook objPurchaseOrderBAuto = new blPurchaseOrderBook(ConnectionString, objSystemDef, objReturnTypes);
                 dsOrderBook = objPurchaseOrderBAuto.dsInvoice;
-                objPurchaseOrderBAuto.blGetData(SwilConvert.ToInt64(dsSeries.Tables[0].Rows[0]["PKSeriesID"]), InvoiceSrNO, SystemClass.General.FormMode.AddNew, false);
+                objPurchaseOrderBAuto.blGetData(BrironexConvert.ToInt64(dsSeries.Tables[0].Rows[0]["PKSeriesID"]), InvoiceSrNO, SystemClass.General.FormMode.AddNew, false);
                 dsInvoice.Detail.IDColumn.DefaultValue = InvoiceSrNO;
                 drTransaction drTranTemp = dsInvoice.Transaction.GetNewRow();
                 dsInvoice.Transaction.AddRow(drTranTemp);
@@ -286,22 +286,22 @@ namespace BL.Purchase
             foreach (DataRow dr1 in drArrReportData)
             {
                 string BookingNo;
-                BookingNo = "Current Qty = " + SwilConvert.ToString(SwilConvert.RoundQty(dr1["Stock"], objSystemDef.NumberFormat))
-                           + (dsReport.Tables[0].Columns.Contains("SalesQty") ? " / Sales Qty = " + SwilConvert.ToString(SwilConvert.RoundQty(dr1["SalesQty"], objSystemDef.NumberFormat)) : "")
-                           + " /Max level= " + SwilConvert.ToString(SwilConvert.RoundQty(dr1["Max Qty"], objSystemDef.NumberFormat)) + "/Min Level= " + SwilConvert.ToString(SwilConvert.RoundQty(dr1["Min Qty"], objSystemDef.NumberFormat));
+                BookingNo = "Current Qty = " + BrironexConvert.ToString(BrironexConvert.RoundQty(dr1["Stock"], objSystemDef.NumberFormat))
+                           + (dsReport.Tables[0].Columns.Contains("SalesQty") ? " / Sales Qty = " + BrironexConvert.ToString(BrironexConvert.RoundQty(dr1["SalesQty"], objSystemDef.NumberFormat)) : "")
+                           + " /Max level= " + BrironexConvert.ToString(BrironexConvert.RoundQty(dr1["Max Qty"], objSystemDef.NumberFormat)) + "/Min Level= " + BrironexConvert.ToString(BrironexConvert.RoundQty(dr1["Min Qty"], objSystemDef.NumberFormat));
                 if (dr1.Table.Columns.Contains("Sales Order Qty"))
                 {
-                    BookingNo = BookingNo + "/Sales Order Qty= " + SwilConvert.ToString(SwilConvert.RoundQty(dr1["Sales Order Qty"], objSystemDef.NumberFormat));
+                    BookingNo = BookingNo + "/Sales Order Qty= " + BrironexConvert.ToString(BrironexConvert.RoundQty(dr1["Sales Order Qty"], objSystemDef.NumberFormat));
                 }
                 if (VendorOption == 'B')
                 {
-                    PartyID = SwilConvert.ToInt64(dr1["FKVendorID0"]);
-                    PartyName = SwilConvert.ToString(dr1["Vendor0"]);
+                    PartyID = BrironexConvert.ToInt64(dr1["FKVendorID0"]);
+                    PartyName = BrironexConvert.ToString(dr1["Vendor0"]);
                 }
                 else if (VendorOption == 'L')
                 {
-                    PartyID = SwilConvert.ToInt64(dr1["FKVendorID"]);
-                    PartyName = SwilConvert.ToString(dr1["Vendor"]);
+                    PartyID = BrironexConvert.ToInt64(dr1["FKVendorID"]);
+                    PartyName = BrironexConvert.ToString(dr1["Vendor"]);
                 }
                 // new party, save
                 if (IsVandorWise && i > 0 && i != PartyID)
@@ -331,23 +331,23 @@ namespace BL.Purchase
                 strOrderBy = "";
                 // Single quotes are doubled so that batch and color values stay valid inside the
                 // DataTable filter expression.
-                if (chkBatch) strOrderBy = " And Batch='" + SwilConvert.ToString(dr1["Batch"]).Replace("'", "''") + "'";
-                if (chkColor) strOrderBy = strOrderBy + " And Color='" + SwilConvert.ToString(dr1["Color"]).Replace("'", "''") + "'";
+                if (chkBatch) strOrderBy = " And Batch='" + BrironexConvert.ToString(dr1["Batch"]).Replace("'", "''") + "'";
+                if (chkColor) strOrderBy = strOrderBy + " And Color='" + BrironexConvert.ToString(dr1["Color"]).Replace("'", "''") + "'";
 
                 // This matches an existing unassigned order-book line by product, location, and
                 // optionally batch and color. Without a FKLocationID column, the user's default
                 // location is used.
-                drDetail[] drDtl = dsOrderBook.Detail.GetSelectedRows("FKProdID = " + SwilConvert.ToInt64(dr1["FKProdID"]).ToString() + " And FKLocationID = " + (LocationExists? SwilConvert.ToInt64(dr1["FKLocationID"]): LocationId) + " And ModeForm <> 2" + strOrderBy);
+                drDetail[] drDtl = dsOrderBook.Detail.GetSelectedRows("FKProdID = " + BrironexConvert.ToInt64(dr1["FKProdID"]).ToString() + " And FKLocationID = " + (LocationExists? BrironexConvert.ToInt64(dr1["FKLocationID"]): LocationId) + " And ModeForm <> 2" + strOrderBy);
                 if (drDtl.Length > 0 && !IsVandorWise)
                 {
                     if (dr1.Table.Columns.Contains("OldQty"))
                     {
-                        drDtl[0]["ActualQty"] = SwilConvert.ToDecimal(dr1["OldQty"]);
+                        drDtl[0]["ActualQty"] = BrironexConvert.ToDecimal(dr1["OldQty"]);
                     }
                     if (TranAlias == "POBK" & IsReorderReport)
                     {
                         drNewDetail = drDtl[0];
-                        drNewDetail["Qty"] = SwilConvert.ToDecimal(dr1["Qty"]);
+                        drNewDetail["Qty"] = BrironexConvert.ToDecimal(dr1["Qty"]);
                         drNewDetail["EntryDate"] = dsInvoice.Transaction[0].EntryDate;
                         drNewDetail["Remarks"] = BookingNo;
                         drNewDetail["FKPartyID"] = PartyID;
@@ -355,7 +355,7 @@ namespace BL.Purchase
                         drNewDetail["IssueType"] = "A";
                         if (dr1.Table.Columns.Contains("LastScheme"))
                         {
-                            drNewDetail["Scheme"] = SwilConvert.ToString(dr1["LastScheme"]);
+                            drNewDetail["Scheme"] = BrironexConvert.ToString(dr1["LastScheme"]);
                         }
                         // The matched row's values are copied as a new row, and AcceptChanges then
                         // marks the whole dataset unchanged.
@@ -373,23 +373,23 @@ namespace BL.Purchase
                 {
                     drNewDetail = dsInvoice.Detail.GetNewRow();
                     drNewDetail["SrNo"] = SrNoOrder;
-                    drNewDetail["FKProdID"] = SwilConvert.ToInt64(dr1["FKProdID"]);
-                    drNewDetail["FKLocationID"] = LocationExists ? SwilConvert.ToInt64(dr1["FKLocationID"]) : LocationId;
+                    drNewDetail["FKProdID"] = BrironexConvert.ToInt64(dr1["FKProdID"]);
+                    drNewDetail["FKLocationID"] = LocationExists ? BrironexConvert.ToInt64(dr1["FKLocationID"]) : LocationId;
                     drNewDetail["Remarks"] = BookingNo;
                     if (dr1.Table.Columns.Contains("LastScheme"))
                     {
-                        drNewDetail["Scheme"] = SwilConvert.ToString(dr1["LastScheme"]);
+                        drNewDetail["Scheme"] = BrironexConvert.ToString(dr1["LastScheme"]);
                     }
                     if (dr1.Table.Columns.Contains("OldQty"))
                     {
-                        drNewDetail["ActualQty"] = SwilConvert.ToDecimal(dr1["OldQty"]);
+                        drNewDetail["ActualQty"] = BrironexConvert.ToDecimal(dr1["OldQty"]);
                     }
                     dsInvoice.Detail.AddRow(drNewDetail);
                     blGetSetProductDetails(drNewDetail, false, false, false, true, true, true);
                     // A zero or negative quantity becomes 0 on a normal report and 1 in
                     // vendor-wise mode. With IsRoundPacked, 2.3 rounds up to 3.
-                    if (SwilConvert.ToDecimal(dr1["Qty"]) > 0)
-                        drNewDetail["Qty"] = !IsRoundPacked ? SwilConvert.ToDecimal(dr1["Qty"]) : Math.Ceiling(SwilConvert.ToDecimal(dr1["Qty"]));
+                    if (BrironexConvert.ToDecimal(dr1["Qty"]) > 0)
+                        drNewDetail["Qty"] = !IsRoundPacked ? BrironexConvert.ToDecimal(dr1["Qty"]) : Math.Ceiling(BrironexConvert.ToDecimal(dr1["Qty"]));
                     else if (!IsVandorWise)
                         drNewDetail["Qty"] = 0.00M;
                     else
@@ -397,11 +397,11 @@ namespace BL.Purchase
                     // Quantity is always recorded in the first unit, and its description comes
                     // from Unit1.
                     drNewDetail["QtyUnit"] = '1';
-                    drNewDetail["QtyUnitDesc"] = SwilConvert.ToString(drNewDetail["Unit1"]);
+                    drNewDetail["QtyUnitDesc"] = BrironexConvert.ToString(drNewDetail["Unit1"]);
                     drNewDetail["FKPartyID"] = PartyID;
                     drNewDetail["PartyName"] = PartyName;
-                    if (chkBatch) drNewDetail["Batch"] = SwilConvert.ToString(dr1["Batch"]);
-                    if (chkColor) drNewDetail["Color"] = SwilConvert.ToString(dr1["Color"]);
+                    if (chkBatch) drNewDetail["Batch"] = BrironexConvert.ToString(dr1["Batch"]);
+                    if (chkColor) drNewDetail["Color"] = BrironexConvert.ToString(dr1["Color"]);
                     drNewDetail["IssueType"] = "A";
                 }
                 SrNoOrder++;
@@ -453,9 +453,9 @@ namespace BL.Purchase
                 {
                     if (drReport.RowState != DataRowState.Deleted)
                     {
-                        if (SwilConvert.ToInt64(drReport["FKVendorID"]) == 0)
+                        if (BrironexConvert.ToInt64(drReport["FKVendorID"]) == 0)
                         {
-                            dr2 = dsReport.Tables[0].Select("MarketingCo = '" + SwilConvert.ToString(drReport["MarketingCo"]).Replace("'", "''") + "' And FKVendorID<>0");
+                            dr2 = dsReport.Tables[0].Select("MarketingCo = '" + BrironexConvert.ToString(drReport["MarketingCo"]).Replace("'", "''") + "' And FKVendorID<>0");
                             if (dr2.Length > 0)
                             {
                                 drReport["PurchaseDtl"] = dr2[0]["PurchaseDtl"];
@@ -539,7 +539,7 @@ namespace BL.Purchase
             }
             // Party details are loaded with the FKVendorID argument, not the resolved FKPartyID,
             // so a vendor resolved by name is not used here.
-            blSetPartyDtl(dsParty, FKVendorID, SwilConvert.ToInt64(drTrans["FKLocationID"]));
+            blSetPartyDtl(dsParty, FKVendorID, BrironexConvert.ToInt64(drTrans["FKLocationID"]));
             blSetPartyReferBy();
 
            
@@ -562,23 +562,23 @@ namespace BL.Purchase
             drTrans["GrDate"] = drExpTrn["EntryDate"];
             if (drExpTrn.Table.Columns.Contains("Remarks"))
             {
-                Remarks = SwilConvert.ToString(drExpTrn["Remarks"]);
+                Remarks = BrironexConvert.ToString(drExpTrn["Remarks"]);
             }
             // Detail rows are matched by export ID and by series, and a null series counts as 0.
-            DataRow[] drSaleDtl = dsExport.Tables[1].Select("ID = " + SwilConvert.ToInt64(drExpTrn["ID"]).ToString() + "And IsNull(FKSeriesID,0) = " + SwilConvert.ToInt64(drExpTrn["SeriesID"]).ToString());
+            DataRow[] drSaleDtl = dsExport.Tables[1].Select("ID = " + BrironexConvert.ToInt64(drExpTrn["ID"]).ToString() + "And IsNull(FKSeriesID,0) = " + BrironexConvert.ToInt64(drExpTrn["SeriesID"]).ToString());
             
             foreach (DataRow dr in drSaleDtl)
             {
-                dr["FKProdID"] = SetID(dsImportIDs, "Product", SwilConvert.ToInt64(dr["FKProdID"]), SwilConvert.ToString(dr["Alias"]), XML,SwilConvert.ToString(dr["NameToDisplay"]));
+                dr["FKProdID"] = SetID(dsImportIDs, "Product", BrironexConvert.ToInt64(dr["FKProdID"]), BrironexConvert.ToString(dr["Alias"]), XML,BrironexConvert.ToString(dr["NameToDisplay"]));
                 // A product that cannot be mapped is skipped, and its name is added to the order
                 // remarks, which start with "Product Not Imported:".
-                if(SwilConvert.ToInt64(dr["FKProdID"])==0)
+                if(BrironexConvert.ToInt64(dr["FKProdID"])==0)
                 {
                     if(Remarks.Length==0)
                     {
                         Remarks = "Product Not Imported:";
                     }
-                    Remarks = Remarks+ SwilConvert.ToString(dr["NameToDisplay"]) + "\r\n";
+                    Remarks = Remarks+ BrironexConvert.ToString(dr["NameToDisplay"]) + "\r\n";
                 }
                 else
                 {
@@ -586,7 +586,7 @@ namespace BL.Purchase
                     drNewRow["ID"] = 0;
                     drNewRow["FKSeriesID"] = 0;
                     drNewRow["SrNo"] = dr["SrNo"];
-                    drNewRow["FKProdID"] = SetID(dsImportIDs, "Product", SwilConvert.ToInt64(dr["FKProdID"]), SwilConvert.ToString(dr["Alias"]), XML, SwilConvert.ToString(dr["NameToDisplay"]));
+                    drNewRow["FKProdID"] = SetID(dsImportIDs, "Product", BrironexConvert.ToInt64(dr["FKProdID"]), BrironexConvert.ToString(dr["Alias"]), XML, BrironexConvert.ToString(dr["NameToDisplay"]));
                     // Product details are loaded before the imported prices, quantities and
                     // discounts are copied, so the copied values win.
                     blGetSetProductDetails(drNewRow, false, false, false, true, true, true); 
@@ -604,12 +604,12 @@ namespace BL.Purchase
                     drNewRow["FreeQtyUnit"] = dr["FreeQtyUnit"];
                     drNewRow["TradeDisc"] = dr["TradeDisc"];
                     drNewRow["SchemeDisc"] = dr["SchemeDisc"];
-                    drNewRow["SchemeDiscType"] = SwilConvert.ToString(dr["SchemeDiscType"]);
-                    drNewRow["LotDisc"] = SwilConvert.ToDecimal(dr["LotDisc"]);
+                    drNewRow["SchemeDiscType"] = BrironexConvert.ToString(dr["SchemeDiscType"]);
+                    drNewRow["LotDisc"] = BrironexConvert.ToDecimal(dr["LotDisc"]);
                     drNewRow["Remarks"] = dr["Remarks"];
                     drNewRow["ModeForm"] = 0;
-                    drNewRow["Charged"] = SwilConvert.ToDecimal(dr["Charged"]);
-                    drNewRow["Free"] = SwilConvert.ToDecimal(dr["Free"]);
+                    drNewRow["Charged"] = BrironexConvert.ToDecimal(dr["Charged"]);
+                    drNewRow["Free"] = BrironexConvert.ToDecimal(dr["Free"]);
                     drNewRow["CauseOfVirtual"] = dr["CauseOfVirtual"];
                     dsInvoice.Detail.AddRow(drNewRow);
                 }

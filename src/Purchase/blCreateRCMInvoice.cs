@@ -1,4 +1,4 @@
-using SwilDataControls;
+using BrironexDataControls;
 
 using System;
 using SystemClass;
@@ -54,7 +54,7 @@ namespace BL.Purchase
             {
                 // Equivalent to Select XOR RCM: checked but not yet RCM marks it, unchecked but
                 // currently RCM unmarks it.
-                if ((GeneralClass.SwilConvert.ToBoolean(dr["Select"]) && !GeneralClass.SwilConvert.ToBoolean(dr["RCM"])) || (!GeneralClass.SwilConvert.ToBoolean(dr["Select"]) && GeneralClass.SwilConvert.ToBoolean(dr["RCM"])))
+                if ((GeneralClass.BrironexConvert.ToBoolean(dr["Select"]) && !GeneralClass.BrironexConvert.ToBoolean(dr["RCM"])) || (!GeneralClass.BrironexConvert.ToBoolean(dr["Select"]) && GeneralClass.BrironexConvert.ToBoolean(dr["RCM"])))
                 {
                     string[] Params = { "FKSeriesID", "PKID", "Select" };
                     object[] ParamValues = { dr["FKSeriesID"], dr["PKID"], dr["Select"] };

@@ -1,9 +1,9 @@
-using SwilDataControls;
+using BrironexDataControls;
 
 using System;
 using System.Data;
 using GeneralClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using static SystemClass.General;
 using static SystemClass.GlobalConnection;
 
@@ -81,10 +81,10 @@ namespace BL.Purchase
                         // A new note starts on every row when SepDrNote is set, otherwise only
                         // when vendor or account changes from the previous row. The first row
                         // always starts one, since the IDs begin at 0.
-                        if (!(SepDrNote == false && FkVendorID == GeneralClass.SwilConvert.ToInt64(dtl["FKVendorID"]) && PkAccountID == GeneralClass.SwilConvert.ToInt64(dtl["PKAccountID"])))
+                        if (!(SepDrNote == false && FkVendorID == GeneralClass.BrironexConvert.ToInt64(dtl["FKVendorID"]) && PkAccountID == GeneralClass.BrironexConvert.ToInt64(dtl["PKAccountID"])))
                         {
-                            FkVendorID = GeneralClass.SwilConvert.ToInt64(dtl["FKVendorID"]);
-                            PkAccountID = GeneralClass.SwilConvert.ToInt64(dtl["PKAccountID"]);
+                            FkVendorID = GeneralClass.BrironexConvert.ToInt64(dtl["FKVendorID"]);
+                            PkAccountID = GeneralClass.BrironexConvert.ToInt64(dtl["PKAccountID"]);
                             // Saves the note built for the previous group before the data set is
                             // reloaded for the next one; on the first row nothing is built yet.
                             if (blPurchaseDrNote.dsInvoice.Transaction.Count > 0)
@@ -111,7 +111,7 @@ namespace BL.Purchase
 
                             // The rate is taken from the first row of a group only; later rows in
                             // the same group add amounts but keep this rate.
-                            TdsRate = GeneralClass.SwilConvert.ToDecimal(dtl["TDSRate"]);
+                            TdsRate = GeneralClass.BrironexConvert.ToDecimal(dtl["TDSRate"]);
                             // Totals and the detail strings are reset per note so each note covers
                             // only its own invoices.
                             TdsOn = 0;
@@ -124,9 +124,9 @@ namespace BL.Purchase
                         // Each invoice is appended as "series,id,tds;" for the linking procedure;
                         // the trailing ';' is trimmed before the call.
                         PurInvDtl = PurInvDtl + dtl["FKSeriesID"].ToString() + "," + dtl["PKID"].ToString() + "," + dtl["TDSAmt"].ToString() + ";";
-                        Remarks = Remarks + dtl["EntryNo"].ToString() + " Dt." + GeneralClass.SwilConvert.ToDateTime(dtl["EntryDate"]).ToString("dd/MM/yyyy") + ",";
-                        TdsOn = TdsOn + GeneralClass.SwilConvert.ToDecimal(dtl["TDSOn"]);
-                        Tds = Tds + GeneralClass.SwilConvert.ToDecimal(dtl["TDSAmt"]);
+                        Remarks = Remarks + dtl["EntryNo"].ToString() + " Dt." + GeneralClass.BrironexConvert.ToDateTime(dtl["EntryDate"]).ToString("dd/MM/yyyy") + ",";
+                        TdsOn = TdsOn + GeneralClass.BrironexConvert.ToDecimal(dtl["TDSOn"]);
+                        Tds = Tds + GeneralClass.BrironexConvert.ToDecimal(dtl["TDSAmt"]);
                     }
                     // Saves the last group, which the loop itself never reaches; skipped when no
                     // rows were checked.
@@ -160,9 +160,9 @@ namespace BL.Purchase
             BH1.GrossAmt = TDS;
             // Example: rate 2 and base 50000 give "2% of 50000"; the rate keeps up to three
             // decimals.
-            BH1.Remarks = Math.Round(TDSRate, 3, MidpointRounding.AwayFromZero).ToString() + "% of " + GeneralClass.SwilConvert.Round(TDSOn, objSystemDef.AmountRoundOfFactor).ToString();
+            BH1.Remarks = Math.Round(TDSRate, 3, MidpointRounding.AwayFromZero).ToString() + "% of " + GeneralClass.BrironexConvert.Round(TDSOn, objSystemDef.AmountRoundOfFactor).ToString();
             blPurchaseDrNote.dsInvoice.BillingHeadDtl.AddRow(BH1);
-            blPurchaseDrNote.dsInvoice.Transaction[0].Remarks = "TDS " + GeneralClass.SwilConvert.Round(TDS, objSystemDef.AmountRoundOfFactor).ToString() + " (" + Math.Round(TDSRate, 3, MidpointRounding.AwayFromZero).ToString() + "% of " + GeneralClass.SwilConvert.Round(TDSOn, objSystemDef.AmountRoundOfFactor).ToString() + ") Collected against  Purchase Invoice " + Remarks;
+            blPurchaseDrNote.dsInvoice.Transaction[0].Remarks = "TDS " + GeneralClass.BrironexConvert.Round(TDS, objSystemDef.AmountRoundOfFactor).ToString() + " (" + Math.Round(TDSRate, 3, MidpointRounding.AwayFromZero).ToString() + "% of " + GeneralClass.BrironexConvert.Round(TDSOn, objSystemDef.AmountRoundOfFactor).ToString() + ") Collected against  Purchase Invoice " + Remarks;
             blPurchaseDrNote.blValidData();
             // Saving and linking happen only when validation left no messages; otherwise the
             // messages are collected and the note is not saved.

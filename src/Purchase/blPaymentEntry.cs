@@ -1,5 +1,5 @@
 using GeneralClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using System;
 using System.Data;
 using SystemClass;
@@ -209,7 +209,7 @@ namespace BL.Purchase
 
                         if ((dr.CashAmt + dr.Rebate) <= 0)
                         {
-                            blSetErrorMessage(dsMessages, GlobalError.GetMessage("AmtNtValRow", SwilConvert.ToString(i)), "Detail");
+                            blSetErrorMessage(dsMessages, GlobalError.GetMessage("AmtNtValRow", BrironexConvert.ToString(i)), "Detail");
                         }
                     }
                     else if (dr.Cheque)
@@ -249,7 +249,7 @@ namespace BL.Purchase
                         dr.FKBankPostID = dsInvoice.Transaction[0].FKBankChequeID;
                         if (strErr.Length > 0)
                         {
-                            blSetErrorMessage(dsMessages, GlobalError.GetMessage("NtValRowNo", strErr, SwilConvert.ToString(i)), "Detail");
+                            blSetErrorMessage(dsMessages, GlobalError.GetMessage("NtValRowNo", strErr, BrironexConvert.ToString(i)), "Detail");
                         }
                     }
                     else if (dr.CreditCard)
@@ -281,14 +281,14 @@ namespace BL.Purchase
                         }
                         if (strErr.Length > 0)
                         {
-                            blSetErrorMessage(dsMessages, GlobalError.GetMessage("NtValRowNo", strErr, SwilConvert.ToString(i)), "Detail");
+                            blSetErrorMessage(dsMessages, GlobalError.GetMessage("NtValRowNo", strErr, BrironexConvert.ToString(i)), "Detail");
                         }
                     }
                     // Interest may not be more than the net amount plus the rebate. For example,
                     // NetAmt 100 and Rebate 5 allow Interest of up to 105.
-                    if ((SwilConvert.ToDecimal(dr.NetAmt + dr.Rebate)) < dr.Interest)
+                    if ((BrironexConvert.ToDecimal(dr.NetAmt + dr.Rebate)) < dr.Interest)
                     {
-                            blSetErrorMessage(dsMessages, GlobalError.GetMessage("AmtNtValRow", SwilConvert.ToString(i)), "Detail");
+                            blSetErrorMessage(dsMessages, GlobalError.GetMessage("AmtNtValRow", BrironexConvert.ToString(i)), "Detail");
                     }
 
                     // With single adjustment, the row settles at most one bill, and its amount is
@@ -299,7 +299,7 @@ namespace BL.Purchase
                         {
                             string[] ParamNames = { "FKSeriesID", "PurchaseInvID", "Srno" };
                             object[] ParamValues = { dr.FKCrNoteSrID, dr.FKCrNoteID, 1 };
-                            DueAmt = SwilConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetPaymentDueAmt", ParamNames, ParamValues, ConnectionString));
+                            DueAmt = BrironexConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetPaymentDueAmt", ParamNames, ParamValues, ConnectionString));
                             // Outside draft mode, or when ThroughBank is set, the row's already
                             // saved BalAmt is taken off. This keeps an entry that is being edited
                             // from being counted against its own earlier adjustment. For example,
@@ -323,7 +323,7 @@ namespace BL.Purchase
                     {
                         // Detail rows are tied to the payment row by SrNo matching the payment
                         // row's NoOfCases. ModeForm 2 marks detail rows that are left out.
-                        DataRow[] drDetail = ((dtDetail)dsInvoice.Detail).Select("SrNo=" + SwilConvert.ToInt64(dr["NoOfCases"]) + " And ModeForm<>2");
+                        DataRow[] drDetail = ((dtDetail)dsInvoice.Detail).Select("SrNo=" + BrironexConvert.ToInt64(dr["NoOfCases"]) + " And ModeForm<>2");
                         if (drDetail.Length != 0)
                         {
                             decimal pPayRcptAmt = 0, pRebate = 0;
@@ -331,7 +331,7 @@ namespace BL.Purchase
                             {
                                 // A detail row with no bill is marked ModeForm 2, so it drops out
                                 // of the balance sums below.
-                                if (SwilConvert.ToInt64(r["FKInvoiceID"]) > 0)
+                                if (BrironexConvert.ToInt64(r["FKInvoiceID"]) > 0)
                                 {
                                     if (((decimal)r["PayRcptAmt"] + (decimal)r["Rebate"] + (decimal)r["Interest"]) <= 0)
                                     {
@@ -339,7 +339,7 @@ namespace BL.Purchase
                                     }
                                     string[] ParamNames = { "FKSeriesID", "PurchaseInvID", "Srno" };
                                     object[] ParamValues = { r["FKInvoiceSrID"], r["FKInvoiceID"], r["InvoiceSrNo"] };
-                                    DueAmt = SwilConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetPaymentDueAmt", ParamNames, ParamValues, ConnectionString));
+                                    DueAmt = BrironexConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetPaymentDueAmt", ParamNames, ParamValues, ConnectionString));
                                     AdjustAmt = (decimal)r["PayRcptAmt"] + (decimal)r["Rebate"];
                                     pPayRcptAmt += (decimal)r["PayRcptAmt"];
                                     pRebate += (decimal)r["Rebate"];
@@ -420,8 +420,8 @@ namespace BL.Purchase
             decimal InterestAmt = 0.00M;
             decimal RebateAmt = 0.00M;
             decimal TotalAmt = 0.00M;
-            InterestAmt = SwilConvert.ToDecimal(((DataTable)Detail).Compute("Sum(Interest)", " ModeForm <> 2 And SrNo=" + dr["NoOfCases"]));
-            RebateAmt = SwilConvert.ToDecimal(((DataTable)Detail).Compute("Sum(Rebate)", " ModeForm <> 2 And SrNo=" + dr["NoOfCases"]));
+            InterestAmt = BrironexConvert.ToDecimal(((DataTable)Detail).Compute("Sum(Interest)", " ModeForm <> 2 And SrNo=" + dr["NoOfCases"]));
+            RebateAmt = BrironexConvert.ToDecimal(((DataTable)Detail).Compute("Sum(Rebate)", " ModeForm <> 2 And SrNo=" + dr["NoOfCases"]));
             // The detail sums replace the row's own rebate and interest only when they are
             // positive. A zero or negative sum leaves the values already on the row.
             if (RebateAmt > 0.00M)
@@ -431,7 +431,7 @@ namespace BL.Purchase
             TotalAmt = dr.CashAmt + dr.CreditCardAmt + dr.ChequeAmt + dr.AddLessAmt;
             dr.TotalAmt = TotalAmt;
             TotalAmt = TotalAmt + dr.Rebate - dr.Interest;
-            AmountCrDr = SwilConvert.ToDecimal(((DataTable)Detail).Compute("Sum(AmountCrDr)+Sum(Rebate)-Sum(Interest)", " ModeForm <> 2 And SrNo=" + dr["NoOfCases"]));
+            AmountCrDr = BrironexConvert.ToDecimal(((DataTable)Detail).Compute("Sum(AmountCrDr)+Sum(Rebate)-Sum(Interest)", " ModeForm <> 2 And SrNo=" + dr["NoOfCases"]));
             TotalAmt -= AmountCrDr;
             return TotalAmt;
         }
@@ -443,7 +443,7 @@ namespace BL.Purchase
         {
             string[] ParamNames = { "FKSeriesID", "PurchaseInvID", "Srno" };
             object[] ParamValues = { SeriesID, SalesInvID, 1 };
-            return SwilConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetPaymentDueAmt", ParamNames, ParamValues, ConnectionString));
+            return BrironexConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetPaymentDueAmt", ParamNames, ParamValues, ConnectionString));
         }
     }
 }

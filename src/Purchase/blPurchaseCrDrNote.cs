@@ -1,9 +1,9 @@
 using System;
 using System.Data;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using GeneralClass;
 using BL.Main;
-using SwilDataControls;
+using BrironexDataControls;
 using BL.CommonUI;
 using SystemClass;
 
@@ -135,23 +135,23 @@ namespace BL.Purchase
             foreach (DataRow dr in dsReport.Tables[0].Rows)
             {
                 if (dr.Table.Columns.Contains("FKProdID"))
-                    i = SwilConvert.ToInt64(dr["FKProdID"]);
+                    i = BrironexConvert.ToInt64(dr["FKProdID"]);
                 else if (dr.Table.Columns.Contains("PKProdID"))
-                    i = SwilConvert.ToInt64(dr["PKProdID"]);
+                    i = BrironexConvert.ToInt64(dr["PKProdID"]);
                 else
                     i = 0;
 
-                if (SwilConvert.ToBoolean(dr["Select"]))
+                if (BrironexConvert.ToBoolean(dr["Select"]))
                 {
                     if (dsReport.Tables[0].Columns.Contains("Lot No"))
-                        k = SwilConvert.ToInt64(dr["Lot No"]);
+                        k = BrironexConvert.ToInt64(dr["Lot No"]);
                     else
                         k = 0;
 
                     if (IsReturn)
                     {
                         if (dsReport.Tables[0].Columns.Contains("FKLocationID"))
-                            nLocationID = SwilConvert.ToInt64(dr["FKLocationID"]);
+                            nLocationID = BrironexConvert.ToInt64(dr["FKLocationID"]);
                         else
                             nLocationID = 0;
                         // Lines already on the grid with the same product and lot are skipped, so
@@ -170,7 +170,7 @@ namespace BL.Purchase
                         drOrder["FKProdID"] = i;
                         // A report row from the non-saleable location keeps that location. Every
                         // other row goes to the transaction's main location.
-                        if ((dr.Table.Columns.Contains("FKLocationID") && SwilConvert.ToInt64(dr["FKLocationID"]) == dsInvoice.Transaction[0].FKNonSaleableID))
+                        if ((dr.Table.Columns.Contains("FKLocationID") && BrironexConvert.ToInt64(dr["FKLocationID"]) == dsInvoice.Transaction[0].FKNonSaleableID))
                         {
                             drOrder["FKLocationID"] = dsInvoice.Transaction[0].FKNonSaleableID;
                         }
@@ -184,9 +184,9 @@ namespace BL.Purchase
                         // Non-saleable stock becomes an expiry return only when the product tracks
                         // expiry and the date is strictly before today. Otherwise it is a damaged
                         // return, and saleable stock stays saleable.
-                        if ((dr.Table.Columns.Contains("FKLocationID") && SwilConvert.ToInt64(dr["FKLocationID"]) == dsInvoice.Transaction[0].FKNonSaleableID))
+                        if ((dr.Table.Columns.Contains("FKLocationID") && BrironexConvert.ToInt64(dr["FKLocationID"]) == dsInvoice.Transaction[0].FKNonSaleableID))
                         {
-                            if ((bool)drOrder["IsExpiryApplied"] && dsReport.Tables[0].Columns.Contains("ExpiryDate") && dr["ExpiryDate"].ToString() != "" && SwilConvert.ToDateTime(dr["ExpiryDate"]).Date < System.DateTime.Today.Date)
+                            if ((bool)drOrder["IsExpiryApplied"] && dsReport.Tables[0].Columns.Contains("ExpiryDate") && dr["ExpiryDate"].ToString() != "" && BrironexConvert.ToDateTime(dr["ExpiryDate"]).Date < System.DateTime.Today.Date)
                             {
                                 drOrder["ReturnTypeID"] = objReturnTypes.ExpiryID;
                             }
@@ -208,22 +208,22 @@ namespace BL.Purchase
                             // stock is used.
                             if (dsProduct.Product[0].SellLoose && dsInvoice.Transaction[0].SellLooseUnit && dsReport.Tables[0].Columns.Contains("Stock(Unit2)"))
                             {
-                                drOrder["Qty"] = SwilConvert.ToDecimal(dr["Stock(Unit2)"]);
+                                drOrder["Qty"] = BrironexConvert.ToDecimal(dr["Stock(Unit2)"]);
                             }
                             else
                             {
-                                drOrder["Qty"] = SwilConvert.ToDecimal(dr["Stock(Unit1)"]);
+                                drOrder["Qty"] = BrironexConvert.ToDecimal(dr["Stock(Unit1)"]);
                             }
                         }
                         else if (RptName == "ExcessStock")
                         {
                             if (dsReport.Tables[0].Columns.Contains("Qty"))
                             {
-                                drOrder["Qty"] = SwilConvert.ToDecimal(dr["Qty"]);
+                                drOrder["Qty"] = BrironexConvert.ToDecimal(dr["Qty"]);
                             }
                             else
                             {
-                                drOrder["Qty"] = SwilConvert.ToDecimal(dr["Excess Stock"]);
+                                drOrder["Qty"] = BrironexConvert.ToDecimal(dr["Excess Stock"]);
                             }
                         }
                         if (dr.Table.Columns.Contains("Batch"))
@@ -240,7 +240,7 @@ namespace BL.Purchase
                             {
                                 if (dsProduct != null && dsProduct.Product.Count > 0)
                                 {
-                                    SwilDataControls.DataSets.drProduct _drProd = dsProduct.Product[0];
+                                    BrironexDataControls.DataSets.drProduct _drProd = dsProduct.Product[0];
                                     SetTaxID(drOrder, TranType, dsInvoice, TranAlias, _drProd);
                                 }
                                 else
@@ -259,43 +259,43 @@ namespace BL.Purchase
                         // Invoice links and discounts are copied only when the report row's vendor
                         // is non-zero and equals the current party. Otherwise the line has no
                         // source invoice.
-                        if (SwilConvert.ToInt64(dr["FKVendorID"]) != 0 && dsInvoice.Transaction[0].FKPartyID != 0 && SwilConvert.ToInt64(dr["FKVendorID"]) == dsInvoice.Transaction[0].FKPartyID)
+                        if (BrironexConvert.ToInt64(dr["FKVendorID"]) != 0 && dsInvoice.Transaction[0].FKPartyID != 0 && BrironexConvert.ToInt64(dr["FKVendorID"]) == dsInvoice.Transaction[0].FKPartyID)
                         {
-                            drOrder.FKInvoiceID = SwilConvert.ToInt64(dr["FKInvoiceID"]);
-                            drOrder["InvoiceNo"] = SwilConvert.ToString(dr["InvoiceNo"]);
-                            drOrder["InvoiceDate"] = SwilConvert.ToDateTime(dr["InvoiceDate"]);
-                            drOrder["InvoiceSrNo"] = SwilConvert.ToInt64(dr["InvoiceSrNo"]);
-                            drOrder.FKInvoiceSrID = SwilConvert.ToInt64(dr["FKInvoiceSrID"]);
+                            drOrder.FKInvoiceID = BrironexConvert.ToInt64(dr["FKInvoiceID"]);
+                            drOrder["InvoiceNo"] = BrironexConvert.ToString(dr["InvoiceNo"]);
+                            drOrder["InvoiceDate"] = BrironexConvert.ToDateTime(dr["InvoiceDate"]);
+                            drOrder["InvoiceSrNo"] = BrironexConvert.ToInt64(dr["InvoiceSrNo"]);
+                            drOrder.FKInvoiceSrID = BrironexConvert.ToInt64(dr["FKInvoiceSrID"]);
                             if (dr.Table.Columns.Contains("TradeDisc"))
                             {
-                                drOrder["TradeDisc"] = SwilConvert.ToDecimal(dr["TradeDisc"]);
+                                drOrder["TradeDisc"] = BrironexConvert.ToDecimal(dr["TradeDisc"]);
                             }
                             if (dr.Table.Columns.Contains("SchemeDisc"))
                             {
-                                drOrder["SchemeDisc"] = SwilConvert.ToDecimal(dr["SchemeDisc"]);
+                                drOrder["SchemeDisc"] = BrironexConvert.ToDecimal(dr["SchemeDisc"]);
                             }
                             if (dr.Table.Columns.Contains("LotDisc"))
                             {
-                                drOrder["LotDisc"] = SwilConvert.ToDecimal(dr["LotDisc"]);
+                                drOrder["LotDisc"] = BrironexConvert.ToDecimal(dr["LotDisc"]);
                             }
                             if (dr.Table.Columns.Contains("Scheme"))
                             {
-                                string strScheme = SwilConvert.ToString(dr["Scheme"]);
+                                string strScheme = BrironexConvert.ToString(dr["Scheme"]);
                                 if (strScheme.Contains("+"))
                                 {
                                     drOrder["Scheme"] = strScheme;
                                     // A scheme such as "10+2" is split at the first '+' into
                                     // Charged 10 and Free 2. A value without '+' is ignored, and
                                     // both parts must parse as decimals.
-                                    drOrder["Charged"] = SwilConvert.ToDecimal(SwilConvert.ToString(strScheme).Substring(0, SwilConvert.ToString(strScheme).IndexOf("+")));
-                                    drOrder["Free"] = SwilConvert.ToDecimal(SwilConvert.ToString(strScheme).Substring(SwilConvert.ToString(strScheme).IndexOf("+") + 1));
+                                    drOrder["Charged"] = BrironexConvert.ToDecimal(BrironexConvert.ToString(strScheme).Substring(0, BrironexConvert.ToString(strScheme).IndexOf("+")));
+                                    drOrder["Free"] = BrironexConvert.ToDecimal(BrironexConvert.ToString(strScheme).Substring(BrironexConvert.ToString(strScheme).IndexOf("+") + 1));
                                 }
                             }
                         }
                         // The rate is fetched after the invoice and discount fields are set.
                         drOrder["Rate"] = blGetRate(drOrder);
 
-                        if (SwilConvert.ToBoolean(drOrder["IsUniqueIDApplied"]))
+                        if (BrironexConvert.ToBoolean(drOrder["IsUniqueIDApplied"]))
                         {
                             SetUniqueID(drOrder);
                         }
@@ -352,9 +352,9 @@ namespace BL.Purchase
             dsRptTemp = dsReport.Clone();
             foreach (DataRow dr in dsReport.Tables[0].Rows)
             {
-                if (SwilConvert.ToBoolean(dr["Select"]))
+                if (BrironexConvert.ToBoolean(dr["Select"]))
                 {
-                    DataRow[] Rows = dsRptTemp.Tables[0].Select("FKProdID = " + SwilConvert.ToInt64(dr["FKProdID"]) + " And PKLotID = " + SwilConvert.ToInt64(dr["PKLotID"]), "");
+                    DataRow[] Rows = dsRptTemp.Tables[0].Select("FKProdID = " + BrironexConvert.ToInt64(dr["FKProdID"]) + " And PKLotID = " + BrironexConvert.ToInt64(dr["PKLotID"]), "");
                     if (Rows.Length == 0)
                     {
                         DataRow drNew = dsRptTemp.Tables[0].NewRow();
@@ -363,7 +363,7 @@ namespace BL.Purchase
                     }
                     else
                     {
-                        Rows[0]["TotalQtyUnit1"] = SwilConvert.ToDecimal(Rows[0]["TotalQtyUnit1"]) + SwilConvert.ToDecimal(dr["TotalQtyUnit1"]);
+                        Rows[0]["TotalQtyUnit1"] = BrironexConvert.ToDecimal(Rows[0]["TotalQtyUnit1"]) + BrironexConvert.ToDecimal(dr["TotalQtyUnit1"]);
                     }
                 }
             }
@@ -375,11 +375,11 @@ namespace BL.Purchase
             foreach (DataRow dr in dsRptTemp.Tables[0].Rows)
             {
                 RetValue = false;
-                if (SwilConvert.ToBoolean(dr["Select"]))
+                if (BrironexConvert.ToBoolean(dr["Select"]))
                 {
-                    i = SwilConvert.ToInt64(dr["FKProdID"]);
+                    i = BrironexConvert.ToInt64(dr["FKProdID"]);
 
-                    k = SwilConvert.ToInt64(dr["PKLotID"]);
+                    k = BrironexConvert.ToInt64(dr["PKLotID"]);
 
                     RowsSel = dsInvoice.Detail.GetSelectedRows("ModeForm<>2 And FKProdID = " + i + " And FKLotID = " + k);
 
@@ -394,7 +394,7 @@ namespace BL.Purchase
                         // Sales-return lines always go to the non-saleable location. They are
                         // typed as expiry only when the product tracks expiry and the date has
                         // passed, and as damaged otherwise.
-                        if (((bool)drOrder["IsExpiryApplied"] && dr["ExpiryDate"].ToString() != "" && SwilConvert.ToDateTime(dr["ExpiryDate"]).Date < System.DateTime.Today.Date))
+                        if (((bool)drOrder["IsExpiryApplied"] && dr["ExpiryDate"].ToString() != "" && BrironexConvert.ToDateTime(dr["ExpiryDate"]).Date < System.DateTime.Today.Date))
                         {
                             drOrder["ReturnTypeID"] = objReturnTypes.ExpiryID;
                         }
@@ -407,15 +407,15 @@ namespace BL.Purchase
                         // truncated, so 2.7 becomes 2 and the 0.7 is dropped.
                         if (Unit2UpdateFlag == "D")
                         {
-                            drOrder["Qty"] = SwilConvert.ToDecimal(dr["TotalQtyUnit1"]);
+                            drOrder["Qty"] = BrironexConvert.ToDecimal(dr["TotalQtyUnit1"]);
                             drOrder["QtyUnit"] = '1';
-                            drOrder["QtyUnitDesc"] = SwilConvert.ToString(dr["Unit1"]);
+                            drOrder["QtyUnitDesc"] = BrironexConvert.ToString(dr["Unit1"]);
                         }
                         else if (Unit2UpdateFlag == "N")
                         {
-                            drOrder["Qty"] = (int)SwilConvert.ToDecimal(dr["TotalQtyUnit1"]);
+                            drOrder["Qty"] = (int)BrironexConvert.ToDecimal(dr["TotalQtyUnit1"]);
                             drOrder["QtyUnit"] = '1';
-                            drOrder["QtyUnitDesc"] = SwilConvert.ToString(dr["Unit1"]);
+                            drOrder["QtyUnitDesc"] = BrironexConvert.ToString(dr["Unit1"]);
                         }
                         else
                         {
@@ -424,26 +424,26 @@ namespace BL.Purchase
                             // sets RetValue so the fraction gets a second line. A quantity below
                             // one is converted to unit 2 on this line alone, so 0.4 with ProdConv1
                             // 10 becomes 4.
-                            if ((SwilConvert.ToDecimal(dr["TotalQtyUnit1"]) - (int)SwilConvert.ToDecimal(dr["TotalQtyUnit1"]) == 0))
+                            if ((BrironexConvert.ToDecimal(dr["TotalQtyUnit1"]) - (int)BrironexConvert.ToDecimal(dr["TotalQtyUnit1"]) == 0))
                             {
-                                drOrder["Qty"] = SwilConvert.ToDecimal(dr["TotalQtyUnit1"]);
+                                drOrder["Qty"] = BrironexConvert.ToDecimal(dr["TotalQtyUnit1"]);
                                 drOrder["QtyUnit"] = '1';
-                                drOrder["QtyUnitDesc"] = SwilConvert.ToString(dr["Unit1"]);
+                                drOrder["QtyUnitDesc"] = BrironexConvert.ToString(dr["Unit1"]);
                             }
                             else
                             {
-                                if ((int)SwilConvert.ToDecimal(dr["TotalQtyUnit1"]) > 0)
+                                if ((int)BrironexConvert.ToDecimal(dr["TotalQtyUnit1"]) > 0)
                                 {
-                                    drOrder["Qty"] = (int)SwilConvert.ToDecimal(dr["TotalQtyUnit1"]);
+                                    drOrder["Qty"] = (int)BrironexConvert.ToDecimal(dr["TotalQtyUnit1"]);
                                     drOrder["QtyUnit"] = '1';
-                                    drOrder["QtyUnitDesc"] = SwilConvert.ToString(dr["Unit1"]);
+                                    drOrder["QtyUnitDesc"] = BrironexConvert.ToString(dr["Unit1"]);
                                     RetValue = true;
                                 }
                                 else
                                 {
-                                    drOrder["Qty"] = (SwilConvert.ToDecimal(dr["TotalQtyUnit1"]) - (int)SwilConvert.ToDecimal(dr["TotalQtyUnit1"])) * SwilConvert.ToDecimal(drOrder["ProdConv1"]);
+                                    drOrder["Qty"] = (BrironexConvert.ToDecimal(dr["TotalQtyUnit1"]) - (int)BrironexConvert.ToDecimal(dr["TotalQtyUnit1"])) * BrironexConvert.ToDecimal(drOrder["ProdConv1"]);
                                     drOrder["QtyUnit"] = '2';
-                                    drOrder["QtyUnitDesc"] = SwilConvert.ToString(dr["Unit2"]);
+                                    drOrder["QtyUnitDesc"] = BrironexConvert.ToString(dr["Unit2"]);
                                 }
                             }
                         }
@@ -455,34 +455,34 @@ namespace BL.Purchase
                         drOrder["Rate"] = blGetRate(drOrder);
                         // As in blSetReportData, invoice details are copied only when the vendor
                         // matches the current party.
-                        if (SwilConvert.ToInt64(dr["FKVendorID"]) != 0 && dsInvoice.Transaction[0].FKPartyID != 0 && SwilConvert.ToInt64(dr["FKVendorID"]) == dsInvoice.Transaction[0].FKPartyID)
+                        if (BrironexConvert.ToInt64(dr["FKVendorID"]) != 0 && dsInvoice.Transaction[0].FKPartyID != 0 && BrironexConvert.ToInt64(dr["FKVendorID"]) == dsInvoice.Transaction[0].FKPartyID)
                         {
-                            drOrder.FKInvoiceID = SwilConvert.ToInt64(dr["FKInvoiceID"]);
+                            drOrder.FKInvoiceID = BrironexConvert.ToInt64(dr["FKInvoiceID"]);
                             drOrder["InvoiceNo"] =
-                                SwilConvert.ToString(dr["InvoiceNo"]);
-                            drOrder["InvoiceDate"] = SwilConvert.ToDateTime(dr["InvoiceDate"]);
-                            drOrder["InvoiceSrNo"] = SwilConvert.ToInt64(dr["InvoiceSrNo"]);
-                            drOrder.FKInvoiceSrID = SwilConvert.ToInt64(dr["FKInvoiceSrID"]);
+                                BrironexConvert.ToString(dr["InvoiceNo"]);
+                            drOrder["InvoiceDate"] = BrironexConvert.ToDateTime(dr["InvoiceDate"]);
+                            drOrder["InvoiceSrNo"] = BrironexConvert.ToInt64(dr["InvoiceSrNo"]);
+                            drOrder.FKInvoiceSrID = BrironexConvert.ToInt64(dr["FKInvoiceSrID"]);
                             if (drOrder.Table.Columns.Contains("TradeDisc"))
                             {
-                                drOrder["TradeDisc"] = SwilConvert.ToDecimal(dr["TradeDisc"]);
+                                drOrder["TradeDisc"] = BrironexConvert.ToDecimal(dr["TradeDisc"]);
                             }
                             if (drOrder.Table.Columns.Contains("SchemeDisc"))
                             {
-                                drOrder["SchemeDisc"] = SwilConvert.ToDecimal(dr["SchemeDisc"]);
+                                drOrder["SchemeDisc"] = BrironexConvert.ToDecimal(dr["SchemeDisc"]);
                             }
                             if (drOrder.Table.Columns.Contains("LotDisc"))
                             {
-                                drOrder["LotDisc"] = SwilConvert.ToDecimal(dr["LotDisc"]);
+                                drOrder["LotDisc"] = BrironexConvert.ToDecimal(dr["LotDisc"]);
                             }
                             if (dr.Table.Columns.Contains("Scheme"))
                             {
-                                string strScheme = SwilConvert.ToString(dr["Scheme"]);
+                                string strScheme = BrironexConvert.ToString(dr["Scheme"]);
                                 if (strScheme.Contains("+"))
                                 {
                                     drOrder["Scheme"] = strScheme;
-                                    drOrder["Charged"] = SwilConvert.ToDecimal(SwilConvert.ToString(strScheme).Substring(0, SwilConvert.ToString(strScheme).IndexOf("+")));
-                                    drOrder["Free"] = SwilConvert.ToDecimal(SwilConvert.ToString(strScheme).Substring(SwilConvert.ToString(strScheme).IndexOf("+") + 1));
+                                    drOrder["Charged"] = BrironexConvert.ToDecimal(BrironexConvert.ToString(strScheme).Substring(0, BrironexConvert.ToString(strScheme).IndexOf("+")));
+                                    drOrder["Free"] = BrironexConvert.ToDecimal(BrironexConvert.ToString(strScheme).Substring(BrironexConvert.ToString(strScheme).IndexOf("+") + 1));
                                 }
                             }
                         }
@@ -494,10 +494,10 @@ namespace BL.Purchase
                             // first line Qty 2 in unit 1 and this line Qty 5 in unit 2.
                             dsInvoice.Detail.Rows.Add(drOrder.ItemArray);
                             DataRow drLast = dsInvoice.Detail.Rows[dsInvoice.Detail.Rows.Count - 1];
-                            drLast["SrNo"] = SwilConvert.ToInt64(drLast["SrNo"]) + 1;
-                            drLast["Qty"] = ((decimal)dr["TotalQtyUnit1"] - (int)(decimal)dr["TotalQtyUnit1"]) * SwilConvert.ToDecimal(drOrder["ProdConv1"]);
+                            drLast["SrNo"] = BrironexConvert.ToInt64(drLast["SrNo"]) + 1;
+                            drLast["Qty"] = ((decimal)dr["TotalQtyUnit1"] - (int)(decimal)dr["TotalQtyUnit1"]) * BrironexConvert.ToDecimal(drOrder["ProdConv1"]);
                             drLast["QtyUnit"] = '2';
-                            drLast["QtyUnitDesc"] = SwilConvert.ToString(dr["Unit2"]);
+                            drLast["QtyUnitDesc"] = BrironexConvert.ToString(dr["Unit2"]);
                         }
                     }
                 }
@@ -513,7 +513,7 @@ namespace BL.Purchase
         {
             string strErrorMsg = "";
             blTaxMas objTax = new blTaxMas(ConnectionString, objSystemDef, objReturnTypes);
-            bool nRatesInclTax = SwilConvert.ToBoolean(drExpTrn["RatesInclTax"]);
+            bool nRatesInclTax = BrironexConvert.ToBoolean(drExpTrn["RatesInclTax"]);
             DataRow drTransction = dsInvoice.Tables[0].NewRow();
             dsInvoice.Tables["Transaction"].Rows.Add(drTransction);
             drTransction["PKInvID"] = 0;
@@ -543,7 +543,7 @@ namespace BL.Purchase
                 drTransction["FKPartyID"] = FKVendorID;
                 drTransction["Party"] = PartyName;
             }
-            blSetPartyDtl(dsParty, SwilConvert.ToInt64(drTransction["FKPartyID"]), SwilConvert.ToInt64(drTransction["FKLocationID"]));
+            blSetPartyDtl(dsParty, BrironexConvert.ToInt64(drTransction["FKPartyID"]), BrironexConvert.ToInt64(drTransction["FKLocationID"]));
             blSetPartyReferBy();
 
             drTransction["NetAmt"] = 0;
@@ -581,12 +581,12 @@ namespace BL.Purchase
                 drTransction["CreditCardDate"] = drExpTrn["CreditCardDate"];
                 drTransction["FKBankCreditCardID"] = drExpTrn["BankCreditCardID"];
             }
-            drTransction["CashDisc"] = SwilConvert.ToDecimal(drExpTrn["CashDiscAmt"]);
+            drTransction["CashDisc"] = BrironexConvert.ToDecimal(drExpTrn["CashDiscAmt"]);
 
             drTransction["ICAmt"] = drExpTrn["ICAmt"];
             drTransction["ExciseAmt"] = drExpTrn["ExciseAmt"];
             drTransction["GrossAmt"] = drExpTrn["GrossAmt"];
-            drTransction["LotDisc"] = SwilConvert.ToDecimal(drExpTrn["LotDiscAmt"]);
+            drTransction["LotDisc"] = BrironexConvert.ToDecimal(drExpTrn["LotDiscAmt"]);
 
             drTransction["TaxAmt"] = drExpTrn["TaxAmt"];
             drTransction["TotalAmt"] = drExpTrn["TotalAmt"];
@@ -607,23 +607,23 @@ namespace BL.Purchase
             // only when no remarks were present.
             if (drExpTrn.Table.Columns.Contains("Remarks"))
             {
-                strErrorMsg = SwilConvert.ToString(drExpTrn["Remarks"]);
+                strErrorMsg = BrironexConvert.ToString(drExpTrn["Remarks"]);
             }
             // Only the detail rows of this exported header are taken, matched by ID and series,
             // with a null series treated as 0.
-            DataRow[] drbs = dsExport.Tables["Detail"].Select("ID = " + SwilConvert.ToInt64(drExpTrn["ID"]) + "And Isnull(FKSeriesID,0) =" + SwilConvert.ToInt64(drExpTrn["SeriesID"]));
+            DataRow[] drbs = dsExport.Tables["Detail"].Select("ID = " + BrironexConvert.ToInt64(drExpTrn["ID"]) + "And Isnull(FKSeriesID,0) =" + BrironexConvert.ToInt64(drExpTrn["SeriesID"]));
             foreach (DataRow drb in drbs)
             {
-                drb["FKProdID"] = SetID(dsInvoiceIDs, "Product", SwilConvert.ToInt64(drb["FKProdID"]), SwilConvert.ToString(drb["Alias"]), XML, SwilConvert.ToString(drb["NameToDisplay"]));
+                drb["FKProdID"] = SetID(dsInvoiceIDs, "Product", BrironexConvert.ToInt64(drb["FKProdID"]), BrironexConvert.ToString(drb["Alias"]), XML, BrironexConvert.ToString(drb["NameToDisplay"]));
                 // A product that cannot be mapped is left out of the note and its name is added to
                 // the message.
-                if (SwilConvert.ToInt64(drb["FKProdID"]) == 0)
+                if (BrironexConvert.ToInt64(drb["FKProdID"]) == 0)
                 {
                     if (strErrorMsg.Length == 0)
                     {
                         strErrorMsg = "Product Not Imported:";
                     }
-                    strErrorMsg = strErrorMsg + SwilConvert.ToString(drb["NameToDisplay"]) + "\r\n";
+                    strErrorMsg = strErrorMsg + BrironexConvert.ToString(drb["NameToDisplay"]) + "\r\n";
                 }
                 else
                 {
@@ -637,13 +637,13 @@ namespace BL.Purchase
                     // The file's return type wins. Without one, a line becomes an expiry return
                     // when the product tracks expiry and the entry date is on or after the expiry
                     // date.
-                    if (SwilConvert.ToInt64(drb["ReturnTypeID"]) != 0)
+                    if (BrironexConvert.ToInt64(drb["ReturnTypeID"]) != 0)
                     {
                         drOrder["ReturnTypeID"] = drb["ReturnTypeID"];
                     }
                     else
                     {
-                        if (drOrder.Table.Columns.Contains("IsExpiryApplied") && SwilConvert.ToBoolean(drOrder["IsExpiryApplied"]) && drb["ExpiryDate"].ToString() != "" && EntryDate.Date >= SwilConvert.ToDateTime(drb["ExpiryDate"]))
+                        if (drOrder.Table.Columns.Contains("IsExpiryApplied") && BrironexConvert.ToBoolean(drOrder["IsExpiryApplied"]) && drb["ExpiryDate"].ToString() != "" && EntryDate.Date >= BrironexConvert.ToDateTime(drb["ExpiryDate"]))
                         {
                             drOrder["ReturnTypeID"] = objReturnTypes.ExpiryID;
                         }
@@ -654,12 +654,12 @@ namespace BL.Purchase
                     }
                     // Expiry and damaged types, including their MRP variants, go to the header's
                     // non-saleable location, or to the system default when the header has none.
-                    if ((SwilConvert.ToInt64(drOrder["ReturnTypeID"]) == objReturnTypes.ExpiryID ||
-                        SwilConvert.ToInt64(drOrder["ReturnTypeID"]) == objReturnTypes.DamagedID ||
-                        SwilConvert.ToInt64(drOrder["ReturnTypeID"]) == objReturnTypes.MRPExpiryID ||
-                        SwilConvert.ToInt64(drOrder["ReturnTypeID"]) == objReturnTypes.MRPDamagedID))
+                    if ((BrironexConvert.ToInt64(drOrder["ReturnTypeID"]) == objReturnTypes.ExpiryID ||
+                        BrironexConvert.ToInt64(drOrder["ReturnTypeID"]) == objReturnTypes.DamagedID ||
+                        BrironexConvert.ToInt64(drOrder["ReturnTypeID"]) == objReturnTypes.MRPExpiryID ||
+                        BrironexConvert.ToInt64(drOrder["ReturnTypeID"]) == objReturnTypes.MRPDamagedID))
                     {
-                        drOrder["FKLocationID"] = SwilConvert.ToInt64(drTransction["FKNonSaleableID"]) > 0 ? SwilConvert.ToInt64(drTransction["FKNonSaleableID"]) : objSystemDef.NonSalableStockLoc;
+                        drOrder["FKLocationID"] = BrironexConvert.ToInt64(drTransction["FKNonSaleableID"]) > 0 ? BrironexConvert.ToInt64(drTransction["FKNonSaleableID"]) : objSystemDef.NonSalableStockLoc;
                     }
                     else
                     {
@@ -667,10 +667,10 @@ namespace BL.Purchase
                     }
                     blGetSetProductDetails(drOrder, false, false, false, true, true, true);
                     dsInvoiceList dsInvoicelist = new dsInvoiceList();
-                    blGetInvoice(dsInvoicelist, null, SwilConvert.ToInt64(drb["FKProdID"]), "", 0L, "", false);
+                    blGetInvoice(dsInvoicelist, null, BrironexConvert.ToInt64(drb["FKProdID"]), "", 0L, "", false);
                     // The first attempt is an exact match on invoice SrNo, reference number and
                     // product. FKLotID is then set to 0.
-                    DataRow[] drP = dsInvoicelist.Tables[0].Select("SrNo=" + SwilConvert.ToInt64(drb["InvSrNo"]) + "And RefNo='" + drb["RefInvoiceNo"] + "' And  FKProdID=" + SwilConvert.ToInt64(drb["FKProdID"]));
+                    DataRow[] drP = dsInvoicelist.Tables[0].Select("SrNo=" + BrironexConvert.ToInt64(drb["InvSrNo"]) + "And RefNo='" + drb["RefInvoiceNo"] + "' And  FKProdID=" + BrironexConvert.ToInt64(drb["FKProdID"]));
                     if (drP.Length != 0)
                     {
                         drOrder["FKInvoiceID"] = drP[0]["ID"];
@@ -684,17 +684,17 @@ namespace BL.Purchase
                         // Without an exact match, and when auto-invoice in returns is on and a
                         // batch is given, the newest invoice is tried by batch and MRP, adding
                         // color or expiry when tracked. If that fails, it retries on batch alone.
-                        if (objSystemDef.AutoInvInRtn && SwilConvert.ToBoolean(drOrder["IsBatchApplied"]) && SwilConvert.ToString(drb["Batch"]) != "")
+                        if (objSystemDef.AutoInvInRtn && BrironexConvert.ToBoolean(drOrder["IsBatchApplied"]) && BrironexConvert.ToString(drb["Batch"]) != "")
                         {
-                            string _Filter = "FKProdID=" + SwilConvert.ToInt64(drb["FKProdID"]) + " And Batch='" + drb["Batch"] + "' And MRP=" + drb["MRP"];
-                            if (SwilConvert.ToBoolean(drOrder["IsColorApplied"]) && SwilConvert.ToString(drb["Color"]) != "")
+                            string _Filter = "FKProdID=" + BrironexConvert.ToInt64(drb["FKProdID"]) + " And Batch='" + drb["Batch"] + "' And MRP=" + drb["MRP"];
+                            if (BrironexConvert.ToBoolean(drOrder["IsColorApplied"]) && BrironexConvert.ToString(drb["Color"]) != "")
                                 _Filter = _Filter + " And Color='" + drb["Color"] + "'";
-                            if (SwilConvert.ToBoolean(drOrder["IsExpiryApplied"]) && SwilConvert.ToString(drb["ExpiryDate"]) != "")
+                            if (BrironexConvert.ToBoolean(drOrder["IsExpiryApplied"]) && BrironexConvert.ToString(drb["ExpiryDate"]) != "")
                                 _Filter = _Filter + " And ExpiryDate='" + drb["ExpiryDate"] + "'";
 
                             drP = dsInvoicelist.Tables[0].Select(_Filter, "InvoiceDate Desc");
                             if (drP.Length == 0) // retry with without expirydate,color
-                                drP = dsInvoicelist.Tables[0].Select("FKProdID=" + SwilConvert.ToInt64(drb["FKProdID"]) + " And Batch='" + drb["Batch"] + "'", "InvoiceDate Desc");
+                                drP = dsInvoicelist.Tables[0].Select("FKProdID=" + BrironexConvert.ToInt64(drb["FKProdID"]) + " And Batch='" + drb["Batch"] + "'", "InvoiceDate Desc");
                         }
                         if (drP.Length != 0)
                         {
@@ -717,10 +717,10 @@ namespace BL.Purchase
                     // PRTN skips this linking.
                     if (TranAlias != "PRTN")
                     {
-                        DataRow[] drRtn = dsReturn.Tables[0].Select("SrNo=" + SwilConvert.ToInt64(drb["ReturnSrNo"]) + "And  ReturnNo ='" + drb["RefReturnNo"] + "' And  FKProdID=" + SwilConvert.ToInt64(drb["FKProdID"]));
+                        DataRow[] drRtn = dsReturn.Tables[0].Select("SrNo=" + BrironexConvert.ToInt64(drb["ReturnSrNo"]) + "And  ReturnNo ='" + drb["RefReturnNo"] + "' And  FKProdID=" + BrironexConvert.ToInt64(drb["FKProdID"]));
                         if (drRtn.Length == 0)
                         {
-                            drRtn = dsReturn.Tables[0].Select("SrNo=" + SwilConvert.ToInt64(drb["ChallanSrNo"]) + "And OrderNo ='" + drb["RefReturnNo"] + "' And  FKProdID=" + SwilConvert.ToInt64(drb["FKProdID"]));
+                            drRtn = dsReturn.Tables[0].Select("SrNo=" + BrironexConvert.ToInt64(drb["ChallanSrNo"]) + "And OrderNo ='" + drb["RefReturnNo"] + "' And  FKProdID=" + BrironexConvert.ToInt64(drb["FKProdID"]));
                         }
                         if (drRtn.Length != 0)
                         {
@@ -750,21 +750,21 @@ namespace BL.Purchase
                     drOrder["FreeQtyUnit"] = drb["FreeQtyUnit"];
 
                     if (drOrder.Table.Columns.Contains("Charged")) {
-                        drOrder["Charged"] = SwilConvert.ToDecimal(drb["Charged"]);
+                        drOrder["Charged"] = BrironexConvert.ToDecimal(drb["Charged"]);
                     }
                     if (drOrder.Table.Columns.Contains("Free"))
                     {
-                        drOrder["Free"] = SwilConvert.ToDecimal(drb["Free"]);
+                        drOrder["Free"] = BrironexConvert.ToDecimal(drb["Free"]);
                     }
                     // The scheme text is rebuilt only when both Charged and Free are positive.
-                    if (SwilConvert.ToDecimal(drOrder["Charged"]) > 0 && SwilConvert.ToDecimal(drOrder["Free"]) > 0)
+                    if (BrironexConvert.ToDecimal(drOrder["Charged"]) > 0 && BrironexConvert.ToDecimal(drOrder["Free"]) > 0)
                     {
                         drOrder["Scheme"] = drOrder["Charged"] + "+" + drOrder["Free"];
                     }
                     drOrder["TradeDisc"] = drb["TradeDisc"];
                     drOrder["SchemeDisc"] = drb["SchemeDisc"];
-                    drOrder["SchemeDiscType"] = SwilConvert.ToString(drb["SchemeDiscType"]);
-                    drOrder["LotDisc"] = SwilConvert.ToDecimal(drb["LotDisc"]);
+                    drOrder["SchemeDiscType"] = BrironexConvert.ToString(drb["SchemeDiscType"]);
+                    drOrder["LotDisc"] = BrironexConvert.ToDecimal(drb["LotDisc"]);
                     drOrder["Remarks"] = drb["Remarks"];
                     drOrder["ExpiryDate"] = drb["ExpiryDate"];
                     // A blank tax calculation method is derived from the return type.
@@ -774,7 +774,7 @@ namespace BL.Purchase
                     }
                     else
                     {
-                        SetTaxCalcMethod(drOrder, SwilConvert.ToInt64(drOrder["ReturnTypeID"]));
+                        SetTaxCalcMethod(drOrder, BrironexConvert.ToInt64(drOrder["ReturnTypeID"]));
                     }
                     drOrder["MRP"] = drb["MRP"];
                     drOrder["Rate"] = drb["Rate"];
@@ -789,15 +789,15 @@ namespace BL.Purchase
                         string strExCalc = "";
 
                         dsTaxMaster dsTax = new dsTaxMaster();
-                        objTax.blGetUniqueData(SwilConvert.ToInt64(drOrder["FKTaxID"]), SystemClass.General.FormMode.Delete);
+                        objTax.blGetUniqueData(BrironexConvert.ToInt64(drOrder["FKTaxID"]), SystemClass.General.FormMode.Delete);
                         dsTax = objTax.dsTax;
                         DataRow drtax = dsTax.Tables[0].Rows[0];
-                        nTaxPer = SwilConvert.ToDecimal(drtax["TaxRate"]);
-                        nSCPer = SwilConvert.ToDecimal(drtax["SCRate"]);
-                        nAdSCPer = SwilConvert.ToDecimal(drtax["AdSCRate"]);
-                        SaleTCS = SwilConvert.ToDecimal(drtax["AdSCRate1"]);
-                        RetailerTCS = SwilConvert.ToDecimal(drtax["AdSCRate2"]);
-                        PurchTCS = SwilConvert.ToDecimal(drtax["AdSCRate3"]);
+                        nTaxPer = BrironexConvert.ToDecimal(drtax["TaxRate"]);
+                        nSCPer = BrironexConvert.ToDecimal(drtax["SCRate"]);
+                        nAdSCPer = BrironexConvert.ToDecimal(drtax["AdSCRate"]);
+                        SaleTCS = BrironexConvert.ToDecimal(drtax["AdSCRate1"]);
+                        RetailerTCS = BrironexConvert.ToDecimal(drtax["AdSCRate2"]);
+                        PurchTCS = BrironexConvert.ToDecimal(drtax["AdSCRate3"]);
                         nRateFactor = nTaxPer;
                         // Surcharge is folded into one combined percentage. 'S' adds the rate, 'T'
                         // adds that percent of the tax, and 'N' does both. With tax 10 and SC 5
@@ -854,28 +854,28 @@ namespace BL.Purchase
                         // This backs the taxable value out of a tax-inclusive rate. With a rate of
                         // 118 and a combined nTaxPer of 18, 100 / 118 * 118 gives 100. The tax
                         // computed on that value is then taken off the imported rate.
-                        decimal nTaxAble = new decimal(100) / (new decimal(100) + nTaxPer) * SwilConvert.ToDecimal(drb["Rate"]);
-                        decimal nTaxAmt = blCalculateTaxAmt(SwilConvert.ToInt64(drOrder["FKTaxID"]), SwilConvert.ToInt64(drb["FKProdID"]),
-                            SwilConvert.ToBoolean(drb["AddLT"]), SwilConvert.ToDecimal(drb["MRP"]), SwilConvert.ToChar(drOrder["MRPUnit"]),
-                            nTaxAble, SwilConvert.ToChar(drb["RateUnit"]), 1, SwilConvert.ToChar(drb["RateUnit"]), 0, SwilConvert.ToChar(drb["RateUnit"]),
-                            SwilConvert.ToDecimal(drb["ProdConv1"]), nTaxAble, nTaxAble, ref nDealAmt, ref nTaxableAmt, ref nDisc, ref nSCRate, ref nSCAmt,
+                        decimal nTaxAble = new decimal(100) / (new decimal(100) + nTaxPer) * BrironexConvert.ToDecimal(drb["Rate"]);
+                        decimal nTaxAmt = blCalculateTaxAmt(BrironexConvert.ToInt64(drOrder["FKTaxID"]), BrironexConvert.ToInt64(drb["FKProdID"]),
+                            BrironexConvert.ToBoolean(drb["AddLT"]), BrironexConvert.ToDecimal(drb["MRP"]), BrironexConvert.ToChar(drOrder["MRPUnit"]),
+                            nTaxAble, BrironexConvert.ToChar(drb["RateUnit"]), 1, BrironexConvert.ToChar(drb["RateUnit"]), 0, BrironexConvert.ToChar(drb["RateUnit"]),
+                            BrironexConvert.ToDecimal(drb["ProdConv1"]), nTaxAble, nTaxAble, ref nDealAmt, ref nTaxableAmt, ref nDisc, ref nSCRate, ref nSCAmt,
                             ref nSCPer, ref nAdSCPer, ref bAddlt, ref bDefEx, ref strExCalc, 'S', ref nSCTaxAble, ref nAdSCTaxAble,
                             ref nAdSCRate, ref nAdSCAmt, ref SaleTCS, ref nCharges, ref nExAmt, ref RetailerTCS, ref nCalcVal,
                             ref nSCTaxRate, ref PurchTCS, ref nAdSCTaxRate, ref nFrRate);
-                        drOrder["Rate"] = SwilConvert.ToDecimal(drb["Rate"]) - nTaxAmt;
-                        if (SwilConvert.ToDecimal(drOrder["LotDisc"]) > 0)
+                        drOrder["Rate"] = BrironexConvert.ToDecimal(drb["Rate"]) - nTaxAmt;
+                        if (BrironexConvert.ToDecimal(drOrder["LotDisc"]) > 0)
                         {
                             // The lot discount is also treated as tax-inclusive when positive. It
                             // is reduced by its own tax part, using the same combined percentage.
-                            nTaxAble = new decimal(100) / (new decimal(100) + nTaxPer) * SwilConvert.ToDecimal(drb["LotDisc"]);
-                            nTaxAmt = blCalculateTaxAmt(SwilConvert.ToInt64(drOrder["FKTaxID"]), SwilConvert.ToInt64(drb["FKProdID"]),
-                                SwilConvert.ToBoolean(drb["AddLT"]), SwilConvert.ToDecimal(drb["MRP"]), SwilConvert.ToChar(drOrder["MRPUnit"]),
-                                nTaxAble, SwilConvert.ToChar(drb["RateUnit"]), 1, SwilConvert.ToChar(drb["RateUnit"]), 0, SwilConvert.ToChar(drb["RateUnit"]),
-                                SwilConvert.ToDecimal(drb["ProdConv1"]), nTaxAble, nTaxAble, ref nDealAmt, ref nTaxableAmt, ref nDisc, ref nSCRate, ref nSCAmt,
+                            nTaxAble = new decimal(100) / (new decimal(100) + nTaxPer) * BrironexConvert.ToDecimal(drb["LotDisc"]);
+                            nTaxAmt = blCalculateTaxAmt(BrironexConvert.ToInt64(drOrder["FKTaxID"]), BrironexConvert.ToInt64(drb["FKProdID"]),
+                                BrironexConvert.ToBoolean(drb["AddLT"]), BrironexConvert.ToDecimal(drb["MRP"]), BrironexConvert.ToChar(drOrder["MRPUnit"]),
+                                nTaxAble, BrironexConvert.ToChar(drb["RateUnit"]), 1, BrironexConvert.ToChar(drb["RateUnit"]), 0, BrironexConvert.ToChar(drb["RateUnit"]),
+                                BrironexConvert.ToDecimal(drb["ProdConv1"]), nTaxAble, nTaxAble, ref nDealAmt, ref nTaxableAmt, ref nDisc, ref nSCRate, ref nSCAmt,
                                 ref nSCPer, ref nAdSCPer, ref bAddlt, ref bDefEx, ref strExCalc, 'S', ref nSCTaxAble, ref nAdSCTaxAble,
                                 ref nAdSCRate, ref nAdSCAmt, ref SaleTCS, ref nCharges, ref nExAmt, ref RetailerTCS, ref nCalcVal,
                                 ref nSCTaxRate, ref PurchTCS, ref nAdSCTaxRate, ref nFrRate);
-                            drOrder["LotDisc"] = SwilConvert.ToDecimal(drOrder["LotDisc"]) - nTaxAmt;
+                            drOrder["LotDisc"] = BrironexConvert.ToDecimal(drOrder["LotDisc"]) - nTaxAmt;
                         }
                     }
                     SetExcise(drb, drOrder, XML, CSVDocA1, CSVA1GST, CSVDocS1, ExciseType);
@@ -897,10 +897,10 @@ namespace BL.Purchase
                         // With XML imports at inclusive rates, the recalculated TotalAftDisc can
                         // differ from the imported one. The difference is pushed into LotDisc so
                         // the line total follows the file, and the adjustment is noted in Remarks.
-                        if (SwilConvert.ToDecimal(drb["TotalAftDisc"]) != SwilConvert.ToDecimal(drOrder["TotalAftDisc"]))
+                        if (BrironexConvert.ToDecimal(drb["TotalAftDisc"]) != BrironexConvert.ToDecimal(drOrder["TotalAftDisc"]))
                         {
-                            drOrder["LotDisc"] = SwilConvert.ToDecimal(drOrder["LotDisc"]) + (SwilConvert.ToDecimal(drOrder["TotalAftDisc"]) - SwilConvert.ToDecimal(drb["TotalAftDisc"]));
-                            drOrder["Remarks"] = SwilConvert.ToString(drOrder["Remarks"]) + " Difference of Calculated Amount & Imported Amount is adjusted in Lot Discount ";
+                            drOrder["LotDisc"] = BrironexConvert.ToDecimal(drOrder["LotDisc"]) + (BrironexConvert.ToDecimal(drOrder["TotalAftDisc"]) - BrironexConvert.ToDecimal(drb["TotalAftDisc"]));
+                            drOrder["Remarks"] = BrironexConvert.ToString(drOrder["Remarks"]) + " Difference of Calculated Amount & Imported Amount is adjusted in Lot Discount ";
                         }
                     }
                 }
@@ -908,7 +908,7 @@ namespace BL.Purchase
 
             // Billing heads are imported after the lines and may add their own errors to the
             // message.
-            int rowAffected = SetBillingHeadDetail(dsExport, dsInvoice, dsInvoiceIDs, SwilConvert.ToInt64(drExpTrn["ID"]), SwilConvert.ToInt64(drExpTrn["SeriesID"]), FKSeriesID, XML, ref strErrorMsg);
+            int rowAffected = SetBillingHeadDetail(dsExport, dsInvoice, dsInvoiceIDs, BrironexConvert.ToInt64(drExpTrn["ID"]), BrironexConvert.ToInt64(drExpTrn["SeriesID"]), FKSeriesID, XML, ref strErrorMsg);
 
             // The import fails only when there are no lines and no billing heads. Otherwise totals
             // are recalculated and VendorInvAmt is set to the new NetAmt.
@@ -933,7 +933,7 @@ namespace BL.Purchase
             string UIDs = "";
             foreach (DataRow dr in dsInvoice.Tables["Detail"].Rows)
             {
-                if (SwilConvert.ToInt64(dr["FKProdID"]) > 0 && !(SwilConvert.ToInt16(dr["ModeForm"]) == (short)FormMode.ForDeletion))
+                if (BrironexConvert.ToInt64(dr["FKProdID"]) > 0 && !(BrironexConvert.ToInt16(dr["ModeForm"]) == (short)FormMode.ForDeletion))
                 {
                     UIDs = UIDs + dr["FKProdID"] + "," + dr["FKLotID"] + ";";
                 }
@@ -946,7 +946,7 @@ namespace BL.Purchase
                 DataSet dsInv = SystemClass.GlobalConnection.GetDataSet("uspGetPurInvNoForPurRtn", strParam, objValue, ConnectionString);
                 foreach (DataRow dr in dsInv.Tables[0].Rows)
                 {
-                    if (SwilConvert.ToInt64(dr["FKID"]) > 0)
+                    if (BrironexConvert.ToInt64(dr["FKID"]) > 0)
                     {
                         // Only lines with no invoice and no print number are filled, and each
                         // result fills the first such line.
@@ -968,7 +968,7 @@ namespace BL.Purchase
             string UIDs = "";
             foreach (DataRow dr in dsInvoice.Tables["Detail"].Rows)
             {
-                if (SwilConvert.ToInt64(dr["FKProdID"]) > 0 && !(SwilConvert.ToInt16(dr["ModeForm"]) == (short)FormMode.ForDeletion))
+                if (BrironexConvert.ToInt64(dr["FKProdID"]) > 0 && !(BrironexConvert.ToInt16(dr["ModeForm"]) == (short)FormMode.ForDeletion))
                 {
                     UIDs = UIDs + dr["FKProdID"] + "," + dr["FKLotID"] + ";";
                 }
@@ -981,7 +981,7 @@ namespace BL.Purchase
                 DataSet dsInv = SystemClass.GlobalConnection.GetDataSet("uspGetPurInvNoForPurRtn", strParam, objValue, ConnectionString);
                 foreach (DataRow dr in dsInv.Tables[0].Rows)
                 {
-                    if (SwilConvert.ToInt64(dr["FKID"]) > 0)
+                    if (BrironexConvert.ToInt64(dr["FKID"]) > 0)
                     {
                         // This uses the same lookup as blAssignInvoiceNo but fills only the print
                         // fields, so FKInvoiceID stays empty.

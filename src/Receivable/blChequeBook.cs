@@ -3,10 +3,10 @@ using System.Data;
 using GeneralClass;
 using SystemClass;
 using BL.Main;
-using SwilDataControls.DataSets;
-using SwilDataControls;
-using SwilDataControls.BusinessLayer;
-using SwilDataControls.Receivable;
+using BrironexDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.BusinessLayer;
+using BrironexDataControls.Receivable;
 
 namespace BL.Receivable
 {
@@ -77,8 +77,8 @@ namespace BL.Receivable
         {
           
             drChequeBook drChequeBook = dsChequeBook.ChequeBook[0];
-            Int64 FKAccountID = SwilConvert.ToInt64(drChequeBook.FKAccountID);
-            Decimal ChequeAmount = SwilConvert.ToDecimal(drChequeBook.ChequeAmount);
+            Int64 FKAccountID = BrironexConvert.ToInt64(drChequeBook.FKAccountID);
+            Decimal ChequeAmount = BrironexConvert.ToDecimal(drChequeBook.ChequeAmount);
             if (dsChequeBook.ChequeBook[0].PKID == 0)
             {
 
@@ -86,13 +86,13 @@ namespace BL.Receivable
                 // Number is 100 and num is "CHQ". Replace removes every occurrence of the digits,
                 // so the prefix is only clean when those digits appear once.
                 Int64 Number = SystemClass.General.GetNumber(drChequeBook.ChequeNo);
-                String num = drChequeBook.ChequeNo.Replace(SwilConvert.ToString(Number), "");
+                String num = drChequeBook.ChequeNo.Replace(BrironexConvert.ToString(Number), "");
 
                 // Only the numeric part of EndTo is used; any prefix on it is ignored, and the
                 // prefix of ChequeNo is applied to every generated number.
                 Int64 EndTo = SystemClass.General.GetNumber(drChequeBook.EndTo);
 
-                Int64 FKBankID = SwilConvert.ToInt64(drChequeBook.FKBankID);
+                Int64 FKBankID = BrironexConvert.ToInt64(drChequeBook.FKBankID);
                 // Every value needed from the entered row is copied into locals first, because
                 // Clear discards that row.
                 dsChequeBook.Clear();
@@ -107,7 +107,7 @@ namespace BL.Receivable
                     drNewChequeBook.FKBankID = FKBankID;
                     // Leading zeros in the numeric part are not kept. "CHQ007" becomes prefix
                     // "CHQ" plus 7, 8, and so on.
-                    drNewChequeBook.ChequeNo =num+ SwilConvert.ToString(loop);
+                    drNewChequeBook.ChequeNo =num+ BrironexConvert.ToString(loop);
                     drNewChequeBook.FKUserID = objSystemDef.UserID;
                     drNewChequeBook.FKAccountID = FKAccountID;
                     drNewChequeBook.ChequeAmount = ChequeAmount;                    
@@ -134,8 +134,8 @@ namespace BL.Receivable
             int LogN_Frm_Int = (int)enFormName.Cheque_Book;
             // Rows generated for a new book have PKID 0 and save in add mode. A positive PKID
             // saves in edit mode.
-            char mode = SwilConvert.ToInt64(dsChequeBook.ChequeBook[0].PKID) > 0 ? 'E' : 'A';
-            nUID = GlobalConnection.SetAddDataXML("uspChequeReceivedBookAddUpD", dsChequeBook, dtArray, SwilConvert.ToInt64(dsChequeBook.ChequeBook[0].PKID), ref ErrorMessage, mode, "tblChequeReceivedBook", false, LogN_Frm_Int, "", "", ConnectionString);
+            char mode = BrironexConvert.ToInt64(dsChequeBook.ChequeBook[0].PKID) > 0 ? 'E' : 'A';
+            nUID = GlobalConnection.SetAddDataXML("uspChequeReceivedBookAddUpD", dsChequeBook, dtArray, BrironexConvert.ToInt64(dsChequeBook.ChequeBook[0].PKID), ref ErrorMessage, mode, "tblChequeReceivedBook", false, LogN_Frm_Int, "", "", ConnectionString);
 
             return nUID;
         }

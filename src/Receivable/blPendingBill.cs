@@ -1,10 +1,10 @@
 using System;
 using BL.Main;
 using GeneralClass;
-using SwilDataControls.DataSets;
-using SwilDataControls.Receivable;
-using SwilDataControls.BusinessLayer;
-using SwilDataControls;
+using BrironexDataControls.DataSets;
+using BrironexDataControls.Receivable;
+using BrironexDataControls.BusinessLayer;
+using BrironexDataControls;
 using SystemClass;
 
 namespace BL.Receivable

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using SystemClass;
-using SwilDataControls;
+using BrironexDataControls;
 using GeneralClass;
 using System.Transactions;
 
@@ -20,7 +20,7 @@ namespace BL.Receivable
         }
         private void SetDefaults()
         {
-            dsInvoice = new SwilDataControls.DataSets.dsReceiptEntry();
+            dsInvoice = new BrironexDataControls.DataSets.dsReceiptEntry();
             // These extended properties identify the transaction type for the base class. They are
             // set before blSetProperties, which runs the property hooks.
             dsInvoice.ExtendedProperties["TranAlias"] = "RCPH";
@@ -85,11 +85,11 @@ namespace BL.Receivable
             ds = SystemClass.GlobalConnection.GetDataSet("uspRcptHdrGetAll", ParamName, ParamValues, ConnectionString);
             return ds;
         }
-        public override SwilDataControls.DataSets.dsMessage blValidData()
+        public override BrironexDataControls.DataSets.dsMessage blValidData()
         {
             //Common to all transactions
             string strIncomplete = "";
-            dsMessages = new SwilDataControls.DataSets.dsMessage();
+            dsMessages = new BrironexDataControls.DataSets.dsMessage();
             // Pending edits to ReceiptEntry are committed first, so the Points values set below
             // are plain current values and not tracked changes.
             dsInvoice.ReceiptEntry.AcceptChanges();
@@ -102,7 +102,7 @@ namespace BL.Receivable
             blCheckEntryDate();
 
             //Detail Validations begin
-            foreach (SwilDataControls.DataSets.drTransaction dr in dsInvoice.ReceiptEntry.Rows)
+            foreach (BrironexDataControls.DataSets.drTransaction dr in dsInvoice.ReceiptEntry.Rows)
             {
                 if (!(dr.FKPostAccID > 0))
                 {
@@ -113,7 +113,7 @@ namespace BL.Receivable
             }
             // Only rows not marked 2 are validated. If every row lacks a posting account, the
             // receipt has no detail and gets the "EntOneDtl" error.
-            SwilDataControls.DataSets.drTransaction[] drs = (SwilDataControls.DataSets.drTransaction[])dsInvoice.ReceiptEntry.Select("Points <> 2");
+            BrironexDataControls.DataSets.drTransaction[] drs = (BrironexDataControls.DataSets.drTransaction[])dsInvoice.ReceiptEntry.Select("Points <> 2");
             if (drs.Length == 0)
             {
                 blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("EntOneDtl"), "Detail");
@@ -121,7 +121,7 @@ namespace BL.Receivable
 
             Decimal TotDueAmt = 0, BalForAdjInRcpt = 0;
             string _ThroughBank = "";
-            foreach (SwilDataControls.DataSets.drTransaction dr in drs)
+            foreach (BrironexDataControls.DataSets.drTransaction dr in drs)
             {
                 strIncomplete = "";
                 // Single quotes in these text fields are doubled in place, so the row values
@@ -144,7 +144,7 @@ namespace BL.Receivable
                         if (dr.CreditCardNo.ToString().Trim().Length > 0) { dr.CreditCardNo = ""; }
                         if (dr.CashAmt + dr.Rebate <= 0)
                         {
-                            blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("AmtNtValRow", SwilConvert.ToString(iRowNo)), "Detail");
+                            blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("AmtNtValRow", BrironexConvert.ToString(iRowNo)), "Detail");
                         }
                     }
                     else if (dr.Cheque == true)
@@ -183,7 +183,7 @@ namespace BL.Receivable
                         }
                         if (strIncomplete.Length > 0)
                         {
-                            blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("NtValRowNo", strIncomplete, SwilConvert.ToString(iRowNo)), "Detail");
+                            blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("NtValRowNo", strIncomplete, BrironexConvert.ToString(iRowNo)), "Detail");
                         }
                     }
                     else if (dr.CreditCard == true)
@@ -199,13 +199,13 @@ namespace BL.Receivable
                         }
                         if (strIncomplete.Length > 0)
                         {
-                            blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("NtValRowNo", strIncomplete, SwilConvert.ToString(iRowNo)), "Detail");
+                            blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("NtValRowNo", strIncomplete, BrironexConvert.ToString(iRowNo)), "Detail");
                         }
                     }
                     // Interest cannot exceed net amount plus rebate. For example, NetAmt 90 and
                     // Rebate 10 allow Interest up to 100.
-                    if (SwilConvert.ToDecimal(dr.NetAmt + dr.Rebate) < dr.Interest)
-                    { blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("AmtNtValRow", SwilConvert.ToString(iRowNo)), "Detail"); }
+                    if (BrironexConvert.ToDecimal(dr.NetAmt + dr.Rebate) < dr.Interest)
+                    { blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("AmtNtValRow", BrironexConvert.ToString(iRowNo)), "Detail"); }
 
                     #region Setting for Adjinrcpt
                     // In single-adjustment mode, the row's credit note is checked against its due
@@ -216,7 +216,7 @@ namespace BL.Receivable
                         {
                             string[] CkParam = { "SalesInvID", "SeriesID", "SrNo" };
                             object[] CkValue = { dr.FKCrNoteID, dr.FKCrNoteSrID, 1 };
-                            TotDueAmt = (decimal)SwilConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetRcptDueAmt", CkParam, CkValue, ConnectionString));
+                            TotDueAmt = (decimal)BrironexConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetRcptDueAmt", CkParam, CkValue, ConnectionString));
                             Decimal NetAmt = dr.NetAmt + dr.Rebate;
                             // For a saved receipt, or one marked through bank, the row's BalAmt is
                             // subtracted first, so the amount already counted against the bill is
@@ -237,7 +237,7 @@ namespace BL.Receivable
                         // In multi-adjustment mode, this receipt row's NoOfCases is the SrNo that
                         // links it to its bill-adjustment lines in Detail. Lines with ModeForm 2
                         // are excluded.
-                        DataRow[] dr2 = dsInvoice.Detail.Select("SrNo=" + SwilConvert.ToInt64(dr["NoOfCases"]).ToString() + " And ModeForm<>2");
+                        DataRow[] dr2 = dsInvoice.Detail.Select("SrNo=" + BrironexConvert.ToInt64(dr["NoOfCases"]).ToString() + " And ModeForm<>2");
                         if (dr2.Length > 0)
                         {
                             decimal TransDueAmt;
@@ -247,7 +247,7 @@ namespace BL.Receivable
                             foreach (DataRow r in dr2)
                             {
                                 Decimal PayRcptNetAmt = 0;
-                                if (SwilConvert.ToInt64(r["FKInvoiceID"]) > 0)
+                                if (BrironexConvert.ToInt64(r["FKInvoiceID"]) > 0)
                                 {
                                     // Each adjusted bill line needs a positive receipt, rebate or
                                     // interest. The casts assume these columns are not DBNull.
@@ -257,7 +257,7 @@ namespace BL.Receivable
                                     }
                                     string[] CkParam = { "SalesInvID", "SeriesID", "SrNo" };
                                     object[] CkValue = { r["FKInvoiceID"], r["FKInvoiceSrID"], r["InvoiceSrNo"] };
-                                    TotDueAmt = (decimal)SwilConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetRcptDueAmt", CkParam, CkValue, ConnectionString));
+                                    TotDueAmt = (decimal)BrironexConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetRcptDueAmt", CkParam, CkValue, ConnectionString));
                                     PayRcptNetAmt = (decimal)r["PayRcptAmt"] + (decimal)r["Rebate"];
                                     TransDueAmt = TransDueAmt + (decimal)r["PayRcptAmt"];
                                     TransRebAmt = TransRebAmt + (decimal)r["Rebate"];
@@ -317,11 +317,11 @@ namespace BL.Receivable
         /// means the adjustments exceed the receipt. The method also writes Rebate, Interest and
         /// TotalAmt back to the row.
         /// </summary>
-        public decimal blCalculateBalanceAmount(SwilDataControls.DataSets.dtDetail Detail, SwilDataControls.DataSets.drTransaction dr)
+        public decimal blCalculateBalanceAmount(BrironexDataControls.DataSets.dtDetail Detail, BrironexDataControls.DataSets.drTransaction dr)
         {
             decimal bal = 0.00m, drs = 0.00m, Int = 0.00m, Reb = 0.00m;
-            Int = SwilConvert.ToDecimal(Detail.Compute("Sum(Interest)", " ModeForm <> 2 And SrNo=" + dr["NoOfCases"]));
-            Reb = SwilConvert.ToDecimal(Detail.Compute("Sum(Rebate)", " ModeForm <> 2 And SrNo=" + dr["NoOfCases"]));
+            Int = BrironexConvert.ToDecimal(Detail.Compute("Sum(Interest)", " ModeForm <> 2 And SrNo=" + dr["NoOfCases"]));
+            Reb = BrironexConvert.ToDecimal(Detail.Compute("Sum(Rebate)", " ModeForm <> 2 And SrNo=" + dr["NoOfCases"]));
             // Row rebate and interest are overwritten only when the Detail sums are positive. With
             // no adjusted rebate or interest, the row keeps its own values.
             if (Reb > 0.00m)
@@ -338,7 +338,7 @@ namespace BL.Receivable
             drs = dr.CashAmt + dr.CreditCardAmt + dr.ChequeAmt + dr.AddLessAmt;
             dr.TotalAmt = drs;
             drs = drs + dr.Rebate - dr.Interest;
-            bal = SwilConvert.ToDecimal(Detail.Compute("Sum(AmountCrDr)+Sum(Rebate)-Sum(Interest)", " ModeForm <> 2 And SrNo=" + dr["NoOfCases"]));
+            bal = BrironexConvert.ToDecimal(Detail.Compute("Sum(AmountCrDr)+Sum(Rebate)-Sum(Interest)", " ModeForm <> 2 And SrNo=" + dr["NoOfCases"]));
             drs = drs - bal;
             return drs;
         }
@@ -349,7 +349,7 @@ namespace BL.Receivable
         {
             string[] ParamName = { "SalesInvID", "SeriesID", "SrNo" };
             object[] ParamValues = { SalesInvID, SeriesID, 1 };
-            return (decimal)SwilConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetRcptDueAmt", ParamName, ParamValues, ConnectionString));
+            return (decimal)BrironexConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetRcptDueAmt", ParamName, ParamValues, ConnectionString));
         }
     }
 }

@@ -47,11 +47,11 @@ namespace BL.Reports
                         // amounts are always kept.
                         if (SrNo == 1)
                         {
-                            FKInvoiceID = GeneralClass.SwilConvert.ToInt64(dr["FKInvoiceID"]);
-                            FKInvoiceSrID = GeneralClass.SwilConvert.ToInt64(dr["FKInvoiceSrID"]);
+                            FKInvoiceID = GeneralClass.BrironexConvert.ToInt64(dr["FKInvoiceID"]);
+                            FKInvoiceSrID = GeneralClass.BrironexConvert.ToInt64(dr["FKInvoiceSrID"]);
 
                         }
-                        else if (FKInvoiceID > 0 && FKInvoiceID == GeneralClass.SwilConvert.ToInt64(dr["FKInvoiceID"]) && FKInvoiceSrID == GeneralClass.SwilConvert.ToInt64(dr["FKInvoiceSrID"]))
+                        else if (FKInvoiceID > 0 && FKInvoiceID == GeneralClass.BrironexConvert.ToInt64(dr["FKInvoiceID"]) && FKInvoiceSrID == GeneralClass.BrironexConvert.ToInt64(dr["FKInvoiceSrID"]))
                         {
                             // SALES SECTION
                             dr["SalesInvNo"] = System.DBNull.Value;
@@ -64,16 +64,16 @@ namespace BL.Reports
                         }
                         else
                         {
-                            FKInvoiceID = GeneralClass.SwilConvert.ToInt64(dr["FKInvoiceID"]);
-                            FKInvoiceSrID = GeneralClass.SwilConvert.ToInt64(dr["FKInvoiceSrID"]);
+                            FKInvoiceID = GeneralClass.BrironexConvert.ToInt64(dr["FKInvoiceID"]);
+                            FKInvoiceSrID = GeneralClass.BrironexConvert.ToInt64(dr["FKInvoiceSrID"]);
                         }
 
                         // A row whose receipt, interest, rebate and PDC values are all zero shows
                         // blank receipt cells instead of zeros. Payment mode is cleared with them.
-                        if (GeneralClass.SwilConvert.ToInt64(dr["RcptAmt"]) == 0
-                            && GeneralClass.SwilConvert.ToInt64(dr["Interest"]) == 0
-                            && GeneralClass.SwilConvert.ToInt64(dr["Rebate"]) == 0
-                            && GeneralClass.SwilConvert.ToInt64(dr["PDCAmt"]) == 0
+                        if (GeneralClass.BrironexConvert.ToInt64(dr["RcptAmt"]) == 0
+                            && GeneralClass.BrironexConvert.ToInt64(dr["Interest"]) == 0
+                            && GeneralClass.BrironexConvert.ToInt64(dr["Rebate"]) == 0
+                            && GeneralClass.BrironexConvert.ToInt64(dr["PDCAmt"]) == 0
                             )
                         {
                             dr["RcptAmt"] = System.DBNull.Value;
@@ -85,9 +85,9 @@ namespace BL.Reports
 
                         // The same rule applies to the sales side: all three amounts at zero
                         // become blank cells.
-                        if (GeneralClass.SwilConvert.ToInt64(dr["NetAmt"]) == 0 &&
-                            GeneralClass.SwilConvert.ToInt64(dr["DueAmt"]) == 0 &&
-                            GeneralClass.SwilConvert.ToInt64(dr["ReceivedAmt"]) == 0
+                        if (GeneralClass.BrironexConvert.ToInt64(dr["NetAmt"]) == 0 &&
+                            GeneralClass.BrironexConvert.ToInt64(dr["DueAmt"]) == 0 &&
+                            GeneralClass.BrironexConvert.ToInt64(dr["ReceivedAmt"]) == 0
                             )
                         {
                             dr["NetAmt"] = System.DBNull.Value;
@@ -117,17 +117,17 @@ namespace BL.Reports
                 // lines of the group keep no computed balance from this loop.
                 for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
                 {
-                    FKInvoiceID = GeneralClass.SwilConvert.ToInt64(ds.Tables[0].Rows[i]["FKInvoiceID"]);
-                    FKInvoiceSrID = GeneralClass.SwilConvert.ToInt64(ds.Tables[0].Rows[i]["FKInvoiceSrID"]);                    
+                    FKInvoiceID = GeneralClass.BrironexConvert.ToInt64(ds.Tables[0].Rows[i]["FKInvoiceID"]);
+                    FKInvoiceSrID = GeneralClass.BrironexConvert.ToInt64(ds.Tables[0].Rows[i]["FKInvoiceSrID"]);                    
                     // An invoice needs both the invoice ID and the series ID to be non-zero to be
                     // grouped by invoice. Otherwise the row is grouped by receipt.
                     if (FKInvoiceID != 0 && FKInvoiceSrID != 0)
                     {
                         // CODING FOR EFFECTING SALESINVOICE AMT.
-                        while (GeneralClass.SwilConvert.ToInt64(ds.Tables[0].Rows[i]["FKInvoiceID"]) == GeneralClass.SwilConvert.ToInt64(FKInvoiceID)
-                              && GeneralClass.SwilConvert.ToInt64(ds.Tables[0].Rows[i]["FKInvoiceSrID"]) == GeneralClass.SwilConvert.ToInt64(FKInvoiceSrID))
+                        while (GeneralClass.BrironexConvert.ToInt64(ds.Tables[0].Rows[i]["FKInvoiceID"]) == GeneralClass.BrironexConvert.ToInt64(FKInvoiceID)
+                              && GeneralClass.BrironexConvert.ToInt64(ds.Tables[0].Rows[i]["FKInvoiceSrID"]) == GeneralClass.BrironexConvert.ToInt64(FKInvoiceSrID))
                         {
-                            Balance = Balance + GeneralClass.SwilConvert.ToDecimal(ds.Tables[0].Rows[i]["DueAmt"]) - GeneralClass.SwilConvert.ToDecimal(ds.Tables[0].Rows[i]["RcptAmt"]);
+                            Balance = Balance + GeneralClass.BrironexConvert.ToDecimal(ds.Tables[0].Rows[i]["DueAmt"]) - GeneralClass.BrironexConvert.ToDecimal(ds.Tables[0].Rows[i]["RcptAmt"]);
                             // On the last row the index is still moved past the end, so the step
                             // back below lands on that last row instead of on the row before it.
                             if ((i + 1) == ds.Tables[0].Rows.Count)
@@ -138,18 +138,18 @@ namespace BL.Reports
 
                     else
                     {
-                        FKInvoiceID = GeneralClass.SwilConvert.ToInt64(ds.Tables[0].Rows[i]["PKRcptID"]);
-                        FKInvoiceSrID = GeneralClass.SwilConvert.ToInt64(ds.Tables[0].Rows[i]["FKSeriesID"]);
+                        FKInvoiceID = GeneralClass.BrironexConvert.ToInt64(ds.Tables[0].Rows[i]["PKRcptID"]);
+                        FKInvoiceSrID = GeneralClass.BrironexConvert.ToInt64(ds.Tables[0].Rows[i]["FKSeriesID"]);
                         // A row with neither an invoice nor a receipt forms a group of one. The
                         // index step below and the step back after it cancel out, so Balance 0 is
                         // written on that row.
                         if (FKInvoiceID > 0 && FKInvoiceSrID != 0)
                         {
                             // CODING FOR EFFECTING SALESINVOICE AMT.
-                            while (GeneralClass.SwilConvert.ToInt64(ds.Tables[0].Rows[i]["PKRcptID"]) == GeneralClass.SwilConvert.ToInt64(FKInvoiceID)
-                                  && GeneralClass.SwilConvert.ToInt64(ds.Tables[0].Rows[i]["FKSeriesID"]) == GeneralClass.SwilConvert.ToInt64(FKInvoiceSrID))
+                            while (GeneralClass.BrironexConvert.ToInt64(ds.Tables[0].Rows[i]["PKRcptID"]) == GeneralClass.BrironexConvert.ToInt64(FKInvoiceID)
+                                  && GeneralClass.BrironexConvert.ToInt64(ds.Tables[0].Rows[i]["FKSeriesID"]) == GeneralClass.BrironexConvert.ToInt64(FKInvoiceSrID))
                             {
-                                Balance = Balance + GeneralClass.SwilConvert.ToDecimal(ds.Tables[0].Rows[i]["DueAmt"]) - GeneralClass.SwilConvert.ToDecimal(ds.Tables[0].Rows[i]["RcptAmt"]);
+                                Balance = Balance + GeneralClass.BrironexConvert.ToDecimal(ds.Tables[0].Rows[i]["DueAmt"]) - GeneralClass.BrironexConvert.ToDecimal(ds.Tables[0].Rows[i]["RcptAmt"]);
                                 if ((i + 1) == ds.Tables[0].Rows.Count)
                                 { i++; break; }
                                 i++;
@@ -165,7 +165,7 @@ namespace BL.Reports
                     // on the group's last row, and the for loop's own increment then moves to the
                     // next group.
                     i--;
-                    ds.Tables[0].Rows[i]["Balance"] = GeneralClass.SwilConvert.ToDecimal(Balance);
+                    ds.Tables[0].Rows[i]["Balance"] = GeneralClass.BrironexConvert.ToDecimal(Balance);
                     // Reset so that each group's balance is independent of the groups before it.
                     Balance = 0;
                 }
@@ -178,11 +178,11 @@ namespace BL.Reports
                 {
                     // The index moves only inside the while loop, which always advances at least
                     // once, so the outer loop needs no increment.
-                    Balance = 0; long CustID = GeneralClass.SwilConvert.ToInt64(ds.Tables[0].Rows[i]["FKCustomerID"]);
-                    while (i < ds.Tables[0].Rows.Count && GeneralClass.SwilConvert.ToInt64(ds.Tables[0].Rows[i]["FKCustomerID"]) == GeneralClass.SwilConvert.ToInt64(CustID))
+                    Balance = 0; long CustID = GeneralClass.BrironexConvert.ToInt64(ds.Tables[0].Rows[i]["FKCustomerID"]);
+                    while (i < ds.Tables[0].Rows.Count && GeneralClass.BrironexConvert.ToInt64(ds.Tables[0].Rows[i]["FKCustomerID"]) == GeneralClass.BrironexConvert.ToInt64(CustID))
                     {
-                        Balance = Balance + GeneralClass.SwilConvert.ToDecimal(ds.Tables[0].Rows[i]["DueAmt"]) - GeneralClass.SwilConvert.ToDecimal(ds.Tables[0].Rows[i]["RcptAmt"]);
-                        ds.Tables[0].Rows[i]["DueBalance"] = GeneralClass.SwilConvert.ToDecimal(Balance);
+                        Balance = Balance + GeneralClass.BrironexConvert.ToDecimal(ds.Tables[0].Rows[i]["DueAmt"]) - GeneralClass.BrironexConvert.ToDecimal(ds.Tables[0].Rows[i]["RcptAmt"]);
+                        ds.Tables[0].Rows[i]["DueBalance"] = GeneralClass.BrironexConvert.ToDecimal(Balance);
                         i++;
                     }
                 }

@@ -46,14 +46,14 @@ namespace BL.Reports
                 // were spread out, each group would start again from zero.
                 foreach (DataRow dr in ds.Tables[0].Rows)
                 {
-                    if (SwilConvert.ToInt64(dr["FKAccountID"]) != AccId)
+                    if (BrironexConvert.ToInt64(dr["FKAccountID"]) != AccId)
                     {
                         Bal = 0;
-                        AccId = SwilConvert.ToInt64(dr["FKAccountID"]);
+                        AccId = BrironexConvert.ToInt64(dr["FKAccountID"]);
                     }
                     // Credits count as positive and debits as negative. For example, Cr 100
                     // followed by Dr 150 gives -50, which is shown as Balance 50 with type "Dr".
-                    Bal = Bal + (-1 * SwilConvert.ToDecimal(dr["Amount Dr"])) + SwilConvert.ToDecimal(dr["Amount Cr"]);
+                    Bal = Bal + (-1 * BrironexConvert.ToDecimal(dr["Amount Dr"])) + BrironexConvert.ToDecimal(dr["Amount Cr"]);
                     if (Bal < 0)
                     {
                         // The column is added as "BalanceType" but written here as "Balancetype".

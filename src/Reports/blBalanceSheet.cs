@@ -34,11 +34,11 @@ namespace BL.Reports
             // depends on that order.
             DataSet ds = blAccBalanceSheet(FromDate, AsOnDate, FYSDate, BetweenDate, FKLocationID, LastYearComp, IsConsolidated);
 
-            // Compute over an empty table gives DBNull, which SwilConvert.ToDecimal is relied on
+            // Compute over an empty table gives DBNull, which BrironexConvert.ToDecimal is relied on
             // to turn into a number.
-            decimal LiabilitiesAmt = SwilConvert.ToDecimal(ds.Tables[0].Compute("Sum(GrpAccBalance)", ""));
+            decimal LiabilitiesAmt = BrironexConvert.ToDecimal(ds.Tables[0].Compute("Sum(GrpAccBalance)", ""));
 
-            decimal AssetsAmt = SwilConvert.ToDecimal(ds.Tables[1].Compute("Sum(GrpAccBalance)", ""));
+            decimal AssetsAmt = BrironexConvert.ToDecimal(ds.Tables[1].Compute("Sum(GrpAccBalance)", ""));
 
 
             // Only magnitudes are compared, so totals of 500 and -500 count as balanced and get no

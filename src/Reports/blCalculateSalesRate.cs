@@ -1,4 +1,4 @@
-using SwilDataControls;
+using BrironexDataControls;
 using SystemClass;
 
 namespace BL.Reports

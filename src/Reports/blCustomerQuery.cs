@@ -100,12 +100,12 @@ namespace BL.Reports
                 long AccId = 0;
                 foreach (DataRow dr in ds.Tables[0].Rows)
                 {
-                    if (SwilConvert.ToInt64(dr["FKAccountID"]) != AccId)
+                    if (BrironexConvert.ToInt64(dr["FKAccountID"]) != AccId)
                     {
                         Bal = 0;
-                        AccId = SwilConvert.ToInt64(dr["FKAccountID"]);
+                        AccId = BrironexConvert.ToInt64(dr["FKAccountID"]);
                     }
-                    Bal = Bal + (-1 * SwilConvert.ToDecimal(dr["Amount Dr"])) + SwilConvert.ToDecimal(dr["Amount Cr"]);
+                    Bal = Bal + (-1 * BrironexConvert.ToDecimal(dr["Amount Dr"])) + BrironexConvert.ToDecimal(dr["Amount Cr"]);
                     if (Bal < 0)
                     {
                         dr["Balancetype"] = "Dr";

@@ -59,13 +59,13 @@ namespace BL.Reports
             // to ds.
             foreach (DataRow dr in ds.Tables[0].Rows)
             {
-                if (SwilConvert.ToInt64(dr["SeqID"]) == 1 || SwilConvert.ToInt64(dr["SeqID"]) == 2 || SwilConvert.ToInt64(dr["SeqID"]) == 3 || SwilConvert.ToInt64(dr["SeqID"]) == 5 || SwilConvert.ToInt64(dr["SeqID"]) == 6 || SwilConvert.ToInt64(dr["SeqID"]) == 7 || SwilConvert.ToInt64(dr["SeqID"]) == 8 || SwilConvert.ToInt64(dr["SeqID"]) == 9)
+                if (BrironexConvert.ToInt64(dr["SeqID"]) == 1 || BrironexConvert.ToInt64(dr["SeqID"]) == 2 || BrironexConvert.ToInt64(dr["SeqID"]) == 3 || BrironexConvert.ToInt64(dr["SeqID"]) == 5 || BrironexConvert.ToInt64(dr["SeqID"]) == 6 || BrironexConvert.ToInt64(dr["SeqID"]) == 7 || BrironexConvert.ToInt64(dr["SeqID"]) == 8 || BrironexConvert.ToInt64(dr["SeqID"]) == 9)
                 {
                     dr["EntryDate"] = DBNull.Value;
                 }
                 // SeqID 4 keeps its EntryDate only in the overall report. In the day-wise report
                 // its date is blanked too, the same as the other listed SeqIDs.
-                if (DayWise && SwilConvert.ToInt64(dr["SeqID"]) == 4)
+                if (DayWise && BrironexConvert.ToInt64(dr["SeqID"]) == 4)
                 {
                     dr["EntryDate"] = DBNull.Value;
                 }
@@ -101,7 +101,7 @@ namespace BL.Reports
             {
                 // On return rows, only SeqID 1, 2 and 3 lose their EntryDate, and this holds in
                 // both overall and day-wise modes.
-                if (SwilConvert.ToInt64(dr["SeqID"]) == 1 || SwilConvert.ToInt64(dr["SeqID"]) == 2 || SwilConvert.ToInt64(dr["SeqID"]) == 3)
+                if (BrironexConvert.ToInt64(dr["SeqID"]) == 1 || BrironexConvert.ToInt64(dr["SeqID"]) == 2 || BrironexConvert.ToInt64(dr["SeqID"]) == 3)
                 {
                     dr["EntryDate"] = DBNull.Value;
                 }

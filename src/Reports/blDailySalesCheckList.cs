@@ -67,11 +67,11 @@ namespace BL.Reports
             {
                 // Rows with SeqID 1–3 or 5–9 have their EntryDate cleared, so the date shows only
                 // on rows with any other SeqID, such as 4.
-                if (SwilConvert.ToInt64(objRow["SeqID"]) == 1 || SwilConvert.ToInt64(objRow["SeqID"]) == 2 ||
-                    SwilConvert.ToInt64(objRow["SeqID"]) == 3 || SwilConvert.ToInt64(objRow["SeqID"]) == 5 ||
-                    SwilConvert.ToInt64(objRow["SeqID"]) == 6 || SwilConvert.ToInt64(objRow["SeqID"]) == 7 ||
-                    SwilConvert.ToInt64(objRow["SeqID"]) == 8 ||
-                    SwilConvert.ToInt64(objRow["SeqID"]) == 9)
+                if (BrironexConvert.ToInt64(objRow["SeqID"]) == 1 || BrironexConvert.ToInt64(objRow["SeqID"]) == 2 ||
+                    BrironexConvert.ToInt64(objRow["SeqID"]) == 3 || BrironexConvert.ToInt64(objRow["SeqID"]) == 5 ||
+                    BrironexConvert.ToInt64(objRow["SeqID"]) == 6 || BrironexConvert.ToInt64(objRow["SeqID"]) == 7 ||
+                    BrironexConvert.ToInt64(objRow["SeqID"]) == 8 ||
+                    BrironexConvert.ToInt64(objRow["SeqID"]) == 9)
                 {
                     objRow["EntryDate"] = DBNull.Value;
                 }
@@ -116,7 +116,7 @@ namespace BL.Reports
             foreach (DataRow objRow in DsViewData.Tables[1].Rows)
             {
                 // For returns, EntryDate is cleared only for SeqID 1–3.
-                if (SwilConvert.ToInt64(objRow["SeqID"]) == 1 || SwilConvert.ToInt64(objRow["SeqID"]) == 2 || SwilConvert.ToInt64(objRow["SeqID"]) == 3)
+                if (BrironexConvert.ToInt64(objRow["SeqID"]) == 1 || BrironexConvert.ToInt64(objRow["SeqID"]) == 2 || BrironexConvert.ToInt64(objRow["SeqID"]) == 3)
                 {
                     objRow["EntryDate"] = DBNull.Value;
                 }

@@ -85,7 +85,7 @@ namespace BL.Reports
                                 Rw["CrParticulars"] = dtCashBook.Rows[0]["Particulars"];
                                 // Payments are stored as positive in the opening row, while later
                                 // rows keep the sign given by the procedure.
-                                Rw["CrPayment0"] = Math.Abs(SwilConvert.ToDecimal(dtCashBook.Rows[0]["Payment"]));
+                                Rw["CrPayment0"] = Math.Abs(BrironexConvert.ToDecimal(dtCashBook.Rows[0]["Payment"]));
                             }
                             dt1.Rows.Add(Rw);
                         }
@@ -94,12 +94,12 @@ namespace BL.Reports
                         int i = 1;
                         while (i < dtCashBook.Rows.Count)
                         {
-                            NewAccount = SwilConvert.ToString(dtCashBook.Rows[i]["Date"]);
-                            Type8 = SwilConvert.ToString(dtCashBook.Rows[i]["ReportType"]);
-                            Account = SwilConvert.ToString(dtCashBook.Rows[i]["Account"]);
+                            NewAccount = BrironexConvert.ToString(dtCashBook.Rows[i]["Date"]);
+                            Type8 = BrironexConvert.ToString(dtCashBook.Rows[i]["ReportType"]);
+                            Account = BrironexConvert.ToString(dtCashBook.Rows[i]["Account"]);
                             // Collects consecutive rows sharing the same date string. The outer
                             // loop re-reads the date when it changes.
-                            while (NewAccount == SwilConvert.ToString(dtCashBook.Rows[i]["Date"]))
+                            while (NewAccount == BrironexConvert.ToString(dtCashBook.Rows[i]["Date"]))
                             {
                                 Rw = dt1.NewRow();
                                 Rw["Account"] = Account;
@@ -124,9 +124,9 @@ namespace BL.Reports
 
                                 // First is the text before the first ':'. Par is the remainder
                                 // with all ':' removed, split on ',' into items.
-                                string[] str1 = SwilConvert.ToString(dtCashBook.Rows[i]["Particulars"]).Split(':');
+                                string[] str1 = BrironexConvert.ToString(dtCashBook.Rows[i]["Particulars"]).Split(':');
                                 string First = str1[0].ToString().Trim();
-                                string Par = SwilConvert.ToString(dtCashBook.Rows[i]["Particulars"]).Trim().Substring(First.Length, SwilConvert.ToString(dtCashBook.Rows[i]["Particulars"]).Trim().Length - First.Length);
+                                string Par = BrironexConvert.ToString(dtCashBook.Rows[i]["Particulars"]).Trim().Substring(First.Length, BrironexConvert.ToString(dtCashBook.Rows[i]["Particulars"]).Trim().Length - First.Length);
                                 Par = Par.Replace(":", "");
 
                                 string[] bktno = Par.Split(',');
@@ -136,7 +136,7 @@ namespace BL.Reports
                                 // reached for any string value.
                                 if (bktno.Length == 0)
                                 {
-                                    Part = SwilConvert.ToString(dtCashBook.Rows[i]["Particulars"]);
+                                    Part = BrironexConvert.ToString(dtCashBook.Rows[i]["Particulars"]);
                                 }
                                 else
                                 {
@@ -182,9 +182,9 @@ namespace BL.Reports
                                                     nextVal = bktno[ii + 1].Replace(nextPre, "").Trim();
                                                 }
                                                 // Non-numeric values convert through
-                                                // SwilConvert.ToInt64, so runs only form for numeric
+                                                // BrironexConvert.ToInt64, so runs only form for numeric
                                                 // items.
-                                                if (SwilConvert.ToInt64(nextVal) == SwilConvert.ToInt64(currVal) + 1)
+                                                if (BrironexConvert.ToInt64(nextVal) == BrironexConvert.ToInt64(currVal) + 1)
                                                 {
                                                 }
                                                 else
@@ -238,12 +238,12 @@ namespace BL.Reports
                                     // The amount is Receipt + Payment, so whichever side the
                                     // procedure filled is used with its sign. Signs are removed at
                                     // the end.
-                                    Rw["DrReceipt" + ind.ToString().Trim()] = SwilConvert.ToDecimal(dtCashBook.Rows[i]["Receipt"]) + SwilConvert.ToDecimal(dtCashBook.Rows[i]["Payment"]);
+                                    Rw["DrReceipt" + ind.ToString().Trim()] = BrironexConvert.ToDecimal(dtCashBook.Rows[i]["Receipt"]) + BrironexConvert.ToDecimal(dtCashBook.Rows[i]["Payment"]);
                                 }
                                 else
                                 {
                                     Rw["CrParticulars"] = ("By " + First + " " + Part);
-                                    Rw["CrPayment" + ind.ToString().Trim()] = SwilConvert.ToDecimal(dtCashBook.Rows[i]["Receipt"]) + SwilConvert.ToDecimal(dtCashBook.Rows[i]["Payment"]);
+                                    Rw["CrPayment" + ind.ToString().Trim()] = BrironexConvert.ToDecimal(dtCashBook.Rows[i]["Receipt"]) + BrironexConvert.ToDecimal(dtCashBook.Rows[i]["Payment"]);
                                 }
 
                                 // Pairing step. A payment first tries to share a row with a
@@ -354,9 +354,9 @@ namespace BL.Reports
                         decimal TotPayment = 0;
 
                         if (dt1.Rows[i]["DrVDate"].ToString() != DBNull.Value.ToString())
-                            VoucherDate = SwilConvert.ToDateTime(dt1.Rows[i]["DrVDate"]);
+                            VoucherDate = BrironexConvert.ToDateTime(dt1.Rows[i]["DrVDate"]);
                         else
-                            VoucherDate = SwilConvert.ToDateTime(dt1.Rows[i]["CrVDate"]);
+                            VoucherDate = BrironexConvert.ToDateTime(dt1.Rows[i]["CrVDate"]);
 
                         // Drw.Length is the number of rows for this date. Adding it moves i from
                         // the block's first row to just past its last row.
@@ -367,8 +367,8 @@ namespace BL.Reports
                         // Balance uses column 0 only. In the data, receipts sum positive and
                         // payments sum negative. For example, receipts 500 and payments −200 give
                         // a c/f of 300 on the payment side.
-                        TotReceipt = SwilConvert.ToDecimal(dt1.Compute("sum(DrReceipt0)", "DrVDate = '" + VoucherDate.ToString() + "'"));
-                        TotPayment = SwilConvert.ToDecimal(dt1.Compute("sum(CrPayment0)", "CrVDate = '" + VoucherDate.ToString() + "'"));
+                        TotReceipt = BrironexConvert.ToDecimal(dt1.Compute("sum(DrReceipt0)", "DrVDate = '" + VoucherDate.ToString() + "'"));
+                        TotPayment = BrironexConvert.ToDecimal(dt1.Compute("sum(CrPayment0)", "CrVDate = '" + VoucherDate.ToString() + "'"));
 
                         // If receipts outweigh payments, the closing balance goes on the payment
                         // side. Otherwise it goes on the receipt side, where TotReceipt +
@@ -389,7 +389,7 @@ namespace BL.Reports
                         i++;
 
                         // This value is overwritten inside the loop before use.
-                        TotAmount = SwilConvert.ToDecimal(dt1.Compute("sum(CrPayment0)", "CrVDate = '" + VoucherDate.ToString() + "'"));
+                        TotAmount = BrironexConvert.ToDecimal(dt1.Compute("sum(CrPayment0)", "CrVDate = '" + VoucherDate.ToString() + "'"));
                         Rw3["DrParticulars"] = "Total";
                         ind = 0;
                         // One total per account column. Zero sums are left null so the grid shows
@@ -397,14 +397,14 @@ namespace BL.Reports
                         // totals to the same figure.
                         foreach (DataRow dr1 in AccountFilter.Rows)
                         {
-                            TotAmount = SwilConvert.ToDecimal(dt1.Compute("sum(CrPayment" + ind.ToString().Trim() + ")", "CrVDate = '" + VoucherDate.ToString() + "'"));
+                            TotAmount = BrironexConvert.ToDecimal(dt1.Compute("sum(CrPayment" + ind.ToString().Trim() + ")", "CrVDate = '" + VoucherDate.ToString() + "'"));
 
                             if (TotAmount != 0)
                             {
                                 Rw3["CrPayment" + ind.ToString().Trim()] = TotAmount;
                             }
 
-                            TotAmount = SwilConvert.ToDecimal(dt1.Compute("sum(DrReceipt" + ind.ToString().Trim() + ")", "DrVDate = '" + VoucherDate.ToString() + "'"));
+                            TotAmount = BrironexConvert.ToDecimal(dt1.Compute("sum(DrReceipt" + ind.ToString().Trim() + ")", "DrVDate = '" + VoucherDate.ToString() + "'"));
 
                             if (TotAmount != 0)
                             {
@@ -428,11 +428,11 @@ namespace BL.Reports
                             {
                                 if (dt1.Rows[i]["DrVDate"].ToString() != DBNull.Value.ToString())
                                 {
-                                    Rw2["DrVDate"] = SwilConvert.ToDateTime(dt1.Rows[i]["DrVDate"]);
+                                    Rw2["DrVDate"] = BrironexConvert.ToDateTime(dt1.Rows[i]["DrVDate"]);
                                 }
                                 else
                                 {
-                                    Rw2["DrVDate"] = SwilConvert.ToDateTime(dt1.Rows[i]["CrVDate"]);
+                                    Rw2["DrVDate"] = BrironexConvert.ToDateTime(dt1.Rows[i]["CrVDate"]);
                                 }
                                 Rw2["DrParticulars"] = "To Balance b/f";
                                 // The b/f amount keeps the sign of TotReceipt + TotPayment. The
@@ -443,11 +443,11 @@ namespace BL.Reports
                             {
                                 if (dt1.Rows[i]["CrVDate"].ToString() != DBNull.Value.ToString())
                                 {
-                                    Rw2["CrVDate"] = SwilConvert.ToDateTime(dt1.Rows[i]["CrVDate"]);
+                                    Rw2["CrVDate"] = BrironexConvert.ToDateTime(dt1.Rows[i]["CrVDate"]);
                                 }
                                 else
                                 {
-                                    Rw2["CrVDate"] = SwilConvert.ToDateTime(dt1.Rows[i]["DrVDate"]);
+                                    Rw2["CrVDate"] = BrironexConvert.ToDateTime(dt1.Rows[i]["DrVDate"]);
                                 }
                                 Rw2["CrParticulars"] = "By Balance b/f";
                                 Rw2["CrPayment0"] = TotReceipt + TotPayment;
@@ -465,10 +465,10 @@ namespace BL.Reports
                         ind = 0;
                         foreach (DataRow dr1 in AccountFilter.Rows)
                         {
-                            if (SwilConvert.ToDecimal(dr["CrPayment" + ind.ToString().Trim()]) < 0)
-                                dr["CrPayment" + ind.ToString().Trim()] = Math.Abs(SwilConvert.ToDecimal(dr["CrPayment" + ind.ToString().Trim()]));
-                            if (SwilConvert.ToDecimal(dr["DrReceipt" + ind.ToString().Trim()]) < 0)
-                                dr["DrReceipt" + ind.ToString().Trim()] = Math.Abs(SwilConvert.ToDecimal(dr["DrReceipt" + ind.ToString().Trim()]));
+                            if (BrironexConvert.ToDecimal(dr["CrPayment" + ind.ToString().Trim()]) < 0)
+                                dr["CrPayment" + ind.ToString().Trim()] = Math.Abs(BrironexConvert.ToDecimal(dr["CrPayment" + ind.ToString().Trim()]));
+                            if (BrironexConvert.ToDecimal(dr["DrReceipt" + ind.ToString().Trim()]) < 0)
+                                dr["DrReceipt" + ind.ToString().Trim()] = Math.Abs(BrironexConvert.ToDecimal(dr["DrReceipt" + ind.ToString().Trim()]));
 
                             if (!IsGroupWs)
                             {
@@ -524,7 +524,7 @@ namespace BL.Reports
                                 Rw["CrVDate"] = dtCashBook.Rows[0]["Date"];
                                 Rw["CrVNo"] = dtCashBook.Rows[0]["V.No"];
                                 Rw["CrParticulars"] = dtCashBook.Rows[0]["Particulars"];
-                                Rw["CrPayment0"] = Math.Abs(SwilConvert.ToDecimal(dtCashBook.Rows[0]["Payment"]));
+                                Rw["CrPayment0"] = Math.Abs(BrironexConvert.ToDecimal(dtCashBook.Rows[0]["Payment"]));
 
                             }
                             dt1.Rows.Add(Rw);
@@ -535,8 +535,8 @@ namespace BL.Reports
                         {
                             string v = "";
                             Rw = dt1.NewRow();
-                            Voucher_id = GeneralClass.SwilConvert.ToInt64(dtCashBook.Rows[i]["PKVoucherID"]);
-                            Series_id = GeneralClass.SwilConvert.ToInt64(dtCashBook.Rows[i]["FKSeriesID"]);
+                            Voucher_id = GeneralClass.BrironexConvert.ToInt64(dtCashBook.Rows[i]["PKVoucherID"]);
+                            Series_id = GeneralClass.BrironexConvert.ToInt64(dtCashBook.Rows[i]["FKSeriesID"]);
                             CashType = dtCashBook.Rows[i]["CashType"].ToString();
                             AccountType = dtCashBook.Rows[i]["TranName"].ToString();
 
@@ -544,13 +544,13 @@ namespace BL.Reports
                             {
                                 Rw["DrVDate"] = dtCashBook.Rows[i]["Date"];
                                 Rw["DrVNo"] = dtCashBook.Rows[i]["V.No"];
-                                VoucherNo = SwilConvert.ToString(dtCashBook.Rows[i]["V.No"]);
+                                VoucherNo = BrironexConvert.ToString(dtCashBook.Rows[i]["V.No"]);
                             }
                             else
                             {
                                 Rw["CrVDate"] = dtCashBook.Rows[i]["Date"];
                                 Rw["CrVNo"] = dtCashBook.Rows[i]["V.No"];
-                                VoucherNo = SwilConvert.ToString(dtCashBook.Rows[i]["V.No"]);
+                                VoucherNo = BrironexConvert.ToString(dtCashBook.Rows[i]["V.No"]);
                             }
 
                             // dr holds all lines of this voucher. With exactly two lines (the
@@ -562,7 +562,7 @@ namespace BL.Reports
                             // Walks the voucher's lines. The line for the selected account
                             // supplies the Account name and the amount, and every other line adds
                             // to the particulars text.
-                            while (Voucher_id == GeneralClass.SwilConvert.ToInt64(dtCashBook.Rows[i]["PKVoucherID"]) && Series_id == GeneralClass.SwilConvert.ToInt64(dtCashBook.Rows[i]["FKSeriesID"]))
+                            while (Voucher_id == GeneralClass.BrironexConvert.ToInt64(dtCashBook.Rows[i]["PKVoucherID"]) && Series_id == GeneralClass.BrironexConvert.ToInt64(dtCashBook.Rows[i]["FKSeriesID"]))
                             {
                                 if (dtCashBook.Rows[i]["FKAccountID"].ToString() != dr1["PKID"].ToString())
                                 {
@@ -572,7 +572,7 @@ namespace BL.Reports
                                     }
                                     else
                                     {
-                                        v = v + dtCashBook.Rows[i]["Particulars"].ToString() + " " + SwilConvert.ToString(SwilConvert.ToDecimal(dtCashBook.Rows[i]["Receipt"]) + SwilConvert.ToDecimal(dtCashBook.Rows[i]["Payment"])) + "\n";
+                                        v = v + dtCashBook.Rows[i]["Particulars"].ToString() + " " + BrironexConvert.ToString(BrironexConvert.ToDecimal(dtCashBook.Rows[i]["Receipt"]) + BrironexConvert.ToDecimal(dtCashBook.Rows[i]["Payment"])) + "\n";
                                     }
 
                                 }
@@ -582,7 +582,7 @@ namespace BL.Reports
                                     Account = dtCashBook.Rows[i]["Particulars"].ToString();
                                     // The amount is kept as text. Assigning it to a decimal column
                                     // relies on DataTable converting the string.
-                                    Type8 = SwilConvert.ToString(SwilConvert.ToDecimal(dtCashBook.Rows[i]["Receipt"]) + SwilConvert.ToDecimal(dtCashBook.Rows[i]["Payment"]));
+                                    Type8 = BrironexConvert.ToString(BrironexConvert.ToDecimal(dtCashBook.Rows[i]["Receipt"]) + BrironexConvert.ToDecimal(dtCashBook.Rows[i]["Payment"]));
 
                                 }
                                 i++;
@@ -669,11 +669,11 @@ namespace BL.Reports
                     {
                         if (dt2.Rows[i]["DrVDate"].ToString() == DBNull.Value.ToString() && dt2.Rows[i]["CrVDate"].ToString() != DBNull.Value.ToString())
                         {
-                            dt2.Rows[i]["DrVDate"] = SwilConvert.ToDateTime(dt2.Rows[i]["CrVDate"]);
+                            dt2.Rows[i]["DrVDate"] = BrironexConvert.ToDateTime(dt2.Rows[i]["CrVDate"]);
                         }
                         if (dt2.Rows[i]["CrVDate"].ToString() == DBNull.Value.ToString() && dt2.Rows[i]["DrVDate"].ToString() != DBNull.Value.ToString())
                         {
-                            dt2.Rows[i]["CrVDate"] = SwilConvert.ToDateTime(dt2.Rows[i]["DrVDate"]);
+                            dt2.Rows[i]["CrVDate"] = BrironexConvert.ToDateTime(dt2.Rows[i]["DrVDate"]);
                         }
                     }
 
@@ -687,9 +687,9 @@ namespace BL.Reports
                         DateTime VoucherDate = new DateTime();
                         if (dt1.Rows[i]["DrVDate"].ToString() != DBNull.Value.ToString())
 
-                            VoucherDate = SwilConvert.ToDateTime(dt1.Rows[i]["DrVDate"]);
+                            VoucherDate = BrironexConvert.ToDateTime(dt1.Rows[i]["DrVDate"]);
                         else
-                            VoucherDate = SwilConvert.ToDateTime(dt1.Rows[i]["CrVDate"]);
+                            VoucherDate = BrironexConvert.ToDateTime(dt1.Rows[i]["CrVDate"]);
 
                         Drw = dt2.Select("DrVDate = '" + VoucherDate.ToString() + "'");
                         i = i + Drw.Length;
@@ -699,8 +699,8 @@ namespace BL.Reports
 
                         // As above, balances use column 0 only and rely on the sign of the stored
                         // amounts.
-                        TotReceipt = SwilConvert.ToDecimal(dt1.Compute("sum(DrReceipt0)", "DrVDate = '" + VoucherDate.ToString() + "'"));
-                        TotPayment = SwilConvert.ToDecimal(dt1.Compute("sum(CrPayment0)", "CrVDate = '" + VoucherDate.ToString() + "'"));
+                        TotReceipt = BrironexConvert.ToDecimal(dt1.Compute("sum(DrReceipt0)", "DrVDate = '" + VoucherDate.ToString() + "'"));
+                        TotPayment = BrironexConvert.ToDecimal(dt1.Compute("sum(CrPayment0)", "CrVDate = '" + VoucherDate.ToString() + "'"));
 
                         if (Math.Abs(TotReceipt) > TotPayment)
                         {
@@ -721,14 +721,14 @@ namespace BL.Reports
                         ind = 0;
                         foreach (DataRow dr1 in AccountFilter.Rows)
                         {
-                            TotAmount = SwilConvert.ToDecimal(dt1.Compute("sum(CrPayment" + ind.ToString().Trim() + ")", "CrVDate = '" + VoucherDate.ToString() + "'"));
+                            TotAmount = BrironexConvert.ToDecimal(dt1.Compute("sum(CrPayment" + ind.ToString().Trim() + ")", "CrVDate = '" + VoucherDate.ToString() + "'"));
 
                             if (TotAmount != 0)
                             {
                                 Rw3["CrPayment" + ind.ToString().Trim()] = TotAmount;
                             }
 
-                            TotAmount = SwilConvert.ToDecimal(dt1.Compute("sum(DrReceipt" + ind.ToString().Trim() + ")", "DrVDate = '" + VoucherDate.ToString() + "'"));
+                            TotAmount = BrironexConvert.ToDecimal(dt1.Compute("sum(DrReceipt" + ind.ToString().Trim() + ")", "DrVDate = '" + VoucherDate.ToString() + "'"));
 
                             if (TotAmount != 0)
                             {
@@ -750,11 +750,11 @@ namespace BL.Reports
                             {
                                 if (dt1.Rows[i]["DrVDate"].ToString() != DBNull.Value.ToString())
                                 {
-                                    Rw2["DrVDate"] = SwilConvert.ToDateTime(dt1.Rows[i]["DrVDate"]);
+                                    Rw2["DrVDate"] = BrironexConvert.ToDateTime(dt1.Rows[i]["DrVDate"]);
                                 }
                                 else
                                 {
-                                    Rw2["DrVDate"] = SwilConvert.ToDateTime(dt1.Rows[i]["CrVDate"]);
+                                    Rw2["DrVDate"] = BrironexConvert.ToDateTime(dt1.Rows[i]["CrVDate"]);
                                 }
                                 Rw2["DrParticulars"] = "To Balance b/f";
                                 Rw2["DrReceipt0"] = TotReceipt + TotPayment;
@@ -763,11 +763,11 @@ namespace BL.Reports
                             {
                                 if (dt1.Rows[i]["CrVDate"].ToString() != DBNull.Value.ToString())
                                 {
-                                    Rw2["CrVDate"] = SwilConvert.ToDateTime(dt1.Rows[i]["CrVDate"]);
+                                    Rw2["CrVDate"] = BrironexConvert.ToDateTime(dt1.Rows[i]["CrVDate"]);
                                 }
                                 else
                                 {
-                                    Rw2["CrVDate"] = SwilConvert.ToDateTime(dt1.Rows[i]["DrVDate"]);
+                                    Rw2["CrVDate"] = BrironexConvert.ToDateTime(dt1.Rows[i]["DrVDate"]);
                                 }
                                 Rw2["CrParticulars"] = "By Balance b/f";
                                 Rw2["CrPayment0"] = TotReceipt + TotPayment;
@@ -785,10 +785,10 @@ namespace BL.Reports
                         ind = 0;
                         foreach (DataRow dr1 in AccountFilter.Rows)
                         {
-                            if (SwilConvert.ToDecimal(dr["CrPayment" + ind.ToString().Trim()]) < 0)
-                                dr["CrPayment" + ind.ToString().Trim()] = Math.Abs(SwilConvert.ToDecimal(dr["CrPayment" + ind.ToString().Trim()]));
-                            if (SwilConvert.ToDecimal(dr["DrReceipt" + ind.ToString().Trim()]) < 0)
-                                dr["DrReceipt" + ind.ToString().Trim()] = Math.Abs(SwilConvert.ToDecimal(dr["DrReceipt" + ind.ToString().Trim()]));
+                            if (BrironexConvert.ToDecimal(dr["CrPayment" + ind.ToString().Trim()]) < 0)
+                                dr["CrPayment" + ind.ToString().Trim()] = Math.Abs(BrironexConvert.ToDecimal(dr["CrPayment" + ind.ToString().Trim()]));
+                            if (BrironexConvert.ToDecimal(dr["DrReceipt" + ind.ToString().Trim()]) < 0)
+                                dr["DrReceipt" + ind.ToString().Trim()] = Math.Abs(BrironexConvert.ToDecimal(dr["DrReceipt" + ind.ToString().Trim()]));
 
 
                             if (!IsGroupWs)
@@ -859,9 +859,9 @@ namespace BL.Reports
                 {
                     foreach (DataRow drBody in dsSaleDayBook.Tables[0].Rows)
                     {
-                        if (((SwilConvert.ToString(drBody[i]) == "N") && (SwilConvert.ToDecimal(drBody[i + 3]) > 0)))
+                        if (((BrironexConvert.ToString(drBody[i]) == "N") && (BrironexConvert.ToDecimal(drBody[i + 3]) > 0)))
                             drBody[i + 3] = 0;
-                        else if (((SwilConvert.ToString(drBody[i + 1]) == "N") && (SwilConvert.ToDecimal(drBody[i + 3]) < 0)))
+                        else if (((BrironexConvert.ToString(drBody[i + 1]) == "N") && (BrironexConvert.ToDecimal(drBody[i + 3]) < 0)))
                             drBody[i + 3] = 0;
                     }
                 }
@@ -897,8 +897,8 @@ namespace BL.Reports
                     // to the next voucher.
                     while (i < dsSaleDayBook.Tables[0].Rows.Count)
                     {
-                        Int64 vID = SwilConvert.ToInt64(dsSaleDayBook.Tables[0].Rows[i]["FKVoucherID"]);
-                        Int64 sID = SwilConvert.ToInt64(dsSaleDayBook.Tables[0].Rows[i]["FKSeriesID"]);
+                        Int64 vID = BrironexConvert.ToInt64(dsSaleDayBook.Tables[0].Rows[i]["FKVoucherID"]);
+                        Int64 sID = BrironexConvert.ToInt64(dsSaleDayBook.Tables[0].Rows[i]["FKSeriesID"]);
                         DataRow[] drValue = dsSaleDayBook.Tables[0].Select("FKVoucherID = " + vID + " And FKSeriesID = " + sID);
                         if (drValue.Length > 1)
                         {
@@ -927,8 +927,8 @@ namespace BL.Reports
                     // are blanked. Revisiting rows already blanked is harmless.
                     for (int i = 0; i < dsSaleDayBook.Tables[0].Rows.Count; i++)
                     {
-                        Int64 vID = SwilConvert.ToInt64(dsSaleDayBook.Tables[0].Rows[i]["FKVoucherID"]);
-                        Int64 sID = SwilConvert.ToInt64(dsSaleDayBook.Tables[0].Rows[i]["FKSeriesID"]);
+                        Int64 vID = BrironexConvert.ToInt64(dsSaleDayBook.Tables[0].Rows[i]["FKVoucherID"]);
+                        Int64 sID = BrironexConvert.ToInt64(dsSaleDayBook.Tables[0].Rows[i]["FKSeriesID"]);
                         DataRow[] drValue = dsSaleDayBook.Tables[0].Select("FKVoucherID = " + vID + " And FKSeriesID = " + sID);
                         for (int col = 1; col < drValue.Length; col++)
                         {

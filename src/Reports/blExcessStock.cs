@@ -87,13 +87,13 @@ namespace BL.Reports
                     // Qty is rewritten as an expression, so it is recomputed from the stock and
                     // sales values and is no longer the value the procedure returned. Example:
                     // stock 100, sales 30 and factor 2 give 100 - 60 = 40.
-                    objData.Tables[0].Columns["Qty"].Expression = "[Stock(Unit1)]-([Sales Qty]*" + SwilConvert.ToInt16(SalesFactor).ToString() + ")";
+                    objData.Tables[0].Columns["Qty"].Expression = "[Stock(Unit1)]-([Sales Qty]*" + BrironexConvert.ToInt16(SalesFactor).ToString() + ")";
                 }
                 else
                 {
                     // Without the deduction, Qty is only the sales-based requirement. Example:
                     // sales 30 with factor 2 gives 60.
-                    objData.Tables[0].Columns["Qty"].Expression = "([Sales Qty]*" + SwilConvert.ToInt16(SalesFactor).ToString() + ")";
+                    objData.Tables[0].Columns["Qty"].Expression = "([Sales Qty]*" + BrironexConvert.ToInt16(SalesFactor).ToString() + ")";
                 }
 
                 // The procedure receives an empty string when OrderString is null, but the
@@ -190,7 +190,7 @@ namespace BL.Reports
                     {
                         // PKProdID is converted to a number before it is put into the filter, so
                         // the text passed to Select is a plain integer.
-                        string findTr = "PKProdID= " + SwilConvert.ToInt64(objRow["PKProdID"]).ToString();
+                        string findTr = "PKProdID= " + BrironexConvert.ToInt64(objRow["PKProdID"]).ToString();
                         // This is a linear Select on the growing summary table for every source
                         // row, so the cost grows roughly with the square of the row count.
                         tmpRate = objVar2.Tables[0].Select(findTr);
@@ -205,10 +205,10 @@ namespace BL.Reports
                         {
                             // Only the four stock and value columns are summed. MaxStock and the
                             // other fields stay as they were on the first row for that product.
-                            tmpRate[0]["Stock(Unit1)"] = SwilConvert.ToDecimal(tmpRate[0]["Stock(Unit1)"]) + SwilConvert.ToDecimal(objRow["Stock(Unit1)"]);
-                            tmpRate[0]["Stock"] = SwilConvert.ToDecimal(tmpRate[0]["Stock"]) + SwilConvert.ToDecimal(objRow["Stock"]);
-                            tmpRate[0]["Stock(Unit2)"] = SwilConvert.ToDecimal(tmpRate[0]["Stock(Unit2)"]) + SwilConvert.ToDecimal(objRow["Stock(Unit2)"]);
-                            tmpRate[0]["Stock Value"] = SwilConvert.ToDecimal(tmpRate[0]["Stock Value"]) + SwilConvert.ToDecimal(objRow["Stock Value"]);
+                            tmpRate[0]["Stock(Unit1)"] = BrironexConvert.ToDecimal(tmpRate[0]["Stock(Unit1)"]) + BrironexConvert.ToDecimal(objRow["Stock(Unit1)"]);
+                            tmpRate[0]["Stock"] = BrironexConvert.ToDecimal(tmpRate[0]["Stock"]) + BrironexConvert.ToDecimal(objRow["Stock"]);
+                            tmpRate[0]["Stock(Unit2)"] = BrironexConvert.ToDecimal(tmpRate[0]["Stock(Unit2)"]) + BrironexConvert.ToDecimal(objRow["Stock(Unit2)"]);
+                            tmpRate[0]["Stock Value"] = BrironexConvert.ToDecimal(tmpRate[0]["Stock Value"]) + BrironexConvert.ToDecimal(objRow["Stock Value"]);
                         }
                     }
 
@@ -221,8 +221,8 @@ namespace BL.Reports
                             // When nil rows are included, the excess is clamped at zero so
                             // understocked products show 0 rather than a negative number. Example:
                             // stock 8 with MaxStock 10 gives 0, and stock 15 gives 5.
-                            if (SwilConvert.ToDecimal(objRow["Stock(Unit1)"]) > SwilConvert.ToDecimal(objRow["MaxStock"]))
-                                objRow["Excess Stock"] = SwilConvert.ToDecimal(objRow["Stock(Unit1)"]) - SwilConvert.ToDecimal(objRow["MaxStock"]);
+                            if (BrironexConvert.ToDecimal(objRow["Stock(Unit1)"]) > BrironexConvert.ToDecimal(objRow["MaxStock"]))
+                                objRow["Excess Stock"] = BrironexConvert.ToDecimal(objRow["Stock(Unit1)"]) - BrironexConvert.ToDecimal(objRow["MaxStock"]);
                             else
                                 objRow["Excess Stock"] = 0;
                         }
@@ -233,7 +233,7 @@ namespace BL.Reports
                         {
                             // Without the clamp the value can be negative. Example: stock 8 with
                             // MaxStock 10 gives -2.
-                            objRow["Excess Stock"] = SwilConvert.ToDecimal(objRow["Stock(Unit1)"]) - SwilConvert.ToDecimal(objRow["MaxStock"]);
+                            objRow["Excess Stock"] = BrironexConvert.ToDecimal(objRow["Stock(Unit1)"]) - BrironexConvert.ToDecimal(objRow["MaxStock"]);
                         }
                     }
                     objData.Tables.Clear();

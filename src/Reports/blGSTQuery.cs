@@ -117,64 +117,64 @@ namespace BL.Reports
               dr["Particulars"] = "Sales Invoice";
               // Each sum is limited to its alias inside the already filtered rows. Absolute values
               // are taken so that notes stored with negative signs show as positive amounts.
-              dr["SGST"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(SGSTAmt)", "TranAlias='SINV'")));
-              dr["CGST"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(CGSTAmt)", "TranAlias='SINV'")));
-              dr["IGST"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(IGSTAmt)", "TranAlias='SINV'")));
-              dr["Cess"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(CessAmt)", "TranAlias='SINV'")));
-              dr["GST0"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SINV' AND TaxRate+SCRate=0")));
-              dr["GST5"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SINV' AND TaxRate+SCRate=5")));
-              dr["GST12"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SINV' AND TaxRate+SCRate=12")));
-              dr["GST18"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SINV' AND TaxRate+SCRate=18")));
-              dr["GST28"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SINV' AND TaxRate+SCRate=28")));
+              dr["SGST"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(SGSTAmt)", "TranAlias='SINV'")));
+              dr["CGST"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(CGSTAmt)", "TranAlias='SINV'")));
+              dr["IGST"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(IGSTAmt)", "TranAlias='SINV'")));
+              dr["Cess"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(CessAmt)", "TranAlias='SINV'")));
+              dr["GST0"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SINV' AND TaxRate+SCRate=0")));
+              dr["GST5"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SINV' AND TaxRate+SCRate=5")));
+              dr["GST12"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SINV' AND TaxRate+SCRate=12")));
+              dr["GST18"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SINV' AND TaxRate+SCRate=18")));
+              dr["GST28"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SINV' AND TaxRate+SCRate=28")));
               // Other catches every rate total outside the five named slabs, so the row's rate
               // columns add up to all of its taxable amount.
-              dr["Other"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SINV' AND TaxRate+SCRate<>0 AND TaxRate+SCRate<>5 AND TaxRate+SCRate<>12 AND TaxRate+SCRate<>18 AND TaxRate+SCRate<>28")));
+              dr["Other"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SINV' AND TaxRate+SCRate<>0 AND TaxRate+SCRate<>5 AND TaxRate+SCRate<>12 AND TaxRate+SCRate<>18 AND TaxRate+SCRate<>28")));
               // The Query column keeps the filter for this row so a drill-down can reselect
               // exactly these bills.
               dr["Query"] = "TranAlias='SINV' AND " + StrQuery;
 
               dr = dt.Rows.Add();
               dr["Particulars"] = "Sales DrNote";
-              dr["SGST"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(SGSTAmt)", "TranAlias='SDRN'")));
-              dr["CGST"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(CGSTAmt)", "TranAlias='SDRN'")));
-              dr["IGST"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(IGSTAmt)", "TranAlias='SDRN'")));
-              dr["Cess"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(CessAmt)", "TranAlias='SDRN'")));
-              dr["GST0"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SDRN' AND TaxRate+SCRate=0")));
-              dr["GST5"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SDRN' AND TaxRate+SCRate=5")));
-              dr["GST12"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SDRN' AND TaxRate+SCRate=12")));
-              dr["GST18"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SDRN' AND TaxRate+SCRate=18")));
-              dr["GST28"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SDRN' AND TaxRate+SCRate=28")));
-              dr["Other"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SDRN' AND TaxRate+SCRate<>0 AND TaxRate+SCRate<>5 AND TaxRate+SCRate<>12 AND TaxRate+SCRate<>18 AND TaxRate+SCRate<>28")));
+              dr["SGST"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(SGSTAmt)", "TranAlias='SDRN'")));
+              dr["CGST"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(CGSTAmt)", "TranAlias='SDRN'")));
+              dr["IGST"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(IGSTAmt)", "TranAlias='SDRN'")));
+              dr["Cess"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(CessAmt)", "TranAlias='SDRN'")));
+              dr["GST0"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SDRN' AND TaxRate+SCRate=0")));
+              dr["GST5"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SDRN' AND TaxRate+SCRate=5")));
+              dr["GST12"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SDRN' AND TaxRate+SCRate=12")));
+              dr["GST18"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SDRN' AND TaxRate+SCRate=18")));
+              dr["GST28"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SDRN' AND TaxRate+SCRate=28")));
+              dr["Other"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='SDRN' AND TaxRate+SCRate<>0 AND TaxRate+SCRate<>5 AND TaxRate+SCRate<>12 AND TaxRate+SCRate<>18 AND TaxRate+SCRate<>28")));
               dr["Query"] = "TranAlias='SDRN' AND " + StrQuery;
             }
             else if (StrQuery.Contains("PINV"))
             {
               dr = dt.Rows.Add();
               dr["Particulars"] = "Purchase Inv.";
-              dr["SGST"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(SGSTAmt)", "TranAlias='PINV'")));
-              dr["CGST"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(CGSTAmt)", "TranAlias='PINV'")));
-              dr["IGST"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(IGSTAmt)", "TranAlias='PINV'")));
-              dr["Cess"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(CessAmt)", "TranAlias='PINV'")));
-              dr["GST0"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PINV' AND TaxRate+SCRate=0")));
-              dr["GST5"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PINV' AND TaxRate+SCRate=5")));
-              dr["GST12"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PINV' AND TaxRate+SCRate=12")));
-              dr["GST18"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PINV' AND TaxRate+SCRate=18")));
-              dr["GST28"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PINV' AND TaxRate+SCRate=28")));
-              dr["Other"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PINV' AND TaxRate+SCRate<>0 AND TaxRate+SCRate<>5 AND TaxRate+SCRate<>12 AND TaxRate+SCRate<>18 AND TaxRate+SCRate<>28")));
+              dr["SGST"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(SGSTAmt)", "TranAlias='PINV'")));
+              dr["CGST"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(CGSTAmt)", "TranAlias='PINV'")));
+              dr["IGST"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(IGSTAmt)", "TranAlias='PINV'")));
+              dr["Cess"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(CessAmt)", "TranAlias='PINV'")));
+              dr["GST0"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PINV' AND TaxRate+SCRate=0")));
+              dr["GST5"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PINV' AND TaxRate+SCRate=5")));
+              dr["GST12"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PINV' AND TaxRate+SCRate=12")));
+              dr["GST18"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PINV' AND TaxRate+SCRate=18")));
+              dr["GST28"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PINV' AND TaxRate+SCRate=28")));
+              dr["Other"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PINV' AND TaxRate+SCRate<>0 AND TaxRate+SCRate<>5 AND TaxRate+SCRate<>12 AND TaxRate+SCRate<>18 AND TaxRate+SCRate<>28")));
               dr["Query"] = "TranAlias='PINV' AND " + StrQuery;
 
               dr = dt.Rows.Add();
               dr["Particulars"] = "Purchase CrNote";
-              dr["SGST"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(SGSTAmt)", "TranAlias='PCRN'")));
-              dr["CGST"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(CGSTAmt)", "TranAlias='PCRN'")));
-              dr["IGST"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(IGSTAmt)", "TranAlias='PCRN'")));
-              dr["Cess"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(CessAmt)", "TranAlias='PCRN'")));
-              dr["GST0"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PCRN' AND TaxRate+SCRate=0")));
-              dr["GST5"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PCRN' AND TaxRate+SCRate=5")));
-              dr["GST12"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PCRN' AND TaxRate+SCRate=12")));
-              dr["GST18"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PCRN' AND TaxRate+SCRate=18")));
-              dr["GST28"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PCRN' AND TaxRate+SCRate=28")));
-              dr["Other"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PCRN' AND TaxRate+SCRate<>0 AND TaxRate+SCRate<>5 AND TaxRate+SCRate<>12 AND TaxRate+SCRate<>18 AND TaxRate+SCRate<>28")));
+              dr["SGST"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(SGSTAmt)", "TranAlias='PCRN'")));
+              dr["CGST"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(CGSTAmt)", "TranAlias='PCRN'")));
+              dr["IGST"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(IGSTAmt)", "TranAlias='PCRN'")));
+              dr["Cess"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(CessAmt)", "TranAlias='PCRN'")));
+              dr["GST0"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PCRN' AND TaxRate+SCRate=0")));
+              dr["GST5"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PCRN' AND TaxRate+SCRate=5")));
+              dr["GST12"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PCRN' AND TaxRate+SCRate=12")));
+              dr["GST18"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PCRN' AND TaxRate+SCRate=18")));
+              dr["GST28"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PCRN' AND TaxRate+SCRate=28")));
+              dr["Other"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TranAlias='PCRN' AND TaxRate+SCRate<>0 AND TaxRate+SCRate<>5 AND TaxRate+SCRate<>12 AND TaxRate+SCRate<>18 AND TaxRate+SCRate<>28")));
               dr["Query"] = "TranAlias='PCRN' AND " + StrQuery;
             }
             else
@@ -185,16 +185,16 @@ namespace BL.Reports
               else dr["Particulars"] = "Sales CrNote";
               // An empty filter sums every row already selected by StrQuery, with no alias
               // restriction.
-              dr["SGST"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(SGSTAmt)", "")));
-              dr["CGST"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(CGSTAmt)", "")));
-              dr["IGST"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(IGSTAmt)", "")));
-              dr["Cess"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(CessAmt)", "")));
-              dr["GST0"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TaxRate+SCRate=0")));
-              dr["GST5"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TaxRate+SCRate=5")));
-              dr["GST12"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TaxRate+SCRate=12")));
-              dr["GST18"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TaxRate+SCRate=18")));
-              dr["GST28"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TaxRate+SCRate=28")));
-              dr["Other"] = Math.Abs(SwilConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TaxRate+SCRate<>0 AND TaxRate+SCRate<>5 AND TaxRate+SCRate<>12 AND TaxRate+SCRate<>18 AND TaxRate+SCRate<>28")));
+              dr["SGST"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(SGSTAmt)", "")));
+              dr["CGST"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(CGSTAmt)", "")));
+              dr["IGST"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(IGSTAmt)", "")));
+              dr["Cess"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(CessAmt)", "")));
+              dr["GST0"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TaxRate+SCRate=0")));
+              dr["GST5"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TaxRate+SCRate=5")));
+              dr["GST12"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TaxRate+SCRate=12")));
+              dr["GST18"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TaxRate+SCRate=18")));
+              dr["GST28"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TaxRate+SCRate=28")));
+              dr["Other"] = Math.Abs(BrironexConvert.ToDecimal(drTbl.Compute(@"SUM(TaxableAmt)", "TaxRate+SCRate<>0 AND TaxRate+SCRate<>5 AND TaxRate+SCRate<>12 AND TaxRate+SCRate<>18 AND TaxRate+SCRate<>28")));
               dr["Query"] = StrQuery;
             }
           }
@@ -207,15 +207,15 @@ namespace BL.Reports
             foreach (DataRow dra in Drs)
             {
               dr = dt.Rows.Add();
-              dr["Particulars"] = SwilConvert.ToString(dra["BillNo"]);
+              dr["Particulars"] = BrironexConvert.ToString(dra["BillNo"]);
               dr["EntryDate"] = dra["EntryDate"];
-              dr["SGST"] = SwilConvert.ToDecimal(dra["SGSTAmt"]);
-              dr["CGST"] = SwilConvert.ToDecimal(dra["CGSTAmt"]);
-              dr["IGST"] = SwilConvert.ToDecimal(dra["IGSTAmt"]);
-              dr["Cess"] = SwilConvert.ToDecimal(dra["CessAmt"]);
-              dr["TranAlias"] = SwilConvert.ToString(dra["TranAlias"]);
-              dr["FKSeriesID"] = SwilConvert.ToString(dra["FKSeriesID"]);
-              dr["ID"] = SwilConvert.ToString(dra["ID"]);
+              dr["SGST"] = BrironexConvert.ToDecimal(dra["SGSTAmt"]);
+              dr["CGST"] = BrironexConvert.ToDecimal(dra["CGSTAmt"]);
+              dr["IGST"] = BrironexConvert.ToDecimal(dra["IGSTAmt"]);
+              dr["Cess"] = BrironexConvert.ToDecimal(dra["CessAmt"]);
+              dr["TranAlias"] = BrironexConvert.ToString(dra["TranAlias"]);
+              dr["FKSeriesID"] = BrironexConvert.ToString(dra["FKSeriesID"]);
+              dr["ID"] = BrironexConvert.ToString(dra["ID"]);
               dr["GST0"] = 0;
               dr["GST5"] = 0;
               dr["GST12"] = 0;
@@ -225,18 +225,18 @@ namespace BL.Reports
               // The rate is TaxRate plus SCRate. Each line lands in exactly one rate column, and
               // any total other than 0, 5, 12, 18 or 28 goes to Other. The other rate columns are
               // zeroed first so that the group sums never meet DBNull.
-              if (SwilConvert.ToDecimal(dra["TaxRate"]) + SwilConvert.ToDecimal(dra["SCRate"]) == 0)
-                dr["GST0"] = SwilConvert.ToDecimal(dra["TaxableAmt"]);
-              else if (SwilConvert.ToDecimal(dra["TaxRate"]) + SwilConvert.ToDecimal(dra["SCRate"]) == 5)
-                dr["GST5"] = SwilConvert.ToDecimal(dra["TaxableAmt"]);
-              else if (SwilConvert.ToDecimal(dra["TaxRate"]) + SwilConvert.ToDecimal(dra["SCRate"]) == 12)
-                dr["GST12"] = SwilConvert.ToDecimal(dra["TaxableAmt"]);
-              else if (SwilConvert.ToDecimal(dra["TaxRate"]) + SwilConvert.ToDecimal(dra["SCRate"]) == 18)
-                dr["GST18"] = SwilConvert.ToDecimal(dra["TaxableAmt"]);
-              else if (SwilConvert.ToDecimal(dra["TaxRate"]) + SwilConvert.ToDecimal(dra["SCRate"]) == 28)
-                dr["GST28"] = SwilConvert.ToDecimal(dra["TaxableAmt"]);
+              if (BrironexConvert.ToDecimal(dra["TaxRate"]) + BrironexConvert.ToDecimal(dra["SCRate"]) == 0)
+                dr["GST0"] = BrironexConvert.ToDecimal(dra["TaxableAmt"]);
+              else if (BrironexConvert.ToDecimal(dra["TaxRate"]) + BrironexConvert.ToDecimal(dra["SCRate"]) == 5)
+                dr["GST5"] = BrironexConvert.ToDecimal(dra["TaxableAmt"]);
+              else if (BrironexConvert.ToDecimal(dra["TaxRate"]) + BrironexConvert.ToDecimal(dra["SCRate"]) == 12)
+                dr["GST12"] = BrironexConvert.ToDecimal(dra["TaxableAmt"]);
+              else if (BrironexConvert.ToDecimal(dra["TaxRate"]) + BrironexConvert.ToDecimal(dra["SCRate"]) == 18)
+                dr["GST18"] = BrironexConvert.ToDecimal(dra["TaxableAmt"]);
+              else if (BrironexConvert.ToDecimal(dra["TaxRate"]) + BrironexConvert.ToDecimal(dra["SCRate"]) == 28)
+                dr["GST28"] = BrironexConvert.ToDecimal(dra["TaxableAmt"]);
               else
-                dr["Other"] = SwilConvert.ToDecimal(dra["TaxableAmt"]);
+                dr["Other"] = BrironexConvert.ToDecimal(dra["TaxableAmt"]);
             }
             // Grouping is by bill number, date, alias, series and ID. All lines of one bill
             // collapse into one row, and their tax and rate-wise taxable amounts are summed.
@@ -265,16 +265,16 @@ namespace BL.Reports
             // first. Example: lines of -100 and +30 give 70, not 130.
             foreach (DataRow drNew in dt.Rows)
             {
-              drNew["SGST"] = Math.Abs(SwilConvert.ToDecimal(drNew["SGST"]));
-              drNew["CGST"] = Math.Abs(SwilConvert.ToDecimal(drNew["CGST"]));
-              drNew["IGST"] = Math.Abs(SwilConvert.ToDecimal(drNew["IGST"]));
-              drNew["Cess"] = Math.Abs(SwilConvert.ToDecimal(drNew["Cess"]));
-              drNew["GST0"] = Math.Abs(SwilConvert.ToDecimal(drNew["GST0"]));
-              drNew["GST5"] = Math.Abs(SwilConvert.ToDecimal(drNew["GST5"]));
-              drNew["GST12"] = Math.Abs(SwilConvert.ToDecimal(drNew["GST12"]));
-              drNew["GST18"] = Math.Abs(SwilConvert.ToDecimal(drNew["GST18"]));
-              drNew["GST28"] = Math.Abs(SwilConvert.ToDecimal(drNew["GST28"]));
-              drNew["Other"] = Math.Abs(SwilConvert.ToDecimal(drNew["Other"]));
+              drNew["SGST"] = Math.Abs(BrironexConvert.ToDecimal(drNew["SGST"]));
+              drNew["CGST"] = Math.Abs(BrironexConvert.ToDecimal(drNew["CGST"]));
+              drNew["IGST"] = Math.Abs(BrironexConvert.ToDecimal(drNew["IGST"]));
+              drNew["Cess"] = Math.Abs(BrironexConvert.ToDecimal(drNew["Cess"]));
+              drNew["GST0"] = Math.Abs(BrironexConvert.ToDecimal(drNew["GST0"]));
+              drNew["GST5"] = Math.Abs(BrironexConvert.ToDecimal(drNew["GST5"]));
+              drNew["GST12"] = Math.Abs(BrironexConvert.ToDecimal(drNew["GST12"]));
+              drNew["GST18"] = Math.Abs(BrironexConvert.ToDecimal(drNew["GST18"]));
+              drNew["GST28"] = Math.Abs(BrironexConvert.ToDecimal(drNew["GST28"]));
+              drNew["Other"] = Math.Abs(BrironexConvert.ToDecimal(drNew["Other"]));
             }
           }
         }
@@ -318,19 +318,19 @@ namespace BL.Reports
         foreach (DataRow drLoopPur in Ds.Tables[14].Rows)
         {
           dr = dt.Rows.Add();
-          dr["HSN"] = SwilConvert.ToString(drLoopPur["HSNCODE"]);
-          dr["TaxRate"] = SwilConvert.ToDecimal(drLoopPur["TaxRate"]);
+          dr["HSN"] = BrironexConvert.ToString(drLoopPur["HSNCODE"]);
+          dr["TaxRate"] = BrironexConvert.ToDecimal(drLoopPur["TaxRate"]);
           // Quantity is converted to a whole number, so fractional quantities lose their decimals.
-          dr["TotalQuantity"] = SwilConvert.ToInt64(drLoopPur["TotalQty"]);
+          dr["TotalQuantity"] = BrironexConvert.ToInt64(drLoopPur["TotalQty"]);
           // Total value is taxable amount plus all four tax amounts. Example: 1000 + 0 + 90 + 90 +
           // 0 = 1180.
-          dr["TotalValue"] = SwilConvert.ToDecimal(drLoopPur["TaxableAmt"]) + SwilConvert.ToDecimal(drLoopPur["IGSTAmt"]) + SwilConvert.ToDecimal(drLoopPur["CGSTAmt"]) + SwilConvert.ToDecimal(drLoopPur["SGSTAmt"]) + SwilConvert.ToDecimal(drLoopPur["CessAmt"]);
-          dr["TaxableValue"] = SwilConvert.ToDecimal(drLoopPur["TaxableAmt"]);
-          dr["IntegratedTaxAmount"] = SwilConvert.ToDecimal(drLoopPur["IGSTAmt"]);
-          dr["CentralTaxAmount"] = SwilConvert.ToDecimal(drLoopPur["CGSTAmt"]);
-          dr["StateTaxAmount"] = SwilConvert.ToDecimal(drLoopPur["SGSTAmt"]);
-          dr["CessAmount"] = SwilConvert.ToDecimal(drLoopPur["CessAmt"]);
-          dr["Description"] = SwilConvert.ToString(drLoopPur["Description"]);
+          dr["TotalValue"] = BrironexConvert.ToDecimal(drLoopPur["TaxableAmt"]) + BrironexConvert.ToDecimal(drLoopPur["IGSTAmt"]) + BrironexConvert.ToDecimal(drLoopPur["CGSTAmt"]) + BrironexConvert.ToDecimal(drLoopPur["SGSTAmt"]) + BrironexConvert.ToDecimal(drLoopPur["CessAmt"]);
+          dr["TaxableValue"] = BrironexConvert.ToDecimal(drLoopPur["TaxableAmt"]);
+          dr["IntegratedTaxAmount"] = BrironexConvert.ToDecimal(drLoopPur["IGSTAmt"]);
+          dr["CentralTaxAmount"] = BrironexConvert.ToDecimal(drLoopPur["CGSTAmt"]);
+          dr["StateTaxAmount"] = BrironexConvert.ToDecimal(drLoopPur["SGSTAmt"]);
+          dr["CessAmount"] = BrironexConvert.ToDecimal(drLoopPur["CessAmt"]);
+          dr["Description"] = BrironexConvert.ToString(drLoopPur["Description"]);
         }
 
         dr = dt.Rows.Add();
@@ -348,16 +348,16 @@ namespace BL.Reports
         foreach (DataRow drLoopSales in Ds.Tables[13].Rows)
         {
           dr = dt.Rows.Add();
-          dr["HSN"] = SwilConvert.ToString(drLoopSales["HSNCODE"]);
-          dr["TaxRate"] = SwilConvert.ToDecimal(drLoopSales["TaxRate"]);
-          dr["TotalQuantity"] = SwilConvert.ToInt64(drLoopSales["TotalQty"]);
-          dr["TotalValue"] = SwilConvert.ToDecimal(drLoopSales["TaxableAmt"]) + SwilConvert.ToDecimal(drLoopSales["IGSTAmt"]) + SwilConvert.ToDecimal(drLoopSales["CGSTAmt"]) + SwilConvert.ToDecimal(drLoopSales["SGSTAmt"]) + SwilConvert.ToDecimal(drLoopSales["CessAmt"]);
-          dr["TaxableValue"] = SwilConvert.ToDecimal(drLoopSales["TaxableAmt"]);
-          dr["IntegratedTaxAmount"] = SwilConvert.ToDecimal(drLoopSales["IGSTAmt"]);
-          dr["CentralTaxAmount"] = SwilConvert.ToDecimal(drLoopSales["CGSTAmt"]);
-          dr["StateTaxAmount"] = SwilConvert.ToDecimal(drLoopSales["SGSTAmt"]);
-          dr["CessAmount"] = SwilConvert.ToDecimal(drLoopSales["CessAmt"]);
-          dr["Description"] = SwilConvert.ToString(drLoopSales["Description"]);
+          dr["HSN"] = BrironexConvert.ToString(drLoopSales["HSNCODE"]);
+          dr["TaxRate"] = BrironexConvert.ToDecimal(drLoopSales["TaxRate"]);
+          dr["TotalQuantity"] = BrironexConvert.ToInt64(drLoopSales["TotalQty"]);
+          dr["TotalValue"] = BrironexConvert.ToDecimal(drLoopSales["TaxableAmt"]) + BrironexConvert.ToDecimal(drLoopSales["IGSTAmt"]) + BrironexConvert.ToDecimal(drLoopSales["CGSTAmt"]) + BrironexConvert.ToDecimal(drLoopSales["SGSTAmt"]) + BrironexConvert.ToDecimal(drLoopSales["CessAmt"]);
+          dr["TaxableValue"] = BrironexConvert.ToDecimal(drLoopSales["TaxableAmt"]);
+          dr["IntegratedTaxAmount"] = BrironexConvert.ToDecimal(drLoopSales["IGSTAmt"]);
+          dr["CentralTaxAmount"] = BrironexConvert.ToDecimal(drLoopSales["CGSTAmt"]);
+          dr["StateTaxAmount"] = BrironexConvert.ToDecimal(drLoopSales["SGSTAmt"]);
+          dr["CessAmount"] = BrironexConvert.ToDecimal(drLoopSales["CessAmt"]);
+          dr["Description"] = BrironexConvert.ToString(drLoopSales["Description"]);
         }
         dsSet.Tables.Add(dt);
       }
@@ -377,8 +377,8 @@ namespace BL.Reports
         foreach (DataRow drLoopPur in Ds.Tables[19].Rows)
         {
           dr = dt.Rows.Add();
-          dr["EntryDate"] = SwilConvert.ToString(drLoopPur["EntryDate"]);
-          dr["ErrorMessage"] = SwilConvert.ToString(drLoopPur["ErrorMessage"]);
+          dr["EntryDate"] = BrironexConvert.ToString(drLoopPur["EntryDate"]);
+          dr["ErrorMessage"] = BrironexConvert.ToString(drLoopPur["ErrorMessage"]);
         }
         dsSet.Tables.Add(dt);
       }
@@ -402,66 +402,66 @@ namespace BL.Reports
 
         // Values are read from result-set positions of uspGetGSTR3B. If the procedure reorders or
         // drops a result set, these indexes read the wrong figures.
-        TaxableAmt = TaxableAmt + SwilConvert.ToDecimal(Ds.Tables[0].Rows[0]["TaxableAmt"]);
-        IGSTAmt = IGSTAmt + SwilConvert.ToDecimal(Ds.Tables[0].Rows[0]["IGSTAmt"]);
-        CGSTAmt = CGSTAmt + SwilConvert.ToDecimal(Ds.Tables[0].Rows[0]["CGSTAmt"]);
-        SGSTAmt = SGSTAmt + SwilConvert.ToDecimal(Ds.Tables[0].Rows[0]["SGSTAmt"]);
-        CESSAmt = CESSAmt + SwilConvert.ToDecimal(Ds.Tables[0].Rows[0]["CessAmt"]);
+        TaxableAmt = TaxableAmt + BrironexConvert.ToDecimal(Ds.Tables[0].Rows[0]["TaxableAmt"]);
+        IGSTAmt = IGSTAmt + BrironexConvert.ToDecimal(Ds.Tables[0].Rows[0]["IGSTAmt"]);
+        CGSTAmt = CGSTAmt + BrironexConvert.ToDecimal(Ds.Tables[0].Rows[0]["CGSTAmt"]);
+        SGSTAmt = SGSTAmt + BrironexConvert.ToDecimal(Ds.Tables[0].Rows[0]["SGSTAmt"]);
+        CESSAmt = CESSAmt + BrironexConvert.ToDecimal(Ds.Tables[0].Rows[0]["CessAmt"]);
 
-        ZTaxableAmt = ZTaxableAmt + SwilConvert.ToDecimal(Ds.Tables[1].Rows[0]["TaxableAmt"]);
-        ZIGSTAmt = ZIGSTAmt + SwilConvert.ToDecimal(Ds.Tables[1].Rows[0]["IGSTAmt"]);
-        ZCGSTAmt = ZCGSTAmt + SwilConvert.ToDecimal(Ds.Tables[1].Rows[0]["CGSTAmt"]);
-        ZSGSTAmt = ZSGSTAmt + SwilConvert.ToDecimal(Ds.Tables[1].Rows[0]["SGSTAmt"]);
-        ZCESSAmt = ZCESSAmt + SwilConvert.ToDecimal(Ds.Tables[1].Rows[0]["CessAmt"]);
+        ZTaxableAmt = ZTaxableAmt + BrironexConvert.ToDecimal(Ds.Tables[1].Rows[0]["TaxableAmt"]);
+        ZIGSTAmt = ZIGSTAmt + BrironexConvert.ToDecimal(Ds.Tables[1].Rows[0]["IGSTAmt"]);
+        ZCGSTAmt = ZCGSTAmt + BrironexConvert.ToDecimal(Ds.Tables[1].Rows[0]["CGSTAmt"]);
+        ZSGSTAmt = ZSGSTAmt + BrironexConvert.ToDecimal(Ds.Tables[1].Rows[0]["SGSTAmt"]);
+        ZCESSAmt = ZCESSAmt + BrironexConvert.ToDecimal(Ds.Tables[1].Rows[0]["CessAmt"]);
 
-        NTaxableAmt = NTaxableAmt + SwilConvert.ToDecimal(Ds.Tables[2].Rows[0]["TaxableAmt"]);
-        NIGSTAmt = NIGSTAmt + SwilConvert.ToDecimal(Ds.Tables[2].Rows[0]["IGSTAmt"]);
-        NCGSTAmt = NCGSTAmt + SwilConvert.ToDecimal(Ds.Tables[2].Rows[0]["CGSTAmt"]);
-        NSGSTAmt = NSGSTAmt + SwilConvert.ToDecimal(Ds.Tables[2].Rows[0]["SGSTAmt"]);
-        NCESSAmt = NCESSAmt + SwilConvert.ToDecimal(Ds.Tables[2].Rows[0]["CessAmt"]);
+        NTaxableAmt = NTaxableAmt + BrironexConvert.ToDecimal(Ds.Tables[2].Rows[0]["TaxableAmt"]);
+        NIGSTAmt = NIGSTAmt + BrironexConvert.ToDecimal(Ds.Tables[2].Rows[0]["IGSTAmt"]);
+        NCGSTAmt = NCGSTAmt + BrironexConvert.ToDecimal(Ds.Tables[2].Rows[0]["CGSTAmt"]);
+        NSGSTAmt = NSGSTAmt + BrironexConvert.ToDecimal(Ds.Tables[2].Rows[0]["SGSTAmt"]);
+        NCESSAmt = NCESSAmt + BrironexConvert.ToDecimal(Ds.Tables[2].Rows[0]["CessAmt"]);
 
-        SPIGSTAmt = SPIGSTAmt + SwilConvert.ToDecimal(Ds.Tables[4].Rows[0]["IGSTAmt"]);
-        SPCGSTAmt = SPCGSTAmt + SwilConvert.ToDecimal(Ds.Tables[4].Rows[0]["CGSTAmt"]);
-        SPSGSTAmt = SPSGSTAmt + SwilConvert.ToDecimal(Ds.Tables[4].Rows[0]["SGSTAmt"]);
-        SPCESSAmt = SPCESSAmt + SwilConvert.ToDecimal(Ds.Tables[4].Rows[0]["CessAmt"]);
+        SPIGSTAmt = SPIGSTAmt + BrironexConvert.ToDecimal(Ds.Tables[4].Rows[0]["IGSTAmt"]);
+        SPCGSTAmt = SPCGSTAmt + BrironexConvert.ToDecimal(Ds.Tables[4].Rows[0]["CGSTAmt"]);
+        SPSGSTAmt = SPSGSTAmt + BrironexConvert.ToDecimal(Ds.Tables[4].Rows[0]["SGSTAmt"]);
+        SPCESSAmt = SPCESSAmt + BrironexConvert.ToDecimal(Ds.Tables[4].Rows[0]["CessAmt"]);
 
-        IRTaxableAmt = IRTaxableAmt + SwilConvert.ToDecimal(Ds.Tables[5].Rows[0]["IRTaxableAmt"]);
-        IRIGSTAmt = IRIGSTAmt + SwilConvert.ToDecimal(Ds.Tables[5].Rows[0]["IRIGSTAmt"]);
-        IRCGSTAmt = IRCGSTAmt + SwilConvert.ToDecimal(Ds.Tables[5].Rows[0]["IRCGSTAmt"]);
-        IRSGSTAmt = IRSGSTAmt + SwilConvert.ToDecimal(Ds.Tables[5].Rows[0]["IRSGSTAmt"]);
-        IRCESSAmt = IRCESSAmt + SwilConvert.ToDecimal(Ds.Tables[5].Rows[0]["IRCessAmt"]);
+        IRTaxableAmt = IRTaxableAmt + BrironexConvert.ToDecimal(Ds.Tables[5].Rows[0]["IRTaxableAmt"]);
+        IRIGSTAmt = IRIGSTAmt + BrironexConvert.ToDecimal(Ds.Tables[5].Rows[0]["IRIGSTAmt"]);
+        IRCGSTAmt = IRCGSTAmt + BrironexConvert.ToDecimal(Ds.Tables[5].Rows[0]["IRCGSTAmt"]);
+        IRSGSTAmt = IRSGSTAmt + BrironexConvert.ToDecimal(Ds.Tables[5].Rows[0]["IRSGSTAmt"]);
+        IRCESSAmt = IRCESSAmt + BrironexConvert.ToDecimal(Ds.Tables[5].Rows[0]["IRCessAmt"]);
 
-        IMPIGSTAmt = IMPIGSTAmt + SwilConvert.ToDecimal(Ds.Tables[5].Rows[0]["IMPIGSTAmt"]);
-        IMPCGSTAmt = IMPCGSTAmt + SwilConvert.ToDecimal(Ds.Tables[5].Rows[0]["IMPCGSTAmt"]);
-        IMPSGSTAmt = IMPSGSTAmt + SwilConvert.ToDecimal(Ds.Tables[5].Rows[0]["IMPSGSTAmt"]);
-        IMPCESSAmt = IMPCESSAmt + SwilConvert.ToDecimal(Ds.Tables[5].Rows[0]["IMPCessAmt"]);
-        IRCESSAmt = IRCESSAmt + SwilConvert.ToDecimal(Ds.Tables[5].Rows[0]["IRCessAmt"]);
+        IMPIGSTAmt = IMPIGSTAmt + BrironexConvert.ToDecimal(Ds.Tables[5].Rows[0]["IMPIGSTAmt"]);
+        IMPCGSTAmt = IMPCGSTAmt + BrironexConvert.ToDecimal(Ds.Tables[5].Rows[0]["IMPCGSTAmt"]);
+        IMPSGSTAmt = IMPSGSTAmt + BrironexConvert.ToDecimal(Ds.Tables[5].Rows[0]["IMPSGSTAmt"]);
+        IMPCESSAmt = IMPCESSAmt + BrironexConvert.ToDecimal(Ds.Tables[5].Rows[0]["IMPCessAmt"]);
+        IRCESSAmt = IRCESSAmt + BrironexConvert.ToDecimal(Ds.Tables[5].Rows[0]["IRCessAmt"]);
 
-        RTaxableAmt = RTaxableAmt + SwilConvert.ToDecimal(Ds.Tables[5].Rows[0]["RTaxableAmt"]);
-        RIGSTAmt = RIGSTAmt + SwilConvert.ToDecimal(Ds.Tables[5].Rows[0]["RIGSTAmt"]);
-        RCGSTAmt = RCGSTAmt + SwilConvert.ToDecimal(Ds.Tables[5].Rows[0]["RCGSTAmt"]);
-        RSGSTAmt = RSGSTAmt + SwilConvert.ToDecimal(Ds.Tables[5].Rows[0]["RSGSTAmt"]);
-        RCESSAmt = RCESSAmt + SwilConvert.ToDecimal(Ds.Tables[5].Rows[0]["RCessAmt"]);
+        RTaxableAmt = RTaxableAmt + BrironexConvert.ToDecimal(Ds.Tables[5].Rows[0]["RTaxableAmt"]);
+        RIGSTAmt = RIGSTAmt + BrironexConvert.ToDecimal(Ds.Tables[5].Rows[0]["RIGSTAmt"]);
+        RCGSTAmt = RCGSTAmt + BrironexConvert.ToDecimal(Ds.Tables[5].Rows[0]["RCGSTAmt"]);
+        RSGSTAmt = RSGSTAmt + BrironexConvert.ToDecimal(Ds.Tables[5].Rows[0]["RSGSTAmt"]);
+        RCESSAmt = RCESSAmt + BrironexConvert.ToDecimal(Ds.Tables[5].Rows[0]["RCessAmt"]);
 
-        CGTaxable = CGTaxable + SwilConvert.ToDecimal(Ds.Tables[6].Rows[0]["CGTaxable"]);
-        PGTaxable = PGTaxable + SwilConvert.ToDecimal(Ds.Tables[6].Rows[0]["PGTaxable"]);
+        CGTaxable = CGTaxable + BrironexConvert.ToDecimal(Ds.Tables[6].Rows[0]["CGTaxable"]);
+        PGTaxable = PGTaxable + BrironexConvert.ToDecimal(Ds.Tables[6].Rows[0]["PGTaxable"]);
 
         // Reversal tables 7 and 8 may be empty, so they are guarded and default to 0. Tables 0 to
         // 6 are read at Rows[0] without a guard, so the procedure must always return at least one
         // row in each of them.
         if (Ds.Tables[7].Rows.Count > 0)
         {
-          RevIGSTAmt = SwilConvert.ToDecimal(Ds.Tables[7].Rows[0]["IGSTAmt"]);
-          RevCGSTAmt = SwilConvert.ToDecimal(Ds.Tables[7].Rows[0]["CGSTAmt"]);
-          RevSGSTAmt = SwilConvert.ToDecimal(Ds.Tables[7].Rows[0]["SGSTAmt"]);
-          RevCESSAmt = SwilConvert.ToDecimal(Ds.Tables[7].Rows[0]["CessAmt"]);
+          RevIGSTAmt = BrironexConvert.ToDecimal(Ds.Tables[7].Rows[0]["IGSTAmt"]);
+          RevCGSTAmt = BrironexConvert.ToDecimal(Ds.Tables[7].Rows[0]["CGSTAmt"]);
+          RevSGSTAmt = BrironexConvert.ToDecimal(Ds.Tables[7].Rows[0]["SGSTAmt"]);
+          RevCESSAmt = BrironexConvert.ToDecimal(Ds.Tables[7].Rows[0]["CessAmt"]);
         }
         if (Ds.Tables[8].Rows.Count > 0)
         {
-          OthRevIGSTAmt = SwilConvert.ToDecimal(Ds.Tables[8].Rows[0]["IGSTAmt"]);
-          OthRevCGSTAmt = SwilConvert.ToDecimal(Ds.Tables[8].Rows[0]["CGSTAmt"]);
-          OthRevSGSTAmt = SwilConvert.ToDecimal(Ds.Tables[8].Rows[0]["SGSTAmt"]);
-          OthRevCESSAmt = SwilConvert.ToDecimal(Ds.Tables[8].Rows[0]["CessAmt"]);
+          OthRevIGSTAmt = BrironexConvert.ToDecimal(Ds.Tables[8].Rows[0]["IGSTAmt"]);
+          OthRevCGSTAmt = BrironexConvert.ToDecimal(Ds.Tables[8].Rows[0]["CGSTAmt"]);
+          OthRevSGSTAmt = BrironexConvert.ToDecimal(Ds.Tables[8].Rows[0]["SGSTAmt"]);
+          OthRevCESSAmt = BrironexConvert.ToDecimal(Ds.Tables[8].Rows[0]["CessAmt"]);
         }
         // Output liability per head adds the regular, N and R figures from tables 0, 2 and 5.
         decimal TOutIGST = IGSTAmt + NIGSTAmt + RIGSTAmt;
@@ -656,66 +656,66 @@ namespace BL.Reports
 
         Dr = dt.Rows.Add();
         Dr["Description"] = "IGST";
-        Dr["Input"] = SwilConvert.ToDouble(SPIGSTAmt + IMPIGSTAmt + RIGSTAmt - (RevIGSTAmt + OthRevIGSTAmt));
-        Dr["Output"] = SwilConvert.ToDouble(TOutIGST);
-        Dr["AdjByIGST"] = SwilConvert.ToDouble(TAdjbyIGST);
-        Dr["AdjByCGST"] = SwilConvert.ToDouble(TCGSTAdjIGST);
-        Dr["AdjBySGST"] = SwilConvert.ToDouble(TSGSTAdjIGST);
+        Dr["Input"] = BrironexConvert.ToDouble(SPIGSTAmt + IMPIGSTAmt + RIGSTAmt - (RevIGSTAmt + OthRevIGSTAmt));
+        Dr["Output"] = BrironexConvert.ToDouble(TOutIGST);
+        Dr["AdjByIGST"] = BrironexConvert.ToDouble(TAdjbyIGST);
+        Dr["AdjByCGST"] = BrironexConvert.ToDouble(TCGSTAdjIGST);
+        Dr["AdjBySGST"] = BrironexConvert.ToDouble(TSGSTAdjIGST);
         Dr["AdjByCESS"] = 0.00M;
         // To deposit is the raised output less the three adjustments that landed on IGST: its own
         // credit, CGST credit and SGST credit.
-        Dr["ToDeposit"] = SwilConvert.ToDouble(TOutIGST - (TAdjbyIGST + TCGSTAdjIGST + TSGSTAdjIGST));
+        Dr["ToDeposit"] = BrironexConvert.ToDouble(TOutIGST - (TAdjbyIGST + TCGSTAdjIGST + TSGSTAdjIGST));
         Dr["C/F"] = 0.00M;
         // C/F is input minus output only when input is larger, otherwise it stays 0. Example:
         // input 120 against output 100 gives a C/F of 20.
-        if (SwilConvert.ToDouble(Dr["Input"]) > SwilConvert.ToDouble(Dr["Output"]))
+        if (BrironexConvert.ToDouble(Dr["Input"]) > BrironexConvert.ToDouble(Dr["Output"]))
         {
-          Dr["C/F"] = SwilConvert.ToDouble(Dr["Input"]) - SwilConvert.ToDouble(Dr["Output"]);
+          Dr["C/F"] = BrironexConvert.ToDouble(Dr["Input"]) - BrironexConvert.ToDouble(Dr["Output"]);
         }
 
         Dr = dt.Rows.Add();
         Dr["Description"] = "CGST";
-        Dr["Input"] = SwilConvert.ToString(SPCGSTAmt + IMPCGSTAmt + RCGSTAmt - (RevCGSTAmt + OthRevCGSTAmt));
-        Dr["Output"] = SwilConvert.ToDouble(TOutCGST);
-        Dr["AdjByIGST"] = SwilConvert.ToDouble(TIGSTAdjCGST);
-        Dr["AdjByCGST"] = SwilConvert.ToDouble(TAdjbyCGST);
-        Dr["AdjBySGST"] = SwilConvert.ToDouble(TSGSTAdjCGST);
+        Dr["Input"] = BrironexConvert.ToString(SPCGSTAmt + IMPCGSTAmt + RCGSTAmt - (RevCGSTAmt + OthRevCGSTAmt));
+        Dr["Output"] = BrironexConvert.ToDouble(TOutCGST);
+        Dr["AdjByIGST"] = BrironexConvert.ToDouble(TIGSTAdjCGST);
+        Dr["AdjByCGST"] = BrironexConvert.ToDouble(TAdjbyCGST);
+        Dr["AdjBySGST"] = BrironexConvert.ToDouble(TSGSTAdjCGST);
         Dr["AdjByCESS"] = 0.00M;
-        Dr["ToDeposit"] = SwilConvert.ToDouble(TOutCGST - (TIGSTAdjCGST + TAdjbyCGST + TSGSTAdjCGST));
+        Dr["ToDeposit"] = BrironexConvert.ToDouble(TOutCGST - (TIGSTAdjCGST + TAdjbyCGST + TSGSTAdjCGST));
         Dr["C/F"] = 0.00M;
-        if (SwilConvert.ToDouble(Dr["Input"]) > SwilConvert.ToDouble(Dr["Output"]))
+        if (BrironexConvert.ToDouble(Dr["Input"]) > BrironexConvert.ToDouble(Dr["Output"]))
         {
-          Dr["C/F"] = SwilConvert.ToDouble(Dr["Input"]) - SwilConvert.ToDouble(Dr["Output"]);
+          Dr["C/F"] = BrironexConvert.ToDouble(Dr["Input"]) - BrironexConvert.ToDouble(Dr["Output"]);
         }
 
         Dr = dt.Rows.Add();
         Dr["Description"] = "SGST";
-        Dr["Input"] = SwilConvert.ToString(SPSGSTAmt + IMPSGSTAmt + RSGSTAmt - (RevSGSTAmt + OthRevSGSTAmt));
-        Dr["Output"] = SwilConvert.ToDouble(TOutSGST);
-        Dr["AdjByIGST"] = SwilConvert.ToDouble(TIGSTAdjSGST);
-        Dr["AdjByCGST"] = SwilConvert.ToDouble(TCGSTAdjSGST);
-        Dr["AdjBySGST"] = SwilConvert.ToDouble(TAdjbySGST);
+        Dr["Input"] = BrironexConvert.ToString(SPSGSTAmt + IMPSGSTAmt + RSGSTAmt - (RevSGSTAmt + OthRevSGSTAmt));
+        Dr["Output"] = BrironexConvert.ToDouble(TOutSGST);
+        Dr["AdjByIGST"] = BrironexConvert.ToDouble(TIGSTAdjSGST);
+        Dr["AdjByCGST"] = BrironexConvert.ToDouble(TCGSTAdjSGST);
+        Dr["AdjBySGST"] = BrironexConvert.ToDouble(TAdjbySGST);
         Dr["AdjByCESS"] = 0.00M;
-        Dr["ToDeposit"] = SwilConvert.ToDouble(TOutSGST - (TIGSTAdjSGST + TCGSTAdjSGST + TAdjbySGST));
+        Dr["ToDeposit"] = BrironexConvert.ToDouble(TOutSGST - (TIGSTAdjSGST + TCGSTAdjSGST + TAdjbySGST));
         Dr["C/F"] = 0.00M;
-        if (SwilConvert.ToDouble(Dr["Input"]) > SwilConvert.ToDouble(Dr["Output"]))
+        if (BrironexConvert.ToDouble(Dr["Input"]) > BrironexConvert.ToDouble(Dr["Output"]))
         {
-          Dr["C/F"] = SwilConvert.ToDouble(Dr["Input"]) - SwilConvert.ToDouble(Dr["Output"]);
+          Dr["C/F"] = BrironexConvert.ToDouble(Dr["Input"]) - BrironexConvert.ToDouble(Dr["Output"]);
         }
 
         Dr = dt.Rows.Add();
         Dr["Description"] = "CESS";
-        Dr["Input"] = SwilConvert.ToString(SPCESSAmt + IMPCESSAmt + RCESSAmt - (RevCESSAmt + OthRevCESSAmt));
-        Dr["Output"] = SwilConvert.ToDouble(TOutCESS);
+        Dr["Input"] = BrironexConvert.ToString(SPCESSAmt + IMPCESSAmt + RCESSAmt - (RevCESSAmt + OthRevCESSAmt));
+        Dr["Output"] = BrironexConvert.ToDouble(TOutCESS);
         Dr["AdjByIGST"] = 0.00M;
         Dr["AdjByCGST"] = 0.00M;
         Dr["AdjBySGST"] = 0.00M;
-        Dr["AdjByCESS"] = SwilConvert.ToDouble(TAdjbyCESS);
-        Dr["ToDeposit"] = SwilConvert.ToDouble(TTODEPOSITCESS);
+        Dr["AdjByCESS"] = BrironexConvert.ToDouble(TAdjbyCESS);
+        Dr["ToDeposit"] = BrironexConvert.ToDouble(TTODEPOSITCESS);
         Dr["C/F"] = 0.00M;
-        if (SwilConvert.ToDouble(Dr["Input"]) > SwilConvert.ToDouble(Dr["Output"]))
+        if (BrironexConvert.ToDouble(Dr["Input"]) > BrironexConvert.ToDouble(Dr["Output"]))
         {
-          Dr["C/F"] = SwilConvert.ToDouble(Dr["Input"]) - SwilConvert.ToDouble(Dr["Output"]);
+          Dr["C/F"] = BrironexConvert.ToDouble(Dr["Input"]) - BrironexConvert.ToDouble(Dr["Output"]);
         }
 
         dsSet.Tables.Add(dt);
@@ -849,7 +849,7 @@ namespace BL.Reports
       foreach (DataTableAggregateFunction agf in _fielsForCal)
       {
         // Aggregate columns are added without a type, so they are created as strings. Callers
-        // convert them back with SwilConvert.ToDecimal before using them as numbers.
+        // convert them back with BrironexConvert.ToDecimal before using them as numbers.
         dtGroupBy.Columns.Add(agf.OutPutColumnName);
       }
 

@@ -186,7 +186,7 @@ namespace BL.Reports
                         BalTmp = 0;
                     }
 
-                    BalTmp = BalTmp + GeneralClass.SwilConvert.ToDecimal(dr["Credit"]) - GeneralClass.SwilConvert.ToDecimal(dr["Debit"]);
+                    BalTmp = BalTmp + GeneralClass.BrironexConvert.ToDecimal(dr["Credit"]) - GeneralClass.BrironexConvert.ToDecimal(dr["Debit"]);
 
                     dr["Bal"] = Math.Abs(BalTmp);
                     // A balance of exactly zero is labelled "Dr" here, while blCalculateBalance
@@ -301,7 +301,7 @@ namespace BL.Reports
                     {
                         if (IsOtherLocation == false)
                         {
-                            if (PKAccountID != GeneralClass.SwilConvert.ToInt64(dr["PKAccountID"]))
+                            if (PKAccountID != GeneralClass.BrironexConvert.ToInt64(dr["PKAccountID"]))
                             {
                                 // PKAccountID > 0 skips the first group, where the tracker is
                                 // still 0. An account whose running balance is exactly 0 at the
@@ -315,14 +315,14 @@ namespace BL.Reports
                                     }
                                 }
                                 Bal = 0;
-                                PKAccountID = GeneralClass.SwilConvert.ToInt64(dr["PKAccountID"]);
+                                PKAccountID = GeneralClass.BrironexConvert.ToInt64(dr["PKAccountID"]);
                             }
                         }
                         // Rows with Seq "2" still get a Bal and Balancetype, but their Credit and
                         // Debit are left out of the running total.
-                        if (GeneralClass.SwilConvert.ToString(dr["Seq"]) != "2")
+                        if (GeneralClass.BrironexConvert.ToString(dr["Seq"]) != "2")
                         {
-                            Bal = Bal + GeneralClass.SwilConvert.ToDecimal(dr["Credit"]) - GeneralClass.SwilConvert.ToDecimal(dr["Debit"]);
+                            Bal = Bal + GeneralClass.BrironexConvert.ToDecimal(dr["Credit"]) - GeneralClass.BrironexConvert.ToDecimal(dr["Debit"]);
                         }
 
                         // Negative balances are shown as a positive amount marked "Dr"; zero and
@@ -331,12 +331,12 @@ namespace BL.Reports
                         if (Bal < 0)
                         {
                             dr["Balancetype"] = "Dr";
-                            dr["Bal"] = GeneralClass.SwilConvert.ToDecimal(-1 * Bal);
+                            dr["Bal"] = GeneralClass.BrironexConvert.ToDecimal(-1 * Bal);
                         }
                         else
                         {
                             dr["Balancetype"] = "Cr";
-                            dr["Bal"] = GeneralClass.SwilConvert.ToDecimal(Bal);
+                            dr["Bal"] = GeneralClass.BrironexConvert.ToDecimal(Bal);
                         }
                     }
                 }
@@ -357,20 +357,20 @@ namespace BL.Reports
                 {
                     if (dr.RowState != DataRowState.Deleted)
                     {
-                        if (GeneralClass.SwilConvert.ToString(dr["Seq"]) != "2")
+                        if (GeneralClass.BrironexConvert.ToString(dr["Seq"]) != "2")
                         {
-                            Bal = Bal + GeneralClass.SwilConvert.ToDecimal(dr["Credit"]) - GeneralClass.SwilConvert.ToDecimal(dr["Debit"]);
+                            Bal = Bal + GeneralClass.BrironexConvert.ToDecimal(dr["Credit"]) - GeneralClass.BrironexConvert.ToDecimal(dr["Debit"]);
                         }
 
                         if (Bal < 0)
                         {
                             dr["Balancetype"] = "Dr";
-                            dr["Bal"] = GeneralClass.SwilConvert.ToDecimal(-1 * Bal);
+                            dr["Bal"] = GeneralClass.BrironexConvert.ToDecimal(-1 * Bal);
                         }
                         else
                         {
                             dr["Balancetype"] = "Cr";
-                            dr["Bal"] = GeneralClass.SwilConvert.ToDecimal(Bal);
+                            dr["Bal"] = GeneralClass.BrironexConvert.ToDecimal(Bal);
                         }
                     }
                 }

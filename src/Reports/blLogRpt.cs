@@ -196,13 +196,13 @@ namespace BL.Reports
         }
         /// <summary>
         /// Returns the stored content of one transaction log entry as a string. The scalar is
-        /// converted through SwilConvert rather than cast directly.
+        /// converted through BrironexConvert rather than cast directly.
         /// </summary>
         public string blGetTranLogXML(long PKTranLogID)
         {
             string[] ParamList = { "PKTranLogID", "DBName" };
             object[] ParamValue = { PKTranLogID, SystemClass.General.gblstrLogDBName };
-            return GeneralClass.SwilConvert.ToString(SystemClass.GlobalConnection.GetScallerValue("uspGetTranLogXML", ParamList, ParamValue, ConnectionString));
+            return GeneralClass.BrironexConvert.ToString(SystemClass.GlobalConnection.GetScallerValue("uspGetTranLogXML", ParamList, ParamValue, ConnectionString));
         }
         /// <summary>
         /// Same as blGetTranLogXML for a master log entry, using the same log database name.
@@ -211,7 +211,7 @@ namespace BL.Reports
         {
             string[] ParamList = { "PKMasterLogID", "DBName" };
             object[] ParamValue = { PKMasterLogID, SystemClass.General.gblstrLogDBName };
-            return GeneralClass.SwilConvert.ToString(SystemClass.GlobalConnection.GetScallerValue("uspGetMasterLogXML", ParamList, ParamValue, ConnectionString));
+            return GeneralClass.BrironexConvert.ToString(SystemClass.GlobalConnection.GetScallerValue("uspGetMasterLogXML", ParamList, ParamValue, ConnectionString));
         }
         /// <summary>
         /// Defines grid columns per tab. Each call takes the next iCol value, so the order of the

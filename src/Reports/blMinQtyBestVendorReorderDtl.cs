@@ -34,7 +34,7 @@ namespace BL.Reports
         {
             DataSet ds = new DataSet();
             // Regeneration always goes to the AsOnDate procedure and skips the max-sequence check.
-            if (GeneralClass.SwilConvert.ToBoolean(lRegenerate) == false)
+            if (GeneralClass.BrironexConvert.ToBoolean(lRegenerate) == false)
             {
                 // Only print number 1 compares against the current maximum sequence; any other
                 // print number reads the stored run for SeqNo directly.
@@ -43,7 +43,7 @@ namespace BL.Reports
                     // Reads row 0 of table 0 without checking for an empty result, so an empty
                     // dataset throws here.
                     DataSet ds1 = GlobalConnection.GetDataSet("uspGetMaxSeqNo", ConnectionString);
-                    MaxSeqNo = GeneralClass.SwilConvert.ToInt64(ds1.Tables[0].Rows[0]["MaxSeqNo"]);
+                    MaxSeqNo = GeneralClass.BrironexConvert.ToInt64(ds1.Tables[0].Rows[0]["MaxSeqNo"]);
                     // When SeqNo is already the newest run, the stored output for that run is read
                     // back instead of being built again.
                     if (MaxSeqNo == SeqNo)

@@ -54,7 +54,7 @@ namespace BL.Reports
                 DataRow[] drs = ds.Tables[0].Select("PKSeriesID = " + dr["PKSeriesID"]?.ToString());
                 foreach (DataRow drSel in drs)
                 {
-                    strEntryNo = strEntryNo + "," + SwilConvert.ToString(drSel["EntryNo"]);
+                    strEntryNo = strEntryNo + "," + BrironexConvert.ToString(drSel["EntryNo"]);
                 }
 
                 if (strEntryNo.Trim().Length > 0)

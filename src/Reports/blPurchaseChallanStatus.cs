@@ -99,14 +99,14 @@ namespace BL.Reports
                 // Apostrophes are stripped from the vendor value before it goes into the filter
                 // text. The numeric fields are written unquoted, so ID and amount columns must
                 // convert to numbers.
-                TranRows = dsPending.Tables[0].Select(" " + ChallanEntryNoFn + "='" + GeneralClass.SwilConvert.ToString(dr[ChallanEntryNoFn]) + "' And " +
-                                                                VenCusNameFn + " ='" + GeneralClass.SwilConvert.ToString(dr[VenCusNameFn]).Replace("'", "") + "' And " +
-                                                                " TaxAmt  = " + GeneralClass.SwilConvert.ToDecimal(dr["TaxAmt"]).ToString() + "  And " +
-                                                                " NetAmt  = " + GeneralClass.SwilConvert.ToDecimal(dr["NetAmt"]).ToString() + "  And " +
-                                                                " " + PKChallanIDFn + " =" + GeneralClass.SwilConvert.ToInt64(dr[PKChallanIDFn]).ToString() + "  And " +
-                                                                " " + PKChallanIDSrFn + " = " + GeneralClass.SwilConvert.ToInt64(dr[PKChallanIDSrFn]).ToString() + "  And " +
-                                                                " Status ='" + GeneralClass.SwilConvert.ToString(dr["Status"]) + "' And " +
-                                                                " " + ChallanTranNameFn + "='" + GeneralClass.SwilConvert.ToString(dr[ChallanTranNameFn]) + "'");
+                TranRows = dsPending.Tables[0].Select(" " + ChallanEntryNoFn + "='" + GeneralClass.BrironexConvert.ToString(dr[ChallanEntryNoFn]) + "' And " +
+                                                                VenCusNameFn + " ='" + GeneralClass.BrironexConvert.ToString(dr[VenCusNameFn]).Replace("'", "") + "' And " +
+                                                                " TaxAmt  = " + GeneralClass.BrironexConvert.ToDecimal(dr["TaxAmt"]).ToString() + "  And " +
+                                                                " NetAmt  = " + GeneralClass.BrironexConvert.ToDecimal(dr["NetAmt"]).ToString() + "  And " +
+                                                                " " + PKChallanIDFn + " =" + GeneralClass.BrironexConvert.ToInt64(dr[PKChallanIDFn]).ToString() + "  And " +
+                                                                " " + PKChallanIDSrFn + " = " + GeneralClass.BrironexConvert.ToInt64(dr[PKChallanIDSrFn]).ToString() + "  And " +
+                                                                " Status ='" + GeneralClass.BrironexConvert.ToString(dr["Status"]) + "' And " +
+                                                                " " + ChallanTranNameFn + "='" + GeneralClass.BrironexConvert.ToString(dr[ChallanTranNameFn]) + "'");
 
                 // A single match means the header is not repeated, and the row is left as it is.
                 if (TranRows.Length > 1)

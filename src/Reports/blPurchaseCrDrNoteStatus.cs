@@ -84,10 +84,10 @@ namespace BL.Reports
                 // IDs, status and transaction name. Single quotes are stripped from the vendor so
                 // the filter string still parses. A vendor that contains quotes then compares
                 // against the stripped text and may match no row.
-                System.Data.DataRow[] drGroup = dsPending.Tables[0].Select("" + EntryNoColum + "='" + SwilConvert.ToString(dr[EntryNoColum]) + "' And " + PartyColumn + " ='" + SwilConvert.ToString(dr[PartyColumn]).Replace("'", "") + "' And TaxAmt  = " + SwilConvert.ToDecimal(dr["TaxAmt"]).ToString() + " " +
-                    "And NetAmt  = " + SwilConvert.ToDecimal(dr["NetAmt"]).ToString() + " And " + IDColumn + " =" + SwilConvert.ToInt64(dr[IDColumn]).ToString() + "" +
-                    " And " + SrIDColumn + " = " + SwilConvert.ToInt64(dr[SrIDColumn]).ToString() + "" +
-                    " And Status ='" + SwilConvert.ToString(dr["Status"]) + "' And " + TranNameColumn + "='" + SwilConvert.ToString(dr[TranNameColumn]) + "'");
+                System.Data.DataRow[] drGroup = dsPending.Tables[0].Select("" + EntryNoColum + "='" + BrironexConvert.ToString(dr[EntryNoColum]) + "' And " + PartyColumn + " ='" + BrironexConvert.ToString(dr[PartyColumn]).Replace("'", "") + "' And TaxAmt  = " + BrironexConvert.ToDecimal(dr["TaxAmt"]).ToString() + " " +
+                    "And NetAmt  = " + BrironexConvert.ToDecimal(dr["NetAmt"]).ToString() + " And " + IDColumn + " =" + BrironexConvert.ToInt64(dr[IDColumn]).ToString() + "" +
+                    " And " + SrIDColumn + " = " + BrironexConvert.ToInt64(dr[SrIDColumn]).ToString() + "" +
+                    " And Status ='" + BrironexConvert.ToString(dr["Status"]) + "' And " + TranNameColumn + "='" + BrironexConvert.ToString(dr[TranNameColumn]) + "'");
 
                 // Later rows of a group were already blanked on an earlier pass. Their filter
                 // values no longer match the first row, so a group is blanked only once.

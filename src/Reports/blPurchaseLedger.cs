@@ -38,9 +38,9 @@ namespace BL.Reports
             string EntryNo1 = "";
             foreach (DataRow tmpDR in dsPurLed.Tables[0].Rows)
             {
-                if (SwilConvert.ToInt64(tmpDR["FKLotID"]) == LotID &&
-                    SwilConvert.ToInt64(tmpDR["FKProdID"]) == ProdID &&
-                    SwilConvert.ToString(tmpDR["EntryNo1"]) == EntryNo1)
+                if (BrironexConvert.ToInt64(tmpDR["FKLotID"]) == LotID &&
+                    BrironexConvert.ToInt64(tmpDR["FKProdID"]) == ProdID &&
+                    BrironexConvert.ToString(tmpDR["EntryNo1"]) == EntryNo1)
                 {
                     // FKProdID is blanked in this first pass. The second pass reads it back as 0
                     // and so never matches the tracked product, which means side 2 is blanked only
@@ -59,9 +59,9 @@ namespace BL.Reports
                 }
                 else
                 {
-                    LotID = SwilConvert.ToInt64(tmpDR["FKLotID"]);
-                    ProdID = SwilConvert.ToInt64(tmpDR["FKProdID"]);
-                    EntryNo1 = SwilConvert.ToString(tmpDR["EntryNo1"]);
+                    LotID = BrironexConvert.ToInt64(tmpDR["FKLotID"]);
+                    ProdID = BrironexConvert.ToInt64(tmpDR["FKProdID"]);
+                    EntryNo1 = BrironexConvert.ToString(tmpDR["EntryNo1"]);
                 }
             }
 
@@ -71,9 +71,9 @@ namespace BL.Reports
             EntryNo1 = "";
             foreach (DataRow tmpDR in dsPurLed.Tables[0].Rows)
             {
-                if (SwilConvert.ToInt64(tmpDR["FKLotID"]) == LotID &&
-                    SwilConvert.ToInt64(tmpDR["FKProdID"]) == ProdID &&
-                    SwilConvert.ToString(tmpDR["EntryNo2"]) == EntryNo1)
+                if (BrironexConvert.ToInt64(tmpDR["FKLotID"]) == LotID &&
+                    BrironexConvert.ToInt64(tmpDR["FKProdID"]) == ProdID &&
+                    BrironexConvert.ToString(tmpDR["EntryNo2"]) == EntryNo1)
                 {
                     tmpDR["EntryNo2"] = System.DBNull.Value;
                     tmpDR["MRP2"] = System.DBNull.Value;
@@ -88,9 +88,9 @@ namespace BL.Reports
                 }
                 else
                 {
-                    LotID = SwilConvert.ToInt64(tmpDR["FKLotID"]);
-                    ProdID = SwilConvert.ToInt64(tmpDR["FKProdID"]);
-                    EntryNo1 = SwilConvert.ToString(tmpDR["EntryNo2"]);
+                    LotID = BrironexConvert.ToInt64(tmpDR["FKLotID"]);
+                    ProdID = BrironexConvert.ToInt64(tmpDR["FKProdID"]);
+                    EntryNo1 = BrironexConvert.ToString(tmpDR["EntryNo2"]);
                 }
             }
 

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using SystemClass;
 using GeneralClass;
-using SwilDataControls;
+using BrironexDataControls;
 using BL;
 
 namespace BL.Reports
@@ -99,11 +99,11 @@ namespace BL.Reports
                 // stay separate and nothing is blanked. Single quotes are removed from the vendor
                 // value before it goes into the filter string.
                 drarrRepeated = dsPending.Tables[0].Select(" " + DocColName + "='" +
-                      SwilConvert.ToString(dr1[DocColName]) + "' And " + PartyColName + " ='" + SwilConvert.ToString(dr1[PartyColName]).Replace("'", "") +
-                      "' And TaxAmt  = " + SwilConvert.ToDecimal(dr1["TaxAmt"]).ToString() + "  And NetAmt  = " + SwilConvert.ToDecimal(dr1["NetAmt"]).ToString() + "  " +
-                      " And " + PkColName + " =" + SwilConvert.ToInt64(dr1[PkColName]).ToString() + "  " +
-                      " And " + FkSrColName + " = " + SwilConvert.ToInt64(dr1[FkSrColName]).ToString() + "  " +
-                      " And Status ='" + SwilConvert.ToString(dr1["Status"]) + "' And " + TranColName + "='" + SwilConvert.ToString(dr1[TranColName]) + "'");
+                      BrironexConvert.ToString(dr1[DocColName]) + "' And " + PartyColName + " ='" + BrironexConvert.ToString(dr1[PartyColName]).Replace("'", "") +
+                      "' And TaxAmt  = " + BrironexConvert.ToDecimal(dr1["TaxAmt"]).ToString() + "  And NetAmt  = " + BrironexConvert.ToDecimal(dr1["NetAmt"]).ToString() + "  " +
+                      " And " + PkColName + " =" + BrironexConvert.ToInt64(dr1[PkColName]).ToString() + "  " +
+                      " And " + FkSrColName + " = " + BrironexConvert.ToInt64(dr1[FkSrColName]).ToString() + "  " +
+                      " And Status ='" + BrironexConvert.ToString(dr1["Status"]) + "' And " + TranColName + "='" + BrironexConvert.ToString(dr1[TranColName]) + "'");
 
                 // One match means the document has a single detail line and is left as it is.
                 if (drarrRepeated.Length > 1)

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using SystemClass;
 using GeneralClass;
-using SwilDataControls;
+using BrironexDataControls;
 using BL;
 
 namespace BL.Reports
@@ -90,11 +90,11 @@ namespace BL.Reports
                 // A row is grouped with the current row only when every return header field
                 // matches. Quotes are removed from the vendor value before filtering.
                 drarrRepeated = dsPending.Tables[0].Select(" " + DocColName + "='" +
-                      SwilConvert.ToString(dr1[DocColName]) + "' And " + PartyColName + " ='" + SwilConvert.ToString(dr1[PartyColName]).Replace("'", "") +
-                      "' And TaxAmt  = " + SwilConvert.ToDecimal(dr1["TaxAmt"]).ToString() + "  And NetAmt  = " + SwilConvert.ToDecimal(dr1["NetAmt"]).ToString() + "  " +
-                      " And " + PkColName + " =" + SwilConvert.ToInt64(dr1[PkColName]).ToString() + "  " +
-                      " And " + FkSrColName + " = " + SwilConvert.ToInt64(dr1[FkSrColName]).ToString() + "  " +
-                      " And Status ='" + SwilConvert.ToString(dr1["Status"]) + "' And " + TranColName + "='" + SwilConvert.ToString(dr1[TranColName]) + "'");
+                      BrironexConvert.ToString(dr1[DocColName]) + "' And " + PartyColName + " ='" + BrironexConvert.ToString(dr1[PartyColName]).Replace("'", "") +
+                      "' And TaxAmt  = " + BrironexConvert.ToDecimal(dr1["TaxAmt"]).ToString() + "  And NetAmt  = " + BrironexConvert.ToDecimal(dr1["NetAmt"]).ToString() + "  " +
+                      " And " + PkColName + " =" + BrironexConvert.ToInt64(dr1[PkColName]).ToString() + "  " +
+                      " And " + FkSrColName + " = " + BrironexConvert.ToInt64(dr1[FkSrColName]).ToString() + "  " +
+                      " And Status ='" + BrironexConvert.ToString(dr1["Status"]) + "' And " + TranColName + "='" + BrironexConvert.ToString(dr1[TranColName]) + "'");
 
                 // A return that appears on one row keeps whatever UnAdjAmt the procedure returned.
                 // Only grouped rows are recalculated.
@@ -108,7 +108,7 @@ namespace BL.Reports
                         // TotalAmt is added before the blanking check, so the first row's amount
                         // is counted as well. TotalAmt is never cleared, so every row's amount is
                         // still there to add.
-                        RowAdjAmt = RowAdjAmt + SwilConvert.ToDecimal(dr["TotalAmt"]);
+                        RowAdjAmt = RowAdjAmt + BrironexConvert.ToDecimal(dr["TotalAmt"]);
 
                         // Later rows lose their header fields so the return prints once. Their
                         // UnAdjAmt is also nulled, so the balance appears only on the first row.
@@ -135,7 +135,7 @@ namespace BL.Reports
                     // rows. For example, NetAmt 1000 with TotalAmt rows of 300 and 250 gives 1000
                     // - 550 = 450 on the first row. This works only because NetAmt on the first
                     // row is never blanked.
-                    drarrRepeated[0]["UnAdjAmt"] = SwilConvert.ToDecimal(drarrRepeated[0]["NetAmt"]) - RowAdjAmt;
+                    drarrRepeated[0]["UnAdjAmt"] = BrironexConvert.ToDecimal(drarrRepeated[0]["NetAmt"]) - RowAdjAmt;
                 }
             }
         }

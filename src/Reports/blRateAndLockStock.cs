@@ -61,14 +61,14 @@ namespace BL.Reports
 			
 			// This assumes the product, its category and the sale tax each return at least one
 			// row. Row 0 is read with no check, so a missing product throws here.
-			blProdCategoryObj.blGetUniqueData(SwilConvert.ToInt64(ds.Tables[0].Rows[0]["FKProdCatgID"]), FormMode.Show);
+			blProdCategoryObj.blGetUniqueData(BrironexConvert.ToInt64(ds.Tables[0].Rows[0]["FKProdCatgID"]), FormMode.Show);
 			DataSet dsProduct = blProdCategoryObj.dsProdCategory;
-			Int64 SaleTaxId = SwilConvert.ToInt64(dsProduct.Tables[0].Rows[0]["FKSaleTaxID"]);
+			Int64 SaleTaxId = BrironexConvert.ToInt64(dsProduct.Tables[0].Rows[0]["FKSaleTaxID"]);
 			//vatrate
 			BLTaxMasterObj.blGetUniqueData(SaleTaxId, FormMode.Show);
 			DataSet dsSaleTax = BLTaxMasterObj.dsMaster;
 			// vatrate is read from the tax master but is not used in the calculation below.
-			Decimal vatrate = SwilConvert.ToDecimal(dsSaleTax.Tables[0].Rows[0]["TaxRate"]);
+			Decimal vatrate = BrironexConvert.ToDecimal(dsSaleTax.Tables[0].Rows[0]["TaxRate"]);
 			
 			// These ref variables are declared once and reused for every row. Each call gets the
 			// values left by the previous row, and only lrValue is used afterwards.
@@ -84,7 +84,7 @@ namespace BL.Reports
 				// the tax for a quantity of one is added on top.
 				if(objSystemDef.RateInclusiveTax)
 				{
-                    dr["NetSaleRate"] = SwilConvert.ToDecimal(dr["SaleRate"]);
+                    dr["NetSaleRate"] = BrironexConvert.ToDecimal(dr["SaleRate"]);
                 }
                 else
                 { 
@@ -93,18 +93,18 @@ namespace BL.Reports
                     // at the sale rate, with 'S' marking it as a sale.
                     lrValue = blTranObj.blCalculateTaxAmt(SaleTaxId,
                                                         ProdId,
-                                                        SwilConvert.ToBoolean(dr["AddLT"]),
-                                                        SwilConvert.ToDecimal(dr["MRP"]),
-                                                        SwilConvert.ToChar(ds.Tables[0].Rows[0]["MRPSaleRateUnit"]),
-                                                        SwilConvert.ToDecimal(dr["SaleRate"]),
-                                                        SwilConvert.ToChar(ds.Tables[0].Rows[0]["MRPSaleRateUnit"]),
+                                                        BrironexConvert.ToBoolean(dr["AddLT"]),
+                                                        BrironexConvert.ToDecimal(dr["MRP"]),
+                                                        BrironexConvert.ToChar(ds.Tables[0].Rows[0]["MRPSaleRateUnit"]),
+                                                        BrironexConvert.ToDecimal(dr["SaleRate"]),
+                                                        BrironexConvert.ToChar(ds.Tables[0].Rows[0]["MRPSaleRateUnit"]),
                                                         Decimal.One,
-                                                        SwilConvert.ToChar(ds.Tables[0].Rows[0]["MRPSaleRateUnit"]),
+                                                        BrironexConvert.ToChar(ds.Tables[0].Rows[0]["MRPSaleRateUnit"]),
                                                         Decimal.Zero,
-                                                        SwilConvert.ToChar(ds.Tables[0].Rows[0]["MRPSaleRateUnit"]),
-                                                        SwilConvert.ToDecimal(ds.Tables[0].Rows[0]["ProdConv1"]),
-                                                        SwilConvert.ToDecimal(dr["SaleRate"]),
-                                                        SwilConvert.ToDecimal(dr["SaleRate"]),
+                                                        BrironexConvert.ToChar(ds.Tables[0].Rows[0]["MRPSaleRateUnit"]),
+                                                        BrironexConvert.ToDecimal(ds.Tables[0].Rows[0]["ProdConv1"]),
+                                                        BrironexConvert.ToDecimal(dr["SaleRate"]),
+                                                        BrironexConvert.ToDecimal(dr["SaleRate"]),
                                                         ref tempTotalProdVal,
                                                         ref tempTotalTaxVal,
                                                         ref tempTotalAdjVal,
@@ -131,7 +131,7 @@ namespace BL.Reports
                                                         ref OutAmt5);
                     // For example, a sale rate of 100 with lrValue of 12 gives a NetSaleRate of
                     // 112.
-                    dr["NetSaleRate"] = SwilConvert.ToDecimal(dr["SaleRate"]) + lrValue;
+                    dr["NetSaleRate"] = BrironexConvert.ToDecimal(dr["SaleRate"]) + lrValue;
                 }					
             }
 			

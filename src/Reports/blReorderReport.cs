@@ -214,7 +214,7 @@ namespace BL.Reports
 
 			int i = 0;
 			Purchase.blPurchaseOrderBook objPurBook = new Purchase.blPurchaseOrderBook(ConnectionString, objSystemDef, objReturnTypes);
-			dsRpt = objPurBook.blGetBestVendors(GeneralClass.SwilConvert.ToInt64(drRpt["FKProdID"]), StationFilter, NoOfVendors);
+			dsRpt = objPurBook.blGetBestVendors(GeneralClass.BrironexConvert.ToInt64(drRpt["FKProdID"]), StationFilter, NoOfVendors);
 
 			foreach (DataRow dr in dsRpt.Tables[0].Rows)
 			{
@@ -243,7 +243,7 @@ namespace BL.Reports
 		{
 			String[] ParameterNames =new string[]{"FKProdID"};
 			Object[] ParameterValues ={FKProdID};
-			return (GeneralClass.SwilConvert.ToString(GlobalConnection.GetScallerValue("uspGetLastPurchDtl", ParameterNames, ParameterValues, ConnectionString)));
+			return (GeneralClass.BrironexConvert.ToString(GlobalConnection.GetScallerValue("uspGetLastPurchDtl", ParameterNames, ParameterValues, ConnectionString)));
 		}
 
 		/// <summary>

@@ -92,7 +92,7 @@ namespace BL.Reports
             ParamStr objDrControls = new ParamStr();
             objDrControls.ControlName = ControlName;
             objDrControls.ControlType = ControlType;
-            objDrControls.DataType = SwilConvert.ToString(DataType);
+            objDrControls.DataType = BrironexConvert.ToString(DataType);
             objDrControls.RibbonTab = RibbonTab;
             objDrControls.RibbonGroup = RibbonGroup;
             objDrControls.TabIndex = TabIndex;
@@ -580,7 +580,7 @@ namespace BL.Reports
             objCol.Visible = Visible;
             objCol.Print = Print;
             objCol.ColumnType = (ColumnType == DBNull.Value) ? "" : ColumnType;
-            objCol.DataType = SwilConvert.ToString(DataType);
+            objCol.DataType = BrironexConvert.ToString(DataType);
             objCol.ColumnSeq = ColumnSeq;
             objCol.ShowTotal = ShowTotal;
             objCol.ShowGrandTotal = ShowGrandTotal;
@@ -604,7 +604,7 @@ namespace BL.Reports
             objCol.Visible = Visible;
             objCol.Print = Print;
             objCol.ColumnType = "";
-            objCol.DataType = SwilConvert.ToString(typeof(string));
+            objCol.DataType = BrironexConvert.ToString(typeof(string));
             objCol.ColumnSeq = ColumnSeq;
             objCol.ShowTotal = false;
             objCol.ShowGrandTotal = false;
@@ -624,7 +624,7 @@ namespace BL.Reports
             objCol.Visible = Visible;
             objCol.Print = Print;
             objCol.ColumnType = "";
-            objCol.DataType = SwilConvert.ToString(typeof(bool));
+            objCol.DataType = BrironexConvert.ToString(typeof(bool));
             objCol.ColumnSeq = ColumnSeq;
             objCol.ShowTotal = false;
             objCol.ShowGrandTotal = false;
@@ -650,7 +650,7 @@ namespace BL.Reports
             objCol.Visible = Visible;
             objCol.Print = Print;
             objCol.ColumnType = "";
-            objCol.DataType = SwilConvert.ToString(typeof(DateTime));
+            objCol.DataType = BrironexConvert.ToString(typeof(DateTime));
             objCol.ColumnSeq = ColumnSeq;
             objCol.ShowTotal = false;
             objCol.ShowGrandTotal = false;
@@ -675,7 +675,7 @@ namespace BL.Reports
                 objCol.Visible = Visible;
                 objCol.Print = Print;
                 objCol.ColumnType = "";
-                objCol.DataType = SwilConvert.ToString(typeof(DateTime));
+                objCol.DataType = BrironexConvert.ToString(typeof(DateTime));
                 objCol.ColumnSeq = ColumnSeq;
                 objCol.ShowTotal = false;
                 objCol.ShowGrandTotal = false;
@@ -700,7 +700,7 @@ namespace BL.Reports
             objCol.ColumnWidth = ColumnWidth;
             objCol.Visible = Visible;
             objCol.Print = Print;
-            objCol.DataType = SwilConvert.ToString(typeof(decimal));
+            objCol.DataType = BrironexConvert.ToString(typeof(decimal));
             objCol.ColumnType = 'Q';
             objCol.ColumnSeq = ColumnSeq;
             objCol.ShowTotal = ShowTotal;
@@ -724,7 +724,7 @@ namespace BL.Reports
             objCol.ColumnWidth = ColumnWidth;
             objCol.Visible = Visible;
             objCol.Print = Print;
-            objCol.DataType = SwilConvert.ToString(typeof(decimal));
+            objCol.DataType = BrironexConvert.ToString(typeof(decimal));
             objCol.ColumnType = 'Q';
             objCol.ColumnSeq = ColumnSeq;
             objCol.ShowTotal = ShowTotal;
@@ -750,7 +750,7 @@ namespace BL.Reports
             objCol.ColumnWidth = ColumnWidth;
             objCol.Visible = Visible;
             objCol.Print = Print;
-            objCol.DataType = SwilConvert.ToString(typeof(decimal));
+            objCol.DataType = BrironexConvert.ToString(typeof(decimal));
             objCol.ColumnType = 'A';
             objCol.ColumnSeq = ColumnSeq;
             objCol.ShowTotal = ShowTotal;
@@ -770,7 +770,7 @@ namespace BL.Reports
             objCol.ColumnWidth = ColumnWidth;
             objCol.Visible = Visible;
             objCol.Print = Print;
-            objCol.DataType = SwilConvert.ToString(typeof(decimal));
+            objCol.DataType = BrironexConvert.ToString(typeof(decimal));
             objCol.ColumnType = 'A';
             objCol.ColumnSeq = ColumnSeq;
             objCol.ShowTotal = ShowTotal;
@@ -797,7 +797,7 @@ namespace BL.Reports
             objCol.ColumnWidth = ColumnWidth;
             objCol.Visible = Visible;
             objCol.Print = Print;
-            objCol.DataType = SwilConvert.ToString(typeof(decimal));
+            objCol.DataType = BrironexConvert.ToString(typeof(decimal));
             objCol.ColumnType = 'A';
             objCol.ColumnSeq = ColumnSeq;
             objCol.ShowTotal = ShowTotal;
@@ -820,7 +820,7 @@ namespace BL.Reports
             objCol.ColumnWidth = ColumnWidth;
             objCol.Visible = Visible;
             objCol.Print = Print;
-            objCol.DataType = SwilConvert.ToString(typeof(long));
+            objCol.DataType = BrironexConvert.ToString(typeof(long));
             objCol.ColumnType = 'I';
             objCol.ColumnSeq = ColumnSeq;
             objCol.ShowTotal = false;
@@ -844,7 +844,7 @@ namespace BL.Reports
             objCol.ColumnWidth = ColumnWidth;
             objCol.Visible = Visible;
             objCol.Print = Print;
-            objCol.DataType = SwilConvert.ToString(typeof(string));
+            objCol.DataType = BrironexConvert.ToString(typeof(string));
             objCol.ColumnType = 'M';
             objCol.ColumnSeq = ColumnSeq;
             objCol.ShowTotal = ShowTotal;
@@ -1136,7 +1136,7 @@ namespace BL.Reports
                 // Index 9 is "AddData" and is used by position further down. Keep both arrays
                 // aligned if entries are added or moved.
                 string[] paramArray = { "FromDate", "ToDate", "ID", "FilterProduct", "FilterCustomer", "FilterVendor", "FilterAccount", "Filter1", "Filter2", "AddData", "RetailGraphUserID", "FKLocationID" };
-                object[] valueArray = { DateFrom, DateUpto, ID, ProductFilter, CustomerFilter, VendorFilter, AccountFilter, Filter1, Filter2, SwilConvert.ToString(AddData), objSystemDef.UserID, objSystemDef.UserDefLocationID };
+                object[] valueArray = { DateFrom, DateUpto, ID, ProductFilter, CustomerFilter, VendorFilter, AccountFilter, Filter1, Filter2, BrironexConvert.ToString(AddData), objSystemDef.UserID, objSystemDef.UserDefLocationID };
 
                 // For another database, the values are written into the SQL text as Declare/Set
                 // statements placed before the step's text. The arrays are then set to null, so no
@@ -1217,8 +1217,8 @@ namespace BL.Reports
                 else
                 {
                     // Without a target connection, AddData is still null here, so the slot gets
-                    // SwilConvert.ToString of null rather than any previous data.
-                    valueArray[i] = SwilConvert.ToString(AddData);
+                    // BrironexConvert.ToString of null rather than any previous data.
+                    valueArray[i] = BrironexConvert.ToString(AddData);
                 }
                 // The arrays are null after the inlined path. Only the bound-parameter path needs
                 // DBNull filled in.
@@ -1238,7 +1238,7 @@ namespace BL.Reports
                 if (dsQuery != null && dsQuery.Tables.Count > 0)
                 {
                     dsQuery.Tables[0].Columns.Add("StepID", typeof(int));
-                    dsQuery.Tables[0].Columns["StepID"].Expression = SwilConvert.ToString(StepID);
+                    dsQuery.Tables[0].Columns["StepID"].Expression = BrironexConvert.ToString(StepID);
                     dsQuery.Tables[0].Columns["StepID"].SetOrdinal(0);
                 }
 
@@ -1282,7 +1282,7 @@ namespace BL.Reports
                 // least one row. Row 0 decides for all rows.
                 if (dsPrevDataset != null && dsPrevDataset.Tables.Count > 0 && dsPrevDataset.Tables[0].Columns.Contains("Continue") && dsPrevDataset.Tables[0].Rows.Count > 0)
                 {
-                    Continue = SwilConvert.ToBoolean(dsPrevDataset.Tables[0].Rows[0]["Continue"]);
+                    Continue = BrironexConvert.ToBoolean(dsPrevDataset.Tables[0].Rows[0]["Continue"]);
                 }
                 else
                 {
@@ -1307,7 +1307,7 @@ namespace BL.Reports
                 }
                 else
                 {
-                    valueArray[i] = SwilConvert.ToString(AddData);
+                    valueArray[i] = BrironexConvert.ToString(AddData);
                 }
                 if (paramArray != null)
                 {
@@ -1335,14 +1335,14 @@ namespace BL.Reports
                     // Follow-up steps are found by FKQueryID and StepID + 1 or + 2. A QueryStepID
                     // of 0 or less counts as not configured.
                     DataRow[] dr = dsQueryList.Tables[1].Select("FKQueryID = " + QueryID.ToString() + " And StepID = " + (StepID + 1).ToString());
-                    if (dr.Length > 0 && SwilConvert.ToInt64(dr[0]["QueryStepID"]) > 0)
+                    if (dr.Length > 0 && BrironexConvert.ToInt64(dr[0]["QueryStepID"]) > 0)
                     {
                         Connection2 = GetQueryConnection(QueryID, StepID + 1, ref SPText2);
                         Locquery2 = SPText2;
                     }
 
                     DataRow[] dr2 = dsQueryList.Tables[1].Select("FKQueryID = " + QueryID.ToString() + " And StepID = " + (StepID + 2).ToString());
-                    if (dr2.Length > 0 && SwilConvert.ToInt64(dr2[0]["QueryStepID"]) > 0)
+                    if (dr2.Length > 0 && BrironexConvert.ToInt64(dr2[0]["QueryStepID"]) > 0)
                     {
                         Connection3 = GetQueryConnection(QueryID, StepID + 2, ref SPText3);
                         Locquery3 = SPText3;
@@ -1408,13 +1408,13 @@ namespace BL.Reports
                         if (dsQuery != null && dsQuery.Tables.Count > 0)
                         {
                             dsQuery.Tables[0].Columns.Add("StepID", typeof(int));
-                            dsQuery.Tables[0].Columns["StepID"].Expression = SwilConvert.ToString(StepID);
+                            dsQuery.Tables[0].Columns["StepID"].Expression = BrironexConvert.ToString(StepID);
                             dsQuery.Tables[0].Columns["StepID"].SetOrdinal(0);
                         }
 
                         // The next step gets this row's result as XML plus the row's ID. When it
                         // has its own connection, these are inlined the same way.
-                        if (dr.Length > 0 && SwilConvert.ToInt64(dr[0]["QueryStepID"]) > 0)
+                        if (dr.Length > 0 && BrironexConvert.ToInt64(dr[0]["QueryStepID"]) > 0)
                         {
                             string[] paramArray3 = { "@AddData", "@ID" };
                             object[] valueArray3 = { dsQuery.GetXml(), ID };
@@ -1435,7 +1435,7 @@ namespace BL.Reports
 
                             // The third step is fed from the second step's result, not from
                             // dsQuery.
-                            if (dr2.Length > 0 && SwilConvert.ToInt64(dr2[0]["QueryStepID"]) > 0)
+                            if (dr2.Length > 0 && BrironexConvert.ToInt64(dr2[0]["QueryStepID"]) > 0)
                             {
                                 string[] paramArray4 = { "@AddData", "@ID" };
                                 object[] valueArray4 = { dsData2.GetXml(), ID };
@@ -1465,7 +1465,7 @@ namespace BL.Reports
                     if (dsQuery != null && dsQuery.Tables.Count > 0)
                     {
                         dsQuery.Tables[0].Columns.Add("StepID", typeof(int));
-                        dsQuery.Tables[0].Columns["StepID"].Expression = SwilConvert.ToString(StepID);
+                        dsQuery.Tables[0].Columns["StepID"].Expression = BrironexConvert.ToString(StepID);
                         dsQuery.Tables[0].Columns["StepID"].SetOrdinal(0);
                     }
 
@@ -1509,9 +1509,9 @@ namespace BL.Reports
                         if (valueArray[i].GetType() == typeof(DateTime))
                         {
                             Locquery += "Set " + (paramArray[i].StartsWith("@") ? paramArray[i] : "@" + paramArray[i]) +
-                                        "='" + SwilConvert.ToDateTime(valueArray[i]).Year.ToString() + "/" +
-                                        SwilConvert.ToDateTime(valueArray[i]).Month + "/" +
-                                        SwilConvert.ToDateTime(valueArray[i]).Day + "'" + "\r\n";
+                                        "='" + BrironexConvert.ToDateTime(valueArray[i]).Year.ToString() + "/" +
+                                        BrironexConvert.ToDateTime(valueArray[i]).Month + "/" +
+                                        BrironexConvert.ToDateTime(valueArray[i]).Day + "'" + "\r\n";
                         }
                         else if (valueArray[i].GetType() == typeof(int) || valueArray[i].GetType() == typeof(long) || valueArray[i].GetType() == typeof(decimal))
                         {
@@ -1555,8 +1555,8 @@ namespace BL.Reports
             {
                 // The stored connection is decrypted here, before any use. An empty result means
                 // the query runs on ConnectionString.
-                Connection = AESEncryption.Decrypt(SwilConvert.ToString(dt.Rows[0]["Connection"]));
-                strQuery = SwilConvert.ToString(dt.Rows[0]["QueryString"]);
+                Connection = AESEncryption.Decrypt(BrironexConvert.ToString(dt.Rows[0]["Connection"]));
+                strQuery = BrironexConvert.ToString(dt.Rows[0]["QueryString"]);
             }
 
             return Connection;

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using GeneralClass;
-using SwilDataControls;
+using BrironexDataControls;
 using SystemClass;
 using ErrorClass;
 

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using GeneralClass;
-using SwilDataControls;
+using BrironexDataControls;
 using SystemClass;
 using ErrorClass;
 
@@ -95,14 +95,14 @@ namespace BL.Reports
 				// customer name are doubled to keep the literal intact; the other string columns
 				// are inserted as they are. Amounts and ids are converted first, so DBNull
 				// compares as their converted value.
-				DataRow[] drDelete = dsPending.Tables[0].Select(" " + EntryNoCol + "='" + SwilConvert.ToString(dr[EntryNoCol]) + "' "
-																+ " And " + AccPosting + " ='" + SwilConvert.ToString(dr[AccPosting]).Replace("'", "''") + "'"
-																+ " And TaxAmt  = " + SwilConvert.ToDecimal(dr["TaxAmt"]) + " "
-																+ " And NetAmt  = " + SwilConvert.ToDecimal(dr["NetAmt"]) + " "
-																+ " And " + IDCol + " =" + SwilConvert.ToInt64(dr[IDCol]) + " "
-																+ " And " + SrIDCol + " = " + SwilConvert.ToInt64(dr[SrIDCol]) + " "
-																+ " And Status ='" + SwilConvert.ToString(dr["Status"]) + "'"
-																+ " And " + TranSubTypeCol + "='" + SwilConvert.ToString(dr[TranSubTypeCol]) + "'");
+				DataRow[] drDelete = dsPending.Tables[0].Select(" " + EntryNoCol + "='" + BrironexConvert.ToString(dr[EntryNoCol]) + "' "
+																+ " And " + AccPosting + " ='" + BrironexConvert.ToString(dr[AccPosting]).Replace("'", "''") + "'"
+																+ " And TaxAmt  = " + BrironexConvert.ToDecimal(dr["TaxAmt"]) + " "
+																+ " And NetAmt  = " + BrironexConvert.ToDecimal(dr["NetAmt"]) + " "
+																+ " And " + IDCol + " =" + BrironexConvert.ToInt64(dr[IDCol]) + " "
+																+ " And " + SrIDCol + " = " + BrironexConvert.ToInt64(dr[SrIDCol]) + " "
+																+ " And Status ='" + BrironexConvert.ToString(dr["Status"]) + "'"
+																+ " And " + TranSubTypeCol + "='" + BrironexConvert.ToString(dr[TranSubTypeCol]) + "'");
 				// A single match means there is nothing to merge. After the first row of a group
 				// is processed, the blanked rows no longer match its key, so each group is merged
 				// once.
@@ -152,7 +152,7 @@ namespace BL.Reports
 				AddStringColumn("ChallanEntryNo", "ChallanEntryNo", 20, false, false, DisplayOrder++, DBNull.Value, false);
 				AddStringColumn("ChallanTranName", "ChallanTranName", 25, true, true, DisplayOrder++, DBNull.Value, false);
 				AddDateColumn("ChallanEntryDate", "ChallanEntryDate", 18, true, true, DisplayOrder++, DBNull.Value, false);
-				AddStringColumn("Customer", "Customer", 25, true, true, DisplayOrder++, SwilConvert.ToChar('x'), false);
+				AddStringColumn("Customer", "Customer", 25, true, true, DisplayOrder++, BrironexConvert.ToChar('x'), false);
 				AddStringColumn("Alias", "Alias", 10, false, false, DisplayOrder++, DBNull.Value, false);
 				AddStringColumn("Address", "Address", 10, false, false, DisplayOrder++, DBNull.Value, false);
 				AddStringColumn("Phone", "Phone", 10, false, false, DisplayOrder++, DBNull.Value, false);
@@ -162,10 +162,10 @@ namespace BL.Reports
 				AddStringColumn("Website", "Website", 10, false, false, DisplayOrder++, DBNull.Value, false);
 				AddDateColumn("DOB", "DOB", 10, false, false, DisplayOrder++, DBNull.Value, false);
 				AddDateColumn("DOW", "DOW", 10, false, false, DisplayOrder++, DBNull.Value, false);
-				AddStringColumn("Station", "Station", 10, false, false, DisplayOrder++, SwilConvert.ToChar('x'), false);
-				AddStringColumn("Region", "Region", 10, false, false, DisplayOrder++, SwilConvert.ToChar('x'), false);
-				AddStringColumn("Area", "Area", 10, false, false, DisplayOrder++, SwilConvert.ToChar('x'), false);
-				AddStringColumn("Locality", "Locality", 10, false, false, DisplayOrder++, SwilConvert.ToChar('x'), false);
+				AddStringColumn("Station", "Station", 10, false, false, DisplayOrder++, BrironexConvert.ToChar('x'), false);
+				AddStringColumn("Region", "Region", 10, false, false, DisplayOrder++, BrironexConvert.ToChar('x'), false);
+				AddStringColumn("Area", "Area", 10, false, false, DisplayOrder++, BrironexConvert.ToChar('x'), false);
+				AddStringColumn("Locality", "Locality", 10, false, false, DisplayOrder++, BrironexConvert.ToChar('x'), false);
 
 				AddAmountColumn("TaxAmt", "TaxAmt", 18, true, true, DisplayOrder++, false, false, 'y');
 				AddAmountColumn("NetAmt", "NetAmt", 18, true, true, DisplayOrder++, false, false, 'y');
@@ -174,8 +174,8 @@ namespace BL.Reports
 				AddStringColumn("Status", "Status", 18, true, true, DisplayOrder++, DBNull.Value, false);
 				// TranName is the only column in this layout added with the last argument set to
 				// true.
-				AddStringColumn("TranName", "TranName", 25, true, true, DisplayOrder++, SwilConvert.ToChar('x'), true);
-				AddStringColumn("EntryNo", "EntryNo", 18, true, true, DisplayOrder++, SwilConvert.ToChar('x'), false);
+				AddStringColumn("TranName", "TranName", 25, true, true, DisplayOrder++, BrironexConvert.ToChar('x'), true);
+				AddStringColumn("EntryNo", "EntryNo", 18, true, true, DisplayOrder++, BrironexConvert.ToChar('x'), false);
 				AddDateColumn("EntryDate", "EntryDate", 18, true, true, DisplayOrder++, DBNull.Value, false);
 
 
@@ -195,19 +195,19 @@ namespace BL.Reports
 				AddAmountColumn("CreditAmt", "CreditAmt", 18, false, false, DisplayOrder++, false, false, 'y');
 				AddAmountColumn("ChequeAmt", "ChequeAmt", 18, false, false, DisplayOrder++, false, false, 'y');
 				AddAmountColumn("CreditCardAmt", "CreditCardAmt", 18, false, false, DisplayOrder++, false, false, 'y');
-				AddStringColumn("UserName", "UserName", 20, false, false, DisplayOrder++, SwilConvert.ToChar('x'), false);
+				AddStringColumn("UserName", "UserName", 20, false, false, DisplayOrder++, BrironexConvert.ToChar('x'), false);
 
 			}
 			else
 			{
 				base.SetColumnList(ReportFlag);
 
-				AddStringColumn("Transaction", "Transaction", 18, true, true, DisplayOrder++, SwilConvert.ToChar('x'), false);
-				AddStringColumn("TranName", "TranName", 25, true, true, DisplayOrder++, SwilConvert.ToChar('x'), false);
-				AddStringColumn("EntryNo", "EntryNo", 18, true, true, DisplayOrder++, SwilConvert.ToChar('x'), false);
+				AddStringColumn("Transaction", "Transaction", 18, true, true, DisplayOrder++, BrironexConvert.ToChar('x'), false);
+				AddStringColumn("TranName", "TranName", 25, true, true, DisplayOrder++, BrironexConvert.ToChar('x'), false);
+				AddStringColumn("EntryNo", "EntryNo", 18, true, true, DisplayOrder++, BrironexConvert.ToChar('x'), false);
 				AddDateColumn("EntryDate", "EntryDate", 18, true, true, DisplayOrder++, DBNull.Value, false);
 
-				AddStringColumn("Customer", "Customer", 25, true, true, DisplayOrder++, SwilConvert.ToChar('x'), false);
+				AddStringColumn("Customer", "Customer", 25, true, true, DisplayOrder++, BrironexConvert.ToChar('x'), false);
 				AddStringColumn("Alias", "Alias", 10, false, false, DisplayOrder++, DBNull.Value, false);
 				AddStringColumn("Address", "Address", 10, false, false, DisplayOrder++, DBNull.Value, false);
 				AddStringColumn("Phone", "Phone", 10, false, false, DisplayOrder++, DBNull.Value, false);
@@ -217,10 +217,10 @@ namespace BL.Reports
 				AddStringColumn("Website", "Website", 10, false, false, DisplayOrder++, DBNull.Value, false);
 				AddDateColumn("DOB", "DOB", 10, false, false, DisplayOrder++, DBNull.Value, false);
 				AddDateColumn("DOW", "DOW", 10, false, false, DisplayOrder++, DBNull.Value, false);
-				AddStringColumn("Station", "Station", 10, false, false, DisplayOrder++, SwilConvert.ToChar('x'), false);
-				AddStringColumn("Region", "Region", 10, false, false, DisplayOrder++, SwilConvert.ToChar('x'), false);
-				AddStringColumn("Area", "Area", 10, false, false, DisplayOrder++, SwilConvert.ToChar('x'), false);
-				AddStringColumn("Locality", "Locality", 10, false, false, DisplayOrder++, SwilConvert.ToChar('x'), false);
+				AddStringColumn("Station", "Station", 10, false, false, DisplayOrder++, BrironexConvert.ToChar('x'), false);
+				AddStringColumn("Region", "Region", 10, false, false, DisplayOrder++, BrironexConvert.ToChar('x'), false);
+				AddStringColumn("Area", "Area", 10, false, false, DisplayOrder++, BrironexConvert.ToChar('x'), false);
+				AddStringColumn("Locality", "Locality", 10, false, false, DisplayOrder++, BrironexConvert.ToChar('x'), false);
 
 				// In the summary layout, Tax Amount is added hidden, while Amount is visible.
 				AddAmountColumn("Tax Amount", "Tax Amount", 18, false, false, DisplayOrder++, true, true, 'y');
@@ -229,7 +229,7 @@ namespace BL.Reports
 				AddIDColumn("ID", "ID", 10, false, false, DisplayOrder++, false);
 				AddIDColumn("FKSeriesID", "FKSeriesID", 10, false, false, DisplayOrder++, false);
 				AddStringColumn("Remarks", "Remarks", 18, true, true, DisplayOrder++, DBNull.Value, false);
-				AddStringColumn("UserName", "UserName", 20, false, false, DisplayOrder++, SwilConvert.ToChar('x'), false);
+				AddStringColumn("UserName", "UserName", 20, false, false, DisplayOrder++, BrironexConvert.ToChar('x'), false);
 				
 			}
 		}

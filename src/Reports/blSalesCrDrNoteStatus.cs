@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using GeneralClass;
-using SwilDataControls;
+using BrironexDataControls;
 using SystemClass;
 using ErrorClass;
 
@@ -92,14 +92,14 @@ namespace BL.Reports
 				// This builds a DataTable filter expression. Only the customer value has its
 				// quotes doubled; entry number, status and transaction name are inserted
 				// unescaped. Ids and amounts are converted before comparison.
-				DataRow[] drDelete = dsPending.Tables[0].Select(" " + EntryNoCol + "='" + SwilConvert.ToString(dr[EntryNoCol]) + "' "
-																+ " And " + AccPosting + " ='" + SwilConvert.ToString(dr[AccPosting]).Replace("'","''") + "'"
-																+ " And TaxAmt  = " + SwilConvert.ToDecimal(dr["TaxAmt"]) + " "
-																+ " And NetAmt  = " + SwilConvert.ToDecimal(dr["NetAmt"]) + " "
-                                                                + " And " + IDCol + " =" + SwilConvert.ToInt64(dr[IDCol]) + " "
-                                                                + " And " + SrIDCol + " = " + SwilConvert.ToInt64(dr[SrIDCol]) + " "
-																+ " And Status ='" + SwilConvert.ToString(dr["Status"]) + "'"
-																+ " And " + TranSubTypeCol + "='" + SwilConvert.ToString(dr[TranSubTypeCol])+"'");
+				DataRow[] drDelete = dsPending.Tables[0].Select(" " + EntryNoCol + "='" + BrironexConvert.ToString(dr[EntryNoCol]) + "' "
+																+ " And " + AccPosting + " ='" + BrironexConvert.ToString(dr[AccPosting]).Replace("'","''") + "'"
+																+ " And TaxAmt  = " + BrironexConvert.ToDecimal(dr["TaxAmt"]) + " "
+																+ " And NetAmt  = " + BrironexConvert.ToDecimal(dr["NetAmt"]) + " "
+                                                                + " And " + IDCol + " =" + BrironexConvert.ToInt64(dr[IDCol]) + " "
+                                                                + " And " + SrIDCol + " = " + BrironexConvert.ToInt64(dr[SrIDCol]) + " "
+																+ " And Status ='" + BrironexConvert.ToString(dr["Status"]) + "'"
+																+ " And " + TranSubTypeCol + "='" + BrironexConvert.ToString(dr[TranSubTypeCol])+"'");
 				// A group of one needs no change. Once a group is blanked, its later rows no
 				// longer match the original key, so the group is not processed again.
 				if (drDelete.Length > 1)
@@ -148,7 +148,7 @@ namespace BL.Reports
 				AddStringColumn("CrDrEntryNo", "CrDrEntryNo", 20, true, true, DisplayOrder++, DBNull.Value, false);
 				AddStringColumn("CrDrTranName", "CrDrTranName", 20, true, true, DisplayOrder++, DBNull.Value, false);
 				AddDateColumn("CrDrEntryDate", "CrDrEntryDate", 18, true, true, DisplayOrder++, DBNull.Value, false);
-				AddStringColumn("Customer", "Customer", 20, true, true, DisplayOrder++, SwilConvert.ToChar('x'), false);
+				AddStringColumn("Customer", "Customer", 20, true, true, DisplayOrder++, BrironexConvert.ToChar('x'), false);
 				AddStringColumn("Alias", "Alias", 10, false, false, DisplayOrder++, DBNull.Value, false);
 				AddStringColumn("Address", "Address", 10, false, false, DisplayOrder++, DBNull.Value, false);
 				AddStringColumn("Phone", "Phone", 10, false, false, DisplayOrder++, DBNull.Value, false);
@@ -158,10 +158,10 @@ namespace BL.Reports
 				AddStringColumn("Website", "Website", 10, false, false, DisplayOrder++, DBNull.Value, false);
 				AddDateColumn("DOB", "DOB", 10, false, false, DisplayOrder++, DBNull.Value, false);
 				AddDateColumn("DOW", "DOW", 10, false, false, DisplayOrder++, DBNull.Value, false);
-				AddStringColumn("Station", "Station", 10, false, false, DisplayOrder++, SwilConvert.ToChar('x'), false);
-				AddStringColumn("Region", "Region", 10, false, false, DisplayOrder++, SwilConvert.ToChar('x'), false);
-				AddStringColumn("Area", "Area", 10, false, false, DisplayOrder++, SwilConvert.ToChar('x'), false);
-				AddStringColumn("Locality", "Locality", 10, false, false, DisplayOrder++, SwilConvert.ToChar('x'), false);
+				AddStringColumn("Station", "Station", 10, false, false, DisplayOrder++, BrironexConvert.ToChar('x'), false);
+				AddStringColumn("Region", "Region", 10, false, false, DisplayOrder++, BrironexConvert.ToChar('x'), false);
+				AddStringColumn("Area", "Area", 10, false, false, DisplayOrder++, BrironexConvert.ToChar('x'), false);
+				AddStringColumn("Locality", "Locality", 10, false, false, DisplayOrder++, BrironexConvert.ToChar('x'), false);
 			
 				AddAmountColumn("TaxAmt", "TaxAmt", 18, true, true, DisplayOrder++, false, false, 'y');
 				AddAmountColumn("NetAmt", "NetAmt", 18, true, true, DisplayOrder++, false, false, 'y');
@@ -194,12 +194,12 @@ namespace BL.Reports
 			{
 				base.SetColumnList(ReportFlag);
 
-				AddStringColumn("Transaction", "Transaction", 18, true, true, DisplayOrder++, SwilConvert.ToChar('x'), false);
-				AddStringColumn("TranName", "TranName", 20, true, true, DisplayOrder++, SwilConvert.ToChar('x'), false);
-				AddStringColumn("EntryNo", "EntryNo", 18, true, true, DisplayOrder++, SwilConvert.ToChar('x'), false);
+				AddStringColumn("Transaction", "Transaction", 18, true, true, DisplayOrder++, BrironexConvert.ToChar('x'), false);
+				AddStringColumn("TranName", "TranName", 20, true, true, DisplayOrder++, BrironexConvert.ToChar('x'), false);
+				AddStringColumn("EntryNo", "EntryNo", 18, true, true, DisplayOrder++, BrironexConvert.ToChar('x'), false);
 				AddDateColumn("EntryDate", "EntryDate", 18, true, true, DisplayOrder++, DBNull.Value, false);
 
-				AddStringColumn("Customer", "Customer", 20, true, true, DisplayOrder++, SwilConvert.ToChar('x'), false);
+				AddStringColumn("Customer", "Customer", 20, true, true, DisplayOrder++, BrironexConvert.ToChar('x'), false);
 				AddStringColumn("Alias", "Alias", 10, false, false, DisplayOrder++, DBNull.Value, false);
 				AddStringColumn("Address", "Address", 10, false, false, DisplayOrder++, DBNull.Value, false);
 				AddStringColumn("Phone", "Phone", 10, false, false, DisplayOrder++, DBNull.Value, false);
@@ -209,10 +209,10 @@ namespace BL.Reports
 				AddStringColumn("Website", "Website", 10, false, false, DisplayOrder++, DBNull.Value, false);
 				AddDateColumn("DOB", "DOB", 10, false, false, DisplayOrder++, DBNull.Value, false);
 				AddDateColumn("DOW", "DOW", 10, false, false, DisplayOrder++, DBNull.Value, false);
-				AddStringColumn("Station", "Station", 10, false, false, DisplayOrder++, SwilConvert.ToChar('x'), false);
-				AddStringColumn("Region", "Region", 10, false, false, DisplayOrder++, SwilConvert.ToChar('x'), false);
-				AddStringColumn("Area", "Area", 10, false, false, DisplayOrder++, SwilConvert.ToChar('x'), false);
-				AddStringColumn("Locality", "Locality", 10, false, false, DisplayOrder++, SwilConvert.ToChar('x'), false);
+				AddStringColumn("Station", "Station", 10, false, false, DisplayOrder++, BrironexConvert.ToChar('x'), false);
+				AddStringColumn("Region", "Region", 10, false, false, DisplayOrder++, BrironexConvert.ToChar('x'), false);
+				AddStringColumn("Area", "Area", 10, false, false, DisplayOrder++, BrironexConvert.ToChar('x'), false);
+				AddStringColumn("Locality", "Locality", 10, false, false, DisplayOrder++, BrironexConvert.ToChar('x'), false);
 
 				AddAmountColumn("Tax Amount", "Tax Amount", 18, false, false, DisplayOrder++, true, true, 'y');
 				AddAmountColumn("Amount", "Amount", 18, true, true, DisplayOrder++, true, true, 'y');

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
-using SwilDataControls.TextBox;
-using SwilDataControls;
+using BrironexDataControls.TextBox;
+using BrironexDataControls;
 using GeneralClass;
 using SystemClass;
 

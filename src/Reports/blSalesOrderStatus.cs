@@ -1,8 +1,8 @@
 using System;
 using System.Linq;
 using System.Data;
-using SwilDataControls.TextBox;
-using SwilDataControls;
+using BrironexDataControls.TextBox;
+using BrironexDataControls;
 using GeneralClass;
 using SystemClass;
 
@@ -77,14 +77,14 @@ namespace BL.Reports
                 // Quotes are stripped from the customer name so a quote cannot end the filter
                 // literal. The stored name still holds the quote, so such a customer's rows may
                 // match nothing and stay unmerged.
-                DataRow[] drarray = dsPending.Tables[0].Select(" "+ColEntryNo+"='" + GeneralClass.SwilConvert.ToString(dr[ColEntryNo])
-                      + "' And "+ColParty+" ='" + GeneralClass.SwilConvert.ToString(dr[ColParty]).Replace("'", "")
-                      + "' And TaxAmt  = " + GeneralClass.SwilConvert.ToDecimal(dr["TaxAmt"]).ToString()
-                      + "  And NetAmt  = " + GeneralClass.SwilConvert.ToDecimal(dr["NetAmt"]).ToString()
-                      + "  And "+ColOrderID+" =" + GeneralClass.SwilConvert.ToInt64(dr[ColOrderID]).ToString()
-                      + "  And "+ColOrderSrID+" = " + GeneralClass.SwilConvert.ToInt64(dr[ColOrderSrID]).ToString()
-                      + "  And Status ='" + GeneralClass.SwilConvert.ToString(dr["Status"]) + "'"
-                      + " And "+ColOrderTranAlias+"='" + GeneralClass.SwilConvert.ToString(dr[ColOrderTranAlias]) + "'");
+                DataRow[] drarray = dsPending.Tables[0].Select(" "+ColEntryNo+"='" + GeneralClass.BrironexConvert.ToString(dr[ColEntryNo])
+                      + "' And "+ColParty+" ='" + GeneralClass.BrironexConvert.ToString(dr[ColParty]).Replace("'", "")
+                      + "' And TaxAmt  = " + GeneralClass.BrironexConvert.ToDecimal(dr["TaxAmt"]).ToString()
+                      + "  And NetAmt  = " + GeneralClass.BrironexConvert.ToDecimal(dr["NetAmt"]).ToString()
+                      + "  And "+ColOrderID+" =" + GeneralClass.BrironexConvert.ToInt64(dr[ColOrderID]).ToString()
+                      + "  And "+ColOrderSrID+" = " + GeneralClass.BrironexConvert.ToInt64(dr[ColOrderSrID]).ToString()
+                      + "  And Status ='" + GeneralClass.BrironexConvert.ToString(dr["Status"]) + "'"
+                      + " And "+ColOrderTranAlias+"='" + GeneralClass.BrironexConvert.ToString(dr[ColOrderTranAlias]) + "'");
                 
                 // A group of one row has nothing to merge, and a row always matches itself.
                 if (drarray.Length > 1)

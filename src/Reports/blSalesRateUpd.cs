@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using SwilDataControls.TextBox;
-using SwilDataControls;
+using BrironexDataControls.TextBox;
+using BrironexDataControls;
 using GeneralClass;
 using SystemClass;
 
@@ -29,7 +29,7 @@ namespace BL.Reports
         /// </summary>
         public DataSet blViewData(DateTime FromDate, DateTime ToDate, DataTable FilterProduct, DataTable FilterLocation, bool IsAttrDtl)
         {
-            SwilDataControls.DataSets.dsPurchase ds = new SwilDataControls.DataSets.dsPurchase();
+            BrironexDataControls.DataSets.dsPurchase ds = new BrironexDataControls.DataSets.dsPurchase();
             BL.Purchase.blPurchase blPurchase = new BL.Purchase.blPurchase(ConnectionString, objSystemDef, objReturnTypes);
             DataSet dsProductFilter = new DataSet();
             DataSet dsLocationFilter = new DataSet();

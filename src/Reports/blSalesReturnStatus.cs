@@ -91,7 +91,7 @@ namespace BL.Reports
                 // would break the filter expression. Decimal and Int64 values are written with the
                 // current culture's ToString, so a culture that uses a comma as the decimal
                 // separator may not parse.
-                DataRow[] flDr = dsPending.Tables[0].Select(" " + strRetEntryNo + "='" + SwilConvert.ToString(dr[strRetEntryNo]) + "' And " + strCustomer + " ='" + SwilConvert.ToString(dr[strCustomer]).Replace("'", "") + "' And TaxAmt  = " + SwilConvert.ToDecimal(dr["TaxAmt"]).ToString() + "  And NetAmt  = " + SwilConvert.ToDecimal(dr["NetAmt"]).ToString() + "  And " + strReturnId + " =" + SwilConvert.ToInt64(dr[strReturnId]).ToString() + "  And " + strRetSrID + " = " + SwilConvert.ToInt64(dr[strRetSrID]).ToString() + "  And Status ='" + SwilConvert.ToString(dr["Status"]) + "' And " + strRetTranName + "='" + SwilConvert.ToString(dr[strRetTranName]) + "'");
+                DataRow[] flDr = dsPending.Tables[0].Select(" " + strRetEntryNo + "='" + BrironexConvert.ToString(dr[strRetEntryNo]) + "' And " + strCustomer + " ='" + BrironexConvert.ToString(dr[strCustomer]).Replace("'", "") + "' And TaxAmt  = " + BrironexConvert.ToDecimal(dr["TaxAmt"]).ToString() + "  And NetAmt  = " + BrironexConvert.ToDecimal(dr["NetAmt"]).ToString() + "  And " + strReturnId + " =" + BrironexConvert.ToInt64(dr[strReturnId]).ToString() + "  And " + strRetSrID + " = " + BrironexConvert.ToInt64(dr[strRetSrID]).ToString() + "  And Status ='" + BrironexConvert.ToString(dr["Status"]) + "' And " + strRetTranName + "='" + BrironexConvert.ToString(dr[strRetTranName]) + "'");
 
                 if (flDr.Length > 1)
                 {

@@ -30,7 +30,7 @@ namespace BL.Reports
             }
             else
             {
-                strLotNo = GeneralClass.SwilConvert.ToString(Lot);
+                strLotNo = GeneralClass.BrironexConvert.ToString(Lot);
             }
             string[] ParmName = { "Barcode", "FKLotID", "FKMfgGroupID", "Color", "Batch", "MRP", "NilStockLots", "ProductFilter","FilterLocation" };
             // Barcode and MRP go through unchanged, so a zero barcode or MRP reaches the procedure

@@ -1,4 +1,4 @@
-using SwilDataControls;
+using BrironexDataControls;
 using GeneralClass;
 
 namespace BL.Sale

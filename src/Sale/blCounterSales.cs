@@ -90,9 +90,9 @@ namespace BL.Sale
                     // editing attach to it.
                     dsInvoice.Detail.IDColumn.DefaultValue = dsInvoice.Transaction[0].PKInvID;
 
-                    DataSet dsData = blGetRemark(FKSeriesID, dsInvoice.Transaction[0].PKInvID, GeneralClass.SwilConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"]));
+                    DataSet dsData = blGetRemark(FKSeriesID, dsInvoice.Transaction[0].PKInvID, GeneralClass.BrironexConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"]));
 
-                    if (dsData.Tables[0].Rows.Count > 0) dsInvoice.Transaction[0].Remarks = GeneralClass.SwilConvert.ToString(dsData.Tables[0].Rows[0][0]);
+                    if (dsData.Tables[0].Rows.Count > 0) dsInvoice.Transaction[0].Remarks = GeneralClass.BrironexConvert.ToString(dsData.Tables[0].Rows[0][0]);
 
                     // Sale lines and return lines are set separately; the flag marks which set is
                     // the return.
@@ -181,8 +181,8 @@ namespace BL.Sale
                     objModel.ModeForm = (int)SystemGeneral.FormMode.Modify;
                     blGetSetSeriesInfo(FKSeriesID);
                     SetTableDetails(ref objModel);
-                    DataSet dsData = blGetRemark(FKSeriesID, dsInvoice.Transaction[0].PKInvID, GeneralClass.SwilConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"]));
-                    if (dsData.Tables[0].Rows.Count > 0) objModel.Remarks = GeneralClass.SwilConvert.ToString(dsData.Tables[0].Rows[0][0]);
+                    DataSet dsData = blGetRemark(FKSeriesID, dsInvoice.Transaction[0].PKInvID, GeneralClass.BrironexConvert.ToInt32(dsInvoice.ExtendedProperties["Tag"]));
+                    if (dsData.Tables[0].Rows.Count > 0) objModel.Remarks = GeneralClass.BrironexConvert.ToString(dsData.Tables[0].Rows[0][0]);
                     if (objModel.TransDetail.Count > 0)
                     {
                         objModel.ExciseType = objModel.TransDetail[0].ExciseType;
@@ -197,11 +197,11 @@ namespace BL.Sale
                         {
                             if (objModel.ExtProperties.TranType == "S")
                             {
-                                objModel.CurrentBal = SwilConvert.ToString(SwilConvert.Round(Math.Abs(SwilConvert.ToDecimal(dsParty.Tables[2].Rows[0]["CurrentBal"])), objModel.AmountRoundOfFactor)) + (SwilConvert.ToDecimal(dsParty.Tables[2].Rows[0]["CurrentBal"]) >= 0 ? " Dr" : " Cr");
+                                objModel.CurrentBal = BrironexConvert.ToString(BrironexConvert.Round(Math.Abs(BrironexConvert.ToDecimal(dsParty.Tables[2].Rows[0]["CurrentBal"])), objModel.AmountRoundOfFactor)) + (BrironexConvert.ToDecimal(dsParty.Tables[2].Rows[0]["CurrentBal"]) >= 0 ? " Dr" : " Cr");
                             }
                             else
                             {
-                                objModel.CurrentBal = SwilConvert.ToString(SwilConvert.Round(Math.Abs(SwilConvert.ToDecimal(dsParty.Tables[2].Rows[0]["CurrentBal"])), objModel.AmountRoundOfFactor)) + (SwilConvert.ToDecimal(dsParty.Tables[2].Rows[0]["CurrentBal"]) >= 0 ? " Cr" : " Dr");
+                                objModel.CurrentBal = BrironexConvert.ToString(BrironexConvert.Round(Math.Abs(BrironexConvert.ToDecimal(dsParty.Tables[2].Rows[0]["CurrentBal"])), objModel.AmountRoundOfFactor)) + (BrironexConvert.ToDecimal(dsParty.Tables[2].Rows[0]["CurrentBal"]) >= 0 ? " Cr" : " Dr");
                             }
                         }
                     }

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using System.Linq;
 using SystemClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using ERP.Data.ViewModel.Reports;
 using BL.Reports;
 using ERP.Data.ViewModel.Transaction;
@@ -99,10 +99,10 @@ namespace BL.Sale
                 foreach (DataRow dr in aSelected)
                 {
 
-                    if (FKCustomerID != SwilConvert.ToInt64(dr["FKCustomerID"]) || PKAccountID != SwilConvert.ToInt64(dr["PKAccountID"]))
+                    if (FKCustomerID != BrironexConvert.ToInt64(dr["FKCustomerID"]) || PKAccountID != BrironexConvert.ToInt64(dr["PKAccountID"]))
                     {
-                        FKCustomerID = SwilConvert.ToInt64(dr["FKCustomerID"]);
-                        PKAccountID = SwilConvert.ToInt64(dr["PKAccountID"]);
+                        FKCustomerID = BrironexConvert.ToInt64(dr["FKCustomerID"]);
+                        PKAccountID = BrironexConvert.ToInt64(dr["PKAccountID"]);
 
                         // Before starting a new group, the previous group's note is saved if one
                         // is open.
@@ -128,7 +128,7 @@ namespace BL.Sale
 
                         // The rate is taken from the group's first row; later rows are summed but
                         // their rate is not read.
-                        TCSRate = SwilConvert.ToDecimal(dr["TCSRate"]);
+                        TCSRate = BrironexConvert.ToDecimal(dr["TCSRate"]);
 
                         TCSOn = 0;
                         TCS = 0;
@@ -139,10 +139,10 @@ namespace BL.Sale
                     // Receipt links are kept as "series,id;" pairs, e.g. "4,101;4,102;", trimmed
                     // of the final ';' before linking.
                     RcptDtl = RcptDtl + dr["FKSeriesID"].ToString() + "," + dr["PKRcptID"].ToString() + ";";
-                    Remark = Remark + dr["EntryNo"].ToString() + " Dt." + SwilConvert.ToDateTime(dr["EntryDate"]).ToString("dd/MM/yyyy") + ",";
+                    Remark = Remark + dr["EntryNo"].ToString() + " Dt." + BrironexConvert.ToDateTime(dr["EntryDate"]).ToString("dd/MM/yyyy") + ",";
 
-                    TCSOn = TCSOn + SwilConvert.ToDecimal(dr["TCSOn"]);
-                    TCS = TCS + SwilConvert.ToDecimal(dr["TCSAmt"]);
+                    TCSOn = TCSOn + BrironexConvert.ToDecimal(dr["TCSOn"]);
+                    TCS = TCS + BrironexConvert.ToDecimal(dr["TCSAmt"]);
                 }
 
                 // The last group has no key change after it, so it is saved here.
@@ -176,16 +176,16 @@ namespace BL.Sale
             // 200000".
             drBill.Remarks = Math.Round(TCSRate, 3, MidpointRounding.AwayFromZero)
                              + "% of "
-                             + SwilConvert.Round(TCSOn, objSystemDef.AmountRoundOfFactor);
+                             + BrironexConvert.Round(TCSOn, objSystemDef.AmountRoundOfFactor);
 
             blSalesDebitNote.dsInvoice.BillingHeadDtl.AddRow(drBill);
 
             blSalesDebitNote.dsInvoice.Transaction[0].Remarks = "TCS "
-                                                                + SwilConvert.Round(TCS, objSystemDef.AmountRoundOfFactor)
+                                                                + BrironexConvert.Round(TCS, objSystemDef.AmountRoundOfFactor)
                                                                 + " ("
                                                                 + Math.Round(TCSRate, 3, MidpointRounding.AwayFromZero)
                                                                 + "% of "
-                                                                + SwilConvert.Round(TCSOn, objSystemDef.AmountRoundOfFactor)
+                                                                + BrironexConvert.Round(TCSOn, objSystemDef.AmountRoundOfFactor)
                                                                 + ") Collcetd against Receipts "
                                                                 + RcptRemark;
 

@@ -1,8 +1,8 @@
 using System.Data;
 
 using SystemClass;
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 using BL.Main;
 
 namespace BL.Sale

@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using SystemClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 
 namespace BL.Sale
 {

@@ -1,5 +1,5 @@
-using SwilDataControls;
-using SwilDataControls.DataSets;
+using BrironexDataControls;
+using BrironexDataControls.DataSets;
 using BL.Reports;
 using GeneralClass;
 using SystemClass;
@@ -137,7 +137,7 @@ namespace BL.Sale
         {
             string[] ParamArray = new string[] { "FKID", "FKSeriesID" };
             object[] ValueArray = new object[] { FKID, FKSeriesID };
-            int result = GeneralClass.SwilConvert.ToInt32(GlobalConnection.GetScallerValue("uspChekcPayCounterAllowUndo", ParamArray, ValueArray, ConnectionString));
+            int result = GeneralClass.BrironexConvert.ToInt32(GlobalConnection.GetScallerValue("uspChekcPayCounterAllowUndo", ParamArray, ValueArray, ConnectionString));
             // Undo is allowed only when the check procedure returns 0; any other value blocks it.
             return result==0?true:false;
         }

@@ -3,8 +3,8 @@ using System.Data;
 
 using SystemClass;
 using GeneralClass;
-using SwilDataControls.DataSets;
-using DataSets = SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
+using DataSets = BrironexDataControls.DataSets;
 
 using System.Collections.Generic;
 using System.Linq;
@@ -171,7 +171,7 @@ namespace BL.Sale
             object result = new object();
             result = 0;
             result = GlobalConnection.ExecuteSPReturnId("uspValidateDate", strVarToHold, objValues, result, ConnectionString);
-            return SwilConvert.ToInt64(result) > 0;
+            return BrironexConvert.ToInt64(result) > 0;
         }
         public override long blSaveData(bool GenerateNewLotNo, bool ShowMsg, ref string ErrorMessage)
         {
@@ -213,7 +213,7 @@ namespace BL.Sale
                             // RefNo is set to the series plus the entry number, so the order
                             // points back to the invoice just saved. EntryNo is only known after
                             // base.blSaveData.
-                            objblSalesOrder.dsInvoice.Transaction[0].RefNo = dsInvoice.Transaction[0].Series + " " + SwilConvert.ToString(dsInvoice.Transaction[0].EntryNo);
+                            objblSalesOrder.dsInvoice.Transaction[0].RefNo = dsInvoice.Transaction[0].Series + " " + BrironexConvert.ToString(dsInvoice.Transaction[0].EntryNo);
                             if (objblSalesOrder.blValidData().Tables[0].Rows.Count == 0)
                             {
                                 objblSalesOrder.blSaveData(GenerateNewLotNo, ref ErrorMessage);
@@ -243,7 +243,7 @@ namespace BL.Sale
                     {
                         if (objblSalesOrder != null && objblSalesOrder.dsInvoice.Detail.Rows.Count > 0)
                         {
-                            objblSalesOrder.dsInvoice.Transaction[0].RefNo = dsInvoice.Transaction[0].Series + " " + SwilConvert.ToString(dsInvoice.Transaction[0].EntryNo);
+                            objblSalesOrder.dsInvoice.Transaction[0].RefNo = dsInvoice.Transaction[0].Series + " " + BrironexConvert.ToString(dsInvoice.Transaction[0].EntryNo);
                             // Order lines left unselected are marked ModeForm 2 and are dropped.
                             // Expressions, tax and totals are then worked out again so the order
                             // saves with consistent totals.
@@ -345,7 +345,7 @@ namespace BL.Sale
                 if (dsProdCat.Tables[0].Rows.Count > 0
                     && (SystemClass.General._EXPURCH_VAT + SystemClass.General._PURCH_VAT + SystemClass.General._PURCH_IS_VAT).Contains((dsProdCat.Tables[0].Rows[0]["Purchase Tax"].ToString().Substring(0, 3))))
                 {
-                    pTID = GeneralClass.SwilConvert.ToInt64(dsProdCat.Tables[0].Rows[0]["PTaxID"]);
+                    pTID = GeneralClass.BrironexConvert.ToInt64(dsProdCat.Tables[0].Rows[0]["PTaxID"]);
                     decimal mrp = (decimal)dr["MRPToPrint"];
                     char mrpUnit = (char)dr["MRPUnit"];
                     GrossAmt = blGetGrossAmt((char)dr["RateUnit"], (char)dr["QtyUnit"]
@@ -354,7 +354,7 @@ namespace BL.Sale
                     if (!objSystemDef.RateInclusiveTax)
                         taxablevalue = GrossAmt - (decimal)dr["SchemeDiscAmt"] - (decimal)dr["TradeDiscAmt"] - (decimal)dr["LotDisc"];
                     else
-                        taxablevalue = (GrossAmt - (decimal)dr["SchemeDiscAmt"] - (decimal)dr["TradeDiscAmt"] - (decimal)dr["LotDisc"]) * (100 / (100 + GeneralClass.SwilConvert.ToDecimal(dr["TaxRate"])));
+                        taxablevalue = (GrossAmt - (decimal)dr["SchemeDiscAmt"] - (decimal)dr["TradeDiscAmt"] - (decimal)dr["LotDisc"]) * (100 / (100 + GeneralClass.BrironexConvert.ToDecimal(dr["TaxRate"])));
 
                     taxablevalue -= (decimal)dr["ICAmt"];
 
@@ -458,11 +458,11 @@ namespace BL.Sale
                 // A line is converted only when it is flagged and is either unlinked, a
                 // virtual-product line, or the order scheme is used. Otherwise linked scheme lines
                 // are skipped, because promotions are applied again on the invoice.
-                if (SwilConvert.ToBoolean(drOrder["Status"]) && (UseOrderScheme || SwilConvert.ToInt64(drOrder["FKLinkedProdID"]) <= 0 || SwilConvert.ToBoolean(drOrder["CauseOfVirtual"])))
+                if (BrironexConvert.ToBoolean(drOrder["Status"]) && (UseOrderScheme || BrironexConvert.ToInt64(drOrder["FKLinkedProdID"]) <= 0 || BrironexConvert.ToBoolean(drOrder["CauseOfVirtual"])))
                 {
-                    ID = SwilConvert.ToInt64(drOrder["FKID"]);
-                    FKSeriesID1 = SwilConvert.ToInt64(drOrder["FKSeriesID"]);
-                    KPartyID = SwilConvert.ToInt64(drOrder["FKCustomerID"]);
+                    ID = BrironexConvert.ToInt64(drOrder["FKID"]);
+                    FKSeriesID1 = BrironexConvert.ToInt64(drOrder["FKSeriesID"]);
+                    KPartyID = BrironexConvert.ToInt64(drOrder["FKCustomerID"]);
 
                     if (SepInv)
                     {
@@ -475,13 +475,13 @@ namespace BL.Sale
                                 dsInvoice.Tables["Table1"].TableName = "ExtraInfo";
                                 DataRow drExtra = dsInvoice.Tables["ExtraInfo"].NewRow();
                                 dsInvoice.Tables["ExtraInfo"].Rows.Add(drExtra);
-                                drExtra["Remarks"] = SwilConvert.ToString(dsS.Tables[1].Rows[0]["Remarks"]);
+                                drExtra["Remarks"] = BrironexConvert.ToString(dsS.Tables[1].Rows[0]["Remarks"]);
                             }
                             else
                             {
                                 DataRow drExtra = dsInvoice.Tables["ExtraInfo"].NewRow();
                                 dsInvoice.Tables["ExtraInfo"].Rows.Add(drExtra);
-                                drExtra["Remarks"] = SwilConvert.ToString(dsS.Tables[1].Rows[0]["Remarks"]);
+                                drExtra["Remarks"] = BrironexConvert.ToString(dsS.Tables[1].Rows[0]["Remarks"]);
                             }
                         }
                     }
@@ -528,33 +528,33 @@ namespace BL.Sale
                         // If no series can be resolved, no header is added. The message is
                         // recorded and the following lines of that group go to no invoice until
                         // Status is raised again.
-                        if (SwilConvert.ToInt64(row["FKSeriesID"]) > 0)
+                        if (BrironexConvert.ToInt64(row["FKSeriesID"]) > 0)
                         {
                             dsInvoice.Transaction.Rows.Add(row);
-                            DataSet dsSe = blGetSetSeriesInfo(SwilConvert.ToInt64(row["FKSeriesID"]));
+                            DataSet dsSe = blGetSetSeriesInfo(BrironexConvert.ToInt64(row["FKSeriesID"]));
                             DataRow drSe = dsSe.Tables[0].Rows[0];
                             // PreferStockLoc swaps which of the series' two location IDs becomes
                             // the stock location and which becomes the preferred location. In both
                             // stock-location branches FKStockLocSrID takes the same value as
                             // FKStockLocID, and FKExemptedSrID1 comes from the series'
                             // FKStockLocSrID.
-                            if (SwilConvert.ToBoolean(drSe["PreferStockLoc"]) && SwilConvert.ToInt64(drSe["FKStockLocID"]) > 0)
+                            if (BrironexConvert.ToBoolean(drSe["PreferStockLoc"]) && BrironexConvert.ToInt64(drSe["FKStockLocID"]) > 0)
                             {
-                                FKStockLocID = SwilConvert.ToInt64(drSe["FKStockLocID"]);
-                                FKPreferedLocationID = SwilConvert.ToInt64(drSe["FKLocationID"]);
-                                FKStockLocSrID = SwilConvert.ToInt64(drSe["FKStockLocID"]);
-                                FKExemptedSrID1 = SwilConvert.ToInt64(drSe["FKStockLocSrID"]);
+                                FKStockLocID = BrironexConvert.ToInt64(drSe["FKStockLocID"]);
+                                FKPreferedLocationID = BrironexConvert.ToInt64(drSe["FKLocationID"]);
+                                FKStockLocSrID = BrironexConvert.ToInt64(drSe["FKStockLocID"]);
+                                FKExemptedSrID1 = BrironexConvert.ToInt64(drSe["FKStockLocSrID"]);
                             }
-                            else if (SwilConvert.ToInt64(drSe["FKStockLocID"]) > 0)
+                            else if (BrironexConvert.ToInt64(drSe["FKStockLocID"]) > 0)
                             {
-                                FKStockLocID = SwilConvert.ToInt64(drSe["FKLocationID"]);
-                                FKPreferedLocationID = SwilConvert.ToInt64(drSe["FKStockLocID"]);
-                                FKStockLocSrID = SwilConvert.ToInt64(drSe["FKStockLocID"]);
-                                FKExemptedSrID1 = SwilConvert.ToInt64(drSe["FKStockLocSrID"]);
+                                FKStockLocID = BrironexConvert.ToInt64(drSe["FKLocationID"]);
+                                FKPreferedLocationID = BrironexConvert.ToInt64(drSe["FKStockLocID"]);
+                                FKStockLocSrID = BrironexConvert.ToInt64(drSe["FKStockLocID"]);
+                                FKExemptedSrID1 = BrironexConvert.ToInt64(drSe["FKStockLocSrID"]);
                             }
                             else
                             {
-                                FKStockLocID = SwilConvert.ToInt64(drSe["FKLocationID"]);
+                                FKStockLocID = BrironexConvert.ToInt64(drSe["FKLocationID"]);
                                 FKPreferedLocationID = 0;
                                 FKStockLocSrID = 0;
                                 FKExemptedSrID1 = 0;
@@ -590,15 +590,15 @@ namespace BL.Sale
                                 row["Remarks"] = drrr[0]["Remarks"];
                                 // Refer-by IDs are copied only when positive, so the values set by
                                 // blSetPartyReferBy are not overwritten with zero.
-                                if (SwilConvert.ToInt64(drrr[0]["FKReferByID1"]) > 0)
+                                if (BrironexConvert.ToInt64(drrr[0]["FKReferByID1"]) > 0)
                                 {
                                     row["FKReferByID1"] = drrr[0]["FKReferByID1"];
                                 }
-                                if (SwilConvert.ToInt64(drrr[0]["FKReferByID2"]) > 0)
+                                if (BrironexConvert.ToInt64(drrr[0]["FKReferByID2"]) > 0)
                                 {
                                     row["FKReferByID2"] = drrr[0]["FKReferByID2"];
                                 }
-                                if (SwilConvert.ToInt64(drrr[0]["FKReferByID3"]) > 0)
+                                if (BrironexConvert.ToInt64(drrr[0]["FKReferByID3"]) > 0)
                                 {
                                     row["FKReferByID3"] = drrr[0]["FKReferByID3"];
                                 }
@@ -612,7 +612,7 @@ namespace BL.Sale
                                     // the save assign the ID, and the amount is stored as a
                                     // positive value.
                                     drB.FKID = 0;
-                                    drB.FKSeriesID = SwilConvert.ToInt64(row["FKSeriesID"]);
+                                    drB.FKSeriesID = BrironexConvert.ToInt64(row["FKSeriesID"]);
                                     drB.Amount = Math.Abs(drB.GrossAmt);
                                 }
                             }
@@ -757,7 +757,7 @@ namespace BL.Sale
                     }
                 }
             }
-            else if (SwilConvert.ToInt64(drOrder["FKLotID"]) > 0)
+            else if (BrironexConvert.ToInt64(drOrder["FKLotID"]) > 0)
             {
                 DataSets.drBatch[] dr = dsProduct.Batch.GetSelectedRows("PKLotID=" + drOrder["FKLotID"].ToString());
 
@@ -787,7 +787,7 @@ namespace BL.Sale
                     blSetLotInfo(row, dsProduct.Batch[0], false, "FKLotID", false, false);
                     // A fallback lot that cannot cover TotalQty is cleared, so that stock
                     // allocation splits the quantity over lots.
-                    if (SwilConvert.ToDecimal(row["TotalQty"]) > dsProduct.Batch[0].CurrQty)
+                    if (BrironexConvert.ToDecimal(row["TotalQty"]) > dsProduct.Batch[0].CurrQty)
                     {
                         row.FKLotID = 0;
                         row["Barcode"] = 0;
@@ -817,7 +817,7 @@ namespace BL.Sale
                     if (dsProduct.Batch.Count > 0)
                     {
                         blSetLotInfo(row, dsProduct.Batch[0], true, "FKLotID", false, false);
-                        if (SwilConvert.ToDecimal(row["TotalQty"]) > dsProduct.Batch[0].CurrQty)
+                        if (BrironexConvert.ToDecimal(row["TotalQty"]) > dsProduct.Batch[0].CurrQty)
                         {
                             row.FKLotID = 0;
                             row["Barcode"] = 0;
@@ -841,16 +841,16 @@ namespace BL.Sale
             blSetDiscount(row, false, false);
 
             // OrderDisc Must be equal or less than setting Discount
-            if (SwilConvert.ToDecimal(row["TradeDisc"]) > SwilConvert.ToDecimal(drOrder["TradeDisc"])
-                || SwilConvert.ToDecimal(row["TradeDisc"]) < 0)
+            if (BrironexConvert.ToDecimal(row["TradeDisc"]) > BrironexConvert.ToDecimal(drOrder["TradeDisc"])
+                || BrironexConvert.ToDecimal(row["TradeDisc"]) < 0)
             {
             }
             else
             {
                 row["TradeDisc"] = drOrder["TradeDisc"];
             }
-            if (SwilConvert.ToDecimal(row["LotDisc"]) > SwilConvert.ToDecimal(drOrder["LotDisc"])
-                 || SwilConvert.ToDecimal(row["LotDisc"]) < 0)
+            if (BrironexConvert.ToDecimal(row["LotDisc"]) > BrironexConvert.ToDecimal(drOrder["LotDisc"])
+                 || BrironexConvert.ToDecimal(row["LotDisc"]) < 0)
             {
             }
             else
@@ -868,7 +868,7 @@ namespace BL.Sale
                 DataSets.drBatch[] dr = dsProduct.Batch.GetSelectedRows("PKLotID=" + row.FKLotID.ToString());
                 if (dr.Length > 0)
                 {
-                    if (SwilConvert.ToDecimal(row["TotalQty"]) > SwilConvert.ToDecimal(dr[0]["CurrQty"]))
+                    if (BrironexConvert.ToDecimal(row["TotalQty"]) > BrironexConvert.ToDecimal(dr[0]["CurrQty"]))
                     {
                         row.FKLotID = 0;
                         row["Barcode"] = 0;
@@ -953,8 +953,8 @@ namespace BL.Sale
                             balQty = bal1Qty2;
                             balQty2 = bal2Qty2;
                         }
-                        decimal dScAppQty = SwilConvert.ToDecimal(dr1["PromotionApplyQty"]);
-                        decimal dScQty = SwilConvert.ToDecimal(dr1["PromotionQty"]);
+                        decimal dScAppQty = BrironexConvert.ToDecimal(dr1["PromotionApplyQty"]);
+                        decimal dScQty = BrironexConvert.ToDecimal(dr1["PromotionQty"]);
                         // If both charged and free balances already fit the scheme exactly and
                         // free is positive, the rows are left as they are.
                         decimal modulusOfAppQty = balQty % dScAppQty;
@@ -982,11 +982,11 @@ namespace BL.Sale
                             decimal BatchSum;
                             if (FixedPriceLot)
                             {
-                                BatchSum = SwilConvert.ToDecimal(dsProduct.Batch.Compute("Sum(CurrQty)", "PKLotID=" + drRow.FKLotID.ToString()));
+                                BatchSum = BrironexConvert.ToDecimal(dsProduct.Batch.Compute("Sum(CurrQty)", "PKLotID=" + drRow.FKLotID.ToString()));
                             }
                             else
                             {
-                                BatchSum = SwilConvert.ToDecimal(dsProduct.Batch.Compute("Sum(CurrQty)", ""));
+                                BatchSum = BrironexConvert.ToDecimal(dsProduct.Batch.Compute("Sum(CurrQty)", ""));
                             }
                             decimal Qty = Math.Ceiling(tQty / dScAppQty) * dScAppQty;
                             if (Qty > BatchSum)
@@ -1005,16 +1005,16 @@ namespace BL.Sale
                             {
                                 if (dr1.PromotionApplyUnit == '1')
                                 {
-                                    qty1 = qty1 - SwilConvert.ToDecimal(dr2["TotalQty"]);
-                                    dr2["Qty"] = SwilConvert.ToDecimal(dr2["TotalQty"]) / dScAppQty * SwilConvert.ToDecimal(dr1["PromotionApplyQty"]);
-                                    dr2["FreeQty"] = SwilConvert.ToDecimal(dr2["TotalQty"]) - SwilConvert.ToDecimal(dr2["Qty"]);
+                                    qty1 = qty1 - BrironexConvert.ToDecimal(dr2["TotalQty"]);
+                                    dr2["Qty"] = BrironexConvert.ToDecimal(dr2["TotalQty"]) / dScAppQty * BrironexConvert.ToDecimal(dr1["PromotionApplyQty"]);
+                                    dr2["FreeQty"] = BrironexConvert.ToDecimal(dr2["TotalQty"]) - BrironexConvert.ToDecimal(dr2["Qty"]);
                                     dr2["Scheme"] = dr2["FreeQty"];
                                 }
                                 else
                                 {
-                                    qty1 = qty1 - SwilConvert.ToDecimal(dr2["TotalQtyUnit2"]);
-                                    dr2["Qty"] = SwilConvert.ToDecimal(dr2["TotalQtyUnit2"]) / dScAppQty * SwilConvert.ToDecimal(dr1["PromotionApplyQty"]);
-                                    dr2["FreeQty"] = SwilConvert.ToDecimal(dr2["TotalQtyUnit2"]) - SwilConvert.ToDecimal(dr2["Qty"]);
+                                    qty1 = qty1 - BrironexConvert.ToDecimal(dr2["TotalQtyUnit2"]);
+                                    dr2["Qty"] = BrironexConvert.ToDecimal(dr2["TotalQtyUnit2"]) / dScAppQty * BrironexConvert.ToDecimal(dr1["PromotionApplyQty"]);
+                                    dr2["FreeQty"] = BrironexConvert.ToDecimal(dr2["TotalQtyUnit2"]) - BrironexConvert.ToDecimal(dr2["Qty"]);
                                     dr2["Scheme"] = dr2["FreeQty"];
                                 }
                                 blCalculateExpression(dr2, TranType);
@@ -1024,16 +1024,16 @@ namespace BL.Sale
                                 DataRow dr2 = drSaleRows[drSaleRows.Length - 1];
                                 if (dr1.PromotionApplyUnit == '1')
                                 {
-                                    qty1 = SwilConvert.ToDecimal(dr2["TotalQty"]) + qty1;
-                                    dr2["Qty"] = qty1 / dScAppQty * SwilConvert.ToDecimal(dr1["PromotionApplyQty"]);
-                                    dr2["FreeQty"] = qty1 - SwilConvert.ToDecimal(dr2["Qty"]);
+                                    qty1 = BrironexConvert.ToDecimal(dr2["TotalQty"]) + qty1;
+                                    dr2["Qty"] = qty1 / dScAppQty * BrironexConvert.ToDecimal(dr1["PromotionApplyQty"]);
+                                    dr2["FreeQty"] = qty1 - BrironexConvert.ToDecimal(dr2["Qty"]);
                                     dr2["Scheme"] = dr2["FreeQty"];
                                 }
                                 else
                                 {
-                                    qty1 = SwilConvert.ToDecimal(dr2["TotalQtyUnit2"]) + qty1;
-                                    dr2["Qty"] = qty1 / dScAppQty * SwilConvert.ToDecimal(dr1["PromotionApplyQty"]);
-                                    dr2["FreeQty"] = qty1 - SwilConvert.ToDecimal(dr2["Qty"]);
+                                    qty1 = BrironexConvert.ToDecimal(dr2["TotalQtyUnit2"]) + qty1;
+                                    dr2["Qty"] = qty1 / dScAppQty * BrironexConvert.ToDecimal(dr1["PromotionApplyQty"]);
+                                    dr2["FreeQty"] = qty1 - BrironexConvert.ToDecimal(dr2["Qty"]);
                                     dr2["Scheme"] = dr2["FreeQty"];
                                 }
                                 blCalculateExpression(dr2, TranType);
@@ -1056,35 +1056,35 @@ namespace BL.Sale
                                 {
                                     if (dr1.PromotionApplyUnit == '1')
                                     {
-                                        if (SwilConvert.ToDecimal(dr2["TotalQty"]) > qty1)
+                                        if (BrironexConvert.ToDecimal(dr2["TotalQty"]) > qty1)
                                         {
-                                            dr2["TotalQty"] = SwilConvert.ToDecimal(dr2["TotalQty"]) - qty1;
-                                            dr2["Qty"] = SwilConvert.ToDecimal(dr2["TotalQty"]) / dScAppQty * SwilConvert.ToDecimal(dr1["PromotionApplyQty"]);
-                                            dr2["FreeQty"] = SwilConvert.ToDecimal(dr2["TotalQty"]) - SwilConvert.ToDecimal(dr2["Qty"]);
+                                            dr2["TotalQty"] = BrironexConvert.ToDecimal(dr2["TotalQty"]) - qty1;
+                                            dr2["Qty"] = BrironexConvert.ToDecimal(dr2["TotalQty"]) / dScAppQty * BrironexConvert.ToDecimal(dr1["PromotionApplyQty"]);
+                                            dr2["FreeQty"] = BrironexConvert.ToDecimal(dr2["TotalQty"]) - BrironexConvert.ToDecimal(dr2["Qty"]);
                                             dr2["Scheme"] = dr2["FreeQty"];
                                             qty1 = 0;
                                             blCalculateExpression(dr2, TranType);
                                         }
                                         else
                                         {
-                                            qty1 = qty1 - SwilConvert.ToDecimal(dr2["TotalQty"]);
+                                            qty1 = qty1 - BrironexConvert.ToDecimal(dr2["TotalQty"]);
                                             dr2["ModeForm"] = 2;
                                         }
                                     }
                                     else
                                     {
-                                        if (SwilConvert.ToDecimal(dr2["TotalQtyUnit2"]) > qty1)
+                                        if (BrironexConvert.ToDecimal(dr2["TotalQtyUnit2"]) > qty1)
                                         {
-                                            dr2["TotalQtyUnit2"] = SwilConvert.ToDecimal(dr2["TotalQtyUnit2"]) - qty1;
-                                            dr2["Qty"] = SwilConvert.ToDecimal(dr2["TotalQtyUnit2"]) / dScAppQty * SwilConvert.ToDecimal(dr1["PromotionApplyQty"]);
-                                            dr2["FreeQty"] = SwilConvert.ToDecimal(dr2["TotalQtyUnit2"]) - SwilConvert.ToDecimal(dr2["Qty"]);
+                                            dr2["TotalQtyUnit2"] = BrironexConvert.ToDecimal(dr2["TotalQtyUnit2"]) - qty1;
+                                            dr2["Qty"] = BrironexConvert.ToDecimal(dr2["TotalQtyUnit2"]) / dScAppQty * BrironexConvert.ToDecimal(dr1["PromotionApplyQty"]);
+                                            dr2["FreeQty"] = BrironexConvert.ToDecimal(dr2["TotalQtyUnit2"]) - BrironexConvert.ToDecimal(dr2["Qty"]);
                                             dr2["Scheme"] = dr2["FreeQty"];
                                             qty1 = 0;
                                             blCalculateExpression(dr2, TranType);
                                         }
                                         else
                                         {
-                                            qty1 = qty1 - SwilConvert.ToDecimal(dr2["TotalQty"]);
+                                            qty1 = qty1 - BrironexConvert.ToDecimal(dr2["TotalQty"]);
                                             dr2["ModeForm"] = 2;
                                         }
                                     }
@@ -1104,40 +1104,40 @@ namespace BL.Sale
 
             // A lock matching the party, refer-by, location, product or lot drops the line. The
             // first lock field that is set decides the wording added to the header remarks.
-            DataSets.dtLockDtl dtLock = ValidateLock(SwilConvert.ToInt64(dsInvoice.Transaction[0].FKPartyID), SwilConvert.ToInt64(dsInvoice.Transaction[0].FKReferByID1), SwilConvert.ToInt64(row["FKLocationID"]), SwilConvert.ToInt64(row["FKProdID"]), SwilConvert.ToInt64(row["FKLotID"]));
+            DataSets.dtLockDtl dtLock = ValidateLock(BrironexConvert.ToInt64(dsInvoice.Transaction[0].FKPartyID), BrironexConvert.ToInt64(dsInvoice.Transaction[0].FKReferByID1), BrironexConvert.ToInt64(row["FKLocationID"]), BrironexConvert.ToInt64(row["FKProdID"]), BrironexConvert.ToInt64(row["FKLotID"]));
             if (dtLock.Count > 0)
             {
                 row["ModeForm"] = 2;
                 string LockedMessage = "";
-                if (SwilConvert.ToInt64(dtLock[0].FKProdID) > 0)
+                if (BrironexConvert.ToInt64(dtLock[0].FKProdID) > 0)
                 {
                     LockedMessage = "Product " + dtLock[0].NameToDisplay + " is locked";
                 }
-                else if (SwilConvert.ToString(dtLock[0].Product) != "")
+                else if (BrironexConvert.ToString(dtLock[0].Product) != "")
                 {
                     LockedMessage = "Product '" + dtLock[0].Product + "' is locked";
                 }
-                else if (SwilConvert.ToInt64(dtLock[0].FKGenericID) > 0)
+                else if (BrironexConvert.ToInt64(dtLock[0].FKGenericID) > 0)
                 {
                     LockedMessage = "Generic Name " + dtLock[0].Generic + " is locked";
                 }
-                else if (SwilConvert.ToInt64(dtLock[0].FKProdCatgID) > 0)
+                else if (BrironexConvert.ToInt64(dtLock[0].FKProdCatgID) > 0)
                 {
                     LockedMessage = "Product Category " + dtLock[0].ProdCatg + " is locked";
                 }
-                else if (SwilConvert.ToInt64(dtLock[0].FKMktCompanyID) > 0)
+                else if (BrironexConvert.ToInt64(dtLock[0].FKMktCompanyID) > 0)
                 {
                     LockedMessage = "Marketing Company " + dtLock[0].MktCompany + " is locked";
                 }
-                else if (SwilConvert.ToInt64(dtLock[0].FKMktGroupID) > 0)
+                else if (BrironexConvert.ToInt64(dtLock[0].FKMktGroupID) > 0)
                 {
                     LockedMessage = "Marketing Group " + dtLock[0].MktGroup + " is locked";
                 }
-                else if (SwilConvert.ToString(dtLock[0].Brand) != "")
+                else if (BrironexConvert.ToString(dtLock[0].Brand) != "")
                 {
                     LockedMessage = "Brand " + dtLock[0].Brand + " is locked";
                 }
-                else if (SwilConvert.ToInt64(dtLock[0].FKLocationID) > 0)
+                else if (BrironexConvert.ToInt64(dtLock[0].FKLocationID) > 0)
                 {
                     LockedMessage = "Location " + dtLock[0].Location + " is locked";
                 }
@@ -1145,7 +1145,7 @@ namespace BL.Sale
             }
 
             // Only surviving lines count toward NoOfProdInInv.
-            if (SwilConvert.ToInt16(row["ModeForm"]) != 2)
+            if (BrironexConvert.ToInt16(row["ModeForm"]) != 2)
             {
                 Counter += 1;
             }
@@ -1205,9 +1205,9 @@ namespace BL.Sale
                     dsMessages.StockMessage.Clear();
                     foreach (DataSets.drStockMessage dr3 in dtStockMessages)
                     {
-                        if (SwilConvert.ToBoolean(dr3["IssueAvailable"]))
+                        if (BrironexConvert.ToBoolean(dr3["IssueAvailable"]))
                         {
-                            int index = SwilConvert.ToInt32(dr3["RowIndex"]);
+                            int index = BrironexConvert.ToInt32(dr3["RowIndex"]);
                             DataSets.drDetail dr = dsInvoice.Detail[index];
                             DataRow[] drOrds = dsOrder.Tables[0].Select("FKID=" + dr["FKOrderID"].ToString()
                                 + " and FKSeriesID=" + dr["FKOrderSrID"].ToString() + " and SrNo=" + dr["OrderSrNo"].ToString());
@@ -1223,11 +1223,11 @@ namespace BL.Sale
                                 // subtracted from the order row. Any remainder gets a new invoice
                                 // line at the preferred location. For example, an order of 10 with
                                 // 6 issued adds a line for 4.
-                                drOrd["Qty"] = SwilConvert.ToDecimal(drOrd["Qty"])
-                                    - SwilConvert.ToDecimal(dsInvoice.Detail.ComputeSum("Qty", "FKOrderID=" + dr["FKOrderID"].ToString() + " and FKOrderSrID=" + dr["FKOrderSrID"].ToString() + " and OrderSrNo=" + dr["OrderSrNo"].ToString()));
-                                drOrd["FreeQty"] = SwilConvert.ToDecimal(drOrd["FreeQty"])
-                                    - SwilConvert.ToDecimal(dsInvoice.Detail.ComputeSum("FreeQty", "FKOrderID=" + dr["FKOrderID"].ToString() + " and FKOrderSrID=" + dr["FKOrderSrID"].ToString() + " and OrderSrNo=" + dr["OrderSrNo"].ToString()));
-                                if (SwilConvert.ToDecimal(drOrd["Qty"]) > 0 || SwilConvert.ToDecimal(drOrd["FreeQty"]) > 0)
+                                drOrd["Qty"] = BrironexConvert.ToDecimal(drOrd["Qty"])
+                                    - BrironexConvert.ToDecimal(dsInvoice.Detail.ComputeSum("Qty", "FKOrderID=" + dr["FKOrderID"].ToString() + " and FKOrderSrID=" + dr["FKOrderSrID"].ToString() + " and OrderSrNo=" + dr["OrderSrNo"].ToString()));
+                                drOrd["FreeQty"] = BrironexConvert.ToDecimal(drOrd["FreeQty"])
+                                    - BrironexConvert.ToDecimal(dsInvoice.Detail.ComputeSum("FreeQty", "FKOrderID=" + dr["FKOrderID"].ToString() + " and FKOrderSrID=" + dr["FKOrderSrID"].ToString() + " and OrderSrNo=" + dr["OrderSrNo"].ToString()));
+                                if (BrironexConvert.ToDecimal(drOrd["Qty"]) > 0 || BrironexConvert.ToDecimal(drOrd["FreeQty"]) > 0)
                                 {
                                     long SrNo = 0;
                                     DataSets.drDetail row = SetOrderRow(AllowNearExpiredProd, UseOrderScheme, UseOrderRate, UseMaxQtyLot, FreeQty
@@ -1253,7 +1253,7 @@ namespace BL.Sale
                 DataSets.dsPurchase objDsPur = (DataSets.dsPurchase)dsInvoice.Copy();
                 foreach (DataSets.drDetail dr1 in dsInvoice.Detail.Rows)
                 {
-                    if (SwilConvert.ToInt64(dr1["FKLocationID"]) == FKStockLocID)
+                    if (BrironexConvert.ToInt64(dr1["FKLocationID"]) == FKStockLocID)
                     {
                         dr1["ModeForm"] = 2;
                     }
@@ -1276,10 +1276,10 @@ namespace BL.Sale
                 dsInvoice.Transaction.Rows.Add(objDsPur.Transaction[0].ItemArray);
                 DataSets.drTransaction dr = dsInvoice.Transaction[0];
                 dr.FKSeriesID = FKStockLocSrID;
-                blGetSetSeriesInfo(SwilConvert.ToInt64(dr["FKSeriesID"]));
+                blGetSetSeriesInfo(BrironexConvert.ToInt64(dr["FKSeriesID"]));
                 foreach (DataSets.drDetail dr1 in objDsPur.Detail.Rows)
                 {
-                    if (SwilConvert.ToInt64(dr1["FKLocationID"]) == FKStockLocID)
+                    if (BrironexConvert.ToInt64(dr1["FKLocationID"]) == FKStockLocID)
                     {
                         dsInvoice.Detail.Rows.Add(dr1.ItemArray);
                     }
@@ -1302,7 +1302,7 @@ namespace BL.Sale
                 DataSets.dsPurchase objDsPur = (DataSets.dsPurchase)dsInvoice.Copy();
                 foreach (DataSets.drDetail dr1 in dsInvoice.Detail.Rows)
                 {
-                    if (SwilConvert.ToBoolean(dr1["Exempted"]))
+                    if (BrironexConvert.ToBoolean(dr1["Exempted"]))
                     {
                         dr1["ModeForm"] = 2;
                     }
@@ -1323,10 +1323,10 @@ namespace BL.Sale
                 dsInvoice.Transaction.Rows.Add(objDsPur.Transaction[0].ItemArray);
                 DataSets.drTransaction dr = dsInvoice.Transaction[0];
                 dr.FKSeriesID = FKExemptedSrID;
-                blGetSetSeriesInfo(SwilConvert.ToInt64(dr["FKSeriesID"]));
+                blGetSetSeriesInfo(BrironexConvert.ToInt64(dr["FKSeriesID"]));
                 foreach (DataSets.drDetail dr1 in objDsPur.Detail.Rows)
                 {
-                    if (SwilConvert.ToBoolean(dr1["Exempted"]))
+                    if (BrironexConvert.ToBoolean(dr1["Exempted"]))
                     {
                         dsInvoice.Detail.Rows.Add(dr1.ItemArray);
                     }
@@ -1407,7 +1407,7 @@ namespace BL.Sale
                         || SystemClass.General.objSystemDef.CrBillsInPymtCounter
                         && drTran.Credit && drTran.AdvanceAdjAmt == 0 && drTran.AdjPostAmt == 0
                         && StmtPeriod == 0 // StatementPeriods 0:No 1:Weekly 2:BiWeek
-                        && SwilConvert.ToInt16(drTran["PCExists"]) == 0)) ? "U" : "A";
+                        && BrironexConvert.ToInt16(drTran["PCExists"]) == 0)) ? "U" : "A";
 
             int i = 1; //i = Counter to get out of loop after successfull loop
             // The loop makes at most three attempts. Only a save result of -2 retries; any other
@@ -1470,7 +1470,7 @@ namespace BL.Sale
                         InvoiceIDs += "," + dsInvoice.Tables[0].Rows[0]["PKInvID"].ToString().PadRight(20, ' ') + ":" + dsInvoice.Tables[0].Rows[0]["FKSeriesID"].ToString().PadRight(20, ' ');
                     }
                     BL.Main.blView objView = new BL.Main.blView(ConnectionString, objSystemDef, objReturnTypes);
-                    objView.blUpdateTrnStatusFromConvert(nResult, SwilConvert.ToInt64(dsInvoice.Tables[0].Rows[0]["FKSeriesID"]));
+                    objView.blUpdateTrnStatusFromConvert(nResult, BrironexConvert.ToInt64(dsInvoice.Tables[0].Rows[0]["FKSeriesID"]));
                 }
                 if (nResult == -2)
                 {
@@ -1503,11 +1503,11 @@ namespace BL.Sale
                     {
                         DataRow dr = ds.Tables[0].Rows[0];
                         OverDueMessage = "Customer " + dsInvoice.Transaction[0].Party
-                                            + " Invoice No. " + SwilConvert.ToString(dr["SalesInvNo"])
-                                            + " Dated " + SwilConvert.ToDateTime(dr["SalesInvDate"]).ToString("dd/MM/yyyy")
+                                            + " Invoice No. " + BrironexConvert.ToString(dr["SalesInvNo"])
+                                            + " Dated " + BrironexConvert.ToDateTime(dr["SalesInvDate"]).ToString("dd/MM/yyyy")
                                             + " is Over Due" +
-                                            "\r\nNet Amount = " + SwilConvert.ToDecimal(dr["NetAmt"]).ToString()
-                                            + " Due Amt = " + SwilConvert.ToDecimal(dr["DueAmt"]).ToString();
+                                            "\r\nNet Amount = " + BrironexConvert.ToDecimal(dr["NetAmt"]).ToString()
+                                            + " Due Amt = " + BrironexConvert.ToDecimal(dr["DueAmt"]).ToString();
                         // With OverDueFlag 1 an overdue bill blocks the invoice. Otherwise it only
                         // gives a message and the credit limit is still checked.
                         if (objSystemDef.OverDueFlag == 1)
@@ -1588,7 +1588,7 @@ namespace BL.Sale
                                     // Each credit note party that is ticked must also have a
                                     // ticked challan. Otherwise a message is added for that party.
                                     DataRow[] drChk = dsChallan.Tables[0].Select("CheckIt=1 and FKCustomerID="
-                                                        + SwilConvert.ToInt64(drCheckedDetail["FKCustomerID"]).ToString());
+                                                        + BrironexConvert.ToInt64(drCheckedDetail["FKCustomerID"]).ToString());
                                     if (drChk == null || drChk.Length == 0)
                                     {
                                         DataSets.drMessage drMsg = dsMessages.Messages.GetNewRow();
@@ -1722,7 +1722,7 @@ namespace BL.Sale
         {
             string[] strVarToHold = { "FKSeriesID", "PKID", "SrNo" };
             object[] objValues = { FKSeriesID, FKInvID, SrNo };
-            return SwilConvert.ToDecimal(GlobalConnection.GetScallerValue("uspGetDueQtyforSalesOrd", strVarToHold, objValues, ConnectionString));
+            return BrironexConvert.ToDecimal(GlobalConnection.GetScallerValue("uspGetDueQtyforSalesOrd", strVarToHold, objValues, ConnectionString));
         }
 
         public DataSet blGetLRNoList(DateTime DateFrom, DateTime DateUpto)
@@ -1740,14 +1740,14 @@ namespace BL.Sale
             BL.Main.blGeneral objblGeneral = new BL.Main.blGeneral(ConnectionString, objSystemDef, objReturnTypes);
             CommonUI.blTaxMas objTaxMas = new CommonUI.blTaxMas(ConnectionString, objSystemDef, objReturnTypes);
             DataSets.dsPurchase objDsPur = dsInvoice;
-            bool RatesIncludingTax = GeneralClass.SwilConvert.ToBoolean(drExpTrn["RatesInclTax"]);
+            bool RatesIncludingTax = GeneralClass.BrironexConvert.ToBoolean(drExpTrn["RatesInclTax"]);
 
             DataSets.dsInvoiceList dsOrder = new DataSets.dsInvoiceList();
             DataRow drTrn = objDsPur.Tables[0].NewRow();
             objDsPur.Tables[0].Rows.Add(drTrn);
             drTrn["PKInvID"] = 0;
             drTrn["FKSeriesID"] = FKSeriesID;
-            blGetSetSeriesInfo(GeneralClass.SwilConvert.ToInt64(drTrn["FKSeriesID"]));
+            blGetSetSeriesInfo(GeneralClass.BrironexConvert.ToInt64(drTrn["FKSeriesID"]));
             // The same transaction keeps the source entry number and date. Otherwise the number is
             // left at 0 to be assigned, and the time of day is taken from the clock so imports on
             // one date keep their order.
@@ -1776,13 +1776,13 @@ namespace BL.Sale
                 drTrn["Party"] = PartyName;
                 drTrn["FKPostAccID"] = FKPostingID;
             }
-            blSetPartyDtl(dsParty, FKVendorID, GeneralClass.SwilConvert.ToInt64(drTrn["FKLocationID"]));
+            blSetPartyDtl(dsParty, FKVendorID, GeneralClass.BrironexConvert.ToInt64(drTrn["FKLocationID"]));
             blSetPartyReferBy();
             drTrn["CustomerType"] = (FKVendorID == objSystemDef.WalkInCustomer ? "W" : "R");
 
             drTrn["TradeDisc"] = drExpTrn["TradeDiscAmt"];
-            drTrn["LotDisc"] = SwilConvert.ToDecimal(drExpTrn["LotDiscAmt"]);
-            drTrn["CashDiscAmt"] = SwilConvert.ToDecimal(drExpTrn["CashDiscAmt"]);
+            drTrn["LotDisc"] = BrironexConvert.ToDecimal(drExpTrn["LotDiscAmt"]);
+            drTrn["CashDiscAmt"] = BrironexConvert.ToDecimal(drExpTrn["CashDiscAmt"]);
             if (ImportAsDraft)
             {
                 drTrn["DraftMode"] = true;
@@ -1820,36 +1820,36 @@ namespace BL.Sale
             {
                 // Source remarks seed ErrorMessage, so import problems are appended after them and
                 // both end up in the header remarks.
-                ErrorMessage = SwilConvert.ToString(drExpTrn["Remarks"]);
+                ErrorMessage = BrironexConvert.ToString(drExpTrn["Remarks"]);
             }
 
             if (dsExport.Tables[1].Rows.Count > 0)
             {
                 DataRow[] drs = new DataRow[] { };
-                drs = dsExport.Tables[1].Select("ID = " + SwilConvert.ToInt64(drExpTrn["ID"]).ToString()
-                                + " And IsNull(FKSeriesID,0) = " + SwilConvert.ToInt64(drExpTrn["SeriesID"]).ToString());
+                drs = dsExport.Tables[1].Select("ID = " + BrironexConvert.ToInt64(drExpTrn["ID"]).ToString()
+                                + " And IsNull(FKSeriesID,0) = " + BrironexConvert.ToInt64(drExpTrn["SeriesID"]).ToString());
                 // Pending orders of type 'O' are loaded for a bill (DocType 'B'). Each matched
                 // order line is removed so it links to only one imported line.
                 blGetOrder(dsOrder, FKVendorID, EntryDate, (DocType == 'B' ? 'O' : DocType), "A");
                 foreach (DataRow dr in drs)
                 {
-                    dr["FKProdID"] = SetID(dsImportIDs, "Product", GeneralClass.SwilConvert.ToInt64(dr["FKProdID"]), GeneralClass.SwilConvert.ToString(dr["Alias"]), XML,
-                        GeneralClass.SwilConvert.ToString(dr["NameToDisplay"])); //for fetching transaction with productalias only
-                    if (GeneralClass.SwilConvert.ToInt64(dr["FKProdID"]) == 0)
+                    dr["FKProdID"] = SetID(dsImportIDs, "Product", GeneralClass.BrironexConvert.ToInt64(dr["FKProdID"]), GeneralClass.BrironexConvert.ToString(dr["Alias"]), XML,
+                        GeneralClass.BrironexConvert.ToString(dr["NameToDisplay"])); //for fetching transaction with productalias only
+                    if (GeneralClass.BrironexConvert.ToInt64(dr["FKProdID"]) == 0)
                     {
                         if (ErrorMessage.Length == 0)
                         {
                             ErrorMessage = "Product Not Imported:\r\n";
                         }
-                        ErrorMessage = ErrorMessage + GeneralClass.SwilConvert.ToString(dr["NameToDisplay"]) + "\r\n";
+                        ErrorMessage = ErrorMessage + GeneralClass.BrironexConvert.ToString(dr["NameToDisplay"]) + "\r\n";
                     }
                     else
                     {
                         DataSets.drDetail row = objDsPur.Detail.GetNewRow();
-                        dr["Batch"] = GeneralClass.SwilConvert.ToString(dr["Batch"]).Replace("'", "");
+                        dr["Batch"] = GeneralClass.BrironexConvert.ToString(dr["Batch"]).Replace("'", "");
                         // Batch quotes are stripped first so the value stored and the value
                         // matched agree.
-                        DataRow[] drOrd = dsOrder.Tables[0].Select("FKProdID=" + GeneralClass.SwilConvert.ToInt64(dr["FKProdID"]).ToString() + "And ISNULL(Batch,'')='" + GeneralClass.SwilConvert.ToString(dr["Batch"]).Replace("'", "''") + "' And ISNULL(Color,'') = '" + GeneralClass.SwilConvert.ToString(dr["Color"]).Replace("'", "''") + "'");
+                        DataRow[] drOrd = dsOrder.Tables[0].Select("FKProdID=" + GeneralClass.BrironexConvert.ToInt64(dr["FKProdID"]).ToString() + "And ISNULL(Batch,'')='" + GeneralClass.BrironexConvert.ToString(dr["Batch"]).Replace("'", "''") + "' And ISNULL(Color,'') = '" + GeneralClass.BrironexConvert.ToString(dr["Color"]).Replace("'", "''") + "'");
                         if (drOrd.Length > 0)
                         {
                             row["FKOrderID"] = drOrd[0]["ID"];
@@ -1866,9 +1866,9 @@ namespace BL.Sale
                         DataRow[] drPr = new DataRow[] { };
                         if (TranAlias == "SINV")
                         {
-                            drPr = dsPenChallan.Tables[0].Select("SrNo<>0 And  SrNo=" + SwilConvert.ToInt64(dr["ChallanSrNo"]).ToString()
+                            drPr = dsPenChallan.Tables[0].Select("SrNo<>0 And  SrNo=" + BrironexConvert.ToInt64(dr["ChallanSrNo"]).ToString()
                                   + "And IsNull(RefNo,'') <> '' And RefNo='" + dr["ChallanNo"].ToString().Replace("'", "''") + "' And  FKProdID="
-                                  + SwilConvert.ToInt64(dr["FKProdID"]).ToString());
+                                  + BrironexConvert.ToInt64(dr["FKProdID"]).ToString());
                             if (drPr.Length > 0)
                             {
                                 row["FKChallanID"] = drPr[0]["ID"];
@@ -1895,16 +1895,16 @@ namespace BL.Sale
                         // A line is imported only if it fits the series tax type: "A" takes all,
                         // "T" takes non-exempted and "E" takes exempted lines. The rest are listed
                         // as not imported.
-                        if ((SwilConvert.ToString(drTrn["SeriesTaxType"]) == "A"
-                            || (SwilConvert.ToString(drTrn["SeriesTaxType"]) == "T" && !SwilConvert.ToBoolean(row["Exempted"])))
-                            || (SwilConvert.ToString(drTrn["SeriesTaxType"]) == "E" && SwilConvert.ToBoolean(row["Exempted"])))
+                        if ((BrironexConvert.ToString(drTrn["SeriesTaxType"]) == "A"
+                            || (BrironexConvert.ToString(drTrn["SeriesTaxType"]) == "T" && !BrironexConvert.ToBoolean(row["Exempted"])))
+                            || (BrironexConvert.ToString(drTrn["SeriesTaxType"]) == "E" && BrironexConvert.ToBoolean(row["Exempted"])))
                         {
                             row["NameToPrint"] = dr["NameToPrint"];
                             row["Batch"] = dr["Batch"];
                             row["Color"] = dr["Color"];
                             row["MRP"] = dr["MRP"];
                             row["Rate"] = dr["Rate"];
-                            string billingrate = GeneralClass.SwilConvert.ToString(drTrn["BillingRate"]);
+                            string billingrate = GeneralClass.BrironexConvert.ToString(drTrn["BillingRate"]);
                             // When the source rates exclude tax but this billing rate expects
                             // inclusive rates (or billing rate is "M"), the tax on one unit is
                             // added to the rate.
@@ -1933,19 +1933,19 @@ namespace BL.Sale
                                 bool BulkExcise = false, Modval = false;
                                 string ExciseType1 = "";
                                 DataSets.dsTaxMaster dtTM = new DataSets.dsTaxMaster();
-                                objTaxMas.blGetUniqueData(GeneralClass.SwilConvert.ToInt64(row["FKTaxID"]), SystemClass.General.FormMode.View);
+                                objTaxMas.blGetUniqueData(GeneralClass.BrironexConvert.ToInt64(row["FKTaxID"]), SystemClass.General.FormMode.View);
                                 dtTM = objTaxMas.dsTax;
-                                ExRate = GeneralClass.SwilConvert.ToDecimal(dtTM.Tables[0].Rows[0]["TaxRate"]);
-                                decimal FixVAT = blCalculateTaxAmt(GeneralClass.SwilConvert.ToInt64(row["FKTaxID"]), GeneralClass.SwilConvert.ToInt64(dr["FKProdID"]), GeneralClass.SwilConvert.ToBoolean(dr["AddLT"])
-                                        , GeneralClass.SwilConvert.ToDecimal(dr["MRP"]), GeneralClass.SwilConvert.ToChar(row["MRPUnit"]), GeneralClass.SwilConvert.ToDecimal(dr["Rate"])
-                                        , GeneralClass.SwilConvert.ToChar(dr["RateUnit"]), 1, GeneralClass.SwilConvert.ToChar(dr["RateUnit"]), 0, GeneralClass.SwilConvert.ToChar(dr["RateUnit"])
-                                        , GeneralClass.SwilConvert.ToDecimal(dr["ProdConv1"]), GeneralClass.SwilConvert.ToDecimal(dr["Rate"]), GeneralClass.SwilConvert.ToDecimal(dr["Rate"])
+                                ExRate = GeneralClass.BrironexConvert.ToDecimal(dtTM.Tables[0].Rows[0]["TaxRate"]);
+                                decimal FixVAT = blCalculateTaxAmt(GeneralClass.BrironexConvert.ToInt64(row["FKTaxID"]), GeneralClass.BrironexConvert.ToInt64(dr["FKProdID"]), GeneralClass.BrironexConvert.ToBoolean(dr["AddLT"])
+                                        , GeneralClass.BrironexConvert.ToDecimal(dr["MRP"]), GeneralClass.BrironexConvert.ToChar(row["MRPUnit"]), GeneralClass.BrironexConvert.ToDecimal(dr["Rate"])
+                                        , GeneralClass.BrironexConvert.ToChar(dr["RateUnit"]), 1, GeneralClass.BrironexConvert.ToChar(dr["RateUnit"]), 0, GeneralClass.BrironexConvert.ToChar(dr["RateUnit"])
+                                        , GeneralClass.BrironexConvert.ToDecimal(dr["ProdConv1"]), GeneralClass.BrironexConvert.ToDecimal(dr["Rate"]), GeneralClass.BrironexConvert.ToDecimal(dr["Rate"])
                                         , ref BasicValue, ref ExAmt1, ref CESSAmt1, ref ExRate
                                         , ref CESSRate, ref AdCESSRate, ref ExAmt2, ref BulkExcise
                                         , ref Modval, ref ExciseType1, 'S', ref ExTaxAmt, ref ExTaxAmt2, ref ExTaxAmt22
                                         , ref SACESSAmt, ref HSEDUAmt, ref HSEDURate, ref ExAmt3, ref CESSAmt3, ref SACESSAmt3
                                         , ref HSEDUAmt3, ref TotalTaxAmt1, ref TotalTaxAmt2, ref TotalTaxAmt3);
-                                row["Rate"] = SwilConvert.ToDecimal(dr["Rate"]) + FixVAT;
+                                row["Rate"] = BrironexConvert.ToDecimal(dr["Rate"]) + FixVAT;
                             }
                             row["RateUnit"] = dr["RateUnit"];
                             row["Qty"] = dr["Qty"];
@@ -1954,21 +1954,21 @@ namespace BL.Sale
                             row["FreeQtyUnit"] = dr["FreeQtyUnit"];
                             if (row.Table.Columns.Contains("Charged"))
                             {
-                                row["Charged"] = SwilConvert.ToDecimal(dr["Charged"]);
+                                row["Charged"] = BrironexConvert.ToDecimal(dr["Charged"]);
                             }
                             if (row.Table.Columns.Contains("Free"))
                             {
-                                row["Free"] = SwilConvert.ToDecimal(dr["Free"]);
+                                row["Free"] = BrironexConvert.ToDecimal(dr["Free"]);
                             }
-                            if (SwilConvert.ToDecimal(row["Charged"]) > 0 && SwilConvert.ToDecimal(row["Free"]) > 0)
+                            if (BrironexConvert.ToDecimal(row["Charged"]) > 0 && BrironexConvert.ToDecimal(row["Free"]) > 0)
                             {
                                 row["Scheme"] = row["Charged"].ToString() + "+" + row["Free"].ToString();
                             }
                             row["OrderedQty"] = dr["OrderedQty"];
                             row["TradeDisc"] = dr["TradeDisc"];
                             row["SchemeDisc"] = dr["SchemeDisc"];
-                            row["SchemeDiscType"] = SwilConvert.ToString(dr["SchemeDiscType"]);
-                            row["LotDisc"] = SwilConvert.ToDecimal(dr["LotDisc"]);
+                            row["SchemeDiscType"] = BrironexConvert.ToString(dr["SchemeDiscType"]);
+                            row["LotDisc"] = BrironexConvert.ToDecimal(dr["LotDisc"]);
                             row["IsFreeProduct"] = dr["IsFreeProduct"];
                             row["ExpiryDate"] = dr["ExpiryDate"];
 
@@ -2000,30 +2000,30 @@ namespace BL.Sale
                                 DataRow[] drs1 = new DataRow[] { };
                                 if (IsSameTransaction)
                                 {
-                                    drs1 = dsExport.Tables[2].Select("OutTrnID = " + SwilConvert.ToInt64(drExpTrn["ID"]).ToString()
-                                            + "And OutTrnFKSeriesID=" + SwilConvert.ToInt64(dr["FKSeriesID"]).ToString()
-                                            + " And OutTrnSrNo = " + SwilConvert.ToInt64(dr["SrNo"]).ToString());
+                                    drs1 = dsExport.Tables[2].Select("OutTrnID = " + BrironexConvert.ToInt64(drExpTrn["ID"]).ToString()
+                                            + "And OutTrnFKSeriesID=" + BrironexConvert.ToInt64(dr["FKSeriesID"]).ToString()
+                                            + " And OutTrnSrNo = " + BrironexConvert.ToInt64(dr["SrNo"]).ToString());
                                 }
                                 else
                                 {
-                                    drs1 = dsExport.Tables[2].Select("InTrnID = " + SwilConvert.ToInt64(drExpTrn["ID"]).ToString()
-                                            + "And InTrnFKSeriesID=" + SwilConvert.ToInt64(dr["FKSeriesID"]).ToString()
-                                            + " And InTrnSrNo = " + SwilConvert.ToInt64(dr["SrNo"]).ToString());
+                                    drs1 = dsExport.Tables[2].Select("InTrnID = " + BrironexConvert.ToInt64(drExpTrn["ID"]).ToString()
+                                            + "And InTrnFKSeriesID=" + BrironexConvert.ToInt64(dr["FKSeriesID"]).ToString()
+                                            + " And InTrnSrNo = " + BrironexConvert.ToInt64(dr["SrNo"]).ToString());
 
                                 }
                                 // A product tracked by unique ID with no matching unique ID rows
                                 // is dropped, and its name is recorded.
-                                if (SwilConvert.ToBoolean(row["IsUniqueIDApplied"]) && drs1.Length == 0)
+                                if (BrironexConvert.ToBoolean(row["IsUniqueIDApplied"]) && drs1.Length == 0)
                                 {
                                     row["ModeForm"] = 2;
-                                    ErrorMessage = ErrorMessage + SwilConvert.ToString(row["NameToDisplay"])
+                                    ErrorMessage = ErrorMessage + BrironexConvert.ToString(row["NameToDisplay"])
                                                     + "Product Not Imported Due To UniqueID Not Available.\r\n";
                                 }
                                 foreach (DataRow dr1 in drs1)
                                 {
                                     DataRow dr2 = objDsPur.Tables["ProdUniqueMas"].NewRow();
                                     row["FKLotID"] = dr1["FKLotID"];
-                                    dr1["FKProdID"] = SetID(dsImportIDs, "Product", GeneralClass.SwilConvert.ToInt64(dr1["FKProdID"]), "", XML,
+                                    dr1["FKProdID"] = SetID(dsImportIDs, "Product", GeneralClass.BrironexConvert.ToInt64(dr1["FKProdID"]), "", XML,
                                         "");
                                     if (IsSameTransaction)
                                     {
@@ -2044,8 +2044,8 @@ namespace BL.Sale
                                         // For a different transaction, the unique ID must already
                                         // exist at the source location. Otherwise it is skipped
                                         // without a message.
-                                        objblGeneral.blGetUniqueIDByName(dtPU, SwilConvert.ToString(dr1["UniqueID"]), SwilConvert.ToInt64(dr1["FKProdID"]),
-                                            SwilConvert.ToInt64(dr1["FKLocationID"]));
+                                        objblGeneral.blGetUniqueIDByName(dtPU, BrironexConvert.ToString(dr1["UniqueID"]), BrironexConvert.ToInt64(dr1["FKProdID"]),
+                                            BrironexConvert.ToInt64(dr1["FKLocationID"]));
                                         if (dtPU.Rows.Count > 0)
                                         {
                                             DataRow dr3 = dtPU.Rows[0];
@@ -2065,10 +2065,10 @@ namespace BL.Sale
                             }
                             else
                             {
-                                if (SwilConvert.ToBoolean(row["IsUniqueIDApplied"]))
+                                if (BrironexConvert.ToBoolean(row["IsUniqueIDApplied"]))
                                 {
                                     row["ModeForm"] = 2;
-                                    ErrorMessage = ErrorMessage + SwilConvert.ToString(row["NameToDisplay"])
+                                    ErrorMessage = ErrorMessage + BrironexConvert.ToString(row["NameToDisplay"])
                                                     + "Product Not Imported Due To UniqueID Not Available.\r\n";
                                 }
                             }
@@ -2079,13 +2079,13 @@ namespace BL.Sale
                             {
                                 ErrorMessage = "Product Not Imported:\r\n";
                             }
-                            if (SwilConvert.ToString(drTrn["SeriesTaxType"]) == "T" && SwilConvert.ToBoolean(row["Exempted"]))
+                            if (BrironexConvert.ToString(drTrn["SeriesTaxType"]) == "T" && BrironexConvert.ToBoolean(row["Exempted"]))
                             {
-                                ErrorMessage = ErrorMessage + "Exempted :" + SwilConvert.ToString(row["NameToDisplay"]) + "\r\n";
+                                ErrorMessage = ErrorMessage + "Exempted :" + BrironexConvert.ToString(row["NameToDisplay"]) + "\r\n";
                             }
                             else
                             {
-                                ErrorMessage = ErrorMessage + "Taxable :" + SwilConvert.ToString(row["NameToDisplay"]) + "\r\n";
+                                ErrorMessage = ErrorMessage + "Taxable :" + BrironexConvert.ToString(row["NameToDisplay"]) + "\r\n";
                             }
                         }
 
@@ -2096,13 +2096,13 @@ namespace BL.Sale
             if (dsExport.Tables[3].Rows.Count > 0)
             {
                 DataRow[] drh = dsExport.Tables[3].Select("FKInvId= "
-                            + SwilConvert.ToInt64(drExpTrn["ID"]).ToString() + " And FKInvSrId= "
-                            + SwilConvert.ToInt64(drExpTrn["SeriesID"]).ToString());
+                            + BrironexConvert.ToInt64(drExpTrn["ID"]).ToString() + " And FKInvSrId= "
+                            + BrironexConvert.ToInt64(drExpTrn["SeriesID"]).ToString());
                 foreach (DataRow dr in drh)
                 {
                     DataRow dr1 = objDsPur.Tables[3].NewRow();
-                    dr1["FKInvoiceID"] = (GeneralClass.SwilConvert.ToString(dr["FKInvID"]));
-                    dr1["FKInvoiceSrID"] = (GeneralClass.SwilConvert.ToString(dr["FKInvSrID"]));
+                    dr1["FKInvoiceID"] = (GeneralClass.BrironexConvert.ToString(dr["FKInvID"]));
+                    dr1["FKInvoiceSrID"] = (GeneralClass.BrironexConvert.ToString(dr["FKInvSrID"]));
                     dr1["FKCreditSlipID"] = dr["FKCreditSlipID"];
                     if (dr1.Table.Columns.Contains("CreditSlipNo")) dr1["CreditSlipNo"] = dr["CreditSlipNo"];
                     if (dr1.Table.Columns.Contains("FKCreditSlipSrID")) dr1["FKCreditSlipSrID"] = dr["FKCreditSlipSrID"];
@@ -2111,7 +2111,7 @@ namespace BL.Sale
                     dr1["FKSalesRtnSrID"] = dr["SalesRtnSrID"];
                     dr1["EntryNo"] = dr["EntryNo"];
                     dr1["EntryDate"] = dr["EntryDate"];
-                    dr1["FKAccountID"] = (GeneralClass.SwilConvert.ToInt64(dr["FKAccountID"]));
+                    dr1["FKAccountID"] = (GeneralClass.BrironexConvert.ToInt64(dr["FKAccountID"]));
                     dr1["CreditAmt"] = dr["CreditAmt"];
                     dr1["AdjAmt"] = dr["AdjAmt"];
                     dr1["Remark"] = dr["EntryRemark"];
@@ -2121,7 +2121,7 @@ namespace BL.Sale
             }
 
             //==========================BillingHead Details================================
-            int GRdrCount = SetBillingHeadDetail(dsExport, objDsPur, dsImportIDs, SwilConvert.ToInt64(drExpTrn["ID"]), SwilConvert.ToInt64(drExpTrn["SeriesID"]), FKSeriesID, XML, ref ErrorMessage);
+            int GRdrCount = SetBillingHeadDetail(dsExport, objDsPur, dsImportIDs, BrironexConvert.ToInt64(drExpTrn["ID"]), BrironexConvert.ToInt64(drExpTrn["SeriesID"]), FKSeriesID, XML, ref ErrorMessage);
             if (ErrorMessage != "")
             {
                 drTrn["Remarks"] = ErrorMessage;
@@ -2146,7 +2146,7 @@ namespace BL.Sale
             DataSet dsTran;
             foreach (DataRow dr in dsList.Tables[0].Rows)
             {
-                if (GeneralClass.SwilConvert.ToBoolean(dr["CheckIt"]))
+                if (GeneralClass.BrironexConvert.ToBoolean(dr["CheckIt"]))
                 {
                     if (loop)
                     {
@@ -2154,13 +2154,13 @@ namespace BL.Sale
                         // RefNo is still empty.
                         if (dsInvoice.Transaction[0].RefNo == "")
                         {
-                            dsInvoice.Transaction[0].RefNo = GeneralClass.SwilConvert.ToString(dr["Series"])
-                                                            + GeneralClass.SwilConvert.ToString(dr["EntryNo"]);
-                            dsInvoice.Transaction[0].RefDate = GeneralClass.SwilConvert.ToDateTime(dr["EntryDate"]);
+                            dsInvoice.Transaction[0].RefNo = GeneralClass.BrironexConvert.ToString(dr["Series"])
+                                                            + GeneralClass.BrironexConvert.ToString(dr["EntryNo"]);
+                            dsInvoice.Transaction[0].RefDate = GeneralClass.BrironexConvert.ToDateTime(dr["EntryDate"]);
                         }
                         loop = false;
                     }
-                    dsTran = blGetLocationWisePurchaseDetail(GeneralClass.SwilConvert.ToInt64(dr["PKID"]), GeneralClass.SwilConvert.ToInt64(dr["FKSeriesID"]));
+                    dsTran = blGetLocationWisePurchaseDetail(GeneralClass.BrironexConvert.ToInt64(dr["PKID"]), GeneralClass.BrironexConvert.ToInt64(dr["FKSeriesID"]));
                     foreach (DataRow drTran in dsTran.Tables[0].Rows)
                     {
                         // A product and lot pair already present is not added again.
@@ -2168,10 +2168,10 @@ namespace BL.Sale
                             + " And FKLotID=" + drTran["FKLotID"].ToString()).Length == 0)
                         {
                             DataSets.drDetail row = dsInvoice.Detail.GetNewRow();
-                            row["FKProdID"] = GeneralClass.SwilConvert.ToInt64(drTran["FKProdID"]);
+                            row["FKProdID"] = GeneralClass.BrironexConvert.ToInt64(drTran["FKProdID"]);
                             dsInvoice.Detail.AddRow(row);
-                            blGetSetProductDetails(row, false, GeneralClass.SwilConvert.ToInt64(drTran["FKLotID"]), false, true);
-                            DataSet dsSK = blStockTransferGet(dsInvoice.Transaction[0].FKLocationID, GeneralClass.SwilConvert.ToInt64(drTran["FKProdID"]));
+                            blGetSetProductDetails(row, false, GeneralClass.BrironexConvert.ToInt64(drTran["FKLotID"]), false, true);
+                            DataSet dsSK = blStockTransferGet(dsInvoice.Transaction[0].FKLocationID, GeneralClass.BrironexConvert.ToInt64(drTran["FKProdID"]));
                             if (dsSK.Tables.Count > 0)
                             {
                                 DataRow[] drSK = dsSK.Tables[0].Select("FKLotID=" + row["FKLotID"].ToString());
@@ -2181,22 +2181,22 @@ namespace BL.Sale
                                     // ProdConv1, rounded to 4 places. For example, 24 at a factor
                                     // of 12 gives 2.
                                     decimal tQty = (drTran["QtyUnit"].ToString() == "1" ?
-                                        GeneralClass.SwilConvert.ToDecimal(drTran["Qty"]) :
-                                        Math.Round(GeneralClass.SwilConvert.ToDecimal(drTran["Qty"])
-                                                    / GeneralClass.SwilConvert.ToDecimal(drTran["ProdConv1"]), 4,
+                                        GeneralClass.BrironexConvert.ToDecimal(drTran["Qty"]) :
+                                        Math.Round(GeneralClass.BrironexConvert.ToDecimal(drTran["Qty"])
+                                                    / GeneralClass.BrironexConvert.ToDecimal(drTran["ProdConv1"]), 4,
                                                     MidpointRounding.AwayFromZero))
                                         + (drTran["FreeQtyUnit"].ToString() == "1" ?
-                                        GeneralClass.SwilConvert.ToDecimal(drTran["FreeQty"]) :
-                                        Math.Round(GeneralClass.SwilConvert.ToDecimal(drTran["FreeQty"])
-                                                    / GeneralClass.SwilConvert.ToDecimal(drTran["ProdConv1"]), 4,
+                                        GeneralClass.BrironexConvert.ToDecimal(drTran["FreeQty"]) :
+                                        Math.Round(GeneralClass.BrironexConvert.ToDecimal(drTran["FreeQty"])
+                                                    / GeneralClass.BrironexConvert.ToDecimal(drTran["ProdConv1"]), 4,
                                                     MidpointRounding.AwayFromZero));
-                                    if (tQty <= GeneralClass.SwilConvert.ToDecimal(drSK[0]["CurrQty"]))
+                                    if (tQty <= GeneralClass.BrironexConvert.ToDecimal(drSK[0]["CurrQty"]))
                                     {
                                         // When the whole quantity is in stock, separate free
                                         // quantity is kept if asked for, or if there is no free
                                         // quantity, or if the units differ. Otherwise the line is
                                         // set to current stock in unit 1 with no free quantity.
-                                        if (SepFreeQty || GeneralClass.SwilConvert.ToDecimal(drTran["FreeQty"]) == 0
+                                        if (SepFreeQty || GeneralClass.BrironexConvert.ToDecimal(drTran["FreeQty"]) == 0
                                             || drTran["QtyUnit"].ToString() != drTran["FreeQtyUnit"].ToString())
                                         {
                                             row["Qty"] = drTran["Qty"];
@@ -2225,19 +2225,19 @@ namespace BL.Sale
                                             // separate, stock is split in the purchase's charged
                                             // to free ratio, with charged rounded up. For example,
                                             // stock 22 with 10 + 1 gives 20 charged and 2 free.
-                                            decimal Qty = Math.Ceiling(GeneralClass.SwilConvert.ToDecimal(drSK[0]["CurrQty"])
-                                                            / (GeneralClass.SwilConvert.ToDecimal(drTran["FreeQty"]) + GeneralClass.SwilConvert.ToDecimal(drTran["Qty"]))
-                                                            * GeneralClass.SwilConvert.ToDecimal(drTran["Qty"]));
+                                            decimal Qty = Math.Ceiling(GeneralClass.BrironexConvert.ToDecimal(drSK[0]["CurrQty"])
+                                                            / (GeneralClass.BrironexConvert.ToDecimal(drTran["FreeQty"]) + GeneralClass.BrironexConvert.ToDecimal(drTran["Qty"]))
+                                                            * GeneralClass.BrironexConvert.ToDecimal(drTran["Qty"]));
                                             row["Qty"] = Qty;
-                                            row["FreeQty"] = GeneralClass.SwilConvert.ToDecimal(drSK[0]["CurrQty"]) - Qty;
+                                            row["FreeQty"] = GeneralClass.BrironexConvert.ToDecimal(drSK[0]["CurrQty"]) - Qty;
                                         }
                                         else
                                         {
-                                            row["Qty"] = GeneralClass.SwilConvert.ToDecimal(drSK[0]["CurrQty"]);
+                                            row["Qty"] = GeneralClass.BrironexConvert.ToDecimal(drSK[0]["CurrQty"]);
                                             row["FreeQty"] = 0;
                                         }
                                         row["QtyUnit"] = '1';
-                                        row["QtyUnitDesc"] = GeneralClass.SwilConvert.ToString(drSK[0]["Unit1"]);
+                                        row["QtyUnitDesc"] = GeneralClass.BrironexConvert.ToString(drSK[0]["Unit1"]);
                                     }
                                 }
                             }

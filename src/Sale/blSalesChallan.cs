@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using SystemClass;
 using GeneralClass;
-using SwilDataControls;
+using BrironexDataControls;
 
 namespace BL.Sale
 {

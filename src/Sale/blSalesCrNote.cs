@@ -4,8 +4,8 @@ using System;
 using BL.CommonUI;
 using BL.Main;
 using GeneralClass;
-using SwilDataControls.DataSets;
-using SwilDataControls;
+using BrironexDataControls.DataSets;
+using BrironexDataControls;
 using SystemClass;
 using static BL.Main.blTran;
 using static SystemClass.General;
@@ -232,8 +232,8 @@ namespace BL.Sale
                     // ID and FKSeriesID are read crosswise: the row's "ID" goes into FKSeriesID
                     // and its "FKSeriesID" into FKID, and both are passed to blGetData in that
                     // swapped order, so the two reads and the call must be kept in step.
-                    long FKSeriesID = GeneralClass.SwilConvert.ToInt64(dr["ID"]);
-                    long FKID = GeneralClass.SwilConvert.ToInt64(dr["FKSeriesID"]);
+                    long FKSeriesID = GeneralClass.BrironexConvert.ToInt64(dr["ID"]);
+                    long FKID = GeneralClass.BrironexConvert.ToInt64(dr["FKSeriesID"]);
 
                     // Each listed note is loaded into dsInvoice in read-only mode and recalculated
                     // before its lines are read, so dsInvoice always holds the note currently
@@ -248,7 +248,7 @@ namespace BL.Sale
                         DataSet dsLotData = objblGeneral.blGetLastLotOfMRP(((long)dRow["FKProdID"]), ((decimal)dRow["MRP"]), ((char)dRow["RateUnit"]), dsInvoice.Transaction[0].EntryDate);
                         if (dsLotData.Tables.Count > 0 && dsLotData.Tables[0].Rows.Count > 0)
                         {
-                            CostRate = SwilConvert.ToDecimal(dsLotData.Tables[0].Rows[0]["CostRate"]);
+                            CostRate = BrironexConvert.ToDecimal(dsLotData.Tables[0].Rows[0]["CostRate"]);
                         }
                         else
                         {
@@ -261,7 +261,7 @@ namespace BL.Sale
                                 // lot's MRP to the line's MRP, e.g. lot MRP 120, line MRP 100,
                                 // NetPurchaseRate 50 gives 60 before rounding. A zero MRP on the
                                 // line makes this divide by zero.
-                                CostRate = SwilConvert.Round(SwilConvert.ToDecimal(dsLotData.Tables[0].Rows[0]["MRP"]) * SwilConvert.ToDecimal(dRow["NetPurchaseRate"]) / SwilConvert.ToDecimal(dRow["MRP"]), objSystemDef.AmountRoundOfFactor);
+                                CostRate = BrironexConvert.Round(BrironexConvert.ToDecimal(dsLotData.Tables[0].Rows[0]["MRP"]) * BrironexConvert.ToDecimal(dRow["NetPurchaseRate"]) / BrironexConvert.ToDecimal(dRow["MRP"]), objSystemDef.AmountRoundOfFactor);
                             }
                         }
 
@@ -294,7 +294,7 @@ namespace BL.Sale
             string Remarks = "";
             BL.CommonUI.blTaxMas objblTaxMas = new BL.CommonUI.blTaxMas(ConnectionString, objSystemDef, objReturnTypes);
             dsInvoiceList dsgen = new dsInvoiceList();
-            bool Rateinclusive = GeneralClass.SwilConvert.ToBoolean(drExpTrn["RatesInclTax"]);
+            bool Rateinclusive = GeneralClass.BrironexConvert.ToBoolean(drExpTrn["RatesInclTax"]);
 
             // The header row is added before any detail so that the later lookups reading
             // dsInvoice.Transaction[0] find it.
@@ -332,7 +332,7 @@ namespace BL.Sale
             }
 
             //Set either party or Reference By from Master
-            blSetPartyDtl(dsParty, SwilConvert.ToInt64(drInvoice["FKPartyID"]), SwilConvert.ToInt64(drInvoice["FKLocationID"]));
+            blSetPartyDtl(dsParty, BrironexConvert.ToInt64(drInvoice["FKPartyID"]), BrironexConvert.ToInt64(drInvoice["FKLocationID"]));
             blSetPartyReferBy();
             //Party type
             if (drInvoice.Table.Columns.Contains("CustomerType")) drInvoice["CustomerType"] = (FKVendorID == objSystemDef.WalkInCustomer ? "W" : "R");
@@ -371,48 +371,48 @@ namespace BL.Sale
                 drInvoice["CreditCardDate"] = drExpTrn["CreditCardDate"];
                 drInvoice["FKBankCreditCardID"] = drExpTrn["BankCreditCardID"];
             }
-            drInvoice["CashDisc"] = GeneralClass.SwilConvert.ToDecimal(drExpTrn["CashDiscAmt"]);
+            drInvoice["CashDisc"] = GeneralClass.BrironexConvert.ToDecimal(drExpTrn["CashDiscAmt"]);
             drInvoice["TradeDisc"] = drExpTrn["TradeDiscAmt"];
             drInvoice["SchemeDisc"] = drExpTrn["SchemeDiscAmt"];
-            drInvoice["LotDisc"] = GeneralClass.SwilConvert.ToDecimal(drExpTrn["LotDiscAmt"]);
+            drInvoice["LotDisc"] = GeneralClass.BrironexConvert.ToDecimal(drExpTrn["LotDiscAmt"]);
             drInvoice["AdjAmt"] = drExpTrn["AdjAmt"];
             // This overwrites the CashDisc value set from CashDiscAmt a few lines above, so the
             // "CashDisc" export column is the one that ends up in the row.
-            drInvoice["CashDisc"] = GeneralClass.SwilConvert.ToDecimal(drExpTrn["CashDisc"]);
+            drInvoice["CashDisc"] = GeneralClass.BrironexConvert.ToDecimal(drExpTrn["CashDisc"]);
             drInvoice["GRNo"] = drExpTrn["DocumentNo"];
             drInvoice["GRDate"] = drExpTrn["EntryDate"];
             drInvoice["LRNo"] = drExpTrn["LRNo"];
             drInvoice["LRDate"] = drExpTrn["LRDate"];
             drInvoice["PermitNo"] = drExpTrn["PermitNo"];
             drInvoice["NoOfCases"] = drExpTrn["NoOfCases"];
-            drInvoice["FKCarrierID"] = SetID(dsImportIDs, "Carrier", GeneralClass.SwilConvert.ToInt64(drExpTrn["CarrierID"]), "", XML, "");
+            drInvoice["FKCarrierID"] = SetID(dsImportIDs, "Carrier", GeneralClass.BrironexConvert.ToInt64(drExpTrn["CarrierID"]), "", XML, "");
             drInvoice["FreightType"] = drExpTrn["FreightType"];
             drInvoice["FreightAmt"] = drExpTrn["FreightAmt"];
             
             if (drExpTrn.Table.Columns.Contains("Remarks"))
             {
-                Remarks = SwilConvert.ToString(drExpTrn["Remarks"]);
+                Remarks = BrironexConvert.ToString(drExpTrn["Remarks"]);
             }
 
             //set Header Rates
             blGetInvoice(dsgen, null, 0, "", 0, "", true);
 
             // The "And" needs no leading space because the number just before it ends the token.
-            DataRow[] drDt = dsExport.Tables[1].Select("ID = " + GeneralClass.SwilConvert.ToInt64(drExpTrn["ID"]) + "And Isnull(FKSeriesID,0) = " + GeneralClass.SwilConvert.ToInt64(drExpTrn["SeriesID"]));
+            DataRow[] drDt = dsExport.Tables[1].Select("ID = " + GeneralClass.BrironexConvert.ToInt64(drExpTrn["ID"]) + "And Isnull(FKSeriesID,0) = " + GeneralClass.BrironexConvert.ToInt64(drExpTrn["SeriesID"]));
 
             foreach (DataRow dr in drDt)
             {
-                dr["FKProdID"] = SetID(dsImportIDs, "Product", GeneralClass.SwilConvert.ToInt64(dr["FKProdID"]), GeneralClass.SwilConvert.ToString(dr["Alias"]), XML, GeneralClass.SwilConvert.ToString(dr["NameToDisplay"]));
+                dr["FKProdID"] = SetID(dsImportIDs, "Product", GeneralClass.BrironexConvert.ToInt64(dr["FKProdID"]), GeneralClass.BrironexConvert.ToString(dr["Alias"]), XML, GeneralClass.BrironexConvert.ToString(dr["NameToDisplay"]));
                 // An unmatched product adds its name to Remarks, starting with a heading only when
                 // Remarks is still empty, and the line is skipped.
-                if (GeneralClass.SwilConvert.ToInt64(dr["FKProdID"]) == 0)
+                if (GeneralClass.BrironexConvert.ToInt64(dr["FKProdID"]) == 0)
                 {
                     if (Remarks.Length == 0)
                     {
                         Remarks = "Product Not Imported:";
                     }
 
-                    Remarks = Remarks + SwilConvert.ToString(dr["NameToDisplay"]) + "\r\n";
+                    Remarks = Remarks + BrironexConvert.ToString(dr["NameToDisplay"]) + "\r\n";
 
                     continue;
                 }
@@ -424,13 +424,13 @@ namespace BL.Sale
 
                 // With no exported return type, a line already past its expiry on the entry date
                 // becomes Expiry, and any other line becomes Saleable.
-                if (SwilConvert.ToInt64(dr["ReturnTypeID"]) != 0)
+                if (BrironexConvert.ToInt64(dr["ReturnTypeID"]) != 0)
                 {
                     drInvDtl["ReturnTypeID"] = dr["ReturnTypeID"];
                 }
                 else
                 {
-                    if (drInvDtl.Table.Columns.Contains("IsExpiryApplied") && SwilConvert.ToBoolean(drInvDtl["IsExpiryApplied"]) && dr["ExpiryDate"].ToString() != "" && EntryDate >= SwilConvert.ToDateTime(dr["ExpiryDate"]))
+                    if (drInvDtl.Table.Columns.Contains("IsExpiryApplied") && BrironexConvert.ToBoolean(drInvDtl["IsExpiryApplied"]) && dr["ExpiryDate"].ToString() != "" && EntryDate >= BrironexConvert.ToDateTime(dr["ExpiryDate"]))
                     {
                         drInvDtl["ReturnTypeID"] = objReturnTypes.ExpiryID;
                     }
@@ -442,9 +442,9 @@ namespace BL.Sale
 
                 // Expiry and damaged lines go to the party's non-saleable location when one is
                 // set, otherwise to the system default; all other lines use the header location.
-                if (SwilConvert.ToInt64(drInvDtl["ReturnTypeID"]) == objReturnTypes.ExpiryID || SwilConvert.ToInt64(drInvDtl["ReturnTypeID"]) == objReturnTypes.DamagedID)
+                if (BrironexConvert.ToInt64(drInvDtl["ReturnTypeID"]) == objReturnTypes.ExpiryID || BrironexConvert.ToInt64(drInvDtl["ReturnTypeID"]) == objReturnTypes.DamagedID)
                 {
-                    drInvDtl["FKLocationID"] = SwilConvert.ToInt64(drInvoice["FKNonSaleableID"]) > 0 ? SwilConvert.ToInt64(drInvoice["FKNonSaleableID"]) : objSystemDef.NonSalableStockLoc;
+                    drInvDtl["FKLocationID"] = BrironexConvert.ToInt64(drInvoice["FKNonSaleableID"]) > 0 ? BrironexConvert.ToInt64(drInvoice["FKNonSaleableID"]) : objSystemDef.NonSalableStockLoc;
                 }
                 else
                 {
@@ -456,7 +456,7 @@ namespace BL.Sale
                 // only for a batch-tracked product of a non-walk-in party with AutoInvInRtn set,
                 // it tries batch, MRP and optional color or expiry, then batch alone, taking the
                 // latest invoice each time.
-                DataRow[] drInv = dsgen.Tables[0].Select("SrNo=" + GeneralClass.SwilConvert.ToInt64(dr["InvSrNo"]) + "And Sr ='" + dr["RefInvoiceNo"]?.ToString() + "' And  FKProdID=" + GeneralClass.SwilConvert.ToInt64(dr["FKProdID"]));
+                DataRow[] drInv = dsgen.Tables[0].Select("SrNo=" + GeneralClass.BrironexConvert.ToInt64(dr["InvSrNo"]) + "And Sr ='" + dr["RefInvoiceNo"]?.ToString() + "' And  FKProdID=" + GeneralClass.BrironexConvert.ToInt64(dr["FKProdID"]));
                 if (drInv.Length != 0)
                 {
                     drInvDtl["FKInvoiceID"] = drInv[0]["ID"];
@@ -466,16 +466,16 @@ namespace BL.Sale
                 }
                 else
                 {
-                    if (objSystemDef.AutoInvInRtn && SwilConvert.ToBoolean(drInvDtl["IsBatchApplied"]) && SwilConvert.ToString(dr["Batch"]) != "" && dsInvoice.Transaction[0].FKPartyID != objSystemDef.WalkInCustomer)
+                    if (objSystemDef.AutoInvInRtn && BrironexConvert.ToBoolean(drInvDtl["IsBatchApplied"]) && BrironexConvert.ToString(dr["Batch"]) != "" && dsInvoice.Transaction[0].FKPartyID != objSystemDef.WalkInCustomer)
                     {
-                        string strFilter = "FKProdID=" + GeneralClass.SwilConvert.ToInt64(dr["FKProdID"]) + " And Batch='" + dr["Batch"]?.ToString() + "' And MRP=" + dr["MRP"]?.ToString();
+                        string strFilter = "FKProdID=" + GeneralClass.BrironexConvert.ToInt64(dr["FKProdID"]) + " And Batch='" + dr["Batch"]?.ToString() + "' And MRP=" + dr["MRP"]?.ToString();
 
-                        if (SwilConvert.ToBoolean(drInvDtl["IsColorApplied"]) && SwilConvert.ToString(dr["Color"]) != "")
+                        if (BrironexConvert.ToBoolean(drInvDtl["IsColorApplied"]) && BrironexConvert.ToString(dr["Color"]) != "")
                         {
                             strFilter = strFilter + " And Color='" + dr["Color"]?.ToString() + "'";
                         }
 
-                        if (SwilConvert.ToBoolean(drInvDtl["IsExpiryApplied"]) && SwilConvert.ToString(dr["ExpiryDate"]) != "")
+                        if (BrironexConvert.ToBoolean(drInvDtl["IsExpiryApplied"]) && BrironexConvert.ToString(dr["ExpiryDate"]) != "")
                         {
                             strFilter = strFilter + " And ExpiryDate='" + dr["ExpiryDate"]?.ToString() + "'";
                         }
@@ -484,7 +484,7 @@ namespace BL.Sale
 
                         if (drInv.Length == 0)
                         {
-                            drInv = dsgen.Tables[0].Select("FKProdID=" + SwilConvert.ToInt64(dr["FKProdID"]) + " And Batch='" + dr["Batch"] + "'", "InvoiceDate Desc");
+                            drInv = dsgen.Tables[0].Select("FKProdID=" + BrironexConvert.ToInt64(dr["FKProdID"]) + " And Batch='" + dr["Batch"] + "'", "InvoiceDate Desc");
                         }
                     }
                     
@@ -511,13 +511,13 @@ namespace BL.Sale
                 // that same case.
                 if (TranAlias != "SRTN")
                 {
-                    DataRow[] dr1 = dsReturn.Tables[0].Select("SrNo=" + GeneralClass.SwilConvert.ToInt64(dr["SrNo"]) + "And IsNull(GRNO,'') <> '' And GRNO ='" + dr["RefReturnNo"]?.ToString() + "' And  FKProdID=" + GeneralClass.SwilConvert.ToInt64(dr["FKProdID"]));
+                    DataRow[] dr1 = dsReturn.Tables[0].Select("SrNo=" + GeneralClass.BrironexConvert.ToInt64(dr["SrNo"]) + "And IsNull(GRNO,'') <> '' And GRNO ='" + dr["RefReturnNo"]?.ToString() + "' And  FKProdID=" + GeneralClass.BrironexConvert.ToInt64(dr["FKProdID"]));
                     if (dr1.Length != 0)
                     {
                         drInvDtl["FKChallanID"] = dr1[0]["ID"];
                         drInvDtl["FKChallanSrID"] = dr1[0]["FKSeriesID"];
                         drInvDtl["ChallanSrNo"] = dr1[0]["SrNo"];
-                        if (SwilConvert.ToInt64(drInvDtl["FKInvoiceID"]) == 0)
+                        if (BrironexConvert.ToInt64(drInvDtl["FKInvoiceID"]) == 0)
                         {
                             drInvDtl["FKLotID"] = dr1[0]["FKLotID"];
                         }
@@ -533,7 +533,7 @@ namespace BL.Sale
                         drInvDtl["FKChallanID"] = 0;
                         drInvDtl["FKChallanSrID"] = 0;
                         drInvDtl["ChallanSrNo"] = 0;
-                        if (SwilConvert.ToInt64(drInvDtl["FKInvoiceID"]) == 0)
+                        if (BrironexConvert.ToInt64(drInvDtl["FKInvoiceID"]) == 0)
                         {
                             drInvDtl["FKLotID"] = 0;
                         }
@@ -543,7 +543,7 @@ namespace BL.Sale
                 drInvDtl["Batch"] = dr["Batch"];
                 drInvDtl["Color"] = dr["Color"];
                 drInvDtl["MRP"] = dr["MRP"];
-                if (SwilConvert.ToString(dr["MRPUnit"]).Length > 0)
+                if (BrironexConvert.ToString(dr["MRPUnit"]).Length > 0)
                 {
                     //To Import MRP Unit
                     drInvDtl["MRPUnit"] = dr["MRPUnit"];
@@ -553,7 +553,7 @@ namespace BL.Sale
                 // handler, and any messages from it are added to ErrorMessage.
                 if ((long)drInvDtl["FKLotID"] == 0)
                 {
-                    ErrorMessage += blDetailColumnChanged(drInvDtl, "MRP", SwilConvert.ToDecimal(drInvDtl["MRP"]), false, false, true);
+                    ErrorMessage += blDetailColumnChanged(drInvDtl, "MRP", BrironexConvert.ToDecimal(drInvDtl["MRP"]), false, false, true);
                 }
 
                 drInvDtl["ExpiryDate"] = dr["ExpiryDate"];
@@ -563,23 +563,23 @@ namespace BL.Sale
                 }
                 else
                 {
-                    SetTaxCalcMethod(drInvDtl, SwilConvert.ToInt64(drInvDtl["ReturnTypeID"]));
+                    SetTaxCalcMethod(drInvDtl, BrironexConvert.ToInt64(drInvDtl["ReturnTypeID"]));
                 }
 
                 // A branch-sourced header imports the manufacturer group, barcode and lot alias;
                 // otherwise the barcode and lot alias are taken only for lines not tied to a
                 // return and only when ImportBarcode is set.
-                if (GeneralClass.SwilConvert.ToInt64(drExpTrn["FKBranchID"]) > 0)
+                if (GeneralClass.BrironexConvert.ToInt64(drExpTrn["FKBranchID"]) > 0)
                 {
-                    if (SwilConvert.ToString(dr["MfgGroupName"]) != "")
+                    if (BrironexConvert.ToString(dr["MfgGroupName"]) != "")
                     {
                         long station = 0;
                         if (dr.Table.Columns.Contains("FKMfgStationID"))
                         {
-                            station = SetID(dsImportIDs, "Station", GeneralClass.SwilConvert.ToInt64(dr["FKMfgStationID"]), "", XML, "");
+                            station = SetID(dsImportIDs, "Station", GeneralClass.BrironexConvert.ToInt64(dr["FKMfgStationID"]), "", XML, "");
                         }
 
-                        dr["FKMfgGroupID"] = objblGeneral.blGetMfgIDByName(SwilConvert.ToString(dr["MfgGroupName"]), SwilConvert.ToString(dr["MfgGroupAlias"]), station, 0);
+                        dr["FKMfgGroupID"] = objblGeneral.blGetMfgIDByName(BrironexConvert.ToString(dr["MfgGroupName"]), BrironexConvert.ToString(dr["MfgGroupAlias"]), station, 0);
 
                     }
                     else
@@ -587,7 +587,7 @@ namespace BL.Sale
                         dr["FKMfgGroupID"] = 0;
                     }
 
-                    if (GeneralClass.SwilConvert.ToInt64(dr["FKMfgGroupID"]) > 0)
+                    if (GeneralClass.BrironexConvert.ToInt64(dr["FKMfgGroupID"]) > 0)
                     {
                         drInvDtl["FKMfgGroupID"] = dr["FKMfgGroupID"];
                     }
@@ -599,7 +599,7 @@ namespace BL.Sale
                         drInvDtl["LotAlias"] = dr["LotAlias"];
                     }
                 }
-                else if (GeneralClass.SwilConvert.ToInt64(drInvDtl["FKChallanID"]) == 0 & ImportBarcode)
+                else if (GeneralClass.BrironexConvert.ToInt64(drInvDtl["FKChallanID"]) == 0 & ImportBarcode)
                 {
                     drInvDtl["Barcode"] = dr["Barcode"];
 
@@ -626,14 +626,14 @@ namespace BL.Sale
                 // Tax codes and stock dates are imported only from XML sources.
                 if (XML)
                 {
-                    if (ImportSaleTax && dr.Table.Columns.Contains("STaxCode") && SwilConvert.ToString(dr["STaxCode"]) != "")
+                    if (ImportSaleTax && dr.Table.Columns.Contains("STaxCode") && BrironexConvert.ToString(dr["STaxCode"]) != "")
                     {
                         blGetAllTaxForList();
                         DataRow[] dRow = SystemClass.General.gbldsTax.Tables[0].Select("Code='" + dr["STaxCode"]?.ToString() + "'");
                         if (dRow.Length != 0)
                         {
                             drInvDtl["FKSaleTaxID"] = dRow[0]["PKTaxID"];
-                            if (SwilConvert.ToInt64(drInvoice["FKTaxID"]) == 0)
+                            if (BrironexConvert.ToInt64(drInvoice["FKTaxID"]) == 0)
                             {
                                 // Within the same state, or when either state is unknown, the sale
                                 // tax applies directly. Across states, the tax chosen depends on
@@ -648,16 +648,16 @@ namespace BL.Sale
                                 {
                                     if (dsInvoice.Transaction[0].License2 == "")
                                     {
-                                        if (GeneralClass.SwilConvert.ToInt64(dRow[0]["FKTaxIDWithoutCForm"]) > 0)
+                                        if (GeneralClass.BrironexConvert.ToInt64(dRow[0]["FKTaxIDWithoutCForm"]) > 0)
                                         {
-                                            drInvDtl["FKTaxID"] = GeneralClass.SwilConvert.ToInt64(dRow[0]["FKTaxIDWithoutCForm"]);
+                                            drInvDtl["FKTaxID"] = GeneralClass.BrironexConvert.ToInt64(dRow[0]["FKTaxIDWithoutCForm"]);
                                         }
                                     }
                                     else
                                     {
-                                        if (GeneralClass.SwilConvert.ToInt64(dRow[0]["FKTaxIDWithCForm"]) > 0)
+                                        if (GeneralClass.BrironexConvert.ToInt64(dRow[0]["FKTaxIDWithCForm"]) > 0)
                                         {
-                                            drInvDtl["FKTaxID"] = GeneralClass.SwilConvert.ToInt64(dRow[0]["FKTaxIDWithCForm"]);
+                                            drInvDtl["FKTaxID"] = GeneralClass.BrironexConvert.ToInt64(dRow[0]["FKTaxIDWithCForm"]);
                                         }
                                     }
                                 }
@@ -673,13 +673,13 @@ namespace BL.Sale
                         }
                     }
 
-                    if (ImportStockDate && dr.Table.Columns.Contains("StockDate") && SwilConvert.ToString(dr["StockDate"]) != "")
+                    if (ImportStockDate && dr.Table.Columns.Contains("StockDate") && BrironexConvert.ToString(dr["StockDate"]) != "")
                     {
                         drInvDtl["StockDate"] = dr["StockDate"];
                     }
                 }
 
-                string BillingRate = SwilConvert.ToString(drInvoice["BillingRate"]);
+                string BillingRate = BrironexConvert.ToString(drInvoice["BillingRate"]);
                 // An exported rate without tax is grossed up by the tax on one unit when this
                 // billing rate type expects tax-inclusive rates; billing rate M always takes this
                 // path.
@@ -712,14 +712,14 @@ namespace BL.Sale
                         decimal dLotDiscAmt = 0;
 
                         dsTaxMaster dsTax = new dsTaxMaster();
-                        objblTaxMas.blGetUniqueData(SwilConvert.ToInt64(drInvDtl["FKTaxID"]), General.FormMode.ReadOnly);
+                        objblTaxMas.blGetUniqueData(BrironexConvert.ToInt64(drInvDtl["FKTaxID"]), General.FormMode.ReadOnly);
                         dsTax = objblTaxMas.dsTax;
 
                         if (dsTax.Tables[0].Rows.Count > 0)
-                            dTaxRate = SwilConvert.ToDecimal(dsTax.Tables[0].Rows[0]["TaxRate"]);
+                            dTaxRate = BrironexConvert.ToDecimal(dsTax.Tables[0].Rows[0]["TaxRate"]);
 
-                        decimal TaxAmount = blCalculateTaxAmt(SwilConvert.ToInt64(drInvDtl["FKTaxID"]), SwilConvert.ToInt64(dr["FKProdID"]), SwilConvert.ToBoolean(dr["AddLT"]), SwilConvert.ToDecimal(dr["MRP"]), SwilConvert.ToChar(drInvDtl["MRPUnit"]), SwilConvert.ToDecimal(dr["Rate"]), SwilConvert.ToChar(dr["RateUnit"]), 1, SwilConvert.ToChar(dr["RateUnit"]), 0, SwilConvert.ToChar(dr["RateUnit"]), SwilConvert.ToDecimal(dr["ProdConv1"]), SwilConvert.ToDecimal(dr["Rate"]), SwilConvert.ToDecimal(dr["Rate"]), ref dBasicValue, ref dTaxAmt, ref dChargeAmt, ref dTaxRate, ref dTaxableAmt, ref dTradeDiscAmt, ref dSchemeDiscAmt, ref IsRateLieTax, ref IsIncentive, ref WithOutTaxDescription, 'S', ref dDisplayDiscAmt, ref dNonTaxableAmt, ref dOtherDiscAmt, ref dSplDiscAmt, ref dOtherDiscAmt1, ref dQPSAmt, ref dVolDiscAmt, ref dVolOtherAmt, ref dDiscountAmt1, ref dSchOtherAmt, ref dDBDiscAmt, ref dSettleDiscount, ref dLotDiscAmt);
-                        drInvDtl["Rate"] = SwilConvert.ToDecimal(dr["Rate"]) + TaxAmount;
+                        decimal TaxAmount = blCalculateTaxAmt(BrironexConvert.ToInt64(drInvDtl["FKTaxID"]), BrironexConvert.ToInt64(dr["FKProdID"]), BrironexConvert.ToBoolean(dr["AddLT"]), BrironexConvert.ToDecimal(dr["MRP"]), BrironexConvert.ToChar(drInvDtl["MRPUnit"]), BrironexConvert.ToDecimal(dr["Rate"]), BrironexConvert.ToChar(dr["RateUnit"]), 1, BrironexConvert.ToChar(dr["RateUnit"]), 0, BrironexConvert.ToChar(dr["RateUnit"]), BrironexConvert.ToDecimal(dr["ProdConv1"]), BrironexConvert.ToDecimal(dr["Rate"]), BrironexConvert.ToDecimal(dr["Rate"]), ref dBasicValue, ref dTaxAmt, ref dChargeAmt, ref dTaxRate, ref dTaxableAmt, ref dTradeDiscAmt, ref dSchemeDiscAmt, ref IsRateLieTax, ref IsIncentive, ref WithOutTaxDescription, 'S', ref dDisplayDiscAmt, ref dNonTaxableAmt, ref dOtherDiscAmt, ref dSplDiscAmt, ref dOtherDiscAmt1, ref dQPSAmt, ref dVolDiscAmt, ref dVolOtherAmt, ref dDiscountAmt1, ref dSchOtherAmt, ref dDBDiscAmt, ref dSettleDiscount, ref dLotDiscAmt);
+                        drInvDtl["Rate"] = BrironexConvert.ToDecimal(dr["Rate"]) + TaxAmount;
                     }
                 }
                 drInvDtl["RateUnit"] = dr["RateUnit"];
@@ -727,9 +727,9 @@ namespace BL.Sale
                 drInvDtl["Qty"] = dr["Qty"];
                 
                 // Negative exported quantities are stored as positive.
-                if(SwilConvert.ToDecimal(drInvDtl["Qty"]) < 0)
+                if(BrironexConvert.ToDecimal(drInvDtl["Qty"]) < 0)
                 {
-                    drInvDtl["Qty"] = SwilConvert.ToDecimal(drInvDtl["Qty"]) * -1;
+                    drInvDtl["Qty"] = BrironexConvert.ToDecimal(drInvDtl["Qty"]) * -1;
                 }
 
                 drInvDtl["QtyUnit"] = dr["QtyUnit"];
@@ -738,25 +738,25 @@ namespace BL.Sale
 
                 if (drInvDtl.Table.Columns.Contains("Charged"))
                 {
-                    drInvDtl["Charged"] = SwilConvert.ToDecimal(dr["Charged"]);
+                    drInvDtl["Charged"] = BrironexConvert.ToDecimal(dr["Charged"]);
                 }
 
                 if (drInvDtl.Table.Columns.Contains("Free"))
                 {
-                    drInvDtl["Free"] = SwilConvert.ToDecimal(dr["Free"]);
+                    drInvDtl["Free"] = BrironexConvert.ToDecimal(dr["Free"]);
                 }
 
                 // The scheme text is built only when both the charged and free parts are positive,
                 // e.g. 10 and 1 give "10+1".
-                if (SwilConvert.ToDecimal(drInvDtl["Charged"]) > 0 && SwilConvert.ToDecimal(drInvDtl["Free"]) > 0)
+                if (BrironexConvert.ToDecimal(drInvDtl["Charged"]) > 0 && BrironexConvert.ToDecimal(drInvDtl["Free"]) > 0)
                 {
                     drInvDtl["Scheme"] = drInvDtl["Charged"]?.ToString() + "+" + drInvDtl["Free"]?.ToString();
                 }
                 drInvDtl["TradeDisc"] = dr["TradeDisc"];
                 drInvDtl["SchemeDisc"] = dr["SchemeDisc"];
 
-                drInvDtl["SchemeDiscType"] = SwilConvert.ToString(dr["SchemeDiscType"]);
-                drInvDtl["LotDisc"] = SwilConvert.ToDecimal(dr["LotDisc"]);
+                drInvDtl["SchemeDiscType"] = BrironexConvert.ToString(dr["SchemeDiscType"]);
+                drInvDtl["LotDisc"] = BrironexConvert.ToDecimal(dr["LotDisc"]);
                 drInvDtl["CauseOfVirtual"] = dr["CauseOfVirtual"];
                 drInvDtl["Remarks"] = dr["Remarks"];
                 
@@ -776,7 +776,7 @@ namespace BL.Sale
 
             // Billing-head lines can justify the note on their own, even when no detail rows were
             // imported.
-            long lBHSrNo = SetBillingHeadDetail(dsExport, dsInvoice, dsImportIDs, GeneralClass.SwilConvert.ToInt64(drExpTrn["ID"]), GeneralClass.SwilConvert.ToInt64(drExpTrn["SeriesID"]), FKSeriesID, XML, ref Remarks);
+            long lBHSrNo = SetBillingHeadDetail(dsExport, dsInvoice, dsImportIDs, GeneralClass.BrironexConvert.ToInt64(drExpTrn["ID"]), GeneralClass.BrironexConvert.ToInt64(drExpTrn["SeriesID"]), FKSeriesID, XML, ref Remarks);
 
             // Totals are computed only when there are no duplicate unique IDs and there is at
             // least one detail, price-difference or billing-head line.

@@ -4,8 +4,8 @@ using BL.Main;
 using SystemClass;
 using System.Data;
 using GeneralClass;
-using SwilDataControls.DataSets;
-using SwilDataControls;
+using BrironexDataControls.DataSets;
+using BrironexDataControls;
 using ErrorClass;
 
 namespace BL.Sale
@@ -124,7 +124,7 @@ namespace BL.Sale
                 {
                     // The quantity is saved before the product lookup, which can overwrite Qty,
                     // and then written back.
-                    Qty = SwilConvert.ToDecimal(drDtl["Qty"]);
+                    Qty = BrironexConvert.ToDecimal(drDtl["Qty"]);
                     drDtl["FKLocationID"] = FKLocationID;
                     blGetSetProductDetails(drDtl, false, true, false, false, true, true);
                     drDtl["Qty"] = Qty;
@@ -176,7 +176,7 @@ namespace BL.Sale
             if (IsSameTransaction)
             {
                 drTran["EntryNo"] = drExpTrn["EntryNo"];
-                drTran["EntryDate"] = SwilConvert.ToDateTime(drExpTrn["EntryDate"]);
+                drTran["EntryDate"] = BrironexConvert.ToDateTime(drExpTrn["EntryDate"]);
             }
             else
             {
@@ -195,7 +195,7 @@ namespace BL.Sale
             }
             // This uses the FKPartyID argument, not the party just resolved, so a looked-up party
             // does not reach this call.
-            blSetPartyDtl(dsParty, FKPartyID, SwilConvert.ToInt64(drTran["FKLocationID"]));
+            blSetPartyDtl(dsParty, FKPartyID, BrironexConvert.ToInt64(drTran["FKLocationID"]));
             blSetPartyReferBy();
             drTran["FKTaxID"] = FKTaxID;
             drTran["TaxCode"] = TaxCode;
@@ -212,27 +212,27 @@ namespace BL.Sale
             drTran["PRINT_COUNT"] = 0;
             drTran["DeliveryDate"] = EntryDate;
             drTran["GRNo"] = drExpTrn["DocumentNo"];
-            drTran["GRDate"] = SwilConvert.ToDateTime(drExpTrn["EntryDate"]); 
+            drTran["GRDate"] = BrironexConvert.ToDateTime(drExpTrn["EntryDate"]); 
 
             if (drExpTrn.Table.Columns.Contains("Remarks"))
             {
-                Remarks = SwilConvert.ToString(drExpTrn["Remarks"]);
+                Remarks = BrironexConvert.ToString(drExpTrn["Remarks"]);
             }
             // Detail rows are joined on ID and on SeriesID, with a null series read as 0, e.g. "ID
             // = 15 And Isnull(FKSeriesID,0) = 3".
-            DataRow[] drDtlList = dsExport.Tables[1].Select("ID = " + SwilConvert.ToInt64(drExpTrn["ID"]).ToString() + " And Isnull(FKSeriesID,0) = " + SwilConvert.ToInt64(drExpTrn["SeriesID"]).ToString());
+            DataRow[] drDtlList = dsExport.Tables[1].Select("ID = " + BrironexConvert.ToInt64(drExpTrn["ID"]).ToString() + " And Isnull(FKSeriesID,0) = " + BrironexConvert.ToInt64(drExpTrn["SeriesID"]).ToString());
             foreach (DataRow dr in drDtlList)
             {
-                dr["FKProdID"] = SetID(dsImportIDs, "Product", SwilConvert.ToInt64(dr["FKProdID"]), SwilConvert.ToString(dr["Alias"]), XML, SwilConvert.ToString(dr["NameToDisplay"]));
+                dr["FKProdID"] = SetID(dsImportIDs, "Product", BrironexConvert.ToInt64(dr["FKProdID"]), BrironexConvert.ToString(dr["Alias"]), XML, BrironexConvert.ToString(dr["NameToDisplay"]));
                 // Products that cannot be mapped are not added; their names go into Remarks, one
                 // per line, after the "Product Not Imported:" heading.
-                if (SwilConvert.ToInt64(dr["FKProdID"]) == 0)
+                if (BrironexConvert.ToInt64(dr["FKProdID"]) == 0)
                 {
                     if (Remarks.Length == 0)
                     {
                         Remarks = "Product Not Imported:";
                     }
-                    Remarks = Remarks + SwilConvert.ToString(dr["NameToDisplay"]) + "\r\n";
+                    Remarks = Remarks + BrironexConvert.ToString(dr["NameToDisplay"]) + "\r\n";
                 }
                 else
                 {
@@ -248,7 +248,7 @@ namespace BL.Sale
                     drDtl["RateUnit"] = dr["RateUnit"];
                     drDtl["OrderedQty"] = dr["OrderedQty"];
                     //------------- To Round Qty when Sell Loose is False ----------//
-                    drDtl["Qty"] = SwilConvert.ToBoolean(dr["SellLoose"]) ? dr["Qty"] : Math.Round(SwilConvert.ToDecimal(dr["Qty"]),0);
+                    drDtl["Qty"] = BrironexConvert.ToBoolean(dr["SellLoose"]) ? dr["Qty"] : Math.Round(BrironexConvert.ToDecimal(dr["Qty"]),0);
                     //--------------------------------------------------------------//
                     drDtl["QtyUnit"] = dr["QtyUnit"];
                     drDtl["FreeQty"] = dr["FreeQty"];
@@ -256,12 +256,12 @@ namespace BL.Sale
                     drDtl["TradeDisc"] = dr["TradeDisc"];
                     drDtl["TradeDiscAmt"] = dr["TradeDiscAmt"];
                     drDtl["SchemeDisc"] = dr["SchemeDisc"];
-                    drDtl["SchemeDiscType"] = SwilConvert.ToString(dr["SchemeDiscType"]);
-                    drDtl["LotDisc"] = SwilConvert.ToDecimal(dr["LotDisc"]);
+                    drDtl["SchemeDiscType"] = BrironexConvert.ToString(dr["SchemeDiscType"]);
+                    drDtl["LotDisc"] = BrironexConvert.ToDecimal(dr["LotDisc"]);
                     drDtl["IsFreeProduct"] = dr["IsFreeProduct"];
                     drDtl["SchemeDiscAmt"] = dr["SchemeDiscAmt"];
                     drDtl["ModeForm"] = 0;
-                    drDtl["CauseOfVirtual"] = SwilConvert.ToBoolean(dr["CauseOfVirtual"]);
+                    drDtl["CauseOfVirtual"] = BrironexConvert.ToBoolean(dr["CauseOfVirtual"]);
                     drDtl["Remarks"] = dr["Remarks"];
                     SetExcise(dr, drDtl, XML, CSVDocA1, CSVA1GST, CSVDocS1, ExciseType);
                     dsInvoice.Tables[1].Rows.Add(drDtl);

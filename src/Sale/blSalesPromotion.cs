@@ -2,8 +2,8 @@ using BL.Main;
 using GeneralClass;
 using SystemClass;
 using System.Data;
-using SwilDataControls.DataSets;
-using SwilDataControls;
+using BrironexDataControls.DataSets;
+using BrironexDataControls;
 using ErrorClass;
 using System;
 
@@ -66,10 +66,10 @@ namespace BL.Sale
         {
             dsMessages = new dsMessage();
             // The date order is checked only when either end is set; an unset end is compared
-            // after SwilConvert converts it.
+            // after BrironexConvert converts it.
             if (dsPromotion.Promotion_Mas[0].PromotionFromDt.ToString() != string.Empty || dsPromotion.Promotion_Mas[0].PromotionToDt.ToString() != string.Empty)
             {
-                if (SwilConvert.ToDateTime(dsPromotion.Promotion_Mas[0].PromotionFromDt)  > SwilConvert.ToDateTime(dsPromotion.Promotion_Mas[0].PromotionToDt) )
+                if (BrironexConvert.ToDateTime(dsPromotion.Promotion_Mas[0].PromotionFromDt)  > BrironexConvert.ToDateTime(dsPromotion.Promotion_Mas[0].PromotionToDt) )
                 {
                     blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("NtGrethen", "From Date", "To Date"), "Promotion Master");
 
@@ -77,7 +77,7 @@ namespace BL.Sale
             }
             if (dsPromotion.Promotion_Mas[0].PromotionFromTime.ToString() != string.Empty || dsPromotion.Promotion_Mas[0].PromotionToTime.ToString() != string.Empty)
             {
-                if (SwilConvert.ToDateTime(dsPromotion.Promotion_Mas[0].PromotionFromTime) > SwilConvert.ToDateTime(dsPromotion.Promotion_Mas[0].PromotionToTime))
+                if (BrironexConvert.ToDateTime(dsPromotion.Promotion_Mas[0].PromotionFromTime) > BrironexConvert.ToDateTime(dsPromotion.Promotion_Mas[0].PromotionToTime))
                 {
                     blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("NtGrethen", "From Time", "To Time"), "Promotion Master");
                 }
@@ -86,7 +86,7 @@ namespace BL.Sale
             {
                 blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("Promo"), "Promotion Master");
             }
-            if (SwilConvert.ToString(dsPromotion.Promotion_Mas[0].PromotionApplyOn).Trim().Length == 0)
+            if (BrironexConvert.ToString(dsPromotion.Promotion_Mas[0].PromotionApplyOn).Trim().Length == 0)
             {
                 blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("Promopply"), "Promotion Apply On");
             }
@@ -95,7 +95,7 @@ namespace BL.Sale
             {
                 // For free quantity, apply quantity and free quantity are added before the
                 // whole-number check, e.g. 2 + 1.5 = 3.5 fails.
-                decimal sum = (SwilConvert.ToDecimal(dsPromotion.Promotion_Mas[0].PromotionApplyQty) + SwilConvert.ToDecimal(dsPromotion.Promotion_Mas[0].PromotionQty));
+                decimal sum = (BrironexConvert.ToDecimal(dsPromotion.Promotion_Mas[0].PromotionApplyQty) + BrironexConvert.ToDecimal(dsPromotion.Promotion_Mas[0].PromotionQty));
                 if (sum - (int)sum > 0)
                 {
                     blSetErrorMessage(dsMessages, " Decimal Qty not allowed ", "Free Qty");
@@ -106,7 +106,7 @@ namespace BL.Sale
                 // For other types the fraction must be above 0.1 to fail, so 5.05 passes and 5.2
                 // fails.
                 if (dsPromotion.Promotion_Mas[0].PromotionApplyQty -
-                        SwilConvert.ToInt64(dsPromotion.Promotion_Mas[0].PromotionApplyQty) > 0.1m)
+                        BrironexConvert.ToInt64(dsPromotion.Promotion_Mas[0].PromotionApplyQty) > 0.1m)
                 {
                     blSetErrorMessage(dsMessages, " Decimal Qty not allowed ", "Qualifying Qty");
                 }
@@ -130,35 +130,35 @@ namespace BL.Sale
                 dsPromotion.Promotion_Mas[0].Promotion == "SR" ||
                 dsPromotion.Promotion_Mas[0].Promotion == "BH")
             {
-                if (SwilConvert.ToDecimal(dsPromotion.Promotion_Mas[0].PromotionAmt) <= 0)
+                if (BrironexConvert.ToDecimal(dsPromotion.Promotion_Mas[0].PromotionAmt) <= 0)
                 {
                     blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("PromoValu"), "Discount");
                 }
             } 
             else if (dsPromotion.Promotion_Mas[0].Promotion == "FQ")
             {
-                if (SwilConvert.ToDecimal(dsPromotion.Promotion_Mas[0].PromotionQty) <= 0)
+                if (BrironexConvert.ToDecimal(dsPromotion.Promotion_Mas[0].PromotionQty) <= 0)
                 {
                     blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("PromoQty"), "Free Qty");
                 }
             }
             else if (dsPromotion.Promotion_Mas[0].Promotion == "PI")
             {
-                if (SwilConvert.ToDecimal(dsPromotion.Promotion_Mas[0].PromotionQty) <= 0)
+                if (BrironexConvert.ToDecimal(dsPromotion.Promotion_Mas[0].PromotionQty) <= 0)
                 {
                     blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("PromoQty"), "Free Qty");
                 }
             }
             else
             {
-                if (SwilConvert.ToDecimal(dsPromotion.Promotion_Mas[0].PromotionAmt) <= 0 && SwilConvert.ToDecimal(dsPromotion.Promotion_Mas[0].PromotionQty) <= 0)
+                if (BrironexConvert.ToDecimal(dsPromotion.Promotion_Mas[0].PromotionAmt) <= 0 && BrironexConvert.ToDecimal(dsPromotion.Promotion_Mas[0].PromotionQty) <= 0)
                 {
                     blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("VOrQty"), "Promotion");
                 }
             }
 
             // A qualifying condition is needed as well: either an amount or a quantity above zero.
-            if (SwilConvert.ToDecimal(dsPromotion.Promotion_Mas[0].PromotionApplyAmt) <= 0 && SwilConvert.ToDecimal(dsPromotion.Promotion_Mas[0].PromotionApplyQty) <= 0)
+            if (BrironexConvert.ToDecimal(dsPromotion.Promotion_Mas[0].PromotionApplyAmt) <= 0 && BrironexConvert.ToDecimal(dsPromotion.Promotion_Mas[0].PromotionApplyQty) <= 0)
             {
                 blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("VOrQty"), "Promotion");
             }
@@ -234,9 +234,9 @@ namespace BL.Sale
                         break;
                 }
                 // The name is taken only from the first returned row.
-                if (SwilConvert.ToString(DSRes.Tables[0].Rows[0]["PromotionName"]).Length > 0)
+                if (BrironexConvert.ToString(DSRes.Tables[0].Rows[0]["PromotionName"]).Length > 0)
                 {
-                    PromoName = ":" + SwilConvert.ToString(DSRes.Tables[0].Rows[0]["PromotionName"]) + " ";
+                    PromoName = ":" + BrironexConvert.ToString(DSRes.Tables[0].Rows[0]["PromotionName"]) + " ";
                 }
 
 

@@ -100,8 +100,8 @@ namespace BL.Utilities
                         string[] strValues = SmartPassInfo.Split(new char[] { ';' });
                         if (strValues.Length > 1)
                         {
-                            TypedPass = SwilConvert.ToString(strValues[0]);
-                            ValidTill = SwilConvert.ToDateTime(strValues[1]);
+                            TypedPass = BrironexConvert.ToString(strValues[0]);
+                            ValidTill = BrironexConvert.ToDateTime(strValues[1]);
 
                             if (SystemClass.General.gbldtCurrentDate > ValidTill.AddDays(30).Date)
                                 TypedPass = "";
@@ -148,8 +148,8 @@ namespace BL.Utilities
             {
                 for (int i = 0; i <= dsParameters.Tables[0].Rows.Count - 1; i++)
                 {
-                    string strValue = SwilConvert.ToString(dsParameters.Tables[0].Rows[i]["ParameterValue"]);
-                    switch (SwilConvert.ToString(dsParameters.Tables[0].Rows[i]["ParameterName"]))
+                    string strValue = BrironexConvert.ToString(dsParameters.Tables[0].Rows[i]["ParameterValue"]);
+                    switch (BrironexConvert.ToString(dsParameters.Tables[0].Rows[i]["ParameterName"]))
                     {
                         case "UserId":
                             UserID = strValue;
@@ -162,13 +162,13 @@ namespace BL.Utilities
                             break;
 
                         case "FromDate":
-                            FromDate = SwilConvert.ToDateTime(strValue);
+                            FromDate = BrironexConvert.ToDateTime(strValue);
                             break;
                         case "ToDate":
-                            ToDate = SwilConvert.ToDateTime(strValue);
+                            ToDate = BrironexConvert.ToDateTime(strValue);
                             break;
                         case "ValidTill":
-                            ValidTill = SwilConvert.ToDateTime(strValue);
+                            ValidTill = BrironexConvert.ToDateTime(strValue);
                             break;
                         case "ExportPath":
                             ExportPath = strValue;
@@ -277,7 +277,7 @@ namespace BL.Utilities
                     {
                         if (objSystemDef.LicenseNoForPAN != "")
                         {
-                            if (SwilConvert.ToString(strNoS[i]).Length > 0 && strNoS[i].IndexOf(objSystemDef.LicenseNoForPAN) >= 0)
+                            if (BrironexConvert.ToString(strNoS[i]).Length > 0 && strNoS[i].IndexOf(objSystemDef.LicenseNoForPAN) >= 0)
                             {
                                 strPAN = strNoS[i].Replace(objSystemDef.LicenseNoForPAN + ":", "");
                             }
@@ -308,15 +308,15 @@ namespace BL.Utilities
 
                     string rowdata = UserID + Separator + dr["PKID"].ToString().ToString() + Separator +
                         FormatedStr(dr["Customer"], false) + Separator +
-                        FormatedStr(SwilConvert.ToString(dr["Address"]).Replace("\n", " "), false) + Separator + Separator + Separator +
+                        FormatedStr(BrironexConvert.ToString(dr["Address"]).Replace("\n", " "), false) + Separator + Separator + Separator +
                         FormatedStr(dr["Station"], false) + Separator + FormatedStr(dr["State"], false) + Separator +
                         FormatedStr(dr["Locality"], false) + Separator + dr["Pincode"].ToString().ToString() + Separator + 
                         dr["Contact"].ToString() + Separator + Separator + Separator + Separator + 
                         FormatedStr(strDL1, false) + Separator + FormatedStr(strDL2, false) + Separator + 
                         FormatedStr(strDL3, false) + Separator + FormatedStr(strDL4, false) + Separator + 
                         FormatedStr(strDL5, false) + Separator + FormatedStr(strDL6, false) + Separator + 
-                        SwilConvert.ToString(dr["GSTNo"]) + Separator + FormatedStr(dr["ReferBy"], false) + Separator + 
-                        FormatedStr(strPAN, false) + Separator + (SwilConvert.ToBoolean(dr["IsDefaulter"]) == false ? 0 : 1);
+                        BrironexConvert.ToString(dr["GSTNo"]) + Separator + FormatedStr(dr["ReferBy"], false) + Separator + 
+                        FormatedStr(strPAN, false) + Separator + (BrironexConvert.ToBoolean(dr["IsDefaulter"]) == false ? 0 : 1);
 
                     sb.AppendLine(rowdata);
                     iCounter += 1;
@@ -386,7 +386,7 @@ namespace BL.Utilities
                 {
                     rowdata = UserID + Separator + dr["PKID"].ToString() + Separator + FormatedStr(dr["NameToDisplay"], false)
                         + Separator + dr["ProdConv1"].ToString().Trim() + " " + dr["Unit2"].ToString() + Separator + Separator + Separator + FormatedStr(dr["GroupName"], false) + Separator + Separator + Separator + Separator + Separator + dr["MRP"].ToString()
-                        + Separator + dr["SaleRate"].ToString() + Separator + dr["TradeRate"].ToString() + Separator + (SwilConvert.ToString(dr["Status"]) == "C" ? "0" : "1");
+                        + Separator + dr["SaleRate"].ToString() + Separator + dr["TradeRate"].ToString() + Separator + (BrironexConvert.ToString(dr["Status"]) == "C" ? "0" : "1");
                     sb.AppendLine(rowdata);
 
                     iCounter += 1;
@@ -447,7 +447,7 @@ namespace BL.Utilities
             string strHeader = "UserId" + Separator + "ProductCode" + Separator + "Closing";
             string rowdata = "";
             sb.AppendLine(strHeader);
-            SwilDataControls.DataSets.dsListProduct dsProdList = objProductMaster.blGetProdList("%%", 0, 0, DBNull.Value, false, 0, 0, "", false, "", false, "", "", "A", true, GodownId, CheckStock, true);
+            BrironexDataControls.DataSets.dsListProduct dsProdList = objProductMaster.blGetProdList("%%", 0, 0, DBNull.Value, false, 0, 0, "", false, "", false, "", "", "A", true, GodownId, CheckStock, true);
             if (dsProdList != null)
             {
                 if (dsProdList.Tables.Count > 0)
@@ -517,7 +517,7 @@ namespace BL.Utilities
             string strHeader = "UserId" + Separator + "ProductCode" + Separator + "Batch" + Separator + "Expiry" + Separator + "Closing";
             string rowdata = "";
             sb.AppendLine(strHeader);
-            SwilDataControls.DataSets.dsListProduct dsProdList = objProductMaster.blGetProdList("%%", 0, 0, DBNull.Value, false, 0, 0, "", false, "", false, "", "", "A", true, GodownId, CheckStock, true);
+            BrironexDataControls.DataSets.dsListProduct dsProdList = objProductMaster.blGetProdList("%%", 0, 0, DBNull.Value, false, 0, 0, "", false, "", false, "", "", "A", true, GodownId, CheckStock, true);
             if (dsProdList.Tables[0].Rows.Count > 0)
             {
                 int iCounter = 1;
@@ -525,8 +525,8 @@ namespace BL.Utilities
                 foreach (DataRow dr in dsProdList.Tables[0].Rows)
                 {
                     ExpiryDate = "";
-                    if (SwilConvert.ToString(dr["ExpiryDate"]) != "")
-                        ExpiryDate = SwilConvert.ToDateTime(dr["ExpiryDate"]).ToString("dd/MM/yyyy");
+                    if (BrironexConvert.ToString(dr["ExpiryDate"]) != "")
+                        ExpiryDate = BrironexConvert.ToDateTime(dr["ExpiryDate"]).ToString("dd/MM/yyyy");
 
                     rowdata = UserID + Separator + dr["PKProdId"].ToString() + Separator + dr["BatchNo"].ToString() + Separator + ExpiryDate + Separator + dr["CurrQty"].ToString();
                     sb.AppendLine(rowdata);
@@ -598,13 +598,13 @@ namespace BL.Utilities
                     {
                         string FromDate = "";
                         string ToDate = "";
-                        if (SwilConvert.ToString(drPromotion["PromotionFromDt"]) != "")
-                            FromDate = SwilConvert.ToDateTime(drPromotion["PromotionFromDt"]).ToString("dd/MM/yy");
+                        if (BrironexConvert.ToString(drPromotion["PromotionFromDt"]) != "")
+                            FromDate = BrironexConvert.ToDateTime(drPromotion["PromotionFromDt"]).ToString("dd/MM/yy");
 
-                        if (SwilConvert.ToString(drPromotion["PromotionToDt"]) != "")
-                            ToDate = SwilConvert.ToDateTime(drPromotion["PromotionToDt"]).ToString("dd/MM/yy");
+                        if (BrironexConvert.ToString(drPromotion["PromotionToDt"]) != "")
+                            ToDate = BrironexConvert.ToDateTime(drPromotion["PromotionToDt"]).ToString("dd/MM/yy");
 
-                        objProductMaster.blGetUniqueData(SwilConvert.ToInt64(drPromotion["FKProdID"]), SystemClass.General.FormMode.View);
+                        objProductMaster.blGetUniqueData(BrironexConvert.ToInt64(drPromotion["FKProdID"]), SystemClass.General.FormMode.View);
                         DataRow drProduct = objProductMaster.dsProduct.Product[0];
 
                         if (drPromotion["Promotion"].ToString() == "FQ")
@@ -690,7 +690,7 @@ namespace BL.Utilities
                 foreach (DataRow drSales in dsInvoiceSummary.Tables[0].Rows)
                 {
                     rowdata = UserID + Separator + drSales["FkPartyId"].ToString() + Separator +
-                        drSales["EntryNo"].ToString() + Separator + SwilConvert.ToDateTime(drSales["EntryDate"]).ToString("dd/MM/yy") + Separator + drSales["NetAmt"].ToString() + Separator +
+                        drSales["EntryNo"].ToString() + Separator + BrironexConvert.ToDateTime(drSales["EntryDate"]).ToString("dd/MM/yy") + Separator + drSales["NetAmt"].ToString() + Separator +
                         drSales["DueAmt"].ToString() + Separator + Separator;
                     sb.AppendLine(rowdata);
                     iCounter += 1;
@@ -837,20 +837,20 @@ namespace BL.Utilities
                 string InvoiceNo = "";
                 foreach (DataRow dr in dtInvoices.Rows)
                 {
-                    if (InvoiceNo != SwilConvert.ToString(dr["EntryNo"]))
+                    if (InvoiceNo != BrironexConvert.ToString(dr["EntryNo"]))
                     {
-                        InvoiceNo = SwilConvert.ToString(dr["EntryNo"]);
+                        InvoiceNo = BrironexConvert.ToString(dr["EntryNo"]);
                         BillDate = "";
                         PaymentDueDate = "";
-                        if (SwilConvert.ToString(dr["EntryDate"]) != "")
-                            BillDate = SwilConvert.ToDateTime(dr["EntryDate"]).ToString("dd/MM/yyyy");
+                        if (BrironexConvert.ToString(dr["EntryDate"]) != "")
+                            BillDate = BrironexConvert.ToDateTime(dr["EntryDate"]).ToString("dd/MM/yyyy");
                         DataRow[] drSales = dtInvoices.Select("EntryNo='" + dr["EntryNo"].ToString() + "'");
                         foreach (DataRow drSalesDtl in drSales)
                         {
                             rowdata = UserID + Separator + drSalesDtl["EntryNo"] + Separator + BillDate + Separator +
                             Separator + BillDate + Separator + drSalesDtl["FKCustomerID"] + Separator + "S" + Separator +
                             Separator + Separator + drSalesDtl["FKProdID"] + Separator + drSalesDtl["MRP"] + Separator +
-                            drSalesDtl["Batch"] + Separator + drSalesDtl["ExpiryDate"] + Separator + (SwilConvert.ToDecimal(drSalesDtl["Qty"]) + SwilConvert.ToDecimal(drSalesDtl["FreeQty"])).ToString() + Separator +
+                            drSalesDtl["Batch"] + Separator + drSalesDtl["ExpiryDate"] + Separator + (BrironexConvert.ToDecimal(drSalesDtl["Qty"]) + BrironexConvert.ToDecimal(drSalesDtl["FreeQty"])).ToString() + Separator +
                             Separator + drSalesDtl["Rate"] + Separator + drSalesDtl["Amount"] + Separator + Separator + Separator + "0" + Separator + "0" + Separator + "0" + Separator + "0" + Separator + "0" + Separator +
                             (InvoiceType == "S" ? objSystemDef.RateInclusiveTax : (InvoiceType == "T" ? objSystemDef.TRateInclusiveTax : (InvoiceType == "D" ? objSystemDef.DRateInclusiveTax : false))) + Separator + 
                             "Valuation" + Separator + "0" + Separator + "0" + Separator + "0" + Separator + drSalesDtl["SGST"] + Separator + drSalesDtl["CGST"] + Separator + ExciseAmt.ToString() + Separator + "0" + Separator + Separator + 
@@ -924,14 +924,14 @@ namespace BL.Utilities
                 int iCounter = 1;
                 foreach (DataRow dr in dsResult.Tables[0].Rows)
                 {
-                    DataSet dsPurRate = objPurchase.blBatchLastLotDtlGet(SwilConvert.ToInt64(dr["PKID"]), "", "", decimal.Zero);
+                    DataSet dsPurRate = objPurchase.blBatchLastLotDtlGet(BrironexConvert.ToInt64(dr["PKID"]), "", "", decimal.Zero);
                     if (dsPurRate.Tables.Count > 0 && dsPurRate.Tables[0].Rows.Count > 0 )
                     {
-                        LandingCost = SwilConvert.ToDecimal(dsPurRate.Tables[0].Rows[0]["SaleRate"]);
+                        LandingCost = BrironexConvert.ToDecimal(dsPurRate.Tables[0].Rows[0]["SaleRate"]);
                     }
                     else
                     { 
-                        LandingCost = SwilConvert.ToDecimal(dr["SaleRate"]);
+                        LandingCost = BrironexConvert.ToDecimal(dr["SaleRate"]);
                     }
 
                     rowdata = UserID + Separator + Separator + dr["PKID"].ToString() + Separator + LandingCost.ToString();
@@ -1002,19 +1002,19 @@ namespace BL.Utilities
                 {
                     DataRow[] rows = dsParameters.Tables[0].Select("ParameterName='SalesOrderSeries'");
                     if (rows != null && rows.Length > 0)
-                        SeriesID = SwilConvert.ToInt64(rows[0]["ParameterValue"]);
+                        SeriesID = BrironexConvert.ToInt64(rows[0]["ParameterValue"]);
                 }
                 if (SeriesID == 0)
                 {
                     DataSet dsSeriesList = objGeneral.blGetSeriesList("SORD", objSystemDef.UserLocationID, DBNull.Value, 0, 'O', "");
                     if (dsSeriesList.Tables.Count > 0 && dsSeriesList.Tables[0].Rows.Count > 0)
                     {
-                        SeriesID = SwilConvert.ToInt64(dsSeriesList.Tables[0].Rows[0]["PKSeriesID"]);
+                        SeriesID = BrironexConvert.ToInt64(dsSeriesList.Tables[0].Rows[0]["PKSeriesID"]);
                     }
                 }
 
                 long LocID = 0;
-                SwilDataControls.DataSets.dsPurchase dsImport = objSO.dsInvoice;
+                BrironexDataControls.DataSets.dsPurchase dsImport = objSO.dsInvoice;
                 if (!dsImport.Transaction.Columns.Contains("BatchId"))
                     dsImport.Transaction.Columns.Add("BatchId", typeof(string));
 
@@ -1022,13 +1022,13 @@ namespace BL.Utilities
                 System.IO.File.WriteAllText(SystemClass.General.gblstrExecutableDir + "\\" + strError + ".txt", "");
                 foreach (DataRow drFile in dsResult.Tables[2].Rows)
                 {
-                    if (CurrOrder != SwilConvert.ToString(drFile["OrderNumber"]))
+                    if (CurrOrder != BrironexConvert.ToString(drFile["OrderNumber"]))
                     {
                         if (dsImport.Tables[1].Rows.Count > 0)
                         {
                             objSO.blCalculateExpression(dsImport, 'S');
                             objSO.blSetTotalForGrid();
-                            SwilDataControls.DataSets.dsMessage dsMsg = objSO.blValidData();
+                            BrironexDataControls.DataSets.dsMessage dsMsg = objSO.blValidData();
                             if (dsMsg.Messages.Count == 0)
                             {
                                 if (dsImport.Transaction.Columns.Contains("BatchId"))
@@ -1057,18 +1057,18 @@ namespace BL.Utilities
                         }
                         dsImport.Clear();
 
-                        CurrOrder = SwilConvert.ToString(drFile["OrderNumber"]);
+                        CurrOrder = BrironexConvert.ToString(drFile["OrderNumber"]);
                         drSO = dsImport.Tables[0].NewRow();
                         dsImport.Tables[0].Rows.Add(drSO);
                         drSO["PKInvID"] = 0;
                         drSO["FKSeriesID"] = SeriesID;
                         objSO.blGetSetSeriesInfo(SeriesID);
 
-                        LocID = SwilConvert.ToInt64(drSO["FKLocationID"]);
+                        LocID = BrironexConvert.ToInt64(drSO["FKLocationID"]);
                         drSO["EntryNo"] = 0;
                         drSO["EntryDate"] = System.DateTime.Now.Date;
-                        drSO["FKPartyID"] = SwilConvert.ToString(drFile["BuyerCode"]);
-                        objSO.blSetPartyDtl(objSO.dsParty, SwilConvert.ToInt64(drSO["FKPartyID"]), LocID);
+                        drSO["FKPartyID"] = BrironexConvert.ToString(drFile["BuyerCode"]);
+                        objSO.blSetPartyDtl(objSO.dsParty, BrironexConvert.ToInt64(drSO["FKPartyID"]), LocID);
                         objSO.blSetPartyReferBy();
                         drSO["CustomerType"] = "R";
                         drSO["DraftMode"] = false;
@@ -1076,11 +1076,11 @@ namespace BL.Utilities
                         drSO["PRINT_COUNT"] = 0;
                         drSO["DeliveryDate"] = System.DateTime.Now.Date;
                         drSO["GRNo"] = CurrOrder;
-                        drSO["GRDate"] = SwilConvert.ToDateTime(drFile["OrderDate"]).Date;
+                        drSO["GRDate"] = BrironexConvert.ToDateTime(drFile["OrderDate"]).Date;
 
                     }
 
-                    SwilDataControls.DataSets.drDetail drNew = dsImport.Detail.GetNewRow();
+                    BrironexDataControls.DataSets.drDetail drNew = dsImport.Detail.GetNewRow();
                     drNew["ID"] = 0;
                     drNew["FKSeriesID"] = SeriesID;
                     drNew["FKProdID"] = drFile["ProductCode"];
@@ -1089,9 +1089,9 @@ namespace BL.Utilities
                     drNew["ModeForm"] = 0;
                     drNew["ProdAlias"] = drFile["BuyerProductCode"];
                     drNew["NameToDisplay"] = drFile["ProductName"];
-                    drNew["Qty"] = SwilConvert.ToDecimal(drFile["Quantity"]);
+                    drNew["Qty"] = BrironexConvert.ToDecimal(drFile["Quantity"]);
                     drNew["QtyUnit"] = '1';
-                    drNew["FreeQty"] = SwilConvert.ToDecimal(drFile["FreeQuantity"]);
+                    drNew["FreeQty"] = BrironexConvert.ToDecimal(drFile["FreeQuantity"]);
                     drNew["FreeQtyUnit"] = '1';
                     drNew["MRPToPrint"] = drNew["MRP"] = 0;
                     drNew["Rate"] = 0;
@@ -1104,11 +1104,11 @@ namespace BL.Utilities
 
                     dsImport.Tables[1].Rows.Add(drNew);
 
-                    DataRow[] dr1 = dtDone.Select("BatchId='" + SwilConvert.ToString(drFile["BatchId"]) + "'");
+                    DataRow[] dr1 = dtDone.Select("BatchId='" + BrironexConvert.ToString(drFile["BatchId"]) + "'");
                     if (dr1.Length == 0)
                     {
                         DataRow drBatchId = dtDone.NewRow();
-                        drBatchId["BatchID"] = SwilConvert.ToString(drFile["BatchId"]);
+                        drBatchId["BatchID"] = BrironexConvert.ToString(drFile["BatchId"]);
                         dtDone.Rows.Add(drBatchId);
                     }
                 }
@@ -1117,7 +1117,7 @@ namespace BL.Utilities
                 {
                     objSO.blCalculateExpression(dsImport, 'S');
                     objSO.blSetTotalForGrid();
-                    SwilDataControls.DataSets.dsMessage dsMsg = objSO.blValidData();
+                    BrironexDataControls.DataSets.dsMessage dsMsg = objSO.blValidData();
                     if (dsMsg.Messages.Count == 0)
                     {
                         if (dsImport.Transaction.Columns.Contains("BatchId"))
@@ -1144,9 +1144,9 @@ namespace BL.Utilities
 
                 foreach (DataRow drDone in dtDone.Rows)
                 {
-                    if (SwilConvert.ToString(drDone["BatchID"]) != "")
+                    if (BrironexConvert.ToString(drDone["BatchID"]) != "")
                     {
-                        blConfirmDownloadforOrders(SwilConvert.ToString(drDone["BatchID"]), IsShowAlert, ref ErrorMessage);
+                        blConfirmDownloadforOrders(BrironexConvert.ToString(drDone["BatchID"]), IsShowAlert, ref ErrorMessage);
                     }
                 }
 

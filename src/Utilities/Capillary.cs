@@ -94,8 +94,8 @@ namespace BL.Utilities
                         string[] _PasswordDate = _IntgPassword.Split(';');
                         if (_PasswordDate.Length > 1)
                         {
-                            CapillaryPassword = SwilConvert.ToString(_PasswordDate[0]);
-                            ValidTill = SwilConvert.ToDateTime(_PasswordDate[1]);
+                            CapillaryPassword = BrironexConvert.ToString(_PasswordDate[0]);
+                            ValidTill = BrironexConvert.ToDateTime(_PasswordDate[1]);
                             // The same 30-day grace rule is applied to the date returned by the
                             // service.
                             if (General.gbldtCurrentDate > ValidTill.AddDays(30).Date)
@@ -160,8 +160,8 @@ namespace BL.Utilities
                 // Parameters not present in the table leave the caller's ref values unchanged.
                 for (int i = 0; i < dsCapRegParameters.Tables[0].Rows.Count; i++)
                 {
-                    string _ParameterValue = SwilConvert.ToString(dsCapRegParameters.Tables[0].Rows[i]["ParameterValue"]);
-                    switch (SwilConvert.ToString(dsCapRegParameters.Tables[0].Rows[i]["ParameterName"]))
+                    string _ParameterValue = BrironexConvert.ToString(dsCapRegParameters.Tables[0].Rows[i]["ParameterValue"]);
+                    switch (BrironexConvert.ToString(dsCapRegParameters.Tables[0].Rows[i]["ParameterName"]))
                     {
                         case "StockistCerpCode": StockistCerpCode = _ParameterValue; break;
                         case "StockistName": StockistName = _ParameterValue; break;
@@ -172,32 +172,32 @@ namespace BL.Utilities
                         case "ExportPath": ExportPath = _ParameterValue; break;
                         case "ProductFilter": ProductFilter = _ParameterValue; break;
                         case "StockistID": StockistID = _ParameterValue; break;
-                        case "ValidTill": ValidTill = SwilConvert.ToDateTime(_ParameterValue); break;
+                        case "ValidTill": ValidTill = BrironexConvert.ToDateTime(_ParameterValue); break;
                         // Several LogSaleDate rows can exist. The latest one wins, so the upload
                         // resumes after the newest logged bill.
                         case "LogSaleDate":
                             if (SaleDateExists == false)
                             {
-                                SaleDate = SwilConvert.ToDateTime(_ParameterValue);
+                                SaleDate = BrironexConvert.ToDateTime(_ParameterValue);
                                 SaleDateExists = true;
                             }
                             else
                             {
-                                if (SaleDateExists == true && SaleDate < SwilConvert.ToDateTime(_ParameterValue))
-                                    SaleDate = SwilConvert.ToDateTime(_ParameterValue);
+                                if (SaleDateExists == true && SaleDate < BrironexConvert.ToDateTime(_ParameterValue))
+                                    SaleDate = BrironexConvert.ToDateTime(_ParameterValue);
                             }
                             break;
                         // Same rule as LogSaleDate: the latest logged return date is kept.
                         case "LogReturnDate":
                             if (ReturnDateExists == false)
                             {
-                                ReturnDate = SwilConvert.ToDateTime(_ParameterValue);
+                                ReturnDate = BrironexConvert.ToDateTime(_ParameterValue);
                                 ReturnDateExists = true;
                             }
                             else
                             {
-                                if (ReturnDateExists == true && ReturnDate < SwilConvert.ToDateTime(_ParameterValue))
-                                    ReturnDate = SwilConvert.ToDateTime(_ParameterValue);
+                                if (ReturnDateExists == true && ReturnDate < BrironexConvert.ToDateTime(_ParameterValue))
+                                    ReturnDate = BrironexConvert.ToDateTime(_ParameterValue);
                             }
                             break;
                     }
@@ -261,7 +261,7 @@ namespace BL.Utilities
                 {
                     // Midnight of today. In automatic mode, bills dated today are left for a later
                     // run.
-                    DateTime SystemDate = SwilConvert.ToDateTime(DateTime.Now.ToString("MM/dd/yyyy") + " 00:00:00");
+                    DateTime SystemDate = BrironexConvert.ToDateTime(DateTime.Now.ToString("MM/dd/yyyy") + " 00:00:00");
                     DataSet dsProductFilter = new DataSet();
                     // ProductFilter is DataSet XML whose first table lists allowed products by
                     // PKID. An empty filter sends every line.
@@ -309,20 +309,20 @@ namespace BL.Utilities
                         // The comparison is against the date part of the logged date only. Bills
                         // later on the logged day are therefore sent again, and bills at or before
                         // its midnight are skipped. Manual mode skips both date checks.
-                        if (!Manual && SwilConvert.ToDateTime(SwilConvert.ToDateTime(dr["EntryDate"]).ToString("MM/dd/yyyy") + " " + dr["EntryTime"]?.ToString()) <= SaleDate.Date)
+                        if (!Manual && BrironexConvert.ToDateTime(BrironexConvert.ToDateTime(dr["EntryDate"]).ToString("MM/dd/yyyy") + " " + dr["EntryTime"]?.ToString()) <= SaleDate.Date)
                         {
                             continue;
                         }
-                        if (!Manual && SwilConvert.ToDateTime(SwilConvert.ToDateTime(dr["EntryDate"]).ToString("MM/dd/yyyy") + " " + dr["EntryTime"]?.ToString()) >= SystemDate)
+                        if (!Manual && BrironexConvert.ToDateTime(BrironexConvert.ToDateTime(dr["EntryDate"]).ToString("MM/dd/yyyy") + " " + dr["EntryTime"]?.ToString()) >= SystemDate)
                         {
                             continue;
                         }
                         // Only consecutive duplicate EntryNo rows are collapsed. The grouped rows
                         // must keep each bill's rows together for a bill to be sent once.
-                        if (lstEntryNo.Trim() != SwilConvert.ToString(dr["EntryNo"]).Trim())
+                        if (lstEntryNo.Trim() != BrironexConvert.ToString(dr["EntryNo"]).Trim())
                         {
                             rootMain _root = new rootMain();
-                            lstEntryNo = SwilConvert.ToString(dr["EntryNo"]);
+                            lstEntryNo = BrironexConvert.ToString(dr["EntryNo"]);
                             // Line numbers restart at 1 for every bill and count only lines that
                             // pass the product filter.
                             lineNumber = 1;
@@ -354,14 +354,14 @@ namespace BL.Utilities
                                     lineNumber++;
                                     // Commas are replaced with spaces in free-text fields, here
                                     // and in the customer fields below.
-                                    item.description = SwilConvert.ToString(dr_Line["NameToDisplay"]).Replace(",", " ");
-                                    item.item_code = SwilConvert.ToString(dr_Line["FKProdID"]);
+                                    item.description = BrironexConvert.ToString(dr_Line["NameToDisplay"]).Replace(",", " ");
+                                    item.item_code = BrironexConvert.ToString(dr_Line["FKProdID"]);
                                     // Quantities and pack size go through an Int16 conversion, so
                                     // they are sent as whole numbers.
-                                    item.qty = SwilConvert.ToString(SwilConvert.ToInt16(dr_Line["Qty"]));
-                                    item.free_qty = SwilConvert.ToString(SwilConvert.ToInt16(dr_Line["FreeQty"]));
-                                    item.batch_number = SwilConvert.ToString(dr_Line["Batch"]);
-                                    item.packsize = SwilConvert.ToString(SwilConvert.ToInt16(dr_Line["ProdConv1"]));
+                                    item.qty = BrironexConvert.ToString(BrironexConvert.ToInt16(dr_Line["Qty"]));
+                                    item.free_qty = BrironexConvert.ToString(BrironexConvert.ToInt16(dr_Line["FreeQty"]));
+                                    item.batch_number = BrironexConvert.ToString(dr_Line["Batch"]);
+                                    item.packsize = BrironexConvert.ToString(BrironexConvert.ToInt16(dr_Line["ProdConv1"]));
                                     item.parent_bill_number = "NA";
                                     line_Items.line_item.Add(item);
                                 }
@@ -379,30 +379,30 @@ namespace BL.Utilities
                                 inTransaction.type = "regular"; /* As per the Capillary input format */
                                 inTransaction.stockiest_code = StockistID;
                                 inTransaction.stockiest_cerp_code = StockistCerpCode;
-                                inTransaction.number = SwilConvert.ToString(dr["EntryNo"]);
-                                inTransaction.billing_time = SwilConvert.ToDateTime(dr["EntryDate"]).ToString("yyyy-MM-dd") + " " + SwilConvert.ToString(dr["EntryTime"]);
+                                inTransaction.number = BrironexConvert.ToString(dr["EntryNo"]);
+                                inTransaction.billing_time = BrironexConvert.ToDateTime(dr["EntryDate"]).ToString("yyyy-MM-dd") + " " + BrironexConvert.ToString(dr["EntryTime"]);
                                 // An invalid or missing phone is replaced by a fixed placeholder.
                                 // See SetMobile.
                                 inCustomer.mobile = SetMobile(dr);
-                                if (SwilConvert.ToString(dr["DLNO"]).Contains(","))
+                                if (BrironexConvert.ToString(dr["DLNO"]).Contains(","))
                                 {
                                     // When several drug licence numbers are stored
                                     // comma-separated, only the first is sent.
-                                    inCustomer.retailer_dl = SwilConvert.ToString(dr["DLNO"]).Split(',').ElementAt(0);
+                                    inCustomer.retailer_dl = BrironexConvert.ToString(dr["DLNO"]).Split(',').ElementAt(0);
                                 }
                                 else
                                 {
                                     // The service receives "NA" instead of empty strings for
                                     // optional customer fields.
-                                    inCustomer.retailer_dl = SwilConvert.ToString(dr["DLNO"]) == "" ? "NA" : SwilConvert.ToString(dr["DLNO"]);
+                                    inCustomer.retailer_dl = BrironexConvert.ToString(dr["DLNO"]) == "" ? "NA" : BrironexConvert.ToString(dr["DLNO"]);
                                 }
-                                inCustomer.retailer_gst = SwilConvert.ToString(dr["GSTNo"]) == "" ? "NA" : SwilConvert.ToString(dr["GSTNo"]);
-                                inCustomer.firstname = SwilConvert.ToString(dr["Customer"]).Replace(",", " ");
-                                inCustomer.retailer_code = SwilConvert.ToString(dr["CustomerAlias"]) == "" ? "NA" : SwilConvert.ToString(dr["CustomerAlias"]).Replace(",", " ");
-                                inCustomer.retailer_address = SwilConvert.ToString(dr["Address"]) == "" ? "NA" : SwilConvert.ToString(dr["Address"]).Replace(",", " ");
-                                inCustomer.retailer_city = SwilConvert.ToString(dr["Station"]).Replace(",", " ");
+                                inCustomer.retailer_gst = BrironexConvert.ToString(dr["GSTNo"]) == "" ? "NA" : BrironexConvert.ToString(dr["GSTNo"]);
+                                inCustomer.firstname = BrironexConvert.ToString(dr["Customer"]).Replace(",", " ");
+                                inCustomer.retailer_code = BrironexConvert.ToString(dr["CustomerAlias"]) == "" ? "NA" : BrironexConvert.ToString(dr["CustomerAlias"]).Replace(",", " ");
+                                inCustomer.retailer_address = BrironexConvert.ToString(dr["Address"]) == "" ? "NA" : BrironexConvert.ToString(dr["Address"]).Replace(",", " ");
+                                inCustomer.retailer_city = BrironexConvert.ToString(dr["Station"]).Replace(",", " ");
                                 inCustomer.retailer_pin = SetPincode(dr);
-                                inCustomer.retailer_pan = SwilConvert.ToString(dr["PANNO"]) == "" ? "NA" : SwilConvert.ToString(dr["PANNO"]).Replace(",", " ");
+                                inCustomer.retailer_pan = BrironexConvert.ToString(dr["PANNO"]) == "" ? "NA" : BrironexConvert.ToString(dr["PANNO"]).Replace(",", " ");
                                 inCustomer.retailer_dl_two = "NA";
 
                                 inTransaction.customer = inCustomer;
@@ -430,7 +430,7 @@ namespace BL.Utilities
                     DataRow[] drList = dsInvDetails.Tables[0].Select("", "EntryDate Desc,EntryTime Desc");
                     if (drList.Length > 0)
                     {
-                        DateTime LogSalesDate = SwilConvert.ToDateTime(SwilConvert.ToDateTime(drList[0]["EntryDate"]).ToString("MM/dd/yyyy") + " " + drList[0]["EntryTime"]?.ToString());
+                        DateTime LogSalesDate = BrironexConvert.ToDateTime(BrironexConvert.ToDateTime(drList[0]["EntryDate"]).ToString("MM/dd/yyyy") + " " + drList[0]["EntryTime"]?.ToString());
                         string[] ParameterName = { "LogSaleDate" };
                         object[] ParameterValue = { LogSalesDate };
                         objblGeneral.blSetRptParameter(ParameterName, ParameterValue, "Capillary" + FirmCode, true);
@@ -463,7 +463,7 @@ namespace BL.Utilities
 
                 if (dsInvDetails != null && dsInvDetails.Tables.Count > 0)
                 {
-                    DateTime SystemDate = SwilConvert.ToDateTime(DateTime.Now.ToString("MM/dd/yyyy") + " 00:00:00");
+                    DateTime SystemDate = BrironexConvert.ToDateTime(DateTime.Now.ToString("MM/dd/yyyy") + " 00:00:00");
                     DataSet dsProductFilter = new DataSet();
                     if (ProductFilter.Length > 0)
                     {
@@ -503,17 +503,17 @@ namespace BL.Utilities
                     {
                         // Same date window rules as for sales. Only the date part of the logged
                         // return date is compared.
-                        if (!Manual && SwilConvert.ToDateTime(SwilConvert.ToDateTime(dr["EntryDate"]).ToString("MM/dd/yyyy") + " " + dr["EntryTime"]?.ToString()) <= ReturnDate.Date)
+                        if (!Manual && BrironexConvert.ToDateTime(BrironexConvert.ToDateTime(dr["EntryDate"]).ToString("MM/dd/yyyy") + " " + dr["EntryTime"]?.ToString()) <= ReturnDate.Date)
                         {
                             continue;
                         }
-                        if (!Manual && SwilConvert.ToDateTime(SwilConvert.ToDateTime(dr["EntryDate"]).ToString("MM/dd/yyyy") + " " + dr["EntryTime"]?.ToString()) >= SystemDate)
+                        if (!Manual && BrironexConvert.ToDateTime(BrironexConvert.ToDateTime(dr["EntryDate"]).ToString("MM/dd/yyyy") + " " + dr["EntryTime"]?.ToString()) >= SystemDate)
                         {
                             continue;
                         }
-                        if (lstEntryNo.Trim() != SwilConvert.ToString(dr["EntryNo"]).Trim())
+                        if (lstEntryNo.Trim() != BrironexConvert.ToString(dr["EntryNo"]).Trim())
                         {
-                            lstEntryNo = SwilConvert.ToString(dr["EntryNo"]);
+                            lstEntryNo = BrironexConvert.ToString(dr["EntryNo"]);
                             // The line counter restarts per entry number, not per series.
                             // Documents for a later series continue the numbering.
                             lineNumber = 1;
@@ -528,9 +528,9 @@ namespace BL.Utilities
                                 {
                                     // A new document starts only when FKSeriesID changes from the
                                     // previous row, so rows of one series must be adjacent.
-                                    if (lstSeries != SwilConvert.ToString(dr_Series["FKSeriesID"]))
+                                    if (lstSeries != BrironexConvert.ToString(dr_Series["FKSeriesID"]))
                                     {
-                                        lstSeries = SwilConvert.ToString(dr_Series["FKSeriesID"]);
+                                        lstSeries = BrironexConvert.ToString(dr_Series["FKSeriesID"]);
 
                                         rootMain _root = new rootMain();
                                         lstLineExists = false;
@@ -559,21 +559,21 @@ namespace BL.Utilities
                                                 item = new line_item();
                                                 item.line_number = lineNumber.ToString();
                                                 lineNumber++;
-                                                item.description = SwilConvert.ToString(dr_Line["NameToDisplay"]).Replace(",", " ");
-                                                item.item_code = SwilConvert.ToString(dr_Line["FKProdID"]);
-                                                item.qty = SwilConvert.ToString(SwilConvert.ToInt16(dr_Line["Qty"]));
-                                                item.free_qty = SwilConvert.ToString(SwilConvert.ToInt16(dr_Line["FreeQty"]));
-                                                item.batch_number = SwilConvert.ToString(dr_Line["Batch"]);
-                                                item.packsize = SwilConvert.ToString(SwilConvert.ToInt16(dr_Line["ProdConv1"]));
+                                                item.description = BrironexConvert.ToString(dr_Line["NameToDisplay"]).Replace(",", " ");
+                                                item.item_code = BrironexConvert.ToString(dr_Line["FKProdID"]);
+                                                item.qty = BrironexConvert.ToString(BrironexConvert.ToInt16(dr_Line["Qty"]));
+                                                item.free_qty = BrironexConvert.ToString(BrironexConvert.ToInt16(dr_Line["FreeQty"]));
+                                                item.batch_number = BrironexConvert.ToString(dr_Line["Batch"]);
+                                                item.packsize = BrironexConvert.ToString(BrironexConvert.ToInt16(dr_Line["ProdConv1"]));
                                                 // The original sale invoice is sent when known;
                                                 // otherwise "NA" is sent.
-                                                if (SwilConvert.ToString(dr_Line["InvoiceNo"]).Length == 0)
+                                                if (BrironexConvert.ToString(dr_Line["InvoiceNo"]).Length == 0)
                                                 {
                                                     item.parent_bill_number = "NA";
                                                 }
                                                 else
                                                 {
-                                                    item.parent_bill_number = SwilConvert.ToString(dr_Line["InvoiceNo"]);
+                                                    item.parent_bill_number = BrironexConvert.ToString(dr_Line["InvoiceNo"]);
                                                 }
                                                 line_Items.line_item.Add(item);
                                             }
@@ -593,26 +593,26 @@ namespace BL.Utilities
                                             // Sales returns (TranAlias "SRTN") are numbered with
                                             // prefix "SR" and everything else with "CN". For
                                             // example, entry 45 of an SRTN series gives "SR45".
-                                            inTransaction.number = (SwilConvert.ToString(dr_Series["TranAlias"]) == "SRTN"? "SR": "CN") + SwilConvert.ToString(dr_Series["EntryNo"]);
-                                            inTransaction.billing_time = SwilConvert.ToDateTime(dr["EntryDate"]).ToString("yyyy-MM-dd") + " " + SwilConvert.ToString(dr["EntryTime"]);
+                                            inTransaction.number = (BrironexConvert.ToString(dr_Series["TranAlias"]) == "SRTN"? "SR": "CN") + BrironexConvert.ToString(dr_Series["EntryNo"]);
+                                            inTransaction.billing_time = BrironexConvert.ToDateTime(dr["EntryDate"]).ToString("yyyy-MM-dd") + " " + BrironexConvert.ToString(dr["EntryTime"]);
                                             inCustomer.mobile = SetMobile(dr);
-                                            if (SwilConvert.ToString(dr["DLNO"]).Contains(","))
+                                            if (BrironexConvert.ToString(dr["DLNO"]).Contains(","))
                                             {
-                                                inCustomer.retailer_dl = SwilConvert.ToString(dr["DLNO"]).Split(',').ElementAt(0);
+                                                inCustomer.retailer_dl = BrironexConvert.ToString(dr["DLNO"]).Split(',').ElementAt(0);
                                             }
                                             else
                                             {
-                                                inCustomer.retailer_dl = SwilConvert.ToString(dr["DLNO"]) == "" ? "NA" : SwilConvert.ToString(dr["DLNO"]);
+                                                inCustomer.retailer_dl = BrironexConvert.ToString(dr["DLNO"]) == "" ? "NA" : BrironexConvert.ToString(dr["DLNO"]);
                                             }
-                                            inCustomer.retailer_gst = SwilConvert.ToString(dr["GSTNo"]) == "" ? "NA" : SwilConvert.ToString(dr["GSTNo"]);
-                                            inCustomer.firstname = SwilConvert.ToString(dr["Customer"]).Replace(",", " ");
-                                            inCustomer.retailer_code = SwilConvert.ToString(dr["CustomerAlias"]) == "" ? "NA" : SwilConvert.ToString(dr["CustomerAlias"]).Replace(",", " ");
-                                            inCustomer.retailer_address = SwilConvert.ToString(dr["Address"]) == "" ? "NA" : SwilConvert.ToString(dr["Address"]).Replace(",", " ");
+                                            inCustomer.retailer_gst = BrironexConvert.ToString(dr["GSTNo"]) == "" ? "NA" : BrironexConvert.ToString(dr["GSTNo"]);
+                                            inCustomer.firstname = BrironexConvert.ToString(dr["Customer"]).Replace(",", " ");
+                                            inCustomer.retailer_code = BrironexConvert.ToString(dr["CustomerAlias"]) == "" ? "NA" : BrironexConvert.ToString(dr["CustomerAlias"]).Replace(",", " ");
+                                            inCustomer.retailer_address = BrironexConvert.ToString(dr["Address"]) == "" ? "NA" : BrironexConvert.ToString(dr["Address"]).Replace(",", " ");
                                             // Unlike sales, an empty city is sent as "NA" for
                                             // returns.
-                                            inCustomer.retailer_city = SwilConvert.ToString(dr["Station"]) == "" ? "NA" : SwilConvert.ToString(dr["Station"]).Replace(",", " ");
+                                            inCustomer.retailer_city = BrironexConvert.ToString(dr["Station"]) == "" ? "NA" : BrironexConvert.ToString(dr["Station"]).Replace(",", " ");
                                             inCustomer.retailer_pin = SetPincode(dr);
-                                            inCustomer.retailer_pan = SwilConvert.ToString(dr["PANNO"]) == "" ? "NA" : SwilConvert.ToString(dr["PANNO"]).Replace(",", " ");
+                                            inCustomer.retailer_pan = BrironexConvert.ToString(dr["PANNO"]) == "" ? "NA" : BrironexConvert.ToString(dr["PANNO"]).Replace(",", " ");
                                             inCustomer.retailer_dl_two = "NA";
 
                                             inTransaction.customer = inCustomer;
@@ -627,7 +627,7 @@ namespace BL.Utilities
                                             jsonData = Newtonsoft.Json.JsonConvert.SerializeObject(_root);
                                             // The file name uses the same SR/CN prefix as the
                                             // transaction number, for example "ReturnSR45.json".
-                                            File.WriteAllText(CapillaryPath + "Return" + (SwilConvert.ToString(dr_Series["TranAlias"]) == "SRTN" ? "SR" : "CN") + SwilConvert.ToString(dr_Series["EntryNo"]) + ".json", jsonData);
+                                            File.WriteAllText(CapillaryPath + "Return" + (BrironexConvert.ToString(dr_Series["TranAlias"]) == "SRTN" ? "SR" : "CN") + BrironexConvert.ToString(dr_Series["EntryNo"]) + ".json", jsonData);
                                             ErrorMessage = UploadData(CapillaryDomain, jsonData, "Return");
                                         }
                                     }
@@ -641,7 +641,7 @@ namespace BL.Utilities
                     DataRow[] drList = dsInvDetails.Tables[0].Select("", "EntryDate Desc,EntryTime Desc");
                     if (drList.Length > 0)
                     {
-                        DateTime LogReturnsDate = SwilConvert.ToDateTime(SwilConvert.ToDateTime(drList[0]["EntryDate"]).ToString("MM/dd/yyyy") + " " + drList[0]["EntryTime"]?.ToString());
+                        DateTime LogReturnsDate = BrironexConvert.ToDateTime(BrironexConvert.ToDateTime(drList[0]["EntryDate"]).ToString("MM/dd/yyyy") + " " + drList[0]["EntryTime"]?.ToString());
                         string[] ParameterName = { "LogReturnDate" };
                         object[] ParameterValue = { LogReturnsDate };
                         objblGeneral.blSetRptParameter(ParameterName, ParameterValue, "Capillary" + FirmCode, true);
@@ -663,15 +663,15 @@ namespace BL.Utilities
         {
             // The length check comes before Substring, so an empty value never reaches the
             // first-digit test.
-            if (SwilConvert.ToString(dr["Phone2"]).Length == 0 || SwilConvert.ToString(dr["Phone2"]).Contains(" ") ||
-                SwilConvert.ToString(dr["Phone2"]).Length != 10 || !General.IsDigit(SwilConvert.ToString(dr["Phone2"])) ||
-                SwilConvert.ToInt16(SwilConvert.ToString(dr["Phone2"]).Substring(0, 1))<6)
+            if (BrironexConvert.ToString(dr["Phone2"]).Length == 0 || BrironexConvert.ToString(dr["Phone2"]).Contains(" ") ||
+                BrironexConvert.ToString(dr["Phone2"]).Length != 10 || !General.IsDigit(BrironexConvert.ToString(dr["Phone2"])) ||
+                BrironexConvert.ToInt16(BrironexConvert.ToString(dr["Phone2"]).Substring(0, 1))<6)
             {
                 return "9999999999";
             }
             else
             {
-                return SwilConvert.ToString(dr["Phone2"]);
+                return BrironexConvert.ToString(dr["Phone2"]);
             }
         }
 
@@ -680,13 +680,13 @@ namespace BL.Utilities
         /// </summary>
         static string SetPincode(DataRow dr)
         {
-            if (SwilConvert.ToString(dr["Pincode"]).Contains(" ") || SwilConvert.ToString(dr["Pincode"]).Length != 6 || !General.IsDigit(SwilConvert.ToString(dr["Pincode"])))
+            if (BrironexConvert.ToString(dr["Pincode"]).Contains(" ") || BrironexConvert.ToString(dr["Pincode"]).Length != 6 || !General.IsDigit(BrironexConvert.ToString(dr["Pincode"])))
             {
                 return "999999";
             }
             else
             {
-                return SwilConvert.ToString(dr["Pincode"]);
+                return BrironexConvert.ToString(dr["Pincode"]);
             }
         }
 

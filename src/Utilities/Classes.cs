@@ -3,7 +3,7 @@ using System;
 using SystemClass = Common.SystemClass;
 using System.Collections.Generic;
 using GeneralClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using BL.Main;
 #endregion
 

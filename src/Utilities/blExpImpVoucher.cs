@@ -6,7 +6,7 @@ using BL.Utilities;
 using System.Xml;
 using System.Data;
 using GeneralClass; //Class to Operate N-tier
-using SwilDataControls.DataSets; //DataSet
+using BrironexDataControls.DataSets; //DataSet
 using System.IO;
 using SystemClass;
 using BL.Account;
@@ -137,15 +137,15 @@ namespace BL.Utilities
                             drVoucher["PKInvID"] = 0;
                             // An unknown TRANALIAS leaves FKSeriesID at 0 instead of failing.
                             if (drSeries.Length > 0)
-                                drVoucher["FKSeriesID"] = SwilConvert.ToInt64(drSeries[0]["PKID"]);
+                                drVoucher["FKSeriesID"] = BrironexConvert.ToInt64(drSeries[0]["PKID"]);
                             else
                                 drVoucher["FKSeriesID"] = 0;
                             drVoucher["TranName"] = dr["VOUCHERTYPENAME"];
                             // GetNumber reduces the voucher number to its numeric part. Any series
                             // prefix is not kept in EntryNo.
-                            drVoucher["EntryNo"] = SystemClass.General.GetNumber(SwilConvert.ToString(dr["VOUCHERNUMBER"]));
-                            drVoucher["VoucherNarration"] = SwilConvert.ToString(dr["Narration"]);
-                            string sDate = SwilConvert.ToString(dr["DATE"]);
+                            drVoucher["EntryNo"] = SystemClass.General.GetNumber(BrironexConvert.ToString(dr["VOUCHERNUMBER"]));
+                            drVoucher["VoucherNarration"] = BrironexConvert.ToString(dr["Narration"]);
+                            string sDate = BrironexConvert.ToString(dr["DATE"]);
                             // DATE is expected as yyyyMMdd and is rewritten as MM/dd/yyyy;
                             // "20240315" becomes "03/15/2024". A shorter string throws, and the
                             // catch below turns that into the bad-file message.
@@ -172,8 +172,8 @@ namespace BL.Utilities
                                     drVoucherDtl["FKVoucherID"] = "0";
                                     drVoucherDtl["SrNo"] = srNo;
                                     drVoucherDtl["Account"] = drAcc["LEDGERNAME"];
-                                    drVoucherDtl["FKAccountID"] = SwilConvert.ToInt64(drLedger[0]["PKAccountID"]);
-                                    drVoucherDtl["VoucherAmt"] = SwilConvert.ToDecimal(drAcc["AMOUNT"]);
+                                    drVoucherDtl["FKAccountID"] = BrironexConvert.ToInt64(drLedger[0]["PKAccountID"]);
+                                    drVoucherDtl["VoucherAmt"] = BrironexConvert.ToDecimal(drAcc["AMOUNT"]);
                                     drVoucherDtl["FKLocationID"] = UserDefLocationID;
                                     drVoucherDtl["ModeForm"] = 0;
                                     dsVoucher.Tables["Voucher_Dtl"].Rows.Add(drVoucherDtl);
@@ -271,7 +271,7 @@ namespace BL.Utilities
                         {
                             // The sort position is read as the 14th child element of GROUP. This
                             // depends on the exact element order the file was written with.
-                            dtAccGroup.Rows[i]["SortPos"] = SwilConvert.ToInt16(xn.ChildNodes[13].InnerText);
+                            dtAccGroup.Rows[i]["SortPos"] = BrironexConvert.ToInt16(xn.ChildNodes[13].InnerText);
                             i++;
                         }
                         // Ledger names and PARENTs are matched by position in the same way as
@@ -292,18 +292,18 @@ namespace BL.Utilities
                             i++;
                         }
 
-                        SwilDataControls.DataSets.dsAccountGrp DS = objAccGroup.dsAccountGrpList;
+                        BrironexDataControls.DataSets.dsAccountGrp DS = objAccGroup.dsAccountGrpList;
                         // DS is the same object the call fills, so it holds the current groups
                         // once the call returns.
                         objAccGroup.blGetDataToExport();
 
-                        SwilDataControls.DataSets.dsLedgerAccount DS1 = blLedgerAccount.dsLedgerAccountList;
+                        BrironexDataControls.DataSets.dsLedgerAccount DS1 = blLedgerAccount.dsLedgerAccountList;
                         blLedgerAccount.blGetData();
-                        SwilDataControls.DataSets.dsLedgerAccount DS2 = new SwilDataControls.DataSets.dsLedgerAccount();
+                        BrironexDataControls.DataSets.dsLedgerAccount DS2 = new BrironexDataControls.DataSets.dsLedgerAccount();
                         foreach (DataRow dr in dtAccGroup.Rows)
                         {
                             SaveError = "";
-                            SwilDataControls.DataSets.dsAccountGrp DSAccountGroup = objAccGroup.dsAccountGrp;
+                            BrironexDataControls.DataSets.dsAccountGrp DSAccountGroup = objAccGroup.dsAccountGrp;
 
                             // The group name goes into the filter unescaped, so a name with an
                             // apostrophe makes Select throw. The catch below then logs it and
@@ -350,7 +350,7 @@ namespace BL.Utilities
                             // Existence is checked against the ledger list loaded before the loop.
                             // A name repeated in the file is therefore saved once for each time it
                             // appears.
-                            DataRow[] drAccount = DS1.Tables["Transaction"].Select("Account='" + SwilConvert.ToString(dr["LedgerName"]).Replace("'", "") + "'");
+                            DataRow[] drAccount = DS1.Tables["Transaction"].Select("Account='" + BrironexConvert.ToString(dr["LedgerName"]).Replace("'", "") + "'");
                             if (drAccount.Length == 0)
                             {
                                 DataRow drAccNew = DS2.Tables["Transaction"].NewRow();
@@ -418,7 +418,7 @@ namespace BL.Utilities
                 // stored procedures get "" for an open range.
                 if (DateFrom != System.DBNull.Value)
                 {
-                    FromDate = SwilConvert.ToDateTime(DateFrom);
+                    FromDate = BrironexConvert.ToDateTime(DateFrom);
                 }
                 else
                 {
@@ -426,7 +426,7 @@ namespace BL.Utilities
                 }
                 if (DateTo != System.DBNull.Value)
                 {
-                    ToDate = SwilConvert.ToDateTime(DateTo);
+                    ToDate = BrironexConvert.ToDateTime(DateTo);
                 }
                 else
                 {
@@ -462,7 +462,7 @@ namespace BL.Utilities
                 {
                     foreach(DataRow dr in drSeriesFilter)
                     {
-                        FKSeriesID = SwilConvert.ToInt64(dr["PKSeriesID"]);
+                        FKSeriesID = BrironexConvert.ToInt64(dr["PKSeriesID"]);
                         GetSeriesData(FKSeriesID, strFilterLocation, ExportForTally, ExcludeBankAc, AddLocation, AliasInCustAc,IsSummary);
                     }
                 }
@@ -507,8 +507,8 @@ namespace BL.Utilities
                         // Only groups and ledgers with transactions in the range are taken. Both
                         // calls convert the dates directly, so DateFrom/DateTo must not be DBNull
                         // on this path.
-                        dsAccGrpID = objLedgerAccount.blGetFilterAccGrpByTran(SwilConvert.ToDateTime(DateFrom), SwilConvert.ToDateTime(DateTo), strFilterLocation, ExpClosingBalance);
-                        dsAccount = objLedgerAccount.blGetFilterAccByTran(SwilConvert.ToDateTime(DateFrom), SwilConvert.ToDateTime(DateTo), strFilterLocation, ExpClosingBalance);
+                        dsAccGrpID = objLedgerAccount.blGetFilterAccGrpByTran(BrironexConvert.ToDateTime(DateFrom), BrironexConvert.ToDateTime(DateTo), strFilterLocation, ExpClosingBalance);
+                        dsAccount = objLedgerAccount.blGetFilterAccByTran(BrironexConvert.ToDateTime(DateFrom), BrironexConvert.ToDateTime(DateTo), strFilterLocation, ExpClosingBalance);
                     }
 
                     //BOM
@@ -553,13 +553,13 @@ namespace BL.Utilities
                             // A ledger counts as a party account when some customer/vendor row
                             // posts to it. The first match's Type gives PartyType; 'C' is treated
                             // as customer throughout.
-                            DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + SwilConvert.ToInt64(AccountRow["PKAccountId"]).ToString());
+                            DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + BrironexConvert.ToInt64(AccountRow["PKAccountId"]).ToString());
                             IsPartyAccount = drAcccustVendor.Length > 0 ? true : false;
 
                             char PartyType = ' ';
                             if (drAcccustVendor.Length > 0)
                             {
-                                PartyType = SwilConvert.ToChar(drAcccustVendor[0]["Type"]);
+                                PartyType = BrironexConvert.ToChar(drAcccustVendor[0]["Type"]);
                             }
                             else
                                 PartyType = ' ';
@@ -581,11 +581,11 @@ namespace BL.Utilities
                             // strFilterLocation takes every location.
                             foreach (DataRow dr in dsLocation.Tables[0].Rows)
                             {
-                                if ((strFilterLocation == "") || (SwilConvert.ToBoolean(dr["CheckIt"]) == true))
+                                if ((strFilterLocation == "") || (BrironexConvert.ToBoolean(dr["CheckIt"]) == true))
                                 {
                                     foreach (DataRow drAccountGroup in dsAccGroup.Tables[0].Rows)
                                     {
-                                        Location = "(" + SwilConvert.ToString(dr["StockLocation"])+ ")";
+                                        Location = "(" + BrironexConvert.ToString(dr["StockLocation"])+ ")";
                                         SetAccGroup(drAccountGroup, Location); // Adding values
                                     }
                                 }
@@ -595,7 +595,7 @@ namespace BL.Utilities
                         {
                             foreach (DataRow dr in dsAccGrpID.Tables[0].Rows)
                             {
-                                Location = "(" + SwilConvert.ToString(dr["StockLocation"]) + ")";
+                                Location = "(" + BrironexConvert.ToString(dr["StockLocation"]) + ")";
                                 SetAccGroup(dr, Location); // Adding values
                             }
                         }
@@ -603,41 +603,41 @@ namespace BL.Utilities
                         {
                             // Relies on dsAccount being ordered by account. Consecutive rows of
                             // the same "Common" ledger are written only once.
-                            if ((Account == SwilConvert.ToString(AccountRow["Account"])) && SwilConvert.ToString(AccountRow["Account"]).ToUpper().Contains("COMMON") == true)
+                            if ((Account == BrironexConvert.ToString(AccountRow["Account"])) && BrironexConvert.ToString(AccountRow["Account"]).ToUpper().Contains("COMMON") == true)
                             {
                             }
                             else
                             {
-                                Account = SwilConvert.ToString(AccountRow["Account"]);
+                                Account = BrironexConvert.ToString(AccountRow["Account"]);
 
                                 Location = "";
                                 LocationID = 0;
                                 char PartyType = ' ';
                                 IsPartyAccount = false;
 
-                                DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + SwilConvert.ToInt64(AccountRow["PKAccountId"]).ToString());
+                                DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + BrironexConvert.ToInt64(AccountRow["PKAccountId"]).ToString());
                                 if (drAcccustVendor.Length > 0)
                                 {
-                                    PartyType = SwilConvert.ToChar(drAcccustVendor[0]["Type"]);
+                                    PartyType = BrironexConvert.ToChar(drAcccustVendor[0]["Type"]);
                                     IsPartyAccount = true;
                                 }
                                 
                                 // Common ledgers and customer ledgers keep their plain name and
                                 // LocationID 0. Other ledgers get the location suffix and that
                                 // location's bills.
-                                if (SwilConvert.ToString(AccountRow["Account"]).ToUpper().Contains("COMMON") == false && PartyType!='C')
+                                if (BrironexConvert.ToString(AccountRow["Account"]).ToUpper().Contains("COMMON") == false && PartyType!='C')
                                 {
-                                    Location = "(" + SwilConvert.ToString(AccountRow["StockLocation"]) + ")";
-                                    LocationID = SwilConvert.ToInt64(AccountRow["FKLocationID"]);
+                                    Location = "(" + BrironexConvert.ToString(AccountRow["StockLocation"]) + ")";
+                                    LocationID = BrironexConvert.ToInt64(AccountRow["FKLocationID"]);
                                 }
                                 else if (ExpOpeningBalance)
                                 {
                                     // For a common ledger, the balances of all its location rows
                                     // are summed. Rows of 100 and -300 give -200, written as Dr
                                     // 200; zero or more counts as Cr.
-                                    AccountRow["opBalCommonAcc"] = SwilConvert.ToDecimal(dsAccount.Tables[0].Compute("Sum(opBalCommonAcc)", "PKAccountID="+ SwilConvert.ToInt64(AccountRow["PKAccountId"]).ToString()));
-                                    AccountRow["OpCrDr"] = SwilConvert.ToDecimal(AccountRow["opBalCommonAcc"]) >= 0 ? "Cr" : "Dr";
-                                    AccountRow["OpBal"] = Math.Abs(SwilConvert.ToDecimal(AccountRow["opBalCommonAcc"]));
+                                    AccountRow["opBalCommonAcc"] = BrironexConvert.ToDecimal(dsAccount.Tables[0].Compute("Sum(opBalCommonAcc)", "PKAccountID="+ BrironexConvert.ToInt64(AccountRow["PKAccountId"]).ToString()));
+                                    AccountRow["OpCrDr"] = BrironexConvert.ToDecimal(AccountRow["opBalCommonAcc"]) >= 0 ? "Cr" : "Dr";
+                                    AccountRow["OpBal"] = Math.Abs(BrironexConvert.ToDecimal(AccountRow["opBalCommonAcc"]));
                                 }
 
                                 //Adding account values
@@ -704,18 +704,18 @@ namespace BL.Utilities
                     // Vouchers that touch a bank-group account, directly or through a master
                     // group, are left out when ExcludeBankAc is set. drDtl is set only in this
                     // case, and the condition below reads it only then.
-                    drDtl = dsExportTable.Tables["Voucher_Dtl"].Select("FKSeriesID=" + SwilConvert.ToInt64(drTrn["FKSeriesID"]).ToString() + " And FKVoucherID=" + SwilConvert.ToInt64(drTrn["PKInvID"]).ToString() + " And (FKAccGrpID=" + BankGroup.ToString() + " Or FKMasterGroupID=" + this.BankGroup.ToString() + ")", "SrNo");
+                    drDtl = dsExportTable.Tables["Voucher_Dtl"].Select("FKSeriesID=" + BrironexConvert.ToInt64(drTrn["FKSeriesID"]).ToString() + " And FKVoucherID=" + BrironexConvert.ToInt64(drTrn["PKInvID"]).ToString() + " And (FKAccGrpID=" + BankGroup.ToString() + " Or FKMasterGroupID=" + this.BankGroup.ToString() + ")", "SrNo");
                 }
                 if (ExcludeBankAc == false || (ExcludeBankAc == true && drDtl.Length == 0))
                 {
 
-                    SeriesType = SwilConvert.ToString(drTrn["TranAlias"]);
+                    SeriesType = BrironexConvert.ToString(drTrn["TranAlias"]);
 
                     // A payment where every line is cash or bank is written as Contra instead of
                     // Payment. Receipts below use the same rule.
                     if (SeriesType == "V_PY" || SeriesType == "PYMT" || SeriesType == "CHDH" || SeriesType == "PYMH")
                     {
-                        drDtl = dsExportTable.Tables["Voucher_Dtl"].Select("FKSeriesID=" + SwilConvert.ToInt64(drTrn["FKSeriesID"]).ToString() + " And FKVoucherID=" + SwilConvert.ToInt64(drTrn["PKInvID"]).ToString() + "And (FKAccGrpID<>" + CashGroup.ToString() + " And FKAccGrpID<>" + BankGroup.ToString() + ")", "SrNo");
+                        drDtl = dsExportTable.Tables["Voucher_Dtl"].Select("FKSeriesID=" + BrironexConvert.ToInt64(drTrn["FKSeriesID"]).ToString() + " And FKVoucherID=" + BrironexConvert.ToInt64(drTrn["PKInvID"]).ToString() + "And (FKAccGrpID<>" + CashGroup.ToString() + " And FKAccGrpID<>" + BankGroup.ToString() + ")", "SrNo");
                         if (drDtl.Length == 0)
                         {
                             InnerXmlVoucher = GetContraXML(drTrn, SeriesType, !ExportForTally, AddLocation, AliasInCustAc);
@@ -731,7 +731,7 @@ namespace BL.Utilities
                     }
                     else if (SeriesType == "V_RC" || SeriesType == "RCPT" || SeriesType == "RCPH")
                     {
-                        drDtl = dsExportTable.Tables["Voucher_Dtl"].Select("FKSeriesID=" + SwilConvert.ToInt64(drTrn["FKSeriesID"]).ToString() + " And FKVoucherID=" + SwilConvert.ToInt64(drTrn["PKInvID"]).ToString() + "And (FKAccGrpID<>" + CashGroup.ToString() + " And FKAccGrpID<>" + BankGroup.ToString() + ")", "SrNo");
+                        drDtl = dsExportTable.Tables["Voucher_Dtl"].Select("FKSeriesID=" + BrironexConvert.ToInt64(drTrn["FKSeriesID"]).ToString() + " And FKVoucherID=" + BrironexConvert.ToInt64(drTrn["PKInvID"]).ToString() + "And (FKAccGrpID<>" + CashGroup.ToString() + " And FKAccGrpID<>" + BankGroup.ToString() + ")", "SrNo");
                         if (drDtl.Length == 0)
                         {
                             InnerXmlVoucher = GetContraXML(drTrn, SeriesType, !ExportForTally, AddLocation, AliasInCustAc);
@@ -745,13 +745,13 @@ namespace BL.Utilities
                     {
                         // Remove Location related single entry in Cr. from dsExportTable Start
 
-                        if (ExportForTally && SwilConvert.ToString(drTrn["TrnStatus"]) == "A")
+                        if (ExportForTally && BrironexConvert.ToString(drTrn["TrnStatus"]) == "A")
                         {
                             // Selects this invoice's cash lines, bank lines, lines posted to the
                             // party itself, and, when card accounts exist, card-account lines.
                             // Parentheses are closed by whichever branch below runs.
-                            string strSQL = "FKSeriesID=" + SwilConvert.ToInt64(drTrn["FKSeriesID"]).ToString() + " And FKVoucherID=" + SwilConvert.ToInt64(drTrn["PKInvID"]).ToString() + " And (FKAccGrpID=" + CashGroup.ToString() + " Or FKAccGrpID= " + this.BankGroup.ToString() + " Or ((FKPostingID > 0 And FKAccountID=FKPostingID)";
-                            string strPartyPostSQL = "FKSeriesID=" + SwilConvert.ToInt64(drTrn["FKSeriesID"]).ToString() + " And FKVoucherID=" + SwilConvert.ToInt64(drTrn["PKInvID"]).ToString() + " And FKAccountID=FKPostingID";
+                            string strSQL = "FKSeriesID=" + BrironexConvert.ToInt64(drTrn["FKSeriesID"]).ToString() + " And FKVoucherID=" + BrironexConvert.ToInt64(drTrn["PKInvID"]).ToString() + " And (FKAccGrpID=" + CashGroup.ToString() + " Or FKAccGrpID= " + this.BankGroup.ToString() + " Or ((FKPostingID > 0 And FKAccountID=FKPostingID)";
+                            string strPartyPostSQL = "FKSeriesID=" + BrironexConvert.ToInt64(drTrn["FKSeriesID"]).ToString() + " And FKVoucherID=" + BrironexConvert.ToInt64(drTrn["PKInvID"]).ToString() + " And FKAccountID=FKPostingID";
                             decimal Amt = 0.0M;
 
                             if (CreditCardAccount != string.Empty)
@@ -763,7 +763,7 @@ namespace BL.Utilities
 
                             // PartyAmt is the total of all settlement lines. It becomes both the
                             // party debit on the invoice and the credit on the split-off receipt.
-                            decimal PartyAmt = SwilConvert.ToDecimal(dsExportTable.Tables["Voucher_Dtl"].Compute("Sum(VoucherAmt)", strSQL));
+                            decimal PartyAmt = BrironexConvert.ToDecimal(dsExportTable.Tables["Voucher_Dtl"].Compute("Sum(VoucherAmt)", strSQL));
                             DataRow[] drPartyPostDtl = dsExportTable.Tables["Voucher_Dtl"].Select(strPartyPostSQL);
 
                             // A split needs at least two settlement lines. Summary exports are
@@ -778,11 +778,11 @@ namespace BL.Utilities
                                     // SrNo -1 sorts before every real line, so the party entry
                                     // comes first in the voucher.
                                     drNew["SRNO"] = -1;
-                                    drNew["FKvoucherID"] = SwilConvert.ToInt64(drTrn["PKInvID"]);
-                                    drNew["FKSeriesID"] = SwilConvert.ToInt64(drTrn["FKSeriesID"]);
-                                    drNew["FKAccountID"] = SwilConvert.ToInt64(drDtl[0]["FKPostingID"]);
-                                    drNew["Account"] = SwilConvert.ToString(drDtl[0]["PostAccount"]);
-                                    drNew["Alias"] = SwilConvert.ToString(drDtl[0]["PostAlias"]);
+                                    drNew["FKvoucherID"] = BrironexConvert.ToInt64(drTrn["PKInvID"]);
+                                    drNew["FKSeriesID"] = BrironexConvert.ToInt64(drTrn["FKSeriesID"]);
+                                    drNew["FKAccountID"] = BrironexConvert.ToInt64(drDtl[0]["FKPostingID"]);
+                                    drNew["Account"] = BrironexConvert.ToString(drDtl[0]["PostAccount"]);
+                                    drNew["Alias"] = BrironexConvert.ToString(drDtl[0]["PostAlias"]);
                                     drNew["VoucherAmt"] = PartyAmt;
                                     drNew["VoucherAmtCrDr"] = "Dr";
                                     drNew["CurrentBalance"] = 0;
@@ -797,42 +797,42 @@ namespace BL.Utilities
                                     DataRow drCrNew = dsSalesReceipt.Tables[1].NewRow();
 
                                     drCrNew["SRNO"] = -1;
-                                    drCrNew["FKvoucherID"] = SwilConvert.ToInt64(drTrn["PKInvID"]);
-                                    drCrNew["FKSeriesID"] = SwilConvert.ToInt64(drTrn["FKSeriesID"]);
-                                    drCrNew["FKAccountID"] = SwilConvert.ToInt64(drDtl[0]["FKPostingID"]);
-                                    drCrNew["Account"] = SwilConvert.ToString(drDtl[0]["PostAccount"]);
-                                    drCrNew["Alias"] = SwilConvert.ToString(drDtl[0]["PostAlias"]);
+                                    drCrNew["FKvoucherID"] = BrironexConvert.ToInt64(drTrn["PKInvID"]);
+                                    drCrNew["FKSeriesID"] = BrironexConvert.ToInt64(drTrn["FKSeriesID"]);
+                                    drCrNew["FKAccountID"] = BrironexConvert.ToInt64(drDtl[0]["FKPostingID"]);
+                                    drCrNew["Account"] = BrironexConvert.ToString(drDtl[0]["PostAccount"]);
+                                    drCrNew["Alias"] = BrironexConvert.ToString(drDtl[0]["PostAlias"]);
                                     drCrNew["VoucherAmt"] = -1 * PartyAmt;
                                     drCrNew["VoucherAmtCrDr"] = "Cr";
                                     drCrNew["CurrentBalance"] = 0;
                                     drCrNew["CreditDebit"] = "Cr";
                                     drCrNew["Debit"] = 0;
                                     drCrNew["Credit"] = -1 * PartyAmt;
-                                    drCrNew["FKLocationID"] = SwilConvert.ToInt64(drTrn["FKLocationID"]);
+                                    drCrNew["FKLocationID"] = BrironexConvert.ToInt64(drTrn["FKLocationID"]);
 
                                     dsSalesReceipt.Tables[1].Rows.InsertAt(drCrNew, 0);
                                 }
 
-                                Amt = SwilConvert.ToDecimal(drDtl[0]["VoucherAmt"]);
+                                Amt = BrironexConvert.ToDecimal(drDtl[0]["VoucherAmt"]);
 
                                 // Copies the invoice header into the receipt set. The "SINV"
                                 // prefix on Series makes the receipt's voucher number, and so its
                                 // GUID, different from the invoice's.
                                 DataRow drRcpt = dsSalesReceipt.Tables[0].NewRow();
                                 drRcpt.ItemArray = drTrn.ItemArray;
-                                drRcpt["Series"] = "SINV" + SwilConvert.ToString(drRcpt["Series"]);
+                                drRcpt["Series"] = "SINV" + BrironexConvert.ToString(drRcpt["Series"]);
                                 drRcpt["TranAlias"] = "RCPT";
 
                                 dsSalesReceipt.Tables[0].Rows.Add(drRcpt);
 
                                 //Adding Adj. In Receipt
                                 DataRow drAdjRcpt = dtAdjInvInRcptGet.NewRow();
-                                drAdjRcpt["PKVoucherID"] = SwilConvert.ToInt64(drTrn["PKInvID"]);
-                                drAdjRcpt["FKSeriesID"] = SwilConvert.ToInt64(drTrn["FKSeriesID"]);
+                                drAdjRcpt["PKVoucherID"] = BrironexConvert.ToInt64(drTrn["PKInvID"]);
+                                drAdjRcpt["FKSeriesID"] = BrironexConvert.ToInt64(drTrn["FKSeriesID"]);
                                 // This row lets the receipt point back to the invoice as an "Agst
                                 // Ref" bill.
-                                drAdjRcpt["EntryNo"] = SwilConvert.ToString(drTrn["Series"]) + SwilConvert.ToString(drTrn["EntryNo"]);
-                                drAdjRcpt["FKLocationID"] = SwilConvert.ToInt64(drTrn["FKLocationID"]);
+                                drAdjRcpt["EntryNo"] = BrironexConvert.ToString(drTrn["Series"]) + BrironexConvert.ToString(drTrn["EntryNo"]);
+                                drAdjRcpt["FKLocationID"] = BrironexConvert.ToInt64(drTrn["FKLocationID"]);
                                 // With an existing party line, that first line's amount is taken
                                 // off. PartyAmt 1000 with Amt 400 gives RcptAmt -600.
                                 if (drPartyPostDtl.Length == 0)
@@ -844,11 +844,11 @@ namespace BL.Utilities
 
                                 foreach (DataRow dr in drDtl)
                                 {
-                                    dr["FKLocationID"] = SwilConvert.ToInt64(drTrn["FKLocationID"]);
+                                    dr["FKLocationID"] = BrironexConvert.ToInt64(drTrn["FKLocationID"]);
                                     // Non-party settlement lines move from the invoice to the
                                     // receipt. The party line stays on the invoice with the full
                                     // amount, and a credit copy goes to the receipt.
-                                    if (SwilConvert.ToInt64(dr["FKPostingID"]) != SwilConvert.ToInt64(dr["FKAccountID"]))
+                                    if (BrironexConvert.ToInt64(dr["FKPostingID"]) != BrironexConvert.ToInt64(dr["FKAccountID"]))
                                     {
                                         dsSalesReceipt.Tables[1].Rows.Add(dr.ItemArray);
                                         dsExportTable.Tables["Voucher_Dtl"].Rows.Remove(dr);
@@ -932,17 +932,17 @@ namespace BL.Utilities
         /// </summary>
         private StringBuilder GetPurchaseXML(DataRow drTrn, string TranAlias, bool ExporForOthers,bool AddLocation,bool AliasInCustAc)
         {
-            long FKSeriesID = SwilConvert.ToInt64(drTrn["FKSeriesID"]);
-            long PKInvID = SwilConvert.ToInt64(drTrn["PKInvID"]);
+            long FKSeriesID = BrironexConvert.ToInt64(drTrn["FKSeriesID"]);
+            long PKInvID = BrironexConvert.ToInt64(drTrn["PKInvID"]);
 
             string InvType = "Purchase";
             // Every text field is escaped by hand. An apostrophe becomes " &apos; " with spaces
             // around it, and names on both master and voucher exports depend on this exact form.
-            string Narration = SwilConvert.ToString(drTrn["VoucherNarration"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
-            String EntryNo = SwilConvert.ToString(drTrn["Series"]) + SwilConvert.ToString(drTrn["EntryNo"]);
+            string Narration = BrironexConvert.ToString(drTrn["VoucherNarration"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
+            String EntryNo = BrironexConvert.ToString(drTrn["Series"]) + BrironexConvert.ToString(drTrn["EntryNo"]);
             bool IsPartyAccount = false;
            
-            string RefNo = SwilConvert.ToString(drTrn["GRNo"]);
+            string RefNo = BrironexConvert.ToString(drTrn["GRNo"]);
              
             DataRow[] drDtl = dsExportTable.Tables["Voucher_Dtl"].Select("FKSeriesID=" + FKSeriesID.ToString() + " And FKVoucherID=" + PKInvID.ToString(), "SrNO");
             if (drDtl.Length != 0)
@@ -951,10 +951,10 @@ namespace BL.Utilities
                 // REMOTEID and GUID are the same. The fixed prefix, the entry number left-padded
                 // with '0' to 8 characters, and FinancialYear together make a repeated export of a
                 // voucher map to the same id: "P12" gives "00000P12-2023-2024".
-                InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHER REMOTEID='1337a224-acd6-45a6-8496-6f8e6dd474ab-" + SwilConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "' VCHTYPE='" + InvType + "' ACTION='Create'>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHER REMOTEID='1337a224-acd6-45a6-8496-6f8e6dd474ab-" + BrironexConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "' VCHTYPE='" + InvType + "' ACTION='Create'>");
                 // Dates are written as yyyyMMdd; 5 Mar 2024 becomes "20240305".
-                InnerXmlVoucher = InnerXmlVoucher.Append("<DATE>" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + SwilConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + SwilConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</DATE>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<GUID>1337a224-acd6-45a6-8496-6f8e6dd474ab-" + SwilConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "</GUID>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<DATE>" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</DATE>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<GUID>1337a224-acd6-45a6-8496-6f8e6dd474ab-" + BrironexConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "</GUID>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<Narration>" + Narration + "</Narration>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHERTYPENAME>" + InvType + "</VOUCHERTYPENAME>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHERNUMBER>" + EntryNo + "</VOUCHERNUMBER>");
@@ -968,7 +968,7 @@ namespace BL.Utilities
                 InnerXmlVoucher = InnerXmlVoucher.Append("<AUDITED>No</AUDITED>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<FORJOBCOSTING>No</FORJOBCOSTING>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<ISOPTIONAL>No</ISOPTIONAL>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<EFFECTIVEDATE>" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + SwilConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + SwilConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</EFFECTIVEDATE>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<EFFECTIVEDATE>" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</EFFECTIVEDATE>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORINTEREST>No</USEFORINTEREST>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORGAINLOSS>No</USEFORGAINLOSS>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORGODOWNTRANSFER>No</USEFORGODOWNTRANSFER>");
@@ -994,14 +994,14 @@ namespace BL.Utilities
                 foreach (DataRow dr in drDtl)
                 {
                     char PartyType = ' ';
-                    DataRow[] drAcccustVendor=dsAcccustVendor.Tables[0].Select("FKPostingID=" + SwilConvert.ToInt64(dr["FKAccountID"]).ToString());
-                    string TaxClassification = SwilConvert.ToString(dr["TaxClassification"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
+                    DataRow[] drAcccustVendor=dsAcccustVendor.Tables[0].Select("FKPostingID=" + BrironexConvert.ToInt64(dr["FKAccountID"]).ToString());
+                    string TaxClassification = BrironexConvert.ToString(dr["TaxClassification"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
 
-                    string AssessablevAlue = SetVAT(SwilConvert.ToDecimal(dr["TaxableAmt"]), TranAlias);
+                    string AssessablevAlue = SetVAT(BrironexConvert.ToDecimal(dr["TaxableAmt"]), TranAlias);
                     
                     if (drAcccustVendor.Length > 0)
                     {
-                        PartyType = SwilConvert.ToChar(drAcccustVendor[0]["Type"]);
+                        PartyType = BrironexConvert.ToChar(drAcccustVendor[0]["Type"]);
                         IsPartyAccount = true;
                     }
                     string Location = GetLocation(dr, PartyType, AddLocation, AliasInCustAc);
@@ -1014,15 +1014,15 @@ namespace BL.Utilities
                     // "Common" in any of the listed casings is removed, so a common ledger matches
                     // the master exported with its plain name. Location and Alias come from the
                     // GetLocation call just above.
-                    InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + SwilConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
+                    InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + BrironexConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
                     InnerXmlVoucher = InnerXmlVoucher.Append("<GSTCLASS/>");
                     // A negative amount is a credit. Credits are written as deemed positive and
                     // non-party.
-                    InnerXmlVoucher = InnerXmlVoucher.Append("<ISDEEMEDPOSITIVE>" + (SwilConvert.ToDecimal(dr["VoucherAmt"]) < 0 ? "Yes" : "No") + "</ISDEEMEDPOSITIVE>"); // For Cr it is Yes
+                    InnerXmlVoucher = InnerXmlVoucher.Append("<ISDEEMEDPOSITIVE>" + (BrironexConvert.ToDecimal(dr["VoucherAmt"]) < 0 ? "Yes" : "No") + "</ISDEEMEDPOSITIVE>"); // For Cr it is Yes
                     InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERFROMITEM>No</LEDGERFROMITEM>");
                     InnerXmlVoucher = InnerXmlVoucher.Append("<REMOVEZEROENTRIES>No</REMOVEZEROENTRIES>");
-                    InnerXmlVoucher = InnerXmlVoucher.Append("<ISPARTYLEDGER>" + (SwilConvert.ToDecimal(dr["VoucherAmt"]) < 0 ? "No" : "Yes") + "</ISPARTYLEDGER>"); // For Cr it is blank or No
-                    InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT>" + SwilConvert.ToString(dr["VoucherAmt"]) + "</AMOUNT>");
+                    InnerXmlVoucher = InnerXmlVoucher.Append("<ISPARTYLEDGER>" + (BrironexConvert.ToDecimal(dr["VoucherAmt"]) < 0 ? "No" : "Yes") + "</ISPARTYLEDGER>"); // For Cr it is blank or No
+                    InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT>" + BrironexConvert.ToString(dr["VoucherAmt"]) + "</AMOUNT>");
 
                     if (IsPartyAccount)
                     {
@@ -1033,7 +1033,7 @@ namespace BL.Utilities
                     if (TaxClassification != "")
                     {
                         InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:VATDEALERNATURE.LIST DESC='`VATDealerNature`' ISLIST='YES' TYPE='String'>");
-                        InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:VATDEALERNATURE DESC='`VATDealerNature`'>" + SetDealerType(SwilConvert.ToInt64(dr["FKAccountID"])) + "</UDF:VATDEALERNATURE>");
+                        InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:VATDEALERNATURE DESC='`VATDealerNature`'>" + SetDealerType(BrironexConvert.ToInt64(dr["FKAccountID"])) + "</UDF:VATDEALERNATURE>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("</UDF:VATDEALERNATURE.LIST>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<VATASSESSABLEVALUE> " + AssessablevAlue + "</VATASSESSABLEVALUE>");
                     }
@@ -1042,7 +1042,7 @@ namespace BL.Utilities
                 }
                 InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:REFERENCEDATE.LIST DESC=\"`ReferenceDate`\" ISLIST=\"YES\" TYPE=\"Date\">");
                 // GRDate has to convert to a date, as it is written without a check.
-                InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:REFERENCEDATE DESC=\"`ReferenceDate`\">" + SwilConvert.ToDateTime(drTrn["GRDate"]).Year.ToString() + SwilConvert.ToDateTime(drTrn["GRDate"]).Month.ToString().PadLeft(2, '0') + SwilConvert.ToDateTime(drTrn["GRDate"]).Day.ToString().PadLeft(2, '0') + "</UDF:REFERENCEDATE>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:REFERENCEDATE DESC=\"`ReferenceDate`\">" + BrironexConvert.ToDateTime(drTrn["GRDate"]).Year.ToString() + BrironexConvert.ToDateTime(drTrn["GRDate"]).Month.ToString().PadLeft(2, '0') + BrironexConvert.ToDateTime(drTrn["GRDate"]).Day.ToString().PadLeft(2, '0') + "</UDF:REFERENCEDATE>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("</UDF:REFERENCEDATE.LIST>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("</VOUCHER>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("</TALLYMESSAGE>");
@@ -1057,21 +1057,21 @@ namespace BL.Utilities
         /// </summary>
         private StringBuilder GetSalesXML(DataRow drTrn, string TranAlias, bool ExporForOthers, bool AddLocation, bool AliasInCustAc)
         {
-            long FKSeriesID = SwilConvert.ToInt64(drTrn["FKSeriesID"]);
-            long PKInvID = SwilConvert.ToInt64(drTrn["PKInvID"]);
+            long FKSeriesID = BrironexConvert.ToInt64(drTrn["FKSeriesID"]);
+            long PKInvID = BrironexConvert.ToInt64(drTrn["PKInvID"]);
             string InvType = "Sales";
-            string Narration = SwilConvert.ToString(drTrn["VoucherNarration"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
+            string Narration = BrironexConvert.ToString(drTrn["VoucherNarration"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
 
-            String EntryNo = SwilConvert.ToString(drTrn["Series"]) + SwilConvert.ToString(drTrn["EntryNo"]);
+            String EntryNo = BrironexConvert.ToString(drTrn["Series"]) + BrironexConvert.ToString(drTrn["EntryNo"]);
             bool IsPartyAccount = false;
             InnerXmlVoucher = InnerXmlVoucher.Append("<TALLYMESSAGE xmlns:UDF='TallyUDF'>");
-            InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHER REMOTEID='1337e224-acd6-45a6-8496-6f8e6dd474ab-" + SwilConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "' VCHTYPE='" + InvType + "' ACTION='Create'>");
-            InnerXmlVoucher = InnerXmlVoucher.Append("<DATE>" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + SwilConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + SwilConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</DATE>");
-            InnerXmlVoucher = InnerXmlVoucher.Append("<GUID>1337e224-acd6-45a6-8496-6f8e6dd474ab-" + SwilConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "</GUID>");
+            InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHER REMOTEID='1337e224-acd6-45a6-8496-6f8e6dd474ab-" + BrironexConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "' VCHTYPE='" + InvType + "' ACTION='Create'>");
+            InnerXmlVoucher = InnerXmlVoucher.Append("<DATE>" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</DATE>");
+            InnerXmlVoucher = InnerXmlVoucher.Append("<GUID>1337e224-acd6-45a6-8496-6f8e6dd474ab-" + BrironexConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "</GUID>");
             InnerXmlVoucher = InnerXmlVoucher.Append("<Narration>" + Narration + "</Narration>");
             InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHERTYPENAME>" + InvType + "</VOUCHERTYPENAME>");
             InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHERNUMBER>" + EntryNo + "</VOUCHERNUMBER>");
-            InnerXmlVoucher = InnerXmlVoucher.Append("<REFERENCE>" + SwilConvert.ToString(drTrn["GrNo"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</REFERENCE>");
+            InnerXmlVoucher = InnerXmlVoucher.Append("<REFERENCE>" + BrironexConvert.ToString(drTrn["GrNo"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</REFERENCE>");
             InnerXmlVoucher = InnerXmlVoucher.Append("<PARTYLEDGERNAME>Cash</PARTYLEDGERNAME>");
             InnerXmlVoucher = InnerXmlVoucher.Append("<PARTYNAME>Cash</PARTYNAME>");
             InnerXmlVoucher = InnerXmlVoucher.Append("<BASICBASEPARTYNAME>Cash</BASICBASEPARTYNAME>");
@@ -1081,14 +1081,14 @@ namespace BL.Utilities
             InnerXmlVoucher = InnerXmlVoucher.Append("<BASICBUYERNAME>Cash</BASICBUYERNAME>");
             // Written as "d-Mon-yyyyatH:m" with no space and no padding. MonthName is asked for
             // the short form.
-            InnerXmlVoucher = InnerXmlVoucher.Append("<BASICDATETIMEOFINVOICE>" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString() + "-" + SystemClass.General.MonthName(SwilConvert.ToDateTime(drTrn["EntryDate"]).Month, true) + "-" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + "at" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Hour.ToString() + ":" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Minute.ToString() + "</BASICDATETIMEOFINVOICE>");
-            InnerXmlVoucher = InnerXmlVoucher.Append("<BASICDATETIMEOFREMOVAL>" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString() + "-" + SystemClass.General.MonthName(SwilConvert.ToDateTime(drTrn["EntryDate"]).Month, true) + "-" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + "at" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Hour.ToString() + ":" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Minute.ToString() + "</BASICDATETIMEOFREMOVAL>");
+            InnerXmlVoucher = InnerXmlVoucher.Append("<BASICDATETIMEOFINVOICE>" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString() + "-" + SystemClass.General.MonthName(BrironexConvert.ToDateTime(drTrn["EntryDate"]).Month, true) + "-" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + "at" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Hour.ToString() + ":" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Minute.ToString() + "</BASICDATETIMEOFINVOICE>");
+            InnerXmlVoucher = InnerXmlVoucher.Append("<BASICDATETIMEOFREMOVAL>" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString() + "-" + SystemClass.General.MonthName(BrironexConvert.ToDateTime(drTrn["EntryDate"]).Month, true) + "-" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + "at" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Hour.ToString() + ":" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Minute.ToString() + "</BASICDATETIMEOFREMOVAL>");
             InnerXmlVoucher = InnerXmlVoucher.Append("<VCHGSTCLASS/>");
             InnerXmlVoucher = InnerXmlVoucher.Append("<DIFFACTUALQTY>No</DIFFACTUALQTY>");
             InnerXmlVoucher = InnerXmlVoucher.Append("<AUDITED>No</AUDITED>");
             InnerXmlVoucher = InnerXmlVoucher.Append("<FORJOBCOSTING>No</FORJOBCOSTING>");
             InnerXmlVoucher = InnerXmlVoucher.Append("<ISOPTIONAL>No</ISOPTIONAL>");
-            InnerXmlVoucher = InnerXmlVoucher.Append("<EFFECTIVEDATE>" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + SwilConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + SwilConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</EFFECTIVEDATE>");
+            InnerXmlVoucher = InnerXmlVoucher.Append("<EFFECTIVEDATE>" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</EFFECTIVEDATE>");
             InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORINTEREST>No</USEFORINTEREST>");
             InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORGAINLOSS>No</USEFORGAINLOSS>");
             InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORGODOWNTRANSFER>No</USEFORGODOWNTRANSFER>");
@@ -1096,14 +1096,14 @@ namespace BL.Utilities
             InnerXmlVoucher = InnerXmlVoucher.Append("<ALTERID>5</ALTERID>");
             InnerXmlVoucher = InnerXmlVoucher.Append("<EXCISEOPENING>No</EXCISEOPENING>");
             InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORFINALPRODUCTION>No</USEFORFINALPRODUCTION>");
-            if (SwilConvert.ToString(drTrn["TrnStatus"]) == "C")
+            if (BrironexConvert.ToString(drTrn["TrnStatus"]) == "C")
                 InnerXmlVoucher = InnerXmlVoucher.Append("<ISCANCELLED>Yes</ISCANCELLED>");
             else
                 InnerXmlVoucher = InnerXmlVoucher.Append("<ISCANCELLED>No</ISCANCELLED>");
             InnerXmlVoucher = InnerXmlVoucher.Append("<HASCASHFLOW>Yes</HASCASHFLOW>");
             InnerXmlVoucher = InnerXmlVoucher.Append("<ISPOSTDATED>No</ISPOSTDATED>");
             InnerXmlVoucher = InnerXmlVoucher.Append("<USETRACKINGNUMBER>No</USETRACKINGNUMBER>");
-            if (SwilConvert.ToString(drTrn["TrnStatus"]) == "Z")
+            if (BrironexConvert.ToString(drTrn["TrnStatus"]) == "Z")
             {
                 // A zero-amount invoice is marked as an invoice so the import accepts an entry
                 // with no amount.
@@ -1125,38 +1125,38 @@ namespace BL.Utilities
 
             DataRow[] drDtl = dsExportTable.Tables["Voucher_Dtl"].Select("FKSeriesID=" + FKSeriesID.ToString() + " And FKVoucherID=" + PKInvID.ToString(), "SrNO");
 
-            if (SwilConvert.ToString(drTrn["TrnStatus"]) == "A")
+            if (BrironexConvert.ToString(drTrn["TrnStatus"]) == "A")
             {
                 foreach (DataRow dr in drDtl)
                 {
                     char PartyType = ' ';
                     
-                    DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + SwilConvert.ToInt64(dr["FKAccountID"]).ToString());
+                    DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + BrironexConvert.ToInt64(dr["FKAccountID"]).ToString());
                     if (drAcccustVendor.Length > 0)
                     {
-                        PartyType = SwilConvert.ToChar(drAcccustVendor[0]["Type"]);
+                        PartyType = BrironexConvert.ToChar(drAcccustVendor[0]["Type"]);
                         IsPartyAccount = true;
                     }
 
                     string Location = GetLocation(dr, PartyType, AddLocation, AliasInCustAc);
 
-                    string TaxClassification = SwilConvert.ToString(dr["TaxClassification"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
-                    string AssessablevAlue = SetVAT(SwilConvert.ToDecimal(dr["TaxableAmt"]), TranAlias);
+                    string TaxClassification = BrironexConvert.ToString(dr["TaxClassification"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
+                    string AssessablevAlue = SetVAT(BrironexConvert.ToDecimal(dr["TaxableAmt"]), TranAlias);
 
                     InnerXmlVoucher = InnerXmlVoucher.Append("<ALLLEDGERENTRIES.LIST>");
                     if (TaxClassification != "")
                     {
                         InnerXmlVoucher = InnerXmlVoucher.Append("<TAXCLASSIFICATIONNAME>" + TaxClassification + "</TAXCLASSIFICATIONNAME>"); // Required for Vat
                     }
-                    InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + SwilConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
+                    InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + BrironexConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
                     InnerXmlVoucher = InnerXmlVoucher.Append("<GSTCLASS/>");
                     // In sales a positive amount is a debit, written as non-party. Zero counts as
                     // a credit here, while purchase treats zero as a debit.
-                    InnerXmlVoucher = InnerXmlVoucher.Append("<ISDEEMEDPOSITIVE>" + (SwilConvert.ToDecimal(dr["VoucherAmt"]) > 0 ? "No" : "Yes") + "</ISDEEMEDPOSITIVE>"); // For Cr it is Yes
+                    InnerXmlVoucher = InnerXmlVoucher.Append("<ISDEEMEDPOSITIVE>" + (BrironexConvert.ToDecimal(dr["VoucherAmt"]) > 0 ? "No" : "Yes") + "</ISDEEMEDPOSITIVE>"); // For Cr it is Yes
                     InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERFROMITEM>No</LEDGERFROMITEM>");
                     InnerXmlVoucher = InnerXmlVoucher.Append("<REMOVEZEROENTRIES>No</REMOVEZEROENTRIES>");
-                    InnerXmlVoucher = InnerXmlVoucher.Append("<ISPARTYLEDGER>" + (SwilConvert.ToDecimal(dr["VoucherAmt"]) > 0 ? "No" : "Yes") + "</ISPARTYLEDGER>"); // For Cr it is blank or No
-                    InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + SwilConvert.ToString(dr["VoucherAmt"]) + "</AMOUNT>");
+                    InnerXmlVoucher = InnerXmlVoucher.Append("<ISPARTYLEDGER>" + (BrironexConvert.ToDecimal(dr["VoucherAmt"]) > 0 ? "No" : "Yes") + "</ISPARTYLEDGER>"); // For Cr it is blank or No
+                    InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + BrironexConvert.ToString(dr["VoucherAmt"]) + "</AMOUNT>");
 
                     // Set by any earlier party line as well, as in the purchase method.
                     if (IsPartyAccount)
@@ -1168,27 +1168,27 @@ namespace BL.Utilities
                     {
                         InnerXmlVoucher = InnerXmlVoucher.Append("<VATASSESSABLEVALUE> " + AssessablevAlue + "</VATASSESSABLEVALUE>"); // Required for Vat
                         InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:VATDEALERNATURE.LIST DESC='`VATDealerNature`' ISLIST='YES' TYPE='String'>");
-                        InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:VATDEALERNATURE DESC='`VATDealerNature`'>" + SetDealerType(SwilConvert.ToInt64(dr["FKAccountID"])) + "</UDF:VATDEALERNATURE>");
+                        InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:VATDEALERNATURE DESC='`VATDealerNature`'>" + SetDealerType(BrironexConvert.ToInt64(dr["FKAccountID"])) + "</UDF:VATDEALERNATURE>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("</UDF:VATDEALERNATURE.LIST>");
                     }
                     InnerXmlVoucher = InnerXmlVoucher.Append("</ALLLEDGERENTRIES.LIST>");
 
                 }
             }
-            else if (SwilConvert.ToString(drTrn["TrnStatus"]) == "Z")//For Zero InvoiceAmt, To Avoid Error in import.
+            else if (BrironexConvert.ToString(drTrn["TrnStatus"]) == "Z")//For Zero InvoiceAmt, To Avoid Error in import.
             {
                 InnerXmlVoucher = InnerXmlVoucher.Append("<ALLLEDGERENTRIES.LIST>");
                 if (drDtl.Length != 0)
                 {
                    char PartyType = ' ';
 
-                    DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + SwilConvert.ToInt64(drDtl[0]["FKAccountID"]).ToString());
+                    DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + BrironexConvert.ToInt64(drDtl[0]["FKAccountID"]).ToString());
                     if (drAcccustVendor.Length > 0)
                     {
-                        PartyType = SwilConvert.ToChar(drAcccustVendor[0]["Type"]);
+                        PartyType = BrironexConvert.ToChar(drAcccustVendor[0]["Type"]);
                     }
                     string Location = GetLocation(drDtl[0], PartyType, AddLocation, AliasInCustAc);
-                    InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + SwilConvert.ToString(drDtl[0]["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
+                    InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + BrironexConvert.ToString(drDtl[0]["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
                 }
                 InnerXmlVoucher = InnerXmlVoucher.Append("<GSTCLASS/>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<ISDEEMEDPOSITIVE>YES</ISDEEMEDPOSITIVE>"); // For Cr it is Yes
@@ -1209,14 +1209,14 @@ namespace BL.Utilities
         /// </summary>
         private StringBuilder GetPaymentXML(DataRow drTrn, string TranAlias, bool ExporForOthers, bool AddLocation, bool AliasInCustAc)
         {
-            long FKSeriesID = SwilConvert.ToInt64(drTrn["FKSeriesID"]);
-            long PKInvID = SwilConvert.ToInt64(drTrn["PKInvID"]);
+            long FKSeriesID = BrironexConvert.ToInt64(drTrn["FKSeriesID"]);
+            long PKInvID = BrironexConvert.ToInt64(drTrn["PKInvID"]);
             string InvType = "Payment";
-            string Narration = SwilConvert.ToString(drTrn["VoucherNarration"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
+            string Narration = BrironexConvert.ToString(drTrn["VoucherNarration"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
 
-            String EntryNo = SwilConvert.ToString(drTrn["Series"]) + SwilConvert.ToString(drTrn["EntryNo"]);
+            String EntryNo = BrironexConvert.ToString(drTrn["Series"]) + BrironexConvert.ToString(drTrn["EntryNo"]);
 
-            string RefNo = SwilConvert.ToString(drTrn["GRNo"]);
+            string RefNo = BrironexConvert.ToString(drTrn["GRNo"]);
 
             string CancelledGUIDCode = "";
             string GlobalCode = "";
@@ -1245,13 +1245,13 @@ namespace BL.Utilities
             if (drDtl.Length != 0)
             {
                 InnerXmlVoucher = InnerXmlVoucher.Append("<TALLYMESSAGE xmlns:UDF='TallyUDF'>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHER REMOTEID='" + GlobalCode + CancelledGUIDCode + SwilConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "' VCHTYPE= '" + InvType + "' ACTION='Create'>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<DATE>" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + SwilConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + SwilConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</DATE>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<GUID>" + GlobalCode + CancelledGUIDCode + SwilConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "</GUID>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHER REMOTEID='" + GlobalCode + CancelledGUIDCode + BrironexConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "' VCHTYPE= '" + InvType + "' ACTION='Create'>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<DATE>" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</DATE>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<GUID>" + GlobalCode + CancelledGUIDCode + BrironexConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "</GUID>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<Narration>" + Narration + "</Narration>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHERTYPENAME>" + InvType + "</VOUCHERTYPENAME>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHERNUMBER>" + EntryNo + "</VOUCHERNUMBER>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<REFERENCE>" + SwilConvert.ToString(drTrn["GrNo"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</REFERENCE>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<REFERENCE>" + BrironexConvert.ToString(drTrn["GrNo"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</REFERENCE>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<PARTYLEDGERNAME>Cash</PARTYLEDGERNAME>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<CSTFORMISSUETYPE/>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<CSTFORMRECVTYPE/>");
@@ -1261,7 +1261,7 @@ namespace BL.Utilities
                 InnerXmlVoucher = InnerXmlVoucher.Append("<AUDITED>No</AUDITED>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<FORJOBCOSTING>No</FORJOBCOSTING>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<ISOPTIONAL>No</ISOPTIONAL>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<EFFECTIVEDATE>" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + SwilConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + SwilConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</EFFECTIVEDATE>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<EFFECTIVEDATE>" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</EFFECTIVEDATE>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORINTEREST>No</USEFORINTEREST>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORGAINLOSS>No</USEFORGAINLOSS>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORGODOWNTRANSFER>No</USEFORGODOWNTRANSFER>");
@@ -1290,10 +1290,10 @@ namespace BL.Utilities
                     char PartyType = ' ';
                     bool IsPartyAccount = false;
 
-                    DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + SwilConvert.ToInt64(dr["FKAccountID"]).ToString());
+                    DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + BrironexConvert.ToInt64(dr["FKAccountID"]).ToString());
                     if (drAcccustVendor.Length  > 0)
                     {
-                        PartyType = SwilConvert.ToChar(drAcccustVendor[0]["Type"]);
+                        PartyType = BrironexConvert.ToChar(drAcccustVendor[0]["Type"]);
                         IsPartyAccount = true;
                     }
                     string Location = GetLocation(dr, PartyType, AddLocation, AliasInCustAc);
@@ -1301,15 +1301,15 @@ namespace BL.Utilities
                     // When the next line is the same ledger and no location suffix applies, the
                     // amount is carried forward and nothing is written yet. Lines of 200 and 300
                     // for one ledger give a single entry of 500.
-                    if (Location == "" && drDtl.Length > cnt && SwilConvert.ToString(drDtl[cnt]["Account"]) == SwilConvert.ToString(dr["Account"]))
+                    if (Location == "" && drDtl.Length > cnt && BrironexConvert.ToString(drDtl[cnt]["Account"]) == BrironexConvert.ToString(dr["Account"]))
                     {
                         CashDtlDtlPaid = true;
-                        PartyAmt += SwilConvert.ToDecimal(dr["VoucherAmt"]);
+                        PartyAmt += BrironexConvert.ToDecimal(dr["VoucherAmt"]);
                     }
                     else
                     {
                         CashDtlDtlPaid = false;
-                        PartyAmt += SwilConvert.ToDecimal(dr["VoucherAmt"]);
+                        PartyAmt += BrironexConvert.ToDecimal(dr["VoucherAmt"]);
                     }
 
                     cnt++;
@@ -1317,7 +1317,7 @@ namespace BL.Utilities
                     if (CashDtlDtlPaid == false)
                     {
                         InnerXmlVoucher = InnerXmlVoucher.Append("<ALLLEDGERENTRIES.LIST>");
-                        InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + SwilConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
+                        InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + BrironexConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<GSTCLASS/>");
                         // The sign of the merged amount decides debit or credit, not the sign of
                         // the single line.
@@ -1351,7 +1351,7 @@ namespace BL.Utilities
                                 }
                                 else
                                 {
-                                    drAdj = dtAdjInvInPaymentGet.Select("FKSeriesID=" + FKSeriesID.ToString() + " And PKVoucherID=" + PKInvID.ToString() + " And FKLocationID=" + SwilConvert.ToInt64(dr["FKLocationID"]).ToString());
+                                    drAdj = dtAdjInvInPaymentGet.Select("FKSeriesID=" + FKSeriesID.ToString() + " And PKVoucherID=" + PKInvID.ToString() + " And FKLocationID=" + BrironexConvert.ToInt64(dr["FKLocationID"]).ToString());
                                 }
                                 if (drAdj.Length != 0)
                                 {
@@ -1359,11 +1359,11 @@ namespace BL.Utilities
                                     {
 
                                         InnerXmlVoucher = InnerXmlVoucher.Append("<BILLALLOCATIONS.LIST>");
-                                        InnerXmlVoucher = InnerXmlVoucher.Append("<NAME> " + SwilConvert.ToString(drRcpt["EntryNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "(" + SwilConvert.ToString(drRcpt["RefNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + ")</NAME>");
+                                        InnerXmlVoucher = InnerXmlVoucher.Append("<NAME> " + BrironexConvert.ToString(drRcpt["EntryNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "(" + BrironexConvert.ToString(drRcpt["RefNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + ")</NAME>");
                                         InnerXmlVoucher = InnerXmlVoucher.Append("<BILLTYPE>Agst Ref</BILLTYPE>");
-                                        InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + (-1 * SwilConvert.ToDecimal(drRcpt["PayAmt"])).ToString() + "</AMOUNT>"); // For Cr it is blank or No
+                                        InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + (-1 * BrironexConvert.ToDecimal(drRcpt["PayAmt"])).ToString() + "</AMOUNT>"); // For Cr it is blank or No
                                         InnerXmlVoucher = InnerXmlVoucher.Append("</BILLALLOCATIONS.LIST>");
-                                        RefAmt = RefAmt - SwilConvert.ToDecimal(drRcpt["PayAmt"]);
+                                        RefAmt = RefAmt - BrironexConvert.ToDecimal(drRcpt["PayAmt"]);
                                     }
                                 }
                                 if (RefAmt > 0)
@@ -1387,18 +1387,18 @@ namespace BL.Utilities
                                 }
                                 else
                                 {
-                                    drAdj = dtAdjInvInPaymentGet.Select("PayAmt<>0 And FKSeriesID=" + FKSeriesID.ToString() + " And PKVoucherID=" + PKInvID.ToString() + " And FKLocationID=" + SwilConvert.ToInt64(dr["FKLocationID"]).ToString());
+                                    drAdj = dtAdjInvInPaymentGet.Select("PayAmt<>0 And FKSeriesID=" + FKSeriesID.ToString() + " And PKVoucherID=" + PKInvID.ToString() + " And FKLocationID=" + BrironexConvert.ToInt64(dr["FKLocationID"]).ToString());
                                 }
                                 foreach (DataRow drRcpt in drAdj)
                                 {
-                                    if (SwilConvert.ToDecimal(drRcpt["PayAmt"]) != 0.00M)
+                                    if (BrironexConvert.ToDecimal(drRcpt["PayAmt"]) != 0.00M)
                                     {
                                         InnerXmlVoucher = InnerXmlVoucher.Append("<BILLALLOCATIONS.LIST>");
-                                        InnerXmlVoucher = InnerXmlVoucher.Append("<NAME> " + SwilConvert.ToString(drRcpt["EntryNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</NAME>");
+                                        InnerXmlVoucher = InnerXmlVoucher.Append("<NAME> " + BrironexConvert.ToString(drRcpt["EntryNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</NAME>");
                                         InnerXmlVoucher = InnerXmlVoucher.Append("<BILLTYPE>NEW Ref</BILLTYPE>");
-                                        InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + (-1 * SwilConvert.ToDecimal(drRcpt["PayAmt"])).ToString() + "</AMOUNT>"); // For Cr it is blank or No
+                                        InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + (-1 * BrironexConvert.ToDecimal(drRcpt["PayAmt"])).ToString() + "</AMOUNT>"); // For Cr it is blank or No
                                         InnerXmlVoucher = InnerXmlVoucher.Append("</BILLALLOCATIONS.LIST>");
-                                        RefAmt = RefAmt - SwilConvert.ToDecimal(drRcpt["PayAmt"]);
+                                        RefAmt = RefAmt - BrironexConvert.ToDecimal(drRcpt["PayAmt"]);
                                     }
                                 }
                                 if (RefAmt > 0)
@@ -1409,13 +1409,13 @@ namespace BL.Utilities
                                     }
                                     else
                                     {
-                                        drAdj = dtAdjInvInPaymentGet.Select("PayAmt=0 And FKSeriesID=" + FKSeriesID.ToString() + " And PKVoucherID=" + PKInvID.ToString() + " And FKLocationID=" + SwilConvert.ToInt64(dr["FKLocationID"]).ToString());
+                                        drAdj = dtAdjInvInPaymentGet.Select("PayAmt=0 And FKSeriesID=" + FKSeriesID.ToString() + " And PKVoucherID=" + PKInvID.ToString() + " And FKLocationID=" + BrironexConvert.ToInt64(dr["FKLocationID"]).ToString());
                                     }
                                     if (drAdj.Length > 0)
                                     {
                                         DataRow drRcpt = drAdj[0];
                                         InnerXmlVoucher = InnerXmlVoucher.Append("<BILLALLOCATIONS.LIST>");
-                                        InnerXmlVoucher = InnerXmlVoucher.Append("<NAME> " + SwilConvert.ToString(drRcpt["EntryNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</NAME>");
+                                        InnerXmlVoucher = InnerXmlVoucher.Append("<NAME> " + BrironexConvert.ToString(drRcpt["EntryNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</NAME>");
                                         InnerXmlVoucher = InnerXmlVoucher.Append("<BILLTYPE>Agst Ref</BILLTYPE>");
                                         InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + (-1 * RefAmt).ToString() + "</AMOUNT>"); // For Cr it is blank or No
                                         InnerXmlVoucher = InnerXmlVoucher.Append("</BILLALLOCATIONS.LIST>");
@@ -1444,12 +1444,12 @@ namespace BL.Utilities
         private StringBuilder GetReceiptXML(DataRow drTrn, string TranAlias, DataSet dsExportTable, bool ExporForOthers, bool AddLocation, bool AliasInCustAc)
         {
             string CancelledGUIDCode = "";
-            long FKSeriesID = SwilConvert.ToInt64(drTrn["FKSeriesID"]);
-            long PKInvID = SwilConvert.ToInt64(drTrn["PKInvID"]);
+            long FKSeriesID = BrironexConvert.ToInt64(drTrn["FKSeriesID"]);
+            long PKInvID = BrironexConvert.ToInt64(drTrn["PKInvID"]);
             string InvType = "Receipt";
-            string Narration = SwilConvert.ToString(drTrn["VoucherNarration"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
+            string Narration = BrironexConvert.ToString(drTrn["VoucherNarration"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
 
-            String EntryNo = SwilConvert.ToString(drTrn["Series"]) + SwilConvert.ToString(drTrn["EntryNo"]);
+            String EntryNo = BrironexConvert.ToString(drTrn["Series"]) + BrironexConvert.ToString(drTrn["EntryNo"]);
             string GlobalCode = "0c679fc5-e70b-473f-aa64-11af60dcdea2-";
             // The "C" code is put into both the GUID and the voucher number, so these receipts are
             // numbered apart from others.
@@ -1473,13 +1473,13 @@ namespace BL.Utilities
             if (drDtl.Length != 0)
             {
                 InnerXmlVoucher = InnerXmlVoucher.Append("<TALLYMESSAGE xmlns:UDF='TallyUDF'>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHER REMOTEID='" + GlobalCode + CancelledGUIDCode + SwilConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "' VCHTYPE='" + InvType + "' ACTION='Create'>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<DATE>" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + SwilConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + SwilConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</DATE>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<GUID>" + GlobalCode + CancelledGUIDCode + SwilConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "</GUID>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHER REMOTEID='" + GlobalCode + CancelledGUIDCode + BrironexConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "' VCHTYPE='" + InvType + "' ACTION='Create'>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<DATE>" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</DATE>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<GUID>" + GlobalCode + CancelledGUIDCode + BrironexConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "</GUID>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<Narration>" + Narration + "</Narration>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHERTYPENAME>" + InvType + "</VOUCHERTYPENAME>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHERNUMBER>" + CancelledGUIDCode + EntryNo + "</VOUCHERNUMBER>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<REFERENCE>" + SwilConvert.ToString(drTrn["GrNo"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</REFERENCE>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<REFERENCE>" + BrironexConvert.ToString(drTrn["GrNo"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</REFERENCE>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<PARTYLEDGERNAME>Cash</PARTYLEDGERNAME>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<CSTFORMISSUETYPE/>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<CSTFORMRECVTYPE/>");
@@ -1489,7 +1489,7 @@ namespace BL.Utilities
                 InnerXmlVoucher = InnerXmlVoucher.Append("<AUDITED>No</AUDITED>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<FORJOBCOSTING>No</FORJOBCOSTING>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<ISOPTIONAL>No</ISOPTIONAL>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<EFFECTIVEDATE>" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + SwilConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + SwilConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</EFFECTIVEDATE>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<EFFECTIVEDATE>" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</EFFECTIVEDATE>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORINTEREST>No</USEFORINTEREST>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORGAINLOSS>No</USEFORGAINLOSS>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORGODOWNTRANSFER>No</USEFORGODOWNTRANSFER>");
@@ -1497,14 +1497,14 @@ namespace BL.Utilities
                 InnerXmlVoucher = InnerXmlVoucher.Append("<ALTERID>9</ALTERID>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<EXCISEOPENING>No</EXCISEOPENING>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORFINALPRODUCTION>No</USEFORFINALPRODUCTION>");
-                if (SwilConvert.ToString(drTrn["TrnStatus"]) == "C")
+                if (BrironexConvert.ToString(drTrn["TrnStatus"]) == "C")
                     InnerXmlVoucher = InnerXmlVoucher.Append("<ISCANCELLED>YES</ISCANCELLED>");
                 else
                     InnerXmlVoucher = InnerXmlVoucher.Append("<ISCANCELLED>No</ISCANCELLED>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<HASCASHFLOW>Yes</HASCASHFLOW>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<ISPOSTDATED>No</ISPOSTDATED>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USETRACKINGNUMBER>No</USETRACKINGNUMBER>");
-                if (SwilConvert.ToString(drTrn["TrnStatus"]) == "Z")
+                if (BrironexConvert.ToString(drTrn["TrnStatus"]) == "Z")
                 {
                     InnerXmlVoucher = InnerXmlVoucher.Append("<ISINVOICE>YES</ISINVOICE>"); //For Zero Invoice Amt, to avoid error in import
                    
@@ -1521,7 +1521,7 @@ namespace BL.Utilities
                 InnerXmlVoucher = InnerXmlVoucher.Append("<ISDELETED>No</ISDELETED>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<ASORIGINAL>No</ASORIGINAL>");
                 if (ExporForOthers) InnerXmlVoucher = InnerXmlVoucher.Append("<TRANALIAS>" + TranAlias + "</TRANALIAS>");
-                if (SwilConvert.ToString(drTrn["TrnStatus"]) == "A")
+                if (BrironexConvert.ToString(drTrn["TrnStatus"]) == "A")
                 {
                     decimal PartyAmt;
                     PartyAmt = 0;
@@ -1532,24 +1532,24 @@ namespace BL.Utilities
                         char PartyType = ' ';
                         bool IsPartyAccount = false;
 
-                        DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + SwilConvert.ToInt64(dr["FKAccountID"]).ToString());
+                        DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + BrironexConvert.ToInt64(dr["FKAccountID"]).ToString());
                         if (drAcccustVendor.Length > 0)
                         {
-                            PartyType = SwilConvert.ToChar(drAcccustVendor[0]["Type"]);
+                            PartyType = BrironexConvert.ToChar(drAcccustVendor[0]["Type"]);
                             IsPartyAccount = true;
                         }
 
                         string Location = GetLocation(dr, PartyType, AddLocation, AliasInCustAc);
 
-                        if (Location == "" && drDtl.Length > cnt && SwilConvert.ToString(drDtl[cnt]["Account"]) == SwilConvert.ToString(dr["Account"]))
+                        if (Location == "" && drDtl.Length > cnt && BrironexConvert.ToString(drDtl[cnt]["Account"]) == BrironexConvert.ToString(dr["Account"]))
                         {
                             CashDtlDtlPaid = true;
-                            PartyAmt += SwilConvert.ToDecimal(dr["VoucherAmt"]);
+                            PartyAmt += BrironexConvert.ToDecimal(dr["VoucherAmt"]);
                         }
                         else
                         {
                             CashDtlDtlPaid = false;
-                            PartyAmt += SwilConvert.ToDecimal(dr["VoucherAmt"]);
+                            PartyAmt += BrironexConvert.ToDecimal(dr["VoucherAmt"]);
                         }
 
                         cnt++;
@@ -1562,7 +1562,7 @@ namespace BL.Utilities
                             if (PartyAmt > 0)
                             {
                                 InnerXmlVoucher = InnerXmlVoucher.Append("<ALLLEDGERENTRIES.LIST>");
-                                InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + SwilConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
+                                InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + BrironexConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
                                 InnerXmlVoucher = InnerXmlVoucher.Append("<GSTCLASS/>");
                                 InnerXmlVoucher = InnerXmlVoucher.Append("<ISDEEMEDPOSITIVE>No</ISDEEMEDPOSITIVE>");
                                 InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERFROMITEM>No</LEDGERFROMITEM>");
@@ -1588,7 +1588,7 @@ namespace BL.Utilities
                                     }
                                     else
                                     {
-                                        drAdj = dtAdjInvInRcptGet.Select("FKSeriesID=" + FKSeriesID.ToString() + " And PKVoucherID=" + PKInvID.ToString() + " And FKLocationID=" + SwilConvert.ToInt64(dr["FKLocationID"]).ToString());
+                                        drAdj = dtAdjInvInRcptGet.Select("FKSeriesID=" + FKSeriesID.ToString() + " And PKVoucherID=" + PKInvID.ToString() + " And FKLocationID=" + BrironexConvert.ToInt64(dr["FKLocationID"]).ToString());
                                     }
                                     decimal RefAmt = PartyAmt;
                                     if (drAdj.Length != 0)
@@ -1596,15 +1596,15 @@ namespace BL.Utilities
                                         foreach (DataRow drRcpt in drAdj)
                                         {
                                             InnerXmlVoucher = InnerXmlVoucher.Append("<BILLALLOCATIONS.LIST>");
-                                            InnerXmlVoucher = InnerXmlVoucher.Append("<NAME> " + SwilConvert.ToString(drRcpt["EntryNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</NAME>");
+                                            InnerXmlVoucher = InnerXmlVoucher.Append("<NAME> " + BrironexConvert.ToString(drRcpt["EntryNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</NAME>");
                                             InnerXmlVoucher = InnerXmlVoucher.Append("<BILLTYPE>Agst Ref</BILLTYPE>");
-                                            InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + SwilConvert.ToString(drRcpt["RcptAmt"]) + "</AMOUNT>"); // For Cr it is blank or No
+                                            InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + BrironexConvert.ToString(drRcpt["RcptAmt"]) + "</AMOUNT>"); // For Cr it is blank or No
                                             InnerXmlVoucher = InnerXmlVoucher.Append("</BILLALLOCATIONS.LIST>");
                                             // RcptAmt values are already signed, so they are
                                             // written and taken off as they are. A negative
                                             // receipt amount starts RefAmt below zero and so never
                                             // gets a new bill.
-                                            RefAmt = RefAmt - SwilConvert.ToDecimal(drRcpt["RcptAmt"]);
+                                            RefAmt = RefAmt - BrironexConvert.ToDecimal(drRcpt["RcptAmt"]);
                                         }
                                     }
                                     if (RefAmt > 0)
@@ -1623,7 +1623,7 @@ namespace BL.Utilities
                             {
 
                                 InnerXmlVoucher = InnerXmlVoucher.Append("<ALLLEDGERENTRIES.LIST>");
-                                InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + SwilConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
+                                InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + BrironexConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
                                 InnerXmlVoucher = InnerXmlVoucher.Append("<GSTCLASS/>");
                                 InnerXmlVoucher = InnerXmlVoucher.Append("<ISDEEMEDPOSITIVE>Yes</ISDEEMEDPOSITIVE>");
                                 InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERFROMITEM>No</LEDGERFROMITEM>");
@@ -1649,7 +1649,7 @@ namespace BL.Utilities
                                     }
                                     else
                                     {
-                                        drAdj = dtAdjInvInRcptGet.Select("FKSeriesID=" + FKSeriesID.ToString() + " And PKVoucherID=" + PKInvID.ToString() + " And FKLocationID=" + SwilConvert.ToInt64(dr["FKLocationID"]).ToString());
+                                        drAdj = dtAdjInvInRcptGet.Select("FKSeriesID=" + FKSeriesID.ToString() + " And PKVoucherID=" + PKInvID.ToString() + " And FKLocationID=" + BrironexConvert.ToInt64(dr["FKLocationID"]).ToString());
                                     }
                                     // For a credit entry RefAmt starts negative. The new-bill
                                     // branch below runs only if the allocations bring it above
@@ -1660,11 +1660,11 @@ namespace BL.Utilities
                                         foreach (DataRow drRcpt in drAdj)
                                         {
                                             InnerXmlVoucher = InnerXmlVoucher.Append("<BILLALLOCATIONS.LIST>");
-                                            InnerXmlVoucher = InnerXmlVoucher.Append("<NAME> " + SwilConvert.ToString(drRcpt["EntryNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</NAME>");
+                                            InnerXmlVoucher = InnerXmlVoucher.Append("<NAME> " + BrironexConvert.ToString(drRcpt["EntryNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</NAME>");
                                             InnerXmlVoucher = InnerXmlVoucher.Append("<BILLTYPE>Agst Ref</BILLTYPE>");
-                                            InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + SwilConvert.ToString(drRcpt["RcptAmt"]) + "</AMOUNT>"); // For Cr it is blank or No
+                                            InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + BrironexConvert.ToString(drRcpt["RcptAmt"]) + "</AMOUNT>"); // For Cr it is blank or No
                                             InnerXmlVoucher = InnerXmlVoucher.Append("</BILLALLOCATIONS.LIST>");
-                                            RefAmt = RefAmt - SwilConvert.ToDecimal(drRcpt["RcptAmt"]);
+                                            RefAmt = RefAmt - BrironexConvert.ToDecimal(drRcpt["RcptAmt"]);
                                         }
                                     }
                                     if (RefAmt > 0)
@@ -1684,7 +1684,7 @@ namespace BL.Utilities
                     }
                     
                 }
-                else if (SwilConvert.ToString(drTrn["TrnStatus"]) == "Z") //For Zero InvoiceAmt, To Avoid Error in import.
+                else if (BrironexConvert.ToString(drTrn["TrnStatus"]) == "Z") //For Zero InvoiceAmt, To Avoid Error in import.
                 {
                     InnerXmlVoucher = InnerXmlVoucher.Append("<ALLLEDGERENTRIES.LIST>");
                     // The inner check repeats the outer one; both guard drDtl[0].
@@ -1694,14 +1694,14 @@ namespace BL.Utilities
                         {
                             char PartyType = ' ';
 
-                            DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + SwilConvert.ToInt64(drDtl[0]["FKAccountID"]).ToString());
+                            DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + BrironexConvert.ToInt64(drDtl[0]["FKAccountID"]).ToString());
                             if (drAcccustVendor.Length > 0)
                             {
-                                PartyType = SwilConvert.ToChar(drAcccustVendor[0]["Type"]);
+                                PartyType = BrironexConvert.ToChar(drAcccustVendor[0]["Type"]);
                             }
 
                             string Location = GetLocation(drDtl[0], PartyType, AddLocation, AliasInCustAc);
-                            InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + SwilConvert.ToString(drDtl[0]["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
+                            InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + BrironexConvert.ToString(drDtl[0]["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
                         }
                     }
                     InnerXmlVoucher = InnerXmlVoucher.Append("<GSTCLASS/>");
@@ -1725,16 +1725,16 @@ namespace BL.Utilities
         private StringBuilder GetCreditNoteXML(DataRow drTrn, string TranAlias, bool ExporForOthers, bool AddLocation, bool AliasInCustAc)
         {
             string CancelledGUIDCode = "";
-            long FKSeriesID = SwilConvert.ToInt64(drTrn["FKSeriesID"]);
-            long PKInvID = SwilConvert.ToInt64(drTrn["PKInvID"]);
+            long FKSeriesID = BrironexConvert.ToInt64(drTrn["FKSeriesID"]);
+            long PKInvID = BrironexConvert.ToInt64(drTrn["PKInvID"]);
             string InvType = "Credit Note";
-            string Narration = SwilConvert.ToString(drTrn["VoucherNarration"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
+            string Narration = BrironexConvert.ToString(drTrn["VoucherNarration"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
 
-            String EntryNo = SwilConvert.ToString(drTrn["Series"]) + SwilConvert.ToString(drTrn["EntryNo"]);
-            string RefNo = SwilConvert.ToString(drTrn["GRNo"]);
+            String EntryNo = BrironexConvert.ToString(drTrn["Series"]) + BrironexConvert.ToString(drTrn["EntryNo"]);
+            string RefNo = BrironexConvert.ToString(drTrn["GRNo"]);
             // Purchase-side bills are named "Series+EntryNo(GRNo)". Sales-side bills use the entry
             // number alone.
-            string RefNoForSales = SwilConvert.ToString(drTrn["Series"]) + SwilConvert.ToString(drTrn["EntryNo"]) + "(" + SwilConvert.ToString(drTrn["GrNo"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + ")";
+            string RefNoForSales = BrironexConvert.ToString(drTrn["Series"]) + BrironexConvert.ToString(drTrn["EntryNo"]) + "(" + BrironexConvert.ToString(drTrn["GrNo"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + ")";
 
             string GlobalCode = "4k289b04-3fb7-4706-9ab8-67c9ae431a1f-";
             if (TranAlias == "PCRN")
@@ -1747,13 +1747,13 @@ namespace BL.Utilities
             if (drDtl.Length != 0)
             {
                 InnerXmlVoucher = InnerXmlVoucher.Append("<TALLYMESSAGE xmlns:UDF='TallyUDF'>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHER REMOTEID='" + GlobalCode + CancelledGUIDCode + SwilConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "' VCHTYPE='" + InvType + "' ACTION='Create'>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<DATE>" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + SwilConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + SwilConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</DATE>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<GUID>" + GlobalCode + CancelledGUIDCode + SwilConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "</GUID>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHER REMOTEID='" + GlobalCode + CancelledGUIDCode + BrironexConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "' VCHTYPE='" + InvType + "' ACTION='Create'>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<DATE>" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</DATE>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<GUID>" + GlobalCode + CancelledGUIDCode + BrironexConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "</GUID>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<Narration>" + Narration + "</Narration>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHERTYPENAME>" + InvType + "</VOUCHERTYPENAME>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHERNUMBER>" + EntryNo + "</VOUCHERNUMBER>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<REFERENCE>" + SwilConvert.ToString(drTrn["GrNo"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</REFERENCE>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<REFERENCE>" + BrironexConvert.ToString(drTrn["GrNo"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</REFERENCE>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<PARTYLEDGERNAME>Bank</PARTYLEDGERNAME>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<CSTFORMRECVTYPE/>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<FBTPAYMENTTYPE>Default</FBTPAYMENTTYPE>");
@@ -1762,9 +1762,9 @@ namespace BL.Utilities
                 InnerXmlVoucher = InnerXmlVoucher.Append(" <AUDITED>No</AUDITED>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<FORJOBCOSTING>No</FORJOBCOSTING>");
                 InnerXmlVoucher = InnerXmlVoucher.Append(" <ISOPTIONAL>No</ISOPTIONAL>");
-                // Year goes through SwilConvert and month/day through Convert. A value Convert
+                // Year goes through BrironexConvert and month/day through Convert. A value Convert
                 // cannot read throws here.
-                InnerXmlVoucher = InnerXmlVoucher.Append("<EFFECTIVEDATE>" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + Convert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + Convert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</EFFECTIVEDATE>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<EFFECTIVEDATE>" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + Convert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + Convert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</EFFECTIVEDATE>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORINTEREST>No</USEFORINTEREST>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORGAINLOSS>No</USEFORGAINLOSS>");
                 InnerXmlVoucher = InnerXmlVoucher.Append(" <USEFORGODOWNTRANSFER>No</USEFORGODOWNTRANSFER>");
@@ -1772,14 +1772,14 @@ namespace BL.Utilities
                 InnerXmlVoucher = InnerXmlVoucher.Append(" <ALTERID> 26</ALTERID>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<EXCISEOPENING>No</EXCISEOPENING>");
                 InnerXmlVoucher = InnerXmlVoucher.Append(" <USEFORFINALPRODUCTION>No</USEFORFINALPRODUCTION>");
-                if (SwilConvert.ToString(drTrn["TrnStatus"]) == "C")
+                if (BrironexConvert.ToString(drTrn["TrnStatus"]) == "C")
                     InnerXmlVoucher = InnerXmlVoucher.Append("<ISCANCELLED>YES</ISCANCELLED>");
                 else
                     InnerXmlVoucher = InnerXmlVoucher.Append("<ISCANCELLED>No</ISCANCELLED>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<HASCASHFLOW>Yes</HASCASHFLOW>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<ISPOSTDATED>No</ISPOSTDATED>");
                 InnerXmlVoucher = InnerXmlVoucher.Append(" <USETRACKINGNUMBER>No</USETRACKINGNUMBER>");
-                if (SwilConvert.ToString(drTrn["TrnStatus"]) == "Z")
+                if (BrironexConvert.ToString(drTrn["TrnStatus"]) == "Z")
                 {
                     InnerXmlVoucher = InnerXmlVoucher.Append("<ISINVOICE>YES</ISINVOICE>"); //For Zero Invoice Amt, to avoid error in import
                    
@@ -1795,7 +1795,7 @@ namespace BL.Utilities
                 InnerXmlVoucher = InnerXmlVoucher.Append("<ISDELETED>No</ISDELETED>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<ASORIGINAL>No</ASORIGINAL>");
                 if (ExporForOthers) InnerXmlVoucher = InnerXmlVoucher.Append("<TRANALIAS>" + TranAlias + "</TRANALIAS>");
-                if (SwilConvert.ToString(drTrn["TrnStatus"]) == "A")
+                if (BrironexConvert.ToString(drTrn["TrnStatus"]) == "A")
                 {
                     foreach (DataRow dr in drDtl)
                     {
@@ -1803,31 +1803,31 @@ namespace BL.Utilities
                         bool IsPartyAccount = false;
                         
 
-                        string TaxClassification = SwilConvert.ToString(dr["TaxClassification"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
-                        string AssessablevAlue = SetVAT(SwilConvert.ToDecimal(dr["TaxableAmt"]), TranAlias);
+                        string TaxClassification = BrironexConvert.ToString(dr["TaxClassification"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
+                        string AssessablevAlue = SetVAT(BrironexConvert.ToDecimal(dr["TaxableAmt"]), TranAlias);
 
-                        DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + SwilConvert.ToInt64(dr["FKAccountID"]).ToString());
+                        DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + BrironexConvert.ToInt64(dr["FKAccountID"]).ToString());
                         if (drAcccustVendor.Length > 0)
                         {
-                            PartyType = SwilConvert.ToChar(drAcccustVendor[0]["Type"]);
+                            PartyType = BrironexConvert.ToChar(drAcccustVendor[0]["Type"]);
                             IsPartyAccount = true;
                         }
                         string Location = GetLocation(dr, PartyType, AddLocation, AliasInCustAc);
 
-                        if (SwilConvert.ToDecimal(dr["VoucherAmt"]) < 0)
+                        if (BrironexConvert.ToDecimal(dr["VoucherAmt"]) < 0)
                         {
                             InnerXmlVoucher = InnerXmlVoucher.Append(" <ALLLEDGERENTRIES.LIST>");
                             if (TaxClassification != "")
                             {
                                 InnerXmlVoucher = InnerXmlVoucher.Append("<TAXCLASSIFICATIONNAME>" + TaxClassification + "</TAXCLASSIFICATIONNAME>"); // Required for Vat
                             }
-                            InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + SwilConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
+                            InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + BrironexConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
                             InnerXmlVoucher = InnerXmlVoucher.Append("<GSTCLASS/>");
                             InnerXmlVoucher = InnerXmlVoucher.Append("<ISDEEMEDPOSITIVE>Yes</ISDEEMEDPOSITIVE>"); // For Cr it is Yes
                             InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERFROMITEM>No</LEDGERFROMITEM>");
                             InnerXmlVoucher = InnerXmlVoucher.Append("<REMOVEZEROENTRIES>No</REMOVEZEROENTRIES>");
                             InnerXmlVoucher = InnerXmlVoucher.Append(" <ISPARTYLEDGER>No</ISPARTYLEDGER>");
-                            InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + SwilConvert.ToString(dr["VoucherAmt"]) + "</AMOUNT>");
+                            InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + BrironexConvert.ToString(dr["VoucherAmt"]) + "</AMOUNT>");
                             if (IsPartyAccount)
                             {
                                 if (TranAlias.Substring(0, 1) == "S")
@@ -1839,25 +1839,25 @@ namespace BL.Utilities
                             {
                                 InnerXmlVoucher = InnerXmlVoucher.Append("<VATASSESSABLEVALUE> " + AssessablevAlue + "</VATASSESSABLEVALUE>"); // Required for Vat
                                 InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:VATDEALERNATURE.LIST DESC='`VATDealerNature`' ISLIST='YES' TYPE='String'>");
-                                InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:VATDEALERNATURE DESC='`VATDealerNature`'>" + SetDealerType(SwilConvert.ToInt64(dr["FKAccountID"])) + "</UDF:VATDEALERNATURE>");
+                                InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:VATDEALERNATURE DESC='`VATDealerNature`'>" + SetDealerType(BrironexConvert.ToInt64(dr["FKAccountID"])) + "</UDF:VATDEALERNATURE>");
                                 InnerXmlVoucher = InnerXmlVoucher.Append("</UDF:VATDEALERNATURE.LIST>");
                             }
                             InnerXmlVoucher = InnerXmlVoucher.Append("</ALLLEDGERENTRIES.LIST>");
                         }
-                        if (SwilConvert.ToDecimal(dr["VoucherAmt"]) > 0)
+                        if (BrironexConvert.ToDecimal(dr["VoucherAmt"]) > 0)
                         {
                             InnerXmlVoucher = InnerXmlVoucher.Append(" <ALLLEDGERENTRIES.LIST>");
                             if (TaxClassification != "")
                             {
                                 InnerXmlVoucher = InnerXmlVoucher.Append("<TAXCLASSIFICATIONNAME>" + TaxClassification + "</TAXCLASSIFICATIONNAME>"); // Required for Vat
                             }
-                            InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + SwilConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
+                            InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + BrironexConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
                             InnerXmlVoucher = InnerXmlVoucher.Append("<GSTCLASS/>");
                             InnerXmlVoucher = InnerXmlVoucher.Append("<ISDEEMEDPOSITIVE>No</ISDEEMEDPOSITIVE>"); // For Cr it is Yes
                             InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERFROMITEM>No</LEDGERFROMITEM>");
                             InnerXmlVoucher = InnerXmlVoucher.Append("<REMOVEZEROENTRIES>No</REMOVEZEROENTRIES>");
                             InnerXmlVoucher = InnerXmlVoucher.Append(" <ISPARTYLEDGER>Yes</ISPARTYLEDGER>");
-                            InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + SwilConvert.ToString(dr["VoucherAmt"]) + "</AMOUNT>");
+                            InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + BrironexConvert.ToString(dr["VoucherAmt"]) + "</AMOUNT>");
                             if (IsPartyAccount)
                             {
                                 if (TranAlias.Substring(0, 1) == "S")
@@ -1869,29 +1869,29 @@ namespace BL.Utilities
                             {
                                 InnerXmlVoucher = InnerXmlVoucher.Append("<VATASSESSABLEVALUE> " + AssessablevAlue + "</VATASSESSABLEVALUE>"); // Required for Vat
                                 InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:VATDEALERNATURE.LIST DESC='`VATDealerNature`' ISLIST='YES' TYPE='String'>");
-                                InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:VATDEALERNATURE DESC='`VATDealerNature`'>" + SetDealerType(SwilConvert.ToInt64(dr["FKAccountID"])) + "</UDF:VATDEALERNATURE>");
+                                InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:VATDEALERNATURE DESC='`VATDealerNature`'>" + SetDealerType(BrironexConvert.ToInt64(dr["FKAccountID"])) + "</UDF:VATDEALERNATURE>");
                                 InnerXmlVoucher = InnerXmlVoucher.Append("</UDF:VATDEALERNATURE.LIST>");
                             }
                             InnerXmlVoucher = InnerXmlVoucher.Append("</ALLLEDGERENTRIES.LIST>");
                         }
                     }
                 }//For Zero InvoiceAmt, To Avoid Error in import.
-                else if (SwilConvert.ToString(drTrn["TrnStatus"]) == "Z")
+                else if (BrironexConvert.ToString(drTrn["TrnStatus"]) == "Z")
                 {
                     InnerXmlVoucher = InnerXmlVoucher.Append("<ALLLEDGERENTRIES.LIST>");
                     if (drDtl.Length != 0)
                     {
                         char PartyType = ' ';
 
-                        DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + SwilConvert.ToInt64(drDtl[0]["FKAccountID"]).ToString());
+                        DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + BrironexConvert.ToInt64(drDtl[0]["FKAccountID"]).ToString());
                         if (drAcccustVendor.Length > 0)
                         {
-                            PartyType = SwilConvert.ToChar(drAcccustVendor[0]["Type"]);
+                            PartyType = BrironexConvert.ToChar(drAcccustVendor[0]["Type"]);
                         }
 
                         string Location = GetLocation(drDtl[0], PartyType, AddLocation, AliasInCustAc);
 
-                        InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + SwilConvert.ToString(drDtl[0]["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
+                        InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + BrironexConvert.ToString(drDtl[0]["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
                     }
                     InnerXmlVoucher = InnerXmlVoucher.Append("<GSTCLASS/>");
                     InnerXmlVoucher = InnerXmlVoucher.Append("<ISDEEMEDPOSITIVE>YES</ISDEEMEDPOSITIVE>"); // For Cr it is Yes
@@ -1903,7 +1903,7 @@ namespace BL.Utilities
                 if (TranAlias == "PCRN")
                 {
                     InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:REFERENCEDATE.LIST DESC=\"`ReferenceDate`\" ISLIST=\"YES\" TYPE=\"Date\">");
-                    InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:REFERENCEDATE DESC=\"`ReferenceDate`\">" + SwilConvert.ToDateTime(drTrn["GRDate"]).Year.ToString() + SwilConvert.ToDateTime(drTrn["GRDate"]).Month.ToString().PadLeft(2, '0') + SwilConvert.ToDateTime(drTrn["GRDate"]).Day.ToString().PadLeft(2, '0') + "</UDF:REFERENCEDATE>");
+                    InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:REFERENCEDATE DESC=\"`ReferenceDate`\">" + BrironexConvert.ToDateTime(drTrn["GRDate"]).Year.ToString() + BrironexConvert.ToDateTime(drTrn["GRDate"]).Month.ToString().PadLeft(2, '0') + BrironexConvert.ToDateTime(drTrn["GRDate"]).Day.ToString().PadLeft(2, '0') + "</UDF:REFERENCEDATE>");
                     InnerXmlVoucher = InnerXmlVoucher.Append("</UDF:REFERENCEDATE.LIST>");
                 }
                 InnerXmlVoucher = InnerXmlVoucher.Append("</VOUCHER>");
@@ -1919,14 +1919,14 @@ namespace BL.Utilities
         private StringBuilder GetDebitNoteXML(DataRow drTrn, string TranAlias, bool ExporForOthers, bool AddLocation, bool AliasInCustAc)
         {
             string CancelledGUIDCode = "";
-            long FKSeriesID = SwilConvert.ToInt64(drTrn["FKSeriesID"]);
-            long PKInvID = SwilConvert.ToInt64(drTrn["PKInvID"]);
+            long FKSeriesID = BrironexConvert.ToInt64(drTrn["FKSeriesID"]);
+            long PKInvID = BrironexConvert.ToInt64(drTrn["PKInvID"]);
             string InvType = "Debit Note";
-            string Narration = SwilConvert.ToString(drTrn["VoucherNarration"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
+            string Narration = BrironexConvert.ToString(drTrn["VoucherNarration"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
 
-            String EntryNo = SwilConvert.ToString(drTrn["Series"]) + SwilConvert.ToString(drTrn["EntryNo"]);
-            string RefNo = SwilConvert.ToString(drTrn["GRNo"]);
-            string RefNoForSales = SwilConvert.ToString(drTrn["Series"]) + SwilConvert.ToString(drTrn["EntryNo"]) + "(" + SwilConvert.ToString(drTrn["GrNo"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + ")";
+            String EntryNo = BrironexConvert.ToString(drTrn["Series"]) + BrironexConvert.ToString(drTrn["EntryNo"]);
+            string RefNo = BrironexConvert.ToString(drTrn["GRNo"]);
+            string RefNoForSales = BrironexConvert.ToString(drTrn["Series"]) + BrironexConvert.ToString(drTrn["EntryNo"]) + "(" + BrironexConvert.ToString(drTrn["GrNo"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + ")";
 
             string GlobalCode = "4l289b04-3fb7-4706-9ab8-67c9ae431a1f-";
             if (TranAlias == "SDRN")
@@ -1939,13 +1939,13 @@ namespace BL.Utilities
             if (drDtl.Length != 0)
             {
                 InnerXmlVoucher = InnerXmlVoucher.Append("<TALLYMESSAGE xmlns:UDF='TallyUDF'>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHER REMOTEID='" + GlobalCode + CancelledGUIDCode + SwilConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "' VCHTYPE='" + InvType + "' ACTION='Create'>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<DATE>" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + SwilConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + SwilConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</DATE>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<GUID>" + GlobalCode + CancelledGUIDCode + SwilConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "</GUID>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHER REMOTEID='" + GlobalCode + CancelledGUIDCode + BrironexConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "' VCHTYPE='" + InvType + "' ACTION='Create'>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<DATE>" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</DATE>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<GUID>" + GlobalCode + CancelledGUIDCode + BrironexConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "</GUID>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<Narration>" + Narration + "</Narration>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHERTYPENAME>" + InvType + "</VOUCHERTYPENAME>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHERNUMBER>" + EntryNo + "</VOUCHERNUMBER>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<REFERENCE>" + SwilConvert.ToString(drTrn["GrNo"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</REFERENCE>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<REFERENCE>" + BrironexConvert.ToString(drTrn["GrNo"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</REFERENCE>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<PARTYLEDGERNAME>Cash</PARTYLEDGERNAME>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<CSTFORMISSUETYPE/>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<CSTFORMRECVTYPE/>");
@@ -1955,7 +1955,7 @@ namespace BL.Utilities
                 InnerXmlVoucher = InnerXmlVoucher.Append("<AUDITED>No</AUDITED>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<FORJOBCOSTING>No</FORJOBCOSTING>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<ISOPTIONAL>No</ISOPTIONAL>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<EFFECTIVEDATE>" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + Convert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + Convert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</EFFECTIVEDATE>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<EFFECTIVEDATE>" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + Convert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + Convert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</EFFECTIVEDATE>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORINTEREST>No</USEFORINTEREST>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORGAINLOSS>No</USEFORGAINLOSS>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORGODOWNTRANSFER>No</USEFORGODOWNTRANSFER>");
@@ -1980,32 +1980,32 @@ namespace BL.Utilities
                     char PartyType = ' ';
                     bool IsPartyAccount = false;
                     
-                    string TaxClassification = SwilConvert.ToString(dr["TaxClassification"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
-                    string AssessablevAlue = SetVAT(SwilConvert.ToDecimal(dr["TaxableAmt"]), TranAlias);
+                    string TaxClassification = BrironexConvert.ToString(dr["TaxClassification"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
+                    string AssessablevAlue = SetVAT(BrironexConvert.ToDecimal(dr["TaxableAmt"]), TranAlias);
 
-                    DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + SwilConvert.ToInt64(dr["FKAccountID"]).ToString());
+                    DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + BrironexConvert.ToInt64(dr["FKAccountID"]).ToString());
                     if (drAcccustVendor.Length > 0)
                     {
-                        PartyType = SwilConvert.ToChar(drAcccustVendor[0]["Type"]);
+                        PartyType = BrironexConvert.ToChar(drAcccustVendor[0]["Type"]);
                         IsPartyAccount = true;
                     }
 
                     string Location = GetLocation(dr, PartyType, AddLocation, AliasInCustAc);
 
-                    if (SwilConvert.ToDecimal(dr["VoucherAmt"]) > 0)
+                    if (BrironexConvert.ToDecimal(dr["VoucherAmt"]) > 0)
                     {
                         InnerXmlVoucher = InnerXmlVoucher.Append("<ALLLEDGERENTRIES.LIST>");
                         if (TaxClassification != "")
                         {
                             InnerXmlVoucher = InnerXmlVoucher.Append("<TAXCLASSIFICATIONNAME>" + TaxClassification + "</TAXCLASSIFICATIONNAME>"); // Required for Vat
                         }
-                        InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + SwilConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
+                        InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + BrironexConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<GSTCLASS/>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<ISDEEMEDPOSITIVE>No</ISDEEMEDPOSITIVE>"); // For Cr it is Yes
                         InnerXmlVoucher = InnerXmlVoucher.Append(" <LEDGERFROMITEM>No</LEDGERFROMITEM>");
                         InnerXmlVoucher = InnerXmlVoucher.Append(" <REMOVEZEROENTRIES>No</REMOVEZEROENTRIES>");
                         InnerXmlVoucher = InnerXmlVoucher.Append(" <ISPARTYLEDGER>No</ISPARTYLEDGER>");
-                        InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + SwilConvert.ToString(dr["VoucherAmt"]) + "</AMOUNT>");
+                        InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + BrironexConvert.ToString(dr["VoucherAmt"]) + "</AMOUNT>");
                         if (IsPartyAccount)
                         {
                             if (TranAlias.Substring(0, 1) == "S")
@@ -2017,25 +2017,25 @@ namespace BL.Utilities
                         {
                             InnerXmlVoucher = InnerXmlVoucher.Append("<VATASSESSABLEVALUE> " + AssessablevAlue + "</VATASSESSABLEVALUE>"); // Required for Vat
                             InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:VATDEALERNATURE.LIST DESC='`VATDealerNature`' ISLIST='YES' TYPE='String'>");
-                            InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:VATDEALERNATURE DESC='`VATDealerNature`'>" + SetDealerType(SwilConvert.ToInt64(dr["FKAccountID"])) + "</UDF:VATDEALERNATURE>");
+                            InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:VATDEALERNATURE DESC='`VATDealerNature`'>" + SetDealerType(BrironexConvert.ToInt64(dr["FKAccountID"])) + "</UDF:VATDEALERNATURE>");
                             InnerXmlVoucher = InnerXmlVoucher.Append("</UDF:VATDEALERNATURE.LIST>");
                         }
                         InnerXmlVoucher = InnerXmlVoucher.Append(" </ALLLEDGERENTRIES.LIST>");
                     }
-                    if (SwilConvert.ToDecimal(dr["VoucherAmt"]) < 0)
+                    if (BrironexConvert.ToDecimal(dr["VoucherAmt"]) < 0)
                     {
                         InnerXmlVoucher = InnerXmlVoucher.Append("<ALLLEDGERENTRIES.LIST>");
                         if (TaxClassification != "")
                         {
                             InnerXmlVoucher = InnerXmlVoucher.Append("<TAXCLASSIFICATIONNAME>" + TaxClassification + "</TAXCLASSIFICATIONNAME>"); // Required for Vat
                         }
-                        InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + SwilConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
+                        InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + BrironexConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<GSTCLASS/>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<ISDEEMEDPOSITIVE>Yes</ISDEEMEDPOSITIVE>"); // For Cr it is Yes
                         InnerXmlVoucher = InnerXmlVoucher.Append(" <LEDGERFROMITEM>No</LEDGERFROMITEM>");
                         InnerXmlVoucher = InnerXmlVoucher.Append(" <REMOVEZEROENTRIES>No</REMOVEZEROENTRIES>");
                         InnerXmlVoucher = InnerXmlVoucher.Append(" <ISPARTYLEDGER>Yes</ISPARTYLEDGER>");
-                        InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + SwilConvert.ToString(dr["VoucherAmt"]) + "</AMOUNT>");
+                        InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + BrironexConvert.ToString(dr["VoucherAmt"]) + "</AMOUNT>");
                         if (IsPartyAccount)
                         {
                             if (TranAlias.Substring(0, 1) == "S")
@@ -2047,7 +2047,7 @@ namespace BL.Utilities
                         {
                             InnerXmlVoucher = InnerXmlVoucher.Append("<VATASSESSABLEVALUE> " + AssessablevAlue + "</VATASSESSABLEVALUE>"); // Required for Vat
                             InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:VATDEALERNATURE.LIST DESC='`VATDealerNature`' ISLIST='YES' TYPE='String'>");
-                            InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:VATDEALERNATURE DESC='`VATDealerNature`'>" + SetDealerType(SwilConvert.ToInt64(dr["FKAccountID"])) + "</UDF:VATDEALERNATURE>");
+                            InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:VATDEALERNATURE DESC='`VATDealerNature`'>" + SetDealerType(BrironexConvert.ToInt64(dr["FKAccountID"])) + "</UDF:VATDEALERNATURE>");
                             InnerXmlVoucher = InnerXmlVoucher.Append("</UDF:VATDEALERNATURE.LIST>");
                         }
                         InnerXmlVoucher = InnerXmlVoucher.Append(" </ALLLEDGERENTRIES.LIST>");
@@ -2056,7 +2056,7 @@ namespace BL.Utilities
                 if (TranAlias == "PDRN")
                 {
                     InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:REFERENCEDATE.LIST DESC=\"`ReferenceDate`\" ISLIST=\"YES\" TYPE=\"Date\">");
-                    InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:REFERENCEDATE DESC=\"`ReferenceDate`\">" + SwilConvert.ToDateTime(drTrn["GRDate"]).Year.ToString() + SwilConvert.ToDateTime(drTrn["GRDate"]).Month.ToString().PadLeft(2, '0') + SwilConvert.ToDateTime(drTrn["GRDate"]).Day.ToString().PadLeft(2, '0') + "</UDF:REFERENCEDATE>");
+                    InnerXmlVoucher = InnerXmlVoucher.Append("<UDF:REFERENCEDATE DESC=\"`ReferenceDate`\">" + BrironexConvert.ToDateTime(drTrn["GRDate"]).Year.ToString() + BrironexConvert.ToDateTime(drTrn["GRDate"]).Month.ToString().PadLeft(2, '0') + BrironexConvert.ToDateTime(drTrn["GRDate"]).Day.ToString().PadLeft(2, '0') + "</UDF:REFERENCEDATE>");
                     InnerXmlVoucher = InnerXmlVoucher.Append("</UDF:REFERENCEDATE.LIST>");
                 }
                 InnerXmlVoucher = InnerXmlVoucher.Append("  </VOUCHER>");
@@ -2073,12 +2073,12 @@ namespace BL.Utilities
         private StringBuilder GetContraXML(DataRow drTrn, string TranAlias, bool ExporForOthers, bool AddLocation, bool AliasInCustAc)
         {
             string CancelledGUIDCode = "";
-            long FKSeriesID = SwilConvert.ToInt64(drTrn["FKSeriesID"]);
-            long PKInvID = SwilConvert.ToInt64(drTrn["PKInvID"]);
+            long FKSeriesID = BrironexConvert.ToInt64(drTrn["FKSeriesID"]);
+            long PKInvID = BrironexConvert.ToInt64(drTrn["PKInvID"]);
             string InvType = "Contra";
-            string Narration = SwilConvert.ToString(drTrn["VoucherNarration"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
+            string Narration = BrironexConvert.ToString(drTrn["VoucherNarration"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
 
-            String EntryNo = SwilConvert.ToString(drTrn["Series"]) + SwilConvert.ToString(drTrn["EntryNo"]);
+            String EntryNo = BrironexConvert.ToString(drTrn["Series"]) + BrironexConvert.ToString(drTrn["EntryNo"]);
 
             DataRow[] drDtl = dsExportTable.Tables["Voucher_Dtl"].Select("FKSeriesID=" + FKSeriesID.ToString() + " And FKVoucherID=" + PKInvID.ToString(), "SrNO");
             string GlobalCode = "";
@@ -2100,13 +2100,13 @@ namespace BL.Utilities
             if (drDtl.Length != 0)
             {
                 InnerXmlVoucher = InnerXmlVoucher.Append("<TALLYMESSAGE xmlns:UDF='TallyUDF'>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHER REMOTEID='" + GlobalCode + CancelledGUIDCode + SwilConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "' VCHTYPE='" + InvType + "' ACTION='Create'>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<DATE>" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + SwilConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + SwilConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</DATE>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<GUID>" + GlobalCode + CancelledGUIDCode + SwilConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "</GUID>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHER REMOTEID='" + GlobalCode + CancelledGUIDCode + BrironexConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "' VCHTYPE='" + InvType + "' ACTION='Create'>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<DATE>" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</DATE>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<GUID>" + GlobalCode + CancelledGUIDCode + BrironexConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "</GUID>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<Narration>" + Narration + "</Narration>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHERTYPENAME>" + InvType + "</VOUCHERTYPENAME>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHERNUMBER>" + CancelledGUIDCode + EntryNo + "</VOUCHERNUMBER>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<REFERENCE>" + SwilConvert.ToString(drTrn["GrNo"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</REFERENCE>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<REFERENCE>" + BrironexConvert.ToString(drTrn["GrNo"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</REFERENCE>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<PARTYLEDGERNAME>Cash</PARTYLEDGERNAME>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<CSTFORMISSUETYPE/>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<CSTFORMRECVTYPE/>");
@@ -2116,7 +2116,7 @@ namespace BL.Utilities
                 InnerXmlVoucher = InnerXmlVoucher.Append("<AUDITED>No</AUDITED>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<FORJOBCOSTING>No</FORJOBCOSTING>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<ISOPTIONAL>No</ISOPTIONAL>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<EFFECTIVEDATE>" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + SwilConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + SwilConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</EFFECTIVEDATE>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<EFFECTIVEDATE>" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</EFFECTIVEDATE>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORINTEREST>No</USEFORINTEREST>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORGAINLOSS>No</USEFORGAINLOSS>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORGODOWNTRANSFER>No</USEFORGODOWNTRANSFER>");
@@ -2140,36 +2140,36 @@ namespace BL.Utilities
                 {
                     char PartyType = ' ';
                     
-                    DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + SwilConvert.ToInt64(dr["FKAccountID"]).ToString());
+                    DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + BrironexConvert.ToInt64(dr["FKAccountID"]).ToString());
                     if (drAcccustVendor.Length > 0)
                     {
-                        PartyType = SwilConvert.ToChar(drAcccustVendor[0]["Type"]);
+                        PartyType = BrironexConvert.ToChar(drAcccustVendor[0]["Type"]);
                     }                   
 
                     string Location = GetLocation(dr, PartyType, AddLocation, AliasInCustAc);
 
-                    if (SwilConvert.ToDecimal(dr["VoucherAmt"]) > 0)
+                    if (BrironexConvert.ToDecimal(dr["VoucherAmt"]) > 0)
                     {
                         InnerXmlVoucher = InnerXmlVoucher.Append("<ALLLEDGERENTRIES.LIST>");
-                        InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + SwilConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
+                        InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + BrironexConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<GSTCLASS/>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<ISDEEMEDPOSITIVE>No</ISDEEMEDPOSITIVE>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERFROMITEM>No</LEDGERFROMITEM>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<REMOVEZEROENTRIES>No</REMOVEZEROENTRIES>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<ISPARTYLEDGER>Yes</ISPARTYLEDGER>"); // For Cr it is blank or No
-                        InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + SwilConvert.ToString(dr["VoucherAmt"]) + "</AMOUNT>");
+                        InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + BrironexConvert.ToString(dr["VoucherAmt"]) + "</AMOUNT>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("</ALLLEDGERENTRIES.LIST>");
                     }
-                    if (SwilConvert.ToDecimal(dr["VoucherAmt"]) < 0)
+                    if (BrironexConvert.ToDecimal(dr["VoucherAmt"]) < 0)
                     {
                         InnerXmlVoucher = InnerXmlVoucher.Append("<ALLLEDGERENTRIES.LIST>");
-                        InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + SwilConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
+                        InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + BrironexConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<GSTCLASS/>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<ISDEEMEDPOSITIVE>Yes</ISDEEMEDPOSITIVE>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERFROMITEM>No</LEDGERFROMITEM>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<REMOVEZEROENTRIES>No</REMOVEZEROENTRIES>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<ISPARTYLEDGER>Yes</ISPARTYLEDGER>"); // For Cr it is blank or No
-                        InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + SwilConvert.ToString(dr["VoucherAmt"]) + "</AMOUNT>");
+                        InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + BrironexConvert.ToString(dr["VoucherAmt"]) + "</AMOUNT>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("</ALLLEDGERENTRIES.LIST>");
                     }
                 }
@@ -2185,24 +2185,24 @@ namespace BL.Utilities
         /// </summary>
         private StringBuilder GetJournalXML(DataRow drTrn, string TranAlias, bool ExporForOthers, bool AddLocation, bool AliasInCustAc)
         {
-            long FKSeriesID = SwilConvert.ToInt64(drTrn["FKSeriesID"]);
-            long PKInvID = SwilConvert.ToInt64(drTrn["PKInvID"]);
+            long FKSeriesID = BrironexConvert.ToInt64(drTrn["FKSeriesID"]);
+            long PKInvID = BrironexConvert.ToInt64(drTrn["PKInvID"]);
             string InvType = "Journal";
-            string Narration = SwilConvert.ToString(drTrn["VoucherNarration"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
+            string Narration = BrironexConvert.ToString(drTrn["VoucherNarration"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
 
-            String EntryNo = SwilConvert.ToString(drTrn["Series"]) + SwilConvert.ToString(drTrn["EntryNo"]);
+            String EntryNo = BrironexConvert.ToString(drTrn["Series"]) + BrironexConvert.ToString(drTrn["EntryNo"]);
 
             DataRow[] drDtl = dsExportTable.Tables["Voucher_Dtl"].Select("FKSeriesID=" + FKSeriesID.ToString() + " And FKVoucherID=" + PKInvID.ToString(), "SrNO");
             if (drDtl.Length != 0)
             {
                 InnerXmlVoucher = InnerXmlVoucher.Append("<TALLYMESSAGE xmlns:UDF='TallyUDF'>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHER REMOTEID='4q289b04-3fb7-4706-9ab8-67c9ae431a1f-" + SwilConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "' VCHTYPE='" + InvType + "' ACTION='Create'>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<DATE>" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + SwilConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + SwilConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</DATE>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<GUID>4q289b04-3fb7-4706-9ab8-67c9ae431a1f-" + SwilConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "</GUID>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHER REMOTEID='4q289b04-3fb7-4706-9ab8-67c9ae431a1f-" + BrironexConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "' VCHTYPE='" + InvType + "' ACTION='Create'>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<DATE>" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</DATE>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<GUID>4q289b04-3fb7-4706-9ab8-67c9ae431a1f-" + BrironexConvert.ToString(EntryNo).PadLeft(8, '0') + FinancialYear + "</GUID>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<Narration>" + Narration + "</Narration>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHERTYPENAME>" + InvType + "</VOUCHERTYPENAME>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<VOUCHERNUMBER>" + EntryNo + "</VOUCHERNUMBER>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<REFERENCE>" + SwilConvert.ToString(drTrn["GrNo"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</REFERENCE>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<REFERENCE>" + BrironexConvert.ToString(drTrn["GrNo"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</REFERENCE>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<CSTFORMISSUETYPE/>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<CSTFORMRECVTYPE/>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<FBTPAYMENTTYPE>Default</FBTPAYMENTTYPE>");
@@ -2211,7 +2211,7 @@ namespace BL.Utilities
                 InnerXmlVoucher = InnerXmlVoucher.Append("<AUDITED>No</AUDITED>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<FORJOBCOSTING>No</FORJOBCOSTING>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<ISOPTIONAL>No</ISOPTIONAL>");
-                InnerXmlVoucher = InnerXmlVoucher.Append("<EFFECTIVEDATE>" + SwilConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + SwilConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + SwilConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</EFFECTIVEDATE>");
+                InnerXmlVoucher = InnerXmlVoucher.Append("<EFFECTIVEDATE>" + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Year.ToString() + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Month.ToString().PadLeft(2, '0') + BrironexConvert.ToDateTime(drTrn["EntryDate"]).Day.ToString().PadLeft(2, '0') + "</EFFECTIVEDATE>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORINTEREST>No</USEFORINTEREST>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORGAINLOSS>No</USEFORGAINLOSS>");
                 InnerXmlVoucher = InnerXmlVoucher.Append("<USEFORGODOWNTRANSFER>No</USEFORGODOWNTRANSFER>");
@@ -2235,36 +2235,36 @@ namespace BL.Utilities
                 {
                     char PartyType = ' ';
                     
-                    DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + SwilConvert.ToInt64(dr["FKAccountID"]).ToString());
+                    DataRow[] drAcccustVendor = dsAcccustVendor.Tables[0].Select("FKPostingID=" + BrironexConvert.ToInt64(dr["FKAccountID"]).ToString());
                     if (drAcccustVendor.Length > 0)
                     {
-                        PartyType = SwilConvert.ToChar(drAcccustVendor[0]["Type"]);
+                        PartyType = BrironexConvert.ToChar(drAcccustVendor[0]["Type"]);
                     }
 
                     string Location = GetLocation(dr, PartyType, AddLocation, AliasInCustAc);
 
-                    if (SwilConvert.ToDecimal(dr["VoucherAmt"]) > 0)
+                    if (BrironexConvert.ToDecimal(dr["VoucherAmt"]) > 0)
                     {
                         InnerXmlVoucher = InnerXmlVoucher.Append("<ALLLEDGERENTRIES.LIST>");
-                        InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + SwilConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
+                        InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + BrironexConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<GSTCLASS/>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<ISDEEMEDPOSITIVE>No</ISDEEMEDPOSITIVE>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERFROMITEM>No</LEDGERFROMITEM>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<REMOVEZEROENTRIES>No</REMOVEZEROENTRIES>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<ISPARTYLEDGER>No</ISPARTYLEDGER>");
-                        InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + SwilConvert.ToString(dr["VoucherAmt"]) + "</AMOUNT>");
+                        InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + BrironexConvert.ToString(dr["VoucherAmt"]) + "</AMOUNT>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("</ALLLEDGERENTRIES.LIST>");
                     }
-                    if (SwilConvert.ToDecimal(dr["VoucherAmt"]) < 0)
+                    if (BrironexConvert.ToDecimal(dr["VoucherAmt"]) < 0)
                     {
                         InnerXmlVoucher = InnerXmlVoucher.Append("<ALLLEDGERENTRIES.LIST>");
-                        InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + SwilConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
+                        InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERNAME>" + BrironexConvert.ToString(dr["Account"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;").Replace("(Common)", "").Replace("(common)", "").Replace("common", "").Replace("Common", "") + Location + Alias + "</LEDGERNAME>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<GSTCLASS/>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<ISDEEMEDPOSITIVE>Yes</ISDEEMEDPOSITIVE>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<LEDGERFROMITEM>No</LEDGERFROMITEM>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<REMOVEZEROENTRIES>No</REMOVEZEROENTRIES>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("<ISPARTYLEDGER>No</ISPARTYLEDGER>"); // For Cr it is blank or No
-                        InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + SwilConvert.ToString(dr["VoucherAmt"]) + "</AMOUNT>");
+                        InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + BrironexConvert.ToString(dr["VoucherAmt"]) + "</AMOUNT>");
                         InnerXmlVoucher = InnerXmlVoucher.Append("</ALLLEDGERENTRIES.LIST>");
                     }
                 }
@@ -2282,7 +2282,7 @@ namespace BL.Utilities
         private void SetAccount(DataRow drTrn, string Location, long LocationID,bool IsPartyAccount,char PartyType,bool ExpOpeningBalance,object DateFrom,object DateTo, string RupeesSymbol,bool AliasInCustAc)
         {
             blAccReports objAccReports = new blAccReports(ConnectionString, objSystemDef, objReturnTypes);
-            DataRow[] drLicense = dsAccLicDetail.Tables[0].Select("FKAccountID=" + SwilConvert.ToInt64(drTrn["PKAccountID"]).ToString());
+            DataRow[] drLicense = dsAccLicDetail.Tables[0].Select("FKAccountID=" + BrironexConvert.ToInt64(drTrn["PKAccountID"]).ToString());
             string strLicense2 = "";
             string strLicense1 = "";
             string strPartyAliasName = "";
@@ -2302,9 +2302,9 @@ namespace BL.Utilities
             // Only customer ledgers get the "(Alias)" suffix, and only when AliasInCustAc is set.
             // Voucher lines get the same suffix from GetLocation, so names match across the two
             // files.
-            if (PartyType == 'C' & AliasInCustAc && SwilConvert.ToString(drTrn["Alias"]) != string.Empty)
+            if (PartyType == 'C' & AliasInCustAc && BrironexConvert.ToString(drTrn["Alias"]) != string.Empty)
             {
-                strPartyAliasName = "(" + SwilConvert.ToString(drTrn["Alias"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + ")";
+                strPartyAliasName = "(" + BrironexConvert.ToString(drTrn["Alias"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + ")";
             }
            
             InnerXmlMaster = InnerXmlMaster.Append("<TALLYMESSAGE xmlns:UDF='TallyUDF'>");
@@ -2369,22 +2369,22 @@ namespace BL.Utilities
             InnerXmlMaster = InnerXmlMaster.Append("<SORTPOSITION>" + drTrn["PKAccountID"] + "</SORTPOSITION>");
             if (ExpOpeningBalance)
             {
-                InnerXmlMaster = InnerXmlMaster.Append("<OPENINGBALANCE>" + SwilConvert.ToDecimal(drTrn["OpBal"]).ToString() + "</OPENINGBALANCE>");
+                InnerXmlMaster = InnerXmlMaster.Append("<OPENINGBALANCE>" + BrironexConvert.ToDecimal(drTrn["OpBal"]).ToString() + "</OPENINGBALANCE>");
             }
             else if ((drTrn["AccountGroup"].ToString().TrimEnd().ToUpper() == "OPENING STOCK" || drTrn["AccountGroup"].ToString().TrimEnd().ToUpper() == "STOCK-IN-HAND") & (ExpOpeningBalance) & IsClosingBalance && DateFrom != System.DBNull.Value && DateTo != System.DBNull.Value) // Closing SH will retain SOH
             {
                 long FKLocationID = LocationID;
-                if (SwilConvert.ToString(drTrn["Account"]).ToUpper().Contains("COMMON") == true)
+                if (BrironexConvert.ToString(drTrn["Account"]).ToUpper().Contains("COMMON") == true)
                 {
                     FKLocationID = 0;
                 }
                 FYSDate = Convert.ToDateTime(objSystemDef.FRDate, SystemClass.General.objGl);
 
-                DataSet dsOpCL = objAccReports.blGetOpClStockDtl(SwilConvert.ToDateTime(FYSDate).Date, SwilConvert.ToDateTime(FYSDate).Date, FKLocationID, StockValCalcOn);
+                DataSet dsOpCL = objAccReports.blGetOpClStockDtl(BrironexConvert.ToDateTime(FYSDate).Date, BrironexConvert.ToDateTime(FYSDate).Date, FKLocationID, StockValCalcOn);
 
                 if (dsOpCL.Tables.Count > 0 && dsOpCL.Tables[0].Rows.Count > 0)
                 {
-                    decimal CLStockVal = SwilConvert.ToDecimal(dsOpCL.Tables[0].Compute("Sum(CLStockVal)", ""));
+                    decimal CLStockVal = BrironexConvert.ToDecimal(dsOpCL.Tables[0].Compute("Sum(CLStockVal)", ""));
                     InnerXmlMaster = InnerXmlMaster.Append("<OPENINGBALANCE>" + CLStockVal.ToString() + "</OPENINGBALANCE>");
                 }
             }
@@ -2398,7 +2398,7 @@ namespace BL.Utilities
             {
                 // LocationID 0, used for customer and common ledgers, takes bills of every
                 // location. Otherwise only bills of that location are taken.
-                DataRow[] drBill = dsOpeningBills.Tables[0].Select("FKAccountID=" + SwilConvert.ToInt64(drTrn["PKAccountID"]).ToString() + " And (" + LocationID.ToString() + "=0 Or FKLocationID=" + LocationID.ToString() + ")");
+                DataRow[] drBill = dsOpeningBills.Tables[0].Select("FKAccountID=" + BrironexConvert.ToInt64(drTrn["PKAccountID"]).ToString() + " And (" + LocationID.ToString() + "=0 Or FKLocationID=" + LocationID.ToString() + ")");
                 foreach (DataRow dr in drBill)
                 {
                     InnerXmlMaster = InnerXmlMaster.Append("<BILLALLOCATIONS.LIST>");
@@ -2407,7 +2407,7 @@ namespace BL.Utilities
                     InnerXmlMaster = InnerXmlMaster.Append("<BILLCREDITPERIOD>" + Convert.ToDateTime(dr["DueDate"]).Year.ToString() + Convert.ToDateTime(dr["DueDate"]).Month.ToString().PadLeft(2, '0') + Convert.ToDateTime(dr["DueDate"]).Day.ToString().PadLeft(2, '0') + "</BILLCREDITPERIOD>");
                     InnerXmlMaster = InnerXmlMaster.Append("<ISADVANCE>No</ISADVANCE>");
                     // DueAmt is negated into the sign convention the file uses.
-                    InnerXmlMaster = InnerXmlMaster.Append("<OPENINGBALANCE>" + (-1 * SwilConvert.ToDecimal(dr["DueAmt"])).ToString() + "</OPENINGBALANCE>");
+                    InnerXmlMaster = InnerXmlMaster.Append("<OPENINGBALANCE>" + (-1 * BrironexConvert.ToDecimal(dr["DueAmt"])).ToString() + "</OPENINGBALANCE>");
 
                     InnerXmlMaster = InnerXmlMaster.Append("</BILLALLOCATIONS.LIST>");
                 }
@@ -2420,26 +2420,26 @@ namespace BL.Utilities
                 long FKLocationID = LocationID;
                 // A common stock ledger is valued over all locations. It also clears
                 // IsClosingBalance, so other stock ledgers in this export skip this block.
-                if (SwilConvert.ToString(drTrn["Account"]).ToUpper().Contains("COMMON") == true)
+                if (BrironexConvert.ToString(drTrn["Account"]).ToUpper().Contains("COMMON") == true)
                 {
                     FKLocationID = 0;
                     IsClosingBalance = false;
                 }
-                DateTime InvDate = SwilConvert.ToDateTime(DateFrom);
+                DateTime InvDate = BrironexConvert.ToDateTime(DateFrom);
                 FYSDate = Convert.ToDateTime(objSystemDef.FRDate, SystemClass.General.objGl);
-                while (InvDate <= SwilConvert.ToDateTime(DateTo).Date)
+                while (InvDate <= BrironexConvert.ToDateTime(DateTo).Date)
                 {
-                    while (FYSDate > SwilConvert.ToDateTime(InvDate))
+                    while (FYSDate > BrironexConvert.ToDateTime(InvDate))
                     {
-                        FYSDate = SwilConvert.ToDateTime(FYSDate).AddYears(-1);
+                        FYSDate = BrironexConvert.ToDateTime(FYSDate).AddYears(-1);
                     }
-                    DataSet dsOpCL = objAccReports.blGetOpClStockDtl(SwilConvert.ToDateTime(InvDate).Date, SwilConvert.ToDateTime(InvDate).Date, FKLocationID, StockValCalcOn);
+                    DataSet dsOpCL = objAccReports.blGetOpClStockDtl(BrironexConvert.ToDateTime(InvDate).Date, BrironexConvert.ToDateTime(InvDate).Date, FKLocationID, StockValCalcOn);
 
                     if (dsOpCL.Tables.Count > 0 && dsOpCL.Tables[0].Rows.Count > 0)
                     {
-                        decimal CLStockVal = SwilConvert.ToDecimal(dsOpCL.Tables[0].Compute("Sum(CLStockVal)", ""));
+                        decimal CLStockVal = BrironexConvert.ToDecimal(dsOpCL.Tables[0].Compute("Sum(CLStockVal)", ""));
                         InnerXmlMaster = InnerXmlMaster.Append("<LEDGERCLOSINGVALUES.LIST>");
-                        InnerXmlMaster = InnerXmlMaster.Append("<DATE>" + SwilConvert.ToDateTime(InvDate).Year.ToString() + SwilConvert.ToDateTime(InvDate).Month.ToString().PadLeft(2, '0') + SwilConvert.ToDateTime(InvDate).Day.ToString().PadLeft(2, '0') + "</DATE>");
+                        InnerXmlMaster = InnerXmlMaster.Append("<DATE>" + BrironexConvert.ToDateTime(InvDate).Year.ToString() + BrironexConvert.ToDateTime(InvDate).Month.ToString().PadLeft(2, '0') + BrironexConvert.ToDateTime(InvDate).Day.ToString().PadLeft(2, '0') + "</DATE>");
                         InnerXmlMaster = InnerXmlMaster.Append("<Amount>" + CLStockVal.ToString() + "</Amount>");
                         InnerXmlMaster = InnerXmlMaster.Append("</LEDGERCLOSINGVALUES.LIST>");
                     }
@@ -2505,17 +2505,17 @@ namespace BL.Utilities
             string Location = "";
             Alias = "";
 
-            if (AddLocation == true && SwilConvert.ToString(dr["Account"]).ToUpper().Contains("COMMON") == false && PartyType!='C')
+            if (AddLocation == true && BrironexConvert.ToString(dr["Account"]).ToUpper().Contains("COMMON") == false && PartyType!='C')
             {
-                Location = SwilConvert.ToString(dr["StockLocation"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
+                Location = BrironexConvert.ToString(dr["StockLocation"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;");
                 if (Location.Trim().Length != 0)
                 {
                     Location = "(" + Location + ")";
                 }
             }
-            if (PartyType == 'C' & AliasInCustAc && SwilConvert.ToString(dr["Alias"]) != string.Empty)
+            if (PartyType == 'C' & AliasInCustAc && BrironexConvert.ToString(dr["Alias"]) != string.Empty)
             {
-                Alias = "(" + SwilConvert.ToString(dr["Alias"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + ")";
+                Alias = "(" + BrironexConvert.ToString(dr["Alias"]).Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + ")";
             }
             return Location;
         }
@@ -2529,7 +2529,7 @@ namespace BL.Utilities
             DataRow[] drLicense = dsAccLicDetail.Tables[0].Select("FKAccountID=" + FKAccountID.ToString() + "And Description='License 4'");
             if (drLicense.Length > 0)
             {
-                return SwilConvert.ToString(drLicense[0]["No"]).Trim();
+                return BrironexConvert.ToString(drLicense[0]["No"]).Trim();
             }
             else return "";
         }
@@ -2560,7 +2560,7 @@ namespace BL.Utilities
         {
 
             int Type = TranAlias == "SDRN" ? -1 : 1;
-            decimal AdjAmtTot = System.Math.Abs(SwilConvert.ToDecimal(dr["VoucherAmt"]));
+            decimal AdjAmtTot = System.Math.Abs(BrironexConvert.ToDecimal(dr["VoucherAmt"]));
 
             DataRow[] drAdj = dtAdjInInvoiceAndCrNoteGet.Select("FKSeriesID=" + FKSeriesID.ToString() + " And PKVoucherID=" + FKVoucherID.ToString());
             if (drAdj.Length != 0)
@@ -2568,13 +2568,13 @@ namespace BL.Utilities
                 foreach (DataRow drInv in drAdj)
                 {
                     InnerXmlVoucher = InnerXmlVoucher.Append("<BILLALLOCATIONS.LIST>");
-                    InnerXmlVoucher = InnerXmlVoucher.Append("<NAME> " + SwilConvert.ToString(drInv["EntryNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</NAME>");
+                    InnerXmlVoucher = InnerXmlVoucher.Append("<NAME> " + BrironexConvert.ToString(drInv["EntryNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</NAME>");
                     InnerXmlVoucher = InnerXmlVoucher.Append("<BILLTYPE>Agst Ref</BILLTYPE>");
 
-                    InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + (Type * (Math.Abs(SwilConvert.ToDecimal(drInv["AdjAmt"])))).ToString() + "</AMOUNT>");
+                    InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + (Type * (Math.Abs(BrironexConvert.ToDecimal(drInv["AdjAmt"])))).ToString() + "</AMOUNT>");
 
                     InnerXmlVoucher = InnerXmlVoucher.Append("</BILLALLOCATIONS.LIST>");
-                    AdjAmtTot -= Math.Abs(SwilConvert.ToDecimal(drInv["AdjAmt"]));
+                    AdjAmtTot -= Math.Abs(BrironexConvert.ToDecimal(drInv["AdjAmt"]));
                 }
             }
 
@@ -2597,7 +2597,7 @@ namespace BL.Utilities
         {
 
             int Type = TranAlias == "PDRN" ? -1 : 1;
-            decimal AdjAmtTot = System.Math.Abs(SwilConvert.ToDecimal(dr["VoucherAmt"]));
+            decimal AdjAmtTot = System.Math.Abs(BrironexConvert.ToDecimal(dr["VoucherAmt"]));
 
             DataRow[] drAdj = dtAdjInInvoiceAndCrNoteGet.Select("FKSeriesID=" + FKSeriesID.ToString() + " And PKVoucherID=" + FKVoucherID.ToString());
             if (drAdj.Length != 0)
@@ -2605,13 +2605,13 @@ namespace BL.Utilities
                 foreach (DataRow drInv in drAdj)
                 {
                     InnerXmlVoucher = InnerXmlVoucher.Append("<BILLALLOCATIONS.LIST>");
-                    InnerXmlVoucher = InnerXmlVoucher.Append("<NAME> " + SwilConvert.ToString(drInv["EntryNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "(" + SwilConvert.ToString(drInv["RefNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + ")</NAME>");
+                    InnerXmlVoucher = InnerXmlVoucher.Append("<NAME> " + BrironexConvert.ToString(drInv["EntryNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "(" + BrironexConvert.ToString(drInv["RefNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + ")</NAME>");
                     InnerXmlVoucher = InnerXmlVoucher.Append("<BILLTYPE>Agst Ref</BILLTYPE>");
 
-                    InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + (Type * (Math.Abs(SwilConvert.ToDecimal(drInv["AdjAmt"])))).ToString() + "</AMOUNT>");
+                    InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + (Type * (Math.Abs(BrironexConvert.ToDecimal(drInv["AdjAmt"])))).ToString() + "</AMOUNT>");
 
                     InnerXmlVoucher = InnerXmlVoucher.Append("</BILLALLOCATIONS.LIST>");
-                    AdjAmtTot -= Math.Abs(SwilConvert.ToDecimal(drInv["AdjAmt"]));
+                    AdjAmtTot -= Math.Abs(BrironexConvert.ToDecimal(drInv["AdjAmt"]));
                 }
             }
 
@@ -2634,20 +2634,20 @@ namespace BL.Utilities
         {
 
             int Type = -1;
-            decimal AdjAmtTot = System.Math.Abs(SwilConvert.ToDecimal(dr["VoucherAmt"]));
+            decimal AdjAmtTot = System.Math.Abs(BrironexConvert.ToDecimal(dr["VoucherAmt"]));
             DataRow[] drAdj = dtAdjCrNoteInInvoiceGet.Select("FKSeriesID=" + FKSeriesID.ToString() + " And PKVoucherID=" + FKVoucherID.ToString());
             if (drAdj.Length != 0)
             {
                 foreach (DataRow drInv in drAdj)
                 {
                     InnerXmlVoucher = InnerXmlVoucher.Append("<BILLALLOCATIONS.LIST>");
-                    InnerXmlVoucher = InnerXmlVoucher.Append("<NAME> " + SwilConvert.ToString(drInv["EntryNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</NAME>");
+                    InnerXmlVoucher = InnerXmlVoucher.Append("<NAME> " + BrironexConvert.ToString(drInv["EntryNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "</NAME>");
                     InnerXmlVoucher = InnerXmlVoucher.Append("<BILLTYPE>Agst Ref</BILLTYPE>");
 
-                    InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + (Type * SwilConvert.ToDecimal(drInv["AdjAmt"])).ToString() + "</AMOUNT>");
+                    InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + (Type * BrironexConvert.ToDecimal(drInv["AdjAmt"])).ToString() + "</AMOUNT>");
 
                     InnerXmlVoucher = InnerXmlVoucher.Append("</BILLALLOCATIONS.LIST>");
-                    AdjAmtTot -= SwilConvert.ToDecimal(drInv["AdjAmt"]);
+                    AdjAmtTot -= BrironexConvert.ToDecimal(drInv["AdjAmt"]);
                 }
             }
 
@@ -2670,20 +2670,20 @@ namespace BL.Utilities
         {
 
             int Type = 1;
-            decimal AdjAmtTot = System.Math.Abs(SwilConvert.ToDecimal(dr["VoucherAmt"]));
+            decimal AdjAmtTot = System.Math.Abs(BrironexConvert.ToDecimal(dr["VoucherAmt"]));
             DataRow[] drAdj = dtAdjCrNoteInInvoiceGet.Select("FKSeriesID=" + FKSeriesID.ToString() + " And PKVoucherID=" + FKVoucherID.ToString());
             if (drAdj.Length != 0)
             {
                 foreach (DataRow drInv in drAdj)
                 {
                     InnerXmlVoucher = InnerXmlVoucher.Append("<BILLALLOCATIONS.LIST>");
-                    InnerXmlVoucher = InnerXmlVoucher.Append("<NAME> " + SwilConvert.ToString(drInv["EntryNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "(" + SwilConvert.ToString(drInv["RefNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + ")</NAME>");
+                    InnerXmlVoucher = InnerXmlVoucher.Append("<NAME> " + BrironexConvert.ToString(drInv["EntryNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + "(" + BrironexConvert.ToString(drInv["RefNo"]).Trim().Replace("&", "&amp;").Replace("'", " &apos; ").Replace("<", "&lt;").Replace(">", "&gt;") + ")</NAME>");
                     InnerXmlVoucher = InnerXmlVoucher.Append("<BILLTYPE>Agst Ref</BILLTYPE>");
 
-                    InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + (Type * SwilConvert.ToDecimal(drInv["AdjAmt"])).ToString() + "</AMOUNT>");
+                    InnerXmlVoucher = InnerXmlVoucher.Append("<AMOUNT> " + (Type * BrironexConvert.ToDecimal(drInv["AdjAmt"])).ToString() + "</AMOUNT>");
 
                     InnerXmlVoucher = InnerXmlVoucher.Append("</BILLALLOCATIONS.LIST>");
-                    AdjAmtTot -= SwilConvert.ToDecimal(drInv["AdjAmt"]);
+                    AdjAmtTot -= BrironexConvert.ToDecimal(drInv["AdjAmt"]);
                 }
             }
 
@@ -2713,7 +2713,7 @@ namespace BL.Utilities
         /// </summary>
         public string blCrCardAccountsGet()
         {
-            return SwilConvert.ToString(SystemClass.GlobalConnection.GetScallerValue("uspCrCardAccountsGet", ConnectionString));
+            return BrironexConvert.ToString(SystemClass.GlobalConnection.GetScallerValue("uspCrCardAccountsGet", ConnectionString));
         }
 
         /// <summary>

@@ -2,7 +2,7 @@ using System;
 using System.Linq;
 using GeneralClass;
 using SystemClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using System.Data;
 
 namespace BL.Utilities
@@ -60,7 +60,7 @@ namespace BL.Utilities
 
             // A positive value returned from the procedure counts as success. Zero or a
             // non-numeric result gives false.
-            return (SwilConvert.ToInt64(GlobalConnection.ExecuteSPReturn("uspFormatUpdate", PName, PValue, decimal.Zero, ConnectionString)) > 0);
+            return (BrironexConvert.ToInt64(GlobalConnection.ExecuteSPReturn("uspFormatUpdate", PName, PValue, decimal.Zero, ConnectionString)) > 0);
         }
 
         public bool blFormatUpdate(string Format, string TranName, long FormatID,bool IsDefault)
@@ -68,7 +68,7 @@ namespace BL.Utilities
             string[] PName = { "TranName", "Format", "FormatID", "IsDefault" };
             object[] PValue = { TranName, Format, FormatID, IsDefault };
 
-            return (SwilConvert.ToInt64(GlobalConnection.ExecuteSPReturn("uspFormatUpdate", PName, PValue, decimal.Zero, ConnectionString)) > 0);
+            return (BrironexConvert.ToInt64(GlobalConnection.ExecuteSPReturn("uspFormatUpdate", PName, PValue, decimal.Zero, ConnectionString)) > 0);
         }
 
         public bool blFormatAdd(string Format, string TranName, string Alias, string FormatName,bool IsDefault)
@@ -78,7 +78,7 @@ namespace BL.Utilities
             // the owner.
             object[] PValue = { Format, FormatName, objSystemDef.UserID, TranName, Alias, IsDefault };
 
-            return (SwilConvert.ToInt64(GlobalConnection.ExecuteSPReturn("uspFormatAdd", PName, PValue, decimal.Zero, ConnectionString)) > 0);
+            return (BrironexConvert.ToInt64(GlobalConnection.ExecuteSPReturn("uspFormatAdd", PName, PValue, decimal.Zero, ConnectionString)) > 0);
         }
 
         public bool blFormatAdd(string Format, string Alias, string FormatName)
@@ -86,7 +86,7 @@ namespace BL.Utilities
             string[] PName = { "Format", "FormatName", "UserID", "Alias" };
             object[] PValue = { Format, FormatName, objSystemDef.UserID, Alias };
 
-            return (SwilConvert.ToInt64(GlobalConnection.ExecuteSPReturn("uspFormatAdd", PName, PValue, decimal.Zero, ConnectionString)) > 0);
+            return (BrironexConvert.ToInt64(GlobalConnection.ExecuteSPReturn("uspFormatAdd", PName, PValue, decimal.Zero, ConnectionString)) > 0);
         }
 
         public void blFormatDelete(long PKFormatID)

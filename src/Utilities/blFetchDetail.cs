@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using GeneralClass;
 using SystemClass;
 
@@ -68,12 +68,12 @@ namespace BL.Utilities
                     {
                         dsOutput.Tables[0].Rows[0]["LocationsDesc"] = drSelect1[0]["DisplayValue"];
                     }
-                    string ExtraFeature = SwilConvert.ToString(dsOutput.Tables[0].Rows[0]["ExtraFeature"]);
+                    string ExtraFeature = BrironexConvert.ToString(dsOutput.Tables[0].Rows[0]["ExtraFeature"]);
                     // Deletes one character at each 1-based sequence position. After the first
                     // removal the characters shift left, so the second index refers to the
                     // shortened string.
-                    ExtraFeature = ExtraFeature.Remove(SwilConvert.ToInt16(dsOutput.Tables[0].Rows[0]["UsersSeqNo"]) - 1, 1);
-                    ExtraFeature = ExtraFeature.Remove(SwilConvert.ToInt16(dsOutput.Tables[0].Rows[0]["LocSeqNo"]) - 1, 1);
+                    ExtraFeature = ExtraFeature.Remove(BrironexConvert.ToInt16(dsOutput.Tables[0].Rows[0]["UsersSeqNo"]) - 1, 1);
+                    ExtraFeature = ExtraFeature.Remove(BrironexConvert.ToInt16(dsOutput.Tables[0].Rows[0]["LocSeqNo"]) - 1, 1);
                     // "FF" goes in at index 11, so the string must hold at least 11 characters
                     // after the two removals or this throws.
                     ExtraFeature = ExtraFeature.Insert(11, "FF");

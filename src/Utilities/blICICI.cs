@@ -4,7 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Data;
 using SystemClass;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 using GeneralClass;
 using BL.Account;
 using System.Net;
@@ -80,8 +80,8 @@ namespace BL.Utilities
             {
                 for (int i = 0; i < dsGet.Tables[0].Rows.Count; i++)
                 {
-                    string sValue = SwilConvert.ToString(dsGet.Tables[0].Rows[i]["ParameterValue"]);
-                    switch (SwilConvert.ToString(dsGet.Tables[0].Rows[i]["ParameterName"]))
+                    string sValue = BrironexConvert.ToString(dsGet.Tables[0].Rows[i]["ParameterValue"]);
+                    switch (BrironexConvert.ToString(dsGet.Tables[0].Rows[i]["ParameterName"]))
                     {
                         case "StockistName":
                             StockistName = sValue;
@@ -532,7 +532,7 @@ namespace BL.Utilities
                 // The last response for each call name overwrites a text file next to the
                 // executable.
                 FileName = General.gblstrExecutableDir + "\\ICICI" + FileName + ".txt";
-                File.WriteAllText(FileName, SwilConvert.ToString(ResponseString) + URL);
+                File.WriteAllText(FileName, BrironexConvert.ToString(ResponseString) + URL);
             }
             catch (Exception ex)
             {
@@ -540,7 +540,7 @@ namespace BL.Utilities
                 // parse it, as if the server had sent it.
                 ResponseString = ex.ToString();
                 FileName = General.gblstrExecutableDir + "\\ICICI" + FileName + ".txt";
-                File.WriteAllText(FileName, "Exception:" + ex.ToString() + "ResponseString:" + SwilConvert.ToString(ResponseString) + "URL:" + URL);
+                File.WriteAllText(FileName, "Exception:" + ex.ToString() + "ResponseString:" + BrironexConvert.ToString(ResponseString) + "URL:" + URL);
             }
             return ResponseString;
         }
@@ -555,7 +555,7 @@ namespace BL.Utilities
             // A transaction id is taken from the database for the invoice XML. It is sent as the
             // bank's UNIQUEID so that the later payment call can reuse it.
             TranID = GlobalConnection.ExecuteSPReturnId("uspGetNetBankingTranID", strPName, objValue, TranID, ConnectionString);
-            dsInvoice.Transaction[0].TranID = SwilConvert.ToInt64(TranID);
+            dsInvoice.Transaction[0].TranID = BrironexConvert.ToInt64(TranID);
 
             ICICI_OTP Req = new ICICI_OTP();
             Req.CORPID = CorpId;
@@ -617,7 +617,7 @@ namespace BL.Utilities
                 // or exception text reaches the deserialiser here.
                 ResponseString = URL_Rewrite(ResponseString);
                 TransactionOTP objresponse = JsonConvert.DeserializeObject<TransactionOTP>(ResponseString);
-                dsInvoice.Transaction[0].ReqID = SwilConvert.ToInt64(objresponse.REQID);
+                dsInvoice.Transaction[0].ReqID = BrironexConvert.ToInt64(objresponse.REQID);
                 // Only the exact text "SUCCESS" is returned as the status. Anything else returns
                 // the bank's message.
                 if (objresponse.RESPONSE == "SUCCESS")

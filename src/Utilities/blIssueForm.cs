@@ -3,7 +3,7 @@ using System.Data;
 using SystemClass = Common.SystemClass;
 using GeneralClass;
 using BL.Main;
-using SwilDataControls.DataSets;
+using BrironexDataControls.DataSets;
 
 namespace BL.Utilities
 {
@@ -74,7 +74,7 @@ namespace BL.Utilities
             if (dsIssueForm.Declare_Mas[0].FromDate != System.DBNull.Value && dsIssueForm.Declare_Mas[0].ToDate != System.DBNull.Value)
             {
                 // Compared only when both dates are present. Equal dates pass.
-                if (SwilConvert.ToDateTime(dsIssueForm.Declare_Mas[0].FromDate) > SwilConvert.ToDateTime(dsIssueForm.Declare_Mas[0].ToDate))
+                if (BrironexConvert.ToDateTime(dsIssueForm.Declare_Mas[0].FromDate) > BrironexConvert.ToDateTime(dsIssueForm.Declare_Mas[0].ToDate))
                 {
                     blSetErrorMessage(dsMessages, SystemClass.GlobalError.GetMessage("NtLessThan", "Bils Upto Date", "Bills From Date"), "Date Range");
                 }

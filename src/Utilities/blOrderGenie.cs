@@ -7,8 +7,8 @@ using System.IO;
 using System.Web;
 using GeneralClass;
 using SystemClass;
-using SwilDataControls.DataSets;
-using SwilDataControls;
+using BrironexDataControls.DataSets;
+using BrironexDataControls;
 using System.Runtime.Serialization.Json;
 using System.Net.Http;
 using RestSharp;
@@ -93,8 +93,8 @@ namespace BL.Utilities
                         string[] strTempArray = strTemp.Split(new char[] { ';' });
                         if (strTempArray.Length > 1)
                         {
-                            TypedPass = SwilConvert.ToString(strTempArray[0]);
-                            ValidTill = SwilConvert.ToDateTime(strTempArray[1]);
+                            TypedPass = BrironexConvert.ToString(strTempArray[0]);
+                            ValidTill = BrironexConvert.ToDateTime(strTempArray[1]);
 
                             if (General.gbldtCurrentDate > ValidTill.AddDays(30).Date)
                             {
@@ -136,8 +136,8 @@ namespace BL.Utilities
             {
                 for (int i = 0; i < dsRestore.Tables[0].Rows.Count; i++)
                 {
-                    string Value = SwilConvert.ToString(dsRestore.Tables[0].Rows[i]["ParameterValue"]);
-                    switch (SwilConvert.ToString(dsRestore.Tables[0].Rows[i]["ParameterName"]))
+                    string Value = BrironexConvert.ToString(dsRestore.Tables[0].Rows[i]["ParameterValue"]);
+                    switch (BrironexConvert.ToString(dsRestore.Tables[0].Rows[i]["ParameterName"]))
                     {
                         case "StockistName":
                             StockistName = Value;
@@ -149,7 +149,7 @@ namespace BL.Utilities
                             StockistCode = Value;
                             break;
                         case "ValidTill":
-                            ValidTill = SwilConvert.ToDateTime(Value);
+                            ValidTill = BrironexConvert.ToDateTime(Value);
                             break;
                         case "StockistPwd":
                             StockistPwd = Value;
@@ -170,7 +170,7 @@ namespace BL.Utilities
                             ProductFilter = Value;
                             break;
                         case "OrderSeriesID":
-                            OrderSeriesID = SwilConvert.ToInt64(Value);
+                            OrderSeriesID = BrironexConvert.ToInt64(Value);
                             break;
                         case "ProductCount":
                             ProductCount = Value;
@@ -363,7 +363,7 @@ namespace BL.Utilities
                             DLExpiry = drLic[0]["ValidTill"].ToString();
                         }
                         ct = new CustomerMasterOG();
-                        ct.StockistID = SwilConvert.ToInt64(ClientId);
+                        ct.StockistID = BrironexConvert.ToInt64(ClientId);
                         ct.Chemist_Name = dr["Customer"].ToString().Trim();
                         ct.Chemist_Legal_Name = dr["Customer"].ToString().Trim();
                         ct.Address = dr["Address"].ToString().Trim();
@@ -376,8 +376,8 @@ namespace BL.Utilities
                         ct.Tel_No = "";
                         ct.email = "";
                         ct.DLExpiry = DLExpiry;
-                        ct.creditDays = SwilConvert.ToInt32(dr["CreditDays"].ToString().Trim());
-                        ct.creditLimit = SwilConvert.ToInt32(dr["CreditLimit"].ToString().Trim());
+                        ct.creditDays = BrironexConvert.ToInt32(dr["CreditDays"].ToString().Trim());
+                        ct.creditLimit = BrironexConvert.ToInt32(dr["CreditLimit"].ToString().Trim());
                         ct.allowCredit = 1;
                         ct.GSTNumber = dr["GSTNo"].ToString().Trim();
                         ct.outstandingBal = 0.00m;
@@ -447,19 +447,19 @@ namespace BL.Utilities
                     foreach (DataRow dr in dsProduct.Tables[0].Rows)
                     {
                         PO = new ProductMasterOG();
-                        PO.Stockist_Client_ID = SwilConvert.ToInt64(ClientId);
+                        PO.Stockist_Client_ID = BrironexConvert.ToInt64(ClientId);
                         PO.Stk_Prod_code = dr["PKID"].ToString();
                         PO.Stk_Prod_desc = dr["NameToDisplay"].ToString();
                         PO.Manufacturer = dr["MfgGroupName"].ToString();
                         PO.Packsize = dr["Strength"].ToString();
-                        PO.PTS = SwilConvert.ToDecimal(dr["SaleRate"].ToString());
-                        PO.PTR = SwilConvert.ToDecimal(dr["TradeRate"].ToString());
-                        PO.MRP = SwilConvert.ToDecimal(dr["MRP"].ToString());
+                        PO.PTS = BrironexConvert.ToDecimal(dr["SaleRate"].ToString());
+                        PO.PTR = BrironexConvert.ToDecimal(dr["TradeRate"].ToString());
+                        PO.MRP = BrironexConvert.ToDecimal(dr["MRP"].ToString());
                         PO.Narco_Product_limit = "";
                         PO.Active = dr["Status"].ToString() == "C" ? true : false;
                         PO.stock = new StockMasterList();
 
-                        DataSet dsbatchWise = objblpurchaseInv.blBatchLastLotDtlGet(SwilConvert.ToInt64(dr["PKID"]), "", "", 0);
+                        DataSet dsbatchWise = objblpurchaseInv.blBatchLastLotDtlGet(BrironexConvert.ToInt64(dr["PKID"]), "", "", 0);
                         if (dsbatchWise.Tables.Count > 0 && dsbatchWise.Tables[0].Rows.Count > 0)
                         {
                             PO.stock.Batch_No = dsbatchWise.Tables[0].Rows[0]["Batch"].ToString();
@@ -470,17 +470,17 @@ namespace BL.Utilities
                             PO.stock.Batch_No = "";
                             PO.stock.Expiry_Date = "";
                         }
-                        PO.stock.Qty = SwilConvert.ToDecimal(dr["CurrQty"].ToString());
-                        PO.stock.Rate = SwilConvert.ToDecimal(dr["SaleRate"].ToString());
-                        PO.stock.CP = SwilConvert.ToDecimal(dr["CostRate"].ToString());
-                        PO.stock.PTR = SwilConvert.ToDecimal(dr["TradeRate"].ToString());
-                        PO.stock.Client_ID = SwilConvert.ToInt64(ClientId);
-                        PO.stock.MRP = SwilConvert.ToDecimal(dr["MRP"].ToString());
+                        PO.stock.Qty = BrironexConvert.ToDecimal(dr["CurrQty"].ToString());
+                        PO.stock.Rate = BrironexConvert.ToDecimal(dr["SaleRate"].ToString());
+                        PO.stock.CP = BrironexConvert.ToDecimal(dr["CostRate"].ToString());
+                        PO.stock.PTR = BrironexConvert.ToDecimal(dr["TradeRate"].ToString());
+                        PO.stock.Client_ID = BrironexConvert.ToInt64(ClientId);
+                        PO.stock.MRP = BrironexConvert.ToDecimal(dr["MRP"].ToString());
                         PO.stock.Scheme = "";
                         PO.stock.PercentScheme = "";
                         PO.stock.HalfScheme = "";
-                        PO.stock.MinQty = SwilConvert.ToDecimal(dr["MinStock"].ToString());
-                        PO.stock.MaxQty = SwilConvert.ToDecimal(dr["MaxStock"].ToString());
+                        PO.stock.MinQty = BrironexConvert.ToDecimal(dr["MinStock"].ToString());
+                        PO.stock.MaxQty = BrironexConvert.ToDecimal(dr["MaxStock"].ToString());
                         PL.ERP_Products.Add(PO);
                         Count++;
                         if (Count == DefaultRowCount) {
@@ -540,12 +540,12 @@ namespace BL.Utilities
                     {
                         St = new StockOG();
                         St.Product_Code = dr["PKID"].ToString();
-                        DataSet dsbatchWise = objblpurchaseInv.blBatchLastLotDtlGet(SwilConvert.ToInt64(dr["PKID"]), "", "", 0);
+                        DataSet dsbatchWise = objblpurchaseInv.blBatchLastLotDtlGet(BrironexConvert.ToInt64(dr["PKID"]), "", "", 0);
                         if(dsbatchWise.Tables.Count>0 && dsbatchWise.Tables[0].Rows.Count>0)
                         {
                             St.Batch_No = dsbatchWise.Tables[0].Rows[0]["Batch"].ToString();
                             if (dsbatchWise.Tables[0].Rows[0]["ExpiryDate"].ToString().Length>0)
-                                St.Expiry_Date = SwilConvert.ToDateTime(dsbatchWise.Tables[0].Rows[0]["ExpiryDate"].ToString()).ToString("yyyy-MM-ddTHH:mm:ss");
+                                St.Expiry_Date = BrironexConvert.ToDateTime(dsbatchWise.Tables[0].Rows[0]["ExpiryDate"].ToString()).ToString("yyyy-MM-ddTHH:mm:ss");
                             else
                                 St.Expiry_Date = "";
                         }
@@ -554,17 +554,17 @@ namespace BL.Utilities
                             St.Batch_No = "";
                             St.Expiry_Date = "";
                         }
-                        St.Client_ID = SwilConvert.ToInt64(ClientId);
-                        St.Qty = SwilConvert.ToDecimal(dr["CurrQty"].ToString());
+                        St.Client_ID = BrironexConvert.ToInt64(ClientId);
+                        St.Qty = BrironexConvert.ToDecimal(dr["CurrQty"].ToString());
                         St.MFG_Date = "";
-                        St.Rate = SwilConvert.ToDecimal(dr["SaleRate"].ToString());
-                        St.CP = SwilConvert.ToDecimal(dr["CostRate"].ToString());
-                        St.PTR = SwilConvert.ToDecimal(dr["TradeRate"].ToString());
-                        St.MRP = SwilConvert.ToDecimal(dr["MRP"].ToString());
+                        St.Rate = BrironexConvert.ToDecimal(dr["SaleRate"].ToString());
+                        St.CP = BrironexConvert.ToDecimal(dr["CostRate"].ToString());
+                        St.PTR = BrironexConvert.ToDecimal(dr["TradeRate"].ToString());
+                        St.MRP = BrironexConvert.ToDecimal(dr["MRP"].ToString());
                         St.CreatedBy = General.objSystemDef.UserID;
-                        St.Createdon = SwilConvert.ToDateTime(dr["DATE_MODIFIED"].ToString()).ToString("yyyy-MM-ddTHH:mm:ss");
+                        St.Createdon = BrironexConvert.ToDateTime(dr["DATE_MODIFIED"].ToString()).ToString("yyyy-MM-ddTHH:mm:ss");
                         St.ModifiedBy = General.objSystemDef.UserID;
-                        St.Modifiedon = SwilConvert.ToDateTime(dr["DATE_MODIFIED"].ToString()).ToString("yyyy-MM-ddTHH:mm:ss");
+                        St.Modifiedon = BrironexConvert.ToDateTime(dr["DATE_MODIFIED"].ToString()).ToString("yyyy-MM-ddTHH:mm:ss");
                         St.Packsize = dr["Strength"].ToString();
                         St.Vendor_Batch_No = "";
                         St.Batch_ID = "";
@@ -633,18 +633,18 @@ namespace BL.Utilities
                         {
                             InvOG = new InvoiceDetailsOG();
                             InvOG.InvoiceNo = dr["EntryNo"].ToString();
-                            InvOG.StockistID = SwilConvert.ToInt64(ClientId);
+                            InvOG.StockistID = BrironexConvert.ToInt64(ClientId);
                             InvOG.ERPChemistID = dr["FKCustomerID"].ToString();
                             InvOG.isOgInvoice = 1;
-                            InvOG.InvoiceDate = SwilConvert.ToDateTime(dr["EntryDate"].ToString()).ToString("yyyy-MM-dd");
+                            InvOG.InvoiceDate = BrironexConvert.ToDateTime(dr["EntryDate"].ToString()).ToString("yyyy-MM-dd");
                             InvOG.OrderID = dr["RefNo"].ToString();
                             InvOG.Status = 3;
-                            InvOG.CreatedOn = SwilConvert.ToDateTime(dr["EntryDate"].ToString()).ToString("yyyy-MM-dd");
+                            InvOG.CreatedOn = BrironexConvert.ToDateTime(dr["EntryDate"].ToString()).ToString("yyyy-MM-dd");
                             InvOG.CreatedBy = General.objSystemDef.UserID;
                             InvOG.Remark = "";
-                            InvOG.TotalAmount = SwilConvert.ToDecimal(dr["GrossAmt"].ToString());
+                            InvOG.TotalAmount = BrironexConvert.ToDecimal(dr["GrossAmt"].ToString());
                             InvOG.TotalDiscount = 0.00m;
-                            InvOG.NetAmount = SwilConvert.ToDecimal(dr["NetAmt"].ToString());
+                            InvOG.NetAmount = BrironexConvert.ToDecimal(dr["NetAmt"].ToString());
                             li.InvoiceDetails.Add(InvOG);
                             SaleNo = dr["EntryNo"].ToString();
                         }
@@ -658,20 +658,20 @@ namespace BL.Utilities
                         InvItem.Invoice_ItemNo = dr["SrNo"].ToString();
                         InvItem.Doc_item_No = dr["SrNo"].ToString();
                         InvItem.Stk_Prod_code = dr["FKProdID"].ToString();
-                        InvItem.Price = SwilConvert.ToDecimal(dr["Rate"].ToString());
-                        InvItem.MRP = SwilConvert.ToDecimal(dr["MRP"].ToString());
-                        InvItem.PTR = SwilConvert.ToDecimal(dr["TradeRate"].ToString());
+                        InvItem.Price = BrironexConvert.ToDecimal(dr["Rate"].ToString());
+                        InvItem.MRP = BrironexConvert.ToDecimal(dr["MRP"].ToString());
+                        InvItem.PTR = BrironexConvert.ToDecimal(dr["TradeRate"].ToString());
                         InvItem.Packsize = dr["Strength"].ToString();
-                        InvItem.Tax = SwilConvert.ToDecimal(dr["CGST"].ToString()) + SwilConvert.ToDecimal(dr["SGST"].ToString());
-                        InvItem.Qty = SwilConvert.ToDecimal(dr["Qty"]) + SwilConvert.ToDecimal(dr["FreeQty"]);
+                        InvItem.Tax = BrironexConvert.ToDecimal(dr["CGST"].ToString()) + BrironexConvert.ToDecimal(dr["SGST"].ToString());
+                        InvItem.Qty = BrironexConvert.ToDecimal(dr["Qty"]) + BrironexConvert.ToDecimal(dr["FreeQty"]);
                         InvItem.Remark = "";
                         InvItem.BatchNo = dr["Batch"].ToString();
                         if (dr["ExpiryDate"].ToString().Length > 0)
-                            InvItem.ExpiryDate = SwilConvert.ToDateTime(dr["ExpiryDate"].ToString()).ToString("yyyy-MM-dd");
+                            InvItem.ExpiryDate = BrironexConvert.ToDateTime(dr["ExpiryDate"].ToString()).ToString("yyyy-MM-dd");
                         else
                             InvItem.ExpiryDate = "";
                         InvItem.Vendor_Batch_no = "";
-                        InvItem.CreatedOn = SwilConvert.ToDateTime(dr["EntryDate"].ToString()).ToString("yyyy-MM-dd");
+                        InvItem.CreatedOn = BrironexConvert.ToDateTime(dr["EntryDate"].ToString()).ToString("yyyy-MM-dd");
                         InvItem.CreatedBy = General.objSystemDef.UserID;
                         li.InvoiceItemDetails.Add(InvItem);
                     }
@@ -712,7 +712,7 @@ namespace BL.Utilities
                 {
                     InvoiceOutstanding li = new InvoiceOutstanding();
                     li.ERPName = "Swill";
-                    li.StockistID = SwilConvert.ToInt64(ClientId);
+                    li.StockistID = BrironexConvert.ToInt64(ClientId);
                     li.Username = Username;
                     li.InvoiceDetails = new List<InvoiceDetailsIO>();
                     InvoiceDetailsIO IOD;
@@ -722,15 +722,15 @@ namespace BL.Utilities
                         IOD = new InvoiceDetailsIO();
                         IOD.Id = 0;
                         IOD.UserId = Username;
-                        IOD.CustomerCode = SwilConvert.ToString(dr["FKPartyID"]);
-                        IOD.DocumentNumber = SwilConvert.ToString(dr["EntryNo"]);
-                        IOD.DocumentDate = SwilConvert.ToDateTime(dr["EntryDate"].ToString()).ToString("yyyy-MM-ddTHH:mm:ss");
-                        IOD.Amount = SwilConvert.ToDecimal(dr["NetAmt"]);
+                        IOD.CustomerCode = BrironexConvert.ToString(dr["FKPartyID"]);
+                        IOD.DocumentNumber = BrironexConvert.ToString(dr["EntryNo"]);
+                        IOD.DocumentDate = BrironexConvert.ToDateTime(dr["EntryDate"].ToString()).ToString("yyyy-MM-ddTHH:mm:ss");
+                        IOD.Amount = BrironexConvert.ToDecimal(dr["NetAmt"]);
                         IOD.AdjustedAmount = null;
-                        IOD.PendingAmount = SwilConvert.ToDecimal(dr["DueAmt"]);
+                        IOD.PendingAmount = BrironexConvert.ToDecimal(dr["DueAmt"]);
                         IOD.DueDate = null;
                         IOD.Remarks = null;
-                        IOD.LastUpdated = SwilConvert.ToDateTime(dr["EntryDate"].ToString()).ToString("yyyy-MM-ddTHH:mm:ss");
+                        IOD.LastUpdated = BrironexConvert.ToDateTime(dr["EntryDate"].ToString()).ToString("yyyy-MM-ddTHH:mm:ss");
                         IOD.Hash = "0";
                         IOD.WorkspaceId = null;
                         li.InvoiceDetails.Add(IOD);
@@ -747,7 +747,7 @@ namespace BL.Utilities
                             j = 1;
                             li = new InvoiceOutstanding();
                             li.ERPName = "Swill";
-                            li.StockistID = SwilConvert.ToInt64(ClientId);
+                            li.StockistID = BrironexConvert.ToInt64(ClientId);
                             li.Username = Username;
                             li.InvoiceDetails = new List<InvoiceDetailsIO>();
                         }                        
@@ -791,7 +791,7 @@ namespace BL.Utilities
                     {
                         Del = new DeliveryOG();
 
-                        Del.StockistID = SwilConvert.ToInt64(ClientId);
+                        Del.StockistID = BrironexConvert.ToInt64(ClientId);
                         Del.Delivery_doc_no = "";
                         Del.ErpchemistID = 0;
                         Del.Package_count = 1;
@@ -852,7 +852,7 @@ namespace BL.Utilities
                     foreach (DataRow dr in dsPayment.Tables[0].Rows)
                     {
                         PH = new PaymentHeader();
-                        PH.Stockist_Client_ID = SwilConvert.ToInt64(ClientId);
+                        PH.Stockist_Client_ID = BrironexConvert.ToInt64(ClientId);
                         PH.ERP_Chemist_ID = 0;
                         PH.EPR_PaymentID = 0;
                         PH.Narration = "";
@@ -866,7 +866,7 @@ namespace BL.Utilities
                         PaymentByInvoice PBI = new PaymentByInvoice();
                         PH.PaymentByInvoie = new List<PaymentByInvoice>();
                         List<PaymentByInvoice> li2 = new List<PaymentByInvoice>();
-                        PBI.Stockist_Client_ID = SwilConvert.ToInt64(ClientId); ;
+                        PBI.Stockist_Client_ID = BrironexConvert.ToInt64(ClientId); ;
                         PBI.EPR_PaymentID = 0;
                         PBI.Invoice_No = "";
                         PBI.Doc_No = "";
@@ -943,7 +943,7 @@ namespace BL.Utilities
                         SL.UserTasks = "";
                         SL.UserID = "";
                         SL.ClientName = null;
-                        SL.ClientID = SwilConvert.ToInt64(ClientId);
+                        SL.ClientID = BrironexConvert.ToInt64(ClientId);
                         li.Add(SL);
                         i++;
                         if (i == DefaultRowCount) {
@@ -995,7 +995,7 @@ namespace BL.Utilities
                 #region  Download Sales Order from Genie
                 DataSet dsSales = new DataSet();
 
-                string Response = DownloadDataString(OrderGeniDomain + "/api/ERP_Services/GetOrders/" + SwilConvert.ToInt64(ClientId).ToString(), AuthToken, UploadFileName);
+                string Response = DownloadDataString(OrderGeniDomain + "/api/ERP_Services/GetOrders/" + BrironexConvert.ToInt64(ClientId).ToString(), AuthToken, UploadFileName);
 
                 if (Response == "")
                 {
@@ -1124,7 +1124,7 @@ namespace BL.Utilities
                                 DataRow[] dr1 = dsRestore.Tables[0].Select("ParameterName='OrderSeriesID'");
                                 if (dr1 != null && dr1.Length > 0)
                                 {
-                                    SeriesID = SwilConvert.ToInt64(dr1[0]["ParameterValue"]);
+                                    SeriesID = BrironexConvert.ToInt64(dr1[0]["ParameterValue"]);
                                 }
                             }
                             if (SeriesID == 0)
@@ -1132,11 +1132,11 @@ namespace BL.Utilities
                                 DataSet dsSeries = objblGeneral.blGetSeriesList("SORD", objSystemDef.UserLocationID, DBNull.Value, 0, 'O', "");
                                 if (dsSeries.Tables.Count > 0 && dsSeries.Tables[0].Rows.Count > 0)
                                 {
-                                    SeriesID = SwilConvert.ToInt64(dsSeries.Tables[0].Rows[0]["PKSeriesID"]);
+                                    SeriesID = BrironexConvert.ToInt64(dsSeries.Tables[0].Rows[0]["PKSeriesID"]);
                                 }
                             }
                             Int64 FKLocationID = 0;
-                            var ds = new SwilDataControls.DataSets.dsCommon();
+                            var ds = new BrironexDataControls.DataSets.dsCommon();
                             dsPurchase dsSaleO = objblSalesOrder.dsInvoice;
                             if (!dsSaleO.Transaction.Columns.Contains("Transaction_No"))
                             {
@@ -1150,7 +1150,7 @@ namespace BL.Utilities
                             System.IO.File.WriteAllText(General.gblstrExecutableDir + "\\" + AFileName + ".txt", "");
                             foreach (DataRow row in dsSales.Tables[0].Rows)
                             {
-                                if (TrNo != SwilConvert.ToString(row["Transaction_No"]))
+                                if (TrNo != BrironexConvert.ToString(row["Transaction_No"]))
                                 {
                                     if (dsSaleO.Detail.Rows.Count > 0)
                                     {
@@ -1192,31 +1192,31 @@ namespace BL.Utilities
                                         }
                                     }
                                     dsSaleO.Clear();
-                                    TrNo = SwilConvert.ToString(row["Transaction_No"]);
+                                    TrNo = BrironexConvert.ToString(row["Transaction_No"]);
                                     DataRow dr = dsSaleO.Tables[0].NewRow();
                                     dsSaleO.Tables[0].Rows.Add(dr);
                                     dr["PKInvID"] = 0;
                                     dr["FKSeriesID"] = SeriesID;
                                     objblSalesOrder.blGetSetSeriesInfo(SeriesID);
 
-                                    FKLocationID = SwilConvert.ToInt64(dr["FKLocationID"]);
+                                    FKLocationID = BrironexConvert.ToInt64(dr["FKLocationID"]);
                                     dr["EntryNo"] = 0;
-                                    dr["EntryDate"] = SwilConvert.ToString(row["OGOrderDate"]);
+                                    dr["EntryDate"] = BrironexConvert.ToString(row["OGOrderDate"]);
 
-                                    dr["FKPartyID"] = SwilConvert.ToInt64(row["ERPChemistID"]);
-                                    objblSalesOrder.blSetPartyDtl(objblSalesOrder.dsParty, SwilConvert.ToInt64(dr["FKPartyID"]), FKLocationID);
+                                    dr["FKPartyID"] = BrironexConvert.ToInt64(row["ERPChemistID"]);
+                                    objblSalesOrder.blSetPartyDtl(objblSalesOrder.dsParty, BrironexConvert.ToInt64(dr["FKPartyID"]), FKLocationID);
                                     objblSalesOrder.blSetPartyReferBy();
                                     dr["CustomerType"] = "R";
                                     dr["DraftMode"] = false;
                                     dr["FKUserID"] = General.objSystemDef.UserID;
                                     dr["PRINT_COUNT"] = 0;
-                                    dr["DeliveryDate"] = SwilConvert.ToDateTime(System.DateTime.Now).Date;
+                                    dr["DeliveryDate"] = BrironexConvert.ToDateTime(System.DateTime.Now).Date;
                                     dr["GRNo"] = "OG-" + TrNo;
-                                    dr["GRDate"] = SwilConvert.ToDateTime(row["Doc_Date"]).Date;
-                                    dr["Remarks"] = "DOC_NO:" + SwilConvert.ToString(row["DOC_NO"]) + "#" +
-                                           SwilConvert.ToString(row["Remarks"]);
+                                    dr["GRDate"] = BrironexConvert.ToDateTime(row["Doc_Date"]).Date;
+                                    dr["Remarks"] = "DOC_NO:" + BrironexConvert.ToString(row["DOC_NO"]) + "#" +
+                                           BrironexConvert.ToString(row["Remarks"]);
                                     DataRow drDTrans1 = dtOGTrans.NewRow();
-                                    drDTrans1["Transaction_No"] = SwilConvert.ToString(row["Transaction_No"]);
+                                    drDTrans1["Transaction_No"] = BrironexConvert.ToString(row["Transaction_No"]);
                                     dtOGTrans.Rows.Add(drDTrans1);
                                     TempNo = 0;
                                 }
@@ -1226,19 +1226,19 @@ namespace BL.Utilities
                                 drD["FKSeriesID"] = SeriesID;
                                 drD["SrNo"] = TempNo;
                                 drD["ProdAlias"] = "";
-                                drD["NameToDisplay"] = SwilConvert.ToString(row["Stk_Prod_desc"]);
-                                drD["FKProdID"] = SwilConvert.ToInt64(row["Stk_Prod_code"]);
+                                drD["NameToDisplay"] = BrironexConvert.ToString(row["Stk_Prod_desc"]);
+                                drD["FKProdID"] = BrironexConvert.ToInt64(row["Stk_Prod_code"]);
                                 drD["FKLocationID"] = FKLocationID;
                                 objblSalesOrder.blGetSetProductDetails(drD, false, false, false, true, true, true);
 
-                                drD["Qty"] = SwilConvert.ToDecimal(row["Qty"]);
+                                drD["Qty"] = BrironexConvert.ToDecimal(row["Qty"]);
                                 drD["QtyUnit"] = '1';
                                 drD["FreeQty"] = 0;
                                 drD["FreeQtyUnit"] = '1';
 
                                 drD["ModeForm"] = 0;
-                                drD["MRPToPrint"] = drD["MRP"] = SwilConvert.ToDecimal(row["MRP"]);
-                                drD["Rate"] = SwilConvert.ToDecimal(row["Rate"]);
+                                drD["MRPToPrint"] = drD["MRP"] = BrironexConvert.ToDecimal(row["MRP"]);
+                                drD["Rate"] = BrironexConvert.ToDecimal(row["Rate"]);
                                 drD["RateUnit"] = '1';
                                 drD["ExciseType"] = 'N';
                                 drD["TradeDisc"] = 0;
@@ -1290,11 +1290,11 @@ namespace BL.Utilities
                             int i = 1;
                             foreach (DataRow dr in dtOGTrans.Rows)
                             {
-                                if (SwilConvert.ToString(dr["Transaction_No"]) != "")
+                                if (BrironexConvert.ToString(dr["Transaction_No"]) != "")
                                 {
                                     OrderConfirm Ord = new OrderConfirm();
-                                    Ord.Transaction_No = SwilConvert.ToInt64(dr["Transaction_No"].ToString());
-                                    Ord.Stockist_Client_id = SwilConvert.ToInt64(ClientId);
+                                    Ord.Transaction_No = BrironexConvert.ToInt64(dr["Transaction_No"].ToString());
+                                    Ord.Stockist_Client_id = BrironexConvert.ToInt64(ClientId);
                                     Ord.Status = 1;
                                     SL.Add(Ord);
                                     i++;
@@ -1363,11 +1363,11 @@ namespace BL.Utilities
             {
                 foreach (DataRow dr in dsInvoice.Tables[0].Rows)
                 {
-                    if (SwilConvert.ToString(dr["RefNo"]) != "")
+                    if (BrironexConvert.ToString(dr["RefNo"]) != "")
                     {
                         OrderConfirm Ord = new OrderConfirm();
-                        Ord.Transaction_No = SwilConvert.ToInt64(dr["RefNo"].ToString().Replace("OG-",""));
-                        Ord.Stockist_Client_id = SwilConvert.ToInt64(ClientId);
+                        Ord.Transaction_No = BrironexConvert.ToInt64(dr["RefNo"].ToString().Replace("OG-",""));
+                        Ord.Stockist_Client_id = BrironexConvert.ToInt64(ClientId);
                         Ord.Status = 2;
                         li.Add(Ord);
                         i++;

@@ -105,8 +105,8 @@ namespace BL.Utilities
                         string[] PasswordArr = strRes.Split(';');
                         if (PasswordArr.Length > 1)
                         {
-                            PharamarackFENROTORPassword = SwilConvert.ToString(PasswordArr[0]);
-                            ValidTill = SwilConvert.ToDateTime(PasswordArr[1]);
+                            PharamarackFENROTORPassword = BrironexConvert.ToString(PasswordArr[0]);
+                            ValidTill = BrironexConvert.ToDateTime(PasswordArr[1]);
                             //No password for last 30 days
                             if (SystemClass.General.gbldtCurrentDate > ValidTill.AddDays(30).Date)
                             {
@@ -166,8 +166,8 @@ namespace BL.Utilities
                 // its incoming value.
                 for (int Cnt = 0; Cnt < dsVar.Tables[0].Rows.Count; Cnt++)
                 {
-                    String ParamValue = SwilConvert.ToString(dsVar.Tables[0].Rows[Cnt]["ParameterValue"]);
-                    switch (SwilConvert.ToString(dsVar.Tables[0].Rows[Cnt]["ParameterName"]))
+                    String ParamValue = BrironexConvert.ToString(dsVar.Tables[0].Rows[Cnt]["ParameterValue"]);
+                    switch (BrironexConvert.ToString(dsVar.Tables[0].Rows[Cnt]["ParameterName"]))
                     {
                         case "StockistName":
                             StockistName = ParamValue;
@@ -191,7 +191,7 @@ namespace BL.Utilities
                             StockistID = ParamValue;
                             break;
                         case "ValidTill":
-                            ValidTill = SwilConvert.ToDateTime(ParamValue);
+                            ValidTill = BrironexConvert.ToDateTime(ParamValue);
                             break;
                     }
                 }
@@ -280,11 +280,11 @@ namespace BL.Utilities
                     {
                         // Only a change of EntryNo starts a new transaction. This relies on rows
                         // with the same EntryNo being next to each other.
-                        if (strOldInvoice.Trim() != SwilConvert.ToString(drInv["EntryNo"]).Trim())
+                        if (strOldInvoice.Trim() != BrironexConvert.ToString(drInv["EntryNo"]).Trim())
                         {
                             GSKtransactions objtransactions = new GSKtransactions();                           
                             
-                            strOldInvoice = SwilConvert.ToString(drInv["EntryNo"]);
+                            strOldInvoice = BrironexConvert.ToString(drInv["EntryNo"]);
                             blnInvoice = false;
 
                             //Details
@@ -319,10 +319,10 @@ namespace BL.Utilities
                                     objline_item = new GSKline_item();
 
                                     //ProductName
-                                    objline_item.productName = SwilConvert.ToString(dr5["NameToDisplay"]).Replace(",", " ");
+                                    objline_item.productName = BrironexConvert.ToString(dr5["NameToDisplay"]).Replace(",", " ");
 
                                     //ProductCode
-                                    objline_item.productCode =  SwilConvert.ToString(dr5["FKProdID"]);                                   
+                                    objline_item.productCode =  BrironexConvert.ToString(dr5["FKProdID"]);                                   
 
                                     //MRP
                                     objline_item.mrp = 0;
@@ -331,16 +331,16 @@ namespace BL.Utilities
                                     objline_item.ptr = 0;
 
                                     //Qty
-                                    objline_item.qty = SwilConvert.ToString(SwilConvert.ToInt64(dr5["Qty"]) + SwilConvert.ToInt64(dr5["FreeQty"]));
+                                    objline_item.qty = BrironexConvert.ToString(BrironexConvert.ToInt64(dr5["Qty"]) + BrironexConvert.ToInt64(dr5["FreeQty"]));
 
                                     //Free 
                                     objline_item.free = 0;
 
                                     //Packing
-                                    objline_item.packing = SwilConvert.ToString(dr5["Strength"]);
+                                    objline_item.packing = BrironexConvert.ToString(dr5["Strength"]);
 
                                     //BrandName
-                                    objline_item.companyname = SwilConvert.ToString(dr5["GroupName"]);
+                                    objline_item.companyname = BrironexConvert.ToString(dr5["GroupName"]);
 
                                     objtransactions.lineItems.Add(objline_item);
                                 }
@@ -354,8 +354,8 @@ namespace BL.Utilities
                                 ID = ID + "Sale" + drInv["EntryNo"];
 
                                 objtransactions.stockistName = StockistName.Trim();
-                                objtransactions.invoiceNo = SwilConvert.ToString(drInv["EntryNo"]);
-                                dtInvoiceDate = SwilConvert.ToDateTime(drInv["EntryDate"]);
+                                objtransactions.invoiceNo = BrironexConvert.ToString(drInv["EntryNo"]);
+                                dtInvoiceDate = BrironexConvert.ToDateTime(drInv["EntryDate"]);
                                 // The date is formatted as MM/dd/yyyy, then split and rebuilt as
                                 // day/month/year. For example, 03/07/2024 becomes 07/03/2024. The
                                 // "/" separator follows the current culture.
@@ -365,22 +365,22 @@ namespace BL.Utilities
                                 string strDay = strInvoiceDate.Substring(0, strInvoiceDate.IndexOf('/'));
                                 string strYear = strInvoiceDate.Substring(strInvoiceDate.IndexOf('/') + 1);
                                 objtransactions.invoiceDate = strDay + "/" + strMonth + "/" + strYear;
-                                objtransactions.retailerCode = SwilConvert.ToString(drInv["PKID"]).Replace(","," ");
-                                objtransactions.retailerName = SwilConvert.ToString(drInv["Customer"]).Replace(",", " ");
-                                objtransactions.retailerGSTNO = SwilConvert.ToString(drInv["GSTNo"]);
+                                objtransactions.retailerCode = BrironexConvert.ToString(drInv["PKID"]).Replace(","," ");
+                                objtransactions.retailerName = BrironexConvert.ToString(drInv["Customer"]).Replace(",", " ");
+                                objtransactions.retailerGSTNO = BrironexConvert.ToString(drInv["GSTNo"]);
 
                                 // Only the first of several comma-separated DL numbers is sent.
-                                if(SwilConvert.ToString(drInv["DLNO"]).Contains(","))
-                                    objtransactions.retailerDLNO = SwilConvert.ToString(drInv["DLNO"]).Split(',').ElementAt(0);
+                                if(BrironexConvert.ToString(drInv["DLNO"]).Contains(","))
+                                    objtransactions.retailerDLNO = BrironexConvert.ToString(drInv["DLNO"]).Split(',').ElementAt(0);
                                 else
-                                    objtransactions.retailerDLNO = SwilConvert.ToString(drInv["DLNO"]);
+                                    objtransactions.retailerDLNO = BrironexConvert.ToString(drInv["DLNO"]);
 
-                                objtransactions.retailerAddress1 = SwilConvert.ToString(drInv["Address"]).Replace(",", " ");
+                                objtransactions.retailerAddress1 = BrironexConvert.ToString(drInv["Address"]).Replace(",", " ");
                                 objtransactions.retailerAddress2 = "";
-                                objtransactions.retailerCity = SwilConvert.ToString(drInv["Station"]).Replace(",", " ");
+                                objtransactions.retailerCity = BrironexConvert.ToString(drInv["Station"]).Replace(",", " ");
                                 objtransactions.retailerArea = "";
-                                objtransactions.retailerState = SwilConvert.ToString(drInv["State"]).Replace(",", " ");
-                                objtransactions.retailerPincode = SwilConvert.ToString(drInv["Pincode"]).Replace(",", " ");
+                                objtransactions.retailerState = BrironexConvert.ToString(drInv["State"]).Replace(",", " ");
+                                objtransactions.retailerPincode = BrironexConvert.ToString(drInv["Pincode"]).Replace(",", " ");
                                 objtransactions.retailerMobileNo = "";                                
 
 

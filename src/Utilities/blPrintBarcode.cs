@@ -175,15 +175,15 @@ namespace BL.Utilities
                 long lngLastFKProductID = 0;
                 foreach (DataRow drBarDetail in dsBarDetail.Tables[0].Rows)
                 {
-                    if (SwilConvert.ToBoolean(drBarDetail["Selected"]))
+                    if (BrironexConvert.ToBoolean(drBarDetail["Selected"]))
                     {
                         // Attributes are fetched again only when the product ID changes from the
                         // previous row. Rows grouped by product share one lookup, while scattered
                         // rows fetch again.
-                        if (lngLastFKProductID != SwilConvert.ToInt64(drBarDetail["FKProdID"]))
+                        if (lngLastFKProductID != BrironexConvert.ToInt64(drBarDetail["FKProdID"]))
                         {
-                            lngLastFKProductID = SwilConvert.ToInt64(drBarDetail["FKProdID"]);
-                            dsProdAttr = objBLAtt.blProdAttrDtlGet(SwilConvert.ToInt64(drBarDetail["FKProdID"]));
+                            lngLastFKProductID = BrironexConvert.ToInt64(drBarDetail["FKProdID"]);
+                            dsProdAttr = objBLAtt.blProdAttrDtlGet(BrironexConvert.ToInt64(drBarDetail["FKProdID"]));
                         }
 
                         if (dsProdAttr != null && dsProdAttr.Tables.Count > 0 && dsProdAttr.Tables[0].Rows.Count > 0)
@@ -277,25 +277,25 @@ namespace BL.Utilities
 
                 // PrintNoOfLabel is a decimal column and is truncated to a whole number here. A
                 // null value converts to zero, which gives no labels and no log row.
-                cntLabel = SwilConvert.ToInt64(dr["PrintNoOfLabel"]);
+                cntLabel = BrironexConvert.ToInt64(dr["PrintNoOfLabel"]);
 
-                long NoOfLabel = SwilConvert.ToInt64(dr["PrintNoOfLabel"]);
+                long NoOfLabel = BrironexConvert.ToInt64(dr["PrintNoOfLabel"]);
 
                 if (dsUniqueID != null && dsUniqueID.Tables.Count > 0 && dsUniqueID.Tables[0].Rows.Count > 0)
                 {
-                    if (dsUniqueID.Tables[0].Select("FKProdID=" + SwilConvert.ToInt64(dr["FKProdID"])).Length != 0)
+                    if (dsUniqueID.Tables[0].Select("FKProdID=" + BrironexConvert.ToInt64(dr["FKProdID"])).Length != 0)
                     {
                         // Unique IDs are pulled only the first time a product/lot/location
                         // combination reaches the print table. A later selected row with the same
                         // key keeps the PrintNoOfLabel count and gets blank IDs, so no serial is
                         // printed twice.
-                        if (dsPrintBarcode.Tables[0].Select("FKProdID =" + SwilConvert.ToInt64(dr["FKProdID"]) +
-                                                            " And FKLotID =" + SwilConvert.ToInt64(dr["FKLotID"]) +
-                                                            " And FKLocationID =" + SwilConvert.ToInt64(dr["FKLocationID"])).Length == 0)
+                        if (dsPrintBarcode.Tables[0].Select("FKProdID =" + BrironexConvert.ToInt64(dr["FKProdID"]) +
+                                                            " And FKLotID =" + BrironexConvert.ToInt64(dr["FKLotID"]) +
+                                                            " And FKLocationID =" + BrironexConvert.ToInt64(dr["FKLocationID"])).Length == 0)
                         {
-                            drUniqueID = dsUniqueID.Tables[0].Select("FKProdID=" + SwilConvert.ToInt64(dr["FKProdID"]) +
-                                                             " And FKLotID =" + SwilConvert.ToInt64(dr["FKLotID"]) +
-                                                             " And FKLocationID =" + SwilConvert.ToInt64(dr["FKLocationID"]));
+                            drUniqueID = dsUniqueID.Tables[0].Select("FKProdID=" + BrironexConvert.ToInt64(dr["FKProdID"]) +
+                                                             " And FKLotID =" + BrironexConvert.ToInt64(dr["FKLotID"]) +
+                                                             " And FKLocationID =" + BrironexConvert.ToInt64(dr["FKLocationID"]));
                             // With unique IDs the label count equals the number of matching IDs,
                             // and the inner loop indexes drUniqueID[i]. The outer loop must
                             // therefore never run past drUniqueID.Length.
@@ -330,10 +330,10 @@ namespace BL.Utilities
 
                         if (drUniqueID.Length != 0)
                         {
-                            drNew["UniqueID"] = SwilConvert.ToString(drUniqueID[i]["UniqueID"]);
-                            if (drUniqueID[i].Table.Columns.Contains("PromptVal1")) drNew["UniqueID1"] = SwilConvert.ToString(drUniqueID[i]["PromptVal1"]);
-                            if (drUniqueID[i].Table.Columns.Contains("PromptVal2")) drNew["UniqueID2"] = SwilConvert.ToString(drUniqueID[i]["PromptVal2"]);
-                            if (drUniqueID[i].Table.Columns.Contains("PromptVal3")) drNew["UniqueID3"] = SwilConvert.ToString(drUniqueID[i]["PromptVal3"]);
+                            drNew["UniqueID"] = BrironexConvert.ToString(drUniqueID[i]["UniqueID"]);
+                            if (drUniqueID[i].Table.Columns.Contains("PromptVal1")) drNew["UniqueID1"] = BrironexConvert.ToString(drUniqueID[i]["PromptVal1"]);
+                            if (drUniqueID[i].Table.Columns.Contains("PromptVal2")) drNew["UniqueID2"] = BrironexConvert.ToString(drUniqueID[i]["PromptVal2"]);
+                            if (drUniqueID[i].Table.Columns.Contains("PromptVal3")) drNew["UniqueID3"] = BrironexConvert.ToString(drUniqueID[i]["PromptVal3"]);
                         }
                         else
                         {
@@ -482,7 +482,7 @@ namespace BL.Utilities
                 {
                     // An InTrnID of -1 marks rows that get no serial number. Other rows take
                     // PISRNO when it exists.
-                    if (SwilConvert.ToInt64(dr["InTrnID"]) == -1)
+                    if (BrironexConvert.ToInt64(dr["InTrnID"]) == -1)
                     {
                         dr["SrNo"] = DBNull.Value;
                     }
@@ -500,13 +500,13 @@ namespace BL.Utilities
 
                 // Once a row has no product key, every later row matches against the first row of
                 // the whole product table. The flag stays set for the rest of the loop.
-                if (!blnCheckAllRecords && FromTable.Columns.Contains("PKProdID") && detail.Columns.Contains("FKProdID") && SwilConvert.ToInt64(dr["FKProdID"]) != 0)
+                if (!blnCheckAllRecords && FromTable.Columns.Contains("PKProdID") && detail.Columns.Contains("FKProdID") && BrironexConvert.ToInt64(dr["FKProdID"]) != 0)
                 {
-                    drTemp = FromTable.Select("PKProdID=" + SwilConvert.ToInt64(dr["FKProdID"]));
+                    drTemp = FromTable.Select("PKProdID=" + BrironexConvert.ToInt64(dr["FKProdID"]));
                 }
-                else if (!blnCheckAllRecords && FromTable.Columns.Contains("PKID") && detail.Columns.Contains("FKProdID") && SwilConvert.ToInt64(dr["FKProdID"]) != 0)
+                else if (!blnCheckAllRecords && FromTable.Columns.Contains("PKID") && detail.Columns.Contains("FKProdID") && BrironexConvert.ToInt64(dr["FKProdID"]) != 0)
                 {
-                    drTemp = FromTable.Select("PKID=" + SwilConvert.ToInt64(dr["FKProdID"]));
+                    drTemp = FromTable.Select("PKID=" + BrironexConvert.ToInt64(dr["FKProdID"]));
                 }
                 else
                 {
@@ -516,32 +516,32 @@ namespace BL.Utilities
 
                 if (drTemp.Length != 0)
                 {
-                    dr["Product"] = SwilConvert.ToString(drTemp[0]["Product"]);
-                    dr["Brand"] = SwilConvert.ToString(drTemp[0]["Brand"]);
-                    dr["Strength"] = SwilConvert.ToString(drTemp[0]["Strength"]);
-                    dr["NameToDisplay"] = SwilConvert.ToString(drTemp[0]["NameToDisplay"]);
-                    dr["NameToPrint"] = SwilConvert.ToString(drTemp[0]["NameToPrint"]);
-                    dr["Alias"] = SwilConvert.ToString(drTemp[0]["Alias"]);
-                    dr["Category"] = SwilConvert.ToString(drTemp[0]["Category"]);
+                    dr["Product"] = BrironexConvert.ToString(drTemp[0]["Product"]);
+                    dr["Brand"] = BrironexConvert.ToString(drTemp[0]["Brand"]);
+                    dr["Strength"] = BrironexConvert.ToString(drTemp[0]["Strength"]);
+                    dr["NameToDisplay"] = BrironexConvert.ToString(drTemp[0]["NameToDisplay"]);
+                    dr["NameToPrint"] = BrironexConvert.ToString(drTemp[0]["NameToPrint"]);
+                    dr["Alias"] = BrironexConvert.ToString(drTemp[0]["Alias"]);
+                    dr["Category"] = BrironexConvert.ToString(drTemp[0]["Category"]);
                     dr["SellLoose"] = drTemp[0]["SellLoose"];
                     dr["ShelfID"] = drTemp[0]["ShelfID"];
                     dr["CaseLot"] = drTemp[0]["CaseLot"];
                     dr["ProdDesc"] = drTemp[0]["Description"];
-                    if (SwilConvert.ToString(dr["GroupName"]).Trim().Length == 0) dr["GroupName"] = SwilConvert.ToString(drTemp[0]["GroupName"]);
+                    if (BrironexConvert.ToString(dr["GroupName"]).Trim().Length == 0) dr["GroupName"] = BrironexConvert.ToString(drTemp[0]["GroupName"]);
                     // TotQty is taken from LotCurQty, which has to be present in the detail table.
                     dr["TotQty"] = dr["LotCurQty"];
-                    dr["IsBarCodeApplied"] = SwilConvert.ToBoolean(drTemp[0]["IsBarCodeApplied"]);
+                    dr["IsBarCodeApplied"] = BrironexConvert.ToBoolean(drTemp[0]["IsBarCodeApplied"]);
                     if (FromTable.Columns.Contains("PKProdID") && detail.Columns.Contains("FKProdID"))
                     {
-                        dr["FKProdID"] = SwilConvert.ToInt64(drTemp[0]["PKProdID"]);
+                        dr["FKProdID"] = BrironexConvert.ToInt64(drTemp[0]["PKProdID"]);
                     }
                     else if (FromTable.Columns.Contains("PKID") && detail.Columns.Contains("FKProdID"))
                     {
-                        dr["FKProdID"] = SwilConvert.ToInt64(drTemp[0]["PKID"]);
+                        dr["FKProdID"] = BrironexConvert.ToInt64(drTemp[0]["PKID"]);
                     }
                     if (FromTable.Columns.Contains("IsUniqueIDApplied") && detail.Columns.Contains("IsUniqueIDApplied"))
                     {
-                        dr["IsUniqueIDApplied"] = SwilConvert.ToInt64(drTemp[0]["IsUniqueIDApplied"]);
+                        dr["IsUniqueIDApplied"] = BrironexConvert.ToInt64(drTemp[0]["IsUniqueIDApplied"]);
                     }
                 }
             }
@@ -647,7 +647,7 @@ namespace BL.Utilities
                     drTemp["Selected"] = drTemp["IsBarcodeApplied"];
                     if (isSellLoose && !PrintForPack)
                     {
-                        if (SwilConvert.ToBoolean(drTemp["SellLoose"]))
+                        if (BrironexConvert.ToBoolean(drTemp["SellLoose"]))
                         {
                             if (!IsAllProduct)
                             {
@@ -656,7 +656,7 @@ namespace BL.Utilities
                                 DataRow[] drTempPrintRatio = dsProdPrintRatio.Tables[0].Select("FKProdID=" + drTemp["FKProdID"]);
                                 if (drTempPrintRatio.Length != 0)
                                 {
-                                    TotRatio = SwilConvert.ToDecimal(drTempPrintRatio[0]["Ratio"]);
+                                    TotRatio = BrironexConvert.ToDecimal(drTempPrintRatio[0]["Ratio"]);
                                 }
                             }
                             // Loose-sold items count labels in loose units. For example, TotQty 2
@@ -677,11 +677,11 @@ namespace BL.Utilities
                     {
                         // When TotQty is missing but TotFreeQty exists, TotLable still holds the
                         // previous row's value before the free quantity is added.
-                        TotLable = SwilConvert.ToDecimal(drTemp["TotQty"]) * qtyMul;
+                        TotLable = BrironexConvert.ToDecimal(drTemp["TotQty"]) * qtyMul;
                     }
                     if (dsBarDetail.Tables[0].Columns.Contains("TotFreeQty"))
                     {
-                        TotLable = TotLable + (SwilConvert.ToDecimal(drTemp["TotFreeQty"]) * qtyMul);
+                        TotLable = TotLable + (BrironexConvert.ToDecimal(drTemp["TotFreeQty"]) * qtyMul);
                     }
 
                     // A fractional quantity rounds up. For example, 2.5 × 3 = 7.5 becomes 8
@@ -690,17 +690,17 @@ namespace BL.Utilities
                     cntLabel = (int)Math.Ceiling(TotLable);
                     DataRow[] drUniqueID = new DataRow[0];
 
-                    if (SwilConvert.ToBoolean(drTemp["IsUniqueIDApplied"]) && dsUniqueID != null && dsUniqueID.Tables.Count > 0 && dsUniqueID.Tables[0].Rows.Count > 0)
+                    if (BrironexConvert.ToBoolean(drTemp["IsUniqueIDApplied"]) && dsUniqueID != null && dsUniqueID.Tables.Count > 0 && dsUniqueID.Tables[0].Rows.Count > 0)
                     {
                         // Only the first row of each product/lot/location gets the unique ID
                         // count. Later duplicates get a TotLable of 0 so IDs are not counted
                         // twice.
-                        if (tempDsBarcode.Tables[0].Select("FKProdID =" + SwilConvert.ToInt64(drTemp["FKProdID"]) + " And FKLotID =" + SwilConvert.ToInt64(drTemp["FKLotID"]) +
-                            " And FKLocationID =" + SwilConvert.ToInt64(drTemp["FKLocationID"])).Length == 0)
+                        if (tempDsBarcode.Tables[0].Select("FKProdID =" + BrironexConvert.ToInt64(drTemp["FKProdID"]) + " And FKLotID =" + BrironexConvert.ToInt64(drTemp["FKLotID"]) +
+                            " And FKLocationID =" + BrironexConvert.ToInt64(drTemp["FKLocationID"])).Length == 0)
                         {
-                            drUniqueID = dsUniqueID.Tables[0].Select("FKProdID=" + SwilConvert.ToInt64(drTemp["FKProdID"])
-                                             + " And FKLotID =" + SwilConvert.ToInt64(drTemp["FKLotID"])
-                                             + " And FKLocationID =" + SwilConvert.ToInt64(drTemp["FKLocationID"]));
+                            drUniqueID = dsUniqueID.Tables[0].Select("FKProdID=" + BrironexConvert.ToInt64(drTemp["FKProdID"])
+                                             + " And FKLotID =" + BrironexConvert.ToInt64(drTemp["FKLotID"])
+                                             + " And FKLocationID =" + BrironexConvert.ToInt64(drTemp["FKLocationID"]));
                             TotLable = (decimal)drUniqueID.Length;
                         }
                         else
@@ -884,21 +884,21 @@ namespace BL.Utilities
                     dr["LotCurQty"] = dr["CurrentStock"];
                 }
 
-                cntLabel = SwilConvert.ToInt64(dr["PrintNoOfLabel"]);
+                cntLabel = BrironexConvert.ToInt64(dr["PrintNoOfLabel"]);
 
-                long NoOfLabel = SwilConvert.ToInt64(dr["PrintNoOfLabel"]);
+                long NoOfLabel = BrironexConvert.ToInt64(dr["PrintNoOfLabel"]);
 
                 if (dsUniqueID != null && dsUniqueID.Tables.Count > 0 && dsUniqueID.Tables[0].Rows.Count > 0)
                 {
-                    if (dsUniqueID.Tables[0].Select("FKProdID=" + SwilConvert.ToInt64(dr["FKProdID"])).Length != 0)
+                    if (dsUniqueID.Tables[0].Select("FKProdID=" + BrironexConvert.ToInt64(dr["FKProdID"])).Length != 0)
                     {
-                        if (dsPrintBarcode.Tables[0].Select("FKProdID =" + SwilConvert.ToInt64(dr["FKProdID"]) +
-                                                            " And FKLotID =" + SwilConvert.ToInt64(dr["FKLotID"]) +
-                                                            " And FKLocationID =" + SwilConvert.ToInt64(dr["FKLocationID"])).Length == 0)
+                        if (dsPrintBarcode.Tables[0].Select("FKProdID =" + BrironexConvert.ToInt64(dr["FKProdID"]) +
+                                                            " And FKLotID =" + BrironexConvert.ToInt64(dr["FKLotID"]) +
+                                                            " And FKLocationID =" + BrironexConvert.ToInt64(dr["FKLocationID"])).Length == 0)
                         {
-                            drUniqueID = dsUniqueID.Tables[0].Select("FKProdID=" + SwilConvert.ToInt64(dr["FKProdID"]) +
-                                                             " And FKLotID =" + SwilConvert.ToInt64(dr["FKLotID"]) +
-                                                             " And FKLocationID =" + SwilConvert.ToInt64(dr["FKLocationID"]));
+                            drUniqueID = dsUniqueID.Tables[0].Select("FKProdID=" + BrironexConvert.ToInt64(dr["FKProdID"]) +
+                                                             " And FKLotID =" + BrironexConvert.ToInt64(dr["FKLotID"]) +
+                                                             " And FKLocationID =" + BrironexConvert.ToInt64(dr["FKLocationID"]));
                             cntLabel = drUniqueID.Length;
                         }
                     }
@@ -925,10 +925,10 @@ namespace BL.Utilities
 
                         if (drUniqueID.Length != 0)
                         {
-                            drNew["UniqueID"] = SwilConvert.ToString(drUniqueID[i]["UniqueID"]);
-                            if (drUniqueID[i].Table.Columns.Contains("PromptVal1")) drNew["UniqueID1"] = SwilConvert.ToString(drUniqueID[i]["PromptVal1"]);
-                            if (drUniqueID[i].Table.Columns.Contains("PromptVal2")) drNew["UniqueID2"] = SwilConvert.ToString(drUniqueID[i]["PromptVal2"]);
-                            if (drUniqueID[i].Table.Columns.Contains("PromptVal3")) drNew["UniqueID3"] = SwilConvert.ToString(drUniqueID[i]["PromptVal3"]);
+                            drNew["UniqueID"] = BrironexConvert.ToString(drUniqueID[i]["UniqueID"]);
+                            if (drUniqueID[i].Table.Columns.Contains("PromptVal1")) drNew["UniqueID1"] = BrironexConvert.ToString(drUniqueID[i]["PromptVal1"]);
+                            if (drUniqueID[i].Table.Columns.Contains("PromptVal2")) drNew["UniqueID2"] = BrironexConvert.ToString(drUniqueID[i]["PromptVal2"]);
+                            if (drUniqueID[i].Table.Columns.Contains("PromptVal3")) drNew["UniqueID3"] = BrironexConvert.ToString(drUniqueID[i]["PromptVal3"]);
                         }
                         else
                         {
@@ -966,7 +966,7 @@ namespace BL.Utilities
                 DataRow[] drProduct = ds.Tables[0].Select("FKProdID=" + dr["FKProdID"]);
                 if (drProduct.Length != 0)
                 {
-                    drProduct[0]["TotQty"] = SwilConvert.ToDecimal(drProduct[0]["TotQty"]) + SwilConvert.ToDecimal(dr["TotQty"]);
+                    drProduct[0]["TotQty"] = BrironexConvert.ToDecimal(drProduct[0]["TotQty"]) + BrironexConvert.ToDecimal(dr["TotQty"]);
                 }
                 else
                 {

@@ -140,7 +140,7 @@ namespace BL.Utilities
             // lot was changed.
             ret = GlobalConnection.ExecuteSPReturn("uspChangeLot", Parm, ObjParm, ret, ConnectionString);
             // ret starts at 0, so if nothing is returned the method reports false.
-            return (SwilConvert.ToInt16(ret) > 0);
+            return (BrironexConvert.ToInt16(ret) > 0);
         }
 
     }

@@ -67,9 +67,9 @@ namespace BL.Utilities
                 // the caller's value unchanged.
                 for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
                 {
-                    string strParameterValue = GeneralClass.SwilConvert.ToString(ds.Tables[0].Rows[i]["ParameterValue"]);
+                    string strParameterValue = GeneralClass.BrironexConvert.ToString(ds.Tables[0].Rows[i]["ParameterValue"]);
 
-                    switch (GeneralClass.SwilConvert.ToString(ds.Tables[0].Rows[i]["ParameterName"]))
+                    switch (GeneralClass.BrironexConvert.ToString(ds.Tables[0].Rows[i]["ParameterName"]))
                     {
                         case "StockistName":
                             StockistName = strParameterValue;
@@ -192,17 +192,17 @@ namespace BL.Utilities
                 if (Result.userDetail != null)
                 {
                     DataRow dr= ds.Tables[0].NewRow ();
-                    dr["email"] = GeneralClass.SwilConvert.ToString(Result.userDetail.email);
-                    dr["phone_no"] = GeneralClass.SwilConvert.ToString(Result.userDetail.phone_no);
-                    dr["companyName"] = GeneralClass.SwilConvert.ToString(Result.userDetail.companyName);
-                    dr["gstin"] = GeneralClass.SwilConvert.ToString(Result.userDetail.gstin);
-                    dr["pan"] = GeneralClass.SwilConvert.ToString(Result.userDetail.pan);
+                    dr["email"] = GeneralClass.BrironexConvert.ToString(Result.userDetail.email);
+                    dr["phone_no"] = GeneralClass.BrironexConvert.ToString(Result.userDetail.phone_no);
+                    dr["companyName"] = GeneralClass.BrironexConvert.ToString(Result.userDetail.companyName);
+                    dr["gstin"] = GeneralClass.BrironexConvert.ToString(Result.userDetail.gstin);
+                    dr["pan"] = GeneralClass.BrironexConvert.ToString(Result.userDetail.pan);
                     // The address is read without a null check, so a userDetail that has no
                     // address throws here.
-                    dr["street_address"]  = GeneralClass.SwilConvert.ToString(Result.userDetail.address.street_address);
-                    dr["city"] = GeneralClass.SwilConvert.ToString(Result.userDetail.address.city);
-                    dr["State"] = GeneralClass.SwilConvert.ToString(Result.userDetail.address.state);
-                    dr["country"] = GeneralClass.SwilConvert.ToString(Result.userDetail.address.country);
+                    dr["street_address"]  = GeneralClass.BrironexConvert.ToString(Result.userDetail.address.street_address);
+                    dr["city"] = GeneralClass.BrironexConvert.ToString(Result.userDetail.address.city);
+                    dr["State"] = GeneralClass.BrironexConvert.ToString(Result.userDetail.address.state);
+                    dr["country"] = GeneralClass.BrironexConvert.ToString(Result.userDetail.address.country);
                     ds.Tables[0].Rows.Add(dr);
                 }
             }
@@ -229,8 +229,8 @@ namespace BL.Utilities
                 SwlUnifyRpt.reportDetails.report_date = new SwlUnifyReportDate();
 
                 // Dates are sent as yyyy/MM/dd, for example 2024/03/31.
-                SwlUnifyRpt.reportDetails.report_date.from = GeneralClass.SwilConvert.ToDateTime(FromDate).ToString("yyyy/MM/dd");
-                SwlUnifyRpt.reportDetails.report_date.to = GeneralClass.SwilConvert.ToDateTime(ToDate).ToString("yyyy/MM/dd");
+                SwlUnifyRpt.reportDetails.report_date.from = GeneralClass.BrironexConvert.ToDateTime(FromDate).ToString("yyyy/MM/dd");
+                SwlUnifyRpt.reportDetails.report_date.to = GeneralClass.BrironexConvert.ToDateTime(ToDate).ToString("yyyy/MM/dd");
                 
                 SwlUnifyRpt.sender = new SwlUnifySender();
 
@@ -362,7 +362,7 @@ namespace BL.Utilities
             }
             strerrormsg = "URL: " + SwilUnifyURL + "\n"
                 + " StockistCode:" + StockistCode + "\n"
-                + " Error:" + GeneralClass.SwilConvert.ToString(strerrormsg);
+                + " Error:" + GeneralClass.BrironexConvert.ToString(strerrormsg);
 
             File.WriteAllText(FilePath + ".txt", strerrormsg);
 
@@ -415,7 +415,7 @@ namespace BL.Utilities
             }
             strerrormsg = "URL: " + SwilUnifyURL + "\n"
                 + " StockistCode:" + StockistCode + "\n"
-                + " Error:" + GeneralClass.SwilConvert.ToString(strerrormsg);
+                + " Error:" + GeneralClass.BrironexConvert.ToString(strerrormsg);
 
             File.WriteAllText(FilePath + ".txt", strerrormsg);
 
@@ -450,7 +450,7 @@ namespace BL.Utilities
             GetTrans.transactionIds = new List<string>();
             // Only the ID of the chosen row is requested. The row itself is passed along so its
             // linked series and party stay with the result.
-            GetTrans.transactionIds.Add(GeneralClass.SwilConvert.ToString(dr["ID"]));
+            GetTrans.transactionIds.Add(GeneralClass.BrironexConvert.ToString(dr["ID"]));
 
             string DataString = JsonConvert.SerializeObject(GetTrans);
 
@@ -467,7 +467,7 @@ namespace BL.Utilities
             GetTrans.downloadBy = "SwilERP";
 
             GetTrans.transId = new  List<string>();
-            GetTrans.transId.Add(GeneralClass.SwilConvert.ToString(dr["ID"]));
+            GetTrans.transId.Add(GeneralClass.BrironexConvert.ToString(dr["ID"]));
 
             string DataString = JsonConvert.SerializeObject(GetTrans);
 
@@ -497,26 +497,26 @@ namespace BL.Utilities
                     // fields are filled.
                     dr["IsReceived"] = 0;
 
-                    dr["ID"] = GeneralClass.SwilConvert.ToString(TransEntry._id);
-                    dr["ExportTran"] = GeneralClass.SwilConvert.ToString(TransEntry.transactionType);
-                    dr["EntryNo"] = GeneralClass.SwilConvert.ToString(TransEntry.transactionId);
-                    dr["EntryDate"] = GeneralClass.SwilConvert.ToDateTime(TransEntry.transactionDate);
-                    dr["SendersName"] = GeneralClass.SwilConvert.ToString(TransEntry.senderName);
+                    dr["ID"] = GeneralClass.BrironexConvert.ToString(TransEntry._id);
+                    dr["ExportTran"] = GeneralClass.BrironexConvert.ToString(TransEntry.transactionType);
+                    dr["EntryNo"] = GeneralClass.BrironexConvert.ToString(TransEntry.transactionId);
+                    dr["EntryDate"] = GeneralClass.BrironexConvert.ToDateTime(TransEntry.transactionDate);
+                    dr["SendersName"] = GeneralClass.BrironexConvert.ToString(TransEntry.senderName);
 
                     /////////// LINK CODE
 
                     dr["DocumentAlias"] = "SINV/B";
 
-                    if (GeneralClass.SwilConvert.ToString(TransEntry.transactionType) == "Sales Challan")
+                    if (GeneralClass.BrironexConvert.ToString(TransEntry.transactionType) == "Sales Challan")
                         dr["DocumentAlias"] = "SPSL/B";
-                    else if (GeneralClass.SwilConvert.ToString(TransEntry.transactionType) == "Purchase Order")
+                    else if (GeneralClass.BrironexConvert.ToString(TransEntry.transactionType) == "Purchase Order")
                         dr["DocumentAlias"] = "PORD/B";
-                    else if (GeneralClass.SwilConvert.ToString(TransEntry.transactionType) == "Purchase Return")
+                    else if (GeneralClass.BrironexConvert.ToString(TransEntry.transactionType) == "Purchase Return")
                         dr["DocumentAlias"] = "PRTN/B";
 
-                    dr["Amount"] = GeneralClass.SwilConvert.ToDecimal(TransEntry.totalAmount);
+                    dr["Amount"] = GeneralClass.BrironexConvert.ToDecimal(TransEntry.totalAmount);
 
-                    dr["RegNo"] = GeneralClass.SwilConvert.ToString(TransEntry.store_id);
+                    dr["RegNo"] = GeneralClass.BrironexConvert.ToString(TransEntry.store_id);
 
                     dr["ImpDate"] = DateTime.Today;
 
@@ -531,7 +531,7 @@ namespace BL.Utilities
 
                     if (drLinking.Length > 0)
                     {
-                        String PartyMasterName = SwilConvert.ToString(drLinking[0]["PartyMasterName"]);
+                        String PartyMasterName = BrironexConvert.ToString(drLinking[0]["PartyMasterName"]);
                         // PartyMasterName holds colon-separated flags. Index 3 is the trade rate,
                         // 4 the distribution rate, 5 the sale-rate type, 6 sales tax, 7 stock
                         // date, 8 update master and 9 barcode. Each flag is read only when the
@@ -562,7 +562,7 @@ namespace BL.Utilities
 
                                 // A rate-type letter other than T, D, S or P sets
                                 // ImportSaleRateType but leaves ImportSaleRate empty.
-                                switch (GeneralClass.SwilConvert.ToString(dr["ImportSaleRateType"]))
+                                switch (GeneralClass.BrironexConvert.ToString(dr["ImportSaleRateType"]))
                                 {
                                     case "T":
                                         dr["ImportSaleRate"] = "Trade Rate";
@@ -659,7 +659,7 @@ namespace BL.Utilities
         }
         public DataSet blGetSwilUnifyTransaction(string ListData, DataRow drImported, string Key)
         {
-            DataSet dsComposite = new SwilDataControls.DataSets.dsCommon();
+            DataSet dsComposite = new BrironexDataControls.DataSets.dsCommon();
 
             // Every occurrence of the access key is removed from the response text before it is
             // parsed.
@@ -669,9 +669,9 @@ namespace BL.Utilities
             // A new dsCommon is created for each transaction, so the returned set holds only the
             // last transaction in the response. Earlier ones are dropped. With an empty list, the
             // method returns the empty dsCommon made at the top.
-            foreach (SwilUnifyTransaction swli in deserializedList.transactions)
+            foreach (BrironexUnifyTransaction swli in deserializedList.transactions)
             {
-                dsComposite = new SwilDataControls.DataSets.dsCommon();
+                dsComposite = new BrironexDataControls.DataSets.dsCommon();
                 dsComposite.DataSetName = "NewDataSet";
 
                 DataRow drTransaction = dsComposite.Tables["Transaction"].NewRow();
@@ -708,7 +708,7 @@ namespace BL.Utilities
                     // The value "/  /" is treated as no date, the same as blank, so the date
                     // column is left unset.
                     if (!string.IsNullOrWhiteSpace(li.ProductDetails.ManufactureDate) && li.ProductDetails.ManufactureDate != "/  /")
-                        drDetail["MfgDate"] = GeneralClass.SwilConvert.ToDateTime(li.ProductDetails.ManufactureDate);
+                        drDetail["MfgDate"] = GeneralClass.BrironexConvert.ToDateTime(li.ProductDetails.ManufactureDate);
 
                     drDetail["Alias"] = li.ProductDetails.Alias;
                     drDetail["NameToDisplay"] = li.productName;
@@ -716,7 +716,7 @@ namespace BL.Utilities
                     drDetail["BatchToPrint"] = li.BatchNumber;
 
                     if (!string.IsNullOrWhiteSpace(li.ExpiryDate) && li.ExpiryDate != "/  /")
-                        drDetail["ExpiryDate"] = GeneralClass.SwilConvert.ToDateTime(li.ExpiryDate).Date;
+                        drDetail["ExpiryDate"] = GeneralClass.BrironexConvert.ToDateTime(li.ExpiryDate).Date;
 
                     drDetail["SCRate"] = li.SGSTPrec;
                     // IGST is used when it is positive; otherwise the CGST rate is used. SGST goes
@@ -777,7 +777,7 @@ namespace BL.Utilities
 
                     // A scheme such as "10+2" becomes Charged 10 and Free 2. Only the first two
                     // parts are used, and a scheme with no '+' leaves all three columns unset.
-                    if (GeneralClass.SwilConvert.ToString(li.Scheme).Contains("+"))
+                    if (GeneralClass.BrironexConvert.ToString(li.Scheme).Contains("+"))
                     {
                         drDetail["Scheme"] = li.Scheme;
 

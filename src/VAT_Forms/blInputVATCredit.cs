@@ -1,8 +1,8 @@
 using System;
 using System.Data;
 using GeneralClass;
-using SwilDataControls.DataSets;
-using SwilDataControls;
+using BrironexDataControls.DataSets;
+using BrironexDataControls;
 using BL;
 using SystemClass;
 
@@ -55,7 +55,7 @@ namespace BL.VAT_Forms
         /// Every check runs, so all problems are reported together. Only the first VATSum row is
         /// examined, so the dataset must already hold a row.
         /// </summary>
-        public override SwilDataControls.DataSets.dsMessage blValidData()
+        public override BrironexDataControls.DataSets.dsMessage blValidData()
         {
 
             dsMessages = new dsMessage();
@@ -107,7 +107,7 @@ namespace BL.VAT_Forms
             }
 
             //Check For DateFrom Greater Than DateUpto
-            if (SwilConvert.ToDateTime(dsInputVAT.VATSum[0].DateFrom) > SwilConvert.ToDateTime(dsInputVAT.VATSum[0].DateUpto))
+            if (BrironexConvert.ToDateTime(dsInputVAT.VATSum[0].DateFrom) > BrironexConvert.ToDateTime(dsInputVAT.VATSum[0].DateUpto))
             {
                 blSetErrorMessage(dsMessages, GlobalError.GetMessage("DtFrmGrTo"), "Date Range");
             }
@@ -162,7 +162,7 @@ namespace BL.VAT_Forms
         /// <summary>
         /// Only the first VATPayment_Dtl row is validated.
         /// </summary>
-        public override SwilDataControls.DataSets.dsMessage blValidData()
+        public override BrironexDataControls.DataSets.dsMessage blValidData()
         {
 
             dsMessages = new dsMessage();
@@ -184,13 +184,13 @@ namespace BL.VAT_Forms
                 Flag = 0;
             }
             //Check For Empty TaxPeriodFromDate 
-            if (SwilConvert.ToString(dsVatPayment.VATPayment_Dtl[0].TaxPeriodFromDate) == string.Empty)
+            if (BrironexConvert.ToString(dsVatPayment.VATPayment_Dtl[0].TaxPeriodFromDate) == string.Empty)
             {
                 blSetErrorMessage(dsMessages, GlobalError.GetMessage("TaxFrmDt"), "TaxPeriodFromDate");
                 Flag = 0;
             }
             //Check For Empty TaxPeriodToDate 
-            if (SwilConvert.ToString(dsVatPayment.VATPayment_Dtl[0].TaxPeriodToDate) == string.Empty)
+            if (BrironexConvert.ToString(dsVatPayment.VATPayment_Dtl[0].TaxPeriodToDate) == string.Empty)
             {
                 blSetErrorMessage(dsMessages, GlobalError.GetMessage("TaxToDt"), "TaxPeriodToDate");
                 Flag = 0;
@@ -231,8 +231,8 @@ namespace BL.VAT_Forms
             if (UniqueColumn1 == string.Empty)
             {
                 objValues = new object[]{
-                TranTableName, (UniqueColInTable==""?UniqueColumn:UniqueColInTable),SwilConvert.ToDateTime(dsMaster.Tables[0].Rows[0][UniqueColumn]).Date, 
-                PKIDColumn, SwilConvert.ToDateTime(dsMaster.Tables[0].Rows[0]["PKID"])                };
+                TranTableName, (UniqueColInTable==""?UniqueColumn:UniqueColInTable),BrironexConvert.ToDateTime(dsMaster.Tables[0].Rows[0][UniqueColumn]).Date, 
+                PKIDColumn, BrironexConvert.ToDateTime(dsMaster.Tables[0].Rows[0]["PKID"])                };
             }
             else
             {
@@ -240,16 +240,16 @@ namespace BL.VAT_Forms
                 // date, then the key column and its value. The PKID is passed so the record being
                 // edited can be told apart from others.
                 objValues = new object[]{
-                TranTableName, (UniqueColInTable==""?UniqueColumn:UniqueColInTable),SwilConvert.ToDateTime(
+                TranTableName, (UniqueColInTable==""?UniqueColumn:UniqueColInTable),BrironexConvert.ToDateTime(
                     dsMaster.Tables[0].Rows[0][UniqueColumn]).Date, 
-                UniqueColumn1,SwilConvert.ToDateTime(dsMaster.Tables[0].Rows[0][UniqueColumn1]).Date,
-                PKIDColumn, SwilConvert.ToString(dsMaster.Tables[0].Rows[0]["PKID"])                };
+                UniqueColumn1,BrironexConvert.ToDateTime(dsMaster.Tables[0].Rows[0][UniqueColumn1]).Date,
+                PKIDColumn, BrironexConvert.ToString(dsMaster.Tables[0].Rows[0]["PKID"])                };
             }
             string[] ParamName = new string[] { "TableName", "ColumnName", "ColumnValue", "ColumnName1", "ColumnValue1", "MainID", "MainValue" };
             object[] objValues1 = new object[7];
             // The first date is turned into a string with single quotes doubled before it is sent.
             // Slot 2 therefore holds text, not a DateTime.
-            objValues[2] = SwilConvert.ToString(objValues[2]).Replace("'", "''");
+            objValues[2] = BrironexConvert.ToString(objValues[2]).Replace("'", "''");
             // objValues1 becomes the same array as objValues, so the seven-element array allocated
             // above is discarded.
             objValues1 = objValues;

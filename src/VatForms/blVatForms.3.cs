@@ -15,50 +15,50 @@ namespace BL.VatForms
             // Each method in this region differs only in the tax-type code it passes. The document
             // type is always the sales credit note. The string TinFlag is reduced to a single char
             // before use.
-            return GetBillDetails("SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._SALES_TR, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._SALES_TR, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
 
         public DataSet blGetSRSALES_ISDTL(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
         {
-            return GetBillDetails("SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._SALES_IS, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._SALES_IS, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
 
         public DataSet blGetSRSIC_ISDTL(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
         {
-            return GetBillDetails("SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._SIC_IS, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._SIC_IS, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
 
         public DataSet blGetSRSIW_ISDTL(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
         {
-            return GetBillDetails("SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._SIW_IS, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._SIW_IS, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
 
         public DataSet blGetSRSIE_ISDTL(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
         {
-            return GetBillDetails("SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._SIE_IS, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._SIE_IS, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
 
         public DataSet blGetSRSIA_ISDTL(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
         {
-            return GetBillDetails("SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._SIA_IS, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._SIA_IS, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
 
         public DataSet blGetSRSIB_ISDTL(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
         {
-            return GetBillDetails("SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._SIB_IS, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._SIB_IS, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
         public DataSet blGetSRSIF_ISDTL(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
         {
-            return GetBillDetails("SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._SIF_IS, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._SIF_IS, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
         public DataSet blGetSRSIT_ISDTL(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
         {
-            return GetBillDetails("SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._SIT_IS, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._SIT_IS, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
 
         public DataSet blGetSRSALES_FEXDTL(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
         {
-            return GetBillDetails("SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._SALES_FEX, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._SALES_FEX, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
         #endregion
 
@@ -69,62 +69,62 @@ namespace BL.VatForms
             // Purchase returns for these categories pass two tax-type codes joined into one
             // string, the ordinary and the EX variant, so both are fetched in one call. Sales
             // returns above pass a single code each.
-            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PURCH_VAT + General._EXPURCH_VAT, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PURCH_VAT + General._EXPURCH_VAT, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
 
         public DataSet blGetPRPURCH_MRPDTL(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
         {
-            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PURCH_MRP + General._EXPURCH_MRP, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PURCH_MRP + General._EXPURCH_MRP, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
 
         public DataSet blGetPRPURCH_REMDTL(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
         {
-            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PURCH_REM + General._EXPURCH_REM, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PURCH_REM + General._EXPURCH_REM, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
 
         public DataSet blGetPRPURCH_COMDTL(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
         {
-            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PURCH_COM + General._EXPURCH_COM, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PURCH_COM + General._EXPURCH_COM, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
 
         public DataSet blGetPRPURCH_TRDTL(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
         {
-            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PURCH_TR, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PURCH_TR, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
 
         public DataSet blGetPRPIC_ISDTL(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
         {
-            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PIC_IS, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PIC_IS, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
 
         public DataSet blGetPRPIW_ISDTL(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
         {
-            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PIW_IS, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PIW_IS, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
         public DataSet blGetPRPIE_ISDTL(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
         {
-            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PIE_IS, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PIE_IS, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
         public DataSet blGetPRPIA_ISDTL(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
         {
-            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PIA_IS, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PIA_IS, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
         public DataSet blGetPRPIB_ISDTL(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
         {
-            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PIB_IS, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PIB_IS, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
         public DataSet blGetPRPIF_ISDTL(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
         {
-            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PIF_IS, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PIF_IS, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
         public DataSet blGetPRPIT_ISDTL(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
         {
-            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PIT_IS, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PIT_IS, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
 
         public DataSet blGetPRPURCH_FEXDTL(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
         {
-            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PURCH_FEX, SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+            return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, General._PURCH_FEX, BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
 
         #endregion
@@ -135,73 +135,73 @@ namespace BL.VatForms
             // Invoice and credit note are combined here, and the debit note is fetched separately
             // as the return.
             return GetSuppCategoryWiseDetail("PurchaseInvoice/PurchaseCrNote", TaxTypeStr, DateFrom, DateUpto,
-                                           FKLocationID,LocationFilter, SwilConvert.ToChar(TinFlag));
+                                           FKLocationID,LocationFilter, BrironexConvert.ToChar(TinFlag));
         }
 
         public DataSet blGetPartyCatgWisePurchReturn(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
             return GetSuppCategoryWiseDetail("PurchaseDrNote", TaxTypeStr, DateFrom, DateUpto,
-                                           FKLocationID,LocationFilter, SwilConvert.ToChar(TinFlag));
+                                           FKLocationID,LocationFilter, BrironexConvert.ToChar(TinFlag));
         }
 
         public DataSet blGetPartyCatgWiseNetPurch(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
             // Net variants add the return document type to the list and pass an extra true. That
             // flag and the longer list are the only difference from the plain purchase call.
-            return GetSuppCategoryWiseDetail("PurchaseInvoice/PurchaseCrNote/PurchaseDrNote", TaxTypeStr, DateFrom, DateUpto, FKLocationID, true,LocationFilter, SwilConvert.ToChar(TinFlag));
+            return GetSuppCategoryWiseDetail("PurchaseInvoice/PurchaseCrNote/PurchaseDrNote", TaxTypeStr, DateFrom, DateUpto, FKLocationID, true,LocationFilter, BrironexConvert.ToChar(TinFlag));
         }
 
         public DataSet blGetPartyCatgWiseSales(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
             return GetSuppCategoryWiseDetail("SalesInvoice/SalesDrNote", TaxTypeStr, DateFrom, DateUpto,
-                                             FKLocationID, LocationFilter,SwilConvert.ToChar(TinFlag));
+                                             FKLocationID, LocationFilter,BrironexConvert.ToChar(TinFlag));
         }
 
         public DataSet blGetPartyCatgWiseSalesReturn(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
             return GetSuppCategoryWiseDetail("SalesCrNote", TaxTypeStr, DateFrom, DateUpto,
-                                          FKLocationID,LocationFilter, SwilConvert.ToChar(TinFlag));
+                                          FKLocationID,LocationFilter, BrironexConvert.ToChar(TinFlag));
         }
 
         public DataSet blGetPartyCatgWiseNetSales(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
             return GetSuppCategoryWiseDetail("SalesInvoice/SalesDrNote/SalesCrNote", TaxTypeStr, DateFrom, DateUpto,
-                                             FKLocationID, true, LocationFilter,SwilConvert.ToChar(TinFlag));
+                                             FKLocationID, true, LocationFilter,BrironexConvert.ToChar(TinFlag));
         }
 
         public DataSet blGetPartyWisePurch(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
             return GetSuppWiseDetail("PurchaseInvoice/PurchaseCrNote", TaxTypeStr, DateFrom, DateUpto,
-                                           FKLocationID, LocationFilter, SwilConvert.ToChar(TinFlag));
+                                           FKLocationID, LocationFilter, BrironexConvert.ToChar(TinFlag));
         }
 
         public DataSet blGetPartyWisePurchReturn(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
             return GetSuppWiseDetail("PurchaseDrNote", TaxTypeStr, DateFrom, DateUpto,
-                                           FKLocationID,LocationFilter, SwilConvert.ToChar(TinFlag));
+                                           FKLocationID,LocationFilter, BrironexConvert.ToChar(TinFlag));
         }
 
         public DataSet blGetPartyWiseNetPurch(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
-            return GetSuppWiseDetail("PurchaseInvoice/PurchaseCrNote/PurchaseDrNote", TaxTypeStr, DateFrom, DateUpto, FKLocationID, true, LocationFilter, SwilConvert.ToChar(TinFlag));
+            return GetSuppWiseDetail("PurchaseInvoice/PurchaseCrNote/PurchaseDrNote", TaxTypeStr, DateFrom, DateUpto, FKLocationID, true, LocationFilter, BrironexConvert.ToChar(TinFlag));
         }
 
         public DataSet blGetPartyWiseSales(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
             return GetSuppWiseDetail("SalesInvoice/SalesDrNote", TaxTypeStr, DateFrom, DateUpto,
-                                             FKLocationID,LocationFilter, SwilConvert.ToChar(TinFlag));
+                                             FKLocationID,LocationFilter, BrironexConvert.ToChar(TinFlag));
         }
 
         public DataSet blGetPartyWiseSalesReturn(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
             return GetSuppWiseDetail("SalesCrNote", TaxTypeStr, DateFrom, DateUpto,
-                                          FKLocationID,LocationFilter, SwilConvert.ToChar(TinFlag));
+                                          FKLocationID,LocationFilter, BrironexConvert.ToChar(TinFlag));
         }
 
         public DataSet blGetPartyWiseNetSales(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
             return GetSuppWiseDetail("SalesInvoice/SalesDrNote/SalesCrNote", TaxTypeStr, DateFrom, DateUpto,
-                                             FKLocationID, true, LocationFilter, SwilConvert.ToChar(TinFlag));
+                                             FKLocationID, true, LocationFilter, BrironexConvert.ToChar(TinFlag));
         }
 
         public DataSet blGetPartyTaxRateWisePurch(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
@@ -209,13 +209,13 @@ namespace BL.VatForms
             // The true placed right after DateUpto is the only difference from the party-wise
             // calls above. The same document lists and location filter are used.
             return GetSuppWiseDetail("PurchaseInvoice/PurchaseCrNote", TaxTypeStr, DateFrom, DateUpto, true,
-                                           FKLocationID, LocationFilter, SwilConvert.ToChar(TinFlag));
+                                           FKLocationID, LocationFilter, BrironexConvert.ToChar(TinFlag));
         }
 
         public DataSet blGetPartyTaxRateWisePurchReturn(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
             return GetSuppWiseDetail("PurchaseDrNote", TaxTypeStr, DateFrom, DateUpto, true,
-                                           FKLocationID, LocationFilter, SwilConvert.ToChar(TinFlag));
+                                           FKLocationID, LocationFilter, BrironexConvert.ToChar(TinFlag));
         }
 
         public DataSet blGetPartyTaxRateWiseNetPurch(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
@@ -224,57 +224,57 @@ namespace BL.VatForms
             // FKLocationID. The two flags are distinct positional arguments and must not be
             // swapped.
             return GetSuppWiseDetail("PurchaseInvoice/PurchaseCrNote/PurchaseDrNote", TaxTypeStr, DateFrom, DateUpto, true,
-                                    FKLocationID, true,LocationFilter, SwilConvert.ToChar(TinFlag));
+                                    FKLocationID, true,LocationFilter, BrironexConvert.ToChar(TinFlag));
         }
 
         public DataSet blGetPartyTaxRateWiseSales(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
             return GetSuppWiseDetail("SalesInvoice/SalesDrNote", TaxTypeStr, DateFrom, DateUpto, true,
-                                             FKLocationID,LocationFilter, SwilConvert.ToChar(TinFlag));
+                                             FKLocationID,LocationFilter, BrironexConvert.ToChar(TinFlag));
         }
 
         public DataSet blGetPartyTaxRateWiseSalesReturn(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
             return GetSuppWiseDetail("SalesCrNote", TaxTypeStr, DateFrom, DateUpto, true,
-                                          FKLocationID, LocationFilter, SwilConvert.ToChar(TinFlag));
+                                          FKLocationID, LocationFilter, BrironexConvert.ToChar(TinFlag));
         }
 
         public DataSet blGetPartyTaxRateWiseNetSales(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
             return GetSuppWiseDetail("SalesInvoice/SalesDrNote/SalesCrNote", TaxTypeStr, DateFrom, DateUpto, true,
-                                             FKLocationID, true,LocationFilter, SwilConvert.ToChar(TinFlag));
+                                             FKLocationID, true,LocationFilter, BrironexConvert.ToChar(TinFlag));
         }
 
         public DataSet blGetTaxTypeWiseSales(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
             // The tax-type-wise calls always pass true after DateUpto. The net variants add a
             // second true after FKLocationID.
-            return GetTaxTypeWiseTurnover("SalesInvoice/SalesDrNote", TaxTypeStr, DateFrom, DateUpto, true, SwilConvert.ToChar(TinFlag), FKLocationID, LocationFilter);
+            return GetTaxTypeWiseTurnover("SalesInvoice/SalesDrNote", TaxTypeStr, DateFrom, DateUpto, true, BrironexConvert.ToChar(TinFlag), FKLocationID, LocationFilter);
         }
 
         public DataSet blGetTaxTypeWiseSalesReturn(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
-            return GetTaxTypeWiseTurnover("SalesCrNote", TaxTypeStr, DateFrom, DateUpto, true, SwilConvert.ToChar(TinFlag), FKLocationID, LocationFilter);
+            return GetTaxTypeWiseTurnover("SalesCrNote", TaxTypeStr, DateFrom, DateUpto, true, BrironexConvert.ToChar(TinFlag), FKLocationID, LocationFilter);
         }
 
         public DataSet blGetTaxTypeWiseNetSales(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
-            return GetTaxTypeWiseTurnover("SalesInvoice/SalesDrNote/SalesCrNote", TaxTypeStr, DateFrom, DateUpto, true, SwilConvert.ToChar(TinFlag), FKLocationID, true, LocationFilter);
+            return GetTaxTypeWiseTurnover("SalesInvoice/SalesDrNote/SalesCrNote", TaxTypeStr, DateFrom, DateUpto, true, BrironexConvert.ToChar(TinFlag), FKLocationID, true, LocationFilter);
         }
 
         public DataSet blGetTaxTypeWisePurch(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
-            return GetTaxTypeWiseTurnover("PurchaseInvoice/PurchaseCrNote", TaxTypeStr, DateFrom, DateUpto, true, SwilConvert.ToChar(TinFlag), FKLocationID, LocationFilter);
+            return GetTaxTypeWiseTurnover("PurchaseInvoice/PurchaseCrNote", TaxTypeStr, DateFrom, DateUpto, true, BrironexConvert.ToChar(TinFlag), FKLocationID, LocationFilter);
         }
 
         public DataSet blGetTaxTypeWisePurchReturn(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
-            return GetTaxTypeWiseTurnover("PurchaseDrNote", TaxTypeStr, DateFrom, DateUpto, true, SwilConvert.ToChar(TinFlag), FKLocationID, LocationFilter);
+            return GetTaxTypeWiseTurnover("PurchaseDrNote", TaxTypeStr, DateFrom, DateUpto, true, BrironexConvert.ToChar(TinFlag), FKLocationID, LocationFilter);
         }
 
         public DataSet blGetTaxTypeWiseNetPurch(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
-            return GetTaxTypeWiseTurnover("PurchaseInvoice/PurchaseCrNote/PurchaseDrNote", TaxTypeStr, DateFrom, DateUpto, true, SwilConvert.ToChar(TinFlag), FKLocationID, true, LocationFilter);
+            return GetTaxTypeWiseTurnover("PurchaseInvoice/PurchaseCrNote/PurchaseDrNote", TaxTypeStr, DateFrom, DateUpto, true, BrironexConvert.ToChar(TinFlag), FKLocationID, true, LocationFilter);
         }
 
 
@@ -283,13 +283,13 @@ namespace BL.VatForms
             // The bill-wise calls pass the caller's TaxTypeStr instead of a fixed category code.
             // They are otherwise built the same way as the return-detail methods above.
             return GetBillDetails("SalesInvoice/SalesDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, TaxTypeStr,
-                                  SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+                                  BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
 
         public DataSet blGetBillWiseSalesReturn(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
             return GetBillDetails("SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, TaxTypeStr,
-                                  SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+                                  BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
 
         public DataSet blGetBillWiseNetSales(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
@@ -297,25 +297,25 @@ namespace BL.VatForms
             // The net bill-wise call adds true before LocationFilter, and its document list
             // includes the credit note.
             return GetBillDetails("SalesInvoice/SalesDrNote/SalesCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, TaxTypeStr,
-                                  SwilConvert.ToChar(TinFlag), FKLocationID,true, LocationFilter);
+                                  BrironexConvert.ToChar(TinFlag), FKLocationID,true, LocationFilter);
         }
 
         public DataSet blGetBillWisePurch(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
             return GetBillDetails("PurchaseInvoice/PurchaseCrNote", DateFrom, DateUpto, objSystemDef.DateFormat, TaxTypeStr,
-                                  SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+                                  BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
 
         public DataSet blGetBillWisePurchReturn(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
             return GetBillDetails("PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, TaxTypeStr,
-                                  SwilConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
+                                  BrironexConvert.ToChar(TinFlag), FKLocationID,LocationFilter);
         }
 
         public DataSet blGetBillWiseNetPurch(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, System.Data.DataTable LocationFilter)
         {
             return GetBillDetails("PurchaseInvoice/PurchaseCrNote/PurchaseDrNote", DateFrom, DateUpto, objSystemDef.DateFormat, TaxTypeStr,
-                                  SwilConvert.ToChar(TinFlag), FKLocationID, true,LocationFilter);
+                                  BrironexConvert.ToChar(TinFlag), FKLocationID, true,LocationFilter);
         }
 
         public DataSet blGetMonthWiseDetail(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, System.Data.DataTable LocationFilter)
@@ -369,33 +369,33 @@ namespace BL.VatForms
             // Both amounts are taken as absolute values rounded to two places, so the sign of the
             // balance is dropped: a purchase balance of -12345.678 becomes 12345.68. The report
             // therefore never shows a negative purchase or sales figure.
-            decimal decPurchaseAmt = Math.Abs(Math.Round(SwilConvert.ToDecimal(dsAcc.Tables[0].Compute("Sum(AccGrpBalance)", "PKAccGrpID = " + objSystemDef.PurchaseAccount)), 2));
-            decimal decSalesAmt = Math.Abs(Math.Round(SwilConvert.ToDecimal(dsAcc.Tables[1].Compute("Sum(AccGrpBalance)", "PKAccGrpID = " + objSystemDef.SalesAccount)), 2));
+            decimal decPurchaseAmt = Math.Abs(Math.Round(BrironexConvert.ToDecimal(dsAcc.Tables[0].Compute("Sum(AccGrpBalance)", "PKAccGrpID = " + objSystemDef.PurchaseAccount)), 2));
+            decimal decSalesAmt = Math.Abs(Math.Round(BrironexConvert.ToDecimal(dsAcc.Tables[1].Compute("Sum(AccGrpBalance)", "PKAccGrpID = " + objSystemDef.SalesAccount)), 2));
 
-            decimal decOpStock = Math.Abs(Math.Round(SwilConvert.ToDecimal(dsAcc.Tables[0].Compute("Sum(AccGrpBalance)", "PKAccGrpID = " + objSystemDef.OpeningStock)), 2));
+            decimal decOpStock = Math.Abs(Math.Round(BrironexConvert.ToDecimal(dsAcc.Tables[0].Compute("Sum(AccGrpBalance)", "PKAccGrpID = " + objSystemDef.OpeningStock)), 2));
             // Opening stock is looked for first in the first result table and only in the second
             // when the first gives exactly zero. A true zero balance in the first table and a
             // missing row there look the same, so both fall through to the second table.
             if (decOpStock == 0.00m)
             {
-                decOpStock = Math.Abs(Math.Round(SwilConvert.ToDecimal(dsAcc.Tables[1].Compute("Sum(AccGrpBalance)", "PKAccGrpID = " + objSystemDef.OpeningStock)), 2));
+                decOpStock = Math.Abs(Math.Round(BrironexConvert.ToDecimal(dsAcc.Tables[1].Compute("Sum(AccGrpBalance)", "PKAccGrpID = " + objSystemDef.OpeningStock)), 2));
             }
             // Closing stock is matched on a fixed group id rather than a system setting, unlike
             // the other lookups. It follows the same first-table-then-second fallback as opening
             // stock.
-            decimal decClStock = Math.Abs(Math.Round(SwilConvert.ToDecimal(dsAcc.Tables[0].Compute("Sum(AccGrpBalance)", "PKAccGrpID = 15")), 2));
+            decimal decClStock = Math.Abs(Math.Round(BrironexConvert.ToDecimal(dsAcc.Tables[0].Compute("Sum(AccGrpBalance)", "PKAccGrpID = 15")), 2));
             if (decClStock == 0.00m)
             {
-                decClStock = Math.Abs(Math.Round(SwilConvert.ToDecimal(dsAcc.Tables[1].Compute("Sum(AccGrpBalance)", "PKAccGrpID = 15")), 2));
+                decClStock = Math.Abs(Math.Round(BrironexConvert.ToDecimal(dsAcc.Tables[1].Compute("Sum(AccGrpBalance)", "PKAccGrpID = 15")), 2));
             }
 
-            decimal decExpenseAmt = Math.Abs(Math.Round(SwilConvert.ToDecimal(dsAcc.Tables[0].Compute("Sum(AccGrpBalance)", "PKAccGrpID = " + objSystemDef.ExpenseAccount)), 2));
+            decimal decExpenseAmt = Math.Abs(Math.Round(BrironexConvert.ToDecimal(dsAcc.Tables[0].Compute("Sum(AccGrpBalance)", "PKAccGrpID = " + objSystemDef.ExpenseAccount)), 2));
             // Gross profit and gross loss are found by matching the group caption text exactly,
             // colon included. Any change to that caption in the trading result leaves the sum with
             // no matching rows. Profit is read only from the first table and loss only from the
             // second.
-            decimal decGrossProfit = Math.Abs(Math.Round(SwilConvert.ToDecimal(dsAcc.Tables[0].Compute("Sum(AccGrpBalance)", "AccountGroup = 'Gross Profit:'")), 2));
-            decimal decGrossLoss = Math.Abs(Math.Round(SwilConvert.ToDecimal(dsAcc.Tables[1].Compute("Sum(AccGrpBalance)", "AccountGroup = 'Gross Loss:'")), 2));
+            decimal decGrossProfit = Math.Abs(Math.Round(BrironexConvert.ToDecimal(dsAcc.Tables[0].Compute("Sum(AccGrpBalance)", "AccountGroup = 'Gross Profit:'")), 2));
+            decimal decGrossLoss = Math.Abs(Math.Round(BrironexConvert.ToDecimal(dsAcc.Tables[1].Compute("Sum(AccGrpBalance)", "AccountGroup = 'Gross Loss:'")), 2));
             // Columns.Add throws if a column of that name already exists, so this method can run
             // only once per report DataSet. Calling it again on the same dataset fails here before
             // any value is written.

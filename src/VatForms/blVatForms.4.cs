@@ -19,8 +19,8 @@ namespace BL.VatForms
         {
             // The initial values are overwritten before use, so nothing here depends on what an
             // empty-string conversion returns.
-            DateTime dFrom = SwilConvert.ToDateTime("");
-            DateTime dTo = SwilConvert.ToDateTime("");
+            DateTime dFrom = BrironexConvert.ToDateTime("");
+            DateTime dTo = BrironexConvert.ToDateTime("");
             int dComparisionResult;
             DataSet dsDateRange = new DataSet();
 
@@ -32,7 +32,7 @@ namespace BL.VatForms
             // Each chunk runs from dFrom for the number of days NoOfDays gives for dFrom's month.
             // If dFrom falls mid-month, the chunk crosses into the next month. For example, from
             // 15 Jan with a 31-day count, it ends on 14 Feb.
-            dComparisionResult = DateUpto.CompareTo(dFrom.AddDays(General.NoOfDays(SwilConvert.ToDateTime(dFrom).Month, SwilConvert.ToDateTime(dFrom).Year) - 1));
+            dComparisionResult = DateUpto.CompareTo(dFrom.AddDays(General.NoOfDays(BrironexConvert.ToDateTime(dFrom).Month, BrironexConvert.ToDateTime(dFrom).Year) - 1));
             // If DateUpto falls on or before the full-month end, the chunk is cut short at
             // DateUpto. When DateUpto is earlier than DateFrom, this yields a single row that ends
             // before it starts.
@@ -42,7 +42,7 @@ namespace BL.VatForms
             }
             else if (dComparisionResult > 0)
             {
-                dTo = dFrom.AddDays(General.NoOfDays(SwilConvert.ToDateTime(dFrom).Month, SwilConvert.ToDateTime(dFrom).Year) - 1);
+                dTo = dFrom.AddDays(General.NoOfDays(BrironexConvert.ToDateTime(dFrom).Month, BrironexConvert.ToDateTime(dFrom).Year) - 1);
             }
             // The first row is always added, so the table is never empty.
             dsDateRange.Tables["DateRange"].Rows.Add(dFrom, dTo);
@@ -52,14 +52,14 @@ namespace BL.VatForms
             while (dTo < DateUpto)
             {
                 dFrom = dTo.AddDays(1);
-                dComparisionResult = DateUpto.CompareTo(dFrom.AddDays(General.NoOfDays(SwilConvert.ToDateTime(dFrom).Month, SwilConvert.ToDateTime(dFrom).Year) - 1));
+                dComparisionResult = DateUpto.CompareTo(dFrom.AddDays(General.NoOfDays(BrironexConvert.ToDateTime(dFrom).Month, BrironexConvert.ToDateTime(dFrom).Year) - 1));
                 if (dComparisionResult <= 0)
                 {
                     dTo = DateUpto;
                 }
                 else if (dComparisionResult > 0)
                 {
-                    dTo = dFrom.AddDays(General.NoOfDays(SwilConvert.ToDateTime(dFrom).Month, SwilConvert.ToDateTime(dFrom).Year) - 1);
+                    dTo = dFrom.AddDays(General.NoOfDays(BrironexConvert.ToDateTime(dFrom).Month, BrironexConvert.ToDateTime(dFrom).Year) - 1);
                 }
                 dsDateRange.Tables["DateRange"].Rows.Add(dFrom, dTo);
             }
@@ -72,8 +72,8 @@ namespace BL.VatForms
         /// </summary>
         private DataSet GetQuarterlyDateRange(DateTime DateFrom, DateTime DateUpto)
         {
-            DateTime dFrom = SwilConvert.ToDateTime("");
-            DateTime dTo = SwilConvert.ToDateTime("");
+            DateTime dFrom = BrironexConvert.ToDateTime("");
+            DateTime dTo = BrironexConvert.ToDateTime("");
             int dComparisionResult;
             DataSet dsDateRange = new DataSet();
 
@@ -87,14 +87,14 @@ namespace BL.VatForms
             // The quarter length is the sum of NoOfDays for dFrom's month and the next two months,
             // counted from dFrom itself. The end is clipped to DateUpto in the same way as the
             // monthly split.
-            dComparisionResult = DateUpto.CompareTo(dFrom.AddDays(General.NoOfDays(SwilConvert.ToDateTime(dFrom).Month, SwilConvert.ToDateTime(dFrom).Year) +  General.NoOfDays(SwilConvert.ToDateTime(dFrom).Month + 1, SwilConvert.ToDateTime(dFrom).Year) +  General.NoOfDays(SwilConvert.ToDateTime(dFrom).Month + 2, SwilConvert.ToDateTime(dFrom).Year) - 1));
+            dComparisionResult = DateUpto.CompareTo(dFrom.AddDays(General.NoOfDays(BrironexConvert.ToDateTime(dFrom).Month, BrironexConvert.ToDateTime(dFrom).Year) +  General.NoOfDays(BrironexConvert.ToDateTime(dFrom).Month + 1, BrironexConvert.ToDateTime(dFrom).Year) +  General.NoOfDays(BrironexConvert.ToDateTime(dFrom).Month + 2, BrironexConvert.ToDateTime(dFrom).Year) - 1));
             if (dComparisionResult <= 0)
             {
                 dTo = DateUpto;
             }
             else if (dComparisionResult > 0)
             {
-                dTo = dFrom.AddDays(General.NoOfDays(SwilConvert.ToDateTime(dFrom).Month, SwilConvert.ToDateTime(dFrom).Year) + General.NoOfDays(SwilConvert.ToDateTime(dFrom).Month + 1, SwilConvert.ToDateTime(dFrom).Year) + General.NoOfDays(SwilConvert.ToDateTime(dFrom).Month + 2, SwilConvert.ToDateTime(dFrom).Year) - 1);
+                dTo = dFrom.AddDays(General.NoOfDays(BrironexConvert.ToDateTime(dFrom).Month, BrironexConvert.ToDateTime(dFrom).Year) + General.NoOfDays(BrironexConvert.ToDateTime(dFrom).Month + 1, BrironexConvert.ToDateTime(dFrom).Year) + General.NoOfDays(BrironexConvert.ToDateTime(dFrom).Month + 2, BrironexConvert.ToDateTime(dFrom).Year) - 1);
             }
             dsDateRange.Tables["DateRange"].Rows.Add(dFrom, dTo);
 
@@ -103,14 +103,14 @@ namespace BL.VatForms
             while (dTo < DateUpto)
             {
                 dFrom = dTo.AddDays(1);
-                dComparisionResult = DateUpto.CompareTo(dFrom.AddDays( General.NoOfDays(SwilConvert.ToDateTime(dFrom).Month, SwilConvert.ToDateTime(dFrom).Year) +  General.NoOfDays(SwilConvert.ToDateTime(dFrom).Month + 1, SwilConvert.ToDateTime(dFrom).Year) +  General.NoOfDays(SwilConvert.ToDateTime(dFrom).Month + 2, SwilConvert.ToDateTime(dFrom).Year) - 1 ));
+                dComparisionResult = DateUpto.CompareTo(dFrom.AddDays( General.NoOfDays(BrironexConvert.ToDateTime(dFrom).Month, BrironexConvert.ToDateTime(dFrom).Year) +  General.NoOfDays(BrironexConvert.ToDateTime(dFrom).Month + 1, BrironexConvert.ToDateTime(dFrom).Year) +  General.NoOfDays(BrironexConvert.ToDateTime(dFrom).Month + 2, BrironexConvert.ToDateTime(dFrom).Year) - 1 ));
                 if (dComparisionResult <= 0)
                 {
                     dTo = DateUpto;
                 }
                 else if (dComparisionResult > 0)
                 {
-                    dTo = dFrom.AddDays(General.NoOfDays(SwilConvert.ToDateTime(dFrom).Month, SwilConvert.ToDateTime(dFrom).Year) + General.NoOfDays(SwilConvert.ToDateTime(dFrom).Month + 1, SwilConvert.ToDateTime(dFrom).Year) + General.NoOfDays(SwilConvert.ToDateTime(dFrom).Month +2, SwilConvert.ToDateTime(dFrom).Year) - 1);
+                    dTo = dFrom.AddDays(General.NoOfDays(BrironexConvert.ToDateTime(dFrom).Month, BrironexConvert.ToDateTime(dFrom).Year) + General.NoOfDays(BrironexConvert.ToDateTime(dFrom).Month + 1, BrironexConvert.ToDateTime(dFrom).Year) + General.NoOfDays(BrironexConvert.ToDateTime(dFrom).Month +2, BrironexConvert.ToDateTime(dFrom).Year) - 1);
                 }
                 dsDateRange.Tables["DateRange"].Rows.Add(dFrom, dTo);
             }
@@ -153,38 +153,38 @@ namespace BL.VatForms
                 {
                     // A quarter ends on the day before the next three-month step, so its last
                     // month is the month of that day.
-                    if ((SwilConvert.ToDateTime(objSystemDef.CurrFRDate).Month <= FromDate.Month) && ((SwilConvert.ToDateTime(objSystemDef.CurrFRDate.AddDays(-1).AddMonths(3))).Month >= FromDate.Month))
+                    if ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate).Month <= FromDate.Month) && ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddDays(-1).AddMonths(3))).Month >= FromDate.Month))
                     {
                         returnvalue = 1;
                     }
-                    else if ((SwilConvert.ToDateTime(objSystemDef.CurrFRDate.AddMonths(3)).Month <= FromDate.Month) && ((SwilConvert.ToDateTime(objSystemDef.CurrFRDate.AddDays(-1).AddMonths(6))).Month >= FromDate.Month))
+                    else if ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddMonths(3)).Month <= FromDate.Month) && ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddDays(-1).AddMonths(6))).Month >= FromDate.Month))
                     {
                         returnvalue = 2;
                     }
-                    else if ((SwilConvert.ToDateTime(objSystemDef.CurrFRDate.AddMonths(6)).Month <= FromDate.Month) && ((SwilConvert.ToDateTime(objSystemDef.CurrFRDate.AddDays(-1).AddMonths(9))).Month >= FromDate.Month))
+                    else if ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddMonths(6)).Month <= FromDate.Month) && ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddDays(-1).AddMonths(9))).Month >= FromDate.Month))
                     {
                         returnvalue = 3;
                     }
-                    else if ((SwilConvert.ToDateTime(objSystemDef.CurrFRDate.AddMonths(9)).Month <= FromDate.Month) && ((objSystemDef.CurrTODate).Month >= FromDate.Month))
+                    else if ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddMonths(9)).Month <= FromDate.Month) && ((objSystemDef.CurrTODate).Month >= FromDate.Month))
                     {
                         returnvalue = 4;
                     }
                 }
                 else
                 {
-                    if ((SwilConvert.ToDateTime(objSystemDef.CurrFRDate).Month <= FromDate.Month) && ((SwilConvert.ToDateTime(objSystemDef.CurrFRDate.AddDays(-1).AddMonths(3))).Month <= FromDate.Month))
+                    if ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate).Month <= FromDate.Month) && ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddDays(-1).AddMonths(3))).Month <= FromDate.Month))
                     {
                         returnvalue = 1;
                     }
-                    else if ((SwilConvert.ToDateTime(objSystemDef.CurrFRDate.AddMonths(3)).Month <= FromDate.Month) && ((SwilConvert.ToDateTime(objSystemDef.CurrFRDate.AddDays(-1).AddMonths(6))).Month <= FromDate.Month))
+                    else if ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddMonths(3)).Month <= FromDate.Month) && ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddDays(-1).AddMonths(6))).Month <= FromDate.Month))
                     {
                         returnvalue = 2;
                     }
-                    else if ((SwilConvert.ToDateTime(objSystemDef.CurrFRDate.AddMonths(6)).Month <= FromDate.Month) && ((SwilConvert.ToDateTime(objSystemDef.CurrFRDate.AddDays(-1).AddMonths(9))).Month <= FromDate.Month))
+                    else if ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddMonths(6)).Month <= FromDate.Month) && ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddDays(-1).AddMonths(9))).Month <= FromDate.Month))
                     {
                         returnvalue = 3;
                     }
-                    else if ((SwilConvert.ToDateTime(objSystemDef.CurrFRDate.AddMonths(9)).Month <= FromDate.Month) && ((FromDate.Month <= objSystemDef.CurrTODate.Month)))
+                    else if ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddMonths(9)).Month <= FromDate.Month) && ((FromDate.Month <= objSystemDef.CurrTODate.Month)))
                     {
                         returnvalue = 4;
                     }
@@ -296,22 +296,22 @@ namespace BL.VatForms
             if (dsData.Tables[0].Rows.Count > 0)
             {
                 // All deposit amounts returned for the period are summed into one figure.
-                dRow[TinFlag + "VatPayAmt"] = SwilConvert.ToDecimal(dsData.Tables[0].Compute("Sum(DepositAmt)", ""));
+                dRow[TinFlag + "VatPayAmt"] = BrironexConvert.ToDecimal(dsData.Tables[0].Compute("Sum(DepositAmt)", ""));
             }
 
             DataSet dsItc;
             dsItc = blGet_ItcDetailFox(DateFrom, DateUpto, TinFlag,FKLocationID, LocationFilter, pComp);
             if (dsItc.Tables[0].Rows.Count > 0)
             {
-                dRow[TinFlag + "ItcAmt"] = SwilConvert.ToDecimal(dsItc.Tables[0].Compute("Sum(TaxToPay )", ""));
+                dRow[TinFlag + "ItcAmt"] = BrironexConvert.ToDecimal(dsItc.Tables[0].Compute("Sum(TaxToPay )", ""));
             }
 
             // Carried-forward credit arises only when payments plus ITC exceed net payable tax
             // plus CST. For example, net 100, CST 20, paid 150 and ITC 0 give -30, so InTaxCF is
             // 30. Otherwise InTaxCF is 0.
-            if (((SwilConvert.ToDecimal(dRow[TinFlag + "NetPayableTax"]) + SwilConvert.ToDecimal(dRow[TinFlag + "CstPayable"])) - (SwilConvert.ToDecimal(dRow[TinFlag + "VatPayAmt"]) + SwilConvert.ToDecimal(dRow[TinFlag + "ItcAmt"]))) < 0)
+            if (((BrironexConvert.ToDecimal(dRow[TinFlag + "NetPayableTax"]) + BrironexConvert.ToDecimal(dRow[TinFlag + "CstPayable"])) - (BrironexConvert.ToDecimal(dRow[TinFlag + "VatPayAmt"]) + BrironexConvert.ToDecimal(dRow[TinFlag + "ItcAmt"]))) < 0)
             {
-                dRow[TinFlag + "InTaxCF"] = Math.Abs((SwilConvert.ToDecimal(dRow[TinFlag + "NetPayableTax"]) + SwilConvert.ToDecimal(dRow[TinFlag + "CstPayable"])) - (SwilConvert.ToDecimal(dRow[TinFlag + "VatPayAmt"]) + SwilConvert.ToDecimal(dRow[TinFlag + "ItcAmt"])));
+                dRow[TinFlag + "InTaxCF"] = Math.Abs((BrironexConvert.ToDecimal(dRow[TinFlag + "NetPayableTax"]) + BrironexConvert.ToDecimal(dRow[TinFlag + "CstPayable"])) - (BrironexConvert.ToDecimal(dRow[TinFlag + "VatPayAmt"]) + BrironexConvert.ToDecimal(dRow[TinFlag + "ItcAmt"])));
             }
             else
             {

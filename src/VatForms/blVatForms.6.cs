@@ -56,11 +56,11 @@ namespace BL.VatForms
                 // VoucherAmt 100 and 250 give GROSS_SALES_GROSS 350. The table must have
                 // VoucherAmt, TAXAMT and TAXABLEAMT columns or Compute throws. The three sums go
                 // to _GROSS, _TAX and _TAXABLE, in the same order the category blocks use. Compute
-                // returns an object, and SwilConvert.ToDecimal decides the decimal that lands in
+                // returns an object, and BrironexConvert.ToDecimal decides the decimal that lands in
                 // the row.
-                VarRow[TinFlag + "GROSS_SALES_GROSS"] = SwilConvert.ToDecimal(dtSales.Compute("Sum(VoucherAmt)", ""));
-                VarRow[TinFlag + "GROSS_SALES_TAX"] = SwilConvert.ToDecimal(dtSales.Compute("Sum(TAXAMT)", ""));
-                VarRow[TinFlag + "GROSS_SALES_TAXABLE"] = SwilConvert.ToDecimal(dtSales.Compute("Sum(TAXABLEAMT)", ""));
+                VarRow[TinFlag + "GROSS_SALES_GROSS"] = BrironexConvert.ToDecimal(dtSales.Compute("Sum(VoucherAmt)", ""));
+                VarRow[TinFlag + "GROSS_SALES_TAX"] = BrironexConvert.ToDecimal(dtSales.Compute("Sum(TAXAMT)", ""));
+                VarRow[TinFlag + "GROSS_SALES_TAXABLE"] = BrironexConvert.ToDecimal(dtSales.Compute("Sum(TAXABLEAMT)", ""));
             }
 
             DataTable dtVatSales = new DataTable("VatSales");
@@ -577,9 +577,9 @@ namespace BL.VatForms
             {
                 // Same Sum(VoucherAmt), Sum(TAXAMT) and Sum(TAXABLEAMT) as for sales, so the
                 // return table must carry those three columns too.
-                VarRow[TinFlag + "SRGROSS_SALES_GROSS"] = SwilConvert.ToDecimal(dtSalesRtn.Compute("Sum(VoucherAmt)", ""));
-                VarRow[TinFlag + "SRGROSS_SALES_TAX"] = SwilConvert.ToDecimal(dtSalesRtn.Compute("Sum(TAXAMT)", ""));
-                VarRow[TinFlag + "SRGROSS_SALES_TAXABLE"] = SwilConvert.ToDecimal(dtSalesRtn.Compute("Sum(TAXABLEAMT)", ""));
+                VarRow[TinFlag + "SRGROSS_SALES_GROSS"] = BrironexConvert.ToDecimal(dtSalesRtn.Compute("Sum(VoucherAmt)", ""));
+                VarRow[TinFlag + "SRGROSS_SALES_TAX"] = BrironexConvert.ToDecimal(dtSalesRtn.Compute("Sum(TAXAMT)", ""));
+                VarRow[TinFlag + "SRGROSS_SALES_TAXABLE"] = BrironexConvert.ToDecimal(dtSalesRtn.Compute("Sum(TAXABLEAMT)", ""));
             }
 
             // Amt and TaxAmount come into this first return block still holding the last sales
@@ -1059,9 +1059,9 @@ namespace BL.VatForms
             {
                 // The purchase table must also carry VoucherAmt, TAXAMT and TAXABLEAMT for these
                 // sums.
-                VarRow[TinFlag + "GROSS_PURCH_GROSS"] = SwilConvert.ToDecimal(dtPurchase.Compute("Sum(VoucherAmt)", ""));
-                VarRow[TinFlag + "GROSS_PURCH_TAX"] = SwilConvert.ToDecimal(dtPurchase.Compute("Sum(TAXAMT)", ""));
-                VarRow[TinFlag + "GROSS_PURCH_TAXABLE"] = SwilConvert.ToDecimal(dtPurchase.Compute("Sum(TAXABLEAMT)", ""));
+                VarRow[TinFlag + "GROSS_PURCH_GROSS"] = BrironexConvert.ToDecimal(dtPurchase.Compute("Sum(VoucherAmt)", ""));
+                VarRow[TinFlag + "GROSS_PURCH_TAX"] = BrironexConvert.ToDecimal(dtPurchase.Compute("Sum(TAXAMT)", ""));
+                VarRow[TinFlag + "GROSS_PURCH_TAXABLE"] = BrironexConvert.ToDecimal(dtPurchase.Compute("Sum(TAXABLEAMT)", ""));
             }
 
 
@@ -1537,9 +1537,9 @@ namespace BL.VatForms
             // row keeps those later values.
             if (dtPurchaseRtn.Rows.Count > 0)
             {
-                VarRow[TinFlag + "PRGROSS_PURCH_GROSS"] = SwilConvert.ToDecimal(dtPurchaseRtn.Compute("Sum(VoucherAmt)", ""));
-                VarRow[TinFlag + "PRGROSS_PURCH_TAX"] = SwilConvert.ToDecimal(dtPurchaseRtn.Compute("Sum(TAXAMT)", ""));
-                VarRow[TinFlag + "PRGROSS_PURCH_TAXABLE"] = SwilConvert.ToDecimal(dtPurchaseRtn.Compute("Sum(TAXABLEAMT)", ""));
+                VarRow[TinFlag + "PRGROSS_PURCH_GROSS"] = BrironexConvert.ToDecimal(dtPurchaseRtn.Compute("Sum(VoucherAmt)", ""));
+                VarRow[TinFlag + "PRGROSS_PURCH_TAX"] = BrironexConvert.ToDecimal(dtPurchaseRtn.Compute("Sum(TAXAMT)", ""));
+                VarRow[TinFlag + "PRGROSS_PURCH_TAXABLE"] = BrironexConvert.ToDecimal(dtPurchaseRtn.Compute("Sum(TAXABLEAMT)", ""));
             }
             // EX categories for purchase returns, the same five as for purchases, under PREXPURCH
             // columns.

@@ -90,16 +90,16 @@ namespace BL.VatForms
             foreach (DataRow rowBill in dsBills.Tables[0].Select("", "Series,InvNo,EntryDate"))
             {
                     // Rows of other transaction types are skipped and never break a run.
-                    if (SwilConvert.ToString(rowBill["TranName"]) == "SI" || SwilConvert.ToString(rowBill["TranName"]) == "SR")
+                    if (BrironexConvert.ToString(rowBill["TranName"]) == "SI" || BrironexConvert.ToString(rowBill["TranName"]) == "SR")
                     {
                         // A repeated number, such as several lines of one bill, is counted once,
                         // because only a change of InvNo gets past this check.
-                        if (InvNo != SwilConvert.ToString(rowBill["InvNo"]))
+                        if (InvNo != BrironexConvert.ToString(rowBill["InvNo"]))
                         {
-                            InvNo = SwilConvert.ToString(rowBill["InvNo"]);
+                            InvNo = BrironexConvert.ToString(rowBill["InvNo"]);
                             // A new series or type closes the current run. At this point series,
                             // TranName and the counters still describe the run being closed.
-                            if (series != SwilConvert.ToString(rowBill["Series"]) || TranName != SwilConvert.ToString(rowBill["TranName"]))
+                            if (series != BrironexConvert.ToString(rowBill["Series"]) || TranName != BrironexConvert.ToString(rowBill["TranName"]))
                             {
                                 // The description comes from the TranName of the run being closed,
                                 // before TranName is overwritten further down.
@@ -125,11 +125,11 @@ namespace BL.VatForms
                                     dt.Rows.Add(drRow);
                                 }
 
-                                series = SwilConvert.ToString(rowBill["Series"]);
-                                TranName = SwilConvert.ToString(rowBill["TranName"]);
+                                series = BrironexConvert.ToString(rowBill["Series"]);
+                                TranName = BrironexConvert.ToString(rowBill["TranName"]);
                                 TotBills = 0;
                                 TotCancelled = 0;
-                                FromBillNo = SwilConvert.ToString(rowBill["InvNo"]);
+                                FromBillNo = BrironexConvert.ToString(rowBill["InvNo"]);
                                 LastBillNo = "";
                             }
                             // LastBillNo was just reset, so the first document of a run is never
@@ -139,12 +139,12 @@ namespace BL.VatForms
                                 // Each jump of more than one counts as a single cancellation,
                                 // whatever its size. For example, going from 5 to 9 adds 1, not 3.
                                 // This step needs numeric InvNo values.
-                                if (SwilConvert.ToInt32(rowBill["InvNo"]) - SwilConvert.ToInt32(LastBillNo) > 1)
+                                if (BrironexConvert.ToInt32(rowBill["InvNo"]) - BrironexConvert.ToInt32(LastBillNo) > 1)
                                 {
                                     TotCancelled = TotCancelled +1;
                                 }
                             }
-                            LastBillNo = SwilConvert.ToString(rowBill["InvNo"]);
+                            LastBillNo = BrironexConvert.ToString(rowBill["InvNo"]);
                             TotBills++;
                         }
                     }

@@ -242,7 +242,7 @@ namespace BL.VatForms
         }
 
         /// <summary>
-        /// This returns the scalar result as a decimal converted by SwilConvert. The local Amt only
+        /// This returns the scalar result as a decimal converted by BrironexConvert. The local Amt only
         /// holds the returned value.
         /// </summary>
         public decimal blGetVATSumAmt(string Type, string DateStr, long FKLocationID, DataTable LocationFilter)
@@ -250,7 +250,7 @@ namespace BL.VatForms
             decimal Amt;
             string[] ParameterName = { "Type", "DateStr", "FKLocationID", "FKUserID", "LocationFilter" };
             object[] ParameterValue = { Type, DateStr, FKLocationID, objSystemDef.UserID, LocationFilter };
-            return Amt = SwilConvert.ToDecimal(GlobalConnection.GetScallerValue("uspGetVATSumAmt", ParameterName, ParameterValue, ConnectionString));
+            return Amt = BrironexConvert.ToDecimal(GlobalConnection.GetScallerValue("uspGetVATSumAmt", ParameterName, ParameterValue, ConnectionString));
         }
 
         /// <summary>
@@ -390,10 +390,10 @@ namespace BL.VatForms
 
             // The PRPURCH_VAT_TAX value is counted here as output tax. This term feeds the
             // carry-forward change below.
-            OutputTax = SwilConvert.ToDecimal(dsRet.Tables[0].Rows[0]["PRPURCH_VAT_TAX"]) + CurMonthPurRetro + CurMonthGrRetro;
+            OutputTax = BrironexConvert.ToDecimal(dsRet.Tables[0].Rows[0]["PRPURCH_VAT_TAX"]) + CurMonthPurRetro + CurMonthGrRetro;
             // Input tax is the IVATBF and IVATOS amounts plus the PURCH_VAT_TAX column. It is
             // subtracted from the payable amount, not added.
-            InputTax = Ivatbf + SwilConvert.ToDecimal(dsRet.Tables[0].Rows[0]["PURCH_VAT_TAX"]) + CurMonthSalRetro
+            InputTax = Ivatbf + BrironexConvert.ToDecimal(dsRet.Tables[0].Rows[0]["PURCH_VAT_TAX"]) + CurMonthSalRetro
                          + CurMonthIrRp + Ivatos + CurMonthIrSr;
 
             // For example, with an output tax of 400 and the zero terms, the forward change is
@@ -402,13 +402,13 @@ namespace BL.VatForms
             // CstPayable is the sum of the SIC and SIW tax minus the matching SRSIC and SRSIW tax.
             // For example, 100 + 50 - (10 + 5) = 135. It has to be written before the next step,
             // because NetPayableTax reads it back from the row.
-            dsRet.Tables[0].Rows[0]["CstPayable"] = SwilConvert.ToDecimal(dsRet.Tables[0].Rows[0]["SIC_IS_TAX"])
-                                                  + SwilConvert.ToDecimal(dsRet.Tables[0].Rows[0]["SIW_IS_TAX"])
-                                                  - (SwilConvert.ToDecimal(dsRet.Tables[0].Rows[0]["SRSIC_IS_TAX"])
-                                                  + SwilConvert.ToDecimal(dsRet.Tables[0].Rows[0]["SRSIW_IS_TAX"]));
+            dsRet.Tables[0].Rows[0]["CstPayable"] = BrironexConvert.ToDecimal(dsRet.Tables[0].Rows[0]["SIC_IS_TAX"])
+                                                  + BrironexConvert.ToDecimal(dsRet.Tables[0].Rows[0]["SIW_IS_TAX"])
+                                                  - (BrironexConvert.ToDecimal(dsRet.Tables[0].Rows[0]["SRSIC_IS_TAX"])
+                                                  + BrironexConvert.ToDecimal(dsRet.Tables[0].Rows[0]["SRSIW_IS_TAX"]));
             // For example, a forward change of 400, input tax of 300 and CstPayable of 135 give
             // 400 - 300 + 135 = 235. The result can be negative when input tax is larger.
-            dsRet.Tables[0].Rows[0]["NetPayableTax"] = cForwordChange - InputTax + SwilConvert.ToDecimal(dsRet.Tables[0].Rows[0]["CstPayable"]);
+            dsRet.Tables[0].Rows[0]["NetPayableTax"] = cForwordChange - InputTax + BrironexConvert.ToDecimal(dsRet.Tables[0].Rows[0]["CstPayable"]);
 
             DataSet dsVatPayment = blGet_VatPayment(DateFrom, DateUpto, TinFlag, FKLocationID, LocationFilter);
             // VatPayAmt is set only when the payment query returns at least one row. Otherwise the
@@ -416,20 +416,20 @@ namespace BL.VatForms
             if (dsVatPayment.Tables.Count > 0 && dsVatPayment.Tables[0].Rows.Count > 0)
             {
                 // DataTable.Compute returns DBNull when every DepositAmt value is null, so
-                // SwilConvert.ToDecimal does the conversion.
-                dsRet.Tables[0].Rows[0]["VatPayAmt"] = SwilConvert.ToDecimal( dsVatPayment.Tables[0].Compute("Sum(DepositAmt)",""));
+                // BrironexConvert.ToDecimal does the conversion.
+                dsRet.Tables[0].Rows[0]["VatPayAmt"] = BrironexConvert.ToDecimal( dsVatPayment.Tables[0].Compute("Sum(DepositAmt)",""));
             }
 
             DataSet dsItcDetail = blGet_ItcDetail(DateFrom, DateUpto, TinFlag, FKLocationID, LocationFilter);
             // ItcAmt follows the same rule as VatPayAmt and is set only when rows come back.
             if (dsItcDetail.Tables.Count > 0 && dsItcDetail.Tables[0].Rows.Count > 0)
             {
-                dsRet.Tables[0].Rows[0]["ItcAmt"] = SwilConvert.ToDecimal(dsItcDetail.Tables[0].Compute("Sum(TaxToPay)", ""));
+                dsRet.Tables[0].Rows[0]["ItcAmt"] = BrironexConvert.ToDecimal(dsItcDetail.Tables[0].Compute("Sum(TaxToPay)", ""));
             }
 
             // Payments and credits used are both taken off the net payable tax. For example, 235 -
             // (100 + 200) = -65.
-            decimal payableTax = SwilConvert.ToDecimal(dsRet.Tables[0].Rows[0]["NetPayableTax"]) - (SwilConvert.ToDecimal(dsRet.Tables[0].Rows[0]["VatPayAmt"]) + SwilConvert.ToDecimal(dsRet.Tables[0].Rows[0]["ItcAmt"]));
+            decimal payableTax = BrironexConvert.ToDecimal(dsRet.Tables[0].Rows[0]["NetPayableTax"]) - (BrironexConvert.ToDecimal(dsRet.Tables[0].Rows[0]["VatPayAmt"]) + BrironexConvert.ToDecimal(dsRet.Tables[0].Rows[0]["ItcAmt"]));
             // A negative balance is carried forward as a positive amount, so -65 becomes an
             // InTaxCF of 65. A zero or positive balance carries nothing forward.
             if (payableTax < 0)
