@@ -1,0 +1,17 @@
+using System;
+using System.Data;
+
+namespace BrironexDataControls
+{
+    /// <summary>A column of a typed table, with the screen hints that the business layer sets.</summary>
+    public class BrironexDataColumn : DataColumn
+    {
+        public bool IsMandatory { get; set; }
+        public bool Visible { get; set; } = true;
+        public bool Print { get; set; } = true;
+
+        public BrironexDataColumn() { }
+
+        public BrironexDataColumn(string columnName, Type dataType) : base(columnName, dataType) { }
+    }
+}

@@ -1,0 +1,12 @@
+using System.Data;
+
+namespace BrironexDataControls
+{
+    /// <summary>Base of the typed DataSets.</summary>
+    public class BrironexDataSet : DataSet
+    {
+        public BrironexDataSet() { }
+
+        public BrironexDataSet(string dataSetName) : base(dataSetName) { }
+    }
+}

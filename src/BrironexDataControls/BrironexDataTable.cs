@@ -1,0 +1,58 @@
+using System;
+using System.Collections;
+using System.Data;
+
+namespace BrironexDataControls
+{
+    /// <summary>Base of the typed tables: rows can be enumerated, summed, selected and added.</summary>
+    public class BrironexDataTable : DataTable, IEnumerable
+    {
+        public BrironexDataTable() : base("BrironexDataTable") { }
+
+        public BrironexDataTable(string tableName) : base(tableName) { }
+
+        public int Count
+        {
+            get { return this.Rows.Count; }
+        }
+
+        protected BrironexDataColumn AddColumn(string columnName, Type dataType)
+        {
+            BrironexDataColumn column = new BrironexDataColumn(columnName, dataType);
+            this.Columns.Add(column);
+            return column;
+        }
+
+        protected BrironexDataColumn Column(string columnName)
+        {
+            return this.Columns[columnName] as BrironexDataColumn;
+        }
+
+        public DataRow GetNewRow()
+        {
+            return this.NewRow();
+        }
+
+        public void AddRow(DataRow row)
+        {
+            this.Rows.Add(row);
+        }
+
+        /// <summary>Sum of a numeric column over the rows that pass the filter; 0 when none do.</summary>
+        public decimal ComputeSum(string columnName, string filter)
+        {
+            object sum = this.Compute("Sum(" + columnName + ")", filter);
+            return sum == null || sum == DBNull.Value ? 0 : Convert.ToDecimal(sum);
+        }
+
+        public DataRow[] GetSelectedRows(string filter)
+        {
+            return this.Select(filter);
+        }
+
+        public IEnumerator GetEnumerator()
+        {
+            return this.Rows.GetEnumerator();
+        }
+    }
+}
