@@ -1,6 +1,6 @@
 // Replacement for the C1.C1Zip library (not served by any registry): one entry of a zip file.
 using System.IO;
-using System.IO.Compression;
+using ICSharpCode.SharpZipLib.Zip;
 
 namespace C1.C1Zip
 {
@@ -22,9 +22,11 @@ namespace C1.C1Zip
         {
             string folder = Path.GetDirectoryName(destFileName);
             if (!string.IsNullOrEmpty(folder)) Directory.CreateDirectory(folder);
-            using (ZipArchive archive = ZipFile.OpenRead(zip.fileName))
+            using (ZipFile archive = zip.Open())
+            using (Stream input = archive.GetInputStream(archive.GetEntry(FileName)))
+            using (FileStream output = File.Create(destFileName))
             {
-                archive.GetEntry(FileName).ExtractToFile(destFileName, true);
+                input.CopyTo(output);
             }
         }
     }

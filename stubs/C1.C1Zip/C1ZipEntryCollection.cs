@@ -1,9 +1,9 @@
 // Replacement for the C1.C1Zip library (not served by any registry): the entries of a zip file,
-// read and changed through System.IO.Compression.
+// read and changed through SharpZipLib.
 using System.Collections;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
+using ICSharpCode.SharpZipLib.Zip;
 
 namespace C1.C1Zip
 {
@@ -20,26 +20,29 @@ namespace C1.C1Zip
         public void Add(string fileName)
         {
             string entryName = Path.GetFileName(fileName);
-            using (ZipArchive archive = ZipFile.Open(zip.fileName, ZipArchiveMode.Update))
+            using (ZipFile archive = zip.Open())
             {
-                archive.GetEntry(entryName)?.Delete();
-                archive.CreateEntryFromFile(fileName, entryName, CompressionLevel.Optimal);
+                archive.BeginUpdate();
+                ZipEntry old = archive.GetEntry(entryName);
+                if (old != null) archive.Delete(old);
+                archive.Add(fileName, entryName);
+                archive.CommitUpdate();
             }
         }
 
         /// <summary>Extracts every entry into the folder, overwriting files already there.</summary>
         public void ExtractFolder(string path)
         {
-            ZipFile.ExtractToDirectory(zip.fileName, path, true);
+            new FastZip { Password = zip.Password }.ExtractZip(zip.fileName, path, null);
         }
 
         public IEnumerator<C1ZipEntry> GetEnumerator()
         {
             List<C1ZipEntry> entries = new List<C1ZipEntry>();
-            using (ZipArchive archive = ZipFile.OpenRead(zip.fileName))
+            using (ZipFile archive = zip.Open())
             {
-                foreach (ZipArchiveEntry entry in archive.Entries)
-                    entries.Add(new C1ZipEntry(zip, entry.FullName));
+                foreach (ZipEntry entry in archive)
+                    if (entry.IsFile) entries.Add(new C1ZipEntry(zip, entry.Name));
             }
             return entries.GetEnumerator();
         }

@@ -1,8 +1,8 @@
 // Replacement for the C1.C1Zip library (not served by any registry): a zip file on disk. Only
-// the members the program calls; the work is handed to System.IO.Compression. Every change is
-// written to the file at once.
+// the members the program calls; the work is handed to SharpZipLib. Every change is written to
+// the file at once.
 using System.IO;
-using System.IO.Compression;
+using ICSharpCode.SharpZipLib.Zip;
 
 namespace C1.C1Zip
 {
@@ -16,16 +16,28 @@ namespace C1.C1Zip
             this.fileName = fileName;
             if (!File.Exists(fileName))
             {
-                using (ZipFile.Open(fileName, ZipArchiveMode.Create)) { }
+                using (ZipFile created = ZipFile.Create(fileName))
+                {
+                    created.BeginUpdate();
+                    created.CommitUpdate();
+                }
             }
             Entries = new C1ZipEntryCollection(this);
         }
+
+        /// <summary>The password entries are encrypted with when added and decrypted with when extracted; null for none.</summary>
+        public string Password { get; set; }
 
         public C1ZipEntryCollection Entries { get; }
 
         /// <summary>Nothing is held open between calls, so there is nothing left to write.</summary>
         public void Close()
         {
+        }
+
+        internal ZipFile Open()
+        {
+            return new ZipFile(fileName) { Password = Password };
         }
     }
 }
