@@ -445,9 +445,9 @@ namespace SystemClass
         }
 
         /// <summary>
-        /// Checks a GSTIN: 15 characters, a state code 01-38 or 97/99, a PAN (5 letters, 4
-        /// digits, 1 letter), an entity digit or letter, 'Z' (or a letter for special
-        /// registrations) and the check character computed over the first 14.
+        /// Checks a GSTIN (case and outer blanks ignored): 15 characters, a state code 01-38 or
+        /// 97/99, ten letters or digits (the PAN or other ID), an entity character, a letter
+        /// (usually Z) and the check character computed over the first 14.
         /// </summary>
         public static bool ValidateGSTIN(string GSTIN, SystemDef objSystemDef)
         {
