@@ -7,9 +7,9 @@ using System.Linq;
 using System.Net;
 using System.Net.Sockets;
 using System.Reflection;
+using System.Security.Cryptography;
 using System.Text;
 using System.Xml.Linq;
-using GeneralClass;
 using Microsoft.Data.SqlClient;
 
 namespace SystemClass
@@ -291,10 +291,10 @@ namespace SystemClass
             {
                 foreach (DataRow dr in dt.Rows)
                 {
-                    long rowUser = hasUser ? BrironexConvert.ToInt64(dr["FKUserID"]) : 0;
+                    long rowUser = hasUser ? (long)SysDefValue(dr["FKUserID"], typeof(long)) : 0;
                     if (userRows ? rowUser != UserID || rowUser == 0 : rowUser != 0)
                         continue;
-                    string key = BrironexConvert.ToString(dr["SysDefKey"]).Trim();
+                    string key = (string)SysDefValue(dr["SysDefKey"], typeof(string));
                     if (SysDefKeyNames.TryGetValue(key, out string member))
                         key = member;
                     PropertyInfo pi = typeof(SystemDef).GetProperty(key, BindingFlags.Public | BindingFlags.Instance | BindingFlags.IgnoreCase);
@@ -304,15 +304,22 @@ namespace SystemClass
             }
         }
 
+        /// <summary>
+        /// A stored setting as the member's type: an empty value gives the type's default; a
+        /// switch is on for "True", "1" or "Y"; numbers and dates are read in the invariant
+        /// culture, then in the machine's.
+        /// </summary>
         private static object SysDefValue(object value, Type type)
         {
-            if (type == typeof(bool)) return BrironexConvert.ToBoolean(value);
-            if (type == typeof(char)) return BrironexConvert.ToChar(value);
-            if (type == typeof(int)) return BrironexConvert.ToInt32(value);
-            if (type == typeof(long)) return BrironexConvert.ToInt64(value);
-            if (type == typeof(decimal)) return BrironexConvert.ToDecimal(value);
-            if (type == typeof(DateTime)) return BrironexConvert.ToDateTime(value);
-            return BrironexConvert.ToString(value);
+            string text = value == null || value == DBNull.Value ? "" : Convert.ToString(value, CultureInfo.InvariantCulture).Trim();
+            if (type == typeof(string)) return text;
+            if (text == "") return type == typeof(char) ? ' ' : Activator.CreateInstance(type);
+            if (type == typeof(bool)) return text == "1" || text.Equals("True", StringComparison.OrdinalIgnoreCase) || text.Equals("Y", StringComparison.OrdinalIgnoreCase);
+            if (type == typeof(char)) return text[0];
+            if (type == typeof(DateTime))
+                return DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime d) || DateTime.TryParse(text, out d) ? d : DateTime.MinValue;
+            return decimal.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal n) || decimal.TryParse(text, out n)
+                ? Convert.ChangeType(Math.Round(n, type == typeof(decimal) ? 6 : 0), type) : Activator.CreateInstance(type);
         }
 
         #endregion
@@ -429,20 +436,27 @@ namespace SystemClass
             return "";
         }
 
-        public static string Encrypt(string Text)
+        // The program's own cipher for stored passwords and cached files (AES, key fixed here).
+        private static string Crypt(string Text, bool Encrypting)
         {
-            return AESEncryption.Encrypt(Text);
+            using (Aes aes = Aes.Create())
+            {
+                aes.Key = SHA256.HashData(Encoding.UTF8.GetBytes("SystemClass.General"));
+                aes.IV = MD5.HashData(aes.Key);
+                byte[] data = Encrypting ? Encoding.UTF8.GetBytes(Text ?? "") : Convert.FromBase64String(Text ?? "");
+                using (ICryptoTransform t = Encrypting ? aes.CreateEncryptor() : aes.CreateDecryptor())
+                {
+                    byte[] result = t.TransformFinalBlock(data, 0, data.Length);
+                    return Encrypting ? Convert.ToBase64String(result) : Encoding.UTF8.GetString(result);
+                }
+            }
         }
 
-        public static void Encrypt(StringBuilder Text, StringBuilder Result)
-        {
-            Result.Append(AESEncryption.Encrypt(Text.ToString()));
-        }
+        public static string Encrypt(string Text) => Crypt(Text, true);
 
-        public static void Decrypt(StringBuilder Text, StringBuilder Result)
-        {
-            Result.Append(AESEncryption.Decrypt(Text.ToString()));
-        }
+        public static void Encrypt(StringBuilder Text, StringBuilder Result) => Result.Append(Crypt(Text.ToString(), true));
+
+        public static void Decrypt(StringBuilder Text, StringBuilder Result) => Result.Append(Crypt(Text.ToString(), false));
 
         /// <summary>
         /// Checks a GSTIN (case and outer blanks ignored): 15 characters, a state code 01-38 or
