@@ -154,14 +154,8 @@ namespace SystemClass
             return ds;
         }
 
-        public static DataTable GetDataTable(DataTable Table, string SPName)
-            => GetDataTable(Table, SPName, null, null, "");
-
         public static DataTable GetDataTable(DataTable Table, string SPName, string ConnectionString)
             => GetDataTable(Table, SPName, null, null, ConnectionString);
-
-        public static DataTable GetDataTable(DataTable Table, string SPName, string ParamName, object ParamValue)
-            => GetDataTable(Table, SPName, new[] { ParamName }, new[] { ParamValue }, "");
 
         public static DataTable GetDataTable(DataTable Table, string SPName, string ParamName, object ParamValue, string ConnectionString)
             => GetDataTable(Table, SPName, new[] { ParamName }, new[] { ParamValue }, ConnectionString);
@@ -494,9 +488,6 @@ namespace SystemClass
 
         public static long SetAddDataXML(string SPName, DataSet ds, long nUID, string[] ParamNames, object[] ParamValues, string ConnectionString)
             => Save(SPName, ds, null, '\0', nUID, null, null, 0, null, null, ParamNames, ParamValues, ConnectionString, new SaveOut());
-
-        public static long SetAddDataXML(string SPName, DataSet ds, char Mode, long nUID, string TableName)
-            => Save(SPName, ds, null, Mode, nUID, TableName, null, 0, null, null, null, null, "", new SaveOut());
 
         public static long SetAddDataXML(string SPName, DataSet ds, char Mode, long nUID, string TableName, string ConnectionString)
             => Save(SPName, ds, null, Mode, nUID, TableName, null, 0, null, null, null, null, ConnectionString, new SaveOut());
