@@ -224,25 +224,9 @@ namespace SystemClass
         public static void ExecuteSP(string SPName, string[] ParamNames, object[] ParamValues, string ConnectionString)
             => Run(ConnectionString, SPName, ParamNames, ParamValues, cmd => cmd.ExecuteNonQuery());
 
-        /// <summary>With WithTransaction the procedure runs inside a transaction that is committed at its end.</summary>
-        public static void ExecuteSP(string SPName, string[] ParamNames, object[] ParamValues, bool WithTransaction, string ConnectionString)
-        {
-            if (!WithTransaction)
-            {
-                ExecuteSP(SPName, ParamNames, ParamValues, ConnectionString);
-                return;
-            }
-            Run(ConnectionString, SPName, ParamNames, ParamValues, cmd =>
-            {
-                using (SqlTransaction tr = cmd.Connection.BeginTransaction())
-                {
-                    cmd.Transaction = tr;
-                    cmd.ExecuteNonQuery();
-                    tr.Commit();
-                }
-                return 0;
-            });
-        }
+        /// <summary>With OnMaster the procedure runs on the master company's database (GlobalConnectionStringMaster).</summary>
+        public static void ExecuteSP(string SPName, string[] ParamNames, object[] ParamValues, bool OnMaster, string ConnectionString)
+            => ExecuteSP(SPName, ParamNames, ParamValues, OnMaster && !string.IsNullOrEmpty(GlobalConnectionStringMaster) ? GlobalConnectionStringMaster : ConnectionString);
 
         /// <summary>Output parameters: OutNames with the initial OutValues; the values come back in OutValues.</summary>
         public static void ExecuteSP(string SPName, string[] ParamNames, object[] ParamValues, string[] OutNames, object[] OutValues, string ConnectionString)
