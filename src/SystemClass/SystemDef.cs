@@ -158,10 +158,6 @@ namespace SystemClass
         public string StockValCalcOn { get; set; }
         public string STRN { get; set; }
         public string TAN { get; set; }
-        public string TaxCalcMethodDamaged { get; set; }
-        public string TaxCalcMethodExpiry { get; set; }
-        public string TaxCalcMethodRtnAft { get; set; }
-        public string TaxCalcMethodRtnWth { get; set; }
         public string TCSPWD { get; set; }
         public string TDSPWD { get; set; }
         public string TIN { get; set; }
@@ -298,6 +294,7 @@ namespace SystemClass
         public bool EditSalesPayMode { get; set; }
         public bool EnableParty { get; set; }
         public bool ExpLockForSameBatch { get; set; }
+        public bool FixedLengthFormat { get; set; }
         public bool HideHistoryOnRowChange { get; set; }
         public bool HistoryInFooter { get; set; }
         public bool HSNInEInvoice { get; set; }
@@ -334,6 +331,7 @@ namespace SystemClass
         public bool MergeOnScan { get; set; }
         public bool MessageBoxSound { get; set; }
         public bool MessageForPendingTran { get; set; }
+        public bool MinRibbon { get; set; }
         public bool MirrorDisplay { get; set; }
         public bool MoreOneMRPOnSave { get; set; }
         public bool MoveToNext { get; set; }
@@ -443,6 +441,10 @@ namespace SystemClass
         public char ProdListOptOn { get; set; }
         public char SortGridDetail { get; set; }
         public char SortPurchGridDetail { get; set; }
+        public char TaxCalcMethodDamaged { get; set; }
+        public char TaxCalcMethodExpiry { get; set; }
+        public char TaxCalcMethodRtnAft { get; set; }
+        public char TaxCalcMethodRtnWth { get; set; }
 
         #endregion
 
@@ -453,7 +455,6 @@ namespace SystemClass
         public int DataLength { get; set; }
         public int DumpDays { get; set; }
         public int ExtraBarcodeLen { get; set; }
-        public int FixedLengthFormat { get; set; }
         public int GridStyle { get; set; }
         public int HSNWidthInGSTR { get; set; }
         public int ImageHeight { get; set; }
@@ -462,7 +463,6 @@ namespace SystemClass
         public int LeftMargin { get; set; }
         public int LockDays { get; set; }
         public int MaxOverDueDays { get; set; }
-        public int MinRibbon { get; set; }
         public int MultiCompany { get; set; }
         public int NoofColumns { get; set; }
         public int NoOfDaysNearExp { get; set; }
