@@ -2,10 +2,7 @@ using System;
 using System.Data;
 using System.IO;
 using System.Text;
-using BL.Main;
 using GeneralClass;
-using NPOI.HSSF.UserModel;
-using NPOI.SS.UserModel;
 using Xunit;
 
 namespace BL.Tests
@@ -13,30 +10,28 @@ namespace BL.Tests
     public class GeneralClassTests
     {
         [Fact]
-        public void LibExcelWritesEmptyCellsAsWhatBrironexConvertGivesForThem()
+        public void LibExcelWritesEmptyCellsAsWhatBrironexConvertGivesAndReadsTheBookBack()
         {
             DataSet ds = new DataSet();
             DataTable dt = ds.Tables.Add("Stock");
             dt.Columns.Add("Qty", typeof(decimal));
             dt.Columns.Add("Sold", typeof(bool));
             dt.Columns.Add("Batch", typeof(string));
-            dt.Rows.Add(DBNull.Value, DBNull.Value, DBNull.Value);
-            dt.Rows.Add(12.5m, true, "B1");
+            dt.Columns.Add("Expiry", typeof(DateTime));
+            dt.Rows.Add(DBNull.Value, DBNull.Value, DBNull.Value, DBNull.Value);
+            dt.Rows.Add(12.5m, true, "B1", new DateTime(2026, 12, 31));
             string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xls");
+            // As blImportMasters exports: no column widths, dates month first.
+            LibExcel excel = new LibExcel(path);
+            excel.MMddyyyyFormat = true;
 
-            new LibExcel().SetDataToBook(path, ds, 0, new int[0][]);
-
-            using (FileStream fs = File.OpenRead(path))
-            {
-                ISheet sheet = new HSSFWorkbook(fs).GetSheet("Stock");
-                Assert.Equal(0d, sheet.GetRow(1).GetCell(0).NumericCellValue);
-                Assert.False(sheet.GetRow(1).GetCell(1).BooleanCellValue);
-                Assert.Equal("", sheet.GetRow(1).GetCell(2).StringCellValue);
-                Assert.Equal(12.5d, sheet.GetRow(2).GetCell(0).NumericCellValue);
-                Assert.True(sheet.GetRow(2).GetCell(1).BooleanCellValue);
-                Assert.Equal("B1", sheet.GetRow(2).GetCell(2).StringCellValue);
-            }
+            Assert.True(excel.SetDataToBook(path, ds, 0, null, true));
+            DataTable read = new LibExcel(path).GetDataFromBook(path).Tables["Stock"];
             File.Delete(path);
+
+            Assert.Equal(new[] { "Qty", "Sold", "Batch", "Expiry" }, new[] { read.Columns[0].ColumnName, read.Columns[1].ColumnName, read.Columns[2].ColumnName, read.Columns[3].ColumnName });
+            Assert.Equal(new object[] { "0", "False", "", "" }, read.Rows[0].ItemArray);
+            Assert.Equal(new object[] { "12.5", "True", "B1", "12/31/2026" }, read.Rows[1].ItemArray);
         }
 
         [Fact]
