@@ -3,7 +3,7 @@ using System.Data;
 
 namespace BrironexDataControls
 {
-    /// <summary>Base of the typed rows: a missing or DBNull value reads as the type's empty value.</summary>
+    /// <summary>Base of the typed rows: a missing or DBNull value reads as the type's empty value; an object-typed column reads as stored.</summary>
     public class BrironexDataRow : DataRow
     {
         public BrironexDataRow(DataRowBuilder builder) : base(builder) { }
@@ -11,6 +11,8 @@ namespace BrironexDataControls
         protected T Get<T>(string column)
         {
             object value = this[column];
+            if (typeof(T) == typeof(object))
+                return (T)value;
             if (value == null || value == DBNull.Value)
                 return typeof(T) == typeof(string) ? (T)(object)string.Empty : default(T);
             if (value is T typed)

@@ -45,9 +45,39 @@ namespace BrironexDataControls
             return sum == null || sum == DBNull.Value ? 0 : Convert.ToDecimal(sum);
         }
 
+        /// <summary>Largest value of a numeric column over the rows that pass the filter; 0 when none do.</summary>
+        public decimal ComputeMax(string columnName, string filter)
+        {
+            object max = this.Compute("Max(" + columnName + ")", filter);
+            return max == null || max == DBNull.Value ? 0 : Convert.ToDecimal(max);
+        }
+
+        /// <summary>Adds a new row holding the values of the same-named columns of <paramref name="source"/>.</summary>
+        public void AddNewRowByItemArray(DataRow source)
+        {
+            DataRow row = this.NewRow();
+            UpdateRowByItemArray(source, row);
+            this.Rows.Add(row);
+        }
+
+        /// <summary>Copies the values of the same-named columns of <paramref name="source"/> into <paramref name="target"/>.</summary>
+        public void UpdateRowByItemArray(DataRow source, DataRow target)
+        {
+            foreach (DataColumn column in this.Columns)
+            {
+                if (source.Table.Columns.Contains(column.ColumnName))
+                    target[column.ColumnName] = source[column.ColumnName];
+            }
+        }
+
         public DataRow[] GetSelectedRows(string filter)
         {
             return this.Select(filter);
+        }
+
+        public DataRow[] GetSelectedRows(string filter, string sort)
+        {
+            return this.Select(filter, sort);
         }
 
         public IEnumerator GetEnumerator()

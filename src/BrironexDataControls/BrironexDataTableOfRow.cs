@@ -26,6 +26,11 @@ namespace BrironexDataControls
             return this.Select(filter).Cast<TRow>().ToArray();
         }
 
+        public new TRow[] GetSelectedRows(string filter, string sort)
+        {
+            return this.Select(filter, sort).Cast<TRow>().ToArray();
+        }
+
         protected override Type GetRowType()
         {
             return typeof(TRow);

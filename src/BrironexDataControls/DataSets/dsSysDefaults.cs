@@ -1,0 +1,16 @@
+using System;
+using System.Data;
+
+namespace BrironexDataControls.DataSets
+{
+    public class dsSysDefaults : BrironexDataSet
+    {
+        public dsSysDefaults()
+        {
+            this.DataSetName = "dsSysDefaults";
+            this.Tables.Add(new dtSysDefault());
+        }
+
+        public dtSysDefault SysDefault => (dtSysDefault)this.Tables["SysDefault"];
+    }
+}
