@@ -151,11 +151,11 @@ namespace BrironexDataControls.DataSets
 
         public dtPriceList(string tableName) : base(tableName)
         {
-            AddColumn("Batch", typeof(string));
             AddColumn("FKProdID", typeof(long));
-            AddColumn("Color", typeof(string));
-            AddColumn("FromDate", typeof(DateTime));
+            AddColumn("Batch", typeof(string));
             AddColumn("MRP", typeof(decimal));
+            AddColumn("FromDate", typeof(DateTime));
+            AddColumn("Color", typeof(string));
             AddColumn("FKReferByID", typeof(long));
             AddColumn("FKPartyID", typeof(long));
             AddColumn("FKUserID", typeof(long));

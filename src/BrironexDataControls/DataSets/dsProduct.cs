@@ -345,12 +345,12 @@ namespace BrironexDataControls.DataSets
         {
             AddColumn("TranAlias", typeof(string));
             AddColumn("SKUStock", typeof(decimal));
-            AddColumn("Barcode", typeof(long));
             AddColumn("MRP", typeof(decimal));
+            AddColumn("Barcode", typeof(long));
             AddColumn("ProdBarcode", typeof(string));
+            AddColumn("CostRate", typeof(decimal));
             AddColumn("Batch", typeof(string));
             AddColumn("Color", typeof(string));
-            AddColumn("CostRate", typeof(decimal));
             AddColumn("ExpiryDate", typeof(DateTime));
             AddColumn("PKLotID", typeof(long));
             AddColumn("LotAlias", typeof(string));

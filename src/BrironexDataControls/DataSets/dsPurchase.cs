@@ -751,12 +751,12 @@ namespace BrironexDataControls.DataSets
             AddColumn("CreditAmt", typeof(decimal));
             AddColumn("NetAmt", typeof(decimal));
             AddColumn("DueQty", typeof(decimal));
-            AddColumn("SrNo", typeof(long));
             AddColumn("ModeForm", typeof(int));
+            AddColumn("SrNo", typeof(long));
             AddColumn("Qty", typeof(decimal));
             AddColumn("Rate", typeof(decimal));
-            AddColumn("IsAlreadyPurchased", typeof(bool));
             AddColumn("OrderBookQty", typeof(decimal));
+            AddColumn("IsAlreadyPurchased", typeof(bool));
             AddColumn("Select", typeof(bool));
             AddColumn("OrderSrNo", typeof(long));
             AddColumn("FKOrderID", typeof(long));
@@ -766,11 +766,11 @@ namespace BrironexDataControls.DataSets
             AddColumn("IsVirtual", typeof(bool));
             AddColumn("FKLotID", typeof(long));
             AddColumn("CauseOfVirtual", typeof(bool));
-            AddColumn("AutoAlreadyPurchased", typeof(bool));
-            AddColumn("StockFlag", typeof(char));
             AddColumn("ReturnTypeID", typeof(long));
-            AddColumn("FKLocationID", typeof(long));
+            AddColumn("StockFlag", typeof(char));
+            AddColumn("AutoAlreadyPurchased", typeof(bool));
             AddColumn("FKProdID", typeof(long));
+            AddColumn("FKLocationID", typeof(long));
             AddColumn("DiscDtl", typeof(string));
             AddColumn("FKChallanID", typeof(long));
             AddColumn("Color", typeof(string));
@@ -1963,9 +1963,9 @@ namespace BrironexDataControls.DataSets
         public dtAdvanceAdj(string tableName) : base(tableName)
         {
             AddColumn("Amount", typeof(decimal));
-            AddColumn("FKSeriesID", typeof(long));
             AddColumn("FKID", typeof(long));
             AddColumn("ModeForm", typeof(int));
+            AddColumn("FKSeriesID", typeof(long));
             AddColumn("EntryNo", typeof(string));
             AddColumn("SrNo", typeof(long));
             AddColumn("EntryDate", typeof(DateTime));
@@ -2044,12 +2044,12 @@ namespace BrironexDataControls.DataSets
         {
             AddColumn("FKLocationID", typeof(long));
             AddColumn("StockLocation", typeof(string));
-            AddColumn("ModeForm", typeof(int));
             AddColumn("Account", typeof(string));
-            AddColumn("Party", typeof(string));
+            AddColumn("ModeForm", typeof(int));
             AddColumn("PartyFlag", typeof(char));
-            AddColumn("Modeform", typeof(int));
+            AddColumn("Party", typeof(string));
             AddColumn("FKAccountID", typeof(long));
+            AddColumn("Modeform", typeof(int));
             AddColumn("Credit", typeof(decimal));
             AddColumn("Debit", typeof(decimal));
             AddColumn("VoucherAmt", typeof(decimal));
@@ -2247,9 +2247,9 @@ namespace BrironexDataControls.DataSets
 
         public dtInvProdAttrLnk(string tableName) : base(tableName)
         {
+            AddColumn("FKID", typeof(long));
             AddColumn("FKSeriesID", typeof(long));
             AddColumn("SrNo", typeof(long));
-            AddColumn("FKID", typeof(long));
             AddColumn("InvAttrName", typeof(string));
             AddColumn("FKInvAttrID", typeof(long));
         }
@@ -2461,15 +2461,15 @@ namespace BrironexDataControls.DataSets
         public dtPromotions(string tableName) : base(tableName)
         {
             AddColumn("PromotionApplyOn", typeof(string));
-            AddColumn("PromotionApplyAmt", typeof(decimal));
             AddColumn("Promotion", typeof(string));
+            AddColumn("PromotionApplyAmt", typeof(decimal));
             AddColumn("PromotionApplyQty", typeof(decimal));
             AddColumn("Apply", typeof(bool));
             AddColumn("TotalAmt", typeof(decimal));
             AddColumn("Value", typeof(decimal));
             AddColumn("PKID", typeof(long));
-            AddColumn("FKProdID", typeof(long));
             AddColumn("PromotionDuring", typeof(char));
+            AddColumn("FKProdID", typeof(long));
             AddColumn("FKInvAttrID", typeof(long));
             AddColumn("PromotionApplyUnit", typeof(char));
             AddColumn("PromotionQty", typeof(decimal));
@@ -2509,8 +2509,8 @@ namespace BrironexDataControls.DataSets
 
         public dtAdvanceAdjList(string tableName) : base(tableName)
         {
-            AddColumn("FKSeriesID", typeof(long));
             AddColumn("PKID", typeof(long));
+            AddColumn("FKSeriesID", typeof(long));
             AddColumn("SrNo", typeof(long));
             AddColumn("EntryNo", typeof(string));
             AddColumn("EntryDate", typeof(DateTime));

@@ -58,10 +58,10 @@ namespace BrironexDataControls.DataSets
 
         public dtReferByDtl(string tableName) : base(tableName)
         {
+            AddColumn("FKProdID", typeof(long));
             AddColumn("FKMktGroupID", typeof(long));
             AddColumn("Modeform", typeof(int));
             AddColumn("FKProdCatgID", typeof(long));
-            AddColumn("FKProdID", typeof(long));
             AddColumn("FKPartyID", typeof(long));
             AddColumn("ModeForm", typeof(int));
             AddColumn("NameToDisplay", typeof(string));
@@ -109,11 +109,11 @@ namespace BrironexDataControls.DataSets
 
         public dtTargetDtl(string tableName) : base(tableName)
         {
-            AddColumn("ModeForm", typeof(int));
-            AddColumn("TargetFromDate", typeof(DateTime));
-            AddColumn("Basis", typeof(char));
-            AddColumn("ID", typeof(string));
             AddColumn("TargetToDate", typeof(DateTime));
+            AddColumn("Basis", typeof(char));
+            AddColumn("TargetFromDate", typeof(DateTime));
+            AddColumn("ModeForm", typeof(int));
+            AddColumn("ID", typeof(string));
             AddColumn("Description", typeof(string));
             AddColumn("NameToDisplay", typeof(string));
             AddColumn("TargetQty", typeof(decimal));
