@@ -32,6 +32,9 @@ namespace BrironexDataControls.DataSets
         public dtCustomerLOCDtl CustomerLoc_Lnk => (dtCustomerLOCDtl)this.Tables["CustomerLoc_Lnk"];
 
         public dtVendorLOCDtl VendorLoc_Lnk => (dtVendorLOCDtl)this.Tables["VendorLoc_Lnk"];
+
+        // Clone and Copy create the set through this constructor before copying its schema.
+        private dsCustVend() { }
     }
 
     public class dtCustVend : BrironexDataTable<drCustVend>
@@ -151,11 +154,11 @@ namespace BrironexDataControls.DataSets
 
         public dtPriceList(string tableName) : base(tableName)
         {
-            AddColumn("FKProdID", typeof(long));
             AddColumn("Batch", typeof(string));
-            AddColumn("MRP", typeof(decimal));
             AddColumn("FromDate", typeof(DateTime));
+            AddColumn("FKProdID", typeof(long));
             AddColumn("Color", typeof(string));
+            AddColumn("MRP", typeof(decimal));
             AddColumn("FKReferByID", typeof(long));
             AddColumn("FKPartyID", typeof(long));
             AddColumn("FKUserID", typeof(long));

@@ -28,8 +28,6 @@ namespace BrironexDataControls.DataSets
         {
             AddColumn("MessageCenter", typeof(string));
             AddColumn("Message", typeof(string));
-            AddColumn("pFKLotID", typeof(long));
-            AddColumn("pTotalQty", typeof(decimal));
         }
     }
 

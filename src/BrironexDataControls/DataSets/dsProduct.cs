@@ -348,8 +348,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("MRP", typeof(decimal));
             AddColumn("Barcode", typeof(long));
             AddColumn("ProdBarcode", typeof(string));
-            AddColumn("CostRate", typeof(decimal));
             AddColumn("Batch", typeof(string));
+            AddColumn("CostRate", typeof(decimal));
             AddColumn("Color", typeof(string));
             AddColumn("ExpiryDate", typeof(DateTime));
             AddColumn("PKLotID", typeof(long));

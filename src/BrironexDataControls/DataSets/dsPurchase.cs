@@ -759,22 +759,22 @@ namespace BrironexDataControls.DataSets
             AddColumn("IsAlreadyPurchased", typeof(bool));
             AddColumn("Select", typeof(bool));
             AddColumn("OrderSrNo", typeof(long));
-            AddColumn("FKOrderID", typeof(long));
             AddColumn("FKOrderSrID", typeof(long));
+            AddColumn("FKOrderID", typeof(long));
             AddColumn("FKLinkedProdID", typeof(long));
             AddColumn("TranAlias", typeof(string));
-            AddColumn("IsVirtual", typeof(bool));
             AddColumn("FKLotID", typeof(long));
+            AddColumn("IsVirtual", typeof(bool));
             AddColumn("CauseOfVirtual", typeof(bool));
+            AddColumn("AutoAlreadyPurchased", typeof(bool));
             AddColumn("ReturnTypeID", typeof(long));
             AddColumn("StockFlag", typeof(char));
-            AddColumn("AutoAlreadyPurchased", typeof(bool));
-            AddColumn("FKProdID", typeof(long));
             AddColumn("FKLocationID", typeof(long));
+            AddColumn("FKProdID", typeof(long));
             AddColumn("DiscDtl", typeof(string));
             AddColumn("FKChallanID", typeof(long));
-            AddColumn("Color", typeof(string));
             AddColumn("Batch", typeof(string));
+            AddColumn("Color", typeof(string));
             AddColumn("Brand", typeof(string));
             AddColumn("FKMktGroupID", typeof(long));
             AddColumn("FKProdCatgID", typeof(long));
@@ -1861,10 +1861,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("PerRate", typeof(decimal));
             AddColumn("PerRateOn", typeof(char));
             AddColumn("Amount", typeof(decimal));
-            AddColumn("FKTaxID", typeof(long));
-            AddColumn("FKAccountID", typeof(long));
-            AddColumn("AmountInclTax", typeof(decimal));
             AddColumn("AddLess", typeof(string));
+            AddColumn("FKTaxID", typeof(long));
             AddColumn("BillingHead", typeof(string));
             AddColumn("TaxableAmt", typeof(decimal));
             AddColumn("TaxCode", typeof(string));
@@ -1875,12 +1873,14 @@ namespace BrironexDataControls.DataSets
             AddColumn("FKSeriesID", typeof(long));
             AddColumn("Remarks", typeof(string));
             AddColumn("PrevModeForm", typeof(int));
+            AddColumn("FKAccountID", typeof(long));
             AddColumn("Account", typeof(string));
             AddColumn("TaxCalcMethodDesc", typeof(string));
             AddColumn("AddLessDesc", typeof(string));
             AddColumn("IsDefault", typeof(bool));
             AddColumn("SrNo", typeof(long));
             AddColumn("RoundOff", typeof(bool));
+            AddColumn("AmountInclTax", typeof(decimal));
             AddColumn("ICRate", typeof(decimal));
             AddColumn("AdSCOnAmt", typeof(decimal));
             AddColumn("FKSPPostAccID", typeof(long));
@@ -1964,8 +1964,8 @@ namespace BrironexDataControls.DataSets
         {
             AddColumn("Amount", typeof(decimal));
             AddColumn("FKID", typeof(long));
-            AddColumn("ModeForm", typeof(int));
             AddColumn("FKSeriesID", typeof(long));
+            AddColumn("ModeForm", typeof(int));
             AddColumn("EntryNo", typeof(string));
             AddColumn("SrNo", typeof(long));
             AddColumn("EntryDate", typeof(DateTime));
@@ -2046,10 +2046,10 @@ namespace BrironexDataControls.DataSets
             AddColumn("StockLocation", typeof(string));
             AddColumn("Account", typeof(string));
             AddColumn("ModeForm", typeof(int));
-            AddColumn("PartyFlag", typeof(char));
             AddColumn("Party", typeof(string));
-            AddColumn("FKAccountID", typeof(long));
+            AddColumn("PartyFlag", typeof(char));
             AddColumn("Modeform", typeof(int));
+            AddColumn("FKAccountID", typeof(long));
             AddColumn("Credit", typeof(decimal));
             AddColumn("Debit", typeof(decimal));
             AddColumn("VoucherAmt", typeof(decimal));
@@ -2468,8 +2468,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("TotalAmt", typeof(decimal));
             AddColumn("Value", typeof(decimal));
             AddColumn("PKID", typeof(long));
-            AddColumn("PromotionDuring", typeof(char));
             AddColumn("FKProdID", typeof(long));
+            AddColumn("PromotionDuring", typeof(char));
             AddColumn("FKInvAttrID", typeof(long));
             AddColumn("PromotionApplyUnit", typeof(char));
             AddColumn("PromotionQty", typeof(decimal));
@@ -2509,8 +2509,8 @@ namespace BrironexDataControls.DataSets
 
         public dtAdvanceAdjList(string tableName) : base(tableName)
         {
-            AddColumn("PKID", typeof(long));
             AddColumn("FKSeriesID", typeof(long));
+            AddColumn("PKID", typeof(long));
             AddColumn("SrNo", typeof(long));
             AddColumn("EntryNo", typeof(string));
             AddColumn("EntryDate", typeof(DateTime));

@@ -58,11 +58,11 @@ namespace BrironexDataControls.DataSets
 
         public dtReferByDtl(string tableName) : base(tableName)
         {
-            AddColumn("FKProdID", typeof(long));
             AddColumn("FKMktGroupID", typeof(long));
-            AddColumn("Modeform", typeof(int));
-            AddColumn("FKProdCatgID", typeof(long));
             AddColumn("FKPartyID", typeof(long));
+            AddColumn("Modeform", typeof(int));
+            AddColumn("FKProdID", typeof(long));
+            AddColumn("FKProdCatgID", typeof(long));
             AddColumn("ModeForm", typeof(int));
             AddColumn("NameToDisplay", typeof(string));
             AddColumn("GroupName", typeof(string));
@@ -109,11 +109,11 @@ namespace BrironexDataControls.DataSets
 
         public dtTargetDtl(string tableName) : base(tableName)
         {
-            AddColumn("TargetToDate", typeof(DateTime));
-            AddColumn("Basis", typeof(char));
             AddColumn("TargetFromDate", typeof(DateTime));
-            AddColumn("ModeForm", typeof(int));
             AddColumn("ID", typeof(string));
+            AddColumn("Basis", typeof(char));
+            AddColumn("TargetToDate", typeof(DateTime));
+            AddColumn("ModeForm", typeof(int));
             AddColumn("Description", typeof(string));
             AddColumn("NameToDisplay", typeof(string));
             AddColumn("TargetQty", typeof(decimal));
