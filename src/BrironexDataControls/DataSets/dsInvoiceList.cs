@@ -20,14 +20,14 @@ namespace BrironexDataControls.DataSets
             public InvListDataTable(string tableName) : base(tableName)
             {
                 AddColumn("Batch", typeof(string));
-                AddColumn("DueQty", typeof(decimal));
-                AddColumn("FKProdID", typeof(long));
                 AddColumn("Color", typeof(string));
+                AddColumn("FKProdID", typeof(long));
+                AddColumn("DueQty", typeof(decimal));
                 AddColumn("IsColorApplied", typeof(bool));
                 AddColumn("InvoiceNo", typeof(string));
-                AddColumn("ID", typeof(long));
-                AddColumn("FKLinkedProdID", typeof(long));
                 AddColumn("FKSeriesID", typeof(long));
+                AddColumn("FKLinkedProdID", typeof(long));
+                AddColumn("ID", typeof(long));
                 AddColumn("Status", typeof(bool));
                 AddColumn("SrNo", typeof(long));
                 AddColumn("Sr", typeof(string));

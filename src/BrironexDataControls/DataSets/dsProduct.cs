@@ -348,9 +348,9 @@ namespace BrironexDataControls.DataSets
             AddColumn("MRP", typeof(decimal));
             AddColumn("Barcode", typeof(long));
             AddColumn("ProdBarcode", typeof(string));
+            AddColumn("Color", typeof(string));
             AddColumn("Batch", typeof(string));
             AddColumn("CostRate", typeof(decimal));
-            AddColumn("Color", typeof(string));
             AddColumn("ExpiryDate", typeof(DateTime));
             AddColumn("PKLotID", typeof(long));
             AddColumn("LotAlias", typeof(string));

@@ -759,22 +759,22 @@ namespace BrironexDataControls.DataSets
             AddColumn("IsAlreadyPurchased", typeof(bool));
             AddColumn("Select", typeof(bool));
             AddColumn("OrderSrNo", typeof(long));
-            AddColumn("FKOrderSrID", typeof(long));
             AddColumn("FKOrderID", typeof(long));
+            AddColumn("FKOrderSrID", typeof(long));
             AddColumn("FKLinkedProdID", typeof(long));
             AddColumn("TranAlias", typeof(string));
-            AddColumn("FKLotID", typeof(long));
-            AddColumn("IsVirtual", typeof(bool));
             AddColumn("CauseOfVirtual", typeof(bool));
+            AddColumn("IsVirtual", typeof(bool));
+            AddColumn("FKLotID", typeof(long));
             AddColumn("AutoAlreadyPurchased", typeof(bool));
-            AddColumn("ReturnTypeID", typeof(long));
             AddColumn("StockFlag", typeof(char));
+            AddColumn("ReturnTypeID", typeof(long));
             AddColumn("FKLocationID", typeof(long));
             AddColumn("FKProdID", typeof(long));
             AddColumn("DiscDtl", typeof(string));
             AddColumn("FKChallanID", typeof(long));
-            AddColumn("Batch", typeof(string));
             AddColumn("Color", typeof(string));
+            AddColumn("Batch", typeof(string));
             AddColumn("Brand", typeof(string));
             AddColumn("FKMktGroupID", typeof(long));
             AddColumn("FKProdCatgID", typeof(long));
@@ -1963,9 +1963,9 @@ namespace BrironexDataControls.DataSets
         public dtAdvanceAdj(string tableName) : base(tableName)
         {
             AddColumn("Amount", typeof(decimal));
-            AddColumn("FKID", typeof(long));
-            AddColumn("FKSeriesID", typeof(long));
             AddColumn("ModeForm", typeof(int));
+            AddColumn("FKSeriesID", typeof(long));
+            AddColumn("FKID", typeof(long));
             AddColumn("EntryNo", typeof(string));
             AddColumn("SrNo", typeof(long));
             AddColumn("EntryDate", typeof(DateTime));
@@ -2044,8 +2044,8 @@ namespace BrironexDataControls.DataSets
         {
             AddColumn("FKLocationID", typeof(long));
             AddColumn("StockLocation", typeof(string));
-            AddColumn("Account", typeof(string));
             AddColumn("ModeForm", typeof(int));
+            AddColumn("Account", typeof(string));
             AddColumn("Party", typeof(string));
             AddColumn("PartyFlag", typeof(char));
             AddColumn("Modeform", typeof(int));
@@ -2140,8 +2140,8 @@ namespace BrironexDataControls.DataSets
 
         public dtProdUnique(string tableName) : base(tableName)
         {
-            AddColumn("PKProdUniqueID", typeof(long));
             AddColumn("ModeForm", typeof(decimal));
+            AddColumn("PKProdUniqueID", typeof(long));
             AddColumn("Sold", typeof(bool));
             AddColumn("FKProdID", typeof(long));
             AddColumn("UniqueID", typeof(string));
@@ -2247,9 +2247,9 @@ namespace BrironexDataControls.DataSets
 
         public dtInvProdAttrLnk(string tableName) : base(tableName)
         {
-            AddColumn("FKID", typeof(long));
             AddColumn("FKSeriesID", typeof(long));
             AddColumn("SrNo", typeof(long));
+            AddColumn("FKID", typeof(long));
             AddColumn("InvAttrName", typeof(string));
             AddColumn("FKInvAttrID", typeof(long));
         }
@@ -2461,15 +2461,15 @@ namespace BrironexDataControls.DataSets
         public dtPromotions(string tableName) : base(tableName)
         {
             AddColumn("PromotionApplyOn", typeof(string));
-            AddColumn("Promotion", typeof(string));
             AddColumn("PromotionApplyAmt", typeof(decimal));
+            AddColumn("Promotion", typeof(string));
             AddColumn("PromotionApplyQty", typeof(decimal));
             AddColumn("Apply", typeof(bool));
             AddColumn("TotalAmt", typeof(decimal));
             AddColumn("Value", typeof(decimal));
             AddColumn("PKID", typeof(long));
-            AddColumn("FKProdID", typeof(long));
             AddColumn("PromotionDuring", typeof(char));
+            AddColumn("FKProdID", typeof(long));
             AddColumn("FKInvAttrID", typeof(long));
             AddColumn("PromotionApplyUnit", typeof(char));
             AddColumn("PromotionQty", typeof(decimal));
@@ -2509,8 +2509,8 @@ namespace BrironexDataControls.DataSets
 
         public dtAdvanceAdjList(string tableName) : base(tableName)
         {
-            AddColumn("FKSeriesID", typeof(long));
             AddColumn("PKID", typeof(long));
+            AddColumn("FKSeriesID", typeof(long));
             AddColumn("SrNo", typeof(long));
             AddColumn("EntryNo", typeof(string));
             AddColumn("EntryDate", typeof(DateTime));

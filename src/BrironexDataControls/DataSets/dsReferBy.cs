@@ -59,8 +59,8 @@ namespace BrironexDataControls.DataSets
         public dtReferByDtl(string tableName) : base(tableName)
         {
             AddColumn("FKMktGroupID", typeof(long));
-            AddColumn("FKPartyID", typeof(long));
             AddColumn("Modeform", typeof(int));
+            AddColumn("FKPartyID", typeof(long));
             AddColumn("FKProdID", typeof(long));
             AddColumn("FKProdCatgID", typeof(long));
             AddColumn("ModeForm", typeof(int));
@@ -109,9 +109,9 @@ namespace BrironexDataControls.DataSets
 
         public dtTargetDtl(string tableName) : base(tableName)
         {
-            AddColumn("TargetFromDate", typeof(DateTime));
-            AddColumn("ID", typeof(string));
             AddColumn("Basis", typeof(char));
+            AddColumn("ID", typeof(string));
+            AddColumn("TargetFromDate", typeof(DateTime));
             AddColumn("TargetToDate", typeof(DateTime));
             AddColumn("ModeForm", typeof(int));
             AddColumn("Description", typeof(string));
