@@ -154,11 +154,11 @@ namespace BrironexDataControls.DataSets
 
         public dtPriceList(string tableName) : base(tableName)
         {
+            AddColumn("Batch", typeof(string));
+            AddColumn("Color", typeof(string));
+            AddColumn("FKProdID", typeof(long));
             AddColumn("FromDate", typeof(DateTime));
             AddColumn("MRP", typeof(decimal));
-            AddColumn("Color", typeof(string));
-            AddColumn("Batch", typeof(string));
-            AddColumn("FKProdID", typeof(long));
             AddColumn("FKReferByID", typeof(long));
             AddColumn("FKPartyID", typeof(long));
             AddColumn("FKUserID", typeof(long));

@@ -19,15 +19,15 @@ namespace BrironexDataControls.DataSets
 
             public InvListDataTable(string tableName) : base(tableName)
             {
-                AddColumn("Batch", typeof(string));
-                AddColumn("Color", typeof(string));
-                AddColumn("FKProdID", typeof(long));
                 AddColumn("DueQty", typeof(decimal));
+                AddColumn("Color", typeof(string));
+                AddColumn("Batch", typeof(string));
+                AddColumn("FKProdID", typeof(long));
                 AddColumn("IsColorApplied", typeof(bool));
                 AddColumn("InvoiceNo", typeof(string));
-                AddColumn("FKSeriesID", typeof(long));
-                AddColumn("FKLinkedProdID", typeof(long));
                 AddColumn("ID", typeof(long));
+                AddColumn("FKLinkedProdID", typeof(long));
+                AddColumn("FKSeriesID", typeof(long));
                 AddColumn("Status", typeof(bool));
                 AddColumn("SrNo", typeof(long));
                 AddColumn("Sr", typeof(string));

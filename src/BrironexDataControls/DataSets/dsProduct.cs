@@ -348,8 +348,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("MRP", typeof(decimal));
             AddColumn("Barcode", typeof(long));
             AddColumn("ProdBarcode", typeof(string));
-            AddColumn("Color", typeof(string));
             AddColumn("Batch", typeof(string));
+            AddColumn("Color", typeof(string));
             AddColumn("CostRate", typeof(decimal));
             AddColumn("ExpiryDate", typeof(DateTime));
             AddColumn("PKLotID", typeof(long));

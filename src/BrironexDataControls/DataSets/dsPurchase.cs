@@ -12,7 +12,7 @@ namespace BrironexDataControls.DataSets
             this.Tables.Add(new dtDetail());
             this.Tables.Add(new dtPaymentDtl());
             this.Tables.Add(new dtAdjustments());
-            this.Tables.Add(new dtDetail("Return"));
+            this.Tables.Add(new dtDetail("ReturnDtl"));
             this.Tables.Add(new dtBillingHeadDtl());
             this.Tables.Add(new dtAdvanceAdj());
             this.Tables.Add(new dtVoucherTrn());
@@ -41,15 +41,15 @@ namespace BrironexDataControls.DataSets
 
         public dtAdjustments AdjustmentsHdr => (dtAdjustments)this.Tables["AdjustmentsHdr"];
 
-        public dtDetail Return => (dtDetail)this.Tables["Return"];
+        public dtDetail Return => (dtDetail)this.Tables["ReturnDtl"];
 
-        public dtBillingHeadDtl BillingHeadDtl => (dtBillingHeadDtl)this.Tables["BillingHeadDtl"];
+        public dtBillingHeadDtl BillingHeadDtl => (dtBillingHeadDtl)this.Tables["BillingHead_Dtl"];
 
         public dtAdvanceAdj AdvanceAdj => (dtAdvanceAdj)this.Tables["AdvanceAdj"];
 
-        public dtVoucherTrn VoucherTrn => (dtVoucherTrn)this.Tables["VoucherTrn"];
+        public dtVoucherTrn VoucherTrn => (dtVoucherTrn)this.Tables["Voucher_Trn"];
 
-        public dtVoucherDtl VoucherDtl => (dtVoucherDtl)this.Tables["VoucherDtl"];
+        public dtVoucherDtl VoucherDtl => (dtVoucherDtl)this.Tables["Voucher_Dtl"];
 
         public dtCostCenterDtl CostCenterDtl => (dtCostCenterDtl)this.Tables["CostCenterDtl"];
 
@@ -753,22 +753,22 @@ namespace BrironexDataControls.DataSets
             AddColumn("DueQty", typeof(decimal));
             AddColumn("ModeForm", typeof(int));
             AddColumn("SrNo", typeof(long));
-            AddColumn("Qty", typeof(decimal));
             AddColumn("Rate", typeof(decimal));
+            AddColumn("Qty", typeof(decimal));
             AddColumn("OrderBookQty", typeof(decimal));
             AddColumn("IsAlreadyPurchased", typeof(bool));
             AddColumn("Select", typeof(bool));
+            AddColumn("FKOrderSrID", typeof(long));
             AddColumn("OrderSrNo", typeof(long));
             AddColumn("FKOrderID", typeof(long));
-            AddColumn("FKOrderSrID", typeof(long));
             AddColumn("FKLinkedProdID", typeof(long));
             AddColumn("TranAlias", typeof(string));
-            AddColumn("CauseOfVirtual", typeof(bool));
             AddColumn("IsVirtual", typeof(bool));
             AddColumn("FKLotID", typeof(long));
-            AddColumn("AutoAlreadyPurchased", typeof(bool));
+            AddColumn("CauseOfVirtual", typeof(bool));
             AddColumn("StockFlag", typeof(char));
             AddColumn("ReturnTypeID", typeof(long));
+            AddColumn("AutoAlreadyPurchased", typeof(bool));
             AddColumn("FKLocationID", typeof(long));
             AddColumn("FKProdID", typeof(long));
             AddColumn("DiscDtl", typeof(string));
@@ -1845,7 +1845,7 @@ namespace BrironexDataControls.DataSets
 
     public class dtBillingHeadDtl : BrironexDataTable<drBillingHead>
     {
-        public dtBillingHeadDtl() : this("BillingHeadDtl") { }
+        public dtBillingHeadDtl() : this("BillingHead_Dtl") { }
 
         public dtBillingHeadDtl(string tableName) : base(tableName)
         {
@@ -1964,8 +1964,8 @@ namespace BrironexDataControls.DataSets
         {
             AddColumn("Amount", typeof(decimal));
             AddColumn("ModeForm", typeof(int));
-            AddColumn("FKSeriesID", typeof(long));
             AddColumn("FKID", typeof(long));
+            AddColumn("FKSeriesID", typeof(long));
             AddColumn("EntryNo", typeof(string));
             AddColumn("SrNo", typeof(long));
             AddColumn("EntryDate", typeof(DateTime));
@@ -2005,7 +2005,7 @@ namespace BrironexDataControls.DataSets
 
     public class dtVoucherTrn : BrironexDataTable<drVoucherTrn>
     {
-        public dtVoucherTrn() : this("VoucherTrn") { }
+        public dtVoucherTrn() : this("Voucher_Trn") { }
 
         public dtVoucherTrn(string tableName) : base(tableName)
         {
@@ -2038,7 +2038,7 @@ namespace BrironexDataControls.DataSets
 
     public class dtVoucherDtl : BrironexDataTable<drVoucherDtl>
     {
-        public dtVoucherDtl() : this("VoucherDtl") { }
+        public dtVoucherDtl() : this("Voucher_Dtl") { }
 
         public dtVoucherDtl(string tableName) : base(tableName)
         {
@@ -2048,8 +2048,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("Account", typeof(string));
             AddColumn("Party", typeof(string));
             AddColumn("PartyFlag", typeof(char));
-            AddColumn("Modeform", typeof(int));
             AddColumn("FKAccountID", typeof(long));
+            AddColumn("Modeform", typeof(int));
             AddColumn("Credit", typeof(decimal));
             AddColumn("Debit", typeof(decimal));
             AddColumn("VoucherAmt", typeof(decimal));
@@ -2151,8 +2151,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("OutTrnSrNo", typeof(long));
             AddColumn("OutTrnID", typeof(long));
             AddColumn("FKUserID", typeof(long));
-            AddColumn("FKLocationID", typeof(long));
             AddColumn("SrNo", typeof(long));
+            AddColumn("FKLocationID", typeof(long));
             AddColumn("RefInTrnID", typeof(long));
             AddColumn("RefOutTrnID", typeof(long));
             AddColumn("InTrnFKSeriesID", typeof(long));
@@ -2247,9 +2247,9 @@ namespace BrironexDataControls.DataSets
 
         public dtInvProdAttrLnk(string tableName) : base(tableName)
         {
-            AddColumn("FKSeriesID", typeof(long));
             AddColumn("SrNo", typeof(long));
             AddColumn("FKID", typeof(long));
+            AddColumn("FKSeriesID", typeof(long));
             AddColumn("InvAttrName", typeof(string));
             AddColumn("FKInvAttrID", typeof(long));
         }

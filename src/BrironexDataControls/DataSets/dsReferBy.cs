@@ -58,11 +58,11 @@ namespace BrironexDataControls.DataSets
 
         public dtReferByDtl(string tableName) : base(tableName)
         {
-            AddColumn("FKMktGroupID", typeof(long));
-            AddColumn("Modeform", typeof(int));
-            AddColumn("FKPartyID", typeof(long));
-            AddColumn("FKProdID", typeof(long));
             AddColumn("FKProdCatgID", typeof(long));
+            AddColumn("Modeform", typeof(int));
+            AddColumn("FKMktGroupID", typeof(long));
+            AddColumn("FKProdID", typeof(long));
+            AddColumn("FKPartyID", typeof(long));
             AddColumn("ModeForm", typeof(int));
             AddColumn("NameToDisplay", typeof(string));
             AddColumn("GroupName", typeof(string));
@@ -112,8 +112,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("Basis", typeof(char));
             AddColumn("ID", typeof(string));
             AddColumn("TargetFromDate", typeof(DateTime));
-            AddColumn("TargetToDate", typeof(DateTime));
             AddColumn("ModeForm", typeof(int));
+            AddColumn("TargetToDate", typeof(DateTime));
             AddColumn("Description", typeof(string));
             AddColumn("NameToDisplay", typeof(string));
             AddColumn("TargetQty", typeof(decimal));
