@@ -26,6 +26,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("PrintDtl", typeof(int));
             AddColumn("AccountGroupMaster", typeof(string));
             AddColumn("Type", typeof(string));
+            AddColumn("FKUserID", typeof(long));
         }
     }
 

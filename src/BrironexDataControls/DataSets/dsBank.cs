@@ -21,6 +21,7 @@ namespace BrironexDataControls.DataSets
         public dtBankMas(string tableName) : base(tableName)
         {
             AddColumn("Bank", typeof(string));
+            AddColumn("Address", typeof(string));
             AddColumn("Station", typeof(string));
             AddColumn("Phone1", typeof(string));
             AddColumn("PKID", typeof(long));

@@ -53,6 +53,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("CompVDate", typeof(DateTime));
             AddColumn("GSTDate", typeof(DateTime));
             AddColumn("GSTVDate", typeof(DateTime));
+            AddColumn("FKReferByID", typeof(long));
+            AddColumn("FKReferByIDPD", typeof(long));
             AddColumn("ReferByPD", typeof(string));
             AddColumn("RateHikeBy", typeof(string));
             AddColumn("ProdCatgFilter", typeof(string));
@@ -65,7 +67,13 @@ namespace BrironexDataControls.DataSets
             AddColumn("ReferByZone", typeof(string));
             AddColumn("CreditDays", typeof(int));
             AddColumn("CreditLimit", typeof(decimal));
+            AddColumn("Bank", typeof(string));
+            AddColumn("AccountNo", typeof(string));
+            AddColumn("IFSCCode", typeof(string));
+            AddColumn("Website", typeof(string));
+            AddColumn("Remark", typeof(string));
             AddColumn("FKCarrierID", typeof(long));
+            AddColumn("Carrier", typeof(string));
             AddColumn("Party", typeof(string));
             AddColumn("Alias", typeof(string));
             AddColumn("FKPostingID", typeof(long));
@@ -81,6 +89,10 @@ namespace BrironexDataControls.DataSets
             AddColumn("Phone1", typeof(string));
             AddColumn("Phone2", typeof(string));
             AddColumn("Pincode", typeof(string));
+            AddColumn("ApplyDiscount", typeof(bool));
+            AddColumn("ApplyPromotion", typeof(bool));
+            AddColumn("ApplyTCS", typeof(bool));
+            AddColumn("ApplyTDS", typeof(bool));
             AddColumn("Distance", typeof(decimal));
             AddColumn("FKBankID", typeof(long));
             AddColumn("Customer", typeof(string));
@@ -154,11 +166,13 @@ namespace BrironexDataControls.DataSets
 
         public dtPriceList(string tableName) : base(tableName)
         {
-            AddColumn("Batch", typeof(string));
             AddColumn("Color", typeof(string));
-            AddColumn("FKProdID", typeof(long));
             AddColumn("FromDate", typeof(DateTime));
             AddColumn("MRP", typeof(decimal));
+            AddColumn("FKProdID", typeof(long));
+            AddColumn("ModeForm", typeof(int));
+            AddColumn("Batch", typeof(string));
+            AddColumn("Select", typeof(bool));
             AddColumn("FKReferByID", typeof(long));
             AddColumn("FKPartyID", typeof(long));
             AddColumn("FKUserID", typeof(long));
@@ -215,6 +229,7 @@ namespace BrironexDataControls.DataSets
         public dtCustomerLOCDtl(string tableName) : base(tableName)
         {
             AddColumn("FKCustomerID", typeof(long));
+            AddColumn("ModeForm", typeof(int));
         }
 
         public BrironexDataColumn FKCustomerIDColumn => Column("FKCustomerID");
@@ -231,6 +246,7 @@ namespace BrironexDataControls.DataSets
 
         public dtVendorLOCDtl(string tableName) : base(tableName)
         {
+            AddColumn("ModeForm", typeof(int));
         }
     }
 
@@ -245,6 +261,7 @@ namespace BrironexDataControls.DataSets
 
         public dtVendorProd(string tableName) : base(tableName)
         {
+            AddColumn("ModeForm", typeof(int));
         }
     }
 

@@ -155,6 +155,7 @@ namespace BrironexDataControls.DataSets
 
         public dtUserLoc(string tableName) : base(tableName)
         {
+            AddColumn("Select", typeof(bool));
             AddColumn("FKBranchID", typeof(long));
             AddColumn("FKLocationID", typeof(long));
         }
@@ -173,9 +174,10 @@ namespace BrironexDataControls.DataSets
 
         public dtSysDefault(string tableName) : base(tableName)
         {
-            AddColumn("SysDefKey", typeof(string));
             AddColumn("PKSysDefID", typeof(long));
+            AddColumn("SysDefKey", typeof(string));
             AddColumn("SysDefValue", typeof(string));
+            AddColumn("FKUserID", typeof(long));
         }
     }
 }

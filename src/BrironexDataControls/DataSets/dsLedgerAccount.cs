@@ -176,9 +176,11 @@ namespace BrironexDataControls.DataSets
         public dtLedgerTransaction(string tableName) : base(tableName)
         {
             AddColumn("Account", typeof(string));
+            AddColumn("PKID", typeof(long));
             AddColumn("FKStationID", typeof(long));
             AddColumn("Pincode", typeof(string));
             AddColumn("FKAccGrpID", typeof(long));
+            AddColumn("FKUserID", typeof(long));
         }
     }
 

@@ -20,8 +20,10 @@ namespace BrironexDataControls.DataSets
 
         public dtMasterIDs(string tableName) : base(tableName)
         {
+            AddColumn("MasterType", typeof(string));
             AddColumn("PartyMasterID", typeof(long));
             AddColumn("PartyMasterAlias", typeof(string));
+            AddColumn("PartyMasterName", typeof(string));
             AddColumn("FKLinkedID", typeof(long));
             AddColumn("PKPartyID", typeof(long));
             AddColumn("PartyType", typeof(string));

@@ -21,6 +21,8 @@ namespace BrironexDataControls.DataSets
         public dtMktGroupMas(string tableName) : base(tableName)
         {
             AddColumn("GroupName", typeof(string));
+            AddColumn("PKID", typeof(long));
+            AddColumn("FKUserID", typeof(long));
         }
     }
 

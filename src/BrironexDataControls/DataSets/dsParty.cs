@@ -35,6 +35,7 @@ namespace BrironexDataControls.DataSets
 
         public dtLicDtl(string tableName) : base(tableName)
         {
+            AddColumn("Description", typeof(string));
             AddColumn("IssueDate", typeof(DateTime));
             AddColumn("ValidTill", typeof(DateTime));
             AddColumn("No", typeof(string));

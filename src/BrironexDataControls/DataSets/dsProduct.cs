@@ -345,11 +345,13 @@ namespace BrironexDataControls.DataSets
         {
             AddColumn("TranAlias", typeof(string));
             AddColumn("SKUStock", typeof(decimal));
-            AddColumn("MRP", typeof(decimal));
             AddColumn("Barcode", typeof(long));
+            AddColumn("MRP", typeof(decimal));
             AddColumn("ProdBarcode", typeof(string));
-            AddColumn("Batch", typeof(string));
+            AddColumn("StockDate", typeof(DateTime));
             AddColumn("Color", typeof(string));
+            AddColumn("MRPSaleRateUnit", typeof(char));
+            AddColumn("Batch", typeof(string));
             AddColumn("CostRate", typeof(decimal));
             AddColumn("ExpiryDate", typeof(DateTime));
             AddColumn("PKLotID", typeof(long));

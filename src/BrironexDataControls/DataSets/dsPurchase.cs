@@ -161,6 +161,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("ApplyDiscount", typeof(bool));
             AddColumn("MultiQtyEditor", typeof(bool));
             AddColumn("LRDate", typeof(DateTime));
+            AddColumn("AllowFreeQty", typeof(bool));
             AddColumn("DocType", typeof(char));
             AddColumn("AutoOpenBatchList", typeof(bool));
             AddColumn("SellLooseUnit", typeof(bool));
@@ -179,6 +180,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("VendorInvAmt", typeof(decimal));
             AddColumn("OtherAdjAmt", typeof(decimal));
             AddColumn("CreditAmt", typeof(decimal));
+            AddColumn("StatusMessage", typeof(string));
             AddColumn("BalAmt", typeof(decimal));
             AddColumn("ZeroValue", typeof(bool));
             AddColumn("InvTotalAmt", typeof(decimal));
@@ -200,6 +202,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("BillingRate", typeof(string));
             AddColumn("FKTaxID", typeof(long));
             AddColumn("FKCarrierID", typeof(long));
+            AddColumn("Carrier", typeof(string));
             AddColumn("PartyAlias", typeof(string));
             AddColumn("Address", typeof(string));
             AddColumn("CreditLimit", typeof(decimal));
@@ -209,6 +212,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("DOB", typeof(DateTime));
             AddColumn("Contact", typeof(string));
             AddColumn("Station", typeof(string));
+            AddColumn("State", typeof(string));
             AddColumn("District", typeof(string));
             AddColumn("Country", typeof(string));
             AddColumn("Phone1", typeof(string));
@@ -220,11 +224,16 @@ namespace BrironexDataControls.DataSets
             AddColumn("License4", typeof(string));
             AddColumn("License5", typeof(string));
             AddColumn("PartyGSTType", typeof(string));
+            AddColumn("ReferBy1", typeof(string));
             AddColumn("RateHikeBy", typeof(int));
             AddColumn("FKSeriesReferByID", typeof(long));
+            AddColumn("FKPartyReferByIDPD", typeof(long));
+            AddColumn("FKPartyReferByID", typeof(long));
             AddColumn("LockExtendDays", typeof(int));
             AddColumn("ReturnAmt", typeof(decimal));
+            AddColumn("EditPromo", typeof(bool));
             AddColumn("ReferByMandatory", typeof(bool));
+            AddColumn("GRNo", typeof(string));
             AddColumn("Points", typeof(decimal));
             AddColumn("InvTradeDisc", typeof(decimal));
             AddColumn("InvSchemeDisc", typeof(decimal));
@@ -268,6 +277,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("TempLocationID", typeof(long));
             AddColumn("FKHoldID", typeof(long));
             AddColumn("TaxCode", typeof(string));
+            AddColumn("PRINT_COUNT", typeof(int));
+            AddColumn("PCExists", typeof(string));
             AddColumn("AllowChallan", typeof(bool));
             AddColumn("AllowAdj", typeof(bool));
             AddColumn("AutoOpenPay", typeof(bool));
@@ -277,15 +288,26 @@ namespace BrironexDataControls.DataSets
             AddColumn("AutoOpenShipping", typeof(bool));
             AddColumn("DefaultQty", typeof(decimal));
             AddColumn("BHCount", typeof(int));
+            AddColumn("ReturnType", typeof(string));
+            AddColumn("GrNo", typeof(string));
+            AddColumn("GrDate", typeof(DateTime));
+            AddColumn("Customer", typeof(string));
             AddColumn("CustomerRegNo", typeof(string));
             AddColumn("CustomerAdd", typeof(string));
+            AddColumn("CrNoteExists", typeof(string));
             AddColumn("FKBankChequeId", typeof(long));
+            AddColumn("CrNoteNo", typeof(string));
+            AddColumn("LRNo", typeof(string));
+            AddColumn("PermitNo", typeof(string));
+            AddColumn("NoOfCases", typeof(string));
             AddColumn("BankCheque", typeof(string));
             AddColumn("CreditCardNo", typeof(string));
             AddColumn("FKCrNoteID", typeof(long));
             AddColumn("FKCrNoteSrID", typeof(long));
             AddColumn("ExciseType", typeof(char));
+            AddColumn("FKSeriesBankAcID", typeof(long));
             AddColumn("DocumentNo", typeof(string));
+            AddColumn("TotalQty", typeof(decimal));
             AddColumn("TotalItem", typeof(long));
             AddColumn("TotalMRP", typeof(decimal));
             AddColumn("TradeDiscAmt", typeof(decimal));
@@ -314,6 +336,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("Fax", typeof(string));
             AddColumn("PartyStateCode", typeof(string));
             AddColumn("PartyState", typeof(string));
+            AddColumn("Locality", typeof(string));
             AddColumn("PartyLic1Date", typeof(DateTime));
             AddColumn("PartyLic2Date", typeof(DateTime));
             AddColumn("PartyLic3Date", typeof(DateTime));
@@ -346,6 +369,9 @@ namespace BrironexDataControls.DataSets
             AddColumn("AreaManager", typeof(string));
             AddColumn("RegionManager", typeof(string));
             AddColumn("ZoneManager", typeof(string));
+            AddColumn("Bank", typeof(string));
+            AddColumn("AccountNo", typeof(string));
+            AddColumn("Website", typeof(string));
             AddColumn("PartyRemark", typeof(string));
             AddColumn("ToLocation", typeof(string));
             AddColumn("ToLocationAdd", typeof(string));
@@ -751,24 +777,24 @@ namespace BrironexDataControls.DataSets
             AddColumn("CreditAmt", typeof(decimal));
             AddColumn("NetAmt", typeof(decimal));
             AddColumn("DueQty", typeof(decimal));
-            AddColumn("ModeForm", typeof(int));
             AddColumn("SrNo", typeof(long));
-            AddColumn("Rate", typeof(decimal));
+            AddColumn("ModeForm", typeof(int));
             AddColumn("Qty", typeof(decimal));
-            AddColumn("OrderBookQty", typeof(decimal));
+            AddColumn("Rate", typeof(decimal));
             AddColumn("IsAlreadyPurchased", typeof(bool));
+            AddColumn("OrderBookQty", typeof(decimal));
             AddColumn("Select", typeof(bool));
             AddColumn("FKOrderSrID", typeof(long));
             AddColumn("OrderSrNo", typeof(long));
             AddColumn("FKOrderID", typeof(long));
             AddColumn("FKLinkedProdID", typeof(long));
             AddColumn("TranAlias", typeof(string));
-            AddColumn("IsVirtual", typeof(bool));
             AddColumn("FKLotID", typeof(long));
             AddColumn("CauseOfVirtual", typeof(bool));
-            AddColumn("StockFlag", typeof(char));
+            AddColumn("IsVirtual", typeof(bool));
             AddColumn("ReturnTypeID", typeof(long));
             AddColumn("AutoAlreadyPurchased", typeof(bool));
+            AddColumn("StockFlag", typeof(char));
             AddColumn("FKLocationID", typeof(long));
             AddColumn("FKProdID", typeof(long));
             AddColumn("DiscDtl", typeof(string));
@@ -969,6 +995,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("pQty", typeof(decimal));
             AddColumn("pQtyUnit", typeof(char));
             AddColumn("Exempted", typeof(bool));
+            AddColumn("ChallanDate", typeof(DateTime));
             AddColumn("Barcode", typeof(long));
             AddColumn("NameToPrint", typeof(string));
             AddColumn("NetPurchaseRate", typeof(decimal));
@@ -977,23 +1004,33 @@ namespace BrironexDataControls.DataSets
             AddColumn("ExpiryDate", typeof(DateTime));
             AddColumn("RateUnitDesc", typeof(string));
             AddColumn("SerialNo", typeof(string));
+            AddColumn("Code", typeof(string));
             AddColumn("OrderDate", typeof(DateTime));
             AddColumn("ProdConv1", typeof(decimal));
+            AddColumn("Alias", typeof(string));
+            AddColumn("ProdAlias", typeof(string));
+            AddColumn("FKHSNID", typeof(long));
             AddColumn("BarCode", typeof(string));
             AddColumn("Unit2", typeof(string));
             AddColumn("Unit1", typeof(string));
             AddColumn("IsUniqueIDApplied", typeof(bool));
+            AddColumn("MasterLotID", typeof(long));
             AddColumn("FKPurchaseTaxID", typeof(long));
             AddColumn("SKUDefinition", typeof(string));
             AddColumn("MaxDiscount", typeof(decimal));
+            AddColumn("EditedDisc", typeof(string));
             AddColumn("pFKLotID", typeof(long));
             AddColumn("BarcodeScaned", typeof(bool));
             AddColumn("MrpUnit", typeof(char));
             AddColumn("MrpUnitDesc", typeof(string));
             AddColumn("FKMktCompanyID", typeof(long));
+            AddColumn("LotRemarks", typeof(string));
+            AddColumn("RefInvoiceNo", typeof(string));
+            AddColumn("RefNo", typeof(string));
             AddColumn("RefDate", typeof(DateTime));
             AddColumn("GroupName", typeof(string));
             AddColumn("GroupAlias", typeof(string));
+            AddColumn("ProdStock", typeof(decimal));
             AddColumn("ProdBarcode", typeof(string));
             AddColumn("ShelfID", typeof(long));
             AddColumn("AllowDecimal", typeof(bool));
@@ -1008,12 +1045,17 @@ namespace BrironexDataControls.DataSets
             AddColumn("IncreaseSaleRateBy", typeof(decimal));
             AddColumn("SKUStock", typeof(decimal));
             AddColumn("Status", typeof(string));
+            AddColumn("FKRcptID", typeof(long));
             AddColumn("FKRcptSrID", typeof(long));
+            AddColumn("ExciseToAdd", typeof(decimal));
             AddColumn("StockLocation", typeof(string));
+            AddColumn("DocType", typeof(string));
             AddColumn("OrderStatus", typeof(string));
             AddColumn("pProdConv1", typeof(decimal));
             AddColumn("PrevModeForm", typeof(int));
             AddColumn("CancelEdit", typeof(bool));
+            AddColumn("EntryNo", typeof(string));
+            AddColumn("RefOrderNo", typeof(string));
         }
 
         public BrironexDataColumn AccountColumn => Column("Account");
@@ -1820,11 +1862,20 @@ namespace BrironexDataControls.DataSets
         public dtAdjustments(string tableName) : base(tableName)
         {
             AddColumn("AmountCrDr", typeof(char));
+            AddColumn("FKInvoiceID", typeof(long));
+            AddColumn("FKInvoiceSrID", typeof(long));
             AddColumn("FKCreditSlipID", typeof(long));
+            AddColumn("CreditSlipNo", typeof(string));
+            AddColumn("FKCreditSlipSrID", typeof(long));
+            AddColumn("SalesRtnID", typeof(long));
             AddColumn("FKSalesRtnSrID", typeof(long));
             AddColumn("EntryNo", typeof(string));
+            AddColumn("EntryDate", typeof(DateTime));
+            AddColumn("FKAccountID", typeof(long));
             AddColumn("CreditAmt", typeof(decimal));
             AddColumn("AdjAmt", typeof(decimal));
+            AddColumn("Remark", typeof(string));
+            AddColumn("pSalesAdjAmt", typeof(decimal));
             AddColumn("ModeForm", typeof(int));
             AddColumn("FKLinkedID", typeof(long));
         }
@@ -1861,6 +1912,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("PerRate", typeof(decimal));
             AddColumn("PerRateOn", typeof(char));
             AddColumn("Amount", typeof(decimal));
+            AddColumn("TaxCalcMethod", typeof(char));
             AddColumn("AddLess", typeof(string));
             AddColumn("FKTaxID", typeof(long));
             AddColumn("BillingHead", typeof(string));
@@ -1882,6 +1934,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("RoundOff", typeof(bool));
             AddColumn("AmountInclTax", typeof(decimal));
             AddColumn("ICRate", typeof(decimal));
+            AddColumn("SCOnAmt", typeof(decimal));
             AddColumn("AdSCOnAmt", typeof(decimal));
             AddColumn("FKSPPostAccID", typeof(long));
             AddColumn("FKTPostAccID", typeof(long));
@@ -2016,6 +2069,9 @@ namespace BrironexDataControls.DataSets
             AddColumn("VoucherNarration", typeof(string));
             AddColumn("EntryDate", typeof(DateTime));
             AddColumn("EntryNo", typeof(string));
+            AddColumn("DraftMode", typeof(bool));
+            AddColumn("GrNo", typeof(string));
+            AddColumn("GrDate", typeof(DateTime));
         }
     }
 
@@ -2046,8 +2102,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("StockLocation", typeof(string));
             AddColumn("ModeForm", typeof(int));
             AddColumn("Account", typeof(string));
-            AddColumn("Party", typeof(string));
             AddColumn("PartyFlag", typeof(char));
+            AddColumn("Party", typeof(string));
             AddColumn("FKAccountID", typeof(long));
             AddColumn("Modeform", typeof(int));
             AddColumn("Credit", typeof(decimal));
@@ -2151,8 +2207,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("OutTrnSrNo", typeof(long));
             AddColumn("OutTrnID", typeof(long));
             AddColumn("FKUserID", typeof(long));
-            AddColumn("SrNo", typeof(long));
             AddColumn("FKLocationID", typeof(long));
+            AddColumn("SrNo", typeof(long));
             AddColumn("RefInTrnID", typeof(long));
             AddColumn("RefOutTrnID", typeof(long));
             AddColumn("InTrnFKSeriesID", typeof(long));
@@ -2461,15 +2517,15 @@ namespace BrironexDataControls.DataSets
         public dtPromotions(string tableName) : base(tableName)
         {
             AddColumn("PromotionApplyOn", typeof(string));
-            AddColumn("PromotionApplyAmt", typeof(decimal));
             AddColumn("Promotion", typeof(string));
+            AddColumn("PromotionApplyAmt", typeof(decimal));
             AddColumn("PromotionApplyQty", typeof(decimal));
             AddColumn("Apply", typeof(bool));
             AddColumn("TotalAmt", typeof(decimal));
             AddColumn("Value", typeof(decimal));
             AddColumn("PKID", typeof(long));
-            AddColumn("PromotionDuring", typeof(char));
             AddColumn("FKProdID", typeof(long));
+            AddColumn("PromotionDuring", typeof(char));
             AddColumn("FKInvAttrID", typeof(long));
             AddColumn("PromotionApplyUnit", typeof(char));
             AddColumn("PromotionQty", typeof(decimal));
@@ -2613,8 +2669,16 @@ namespace BrironexDataControls.DataSets
 
         public dtPurchaseInvAdjDtl(string tableName) : base(tableName)
         {
+            AddColumn("FKInvoiceID", typeof(long));
+            AddColumn("FKInvoiceSrID", typeof(long));
             AddColumn("FKCreditSlipID", typeof(long));
+            AddColumn("FKCreditSlipSrID", typeof(long));
+            AddColumn("EntryNo", typeof(string));
+            AddColumn("FKAccountID", typeof(long));
             AddColumn("CreditAmt", typeof(decimal));
+            AddColumn("AdjAmt", typeof(decimal));
+            AddColumn("Remark", typeof(string));
+            AddColumn("ModeForm", typeof(int));
         }
     }
 }

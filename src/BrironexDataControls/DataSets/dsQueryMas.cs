@@ -24,6 +24,7 @@ namespace BrironexDataControls.DataSets
         public dtQueryMas(string tableName) : base(tableName)
         {
             AddColumn("QueryName", typeof(string));
+            AddColumn("PKID", typeof(long));
         }
     }
 
@@ -40,6 +41,8 @@ namespace BrironexDataControls.DataSets
 
         public dtQueryDtl(string tableName) : base(tableName)
         {
+            AddColumn("ModeForm", typeof(int));
+            AddColumn("SrNo", typeof(long));
             AddColumn("StepID", typeof(long));
         }
     }

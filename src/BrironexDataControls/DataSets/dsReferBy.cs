@@ -58,10 +58,10 @@ namespace BrironexDataControls.DataSets
 
         public dtReferByDtl(string tableName) : base(tableName)
         {
-            AddColumn("FKProdCatgID", typeof(long));
             AddColumn("Modeform", typeof(int));
-            AddColumn("FKMktGroupID", typeof(long));
             AddColumn("FKProdID", typeof(long));
+            AddColumn("FKMktGroupID", typeof(long));
+            AddColumn("FKProdCatgID", typeof(long));
             AddColumn("FKPartyID", typeof(long));
             AddColumn("ModeForm", typeof(int));
             AddColumn("NameToDisplay", typeof(string));
@@ -110,9 +110,9 @@ namespace BrironexDataControls.DataSets
         public dtTargetDtl(string tableName) : base(tableName)
         {
             AddColumn("Basis", typeof(char));
+            AddColumn("ModeForm", typeof(int));
             AddColumn("ID", typeof(string));
             AddColumn("TargetFromDate", typeof(DateTime));
-            AddColumn("ModeForm", typeof(int));
             AddColumn("TargetToDate", typeof(DateTime));
             AddColumn("Description", typeof(string));
             AddColumn("NameToDisplay", typeof(string));

@@ -59,6 +59,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("FKSCPostAccID", typeof(long));
             AddColumn("FKAdSCPostAccID", typeof(long));
             AddColumn("TaxDescription", typeof(string));
+            AddColumn("HSNCODE", typeof(string));
             AddColumn("FKBTSPPostAccID", typeof(long));
             AddColumn("FKRCMTPostAccID", typeof(long));
             AddColumn("FKRCMSCPostAccID", typeof(long));

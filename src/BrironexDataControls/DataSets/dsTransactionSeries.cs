@@ -66,6 +66,8 @@ namespace BrironexDataControls.DataSets
 
         public dtTranSeriesBillingHead(string tableName) : base(tableName)
         {
+            AddColumn("FKBillingHeadID", typeof(long));
+            AddColumn("ModeForm", typeof(int));
         }
     }
 
