@@ -166,12 +166,12 @@ namespace BrironexDataControls.DataSets
 
         public dtPriceList(string tableName) : base(tableName)
         {
-            AddColumn("Color", typeof(string));
-            AddColumn("FromDate", typeof(DateTime));
-            AddColumn("MRP", typeof(decimal));
             AddColumn("FKProdID", typeof(long));
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("Color", typeof(string));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("Batch", typeof(string));
+            AddColumn("MRP", typeof(decimal));
+            AddColumn("FromDate", typeof(DateTime));
             AddColumn("Select", typeof(bool));
             AddColumn("FKReferByID", typeof(long));
             AddColumn("FKPartyID", typeof(long));
@@ -229,7 +229,7 @@ namespace BrironexDataControls.DataSets
         public dtCustomerLOCDtl(string tableName) : base(tableName)
         {
             AddColumn("FKCustomerID", typeof(long));
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
         }
 
         public BrironexDataColumn FKCustomerIDColumn => Column("FKCustomerID");
@@ -246,7 +246,7 @@ namespace BrironexDataControls.DataSets
 
         public dtVendorLOCDtl(string tableName) : base(tableName)
         {
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
         }
     }
 
@@ -261,7 +261,7 @@ namespace BrironexDataControls.DataSets
 
         public dtVendorProd(string tableName) : base(tableName)
         {
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
         }
     }
 

@@ -19,15 +19,15 @@ namespace BrironexDataControls.DataSets
 
             public InvListDataTable(string tableName) : base(tableName)
             {
+                AddColumn("Batch", typeof(string));
+                AddColumn("FKProdID", typeof(long));
                 AddColumn("Color", typeof(string));
                 AddColumn("DueQty", typeof(decimal));
-                AddColumn("FKProdID", typeof(long));
-                AddColumn("Batch", typeof(string));
                 AddColumn("IsColorApplied", typeof(bool));
                 AddColumn("InvoiceNo", typeof(string));
-                AddColumn("FKLinkedProdID", typeof(long));
-                AddColumn("ID", typeof(long));
                 AddColumn("FKSeriesID", typeof(long));
+                AddColumn("ID", typeof(long));
+                AddColumn("FKLinkedProdID", typeof(long));
                 AddColumn("Status", typeof(bool));
                 AddColumn("SrNo", typeof(long));
                 AddColumn("RefNo", typeof(string));
@@ -41,7 +41,7 @@ namespace BrironexDataControls.DataSets
                 AddColumn("TotalQty", typeof(decimal));
                 AddColumn("TotalQtyUnit2", typeof(decimal));
                 AddColumn("FKInvoiceID", typeof(long));
-                AddColumn("ModeForm", typeof(int));
+                AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
                 AddColumn("SeriesNo", typeof(string));
                 AddColumn("PayRcptAmt", typeof(decimal));
                 AddColumn("Rebate", typeof(decimal));

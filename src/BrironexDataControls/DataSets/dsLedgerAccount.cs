@@ -109,7 +109,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("CurrBalCrDr", typeof(string));
             AddColumn("Account", typeof(string));
             AddColumn("FKLocationID", typeof(long));
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("OpBal", typeof(decimal));
             AddColumn("pOpBal", typeof(decimal));
             AddColumn("OpCrDr", typeof(string));

@@ -31,7 +31,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("DueAmt", typeof(decimal));
             AddColumn("DueDate", typeof(DateTime));
             AddColumn("InvNo", typeof(string));
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("InvDate", typeof(DateTime));
             AddColumn("Remarks", typeof(string));
             AddColumn("ReceivedAmt", typeof(decimal));

@@ -349,10 +349,10 @@ namespace BrironexDataControls.DataSets
             AddColumn("MRP", typeof(decimal));
             AddColumn("ProdBarcode", typeof(string));
             AddColumn("StockDate", typeof(DateTime));
-            AddColumn("Color", typeof(string));
             AddColumn("MRPSaleRateUnit", typeof(char));
-            AddColumn("Batch", typeof(string));
+            AddColumn("Color", typeof(string));
             AddColumn("CostRate", typeof(decimal));
+            AddColumn("Batch", typeof(string));
             AddColumn("ExpiryDate", typeof(DateTime));
             AddColumn("PKLotID", typeof(long));
             AddColumn("LotAlias", typeof(string));
@@ -476,7 +476,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("LotAlias", typeof(string));
             AddColumn("SKUStock", typeof(decimal));
             AddColumn("Remarks", typeof(string));
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
         }
 
         public BrironexDataColumn ExpiryDateColumn => Column("ExpiryDate");

@@ -38,7 +38,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("UserName", typeof(string));
             AddColumn("DATE_MODIFIED", typeof(DateTime));
             AddColumn("PKID", typeof(long));
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
         }
 
         public BrironexDataColumn DATE_MODIFIEDColumn => Column("DATE_MODIFIED");
@@ -66,7 +66,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("NameToDisplay", typeof(string));
             AddColumn("StockLocation", typeof(string));
             AddColumn("FKLocationID", typeof(long));
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("FKProdID", typeof(long));
         }
 
@@ -92,7 +92,7 @@ namespace BrironexDataControls.DataSets
 
         public dtProductStock(string tableName) : base(tableName)
         {
-            AddColumn("ModeForm", typeof(decimal));
+            AddColumn("ModeForm", typeof(decimal)).DefaultValue = 0m;
             AddColumn("FKLocationID", typeof(long));
             AddColumn("LocOpQty", typeof(decimal));
             AddColumn("SrNo", typeof(long));

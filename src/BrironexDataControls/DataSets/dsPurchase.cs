@@ -778,29 +778,29 @@ namespace BrironexDataControls.DataSets
             AddColumn("NetAmt", typeof(decimal));
             AddColumn("DueQty", typeof(decimal));
             AddColumn("SrNo", typeof(long));
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("Qty", typeof(decimal));
             AddColumn("Rate", typeof(decimal));
-            AddColumn("IsAlreadyPurchased", typeof(bool));
             AddColumn("OrderBookQty", typeof(decimal));
+            AddColumn("IsAlreadyPurchased", typeof(bool));
             AddColumn("Select", typeof(bool));
             AddColumn("FKOrderSrID", typeof(long));
-            AddColumn("OrderSrNo", typeof(long));
             AddColumn("FKOrderID", typeof(long));
+            AddColumn("OrderSrNo", typeof(long));
             AddColumn("FKLinkedProdID", typeof(long));
             AddColumn("TranAlias", typeof(string));
             AddColumn("FKLotID", typeof(long));
             AddColumn("CauseOfVirtual", typeof(bool));
             AddColumn("IsVirtual", typeof(bool));
-            AddColumn("ReturnTypeID", typeof(long));
-            AddColumn("AutoAlreadyPurchased", typeof(bool));
             AddColumn("StockFlag", typeof(char));
+            AddColumn("AutoAlreadyPurchased", typeof(bool));
+            AddColumn("ReturnTypeID", typeof(long));
             AddColumn("FKLocationID", typeof(long));
             AddColumn("FKProdID", typeof(long));
             AddColumn("DiscDtl", typeof(string));
             AddColumn("FKChallanID", typeof(long));
-            AddColumn("Color", typeof(string));
             AddColumn("Batch", typeof(string));
+            AddColumn("Color", typeof(string));
             AddColumn("Brand", typeof(string));
             AddColumn("FKMktGroupID", typeof(long));
             AddColumn("FKProdCatgID", typeof(long));
@@ -1056,6 +1056,11 @@ namespace BrironexDataControls.DataSets
             AddColumn("CancelEdit", typeof(bool));
             AddColumn("EntryNo", typeof(string));
             AddColumn("RefOrderNo", typeof(string));
+            AddColumn("SCOnAmt", typeof(decimal));
+            AddColumn("AdSCOnAmt", typeof(decimal));
+            AddColumn("AdSCOnAmt1", typeof(decimal));
+            AddColumn("AdSCOnAmt2", typeof(decimal));
+            AddColumn("AdSCOnAmt3", typeof(decimal));
         }
 
         public BrironexDataColumn AccountColumn => Column("Account");
@@ -1876,7 +1881,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("AdjAmt", typeof(decimal));
             AddColumn("Remark", typeof(string));
             AddColumn("pSalesAdjAmt", typeof(decimal));
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("FKLinkedID", typeof(long));
         }
     }
@@ -1900,7 +1905,7 @@ namespace BrironexDataControls.DataSets
 
         public dtBillingHeadDtl(string tableName) : base(tableName)
         {
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("FKBillingHeadID", typeof(long));
             AddColumn("GrossAmt", typeof(decimal));
             AddColumn("FinalAmt", typeof(decimal));
@@ -2016,9 +2021,9 @@ namespace BrironexDataControls.DataSets
         public dtAdvanceAdj(string tableName) : base(tableName)
         {
             AddColumn("Amount", typeof(decimal));
-            AddColumn("ModeForm", typeof(int));
             AddColumn("FKID", typeof(long));
             AddColumn("FKSeriesID", typeof(long));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("EntryNo", typeof(string));
             AddColumn("SrNo", typeof(long));
             AddColumn("EntryDate", typeof(DateTime));
@@ -2100,12 +2105,12 @@ namespace BrironexDataControls.DataSets
         {
             AddColumn("FKLocationID", typeof(long));
             AddColumn("StockLocation", typeof(string));
-            AddColumn("ModeForm", typeof(int));
             AddColumn("Account", typeof(string));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("PartyFlag", typeof(char));
             AddColumn("Party", typeof(string));
-            AddColumn("FKAccountID", typeof(long));
             AddColumn("Modeform", typeof(int));
+            AddColumn("FKAccountID", typeof(long));
             AddColumn("Credit", typeof(decimal));
             AddColumn("Debit", typeof(decimal));
             AddColumn("VoucherAmt", typeof(decimal));
@@ -2179,7 +2184,7 @@ namespace BrironexDataControls.DataSets
         public dtCostCenterDtl(string tableName) : base(tableName)
         {
             AddColumn("VoucherAmount", typeof(decimal));
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
         }
     }
 
@@ -2196,8 +2201,8 @@ namespace BrironexDataControls.DataSets
 
         public dtProdUnique(string tableName) : base(tableName)
         {
-            AddColumn("ModeForm", typeof(decimal));
             AddColumn("PKProdUniqueID", typeof(long));
+            AddColumn("ModeForm", typeof(decimal)).DefaultValue = 0m;
             AddColumn("Sold", typeof(bool));
             AddColumn("FKProdID", typeof(long));
             AddColumn("UniqueID", typeof(string));
@@ -2303,9 +2308,9 @@ namespace BrironexDataControls.DataSets
 
         public dtInvProdAttrLnk(string tableName) : base(tableName)
         {
-            AddColumn("SrNo", typeof(long));
             AddColumn("FKID", typeof(long));
             AddColumn("FKSeriesID", typeof(long));
+            AddColumn("SrNo", typeof(long));
             AddColumn("InvAttrName", typeof(string));
             AddColumn("FKInvAttrID", typeof(long));
         }
@@ -2517,15 +2522,15 @@ namespace BrironexDataControls.DataSets
         public dtPromotions(string tableName) : base(tableName)
         {
             AddColumn("PromotionApplyOn", typeof(string));
-            AddColumn("Promotion", typeof(string));
             AddColumn("PromotionApplyAmt", typeof(decimal));
+            AddColumn("Promotion", typeof(string));
             AddColumn("PromotionApplyQty", typeof(decimal));
             AddColumn("Apply", typeof(bool));
             AddColumn("TotalAmt", typeof(decimal));
             AddColumn("Value", typeof(decimal));
             AddColumn("PKID", typeof(long));
-            AddColumn("FKProdID", typeof(long));
             AddColumn("PromotionDuring", typeof(char));
+            AddColumn("FKProdID", typeof(long));
             AddColumn("FKInvAttrID", typeof(long));
             AddColumn("PromotionApplyUnit", typeof(char));
             AddColumn("PromotionQty", typeof(decimal));
@@ -2565,8 +2570,8 @@ namespace BrironexDataControls.DataSets
 
         public dtAdvanceAdjList(string tableName) : base(tableName)
         {
-            AddColumn("PKID", typeof(long));
             AddColumn("FKSeriesID", typeof(long));
+            AddColumn("PKID", typeof(long));
             AddColumn("SrNo", typeof(long));
             AddColumn("EntryNo", typeof(string));
             AddColumn("EntryDate", typeof(DateTime));
@@ -2621,7 +2626,7 @@ namespace BrironexDataControls.DataSets
         public dtSalHeadAttn(string tableName) : base(tableName)
         {
             AddColumn("FKID", typeof(long));
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("FKSalHeadID", typeof(long));
             AddColumn("SalHeadFormulaDef", typeof(string));
             AddColumn("SalHeadName", typeof(string));
@@ -2678,7 +2683,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("CreditAmt", typeof(decimal));
             AddColumn("AdjAmt", typeof(decimal));
             AddColumn("Remark", typeof(string));
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
         }
     }
 }

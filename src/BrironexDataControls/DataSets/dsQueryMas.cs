@@ -41,7 +41,7 @@ namespace BrironexDataControls.DataSets
 
         public dtQueryDtl(string tableName) : base(tableName)
         {
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("SrNo", typeof(long));
             AddColumn("StepID", typeof(long));
         }

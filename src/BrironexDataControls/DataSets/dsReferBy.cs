@@ -63,7 +63,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("FKMktGroupID", typeof(long));
             AddColumn("FKProdCatgID", typeof(long));
             AddColumn("FKPartyID", typeof(long));
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("NameToDisplay", typeof(string));
             AddColumn("GroupName", typeof(string));
             AddColumn("Category", typeof(string));
@@ -109,11 +109,11 @@ namespace BrironexDataControls.DataSets
 
         public dtTargetDtl(string tableName) : base(tableName)
         {
-            AddColumn("Basis", typeof(char));
-            AddColumn("ModeForm", typeof(int));
             AddColumn("ID", typeof(string));
             AddColumn("TargetFromDate", typeof(DateTime));
             AddColumn("TargetToDate", typeof(DateTime));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
+            AddColumn("Basis", typeof(char));
             AddColumn("Description", typeof(string));
             AddColumn("NameToDisplay", typeof(string));
             AddColumn("TargetQty", typeof(decimal));

@@ -67,7 +67,7 @@ namespace BrironexDataControls.DataSets
         public dtTranSeriesBillingHead(string tableName) : base(tableName)
         {
             AddColumn("FKBillingHeadID", typeof(long));
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
         }
     }
 
