@@ -12,7 +12,7 @@ namespace BL.Main
     /// Business operations for general settings, e-mail status, API usage reporting and master
     /// data. Database calls go through ConnectionString from blBase.
     /// </summary>
-    internal class blGeneral : blBase
+    internal partial class blGeneral : blBase
     {
         /// <summary>
         /// Saves the tax-collection settings as key/value rows for the current user, one row per

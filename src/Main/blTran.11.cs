@@ -9,23 +9,8 @@ using SystemClass;
 
 namespace BL.Main
 {
-    internal class blTran : blBase
+    internal partial class blTran : blBase
     {
-        #region Declaration
-
-        internal blProductService objblProduct;
-        public dsPurchase dsInvoice;
-        public dsProduct dsProduct;
-
-        protected char pSchemeDiscType;
-        protected decimal pSaleRate;
-        protected decimal pMRP;
-        public dtDetail dtDetail;
-        public decimal prevTradeDisc;
-        public char ExtraFlag;
-        #endregion
-
-
         #region Get Rate
         public decimal blGetRate(long FKPartyID, DateTime EntryDate, long FKProdID, string Batch, string Color, decimal MRP, long FKReturnTypeID, char RateUnit, string BillingRate,long FKLinkedProdID, decimal SaleRate, decimal PurchaseRate, decimal DistributionRate, decimal TradeRate, decimal CostRate, decimal ProdMRP, decimal ProdSaleRate, decimal ProdPurchaseRate, decimal ProdDistributionRate, decimal ProdTradeRate, decimal ProdCostRate,long FKReferByID)
         {

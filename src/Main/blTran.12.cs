@@ -8,16 +8,8 @@ using GeneralClass;
 
 namespace BL.Main
 {
-    internal class blTran : blBase
+    internal partial class blTran : blBase
     {
-        #region Public Declarations
-
-        public dsPurchase dsInvoice;
-        public dsInvoiceList dsInvoiceList;
-        public dtDetail dtDetail;
-
-        #endregion
-
         #region General Functions
 
         /// <summary>

@@ -14,19 +14,8 @@ using BL.Main;
 
 namespace BL.Main
 {
-    internal class blTran : blBase
+    internal partial class blTran : blBase
     {
-
-        internal blGeneral objblGeneral;
-        public dsPurchase dsInvoice;
-        public dsMessage dsMessages;
-        public dsParty dsParty;
-        public bool CheckEntryDate;
-        public bool ValidateParty;
-        public bool ValidateLocation;
-        public bool IsMandatoryRefNo;
-        public bool IsMandatoryCheckedBy;
-
         #region Methods
 
         public virtual dsMessage blValidData(bool AllowNearExpiredProd)

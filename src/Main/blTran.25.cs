@@ -12,7 +12,7 @@ using ErrorClass;
 
 namespace BL.Main
 {
-    internal class blTran : blBase
+    internal partial class blTran : blBase
     {
         /// <summary>
         /// Applies the side effects of one edited field on a detail line and returns an error

@@ -20,15 +20,8 @@ namespace BL.Main
     /// Transaction-level rules for detail rows: date alignment, stock direction, rates from earlier
     /// batches, margins and appending the next entry row.
     /// </summary>
-    internal class blTran : blBase
+    internal partial class blTran : blBase
     {
-        public dsPurchase dsInvoice;
-        public dsProduct dsProduct;
-        protected decimal OldMRPValue;
-        public dtDetail dtDetail;
-
-        public char ExtraFlag;
-
         #region  //////////////// FUNCTIONS ////////////////
 
         /// <summary>

@@ -1,4 +1,3 @@
-using ERP.BL.Main;
 using ERP.Data.ViewModel;
 using ERP.Data.ViewModel.Transaction;
 using GeneralClass;
@@ -14,15 +13,8 @@ using static SystemClass.GlobalError;
 using static SystemClass.MessageClass;
 namespace BL.Main
 {
-    class blTran : ERP.BL.Main.blBase
+    partial class blTran : blBase
     {
-        internal blGeneral objblGeneral = new blGeneral();
-
-        public BrironexDataControls.DataSets.dsPurchase dsInvoice;
-        public BrironexDataControls.DataSets.dsProduct dsProduct;
-        public BrironexDataControls.DataSets.dsParty dsParty;
-        public BrironexDataControls.DataSets.dsInvoiceList dsInvoiceList;
-        public BrironexDataControls.DataSets.dtDetail dtDetail;
 
 
 
