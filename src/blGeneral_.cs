@@ -11,7 +11,6 @@ using System.Data;
 using Microsoft.Data.SqlClient;
 using wsGeneral;
 using System.Data.SqlTypes;
-using Paytm.Common;
 using System.Data.OleDb;
 using System.Security.Cryptography;
 

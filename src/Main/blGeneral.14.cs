@@ -1,4 +1,3 @@
-using DL;
 using GeneralClass;
 using System;
 using System.Collections.Generic;

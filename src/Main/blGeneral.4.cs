@@ -1,16 +1,9 @@
-using BL.Trans;
 using GeneralClass;
-using GlobalReport;
-using ODLMWebAPI.DashBoardBL;
 using System;
 using System.Data.OleDb;
 using System.Data;
 using System.Linq;
-using static Dev.UserToken;
-using static ODLMWebAPI.StaticModels.EnumSource;
-using ERP.GoogleDrive;
 using LMS;
-using ODLMWebAPI.Models;
 using Newtonsoft.Json;
 using Microsoft.Data.SqlClient;
 

@@ -5,10 +5,7 @@ using BrironexDataControls.DataSets;
 using BrironexDataControls;
 using GeneralClass;
 using SystemClass;
-using SqlClass;
-using CryptographyEncod;
 using BrironexDataControls.ListSet;
-using BL.Logics;
 
 namespace BL.Main
 {

@@ -1,13 +1,10 @@
 using System;
 using System.Data;
 using GeneralClass;
-using AccountsClass;
 using BrironexDataControls;
 using SystemClass;
 using ERPViewModel;
 using BrironexDataControls.DataSets;
-using BL.Master;
-using BL.Report;
 
 namespace BL.Main
 {

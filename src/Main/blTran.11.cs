@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using BL.Common;
 using BL.Inventory;
 using GeneralClass;
 using BrironexDataControls.DataSets;

@@ -4,7 +4,6 @@ using System.Data;
 using GeneralClass;
 using System.IO;
 using Paytm;
-using JoiMoneyDLL;
 using Microsoft.Data.SqlClient;
 using libxl;
 using System.Threading;

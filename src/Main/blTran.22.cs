@@ -11,15 +11,12 @@ using GeneralClass;
  
 using System.ServiceModel;
 using RestSharp;
-using EFDetails_TBLViewModel;
 using System.Security.Principal;
 using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using BL;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
-using StringClass;
-using DataClass;
 using ERPViewModel;
 using ErrorClass;
 using MessageClass;

@@ -5,24 +5,15 @@ using System.Data;
 using System.Drawing;
 
 using GeneralClass;
-using ExceptionClass;
 using SystemClass;
 using BrironexDataControls;
 using BrironexDataControls.DataSets;
-using DL.Tables;
-using BL.Tables;
 using BL.Sales;
-using BL.Tools;
 using BL.Inventory;
 using BL.Accounts;
 using BL.Payroll;
-using BL.Manufacturing;
 using BL.Purchase;
-using BL.Import;
-using BL.Export;
-using BL.Common;
 using LMSViewModel;
-using BL.Warehouse;
 
 #endregion
 

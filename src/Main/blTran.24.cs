@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using BL.Masters;
 using SystemClass;
 using BrironexDataControls.DataSets;
 using GeneralClass;

@@ -1,4 +1,3 @@
-using _BL;
 using GeneralClass;
 using System;
 using System.Collections.Generic;

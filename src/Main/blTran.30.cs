@@ -1,27 +1,11 @@
 using System;
 using System.Data;
-using Swil.DBManager;
 using GeneralClass;
-using JSMS;
 using BrironexDataControls.DataSets;
-using JoiMoney;
-using EShopClasses;
-using Payment;
-using ProductClasses;
-using LibExcel;
-using SMSClasses;
-using ErrorOps;
-using EShopCommon;
-using EWay;
 using ERPViewModel;
 using ERPViewModel.Template;
 using ERPViewModel.Views;
 using MessageClass;
-using Category;
-using Template;
-using PrimaveraBridge;
-using BL.Price;
-using WapGst.WapGst;
 namespace BL.Main
 {
     partial class blTran : blBase

@@ -5,7 +5,6 @@ using System;
 using SystemClass;
 using System.Data;
 using Newtonsoft.Json;
-using BL.Medical;
 namespace BL.Main
 {
     partial class blTran : blBase

@@ -10,7 +10,6 @@ using BL.Purchase;
 
 using wsGeneral;
 
-using DAL;
 
 using BL.Sale;
 

@@ -4,7 +4,6 @@ using System.Data.Common;
 using System.Data;
 using GeneralClass;
 using BrironexDataControls.DataSets;
-using BL.CommonControl;
 using BL.CommonUI;
 using BL.Inventory;
 

@@ -1,14 +1,9 @@
-using DL;
-using ErrorLog;
 using Google.Protobuf.WellKnownTypes;
-using ReportManagerTest;
 using BrironexDataControls.DataSets;
 using System;
 using System.Linq;
-using libXL;
 using System.Data.OleDb;
 using MySql.Data.MySqlClient;
-using JoiMoneyDLL;
 using System.Data.SqlClient;
 using ERPViewModel.Main;
 using Microsoft.SqlServer.Server;

@@ -1,4 +1,3 @@
-using ERPControls;
 using ERPViewModel;
 using GeneralClass;
 using BrironexDataControls.DataSets;
