@@ -9,7 +9,6 @@ using System.IO;
 using MySql.Data.MySqlClient;
 using System.Security.Principal;
 using System.Data.OleDb;
-using ERPClass;
 using ErrorClass;
 
 using System.Net.Http;

@@ -3,7 +3,6 @@ using System;
 using System.Data.OleDb;
 using System.Data;
 using System.Linq;
-using LMS;
 using Newtonsoft.Json;
 using Microsoft.Data.SqlClient;
 

@@ -5,7 +5,6 @@ using System.Data;
 using System.Data.OleDb;
 using GeneralClass;
 using SystemClass;
-using SeleniumAutomation;
 using ErrorClass;
 using MessageClass;
 namespace BL.Main

@@ -3,7 +3,6 @@ using System.Data;
 using GeneralClass;
 using BrironexDataControls;
 using SystemClass;
-using ERPViewModel;
 using BrironexDataControls.DataSets;
 
 namespace BL.Main

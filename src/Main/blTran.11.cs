@@ -3,7 +3,6 @@ using System.Data;
 using BL.Inventory;
 using GeneralClass;
 using BrironexDataControls.DataSets;
-using ERPViewModel;
 using SystemClass;
 
 namespace BL.Main

@@ -6,7 +6,6 @@ using SystemClass;
 using DataSet = System.Data.DataSet;
 using GeneralClass;
 using BrironexDataControls;
-using ERPViewModel;
 
 namespace BL.Main
 {

@@ -4,10 +4,7 @@ using System.Data;
 using System.Linq;
 using GeneralClass;
 using Paytm;
-using SeleniumAutomation;
 using BrironexDataControls;
-using LMSViewModel;
-using ERPViewModel;
 
 namespace BL.Main
 {

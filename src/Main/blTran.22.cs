@@ -17,7 +17,6 @@ using System.ServiceModel.Description;
 using BL;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
-using ERPViewModel;
 using ErrorClass;
 using MessageClass;
 

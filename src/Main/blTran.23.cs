@@ -8,12 +8,9 @@ using GeneralClass;
 using SystemClass;
 using BrironexDataControls;
 using BrironexDataControls.DataSets;
-using BL.Sales;
 using BL.Inventory;
-using BL.Accounts;
 using BL.Payroll;
 using BL.Purchase;
-using LMSViewModel;
 
 #endregion
 
@@ -301,7 +298,7 @@ namespace BL.Main
 
             // The purchase tax row is used only for its ForVAT flag, in the AddTaxInPurRate check
             // below.
-            DataSets.drTaxMaster drPurTax = FindTaxRow((long)drInvoice["FKPurchaseTaxID"]);
+            drTaxMaster drPurTax = FindTaxRow((long)drInvoice["FKPurchaseTaxID"]);
 
             if (((objSystemDef.RateInclusiveTax && BillingRate == "S") ||
                     (objSystemDef.DRateInclusiveTax && BillingRate == "D") ||
@@ -461,7 +458,7 @@ namespace BL.Main
         /// purchase challan. It returns false, and changes nothing, when no series exists for the
         /// transaction alias and location.
         /// </summary>
-        public bool blSetPurchaseChallan(DataSets.dsPurchase dsAlreadyPurchased, string TableName)
+        public bool blSetPurchaseChallan(dsPurchase dsAlreadyPurchased, string TableName)
         {
             // The location ID is padded right to 12 characters before the series lookup.
             DataSet dsSeries = objblGeneral.blGetSeriesList(TranAlias, GeneralClass.BrironexConvert.ToString(dsAlreadyPurchased.Transaction[0].FKLocationID).PadRight(12), DBNull.Value);
@@ -659,7 +656,7 @@ namespace BL.Main
 
             return GeneralClass.BrironexConvert.ToInt64(SystemClass.GlobalConnection.ExecuteSPReturnId("uspMaxSrNoGet", propname, propvalue, SrNo, ConnectionString));
         }
-        public void blSetOrderBookByInvoice(DataSets.dsPurchase dsSales)
+        public void blSetOrderBookByInvoice(dsPurchase dsSales)
         {
             blSetOrderBookByInvoice(dsSales, dsSales.Detail.TableName);
         }
@@ -668,7 +665,7 @@ namespace BL.Main
         /// Replaces this form's invoice with an order book built from the lines whose OrderBookQty
         /// is above zero. If there are no such lines, the invoice is left cleared.
         /// </summary>
-        public void blSetOrderBookByInvoice(DataSets.dsPurchase dsSales, string TableName)
+        public void blSetOrderBookByInvoice(dsPurchase dsSales, string TableName)
         {
             dsInvoice.Clear();
             // A fixed placeholder ID is used for the order book. It serves as the default detail
@@ -684,7 +681,7 @@ namespace BL.Main
 
 
             bool Flag = true;
-            DataSets.dsPurchase dsPurHistory;
+            dsPurchase dsPurHistory;
             dsInvoice.Detail.IDColumn.DefaultValue = OrderID;
             // Serial numbers continue from the highest one already stored under the placeholder
             // ID.

@@ -1,5 +1,4 @@
 using GeneralClass;
-using LMSViewModel;
 using Newtonsoft.Json;
 using System;
 using System.Data;
@@ -7,7 +6,6 @@ using System.Linq;
 using RestSharp;
 using BrironexDataControls;
 using BrironexDataControls.DataSets;
-using ERPViewModel;
 using ErrorClass;
 
 namespace BL.Main

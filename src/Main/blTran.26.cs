@@ -12,7 +12,6 @@ using System.ComponentModel.Design;
 using System.Security.Cryptography;
 using System.Runtime;
 using ErrorClass;
-using ERPViewModel;
 
 namespace BL.Main
 {

@@ -8,10 +8,7 @@ using BrironexDataControls.DataSets.dsSetTableAdapters;
 using System.Data.OleDb;
 using System.ServiceModel;
 using MessageClass;
-using LMSViewModel.Main;
 using System.Linq;
-using RegistrationClass;
-using SeleniumAutomation;
 using MySql.Data.MySqlClient;
 
 namespace BL.Main

@@ -2,9 +2,6 @@ using System;
 using System.Data;
 using GeneralClass;
 using BrironexDataControls.DataSets;
-using ERPViewModel;
-using ERPViewModel.Template;
-using ERPViewModel.Views;
 using MessageClass;
 namespace BL.Main
 {

@@ -1,5 +1,4 @@
 using GeneralClass;
-using LMSViewModel;
 using BrironexDataControls.DataSets;
 using BrironexDataControls.DataSets.dsInvoiceTableAdapters;
 using System;
@@ -92,7 +91,7 @@ namespace BL.Main
 
             // Order links are cleared on every detail row even when Reset is false, so calling
             // with false only detaches lines from their orders.
-            foreach (dsPurchase.DetailRow drDetail in dsInvoice.Detail.Rows)
+            foreach (drDetail drDetail in dsInvoice.Detail.Rows)
             {
                 drDetail.FKOrderID = 0;
                 drDetail.FKOrderSrID = 0;
@@ -125,7 +124,7 @@ namespace BL.Main
 
         public void blSetExpiryDeduction()
         {
-            foreach (dsPurchase.DetailRow drInvoice in dsInvoice.Detail.Rows)
+            foreach (drDetail drInvoice in dsInvoice.Detail.Rows)
             {
                 // The cast to long needs ReturnTypeID to be non-null on every row. Only expiry and
                 // shelf-expiry lines are recalculated here.
@@ -139,7 +138,7 @@ namespace BL.Main
             }
         }
 
-        public void SetAfterChangeRtnType(dsPurchase.DetailRow drInvoice, bool IsReturn)
+        public void SetAfterChangeRtnType(drDetail drInvoice, bool IsReturn)
         {
             // Expiry, damaged and both MRP variants go to the non-saleable location; the
             // transaction's own one wins when non-zero, otherwise the system default is used.

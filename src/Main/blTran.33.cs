@@ -1,5 +1,4 @@
 using GeneralClass;
-using ERPViewModel;
 using BrironexDataControls.DataSets;
 using System;
 using SystemClass;

@@ -1,5 +1,4 @@
 using GeneralClass;
-using LMSViewModel;
 using System;
 using System.Data;
 

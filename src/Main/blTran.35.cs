@@ -1,7 +1,6 @@
 using BL.Inventory;
 using GeneralClass;
 using Microsoft.Data.SqlClient;
-using SeleniumAutomation;
 using BrironexDataControls.DataSets;
 using SystemClass;
 using System;

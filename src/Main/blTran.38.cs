@@ -3,7 +3,6 @@ using System.Data;
 using SystemClass;
 using GeneralClass;
 using ErrorClass;
-using LMSViewModel;
 
 namespace BL.Main
 {

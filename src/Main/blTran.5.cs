@@ -5,7 +5,6 @@ using System.Data;
 using GeneralClass;
 using BrironexDataControls.DataSets;
 using SystemClass;
-using ERPViewModel;
 using RestSharp;
 
 namespace BL.Main

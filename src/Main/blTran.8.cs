@@ -5,12 +5,9 @@ using System.Linq;
 using System.Data.OleDb;
 using MySql.Data.MySqlClient;
 using System.Data.SqlClient;
-using ERPViewModel.Main;
 using Microsoft.SqlServer.Server;
-using ERPViewModel.Master;
 using System.Net.Http;
 using System.Text.Json;
-using ERPViewModel;
 
 namespace BL.Main
 {

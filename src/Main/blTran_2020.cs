@@ -1,4 +1,3 @@
-using ERPViewModel;
 using GeneralClass;
 using BrironexDataControls.DataSets;
 using System;

@@ -4,7 +4,6 @@ using BrironexDataControls.DataSets;
 using GeneralClass;
 using MessageClass;
 using ErrorClass;
-using ERPViewModel;
 using BrironexDataControls;
 
 namespace BL.Main
