@@ -173,7 +173,7 @@ namespace BL.Main
         #endregion
 
         #region Product Changed
-        public void blSetProductDetails(drDetail drInv, dsProduct dsProduct, decimal prevTradeDisc, char pSchemeDiscType, bool IsReturn, bool ItemByBarcode)
+        public void blSetProductDetails(drDetail drInv, dsProduct dsProduct, decimal prevTradeDisc, char pSchemeDiscType, bool IsReturn = false, bool ItemByBarcode = false)
         {
             drTransaction drTran = ((dsPurchase)drInv.dtDetail.DataSet).Transaction[0];
 

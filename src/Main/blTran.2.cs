@@ -588,7 +588,7 @@ namespace BL.Main
             string[] parameterNames = { "AddData", "ModeForm" };
             // The whole dataset is sent as XML. ModeForm Add is sent as 'A' and every other mode
             // as 'E'.
-            object[] parametervalues = { this.dsInvoice.GetXml(), BrironexConvert.ToInt32(this.dsInvoice.ExtendedProperties["ModeForm"]) == (int)modeForm.Add ? 'A' : (object)'E' };
+            object[] parametervalues = { this.dsInvoice.GetXml(), BrironexConvert.ToInt32(this.dsInvoice.ExtendedProperties["ModeForm"]) == (int)SystemClass.General.FormMode.Add ? 'A' : (object)'E' };
             return SystemClass.GlobalConnection.GetDataSetFromOtherDB(ds, this.dsInvoice.ExtendedProperties["ValidateSPName"].ToString(), this.dsInvoice.ExtendedProperties["Connection"].ToString(), parameterNames, parametervalues, this.ConnectionString);
         }
         public void blCheckEntryDate()

@@ -17,7 +17,7 @@ namespace BL.Main
         /// is the default Count. This only holds if PromoValue is exactly 9 characters, because the
         /// Revert methods read 9 characters after the flag.
         /// </summary>
-        private void ReplacePromoDtl(DataRow drDtl, string PromoFlag, string PromoValue, bool PromotionOnLot, long FKLotID, string LotFlag , int Count = 18)
+        private void ReplacePromoDtl(DataRow drDtl, string PromoFlag, string PromoValue, bool PromotionOnLot = false, long FKLotID = 0, string LotFlag = "", int Count = 18)
         {
             string PromoDtl = drDtl["PromoDtl"].ToString();
             if (PromoDtl.Contains(PromoFlag))

@@ -30,14 +30,14 @@ namespace BL.Main
                 case "LotAlias":
                     // Any change that picks or re-picks the item is sent down one path. Its
                     // message replaces whatever sErrMsg held before.
-                    sErrMsg = SetProductAfterUpdate(drInvoice, IsReturn, ColumnName, ColumnValue, updatingInvoice: true);
+                    sErrMsg = SetProductAfterUpdate(drInvoice, IsReturn, ColumnName, ColumnValue, true);
                     break;
                 case "ReturnTypeID":
                     SetAfterChangeRtnType(drInvoice, IsReturn);
                     break;
                 case "InvoiceNo":
                     // The message is appended here, unlike the product case, which replaces it.
-                    sErrMsg += blSetInvoiceDetails(false, BrironexConvert.ToString(ColumnValue), drInvoice, IsReturn, updatingInvoice: true, applyScheme: ApplyScheme);
+                    sErrMsg += blSetInvoiceDetails(false, BrironexConvert.ToString(ColumnValue), drInvoice, IsReturn, true, ApplyScheme);
                     break;
                 case "OrderNo":
                     if (ColumnValue.ToString() != "")
@@ -45,7 +45,7 @@ namespace BL.Main
                         // Only dr[0] is used. An order number with no matching row in InvList
                         // throws an index exception instead of leaving the line unchanged.
                         drDetail[] dr = dsOrderList.InvList.GetSelectedRows("ValID = '" + BrironexConvert.ToString(ColumnValue) + "'");
-                        blSetData(dr[0], "FKOrderID", "FKOrderSrID", "OrderSrNo", drInvoice, 0, "", false);
+                        blSetData(dr[0], "FKOrderID", "FKOrderSrID", "OrderSrNo", drInvoice, 0, "", false, false);
                     }
                     break;
                 case "ReturnNo":
@@ -82,7 +82,7 @@ namespace BL.Main
                             // lookup below would search an empty or stale Batch table.
                             if ((BrironexConvert.ToBoolean(drInvoice["IsExpiryApplied"]) || BrironexConvert.ToBoolean(drInvoice["IsMfgDateApplied"])) || (objSystemDef.PickLastExcise && (TranAlias == "PINV" || TranAlias == "PPSL" || TranAlias == "PGRN") && (ExciseType == 'I' || ExciseType == 'R' || ExciseType == 'A' || ExciseType == 'P' || ExciseType == '%' || ExciseType == 'M' || ExciseType == 'B') && dsProduct.Batch.Count == 0))
                             {
-                                blGetProductDetails("", drInvoice, IsReturn, updatingInvoice: true);
+                                blGetProductDetails("", drInvoice, IsReturn, true);
                             }
 
                             // Purchase and opening-balance lots are matched first, newest
@@ -404,7 +404,7 @@ namespace BL.Main
                                 {
                                     drInvoice["MRPToPrint"] = (decimal)drInvoice["MRP"];
                                 }
-                                blSetLotInfo(drInvoice, dr[0], false, ColumnName, true, updatingInvoice: true);
+                                blSetLotInfo(drInvoice, dr[0], false, ColumnName, true, true);
                                 drInvoice["Qty"] = 1;
                             }
                         }
@@ -556,7 +556,7 @@ namespace BL.Main
                 {
                     // Discount and promotion are applied again after a quantity change, since the
                     // slabs depend on quantity.
-                    blSetDiscount(drInvoice, IsReturn, updatingInvoice: true);
+                    blSetDiscount(drInvoice, IsReturn, true);
                     blApplyProductPromotion(drInvoice, true, ApplyScheme, true);
                 }
                 if (ColumnName == "Qty" || ColumnName == "QtyUnitDesc" || ColumnName == "FreeQty" || ColumnName == "FreeQtyUnitDesc")

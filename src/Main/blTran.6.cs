@@ -18,7 +18,7 @@ namespace BL.Main
         /// rows are inserted right after it. Each row is then matched to a stock batch, the totals
         /// are recalculated, and the split rows are renumbered.
         /// </summary>
-        public void SetMultiColumnQtyValues(dtDetail dtDetail, bool IsReturn)
+        public void SetMultiColumnQtyValues(dtDetail dtDetail, bool IsReturn = false)
         {
             // Detail tables that have no multi-column quantity layout are left untouched.
             if (dtDetail.Columns.Contains("Qty1"))

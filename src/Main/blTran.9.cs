@@ -432,7 +432,7 @@ namespace BL.Main
         {
             return blCancelNDraft(FKSeriesID, nUID, true, DateModified);
         }
-        public virtual long blConvertToDraft(long FKSeriesID, long nUID, object DateModified)
+        public virtual long blConvertToDraft(long FKSeriesID, long nUID, object DateModified = null)
         {
             return blCancelNDraft(FKSeriesID, nUID, false, DateModified);
         }

@@ -13,7 +13,7 @@ using BrironexDataControls.DataSets;
 
     internal partial class blTran : blBase
     {
-        private void SetSingleUniqueID(drDetail dr, dtProdUnique dtProdUnique, bool IsReturn)
+        private void SetSingleUniqueID(drDetail dr, dtProdUnique dtProdUnique, bool IsReturn = false)
         {
             // Nothing is added for a line without a serial number. A blank or whitespace-only
             // value counts as none.
