@@ -154,14 +154,8 @@ namespace SystemClass
             return ds;
         }
 
-        public static DataTable GetDataTable(DataTable Table, string SPName)
-            => GetDataTable(Table, SPName, null, null, "");
-
         public static DataTable GetDataTable(DataTable Table, string SPName, string ConnectionString)
             => GetDataTable(Table, SPName, null, null, ConnectionString);
-
-        public static DataTable GetDataTable(DataTable Table, string SPName, string ParamName, object ParamValue)
-            => GetDataTable(Table, SPName, new[] { ParamName }, new[] { ParamValue }, "");
 
         public static DataTable GetDataTable(DataTable Table, string SPName, string ParamName, object ParamValue, string ConnectionString)
             => GetDataTable(Table, SPName, new[] { ParamName }, new[] { ParamValue }, ConnectionString);
@@ -230,25 +224,9 @@ namespace SystemClass
         public static void ExecuteSP(string SPName, string[] ParamNames, object[] ParamValues, string ConnectionString)
             => Run(ConnectionString, SPName, ParamNames, ParamValues, cmd => cmd.ExecuteNonQuery());
 
-        /// <summary>With WithTransaction the procedure runs inside a transaction that is committed at its end.</summary>
-        public static void ExecuteSP(string SPName, string[] ParamNames, object[] ParamValues, bool WithTransaction, string ConnectionString)
-        {
-            if (!WithTransaction)
-            {
-                ExecuteSP(SPName, ParamNames, ParamValues, ConnectionString);
-                return;
-            }
-            Run(ConnectionString, SPName, ParamNames, ParamValues, cmd =>
-            {
-                using (SqlTransaction tr = cmd.Connection.BeginTransaction())
-                {
-                    cmd.Transaction = tr;
-                    cmd.ExecuteNonQuery();
-                    tr.Commit();
-                }
-                return 0;
-            });
-        }
+        /// <summary>With OnMaster the procedure runs on the master company's database (GlobalConnectionStringMaster).</summary>
+        public static void ExecuteSP(string SPName, string[] ParamNames, object[] ParamValues, bool OnMaster, string ConnectionString)
+            => ExecuteSP(SPName, ParamNames, ParamValues, OnMaster && !string.IsNullOrEmpty(GlobalConnectionStringMaster) ? GlobalConnectionStringMaster : ConnectionString);
 
         /// <summary>Output parameters: OutNames with the initial OutValues; the values come back in OutValues.</summary>
         public static void ExecuteSP(string SPName, string[] ParamNames, object[] ParamValues, string[] OutNames, object[] OutValues, string ConnectionString)
@@ -494,9 +472,6 @@ namespace SystemClass
 
         public static long SetAddDataXML(string SPName, DataSet ds, long nUID, string[] ParamNames, object[] ParamValues, string ConnectionString)
             => Save(SPName, ds, null, '\0', nUID, null, null, 0, null, null, ParamNames, ParamValues, ConnectionString, new SaveOut());
-
-        public static long SetAddDataXML(string SPName, DataSet ds, char Mode, long nUID, string TableName)
-            => Save(SPName, ds, null, Mode, nUID, TableName, null, 0, null, null, null, null, "", new SaveOut());
 
         public static long SetAddDataXML(string SPName, DataSet ds, char Mode, long nUID, string TableName, string ConnectionString)
             => Save(SPName, ds, null, Mode, nUID, TableName, null, 0, null, null, null, null, ConnectionString, new SaveOut());
