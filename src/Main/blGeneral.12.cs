@@ -7,7 +7,6 @@ using BrironexDataControls;
 using SystemClass;
 using GeneralClass;
 using static SystemClass.Extensions;
-using MessageClass;
 using Newtonsoft.Json;
 using BL.Utilities;
 

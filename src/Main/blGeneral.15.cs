@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using GeneralClass;
 using System.Data;
-using MessageClass;
-using MessageClass.LanguageResource;
 using BL.CommonUI;
 
 namespace BL.Main

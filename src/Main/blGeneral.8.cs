@@ -7,7 +7,6 @@ using GeneralClass;
 using BrironexDataControls;
 using BrironexDataControls.DataSets;
 using SystemClass;
-using MessageClass;
 using MySqlX.XDevAPI.Relational;
 using System.Linq.Expressions;
 

@@ -803,7 +803,7 @@ namespace BL.Main
 
             public StringBuilder blCreateCSVFromDataSetSamarth(DataSet dsCSV)
             {
-                return CreateCSVFromDataSetSamarth(dsCSV);
+                return CreateCSVFromDataSetDalmelia(dsCSV);
             }
 
             public DataSet blCreateDataSetFromCSVFormat(string Path, DataSet dsCSV, DataSet dsCSVFormat, string VersionNo, char SchemeDiscType, ref string ErrorLog)

@@ -6,7 +6,6 @@ using System.Data.OleDb;
 using GeneralClass;
 using SystemClass;
 using ErrorClass;
-using MessageClass;
 namespace BL.Main
 {
     /// <summary>

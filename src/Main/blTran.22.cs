@@ -18,7 +18,6 @@ using BL;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using ErrorClass;
-using MessageClass;
 
 #endregion Directives;
 

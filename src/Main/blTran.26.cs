@@ -5,7 +5,6 @@ using OLDBCommand = System.Data.OleDb.OleDbCommand;
 using GeneralClass;
 
 using BrironexDataControls.DataSets;
-using MessageClass.DataSets;
 
 using BrironexDataControls;
 using System.ComponentModel.Design;

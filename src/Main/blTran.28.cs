@@ -7,7 +7,6 @@ using BrironexDataControls.DataSets;
 using BrironexDataControls.DataSets.dsSetTableAdapters;
 using System.Data.OleDb;
 using System.ServiceModel;
-using MessageClass;
 using System.Linq;
 using MySql.Data.MySqlClient;
 

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using GeneralClass;
 using BrironexDataControls.DataSets;
-using MessageClass;
 namespace BL.Main
 {
     partial class blTran : blBase

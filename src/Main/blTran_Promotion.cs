@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using BrironexDataControls.DataSets;
 using GeneralClass;
-using MessageClass;
 using ErrorClass;
 using BrironexDataControls;
 
