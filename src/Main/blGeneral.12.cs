@@ -5,11 +5,8 @@ using System.Data;
 using System.Linq;
 using BrironexDataControls;
 using SystemClass;
-using LMSViewModels;
 using GeneralClass;
-using RegistrationClass;
 using static SystemClass.Extensions;
-using MessageClass;
 using Newtonsoft.Json;
 using BL.Utilities;
 

@@ -3,14 +3,8 @@ using System.Data;
 using GeneralClass;
 using BrironexDataControls.DataSets;
 using BL.Inventory;
-using BL.Registration;
-using BL.SalesAndPurchase;
-using BL.Common;
-using BL.UserManager;
 using BL.CommonUI;
 using BL.Reports;
-using BL.POS;
-using BL.SalesAndPurchase.Sales;
 using System.IO;
 using libxl;
 using System.Text.RegularExpressions;
@@ -809,7 +803,7 @@ namespace BL.Main
 
             public StringBuilder blCreateCSVFromDataSetSamarth(DataSet dsCSV)
             {
-                return CreateCSVFromDataSetSamarth(dsCSV);
+                return CreateCSVFromDataSetDalmelia(dsCSV);
             }
 
             public DataSet blCreateDataSetFromCSVFormat(string Path, DataSet dsCSV, DataSet dsCSVFormat, string VersionNo, char SchemeDiscType, ref string ErrorLog)

@@ -5,10 +5,7 @@ using System.Data;
 using System.Data.OleDb;
 using GeneralClass;
 using SystemClass;
-using SeleniumAutomation;
-using LibExcel;
 using ErrorClass;
-using MessageClass;
 namespace BL.Main
 {
     /// <summary>

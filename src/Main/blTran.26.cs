@@ -5,14 +5,12 @@ using OLDBCommand = System.Data.OleDb.OleDbCommand;
 using GeneralClass;
 
 using BrironexDataControls.DataSets;
-using MessageClass.DataSets;
 
 using BrironexDataControls;
 using System.ComponentModel.Design;
 using System.Security.Cryptography;
 using System.Runtime;
 using ErrorClass;
-using ERPViewModel;
 
 namespace BL.Main
 {
@@ -20,15 +18,8 @@ namespace BL.Main
     /// Transaction-level rules for detail rows: date alignment, stock direction, rates from earlier
     /// batches, margins and appending the next entry row.
     /// </summary>
-    internal class blTran : blBase
+    internal partial class blTran : blBase
     {
-        public dsPurchase dsInvoice;
-        public dsProduct dsProduct;
-        protected decimal OldMRPValue;
-        public dtDetail dtDetail;
-
-        public char ExtraFlag;
-
         #region  //////////////// FUNCTIONS ////////////////
 
         /// <summary>
