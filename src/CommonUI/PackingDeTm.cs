@@ -7,7 +7,7 @@ namespace BL.CommonUI
     internal enum PackingDeTm
     {
         // The tax master is the form that the tax import names too.
-        Tax = SystemClass.General.MainsTagId.Tax,
+        Tax = (int)SystemClass.General.MainsTagId.Tax,
         UnitDef = 208,
         Tray = 211,
         Status = 214
