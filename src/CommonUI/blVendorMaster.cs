@@ -13,7 +13,7 @@ namespace BL.CommonUI
     /// Business layer for vendor master records; reuses the shared party base class and only points
     /// it at vendor procedures, tables and validation rules.
     /// </summary>
-    class blVendorMaster : BL.blParty
+    class blVendorMaster : blParty
     {
         /// <summary>
         /// Holds the licence detail table filled by blGetLicDtl; kept separate from dsParty so
