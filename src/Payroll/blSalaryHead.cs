@@ -11,6 +11,12 @@ namespace BL.Payroll
     /// </summary>
     class blSalaryHead : BL.Main.blMaster
     {
+        /// <summary>How a head's value is applied (SalHeadFormula): 0 and 2 are percentages.</summary>
+        public enum EnumSalHeadFormula { BasicPercentage = 0, BasicFixed = 1, CTCPercentage = 2, GSalPercentage = 3 }
+
+        /// <summary>Whether a head adds to pay or is deducted from it (SalHeadType).</summary>
+        public enum EnumSalaryHead { Addition = 1, Deduction = 2 }
+
         #region Salary Head
         public dsSalaryHead dsSalaryHeadList;
         public dsSalaryHead dsSalaryHead;
