@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 
 namespace BrironexDataControls.DataSets
@@ -5,30 +6,28 @@ namespace BrironexDataControls.DataSets
     /// <summary>Advance paid to an employee on a date.</summary>
     public class dsAdvEntry : BrironexDataSet
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
         public dsAdvEntry()
         {
-            this.DataSetName = "NewDataSet";
-            this.AdvEntry_Dtl = new dtAdvEntry();
-            this.AdvEntry_Dtl.TableName = "AdvEntry_Dtl";
-            this.Tables.Add(this.AdvEntry_Dtl);
+            this.DataSetName = "dsAdvEntry";
+            this.Tables.Add(new dtAdvEntry());
         }
 
-        public dtAdvEntry AdvEntry_Dtl { get; set; }
+        public dtAdvEntry AdvEntry_Dtl => (dtAdvEntry)this.Tables["AdvEntry_Dtl"];
     }
 
     /// <summary>Typed table whose rows are <see cref="drAdvEntry"/>.</summary>
     public class dtAdvEntry : BrironexDataTable<drAdvEntry>
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
-        public dtAdvEntry()
+        public dtAdvEntry() : this("AdvEntry_Dtl") { }
+
+        public dtAdvEntry(string tableName) : base(tableName)
         {
-            this.AddColumn("PKID", typeof(System.Int64));
-            this.AddColumn("FKEmpID", typeof(System.Int64));
-            this.AddColumn("Employee", typeof(System.String));
-            this.AddColumn("AdvDt", typeof(System.DateTime));
-            this.AddColumn("AdvAmount", typeof(System.Decimal));
-            this.AddColumn("FKUserID", typeof(System.Int64));
+            AddColumn("PKID", typeof(long));
+            AddColumn("FKEmpID", typeof(long));
+            AddColumn("Employee", typeof(string));
+            AddColumn("AdvDt", typeof(DateTime));
+            AddColumn("AdvAmount", typeof(decimal));
+            AddColumn("FKUserID", typeof(long));
         }
     }
 
@@ -36,12 +35,12 @@ namespace BrironexDataControls.DataSets
     {
         public drAdvEntry(DataRowBuilder builder) : base(builder) { }
 
-        public long FKEmpID { get => this.Get<long>("FKEmpID"); set => this.Set("FKEmpID", value); }
+        public long FKEmpID { get => Get<long>("FKEmpID"); set => Set("FKEmpID", value); }
 
-        public string Employee { get => this.Get<string>("Employee"); set => this.Set("Employee", value); }
+        public string Employee { get => Get<string>("Employee"); set => Set("Employee", value); }
 
-        public object AdvDt { get => this["AdvDt"]; set => this.Set("AdvDt", value); }
+        public object AdvDt { get => this["AdvDt"]; set => Set("AdvDt", value); }
 
-        public decimal AdvAmount { get => this.Get<decimal>("AdvAmount"); set => this.Set("AdvAmount", value); }
+        public decimal AdvAmount { get => Get<decimal>("AdvAmount"); set => Set("AdvAmount", value); }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 
 namespace BrironexDataControls.DataSets
@@ -5,27 +6,25 @@ namespace BrironexDataControls.DataSets
     /// <summary>Designation master.</summary>
     public class dsDesignation : BrironexDataSet
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
         public dsDesignation()
         {
-            this.DataSetName = "NewDataSet";
-            this.Designation_Mas = new dtDesignation();
-            this.Designation_Mas.TableName = "Designation_Mas";
-            this.Tables.Add(this.Designation_Mas);
+            this.DataSetName = "dsDesignation";
+            this.Tables.Add(new dtDesignation());
         }
 
-        public dtDesignation Designation_Mas { get; set; }
+        public dtDesignation Designation_Mas => (dtDesignation)this.Tables["Designation_Mas"];
     }
 
     /// <summary>Typed table whose rows are <see cref="drDesignation"/>.</summary>
     public class dtDesignation : BrironexDataTable<drDesignation>
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
-        public dtDesignation()
+        public dtDesignation() : this("Designation_Mas") { }
+
+        public dtDesignation(string tableName) : base(tableName)
         {
-            this.AddColumn("PKID", typeof(System.Int64));
-            this.AddColumn("Designation", typeof(System.String));
-            this.AddColumn("FKUserID", typeof(System.Int64));
+            AddColumn("PKID", typeof(long));
+            AddColumn("Designation", typeof(string));
+            AddColumn("FKUserID", typeof(long));
         }
     }
 
@@ -33,6 +32,6 @@ namespace BrironexDataControls.DataSets
     {
         public drDesignation(DataRowBuilder builder) : base(builder) { }
 
-        public string Designation { get => this.Get<string>("Designation"); set => this.Set("Designation", value); }
+        public string Designation { get => Get<string>("Designation"); set => Set("Designation", value); }
     }
 }

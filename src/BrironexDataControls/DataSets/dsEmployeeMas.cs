@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 
 namespace BrironexDataControls.DataSets
@@ -5,33 +6,31 @@ namespace BrironexDataControls.DataSets
     /// <summary>Employee master.</summary>
     public class dsEmployeeMas : BrironexDataSet
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
         public dsEmployeeMas()
         {
-            this.DataSetName = "NewDataSet";
-            this.Employee_Mas = new dtEmployee();
-            this.Employee_Mas.TableName = "Employee_Mas";
-            this.Tables.Add(this.Employee_Mas);
+            this.DataSetName = "dsEmployeeMas";
+            this.Tables.Add(new dtEmployee());
         }
 
-        public dtEmployee Employee_Mas { get; set; }
+        public dtEmployee Employee_Mas => (dtEmployee)this.Tables["Employee_Mas"];
     }
 
     /// <summary>Typed table whose rows are <see cref="drEmployee"/>.</summary>
     public class dtEmployee : BrironexDataTable<drEmployee>
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
-        public dtEmployee()
+        public dtEmployee() : this("Employee_Mas") { }
+
+        public dtEmployee(string tableName) : base(tableName)
         {
-            this.AddColumn("PKID", typeof(System.Int64));
-            this.AddColumn("Employee", typeof(System.String));
-            this.AddColumn("Code", typeof(System.String));
-            this.AddColumn("Prefix", typeof(System.String));
-            this.AddColumn("DOJ", typeof(System.DateTime));
-            this.AddColumn("Married", typeof(System.Char));
-            this.AddColumn("DOW", typeof(System.DateTime));
-            this.AddColumn("ClientID", typeof(System.String));
-            this.AddColumn("FKUserID", typeof(System.Int64));
+            AddColumn("PKID", typeof(long));
+            AddColumn("Employee", typeof(string));
+            AddColumn("Code", typeof(string));
+            AddColumn("Prefix", typeof(string));
+            AddColumn("DOJ", typeof(DateTime));
+            AddColumn("Married", typeof(char));
+            AddColumn("DOW", typeof(DateTime));
+            AddColumn("ClientID", typeof(string));
+            AddColumn("FKUserID", typeof(long));
         }
     }
 
@@ -39,16 +38,16 @@ namespace BrironexDataControls.DataSets
     {
         public drEmployee(DataRowBuilder builder) : base(builder) { }
 
-        public string Employee { get => this.Get<string>("Employee"); set => this.Set("Employee", value); }
+        public string Employee { get => Get<string>("Employee"); set => Set("Employee", value); }
 
-        public string Code { get => this.Get<string>("Code"); set => this.Set("Code", value); }
+        public string Code { get => Get<string>("Code"); set => Set("Code", value); }
 
-        public string Prefix { get => this.Get<string>("Prefix"); set => this.Set("Prefix", value); }
+        public string Prefix { get => Get<string>("Prefix"); set => Set("Prefix", value); }
 
-        public object DOJ { get => this["DOJ"]; set => this.Set("DOJ", value); }
+        public object DOJ { get => this["DOJ"]; set => Set("DOJ", value); }
 
-        public char Married { get => this.Get<char>("Married"); set => this.Set("Married", value); }
+        public char Married { get => Get<char>("Married"); set => Set("Married", value); }
 
-        public object DOW { get => this["DOW"]; set => this.Set("DOW", value); }
+        public object DOW { get => this["DOW"]; set => Set("DOW", value); }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 
 namespace BrironexDataControls.DataSets
@@ -5,27 +6,25 @@ namespace BrironexDataControls.DataSets
     /// <summary>GST code master.</summary>
     public class dsGST : BrironexDataSet
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
         public dsGST()
         {
-            this.DataSetName = "NewDataSet";
-            this.GST_Mas = new dtGST();
-            this.GST_Mas.TableName = "GST_Mas";
-            this.Tables.Add(this.GST_Mas);
+            this.DataSetName = "dsGST";
+            this.Tables.Add(new dtGST());
         }
 
-        public dtGST GST_Mas { get; set; }
+        public dtGST GST_Mas => (dtGST)this.Tables["GST_Mas"];
     }
 
     /// <summary>Typed table whose rows are <see cref="drGST"/>.</summary>
     public class dtGST : BrironexDataTable<drGST>
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
-        public dtGST()
+        public dtGST() : this("GST_Mas") { }
+
+        public dtGST(string tableName) : base(tableName)
         {
-            this.AddColumn("PKID", typeof(System.Int64));
-            this.AddColumn("GSTCODE", typeof(System.String));
-            this.AddColumn("FKUserID", typeof(System.Int64));
+            AddColumn("PKID", typeof(long));
+            AddColumn("GSTCODE", typeof(string));
+            AddColumn("FKUserID", typeof(long));
         }
     }
 
@@ -33,6 +32,6 @@ namespace BrironexDataControls.DataSets
     {
         public drGST(DataRowBuilder builder) : base(builder) { }
 
-        public string GSTCODE { get => this.Get<string>("GSTCODE"); set => this.Set("GSTCODE", value); }
+        public string GSTCODE { get => Get<string>("GSTCODE"); set => Set("GSTCODE", value); }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 
 namespace BrironexDataControls.DataSets
@@ -5,33 +6,31 @@ namespace BrironexDataControls.DataSets
     /// <summary>Guest user register.</summary>
     public class dsGuestUser : BrironexDataSet
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
         public dsGuestUser()
         {
-            this.DataSetName = "NewDataSet";
-            this.GuestUser_Mas = new dtGuestUser();
-            this.GuestUser_Mas.TableName = "GuestUser_Mas";
-            this.Tables.Add(this.GuestUser_Mas);
+            this.DataSetName = "dsGuestUser";
+            this.Tables.Add(new dtGuestUser());
         }
 
-        public dtGuestUser GuestUser_Mas { get; set; }
+        public dtGuestUser GuestUser_Mas => (dtGuestUser)this.Tables["GuestUser_Mas"];
     }
 
     /// <summary>Typed table whose rows are <see cref="drGuestUser"/>.</summary>
     public class dtGuestUser : BrironexDataTable<drGuestUser>
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
-        public dtGuestUser()
+        public dtGuestUser() : this("GuestUser_Mas") { }
+
+        public dtGuestUser(string tableName) : base(tableName)
         {
-            this.AddColumn("PKID", typeof(System.Int64));
-            this.AddColumn("GuestUser", typeof(System.String));
-            this.AddColumn("Prifix", typeof(System.String));
-            this.AddColumn("FName", typeof(System.String));
-            this.AddColumn("FKCompanyID", typeof(System.Int64));
-            this.AddColumn("DOJ", typeof(System.DateTime));
-            this.AddColumn("Address", typeof(System.String));
-            this.AddColumn("Station", typeof(System.String));
-            this.AddColumn("FKUserID", typeof(System.Int64));
+            AddColumn("PKID", typeof(long));
+            AddColumn("GuestUser", typeof(string));
+            AddColumn("Prifix", typeof(string));
+            AddColumn("FName", typeof(string));
+            AddColumn("FKCompanyID", typeof(long));
+            AddColumn("DOJ", typeof(DateTime));
+            AddColumn("Address", typeof(string));
+            AddColumn("Station", typeof(string));
+            AddColumn("FKUserID", typeof(long));
         }
     }
 
@@ -39,16 +38,16 @@ namespace BrironexDataControls.DataSets
     {
         public drGuestUser(DataRowBuilder builder) : base(builder) { }
 
-        public string Prifix { get => this.Get<string>("Prifix"); set => this.Set("Prifix", value); }
+        public string Prifix { get => Get<string>("Prifix"); set => Set("Prifix", value); }
 
-        public string FName { get => this.Get<string>("FName"); set => this.Set("FName", value); }
+        public string FName { get => Get<string>("FName"); set => Set("FName", value); }
 
-        public long FKCompanyID { get => this.Get<long>("FKCompanyID"); set => this.Set("FKCompanyID", value); }
+        public long FKCompanyID { get => Get<long>("FKCompanyID"); set => Set("FKCompanyID", value); }
 
-        public object DOJ { get => this["DOJ"]; set => this.Set("DOJ", value); }
+        public object DOJ { get => this["DOJ"]; set => Set("DOJ", value); }
 
-        public string Address { get => this.Get<string>("Address"); set => this.Set("Address", value); }
+        public string Address { get => Get<string>("Address"); set => Set("Address", value); }
 
-        public string Station { get => this.Get<string>("Station"); set => this.Set("Station", value); }
+        public string Station { get => Get<string>("Station"); set => Set("Station", value); }
     }
 }

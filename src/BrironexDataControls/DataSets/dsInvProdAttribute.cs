@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 
 namespace BrironexDataControls.DataSets
@@ -5,28 +6,26 @@ namespace BrironexDataControls.DataSets
     /// <summary>Inventory product attribute master.</summary>
     public class dsInvProdAttribute : BrironexDataSet
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
         public dsInvProdAttribute()
         {
-            this.DataSetName = "NewDataSet";
-            this.InvProdAttr_Mas = new dtInvProdAttr();
-            this.InvProdAttr_Mas.TableName = "InvProdAttr_Mas";
-            this.Tables.Add(this.InvProdAttr_Mas);
+            this.DataSetName = "dsInvProdAttribute";
+            this.Tables.Add(new dtInvProdAttr());
         }
 
-        public dtInvProdAttr InvProdAttr_Mas { get; set; }
+        public dtInvProdAttr InvProdAttr_Mas => (dtInvProdAttr)this.Tables["InvProdAttr_Mas"];
     }
 
     /// <summary>Typed table whose rows are <see cref="drInvProdAttr"/>.</summary>
     public class dtInvProdAttr : BrironexDataTable<drInvProdAttr>
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
-        public dtInvProdAttr()
+        public dtInvProdAttr() : this("InvProdAttr_Mas") { }
+
+        public dtInvProdAttr(string tableName) : base(tableName)
         {
-            this.AddColumn("PKID", typeof(System.Int64));
-            this.AddColumn("Name", typeof(System.String));
-            this.AddColumn("Alias", typeof(System.String));
-            this.AddColumn("FKUserID", typeof(System.Int64));
+            AddColumn("PKID", typeof(long));
+            AddColumn("Name", typeof(string));
+            AddColumn("Alias", typeof(string));
+            AddColumn("FKUserID", typeof(long));
         }
     }
 
@@ -34,6 +33,6 @@ namespace BrironexDataControls.DataSets
     {
         public drInvProdAttr(DataRowBuilder builder) : base(builder) { }
 
-        public string Name { get => this.Get<string>("Name"); set => this.Set("Name", value); }
+        public string Name { get => Get<string>("Name"); set => Set("Name", value); }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 
 namespace BrironexDataControls.DataSets
@@ -5,28 +6,26 @@ namespace BrironexDataControls.DataSets
     /// <summary>Marketing company master.</summary>
     public class dsMktCompany : BrironexDataSet
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
         public dsMktCompany()
         {
-            this.DataSetName = "NewDataSet";
-            this.MktCompany_Mas = new dtMktCompany();
-            this.MktCompany_Mas.TableName = "MktCompany_Mas";
-            this.Tables.Add(this.MktCompany_Mas);
+            this.DataSetName = "dsMktCompany";
+            this.Tables.Add(new dtMktCompany());
         }
 
-        public dtMktCompany MktCompany_Mas { get; set; }
+        public dtMktCompany MktCompany_Mas => (dtMktCompany)this.Tables["MktCompany_Mas"];
     }
 
     /// <summary>Typed table whose rows are <see cref="drMktCompany"/>.</summary>
     public class dtMktCompany : BrironexDataTable<drMktCompany>
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
-        public dtMktCompany()
+        public dtMktCompany() : this("MktCompany_Mas") { }
+
+        public dtMktCompany(string tableName) : base(tableName)
         {
-            this.AddColumn("PKID", typeof(System.Int64));
-            this.AddColumn("CompanyName", typeof(System.String));
-            this.AddColumn("Alias", typeof(System.String));
-            this.AddColumn("FKUserID", typeof(System.Int64));
+            AddColumn("PKID", typeof(long));
+            AddColumn("CompanyName", typeof(string));
+            AddColumn("Alias", typeof(string));
+            AddColumn("FKUserID", typeof(long));
         }
     }
 
@@ -34,6 +33,6 @@ namespace BrironexDataControls.DataSets
     {
         public drMktCompany(DataRowBuilder builder) : base(builder) { }
 
-        public string CompanyName { get => this.Get<string>("CompanyName"); set => this.Set("CompanyName", value); }
+        public string CompanyName { get => Get<string>("CompanyName"); set => Set("CompanyName", value); }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 
 namespace BrironexDataControls.DataSets
@@ -5,31 +6,29 @@ namespace BrironexDataControls.DataSets
     /// <summary>Product stock limits per location.</summary>
     public class dsProdLocStock : BrironexDataSet
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
         public dsProdLocStock()
         {
-            this.DataSetName = "NewDataSet";
-            this.ProdLocStock_Dtl = new dtProdLocStock();
-            this.ProdLocStock_Dtl.TableName = "ProdLocStock_Dtl";
-            this.Tables.Add(this.ProdLocStock_Dtl);
+            this.DataSetName = "dsProdLocStock";
+            this.Tables.Add(new dtProdLocStock());
         }
 
-        public dtProdLocStock ProdLocStock_Dtl { get; set; }
+        public dtProdLocStock ProdLocStock_Dtl => (dtProdLocStock)this.Tables["ProdLocStock_Dtl"];
     }
 
     /// <summary>Typed table whose rows are <see cref="drProdLocStock"/>.</summary>
     public class dtProdLocStock : BrironexDataTable<drProdLocStock>
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
-        public dtProdLocStock()
+        public dtProdLocStock() : this("ProdLocStock_Dtl") { }
+
+        public dtProdLocStock(string tableName) : base(tableName)
         {
-            this.AddColumn("PKID", typeof(System.Int64));
-            this.AddColumn("FKProdID", typeof(System.Int64));
-            this.AddColumn("FKLocationID", typeof(System.Int64));
-            this.AddColumn("Batch", typeof(System.String));
-            this.AddColumn("Product", typeof(System.String));
-            this.AddColumn("StockLocation", typeof(System.String));
-            this.AddColumn("FKUserID", typeof(System.Int64));
+            AddColumn("PKID", typeof(long));
+            AddColumn("FKProdID", typeof(long));
+            AddColumn("FKLocationID", typeof(long));
+            AddColumn("Batch", typeof(string));
+            AddColumn("Product", typeof(string));
+            AddColumn("StockLocation", typeof(string));
+            AddColumn("FKUserID", typeof(long));
         }
     }
 
@@ -37,12 +36,12 @@ namespace BrironexDataControls.DataSets
     {
         public drProdLocStock(DataRowBuilder builder) : base(builder) { }
 
-        public long FKProdID { get => this.Get<long>("FKProdID"); set => this.Set("FKProdID", value); }
+        public long FKProdID { get => Get<long>("FKProdID"); set => Set("FKProdID", value); }
 
-        public long FKLocationID { get => this.Get<long>("FKLocationID"); set => this.Set("FKLocationID", value); }
+        public long FKLocationID { get => Get<long>("FKLocationID"); set => Set("FKLocationID", value); }
 
-        public string Product { get => this.Get<string>("Product"); set => this.Set("Product", value); }
+        public string Product { get => Get<string>("Product"); set => Set("Product", value); }
 
-        public string StockLocation { get => this.Get<string>("StockLocation"); set => this.Set("StockLocation", value); }
+        public string StockLocation { get => Get<string>("StockLocation"); set => Set("StockLocation", value); }
     }
 }

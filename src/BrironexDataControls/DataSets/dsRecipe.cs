@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 
 namespace BrironexDataControls.DataSets
@@ -5,37 +6,31 @@ namespace BrironexDataControls.DataSets
     /// <summary>Recipe (job description): the inputs consumed and the outputs produced.</summary>
     public class dsRecipe : BrironexDataSet
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
         public dsRecipe()
         {
-            this.DataSetName = "NewDataSet";
-            this.Recipe_Mas = new dtRecipe();
-            this.Recipe_Mas.TableName = "Recipe_Mas";
-            this.Tables.Add(this.Recipe_Mas);
-            this.RecipeDtl = new dtRecipeDtl();
-            this.RecipeDtl.TableName = "RecipeDtl";
-            this.Tables.Add(this.RecipeDtl);
-            this.RecipeReturn = new dtRecipeDtl();
-            this.RecipeReturn.TableName = "RecipeReturn";
-            this.Tables.Add(this.RecipeReturn);
+            this.DataSetName = "dsRecipe";
+            this.Tables.Add(new dtRecipe());
+            this.Tables.Add(new dtRecipeDtl());
+            this.Tables.Add(new dtRecipeDtl("RecipeReturn"));
         }
 
-        public dtRecipe Recipe_Mas { get; set; }
+        public dtRecipe Recipe_Mas => (dtRecipe)this.Tables["Recipe_Mas"];
 
-        public dtRecipeDtl RecipeDtl { get; set; }
+        public dtRecipeDtl RecipeDtl => (dtRecipeDtl)this.Tables["RecipeDtl"];
 
-        public dtRecipeDtl RecipeReturn { get; set; }
+        public dtRecipeDtl RecipeReturn => (dtRecipeDtl)this.Tables["RecipeReturn"];
     }
 
     /// <summary>Typed table whose rows are <see cref="drRecipe"/>.</summary>
     public class dtRecipe : BrironexDataTable<drRecipe>
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
-        public dtRecipe()
+        public dtRecipe() : this("Recipe_Mas") { }
+
+        public dtRecipe(string tableName) : base(tableName)
         {
-            this.AddColumn("PKID", typeof(System.Int64));
-            this.AddColumn("Recipe", typeof(System.String));
-            this.AddColumn("FKUserID", typeof(System.Int64));
+            AddColumn("PKID", typeof(long));
+            AddColumn("Recipe", typeof(string));
+            AddColumn("FKUserID", typeof(long));
         }
     }
 
@@ -43,54 +38,55 @@ namespace BrironexDataControls.DataSets
     {
         public drRecipe(DataRowBuilder builder) : base(builder) { }
 
-        public string Recipe { get => this.Get<string>("Recipe"); set => this.Set("Recipe", value); }
+        public string Recipe { get => Get<string>("Recipe"); set => Set("Recipe", value); }
     }
 
     /// <summary>Typed table whose rows are <see cref="drRecipeDtl"/>.</summary>
     public class dtRecipeDtl : BrironexDataTable<drRecipeDtl>
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
-        public dtRecipeDtl()
+        public dtRecipeDtl() : this("RecipeDtl") { }
+
+        public dtRecipeDtl(string tableName) : base(tableName)
         {
-            this.AddColumn("SrNo", typeof(System.Int64));
-            this.AddColumn("FKProdID", typeof(System.Int64));
-            this.AddColumn("NameToDisplay", typeof(System.String));
-            this.AddColumn("Type", typeof(System.Char));
-            this.AddColumn("Qty", typeof(System.Decimal));
-            this.AddColumn("QtyUnit", typeof(System.Char));
-            this.AddColumn("QtyUnitDesc", typeof(System.String));
-            this.AddColumn("Batch", typeof(System.String));
-            this.AddColumn("Color", typeof(System.String));
-            this.AddColumn("CostRate", typeof(System.Decimal));
-            this.AddColumn("RateUnitDesc", typeof(System.String));
-            this.AddColumn("ModeForm", typeof(System.Int32));
+            AddColumn("SrNo", typeof(long));
+            AddColumn("FKProdID", typeof(long));
+            AddColumn("NameToDisplay", typeof(string));
+            AddColumn("Type", typeof(char));
+            AddColumn("Qty", typeof(decimal));
+            AddColumn("QtyUnit", typeof(char));
+            AddColumn("QtyUnitDesc", typeof(string));
+            AddColumn("Batch", typeof(string));
+            AddColumn("Color", typeof(string));
+            AddColumn("CostRate", typeof(decimal));
+            AddColumn("RateUnitDesc", typeof(string));
+            AddColumn("ModeForm", typeof(int));
         }
 
-        public BrironexDataColumn CostRateColumn => this.Column("CostRate");
+        public BrironexDataColumn CostRateColumn => Column("CostRate");
 
-        public BrironexDataColumn RateUnitDescColumn => this.Column("RateUnitDesc");
+        public BrironexDataColumn RateUnitDescColumn => Column("RateUnitDesc");
     }
 
     public class drRecipeDtl : BrironexDataRow
     {
         public drRecipeDtl(DataRowBuilder builder) : base(builder) { }
 
-        public long FKProdID { get => this.Get<long>("FKProdID"); set => this.Set("FKProdID", value); }
+        public long FKProdID { get => Get<long>("FKProdID"); set => Set("FKProdID", value); }
 
-        public string NameToDisplay { get => this.Get<string>("NameToDisplay"); set => this.Set("NameToDisplay", value); }
+        public string NameToDisplay { get => Get<string>("NameToDisplay"); set => Set("NameToDisplay", value); }
 
-        public char Type { get => this.Get<char>("Type"); set => this.Set("Type", value); }
+        public char Type { get => Get<char>("Type"); set => Set("Type", value); }
 
-        public decimal Qty { get => this.Get<decimal>("Qty"); set => this.Set("Qty", value); }
+        public decimal Qty { get => Get<decimal>("Qty"); set => Set("Qty", value); }
 
-        public char QtyUnit { get => this.Get<char>("QtyUnit"); set => this.Set("QtyUnit", value); }
+        public char QtyUnit { get => Get<char>("QtyUnit"); set => Set("QtyUnit", value); }
 
-        public string QtyUnitDesc { get => this.Get<string>("QtyUnitDesc"); set => this.Set("QtyUnitDesc", value); }
+        public string QtyUnitDesc { get => Get<string>("QtyUnitDesc"); set => Set("QtyUnitDesc", value); }
 
-        public string Batch { get => this.Get<string>("Batch"); set => this.Set("Batch", value); }
+        public string Batch { get => Get<string>("Batch"); set => Set("Batch", value); }
 
-        public string Color { get => this.Get<string>("Color"); set => this.Set("Color", value); }
+        public string Color { get => Get<string>("Color"); set => Set("Color", value); }
 
-        public int ModeForm { get => this.Get<int>("ModeForm"); set => this.Set("ModeForm", value); }
+        public int ModeForm { get => Get<int>("ModeForm"); set => Set("ModeForm", value); }
     }
 }

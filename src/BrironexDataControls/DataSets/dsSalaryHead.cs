@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 
 namespace BrironexDataControls.DataSets
@@ -5,35 +6,33 @@ namespace BrironexDataControls.DataSets
     /// <summary>Salary head master.</summary>
     public class dsSalaryHead : BrironexDataSet
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
         public dsSalaryHead()
         {
-            this.DataSetName = "NewDataSet";
-            this.SalaryHead = new dtSalaryHead();
-            this.SalaryHead.TableName = "SalaryHead";
-            this.Tables.Add(this.SalaryHead);
+            this.DataSetName = "dsSalaryHead";
+            this.Tables.Add(new dtSalaryHead());
         }
 
-        public dtSalaryHead SalaryHead { get; set; }
+        public dtSalaryHead SalaryHead => (dtSalaryHead)this.Tables["SalaryHead"];
     }
 
     /// <summary>Typed table whose rows are <see cref="drSalaryHead"/>.</summary>
     public class dtSalaryHead : BrironexDataTable<drSalaryHead>
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
-        public dtSalaryHead()
+        public dtSalaryHead() : this("SalaryHead") { }
+
+        public dtSalaryHead(string tableName) : base(tableName)
         {
-            this.AddColumn("PKID", typeof(System.Int64));
-            this.AddColumn("SalHeadName", typeof(System.String));
-            this.AddColumn("Alias", typeof(System.String));
-            this.AddColumn("SalHeadFormula", typeof(System.Int32));
-            this.AddColumn("SalHeadFormulaDesc", typeof(System.String));
-            this.AddColumn("SalHeadValue", typeof(System.Decimal));
-            this.AddColumn("CriteriaType", typeof(System.Int32));
-            this.AddColumn("CriteriaTypeDesc", typeof(System.String));
-            this.AddColumn("Criteria", typeof(System.Int32));
-            this.AddColumn("CriteriaValue", typeof(System.Decimal));
-            this.AddColumn("FKUserID", typeof(System.Int64));
+            AddColumn("PKID", typeof(long));
+            AddColumn("SalHeadName", typeof(string));
+            AddColumn("Alias", typeof(string));
+            AddColumn("SalHeadFormula", typeof(int));
+            AddColumn("SalHeadFormulaDesc", typeof(string));
+            AddColumn("SalHeadValue", typeof(decimal));
+            AddColumn("CriteriaType", typeof(int));
+            AddColumn("CriteriaTypeDesc", typeof(string));
+            AddColumn("Criteria", typeof(int));
+            AddColumn("CriteriaValue", typeof(decimal));
+            AddColumn("FKUserID", typeof(long));
         }
     }
 
@@ -41,22 +40,22 @@ namespace BrironexDataControls.DataSets
     {
         public drSalaryHead(DataRowBuilder builder) : base(builder) { }
 
-        public string SalHeadName { get => this.Get<string>("SalHeadName"); set => this.Set("SalHeadName", value); }
+        public string SalHeadName { get => Get<string>("SalHeadName"); set => Set("SalHeadName", value); }
 
-        public string Alias { get => this.Get<string>("Alias"); set => this.Set("Alias", value); }
+        public string Alias { get => Get<string>("Alias"); set => Set("Alias", value); }
 
-        public int SalHeadFormula { get => this.Get<int>("SalHeadFormula"); set => this.Set("SalHeadFormula", value); }
+        public int SalHeadFormula { get => Get<int>("SalHeadFormula"); set => Set("SalHeadFormula", value); }
 
-        public string SalHeadFormulaDesc { get => this.Get<string>("SalHeadFormulaDesc"); set => this.Set("SalHeadFormulaDesc", value); }
+        public string SalHeadFormulaDesc { get => Get<string>("SalHeadFormulaDesc"); set => Set("SalHeadFormulaDesc", value); }
 
-        public decimal SalHeadValue { get => this.Get<decimal>("SalHeadValue"); set => this.Set("SalHeadValue", value); }
+        public decimal SalHeadValue { get => Get<decimal>("SalHeadValue"); set => Set("SalHeadValue", value); }
 
-        public int CriteriaType { get => this.Get<int>("CriteriaType"); set => this.Set("CriteriaType", value); }
+        public int CriteriaType { get => Get<int>("CriteriaType"); set => Set("CriteriaType", value); }
 
-        public string CriteriaTypeDesc { get => this.Get<string>("CriteriaTypeDesc"); set => this.Set("CriteriaTypeDesc", value); }
+        public string CriteriaTypeDesc { get => Get<string>("CriteriaTypeDesc"); set => Set("CriteriaTypeDesc", value); }
 
-        public int Criteria { get => this.Get<int>("Criteria"); set => this.Set("Criteria", value); }
+        public int Criteria { get => Get<int>("Criteria"); set => Set("Criteria", value); }
 
-        public decimal CriteriaValue { get => this.Get<decimal>("CriteriaValue"); set => this.Set("CriteriaValue", value); }
+        public decimal CriteriaValue { get => Get<decimal>("CriteriaValue"); set => Set("CriteriaValue", value); }
     }
 }

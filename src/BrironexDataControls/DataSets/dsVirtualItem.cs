@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 
 namespace BrironexDataControls.DataSets
@@ -5,32 +6,30 @@ namespace BrironexDataControls.DataSets
     /// <summary>Virtual item master: the actual products a virtual product stands for.</summary>
     public class dsVirtualItem : BrironexDataSet
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
         public dsVirtualItem()
         {
-            this.DataSetName = "NewDataSet";
-            this.VirtualItem_Mas = new dtVirtualItem();
-            this.VirtualItem_Mas.TableName = "VirtualItem_Mas";
-            this.Tables.Add(this.VirtualItem_Mas);
+            this.DataSetName = "dsVirtualItem";
+            this.Tables.Add(new dtVirtualItem());
         }
 
-        public dtVirtualItem VirtualItem_Mas { get; set; }
+        public dtVirtualItem VirtualItem_Mas => (dtVirtualItem)this.Tables["VirtualItem_Mas"];
     }
 
     /// <summary>Typed table whose rows are <see cref="drVirtualItem"/>.</summary>
     public class dtVirtualItem : BrironexDataTable<drVirtualItem>
     {
-        [System.Diagnostics.DebuggerNonUserCode()]
-        public dtVirtualItem()
+        public dtVirtualItem() : this("VirtualItem_Mas") { }
+
+        public dtVirtualItem(string tableName) : base(tableName)
         {
-            this.AddColumn("PKID", typeof(System.Int64));
-            this.AddColumn("VFKProdID", typeof(System.Int64));
-            this.AddColumn("AFKProdID", typeof(System.Int64));
-            this.AddColumn("Qty", typeof(System.Decimal));
-            this.AddColumn("QtyUnit", typeof(System.Char));
-            this.AddColumn("ValueRatio", typeof(System.Decimal));
-            this.AddColumn("ModeForm", typeof(System.Int32));
-            this.AddColumn("FKUserID", typeof(System.Int64));
+            AddColumn("PKID", typeof(long));
+            AddColumn("VFKProdID", typeof(long));
+            AddColumn("AFKProdID", typeof(long));
+            AddColumn("Qty", typeof(decimal));
+            AddColumn("QtyUnit", typeof(char));
+            AddColumn("ValueRatio", typeof(decimal));
+            AddColumn("ModeForm", typeof(int));
+            AddColumn("FKUserID", typeof(long));
         }
     }
 
@@ -38,14 +37,14 @@ namespace BrironexDataControls.DataSets
     {
         public drVirtualItem(DataRowBuilder builder) : base(builder) { }
 
-        public long VFKProdID { get => this.Get<long>("VFKProdID"); set => this.Set("VFKProdID", value); }
+        public long VFKProdID { get => Get<long>("VFKProdID"); set => Set("VFKProdID", value); }
 
-        public long AFKProdID { get => this.Get<long>("AFKProdID"); set => this.Set("AFKProdID", value); }
+        public long AFKProdID { get => Get<long>("AFKProdID"); set => Set("AFKProdID", value); }
 
-        public decimal Qty { get => this.Get<decimal>("Qty"); set => this.Set("Qty", value); }
+        public decimal Qty { get => Get<decimal>("Qty"); set => Set("Qty", value); }
 
-        public char QtyUnit { get => this.Get<char>("QtyUnit"); set => this.Set("QtyUnit", value); }
+        public char QtyUnit { get => Get<char>("QtyUnit"); set => Set("QtyUnit", value); }
 
-        public int ModeForm { get => this.Get<int>("ModeForm"); set => this.Set("ModeForm", value); }
+        public int ModeForm { get => Get<int>("ModeForm"); set => Set("ModeForm", value); }
     }
 }
