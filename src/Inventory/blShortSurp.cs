@@ -6,6 +6,7 @@ using BrironexDataControls;
 using BrironexDataControls.DataSets;
 using GeneralClass;
 using ErrorClass;
+using static SystemClass.General;
 
 namespace BL.Inventory
 {

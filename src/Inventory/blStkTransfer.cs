@@ -266,7 +266,7 @@ namespace BL.Inventory
         {
             string extraMsg = "";
             DataSet ds = new DataSet();
-            dsPurchase dsStockTransfer = new dsPurchase();
+            dsPurchase dsStockTransfer = this.dsInvoice;
             long UID = 0;
             bool Continue = true;
             for (DateTime dt = fromDate; dt <= toDate & Continue; dt = dt.AddDays(1))

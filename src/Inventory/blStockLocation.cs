@@ -5,6 +5,7 @@ using BrironexDataControls.DataSets;
 using BL.Main;
 using LMSViewModel.Models;
 using GeneralClass;
+using static SystemClass.General;
 
 
 namespace BL.Inventory

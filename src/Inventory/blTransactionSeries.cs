@@ -3,6 +3,7 @@ using BrironexDataControls.DataSets;
 using System.Data;
 using BL.Main;
 using GeneralClass;
+using static SystemClass.General;
 
 namespace BL.Inventory
 {

@@ -2,6 +2,7 @@ using System;
 using BrironexDataControls.DataSets;
 using BL.Main;
 using GeneralClass;
+using static SystemClass.General;
 
 namespace BL.Inventory
 {

@@ -3,6 +3,7 @@ using System.Data;
 using GeneralClass;
 using BrironexDataControls;
 using BrironexDataControls.DataSets;
+using SystemClass;
 namespace BL.Payroll
 {
     /// <summary>
