@@ -70,7 +70,7 @@ namespace BL.Inventory
             this.dsInvoice.Detail.ChallanSrNoColumn.Caption = "ChallanSrNo/N";
             // This sets the caption of the ChallanSrNo column a second time, so "TotalAftDisc/N"
             // replaces the "ChallanSrNo/N" set one line above.
-            this.dsInvoice.Detail.ChallanSrNoColumn.Caption = "TotalAftDisc/N";
+            this.dsInvoice.Detail.TotalAftDiscColumn.Caption = "TotalAftDisc/N";
             this.dsInvoice.Detail.FKLotIDColumn.Caption = "FKLotIDColumn/N";
             this.dsInvoice.Detail.FreeQtyColumn.Caption = "Free Qty/N";
             this.dsInvoice.Detail.FreeQtyUnitDescColumn.Caption = "FreeQtyUnit/N";
