@@ -58,6 +58,20 @@ namespace BL.Tests
         }
 
         [Fact]
+        public void GenericAndScheduleMastersRefuseABlankNameWithoutLookingForDuplicates()
+        {
+            blGenericMaster generic = new blGenericMaster(NoServer, new SystemDef(), new ReturnTypes());
+            var name = generic.dsGeneric.Generic_Mas.GetNewRow();
+            name.GenericName = "   ";
+            generic.dsGeneric.Generic_Mas.AddRow(name);
+            blGenericScheduleMaster schedule = new blGenericScheduleMaster(NoServer, new SystemDef(), new ReturnTypes());
+            schedule.dsGenericSchedule.Generic_Mas.AddRow(schedule.dsGenericSchedule.Generic_Mas.GetNewRow());
+
+            Assert.Equal(new[] { "Generic Name" }, Centers(generic.blValidData()));
+            Assert.Equal(new[] { "Schedule Name" }, Centers(schedule.blValidData()));
+        }
+
+        [Fact]
         public void StockValuationAfterTheLicenceGracePeriodGivesOnlyTheLicenceMessage()
         {
             SystemDef def = new SystemDef { ValidTill = new DateTime(2024, 3, 1) };
