@@ -50,9 +50,8 @@ namespace BrironexDataControls.DataSets
         public string PromotionApplyOnToDisplay { get => Get<string>("PromotionApplyOnToDisplay"); set => Set("PromotionApplyOnToDisplay", value); }
         public long FKLotID { get => Get<long>("FKLotID"); set => Set("FKLotID", value); }
         public long FKPromotionProdID { get => Get<long>("FKPromotionProdID"); set => Set("FKPromotionProdID", value); }
-        // The dates may be unset: DBNull is returned as is.
-        public object PromotionFromDt { get => this["PromotionFromDt"]; set => Set("PromotionFromDt", value); }
-        public object PromotionToDt { get => this["PromotionToDt"]; set => Set("PromotionToDt", value); }
+        public object PromotionFromDt { get => Get<object>("PromotionFromDt"); set => Set("PromotionFromDt", value); }
+        public object PromotionToDt { get => Get<object>("PromotionToDt"); set => Set("PromotionToDt", value); }
         public string PromotionFromTime { get => Get<string>("PromotionFromTime"); set => Set("PromotionFromTime", value); }
         public string PromotionToTime { get => Get<string>("PromotionToTime"); set => Set("PromotionToTime", value); }
         public decimal PromotionApplyQty { get => Get<decimal>("PromotionApplyQty"); set => Set("PromotionApplyQty", value); }
