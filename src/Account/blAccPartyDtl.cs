@@ -2,7 +2,7 @@ using System;
 using System.Data;
 using BrironexDataControls.DataSets;
 using SystemClass;
-using SystemClass.Common;
+using static SystemClass.Common;
 using GeneralClass;
 
 

@@ -199,9 +199,7 @@ namespace BL.Account
                     // 500 Cr, previous opening 100 Dr, new opening 200 Cr gives 500 - (-100) + 200
                     // = 800 Cr.
                     drAccountDtl.CurrBal = CurrBal - pOpBal + OpBal;
-                    // The side is taken from the signed balance read before recalculation, not
-                    // from the new value, and the stored amount keeps its sign.
-                    drAccountDtl.CurrBalCrDr = ((CurrBal < 0) ? "Dr" : "Cr");
+                    drAccountDtl.CurrBalCrDr = ((drAccountDtl.CurrBal < 0) ? "Dr" : "Cr");
                 }
 
             }
