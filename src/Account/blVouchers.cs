@@ -742,10 +742,9 @@ namespace BL.Account
             {
                 if (NoOfDaysMonths > 0)
                 {
-                    // For basis 'D', the inclusive day count is divided by the interval. The cast
-                    // truncates the result. Example: 10 days with an interval of 3 gives 3
-                    // vouchers.
-                    recurrTime = (int)(Math.Ceiling((float)(dtpToDate.Subtract(dtpFromDate).Days + 1)) / NoOfDaysMonths);
+                    // For basis 'D', the inclusive day count is divided by the interval and
+                    // rounded up. Example: 10 days with an interval of 3 gives 4 vouchers.
+                    recurrTime = (int)(Math.Ceiling((float)(dtpToDate.Subtract(dtpFromDate).Days + 1) / NoOfDaysMonths));
                 }
             }
             // When the count comes out as zero, including a day interval of 0, one voucher is
