@@ -1,7 +1,7 @@
 using System;
 using System.Data;
 using SystemClass;
-using MessageClass;
+using static SystemClass.MessageClass;
 
 namespace BL.Account
 {
