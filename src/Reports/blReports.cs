@@ -87,7 +87,7 @@ namespace BL.Reports
         /// Adds one filter control description. DataType is kept as the type's string form, not as
         /// a Type. GroupSeqNo defaults to 0 when the caller gives no group.
         /// </summary>
-        public void AddParam(string ControlName, string ControlType, System.Type DataType, string RibbonTab, string RibbonGroup, int TabIndex, int ValueSeq, string Label, int LabelWidth, int ControlWidth, bool Visible, object DefaultValue, int GroupSeqNo = 0)
+        public void AddParam(string ControlName, string ControlType, System.Type DataType, string RibbonTab, string RibbonGroup, int TabIndex, int ValueSeq, string Label, int LabelWidth, int ControlWidth = 0, bool Visible = true, object DefaultValue = null, int GroupSeqNo = 0)
         {
             ParamStr objDrControls = new ParamStr();
             objDrControls.ControlName = ControlName;
@@ -570,7 +570,7 @@ namespace BL.Reports
         /// General column builder. A DBNull ColumnType or AxisForGraph is stored as an empty
         /// string, so consumers can compare to "" instead of testing for DBNull.
         /// </summary>
-        public void AddColumn(string FieldName, string Caption, int ColumnWidth, bool Visible, bool Print, object ColumnType, System.Type DataType, int ColumnSeq, bool ShowTotal, bool ShowGrandTotal, object AxisForGraph, bool IsMandatory = false)
+        public void AddColumn(string FieldName, string Caption, int ColumnWidth, bool Visible, bool Print, object ColumnType, System.Type DataType, int ColumnSeq, bool ShowTotal = false, bool ShowGrandTotal = false, object AxisForGraph = null, bool IsMandatory = false)
         {
             ColumnStr objCol = new ColumnStr();
 
@@ -594,7 +594,7 @@ namespace BL.Reports
         /// <summary>
         /// String columns never total, and their ColumnType is always empty.
         /// </summary>
-        public void AddStringColumn(string FieldName, string Caption, int ColumnWidth, bool Visible, bool Print, int ColumnSeq, object AxisForGraph, bool IsMandatory = false)
+        public void AddStringColumn(string FieldName, string Caption, int ColumnWidth, bool Visible, bool Print, int ColumnSeq, object AxisForGraph = null, bool IsMandatory = false)
         {
             ColumnStr objCol = new ColumnStr();
 
@@ -614,7 +614,7 @@ namespace BL.Reports
             this.ColumnList.Add(objCol);
         }
 
-        public void AddBoolColumn(string FieldName, string Caption, int ColumnWidth, bool Visible, bool Print, int ColumnSeq, object AxisForGraph, bool IsMandatory = false)
+        public void AddBoolColumn(string FieldName, string Caption, int ColumnWidth, bool Visible, bool Print, int ColumnSeq, object AxisForGraph = null, bool IsMandatory = false)
         {
             ColumnStr objCol = new ColumnStr();
 
@@ -640,7 +640,7 @@ namespace BL.Reports
         /// copy named FieldName + "_Nepal" takes the same ColumnSeq. The procedure must then return
         /// both fields.
         /// </summary>
-        public void AddDateColumn(string FieldName, string Caption, int ColumnWidth, bool Visible, bool Print, int ColumnSeq, object AxisForGraph, bool IsMandatory = false)
+        public void AddDateColumn(string FieldName, string Caption, int ColumnWidth, bool Visible, bool Print, int ColumnSeq, object AxisForGraph = null, bool IsMandatory = false)
         {
             ColumnStr objCol = new ColumnStr();
 
@@ -691,7 +691,7 @@ namespace BL.Reports
         /// <summary>
         /// Quantity column, typed decimal with ColumnType 'Q'.
         /// </summary>
-        public void AddQtyColumn(string FieldName, string Caption, int ColumnWidth, bool Visible, bool Print, int ColumnSeq, bool ShowTotal, bool ShowGrandTotal, object AxisForGraph, bool IsMandatory = false)
+        public void AddQtyColumn(string FieldName, string Caption, int ColumnWidth, bool Visible, bool Print, int ColumnSeq, bool ShowTotal = false, bool ShowGrandTotal = false, object AxisForGraph = null, bool IsMandatory = false)
         {
             ColumnStr objCol = new ColumnStr();
 
@@ -741,7 +741,7 @@ namespace BL.Reports
         /// <summary>
         /// Amount column, ColumnType 'A'.
         /// </summary>
-        public void AddAmountColumn(string FieldName, string Caption, int ColumnWidth, bool Visible, bool Print, int ColumnSeq, bool ShowTotal, bool ShowGrandTotal, object AxisForGraph, bool IsMandatory = false)
+        public void AddAmountColumn(string FieldName, string Caption, int ColumnWidth, bool Visible, bool Print, int ColumnSeq, bool ShowTotal = false, bool ShowGrandTotal = false, object AxisForGraph = null, bool IsMandatory = false)
         {
             ColumnStr objCol = new ColumnStr();
 
@@ -788,7 +788,7 @@ namespace BL.Reports
         /// Rates share ColumnType 'A' with amounts. Only the ShowTotal flags passed in keep them
         /// from being summed.
         /// </summary>
-        public void AddRateColumn(string FieldName, string Caption, int ColumnWidth, bool Visible, bool Print, int ColumnSeq, bool ShowTotal, bool ShowGrandTotal, object AxisForGraph, bool IsMandatory = false)
+        public void AddRateColumn(string FieldName, string Caption, int ColumnWidth, bool Visible, bool Print, int ColumnSeq, bool ShowTotal = false, bool ShowGrandTotal = false, object AxisForGraph = null, bool IsMandatory = false)
         {
             ColumnStr objCol = new ColumnStr();
 
@@ -835,7 +835,7 @@ namespace BL.Reports
         /// <summary>
         /// Multi column, ColumnType 'M', stored as a string type but allowed to carry totals.
         /// </summary>
-        public void AddMultiColumn(string FieldName, string Caption, int ColumnWidth, bool Visible, bool Print, int ColumnSeq, bool ShowTotal, bool ShowGrandTotal, bool IsMandatory = false)
+        public void AddMultiColumn(string FieldName, string Caption, int ColumnWidth, bool Visible, bool Print, int ColumnSeq, bool ShowTotal = false, bool ShowGrandTotal = false, bool IsMandatory = false)
         {
             ColumnStr objCol = new ColumnStr();
 
