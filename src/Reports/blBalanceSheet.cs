@@ -5,7 +5,6 @@ using System.Data;
 
 using GeneralClass;
 using SystemClass;
-using ERPViewModel;
 
 
 

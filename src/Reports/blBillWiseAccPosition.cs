@@ -6,7 +6,6 @@ using System.Data;
 
 using GeneralClass;
 using SystemClass;
-using ERPViewModel;
 
 namespace BL.Reports
 {

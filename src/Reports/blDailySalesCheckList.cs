@@ -3,7 +3,6 @@ using System.Data;
 
 using GeneralClass;
 using SystemClass;
-using MessageClass;
 
 namespace BL.Reports
 {

@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using GeneralClass;
-using GeneralMessage;
 using ErrorClass;
 using SystemClass;
 using BrironexDataControls.DataSets;

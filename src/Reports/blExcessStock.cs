@@ -4,9 +4,7 @@ namespace BL.Reports
     using GeneralClass;
     using System;
     using System.Data;
-    using ERPDL;
     using SystemClass;
-    using LibExcel;
     using System.Net.Http;
     using Newtonsoft.Json;
 

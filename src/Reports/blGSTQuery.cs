@@ -2,7 +2,6 @@ namespace BL.Reports
 {
   using System;
   using GeneralClass;
-  using ERPViewModel;
   using System.Data;
   using System.Collections.Generic;
   using System.Linq;
