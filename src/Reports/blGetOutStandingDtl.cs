@@ -8,6 +8,12 @@ namespace BL.Reports {
     /// Defines the data, grid columns and filter parameters of the outstanding report.
     /// </summary>
     internal class blGetOutStandingDtl : blReports {
+
+        public blGetOutStandingDtl() {
+        }
+
+        public blGetOutStandingDtl(string ConnectionString, SystemClass.SystemDef objSystemDef, SystemClass.ReturnTypes objReturnTypes) : base(ConnectionString, objSystemDef, objReturnTypes) {
+        }
         
         /// <summary> 
         /// Returns dataSet for Outstanding report
@@ -21,7 +27,7 @@ namespace BL.Reports {
                         "ReferByFilter", "AutoAdjust", "strFilterParty", "strFilterSeries", "FKAccID", "FKPartyID", "FKUserID"}, new object[] {
                         ToDate, AccFilter, FlagSalePurchase, RptType, ColName, OrderColumn, 
                         IncCrNote, IsAsOn,LocationID, ShowCrNote, ReferByBasisOf, OverDueByNDays, 
-                        strFilterReferBy, AutoAdjust, strFilterParty, strFilterSeries, FKAccID, FKPartyID, gblstrUserID});           
+                        strFilterReferBy, AutoAdjust, strFilterParty, strFilterSeries, FKAccID, FKPartyID, objSystemDef.UserID});           
 
             
             return dsReturn;
