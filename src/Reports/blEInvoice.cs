@@ -529,7 +529,7 @@ namespace BL.Reports
                 
                 c1Zip.Entries.ExtractFolder(strFolder);
 
-                var eInvoice = new blEInvoice();
+                var eInvoice = new blEInvoice(ConnectionString, objSystemDef, objReturnTypes);
 
                 foreach (var sFile in Directory.GetFiles(strFolder, "*.json"))
                 {

@@ -1,0 +1,19 @@
+namespace BL.Reports
+{
+    /// <summary>One line of an e-way bill of the bulk upload file.</summary>
+    public class EWayBillItem
+    {
+        public string itemNo { get; set; }
+        public string productName { get; set; }
+        public string productDesc { get; set; }
+        public string hsnCode { get; set; }
+        public decimal quantity { get; set; }
+        public string qtyUnit { get; set; }
+        public decimal taxableAmount { get; set; }
+        public decimal sgstRate { get; set; }
+        public decimal cgstRate { get; set; }
+        public decimal igstRate { get; set; }
+        public decimal cessRate { get; set; }
+        public decimal cessNonAdvol { get; set; }
+    }
+}

@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+
+namespace BL.Reports
+{
+    /// <summary>One e-way bill as the CMS (CompuTax) service takes it.</summary>
+    public class EWayBillListCMS
+    {
+        public string userGstin { get; set; }
+        public string supplyType { get; set; }
+        public string subSupplyType { get; set; }
+        public string subSupplyDesc { get; set; }
+        public string docType { get; set; }
+        public string docNo { get; set; }
+        public string docDate { get; set; }
+        public int transactionType { get; set; }
+        public string fromGstin { get; set; }
+        public string fromTrdName { get; set; }
+        public string fromAddr1 { get; set; }
+        public string fromAddr2 { get; set; }
+        public string fromPlace { get; set; }
+        public string fromPincode { get; set; }
+        public string fromStateCode { get; set; }
+        public string actFromStateCode { get; set; }
+        public string toGstin { get; set; }
+        public string toTrdName { get; set; }
+        public string toAddr1 { get; set; }
+        public string toAddr2 { get; set; }
+        public string toPlace { get; set; }
+        public string toPincode { get; set; }
+        public string toStateCode { get; set; }
+        public string actToStateCode { get; set; }
+        public decimal totalValue { get; set; }
+        public decimal cgstValue { get; set; }
+        public decimal sgstValue { get; set; }
+        public decimal igstValue { get; set; }
+        public decimal cessValue { get; set; }
+        public decimal cessNonAdvolValue { get; set; }
+        public decimal otherValue { get; set; }
+        public decimal totInvValue { get; set; }
+        public string transMode { get; set; }
+        public int transDistance { get; set; }
+        public string transporterId { get; set; }
+        public string transporterName { get; set; }
+        public string transDocNo { get; set; }
+        public string transDocDate { get; set; }
+        public string vehicleNo { get; set; }
+        public string vehicleType { get; set; }
+        public string mainHsnCode { get; set; }
+        public List<EWayBillItemCMS> itemList { get; set; }
+    }
+}
