@@ -48,7 +48,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("FKStateID", typeof(long));
             AddColumn("PKID", typeof(long));
             AddColumn("GSTNo", typeof(string));
-            AddColumn("Composition", typeof(string));
+            AddColumn("Composition", typeof(bool));
             AddColumn("CompIDate", typeof(DateTime));
             AddColumn("CompVDate", typeof(DateTime));
             AddColumn("GSTDate", typeof(DateTime));
@@ -100,6 +100,12 @@ namespace BrironexDataControls.DataSets
             AddColumn("IsDefaulter", typeof(bool));
             AddColumn("DiscDate", typeof(DateTime));
         }
+
+        /// <summary>The address of the party of <paramref name="party"/>; empty when it has no party row.</summary>
+        public string Address(dsParty party)
+        {
+            return party.Party.Count > 0 ? party.Party[0].Address : string.Empty;
+        }
     }
 
     public class drCustVend : BrironexDataRow
@@ -114,7 +120,7 @@ namespace BrironexDataControls.DataSets
 
         public DateTime CompVDate { get => Get<DateTime>("CompVDate"); set => Set("CompVDate", value); }
 
-        public string Composition { get => Get<string>("Composition"); set => Set("Composition", value); }
+        public bool Composition { get => Get<bool>("Composition"); set => Set("Composition", value); }
 
         public string Contact { get => Get<string>("Contact"); set => Set("Contact", value); }
 
@@ -166,12 +172,12 @@ namespace BrironexDataControls.DataSets
 
         public dtPriceList(string tableName) : base(tableName)
         {
-            AddColumn("FKProdID", typeof(long));
-            AddColumn("Color", typeof(string));
             AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
+            AddColumn("FromDate", typeof(DateTime));
             AddColumn("Batch", typeof(string));
             AddColumn("MRP", typeof(decimal));
-            AddColumn("FromDate", typeof(DateTime));
+            AddColumn("FKProdID", typeof(long));
+            AddColumn("Color", typeof(string));
             AddColumn("Select", typeof(bool));
             AddColumn("FKReferByID", typeof(long));
             AddColumn("FKPartyID", typeof(long));
@@ -179,7 +185,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("NameToDisplay", typeof(string));
             AddColumn("NameToPrint", typeof(string));
             AddColumn("Rate", typeof(decimal));
-            AddColumn("RateUnit", typeof(char));
+            AddColumn("RateUnit", typeof(string));
             AddColumn("IsBatchApplied", typeof(bool));
             AddColumn("IsColorApplied", typeof(bool));
             AddColumn("FKMktGroupID", typeof(long));
@@ -219,7 +225,7 @@ namespace BrironexDataControls.DataSets
 
         public decimal Rate { get => Get<decimal>("Rate"); set => Set("Rate", value); }
 
-        public char RateUnit { get => Get<char>("RateUnit"); set => Set("RateUnit", value); }
+        public string RateUnit { get => Get<string>("RateUnit"); set => Set("RateUnit", value); }
     }
 
     public class dtCustomerLOCDtl : BrironexDataTable<drCustomerLOCDtl>

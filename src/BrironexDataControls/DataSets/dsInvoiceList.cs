@@ -19,15 +19,15 @@ namespace BrironexDataControls.DataSets
 
             public InvListDataTable(string tableName) : base(tableName)
             {
-                AddColumn("Batch", typeof(string));
                 AddColumn("FKProdID", typeof(long));
                 AddColumn("Color", typeof(string));
                 AddColumn("DueQty", typeof(decimal));
+                AddColumn("Batch", typeof(string));
                 AddColumn("IsColorApplied", typeof(bool));
                 AddColumn("InvoiceNo", typeof(string));
-                AddColumn("FKSeriesID", typeof(long));
-                AddColumn("ID", typeof(long));
                 AddColumn("FKLinkedProdID", typeof(long));
+                AddColumn("ID", typeof(long));
+                AddColumn("FKSeriesID", typeof(long));
                 AddColumn("Status", typeof(bool));
                 AddColumn("SrNo", typeof(long));
                 AddColumn("RefNo", typeof(string));

@@ -45,7 +45,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("FKUserID", typeof(long));
             AddColumn("Alias", typeof(string));
             AddColumn("FKStationID", typeof(long));
-            AddColumn("Pincode", typeof(int));
+            AddColumn("Pincode", typeof(string));
             AddColumn("CurrBalCrDr", typeof(string));
             AddColumn("FKLocalityID", typeof(long));
             AddColumn("Phone1", typeof(string));
@@ -94,7 +94,7 @@ namespace BrironexDataControls.DataSets
 
         public string Phone2 { get => Get<string>("Phone2"); set => Set("Phone2", value); }
 
-        public int Pincode { get => Get<int>("Pincode"); set => Set("Pincode", value); }
+        public string Pincode { get => Get<string>("Pincode"); set => Set("Pincode", value); }
 
         public string Station { get => Get<string>("Station"); set => Set("Station", value); }
     }

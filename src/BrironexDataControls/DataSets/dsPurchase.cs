@@ -548,6 +548,8 @@ namespace BrironexDataControls.DataSets
 
         public long FKBankPostID { get => Get<long>("FKBankPostID"); set => Set("FKBankPostID", value); }
 
+        public long FKCarrierID { get => Get<long>("FKCarrierID"); set => Set("FKCarrierID", value); }
+
         public long FKCrNoteID { get => Get<long>("FKCrNoteID"); set => Set("FKCrNoteID", value); }
 
         public long FKCrNoteSrID { get => Get<long>("FKCrNoteSrID"); set => Set("FKCrNoteSrID", value); }
@@ -784,23 +786,23 @@ namespace BrironexDataControls.DataSets
             AddColumn("OrderBookQty", typeof(decimal));
             AddColumn("IsAlreadyPurchased", typeof(bool));
             AddColumn("Select", typeof(bool));
-            AddColumn("FKOrderSrID", typeof(long));
-            AddColumn("FKOrderID", typeof(long));
             AddColumn("OrderSrNo", typeof(long));
+            AddColumn("FKOrderID", typeof(long));
+            AddColumn("FKOrderSrID", typeof(long));
             AddColumn("FKLinkedProdID", typeof(long));
             AddColumn("TranAlias", typeof(string));
+            AddColumn("IsVirtual", typeof(bool));
             AddColumn("FKLotID", typeof(long));
             AddColumn("CauseOfVirtual", typeof(bool));
-            AddColumn("IsVirtual", typeof(bool));
+            AddColumn("ReturnTypeID", typeof(long));
             AddColumn("StockFlag", typeof(char));
             AddColumn("AutoAlreadyPurchased", typeof(bool));
-            AddColumn("ReturnTypeID", typeof(long));
-            AddColumn("FKLocationID", typeof(long));
             AddColumn("FKProdID", typeof(long));
+            AddColumn("FKLocationID", typeof(long));
             AddColumn("DiscDtl", typeof(string));
             AddColumn("FKChallanID", typeof(long));
-            AddColumn("Batch", typeof(string));
             AddColumn("Color", typeof(string));
+            AddColumn("Batch", typeof(string));
             AddColumn("Brand", typeof(string));
             AddColumn("FKMktGroupID", typeof(long));
             AddColumn("FKProdCatgID", typeof(long));
@@ -2021,9 +2023,9 @@ namespace BrironexDataControls.DataSets
         public dtAdvanceAdj(string tableName) : base(tableName)
         {
             AddColumn("Amount", typeof(decimal));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("FKID", typeof(long));
             AddColumn("FKSeriesID", typeof(long));
-            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("EntryNo", typeof(string));
             AddColumn("SrNo", typeof(long));
             AddColumn("EntryDate", typeof(DateTime));
@@ -2107,10 +2109,10 @@ namespace BrironexDataControls.DataSets
             AddColumn("StockLocation", typeof(string));
             AddColumn("Account", typeof(string));
             AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
-            AddColumn("PartyFlag", typeof(char));
             AddColumn("Party", typeof(string));
-            AddColumn("Modeform", typeof(int));
+            AddColumn("PartyFlag", typeof(char));
             AddColumn("FKAccountID", typeof(long));
+            AddColumn("Modeform", typeof(int));
             AddColumn("Credit", typeof(decimal));
             AddColumn("Debit", typeof(decimal));
             AddColumn("VoucherAmt", typeof(decimal));
@@ -2121,7 +2123,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("CreditDebit", typeof(string));
             AddColumn("ApplyCostCenter", typeof(bool));
             AddColumn("FKPartyID", typeof(long));
-            AddColumn("AccountGroupMaster", typeof(string));
+            AddColumn("AccountGroupMaster", typeof(long));
             AddColumn("FKVoucherID", typeof(long));
             AddColumn("FKSeriesID", typeof(long));
             AddColumn("VoucherNarration", typeof(string));
@@ -2138,7 +2140,7 @@ namespace BrironexDataControls.DataSets
 
         public string Account { get => Get<string>("Account"); set => Set("Account", value); }
 
-        public string AccountGroupMaster { get => Get<string>("AccountGroupMaster"); set => Set("AccountGroupMaster", value); }
+        public long AccountGroupMaster { get => Get<long>("AccountGroupMaster"); set => Set("AccountGroupMaster", value); }
 
         public bool ApplyCostCenter { get => Get<bool>("ApplyCostCenter"); set => Set("ApplyCostCenter", value); }
 
@@ -2201,8 +2203,8 @@ namespace BrironexDataControls.DataSets
 
         public dtProdUnique(string tableName) : base(tableName)
         {
-            AddColumn("PKProdUniqueID", typeof(long));
             AddColumn("ModeForm", typeof(decimal)).DefaultValue = 0m;
+            AddColumn("PKProdUniqueID", typeof(long));
             AddColumn("Sold", typeof(bool));
             AddColumn("FKProdID", typeof(long));
             AddColumn("UniqueID", typeof(string));
@@ -2212,8 +2214,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("OutTrnSrNo", typeof(long));
             AddColumn("OutTrnID", typeof(long));
             AddColumn("FKUserID", typeof(long));
-            AddColumn("FKLocationID", typeof(long));
             AddColumn("SrNo", typeof(long));
+            AddColumn("FKLocationID", typeof(long));
             AddColumn("RefInTrnID", typeof(long));
             AddColumn("RefOutTrnID", typeof(long));
             AddColumn("InTrnFKSeriesID", typeof(long));
@@ -2308,9 +2310,9 @@ namespace BrironexDataControls.DataSets
 
         public dtInvProdAttrLnk(string tableName) : base(tableName)
         {
+            AddColumn("SrNo", typeof(long));
             AddColumn("FKID", typeof(long));
             AddColumn("FKSeriesID", typeof(long));
-            AddColumn("SrNo", typeof(long));
             AddColumn("InvAttrName", typeof(string));
             AddColumn("FKInvAttrID", typeof(long));
         }
