@@ -494,7 +494,7 @@ namespace BL.GST
                     }
                 }
                 dsExcel.Tables.Remove("Error");
-                GeneralClass.LibExcel objExcel = new GeneralClass.LibExcel(Path);
+                BL.Main.LibExcel objExcel = new BL.Main.LibExcel(Path);
                 // The workbook is written from all tables still in dsExcel, in the order they were
                 // added. Sheet order and the arrColumnWidth slots both follow that order.
                 objExcel.SetDataToBook(Path, dsExcel, 1, arrColumnWidth, true);

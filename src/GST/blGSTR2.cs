@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text;
 using GeneralClass;
+using BL.Main;
 using SystemClass;
 using System.IO;
 using Newtonsoft.Json;

@@ -329,7 +329,7 @@ namespace BL.GST
             int intRow;
             if (ExportType == "XLS")
             {
-                GeneralClass.LibExcel ExcelFile = new GeneralClass.LibExcel(Path);
+                BL.Main.LibExcel ExcelFile = new BL.Main.LibExcel(Path);
                 Sheet objSheet = ExcelFile.oBook.addSheet("Form GSTR-3B");
 
                 // The layout uses columns 0 to 16. Column 1 holds the labels, and the amount

@@ -582,7 +582,7 @@ namespace BL.GST
             {
                 // Reaching this branch means the JSON branch did not run. So TransRowIndex is
                 // still 0, and sheet 1 starts at its top row.
-                GeneralClass.LibExcel objExcel = new GeneralClass.LibExcel(Path);
+                BL.Main.LibExcel objExcel = new BL.Main.LibExcel(Path);
 
                 libxl.Sheet objSheet1 = objExcel.oBook.addSheet("Form GSTR-4(Table 4)");
                 libxl.Sheet objSheet2 = objExcel.oBook.addSheet("Form GSTR-4(Table 5)");

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 
 using GeneralClass;
+using BL.Main;
 using SystemClass;
 
 using libxl;

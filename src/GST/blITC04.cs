@@ -298,7 +298,7 @@ namespace BL.GST
 
                 dsExcel.Tables.Add(oMfg_To_JW);
                 dsExcel.Tables.Add(oJW_To_Mfg);
-                GeneralClass.LibExcel oGenLibXL = new GeneralClass.LibExcel(Path);
+                BL.Main.LibExcel oGenLibXL = new BL.Main.LibExcel(Path);
                 // Both tables go into one workbook, one sheet per table. iColWidth holds the
                 // column widths for each table in table order. Its third entry is never set.
                 oGenLibXL.SetDataToBook(Path, dsExcel, 3, iColWidth, true);
@@ -441,7 +441,7 @@ namespace BL.GST
         /// </summary>
         public void blGenerateDataITC03(string Path, DateTime DateFrom, DateTime DateUpto, long FKLocationID, long FKUserID, string ExportType, Boolean IsConsolidated)
         {
-            GeneralClass.LibExcel oGenLibXL = new GeneralClass.LibExcel(Path);
+            BL.Main.LibExcel oGenLibXL = new BL.Main.LibExcel(Path);
 
             Sheet oSheet1 = (Sheet)oGenLibXL.oBook.addSheet("Home");
             oSheet1.setCol(0, 0, 4);
@@ -875,7 +875,7 @@ namespace BL.GST
         /// </summary>
         public void blGenerateDataITC01(string Path, DateTime DateFrom, DateTime DateUpto, long FKLocationID, long FKUserID, string ExportType, Boolean IsConsolidated)
         {
-            GeneralClass.LibExcel oGenLibXL = new GeneralClass.LibExcel(Path);
+            BL.Main.LibExcel oGenLibXL = new BL.Main.LibExcel(Path);
 
             Sheet oSheet1 = (Sheet)oGenLibXL.oBook.addSheet("Import_Export_File");
             oSheet1.setCol(0, 0, 4);

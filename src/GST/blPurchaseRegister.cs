@@ -5,6 +5,7 @@ using System.Data.OleDb;
 using System.IO;
 using System.Data;
 using GeneralClass;
+using BL.Main;
 using Newtonsoft.Json;
 
 namespace BL.GST

@@ -3,6 +3,7 @@ using System.Data.OleDb;
 using System.IO;
 using System.Data;
 using GeneralClass;
+using BL.Main;
 
 namespace BL.GST
 {

@@ -44,7 +44,7 @@ namespace BL.GST
                 // All three sheets are added before any of them is filled. Sheet tabs follow the
                 // order of addSheet, so the 7A summary comes first and the detail sheet last, even
                 // though the detail sheet is written first.
-                GeneralClass.LibExcel oLibExcel = new GeneralClass.LibExcel(Path);
+                BL.Main.LibExcel oLibExcel = new BL.Main.LibExcel(Path);
                 libxl.Sheet ReportHeader = oLibExcel.oBook.addSheet("GST-TRAN-1(7A)");
                 libxl.Sheet ReportDetail = oLibExcel.oBook.addSheet("GST-TRAN-1(7C)(7D)");
                 libxl.Sheet oSheet = oLibExcel.oBook.addSheet("GST-TRAN-Detail");

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using SystemClass;
 using GeneralClass;
+using BL.Main;
 using libxl;
 using System.IO;
 

@@ -1,6 +1,9 @@
 using System;
+using System.Globalization;
+using System.IO;
 using libxl;
 using System.Data;
+using XL = NPOI.SS.UserModel;
 using GeneralClass;
 using SystemClass;
 
@@ -58,7 +61,15 @@ namespace BL.Main
         public Format oNumBorder;
         public Format oNumD2Border;
         public Format oDateBorder;
-      
+
+        /// <summary>SetDataToBook writes dates as MM/dd/yyyy instead of dd/MM/yyyy.</summary>
+        public bool MMddyyyyFormat;
+
+        /// <summary>The workbook for the file at Path, which SetDataToBook saves to.</summary>
+        public LibExcel(string Path) : this()
+        {
+        }
+
         public LibExcel()
         {
             // BinBook writes the binary .xls format, so the save path should carry a matching
@@ -211,8 +222,9 @@ namespace BL.Main
         /// header at StartRowNo and data rows directly beneath; rows and columns are zero-based as
         /// LibXL counts them.
         /// </summary>
-        public void SetDataToBook(string Path, DataSet dsData, int StartRowNo, int[][] ColWidthArray,bool Save = true)
+        public bool SetDataToBook(string Path, DataSet dsData, int StartRowNo, int[][] ColWidthArray,bool Save = true)
         {
+            bool Written = true;
             try{
             // Index into ColWidthArray, advanced once per table so that entry n holds the widths
             // for table n.
@@ -234,7 +246,7 @@ namespace BL.Main
                    // Widths apply only when the jagged array has an entry for this table's
                    // position and that entry reaches this column; a null or short entry leaves
                    // Excel's default width and skips the header styling below.
-                   if (ColWidthArray.Length > m_pnt && ColWidthArray[m_pnt] != null && ColWidthArray[m_pnt].Length > m_jC)
+                   if (ColWidthArray != null && ColWidthArray.Length > m_pnt && ColWidthArray[m_pnt] != null && ColWidthArray[m_pnt].Length > m_jC)
                    {
                        oSheet.setCol(m_jC, ColWidthArray[m_pnt][m_jC]);
 
@@ -268,6 +280,10 @@ namespace BL.Main
                            // returns for it, not an empty cell.
                            oSheet.writeNum(m_j, m_jC, BrironexConvert.ToDouble(dr[dcII.ColumnName]));
                        }
+                       else if (dcII.DataType == typeof(DateTime))
+                       {
+                           oSheet.writeStr(m_j, m_jC, dr[dcII.ColumnName] is DateTime Date ? Date.ToString(MMddyyyyFormat ? "MM/dd/yyyy" : "dd/MM/yyyy", CultureInfo.InvariantCulture) : "");
+                       }
                        else if (dcII.DataType == typeof(bool))
                        {
                            oSheet.writeBool(m_j, m_jC, BrironexConvert.ToBoolean(dr[dcII.ColumnName]));
@@ -287,12 +303,68 @@ namespace BL.Main
             catch (Exception ex)
             {
                 GlobalError.ErrorHandling("Exception", ex, true, ex.Message, "Problem occurred during Execution.");
+                Written = false;
             }
 
             // Saving happens after the catch, so when Save is true the book is written even if a
             // table failed part way through, and already written sheets are kept.
             if(Save)
             oBook.save(Path);
+            return Written;
+        }
+
+        /// <summary>
+        /// Reads the workbook at Path: a table a sheet, in sheet order and under the sheet's name,
+        /// its columns named by the first row and each later row's cells as text (dates as the
+        /// machine's culture writes them).
+        /// </summary>
+        public DataSet GetDataFromBook(string Path)
+        {
+            DataSet ds = new DataSet();
+            using (FileStream fs = File.OpenRead(Path))
+            {
+                XL.IWorkbook Book = XL.WorkbookFactory.Create(fs);
+                for (int s = 0; s < Book.NumberOfSheets; s++)
+                {
+                    XL.ISheet Sheet = Book.GetSheetAt(s);
+                    DataTable dt = ds.Tables.Add(Sheet.SheetName);
+                    XL.IRow Header = Sheet.GetRow(Sheet.FirstRowNum);
+                    if (Header == null)
+                        continue;
+                    for (int c = 0; c < Header.LastCellNum; c++)
+                        dt.Columns.Add(CellText(Header.GetCell(c)) is string Name && Name != "" && !dt.Columns.Contains(Name) ? Name : "Column" + (c + 1), typeof(string));
+                    for (int r = Sheet.FirstRowNum + 1; r <= Sheet.LastRowNum; r++)
+                    {
+                        XL.IRow Row = Sheet.GetRow(r);
+                        if (Row == null)
+                            continue;
+                        DataRow dr = dt.NewRow();
+                        for (int c = 0; c < dt.Columns.Count; c++)
+                            dr[c] = CellText(Row.GetCell(c));
+                        dt.Rows.Add(dr);
+                    }
+                }
+            }
+            return ds;
+        }
+
+        private static string CellText(XL.ICell Cell)
+        {
+            if (Cell == null)
+                return "";
+            XL.CellType type = Cell.CellType == XL.CellType.Formula ? Cell.CachedFormulaResultType : Cell.CellType;
+            switch (type)
+            {
+                case XL.CellType.Numeric:
+                    return XL.DateUtil.IsCellDateFormatted(Cell) ? Cell.DateCellValue?.ToString(CultureInfo.CurrentCulture) ?? ""
+                        : Cell.NumericCellValue.ToString(CultureInfo.CurrentCulture);
+                case XL.CellType.Boolean:
+                    return Cell.BooleanCellValue.ToString();
+                case XL.CellType.String:
+                    return Cell.StringCellValue;
+                default:
+                    return "";
+            }
         }
     }
 }

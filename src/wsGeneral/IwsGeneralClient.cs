@@ -12,18 +12,6 @@ namespace wsGeneral {
         public IwsGeneralClient() {
         }
         
-        public IwsGeneralClient(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
-        }
-        
-        public IwsGeneralClient(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-        
-        public IwsGeneralClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
-        }
-        
         public IwsGeneralClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
                 base(binding, remoteAddress) {
         }

@@ -3,6 +3,7 @@ using System.Data;
 using System.IO;
 using System.Text;
 using GeneralClass;
+using BL.Main;
 using Xunit;
 
 namespace BL.Tests
