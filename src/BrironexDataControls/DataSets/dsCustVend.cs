@@ -99,6 +99,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("FKUserID", typeof(long));
             AddColumn("IsDefaulter", typeof(bool));
             AddColumn("DiscDate", typeof(DateTime));
+            AddColumn("StatusDesc", typeof(string));
         }
 
         /// <summary>The address of the party of <paramref name="party"/>; empty when it has no party row.</summary>
@@ -155,6 +156,8 @@ namespace BrironexDataControls.DataSets
         public string Station { get => Get<string>("Station"); set => Set("Station", value); }
 
         public string Status { get => Get<string>("Status"); set => Set("Status", value); }
+
+        public string StatusDesc { get => Get<string>("StatusDesc"); set => Set("StatusDesc", value); }
     }
 
     public class dtCustVendDtl : BrironexDataTable<BrironexDataRow>
@@ -173,11 +176,11 @@ namespace BrironexDataControls.DataSets
         public dtPriceList(string tableName) : base(tableName)
         {
             AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
+            AddColumn("Color", typeof(string));
             AddColumn("FromDate", typeof(DateTime));
+            AddColumn("FKProdID", typeof(long));
             AddColumn("Batch", typeof(string));
             AddColumn("MRP", typeof(decimal));
-            AddColumn("FKProdID", typeof(long));
-            AddColumn("Color", typeof(string));
             AddColumn("Select", typeof(bool));
             AddColumn("FKReferByID", typeof(long));
             AddColumn("FKPartyID", typeof(long));

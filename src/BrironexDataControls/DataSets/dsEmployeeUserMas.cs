@@ -56,14 +56,14 @@ namespace BrironexDataControls.DataSets
             AddColumn("DefaultSeries", typeof(string));
             AddColumn("RestrictedSeries", typeof(string));
             AddColumn("PrintCount", typeof(int));
-            AddColumn("MailID", typeof(long));
+            AddColumn("MailID", typeof(string));
             AddColumn("MailPwd", typeof(string));
             AddColumn("MailServer", typeof(string));
             AddColumn("MsgAPI", typeof(string));
             AddColumn("WhatsAppAPI", typeof(string));
             AddColumn("MailSign", typeof(string));
             AddColumn("MailVerified", typeof(bool));
-            AddColumn("MobileVerified", typeof(string));
+            AddColumn("MobileVerified", typeof(bool));
             AddColumn("FKUserID", typeof(long));
         }
     }
@@ -100,7 +100,7 @@ namespace BrironexDataControls.DataSets
 
         public long LockDays { get => Get<long>("LockDays"); set => Set("LockDays", value); }
 
-        public long MailID { get => Get<long>("MailID"); set => Set("MailID", value); }
+        public string MailID { get => Get<string>("MailID"); set => Set("MailID", value); }
 
         public string MailPwd { get => Get<string>("MailPwd"); set => Set("MailPwd", value); }
 
@@ -112,7 +112,7 @@ namespace BrironexDataControls.DataSets
 
         public string MobileNo { get => Get<string>("MobileNo"); set => Set("MobileNo", value); }
 
-        public string MobileVerified { get => Get<string>("MobileVerified"); set => Set("MobileVerified", value); }
+        public bool MobileVerified { get => Get<bool>("MobileVerified"); set => Set("MobileVerified", value); }
 
         public string MsgAPI { get => Get<string>("MsgAPI"); set => Set("MsgAPI", value); }
 
@@ -166,6 +166,8 @@ namespace BrironexDataControls.DataSets
         public drUserLoc(DataRowBuilder builder) : base(builder) { }
 
         public long FKLocationID { get => Get<long>("FKLocationID"); set => Set("FKLocationID", value); }
+
+        public bool Select { get => Get<bool>("Select"); set => Set("Select", value); }
     }
 
     public class dtSysDefault : BrironexDataTable<BrironexDataRow>

@@ -19,18 +19,18 @@ namespace BrironexDataControls.DataSets
 
             public InvListDataTable(string tableName) : base(tableName)
             {
-                AddColumn("FKProdID", typeof(long));
                 AddColumn("Color", typeof(string));
-                AddColumn("DueQty", typeof(decimal));
                 AddColumn("Batch", typeof(string));
+                AddColumn("FKProdID", typeof(long));
+                AddColumn("DueQty", typeof(decimal));
                 AddColumn("IsColorApplied", typeof(bool));
                 AddColumn("InvoiceNo", typeof(string));
-                AddColumn("FKLinkedProdID", typeof(long));
                 AddColumn("ID", typeof(long));
                 AddColumn("FKSeriesID", typeof(long));
+                AddColumn("FKLinkedProdID", typeof(long));
                 AddColumn("Status", typeof(bool));
-                AddColumn("SrNo", typeof(long));
                 AddColumn("RefNo", typeof(string));
+                AddColumn("SrNo", typeof(long));
                 AddColumn("Sr", typeof(string));
                 AddColumn("GRNO", typeof(string));
                 AddColumn("ReturnNo", typeof(string));

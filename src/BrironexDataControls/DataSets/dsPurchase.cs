@@ -779,24 +779,24 @@ namespace BrironexDataControls.DataSets
             AddColumn("CreditAmt", typeof(decimal));
             AddColumn("NetAmt", typeof(decimal));
             AddColumn("DueQty", typeof(decimal));
-            AddColumn("SrNo", typeof(long));
             AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
-            AddColumn("Qty", typeof(decimal));
+            AddColumn("SrNo", typeof(long));
             AddColumn("Rate", typeof(decimal));
+            AddColumn("Qty", typeof(decimal));
             AddColumn("OrderBookQty", typeof(decimal));
             AddColumn("IsAlreadyPurchased", typeof(bool));
             AddColumn("Select", typeof(bool));
             AddColumn("OrderSrNo", typeof(long));
-            AddColumn("FKOrderID", typeof(long));
             AddColumn("FKOrderSrID", typeof(long));
+            AddColumn("FKOrderID", typeof(long));
             AddColumn("FKLinkedProdID", typeof(long));
             AddColumn("TranAlias", typeof(string));
             AddColumn("IsVirtual", typeof(bool));
-            AddColumn("FKLotID", typeof(long));
             AddColumn("CauseOfVirtual", typeof(bool));
+            AddColumn("FKLotID", typeof(long));
             AddColumn("ReturnTypeID", typeof(long));
-            AddColumn("StockFlag", typeof(char));
             AddColumn("AutoAlreadyPurchased", typeof(bool));
+            AddColumn("StockFlag", typeof(char));
             AddColumn("FKProdID", typeof(long));
             AddColumn("FKLocationID", typeof(long));
             AddColumn("DiscDtl", typeof(string));
@@ -2024,8 +2024,8 @@ namespace BrironexDataControls.DataSets
         {
             AddColumn("Amount", typeof(decimal));
             AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
-            AddColumn("FKID", typeof(long));
             AddColumn("FKSeriesID", typeof(long));
+            AddColumn("FKID", typeof(long));
             AddColumn("EntryNo", typeof(string));
             AddColumn("SrNo", typeof(long));
             AddColumn("EntryDate", typeof(DateTime));
@@ -2107,12 +2107,12 @@ namespace BrironexDataControls.DataSets
         {
             AddColumn("FKLocationID", typeof(long));
             AddColumn("StockLocation", typeof(string));
-            AddColumn("Account", typeof(string));
             AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
-            AddColumn("Party", typeof(string));
+            AddColumn("Account", typeof(string));
             AddColumn("PartyFlag", typeof(char));
-            AddColumn("FKAccountID", typeof(long));
+            AddColumn("Party", typeof(string));
             AddColumn("Modeform", typeof(int));
+            AddColumn("FKAccountID", typeof(long));
             AddColumn("Credit", typeof(decimal));
             AddColumn("Debit", typeof(decimal));
             AddColumn("VoucherAmt", typeof(decimal));
@@ -2310,9 +2310,9 @@ namespace BrironexDataControls.DataSets
 
         public dtInvProdAttrLnk(string tableName) : base(tableName)
         {
+            AddColumn("FKSeriesID", typeof(long));
             AddColumn("SrNo", typeof(long));
             AddColumn("FKID", typeof(long));
-            AddColumn("FKSeriesID", typeof(long));
             AddColumn("InvAttrName", typeof(string));
             AddColumn("FKInvAttrID", typeof(long));
         }
@@ -2524,15 +2524,15 @@ namespace BrironexDataControls.DataSets
         public dtPromotions(string tableName) : base(tableName)
         {
             AddColumn("PromotionApplyOn", typeof(string));
-            AddColumn("PromotionApplyAmt", typeof(decimal));
             AddColumn("Promotion", typeof(string));
+            AddColumn("PromotionApplyAmt", typeof(decimal));
             AddColumn("PromotionApplyQty", typeof(decimal));
             AddColumn("Apply", typeof(bool));
             AddColumn("TotalAmt", typeof(decimal));
             AddColumn("Value", typeof(decimal));
             AddColumn("PKID", typeof(long));
-            AddColumn("PromotionDuring", typeof(char));
             AddColumn("FKProdID", typeof(long));
+            AddColumn("PromotionDuring", typeof(char));
             AddColumn("FKInvAttrID", typeof(long));
             AddColumn("PromotionApplyUnit", typeof(char));
             AddColumn("PromotionQty", typeof(decimal));

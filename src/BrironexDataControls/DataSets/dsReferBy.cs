@@ -58,11 +58,11 @@ namespace BrironexDataControls.DataSets
 
         public dtReferByDtl(string tableName) : base(tableName)
         {
-            AddColumn("FKProdCatgID", typeof(long));
             AddColumn("FKMktGroupID", typeof(long));
-            AddColumn("FKPartyID", typeof(long));
             AddColumn("Modeform", typeof(int));
+            AddColumn("FKProdCatgID", typeof(long));
             AddColumn("FKProdID", typeof(long));
+            AddColumn("FKPartyID", typeof(long));
             AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("NameToDisplay", typeof(string));
             AddColumn("GroupName", typeof(string));
@@ -109,11 +109,11 @@ namespace BrironexDataControls.DataSets
 
         public dtTargetDtl(string tableName) : base(tableName)
         {
-            AddColumn("TargetToDate", typeof(DateTime));
             AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
-            AddColumn("ID", typeof(string));
+            AddColumn("TargetToDate", typeof(DateTime));
             AddColumn("TargetFromDate", typeof(DateTime));
             AddColumn("Basis", typeof(char));
+            AddColumn("ID", typeof(string));
             AddColumn("Description", typeof(string));
             AddColumn("NameToDisplay", typeof(string));
             AddColumn("TargetQty", typeof(decimal));
