@@ -6,7 +6,6 @@ using GeneralClass;
 using BrironexDataControls;
 using BrironexDataControls.DataSets;
 
-using objSystemDef = GeneralClass.clsSystemDef;
 
 namespace BL.Main
 {
