@@ -5,7 +5,7 @@ using SystemClass;
 using BL.Main;
 using GeneralClass;
 using ErrorClass;
-using MessageClass;
+using static SystemClass.MessageClass;
 
 namespace BL.CommonUI
 {

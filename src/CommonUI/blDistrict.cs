@@ -6,7 +6,7 @@ using BL.Main;
 using SystemClass;
 using GeneralClass;
 using ErrorClass;
-using MessageClass;
+using static SystemClass.MessageClass;
 
 namespace BL.CommonUI
 {
