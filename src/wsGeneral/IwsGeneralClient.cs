@@ -12,16 +12,17 @@ namespace wsGeneral {
         public IwsGeneralClient() {
         }
         
+        // The WCF client of .NET reads no endpoint configuration: a named one is the service's basic HTTP binding.
         public IwsGeneralClient(string endpointConfigurationName) : 
-                base(endpointConfigurationName) {
+                this() {
         }
         
         public IwsGeneralClient(string endpointConfigurationName, string remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
+                base(new System.ServiceModel.BasicHttpBinding(), new System.ServiceModel.EndpointAddress(remoteAddress)) {
         }
         
         public IwsGeneralClient(string endpointConfigurationName, System.ServiceModel.EndpointAddress remoteAddress) : 
-                base(endpointConfigurationName, remoteAddress) {
+                base(new System.ServiceModel.BasicHttpBinding(), remoteAddress) {
         }
         
         public IwsGeneralClient(System.ServiceModel.Channels.Binding binding, System.ServiceModel.EndpointAddress remoteAddress) : 
