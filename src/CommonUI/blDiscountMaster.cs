@@ -108,11 +108,11 @@ namespace BL.CommonUI
             drDiscountMas drMas = dsDiscountMas.Discount_Mas[0];
             if (drMas.FKPartyID == 0 && drMas.FKProdID == 0 && drMas.FKProdCatgID == 0 && drMas.FKMktGroupID == 0 && drMas.TradeDisc == 0 && drMas.SchemeDisc == 0 && drMas.SchemeDiscRs == 0)
             {
-                blSetErrorMessage(dsMessages, GlobalError.GetMessage("BseParameter"));
+                blSetErrorMessage(dsMessages, GlobalError.GetMessage("BseParameter"), "");
             }
             if (drMas.SchemeDisc > 0 && drMas.SchemeDiscRs > 0)
             {
-                blSetErrorMessage(dsMessages, GlobalError.GetMessage("DiscPerOne", "Scheme Disc(Rs.)", "Scheme Disc(%)"));
+                blSetErrorMessage(dsMessages, GlobalError.GetMessage("DiscPerOne", "Scheme Disc(Rs.)", "Scheme Disc(%)"), "");
             }
 
             String[] ParamName = { "FKPartyID", "FKProdID", "FKProdCatgID", "FKMktGroupID", "FromDate", "FromTime", "ToDate", "ToTime", "PKDiscID", "During","FKLocationID","FKMktCompanyID" };
@@ -121,7 +121,7 @@ namespace BL.CommonUI
             if (l_PKID > 0)
             {
                 PKID = l_PKID;
-                blSetErrorMessage(dsMessages, GlobalError.GetMessage("ProbInDupChk"));
+                blSetErrorMessage(dsMessages, GlobalError.GetMessage("ProbInDupChk"), "");
             }
 
             return dsMessages;

@@ -43,6 +43,12 @@ namespace BrironexDataControls.DataSets
     {
         public drAdvBooking(DataRowBuilder builder) : base(builder) { }
 
+        public long PKID
+        {
+            get { return Get<long>("PKID"); }
+            set { Set("PKID", value); }
+        }
+
         public DateTime BookingDate
         {
             get { return Get<DateTime>("BookingDate"); }

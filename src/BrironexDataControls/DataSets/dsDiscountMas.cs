@@ -81,6 +81,12 @@ namespace BrironexDataControls.DataSets
     {
         public drDiscountMas(DataRowBuilder builder) : base(builder) { }
 
+        public long PKID
+        {
+            get { return Get<long>("PKID"); }
+            set { Set("PKID", value); }
+        }
+
         public char During
         {
             get { return Get<char>("During"); }
