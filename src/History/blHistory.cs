@@ -2,8 +2,6 @@ using System;
 using GeneralClass;
 using System.Data;
 using System.Transactions;
-using BL.Master;
-using BL.Transaction;
 using BL.Main;
 
 namespace BL.History
