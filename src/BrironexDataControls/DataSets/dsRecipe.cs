@@ -59,7 +59,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("Color", typeof(string));
             AddColumn("CostRate", typeof(decimal));
             AddColumn("RateUnitDesc", typeof(string));
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
         }
 
         public BrironexDataColumn CostRateColumn => Column("CostRate");

@@ -52,7 +52,7 @@ namespace BrironexDataControls.DataSets
         public dtSalStructureDtl(string tableName) : base(tableName)
         {
             AddColumn("FKID", typeof(long));
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("FKSalHeadID", typeof(long));
             AddColumn("SalHeadName", typeof(string));
             AddColumn("SalHeadType", typeof(int));

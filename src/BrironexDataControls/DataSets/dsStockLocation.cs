@@ -124,7 +124,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("FKTaxID", typeof(long));
             AddColumn("Code", typeof(string));
             AddColumn("TaxAppliedOn", typeof(string));
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("PrevModeForm", typeof(int));
         }
     }

@@ -28,7 +28,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("Qty", typeof(decimal));
             AddColumn("QtyUnit", typeof(char));
             AddColumn("ValueRatio", typeof(decimal));
-            AddColumn("ModeForm", typeof(int));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("FKUserID", typeof(long));
         }
     }
