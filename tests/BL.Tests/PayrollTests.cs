@@ -8,6 +8,8 @@ namespace BL.Tests
     /// <summary>Payroll registers and pay slips, created as the report screen creates them.</summary>
     public class PayrollTests
     {
+        const string NoServer = "Server=localhost,1;Database=ERP;User ID=erp;Password=erp;Connect Timeout=1;TrustServerCertificate=true";
+
         static int Seq(BL.Reports.blReports report, string field) => report.ColumnList.Single(c => c.FieldName == field).ColumnSeq;
 
         static string[] Fields(BL.Reports.blReports report) => report.ColumnList.Select(c => c.FieldName).ToArray();
@@ -15,7 +17,7 @@ namespace BL.Tests
         [Fact]
         public void PFRegisterShowsPFAndPensionColumnsAfterNetSalary()
         {
-            blSalaryRegEP register = new blSalaryRegEP(InventoryTests.NoServer, new SystemDef(), new ReturnTypes());
+            blSalaryRegEP register = new blSalaryRegEP(NoServer, new SystemDef(), new ReturnTypes());
 
             register.SetColumnList("PF");
 
@@ -28,7 +30,7 @@ namespace BL.Tests
         [Fact]
         public void ESIRegisterShowsHRAConveyanceAndESIBeforeNetSalary()
         {
-            blSalaryRegEP register = new blSalaryRegEP(InventoryTests.NoServer, new SystemDef(), new ReturnTypes());
+            blSalaryRegEP register = new blSalaryRegEP(NoServer, new SystemDef(), new ReturnTypes());
 
             register.SetColumnList("ESI");
 
@@ -40,7 +42,7 @@ namespace BL.Tests
         [Fact]
         public void PaySlipFiltersFollowTheViewArguments()
         {
-            blPaySlips slips = new blPaySlips(InventoryTests.NoServer, new SystemDef(), new ReturnTypes());
+            blPaySlips slips = new blPaySlips(NoServer, new SystemDef(), new ReturnTypes());
 
             slips.SetParamList("");
 
