@@ -8,7 +8,6 @@ using System.Data;
 using System.Security.Policy;
 using BL.CommonUI;
 using static Azure.Core.HttpHeader;
-using MessageClass;
 
 namespace BL.HMS
 {
