@@ -268,7 +268,7 @@ namespace BL.Purchase
             dsInvoice = dsPurchaseOrder;
             // For POBK, numbering continues from the stored order-book maximum serial number.
             // Otherwise it continues from the highest SrNo already in the detail table.
-            Int64 SrNoOrder = TranAlias == "POBK" ? BrironexConvert.ToInt64(blGetOrderBookMaxSrNo(0, InvoiceSrNO)) + 1 : BrironexConvert.ToInt64(dsInvoice.Detail.ComputeMax("SrNo")) + 1;
+            Int64 SrNoOrder = TranAlias == "POBK" ? BrironexConvert.ToInt64(blGetOrderBookMaxSrNo(0, InvoiceSrNO)) + 1 : BrironexConvert.ToInt64(dsInvoice.Detail.ComputeMax("SrNo", "")) + 1;
             DataToTransactionTable(IsVandorWise, SeriesId);
             if (IsReorderReport && TranAlias == "POBK")
             {

@@ -138,7 +138,7 @@ namespace BL.Purchase
         public override void SetParamList(string ReportFlag)
         {
             base.SetParamList(ReportFlag);
-            AddParam("DateRange", "DateRange", typeof(System.DateTime), ReportFlag, "", 1);
+            AddParam("DateRange", "DateRange", typeof(System.DateTime), ReportFlag, "", 1, 0, "", 0);
             // ParamCount is set to 2 after the base setup and the DateRange parameter have been
             // added.
             ParamCount = 2;
@@ -151,7 +151,7 @@ namespace BL.Purchase
             int rNo = 0;
             // Checked is hidden but kept for selection. It defaults to true in blViewData, so
             // every vendor starts out selected.
-            AddColumn("Checked", "Select", 8, true, true, System.DBNull.Value, typeof(bool), rNo++, isVisible: false);
+            AddColumn("Checked", "Select", 8, false, true, System.DBNull.Value, typeof(bool), rNo++);
             AddStringColumn("Name", "Name", 50, true, true, rNo++);
             AddStringColumn("Station", "Station", 50, true, true, rNo++);
             AddStringColumn("Products", "Products", 10, true, true, rNo++);

@@ -8,8 +8,6 @@ using BL.Main;
 using GeneralClass;
 using libxl;
 using ERP.Data.ViewModel.Transaction;
-using ERP.Data.ViewModel.Activity;
-using ERP.Data.ViewModel.Reports;
 using ERP.Data.ViewModel.Master;
 using ERP.Data.ViewModel;
 using Newtonsoft.Json;

@@ -528,8 +528,8 @@ namespace BL.Purchase
             {
                 if (dsSalesRateUpd.Detail.Count > 0)
                 {
-                    IsBatchComp = objSystemDef.BranchComposition && (objSystemDef.BranchCompIDate == DateTime.MinValue || dsSalesRateUpd.Detail[0]["EntryDate"].ToDateTime().Date >= objSystemDef.BranchCompIDate) &&
-                (objSystemDef.BranchCompVDate == DateTime.MinValue || dsSalesRateUpd.Detail[0]["EntryDate"].ToDateTime().Date <= objSystemDef.BranchCompVDate);
+                    IsBatchComp = objSystemDef.BranchComposition && (objSystemDef.BranchCompIDate == DateTime.MinValue || BrironexConvert.ToDateTime(dsSalesRateUpd.Detail[0]["EntryDate"]).Date >= objSystemDef.BranchCompIDate) &&
+                (objSystemDef.BranchCompVDate == DateTime.MinValue || BrironexConvert.ToDateTime(dsSalesRateUpd.Detail[0]["EntryDate"]).Date <= objSystemDef.BranchCompVDate);
                 }
             }
             foreach (DataSets.drDetail dr1 in dsSalesRateUpd.Detail.Rows)
@@ -543,10 +543,10 @@ namespace BL.Purchase
                 }
                 blCalculateSaleRateOnMRP(dr1, (long)dr1["FKSaleTaxID"], (decimal)dr1["SaleTaxRate"],
             (decimal)dr1["MRP"], (char)dr1["MRPUnit"],
-            out NetBillRate, out NetPrice, out VendorNet, out VendDiscAmt, out VendSchDiscAmt,
-            out VendAddDisc, out VendAddSchDisc, out VendSplDisc, out VendAddSplDisc,
-            out CustomerNet, out CustSplDisc, out CustAddSplDisc,
-            out TaxForVATCust, out TaxForVNetCust, out HSNCodeCust, out NetBill,
+            ref NetBillRate, ref NetPrice, ref VendorNet, ref VendDiscAmt, ref VendSchDiscAmt,
+            ref VendAddDisc, ref VendAddSchDisc, ref VendSplDisc, ref VendAddSplDisc,
+            ref CustomerNet, ref CustSplDisc, ref CustAddSplDisc,
+            ref TaxForVATCust, ref TaxForVNetCust, ref HSNCodeCust, ref NetBill,
             ref TaxableRateCust, ref TaxAmtCust, ref exDutyAmtCust, ref TotDutyAmtCust, ref AssVAmtCust,
             ref TaxRateCust, ref SCRateCust, ref CessAmtCust, ref AdSCRateCust);
 
@@ -568,9 +568,9 @@ namespace BL.Purchase
                 }
                 else
                 {
-                    NetBill = blCalculateTaxAmt((long)dr1["FKSaleTaxID"], out VendorNet, out NetPrice, out HSNCodeCust,
-                        out CustSplDisc, (decimal)dr1["SaleRate"], out CustAddSplDisc, out VendDiscAmt,
-                        out VendSchDiscAmt, out VendAddDisc, out VendAddSchDisc, out VendSplDisc, out VendAddSplDisc,
+                    NetBill = blCalculateTaxAmt((long)dr1["FKSaleTaxID"], ref VendorNet, ref NetPrice, ref HSNCodeCust,
+                        ref CustSplDisc, (decimal)dr1["SaleRate"], ref CustAddSplDisc, ref VendDiscAmt,
+                        ref VendSchDiscAmt, ref VendAddDisc, ref VendAddSchDisc, ref VendSplDisc, ref VendAddSplDisc,
                         ref TaxableRateCust, ref TaxAmtCust, ref exDutyAmtCust, ref TotDutyAmtCust, ref AssVAmtCust,
                         ref TaxRateCust, ref SCRateCust, ref CessAmtCust, ref AdSCRateCust);
                     dr1["NetSalesRate"] = (decimal)dr1["SaleRate"] + NetBill;
@@ -581,7 +581,7 @@ namespace BL.Purchase
                 blMarginCalculation(
                     (decimal)dr1["SaleRate"] - (objSystemDef.RateInclusiveTax ? ((decimal)dr1["SaleRate"] * ((decimal)dr1["SaleTaxRate"] / (100.00M + (decimal)dr1["SaleTaxRate"]))) : 0.0M),
                     (char)dr1["MRPUnit"], (char)dr1["RateUnit"],
-                    (decimal)dr1["ProdConv1"], PurRate, NetBillRate, out VendorMargin, out CustomerMargin,
+                    (decimal)dr1["ProdConv1"], PurRate, NetBillRate, ref VendorMargin, ref CustomerMargin,
                     SalesERateFactor, SalesMRateFactor, (decimal)dr1["MRP"], ref MRPMargin);
 
 
@@ -656,7 +656,7 @@ namespace BL.Purchase
             // with no vendor chosen. The posting account then comes from that lookup.
             if (IsSameTransaction && FKVendorID == 0)
             {
-                dr["FKPartyID"] = blGetPartyID(drExpTrn["PartyName"].ToString(), drExpTrn["PartyAlias"].ToString(), out FKPostingID);
+                dr["FKPartyID"] = blGetPartyID(drExpTrn["PartyName"].ToString(), drExpTrn["PartyAlias"].ToString(), ref FKPostingID);
                 dr["Party"] = drExpTrn["PartyName"];
                 dr["FKPostAccID"] = FKPostingID;
             }
@@ -1039,7 +1039,7 @@ namespace BL.Purchase
                             BrironexConvert.ToBoolean(dr1["AddLT"]), BrironexConvert.ToDecimal(dr1["MRP"]), BrironexConvert.ToChar(dr2["MRPUnit"]), TaxableRateCust,
                             BrironexConvert.ToChar(dr1["RateUnit"]), 1, BrironexConvert.ToChar(dr1["RateUnit"]), 0, BrironexConvert.ToChar(dr1["RateUnit"]),
                             BrironexConvert.ToDecimal(dr1["ProdConv1"]), TaxableRateCust, TaxableRateCust,
-                            out Tax_Rate, out Tax_AmountCust, out TotDutyAmt, out AssVAmt, out CessAmt, out SCRate, out Surcharge,
+                            ref Tax_Rate, ref Tax_AmountCust, ref TotDutyAmt, ref AssVAmt, ref CessAmt, ref SCRate, ref Surcharge,
                             ref TaxForVAT, ref TaxForVNet, ref HSNCode, 'S',
                             ref ExDutyAmt, ref CessableValue, ref SHECessAmt, ref AdCessAmt,
                             ref AdSCRateCust1, ref TaxAmt1, ref AdCessAmt1, ref AdSCRateCust2, ref TaxAmt2, ref AdCessAmt2,
@@ -1055,7 +1055,7 @@ namespace BL.Purchase
                                 BrironexConvert.ToBoolean(dr1["AddLT"]), BrironexConvert.ToDecimal(dr1["MRP"]), BrironexConvert.ToChar(dr2["MRPUnit"]), TaxableRateCust,
                                 BrironexConvert.ToChar(dr1["RateUnit"]), 1, BrironexConvert.ToChar(dr1["RateUnit"]), 0, BrironexConvert.ToChar(dr1["RateUnit"]),
                                 BrironexConvert.ToDecimal(dr1["ProdConv1"]), TaxableRateCust, TaxableRateCust,
-                                out Tax_Rate, out Tax_AmountCust, out TotDutyAmt, out AssVAmt, out CessAmt, out SCRate, out Surcharge,
+                                ref Tax_Rate, ref Tax_AmountCust, ref TotDutyAmt, ref AssVAmt, ref CessAmt, ref SCRate, ref Surcharge,
                                 ref TaxForVAT, ref TaxForVNet, ref HSNCode, 'S',
                                 ref ExDutyAmt, ref CessableValue, ref SHECessAmt, ref AdCessAmt,
                                 ref AdSCRateCust1, ref TaxAmt1, ref AdCessAmt1, ref AdSCRateCust2, ref TaxAmt2, ref AdCessAmt2,

@@ -933,7 +933,7 @@ namespace BL.Purchase
             string UIDs = "";
             foreach (DataRow dr in dsInvoice.Tables["Detail"].Rows)
             {
-                if (BrironexConvert.ToInt64(dr["FKProdID"]) > 0 && !(BrironexConvert.ToInt16(dr["ModeForm"]) == (short)FormMode.ForDeletion))
+                if (BrironexConvert.ToInt64(dr["FKProdID"]) > 0 && !(BrironexConvert.ToInt16(dr["ModeForm"]) == (short)General.FormMode.ForDeletion))
                 {
                     UIDs = UIDs + dr["FKProdID"] + "," + dr["FKLotID"] + ";";
                 }
@@ -968,7 +968,7 @@ namespace BL.Purchase
             string UIDs = "";
             foreach (DataRow dr in dsInvoice.Tables["Detail"].Rows)
             {
-                if (BrironexConvert.ToInt64(dr["FKProdID"]) > 0 && !(BrironexConvert.ToInt16(dr["ModeForm"]) == (short)FormMode.ForDeletion))
+                if (BrironexConvert.ToInt64(dr["FKProdID"]) > 0 && !(BrironexConvert.ToInt16(dr["ModeForm"]) == (short)General.FormMode.ForDeletion))
                 {
                     UIDs = UIDs + dr["FKProdID"] + "," + dr["FKLotID"] + ";";
                 }

@@ -296,7 +296,7 @@ namespace BL.Receivable
             object result = null;
             string[] strParam = { "ToDate", "LocationID", "strFilterSeries", "FKPartyID" };
             object[] arrValue = { AsOnDate, LocationID, strFilterSeries, FKPartyID };
-            SystemClass.GlobalConnection.GetDataSet("uspRecieptAdjustDtl", strParam, arrValue, out result, ConnectionString);
+            SystemClass.GlobalConnection.GetDataSet("uspRecieptAdjustDtl", strParam, arrValue, ref result, ConnectionString);
             return GeneralClass.BrironexConvert.ToBoolean(result);
         }
 

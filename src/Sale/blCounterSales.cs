@@ -2,9 +2,9 @@ using System;
 using System.Data;
 using SystemClass;
 using ERP.Data.ViewModel.Transaction;
+using SystemGeneral = SystemClass.General;
 using ERP.Data.ViewModel;
 using GeneralClass;
-using ERP.Data.ViewModel.Reports;
 
 namespace BL.Sale
 {

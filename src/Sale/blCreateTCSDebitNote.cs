@@ -3,7 +3,6 @@ using System.Data;
 using System.Linq;
 using SystemClass;
 using BrironexDataControls.DataSets;
-using ERP.Data.ViewModel.Reports;
 using BL.Reports;
 using ERP.Data.ViewModel.Transaction;
 using GeneralClass;
