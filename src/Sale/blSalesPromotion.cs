@@ -16,7 +16,7 @@ namespace BL.Sale
     {
         public dsPromotions dsPromotion;
         public dsPromotions dsPromotionList;
-        private string UniqueColumn2,PromotionDuring;
+        private string PromotionDuring;
 
         public blSalesPromotion(string PromotionDuring)
         {
