@@ -164,7 +164,6 @@ namespace BL.Reports
                             {
                                 dr = dt.Rows[dt.Rows.Count - 1];
                                 dr["BillNos"] = BrironexConvert.ToString(dr["BillNos"]) + "-" + LastNo.ToString();
-                                dr["BillNoList"] = dr["BillNoList"]?.ToString() + "," + dr2["FKSeriesID"].ToString() + ":" + dr2["ID"]?.ToString();
                             }
                             dr = dt.NewRow();
                             dr["ReferBy"] = dr2["ReferBy"];
