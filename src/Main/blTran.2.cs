@@ -4,7 +4,6 @@ using System.Data;
 using GeneralClass;
 using System.IO;
 using Paytm;
-using JoiMoneyDLL;
 using Microsoft.Data.SqlClient;
 using libxl;
 using System.Threading;
@@ -14,19 +13,8 @@ using BL.Main;
 
 namespace BL.Main
 {
-    internal class blTran : blBase
+    internal partial class blTran : blBase
     {
-
-        internal blGeneral objblGeneral;
-        public dsPurchase dsInvoice;
-        public dsMessage dsMessages;
-        public dsParty dsParty;
-        public bool CheckEntryDate;
-        public bool ValidateParty;
-        public bool ValidateLocation;
-        public bool IsMandatoryRefNo;
-        public bool IsMandatoryCheckedBy;
-
         #region Methods
 
         public virtual dsMessage blValidData(bool AllowNearExpiredProd)
@@ -600,7 +588,7 @@ namespace BL.Main
             string[] parameterNames = { "AddData", "ModeForm" };
             // The whole dataset is sent as XML. ModeForm Add is sent as 'A' and every other mode
             // as 'E'.
-            object[] parametervalues = { this.dsInvoice.GetXml(), BrironexConvert.ToInt32(this.dsInvoice.ExtendedProperties["ModeForm"]) == (int)modeForm.Add ? 'A' : (object)'E' };
+            object[] parametervalues = { this.dsInvoice.GetXml(), BrironexConvert.ToInt32(this.dsInvoice.ExtendedProperties["ModeForm"]) == (int)SystemClass.General.FormMode.Add ? 'A' : (object)'E' };
             return SystemClass.GlobalConnection.GetDataSetFromOtherDB(ds, this.dsInvoice.ExtendedProperties["ValidateSPName"].ToString(), this.dsInvoice.ExtendedProperties["Connection"].ToString(), parameterNames, parametervalues, this.ConnectionString);
         }
         public void blCheckEntryDate()

@@ -1,11 +1,9 @@
 using GeneralClass;
-using ERPViewModel;
 using BrironexDataControls.DataSets;
 using System;
 using SystemClass;
 using System.Data;
 using Newtonsoft.Json;
-using BL.Medical;
 namespace BL.Main
 {
     partial class blTran : blBase

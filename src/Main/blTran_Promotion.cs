@@ -2,9 +2,7 @@ using System;
 using System.Data;
 using BrironexDataControls.DataSets;
 using GeneralClass;
-using MessageClass;
 using ErrorClass;
-using ERPViewModel;
 using BrironexDataControls;
 
 namespace BL.Main
