@@ -8,12 +8,6 @@ namespace BL.Reports {
     /// Defines the data, grid columns and filter parameters of the outstanding report.
     /// </summary>
     internal class blGetOutStandingDtl : blReports {
-
-        public blGetOutStandingDtl() {
-        }
-
-        public blGetOutStandingDtl(string ConnectionString, SystemClass.SystemDef objSystemDef, SystemClass.ReturnTypes objReturnTypes) : base(ConnectionString, objSystemDef, objReturnTypes) {
-        }
         
         /// <summary> 
         /// Returns dataSet for Outstanding report
