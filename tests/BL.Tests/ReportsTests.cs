@@ -1,0 +1,229 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Text;
+using BL.Reports;
+using SystemClass;
+using static SystemClass.General;
+using Xunit;
+
+namespace BL.Tests
+{
+    /// <summary>
+    /// Reports of the first half and their base, created as a screen creates them. No SQL Server is
+    /// here: every case works on a DataSet made in the test, on the columns and filters a report
+    /// sets up, or on what it builds before anything is sent.
+    /// </summary>
+    public class ReportsTests
+    {
+        const string NoServer = "Server=localhost,1;Database=ERP;User ID=erp;Password=erp;Connect Timeout=1;TrustServerCertificate=true";
+
+        static T Create<T>(SystemDef def = null) where T : class
+            => (T)Activator.CreateInstance(typeof(T), NoServer, def ?? new SystemDef { UserID = 7 }, new ReturnTypes());
+
+        static string[] Fields(blReports report) => report.ColumnList.Select(c => c.FieldName).ToArray();
+
+        static DataRow Row(params (string Name, object Value)[] values)
+        {
+            DataTable dt = new DataTable();
+            foreach (var v in values)
+                dt.Columns.Add(v.Name);
+            DataRow dr = dt.NewRow();
+            foreach (var v in values)
+                dr[v.Name] = v.Value;
+            dt.Rows.Add(dr);
+            return dr;
+        }
+
+        // ---- blReports: the base of every report ----
+
+        [Fact]
+        public void QueryStatementDeclaresEachParameterWithTheTypeOfItsValue()
+        {
+            blReports report = Create<blReports>();
+
+            string sql = report.SetQueryStatement(
+                new[] { "@DateFrom", "ID", "Rate", "Name", "AddData", "Empty" },
+                new object[] { new DateTime(2024, 4, 5), 12L, 2.5m, "O'Neil", "<x/>", null });
+
+            Assert.Equal(
+                "Declare @DateFrom DateTime \r\nSet @DateFrom='2024/4/5'\r\n" +
+                "Declare @ID Bigint \r\nSet @ID=12\r\n" +
+                "Declare @Rate Decimal(18,4) \r\nSet @Rate=2.5\r\n" +
+                "Declare @Name Varchar(Max) \r\nSet @Name='O''Neil'\r\n" +
+                "Declare @AddData XML \r\nSet @AddData='<x/>'\r\n" +
+                "Declare @Empty XML=null \r\n", sql);
+        }
+
+        [Fact]
+        public void ColumnsTheProcedureReturnsAreAddedForTheVisibleDetailMarkers()
+        {
+            blReports report = Create<blReports>();
+            DataSet ds = new DataSet();
+            DataTable dt = ds.Tables.Add("Report");
+            foreach (string c in new[] { "Party", "Visa_CR", "Freight_BH", "Size_AttrCatg", "Bonus", "FKPartyID" })
+                dt.Columns.Add(c);
+
+            report.AddStringColumn("Party", "Party", 30, true, true, 0);
+            report.AddStringColumn("CreditCardDetail", "Card", 30, true, true, 1);
+            report.AddStringColumn("BillingHeadDetail", "Heads", 30, false, false, 2);
+            report.AddStringColumn("Attribute", "Attribute", 30, true, true, 3);
+            report.SetBHCRAttrColumn(ds);
+
+            // Card columns come as amounts, attribute columns as text; billing heads are hidden.
+            Assert.Equal(new[] { "Party", "CreditCardDetail", "BillingHeadDetail", "Attribute", "Visa_CR", "Size_AttrCatg" }, Fields(report));
+            ColumnStr visa = report.ColumnList[4];
+            Assert.Equal(("Visa", 'A', 5), (visa.Caption, (char)visa.ColumnType, visa.ColumnSeq));
+            Assert.Equal(("Size", typeof(string).ToString()), (report.ColumnList[5].Caption, report.ColumnList[5].DataType));
+
+            // An extra procedure's result: every column not yet defined and not a key is an amount.
+            report.ColumnList.Clear();
+            report.AddStringColumn("Party", "Party", 30, true, true, 0);
+            report.SetBHCRAttrColumn(ds, true);
+            Assert.Equal(new[] { "Party", "Bonus" }, Fields(report));
+        }
+
+        [Fact]
+        public void ReportHelpersTakeTheShortFormsTheReportsCall()
+        {
+            blReports report = Create<blReports>();
+
+            report.AddAmountColumn("SaleValue", "Sale Value", 18, true, true, 0);
+            report.AddColumn("Year", "Year", 15, false, false, DBNull.Value, typeof(int), 1);
+            report.AddParam("DeductRet", "checkbox", typeof(bool), "rtabHome", "rgb1", 2, 2, "Deduct Return", 125);
+
+            Assert.Equal((false, false, ""), (report.ColumnList[0].ShowTotal, report.ColumnList[0].ShowGrandTotal, (string)report.ColumnList[1].ColumnType));
+            ParamStr p = report.ParamList[0];
+            Assert.Equal((typeof(bool).ToString(), 125, 0, true, null), (p.DataType, p.LabelWidth, p.ControlWidth, p.Visible, p.DefaultValue));
+        }
+
+        [Fact]
+        public void DateColumnsGetANepaliTwinWhenNepalGstIsOn()
+        {
+            blReports report = Create<blReports>();
+            try
+            {
+                General.gblboolNepalGST = true;
+                report.AddDateColumn("EntryDate", "Date", 18, true, true, 4);
+            }
+            finally
+            {
+                General.gblboolNepalGST = false;
+            }
+            report.AddDateColumn("DueDate", "Due", 18, true, true, 5);
+
+            Assert.Equal(new[] { "EntryDate", "EntryDate_Nepal", "DueDate" }, Fields(report));
+            Assert.Equal(("Date(Nepal)", 4), (report.ColumnList[1].Caption, report.ColumnList[1].ColumnSeq));
+            // The English date is kept in every layout once it has a twin.
+            Assert.True(report.ColumnList[0].IsMandatory);
+        }
+
+        [Fact]
+        public void ProductColumnsShowRatesOnlyToManagersAndGenericsOnlyToMedicalTrade()
+        {
+            blInvoiceSummary clerk = Create<blInvoiceSummary>(new SystemDef { RegBusinessType = "D" });
+            clerk.SetColumnList("", "tcpProductSummary");
+            blInvoiceSummary manager = Create<blInvoiceSummary>(new SystemDef { IsInventoryManager = true, RegBusinessType = "M" });
+            manager.SetColumnList("", "tcpProductSummary");
+
+            Assert.DoesNotContain("ProdPurchaseRate", Fields(clerk));
+            Assert.DoesNotContain("Generic", Fields(clerk));
+            Assert.Contains("ProdCostRate", Fields(manager));
+            Assert.Contains("GenericSchedule", Fields(manager));
+            // A second call starts from an empty list.
+            int count = manager.ColumnList.Count;
+            manager.SetColumnList("", "tcpProductSummary");
+            Assert.Equal(count, manager.ColumnList.Count);
+        }
+
+        // ---- ledger, invoice summary, outstanding ----
+
+        static DataSet Ledger(params (long Acc, string Seq, decimal Credit, decimal Debit)[] rows)
+        {
+            DataSet ds = new DataSet();
+            DataTable dt = ds.Tables.Add("Ledger");
+            dt.Columns.Add("PKAccountID", typeof(long));
+            dt.Columns.Add("Seq", typeof(string));
+            dt.Columns.Add("LedgerDate", typeof(DateTime));
+            dt.Columns.Add("Credit", typeof(decimal));
+            dt.Columns.Add("Debit", typeof(decimal));
+            dt.Columns.Add("Bal", typeof(decimal));
+            dt.Columns.Add("Balancetype", typeof(string));
+            foreach (var r in rows)
+                dt.Rows.Add(r.Acc, r.Seq, DateTime.Today, r.Credit, r.Debit);
+            return ds;
+        }
+
+        [Fact]
+        public void LedgerBalanceRunsPerAccountAndMarksDebitBalances()
+        {
+            blLedgerDisplayRpt report = Create<blLedgerDisplayRpt>();
+            DataSet ds = Ledger((2, "1", 0, 150), (1, "1", 100, 0), (2, "1", 50, 0), (1, "2", 0, 500), (1, "1", 0, 30));
+
+            report.blCalculateBalance(ds, 'V', false, true);
+
+            string[] bal = ds.Tables[0].Rows.Cast<DataRow>().Select(r => $"{r["PKAccountID"]}:{r["Bal"]:0}{r["Balancetype"]}").ToArray();
+            // Account 1: 100 Cr, the Seq 2 row does not move the balance, then 70 Cr; account 2: 150 Dr, then 100 Dr.
+            Assert.Equal(new[] { "2:150Dr", "1:100Cr", "2:100Dr", "1:100Cr", "1:70Cr" }, bal);
+        }
+
+        [Fact]
+        public void LedgerDropsAccountsThatCloseAtZeroOnlyWhenZeroBalancesAreHidden()
+        {
+            blLedgerDisplayRpt report = Create<blLedgerDisplayRpt>();
+            DataSet ds = Ledger((1, "1", 100, 0), (1, "1", 0, 100), (2, "1", 0, 40), (3, "1", 20, 0), (3, "1", 0, 20));
+
+            report.blCalculateBalance(ds, 'V', false, false);
+            ds.AcceptChanges();
+            Assert.Equal(new long[] { 2 }, ds.Tables[0].Rows.Cast<DataRow>().Select(r => (long)r["PKAccountID"]).ToArray());
+
+            // Any other report type runs one balance over all rows in their order and keeps them all.
+            ds = Ledger((1, "1", 100, 0), (2, "1", 0, 100), (3, "1", 0, 40));
+            report.blCalculateBalance(ds, 'A', false, false);
+            Assert.Equal(new[] { "100Cr", "0Cr", "40Dr" }, ds.Tables[0].Rows.Cast<DataRow>().Select(r => $"{r["Bal"]:0}{r["Balancetype"]}").ToArray());
+        }
+
+        [Fact]
+        public void PrintSummaryGroupsBillsByReferByInRunsOfNumbers()
+        {
+            blInvoiceSummary report = Create<blInvoiceSummary>();
+            DataSet ds = new DataSet();
+            ds.Tables.Add("Summary");
+            DataTable dt = ds.Tables.Add("Detail");
+            foreach (string c in new[] { "ReferBy", "TranAlias", "Series", "EntryNo", "No", "Locality", "Amount", "FKSeriesID", "ID" })
+                dt.Columns.Add(c);
+            dt.Rows.Add("Anil", "S", "A", "1", 1, "East", 100, 1, 11);
+            dt.Rows.Add("Anil", "S", "A", "2", 2, "West", 50, 1, 12);
+            dt.Rows.Add("Anil", "S", "A", "4", 4, "East", 25, 1, 14);
+            dt.Rows.Add("Bina", "S", "A", "3", 3, "North", 10, 1, 13);
+            dt.Rows.Add("Bina", "S", "A", "", 0, "", 999, 0, 0);
+
+            report.blPrintSummary(ds, "Summary");
+
+            DataTable sum = ds.Tables[2];
+            string[] rows = sum.Rows.Cast<DataRow>().Select(r => $"{r["ReferBy"]}|{r["Locality"]}|{r["BillNos"]}|{r["Bills"]}|{r["Amount"]:0}|{r["BillNoList"]}").ToArray();
+            Assert.Equal(new[]
+            {
+                "Anil|East, West|S-1-2,S-4-4|3|175|,1:11,1:12,1:14",
+                "Bina|North|S-3|1|10|,1:13",
+            }, rows);
+        }
+
+        [Fact]
+        public void OutstandingShowsKeysAndInvoiceColumnsOnlyInTheLedgerLayout()
+        {
+            General.objSystemDef = new SystemDef();
+            blGetOutStandingDtl report = new blGetOutStandingDtl();
+
+            report.SetColumnList("L");
+            ColumnStr account = report.ColumnList.Find(c => c.FieldName == "Account");
+            Assert.Equal(new[] { "PKID", "FKSeriesID", "AccID", "FKPartyID" }, Fields(report).Take(4).ToArray());
+            Assert.True(account.Visible);
+
+            report.SetColumnList("M");
+            Assert.DoesNotContain("PKID", Fields(report));
+            Assert.Contains("DueDateMonth", Fields(report));
+            Assert.False(report.ColumnList.Find(c => c.FieldName == "Account").Visible);
+        }
+    }
+}
