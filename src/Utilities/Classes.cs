@@ -1,6 +1,5 @@
 #region Imports
 using System;
-using SystemClass = Common.SystemClass;
 using System.Collections.Generic;
 using GeneralClass;
 using BrironexDataControls.DataSets;

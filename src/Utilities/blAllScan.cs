@@ -368,7 +368,7 @@ namespace BL.Utilities
             RegTo = RegTo.Replace("  ", " ").Replace("  ", " ").Replace("  ", " ");
             if (!string.IsNullOrEmpty(TypedPass))
             {
-                string paswrd = Registration.GeneratePassword(objSystemDef.RegSrNo, RegTo, objSystemDef.RegAddress, objSystemDef.RegStation, (SKK + FirmCode).PadRight(16, '0'), "1", "ALSCAN1.1", "", ValidTill, "1", ValidTill,objSystemDef.RegBrand);
+                string paswrd = SystemClass.Registration.GeneratePassword(objSystemDef.RegSrNo, RegTo, objSystemDef.RegAddress, objSystemDef.RegStation, (SKK + FirmCode).PadRight(16, '0'), "1", "ALSCAN1.1", "", ValidTill, "1", ValidTill,objSystemDef.RegBrand);
                 if (!string.IsNullOrEmpty(paswrd) && !string.IsNullOrEmpty(TypedPass) && paswrd.Trim() == TypedPass.Trim())
                 {
                     ChkStatus = true;
@@ -396,7 +396,7 @@ namespace BL.Utilities
                             }
                             if (!string.IsNullOrEmpty(TypedPass))
                             {
-                                string paswrd = Registration.GeneratePassword(objSystemDef.RegSrNo, RegTo, objSystemDef.RegAddress, objSystemDef.RegStation, (SKK + FirmCode).PadRight(16, '0'), "1", "ALSCAN1.1", "", ValidTill, "1", ValidTill,objSystemDef.RegBrand);
+                                string paswrd = SystemClass.Registration.GeneratePassword(objSystemDef.RegSrNo, RegTo, objSystemDef.RegAddress, objSystemDef.RegStation, (SKK + FirmCode).PadRight(16, '0'), "1", "ALSCAN1.1", "", ValidTill, "1", ValidTill,objSystemDef.RegBrand);
                                 if (!string.IsNullOrEmpty(paswrd) && !string.IsNullOrEmpty(TypedPass) && paswrd.Trim() == TypedPass.Trim())
                                 {
                                     blSaveRegParameters(ValidTill, TypedPass, ClientType);

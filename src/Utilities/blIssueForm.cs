@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using SystemClass = Common.SystemClass;
 using GeneralClass;
 using BL.Main;
 using BrironexDataControls.DataSets;

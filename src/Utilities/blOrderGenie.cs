@@ -1,4 +1,3 @@
-using RS.Report;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -74,7 +73,7 @@ namespace BL.Utilities
             // get password
             if (!String.IsNullOrEmpty(StockistCode) && !String.IsNullOrEmpty(TypedPass))
             {
-                string pass = Registration.GeneratePassword(objSystemDef.RegSrNo, ClientName, objSystemDef.RegAddress, objSystemDef.RegStation, (BranchID + StockistCode).PadRight(16, '0'), "1", "ORDGEN1.1", "", ValidTill, "1", ValidTill, objSystemDef.RegBrand, "", "", false);
+                string pass = SystemClass.Registration.GeneratePassword(objSystemDef.RegSrNo, ClientName, objSystemDef.RegAddress, objSystemDef.RegStation, (BranchID + StockistCode).PadRight(16, '0'), "1", "ORDGEN1.1", "", ValidTill, "1", ValidTill, objSystemDef.RegBrand, "", "", false);
                 if (!String.IsNullOrEmpty(pass) && !string.IsNullOrEmpty(TypedPass) && pass.Trim() == TypedPass.Trim())
                 {
                     b = true;
@@ -102,7 +101,7 @@ namespace BL.Utilities
                             }
                             if (!String.IsNullOrEmpty(TypedPass))
                             {
-                                string pass = Registration.GeneratePassword(objSystemDef.RegSrNo, ClientName, objSystemDef.RegAddress, objSystemDef.RegStation, (BranchID + StockistCode).PadRight(16, '0'), "1", "ORDGEN1.1", "", ValidTill, "1", ValidTill, objSystemDef.RegBrand, "", "", false);
+                                string pass = SystemClass.Registration.GeneratePassword(objSystemDef.RegSrNo, ClientName, objSystemDef.RegAddress, objSystemDef.RegStation, (BranchID + StockistCode).PadRight(16, '0'), "1", "ORDGEN1.1", "", ValidTill, "1", ValidTill, objSystemDef.RegBrand, "", "", false);
                                 if (!String.IsNullOrEmpty(pass) && !string.IsNullOrEmpty(TypedPass) && pass.Trim() == TypedPass.Trim())
                                 {
                                     blSaveRegParameters(StockistName, Station, StockistCode, ValidTill, StockistPwd, Username, TypedPass, ExportPath, ImportPath, ProductFilter, FromDate, UpToDate, OrderSeriesID);

@@ -96,7 +96,7 @@ namespace BL.Utilities
             {
                 try
                 {
-                    GeneralClass.wsGeneral.IwsGeneralClient objWSGeneral = GetWebService();
+                    wsGeneral.IwsGeneralClient objWSGeneral = GetWebService();
                     string strRes = objWSGeneral.wsGetClientIntgPWD(objSystemDef.RegSrNo, "PGS", "SERVICE_USER", "SERVICE_PASSWORD");
                     if (strRes != "")
                     {

@@ -5,7 +5,7 @@ using System.Net;
 using System.Data;
 using Newtonsoft.Json;
 using C1.C1Zip;
-using ERPViewModel.Retailio;
+using SystemClass;
 
 
 namespace BL.Utilities
