@@ -249,8 +249,8 @@ namespace BL.Utilities
             switch (Param)
             {
                 case "TranType":
-                    // TranType is replaced with a numeric tracking ID, not the type text.
-                    ParamValue[i] = GetTrackingID(TranType);
+                    // TranType is sent as a numeric tracking ID, not the type text.
+                    ParamValue[i] = ParamValue[i]?.ToString() + GetTrackingID(TranType);
                     break;
                 default:
                     break;

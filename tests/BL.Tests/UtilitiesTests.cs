@@ -1,0 +1,219 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using BL.Utilities;
+using BrironexDataControls.DataSets;
+using SystemClass;
+using Xunit;
+
+namespace BL.Tests
+{
+    /// <summary>
+    /// A stand-in card terminal that the credit-card job loads by reflection, as it loads the
+    /// terminal's own component: it keeps what it was sent and writes the reply into the second
+    /// argument.
+    /// </summary>
+    public class FakeCardTerminal
+    {
+        public static string Reply = "";
+        public static object[] Sent;
+
+        public void Pay(string Request, ref string Response)
+        {
+            Sent = new object[] { Request };
+            Response = Reply;
+        }
+    }
+
+    /// <summary>
+    /// The utility jobs, created as a screen creates them. No SQL Server or partner host is here:
+    /// every case stops before the job asks the database or another server anything.
+    /// </summary>
+    public class UtilitiesTests
+    {
+        const string NoServer = "Server=localhost,1;Database=ERP;User ID=erp;Password=erp;Connect Timeout=1;TrustServerCertificate=true";
+
+        static string[] Centers(dsMessage messages) => messages.Messages.Rows.Cast<drMessage>().Select(m => m.MessageCenter.Trim()).ToArray();
+
+        static DataSet FormatDef(string Format, params (string Field, object FieldID, object MapID, string LineID)[] Lines)
+        {
+            DataSet ds = new DataSet();
+            DataTable head = ds.Tables.Add("Transaction");
+            head.Columns.Add("PKCSVFormatDefID", typeof(long));
+            head.Columns.Add("Format", typeof(string));
+            head.Rows.Add(12L, Format);
+            DataTable detail = ds.Tables.Add("Detail");
+            detail.Columns.Add("FKCSVFormatDefID", typeof(long));
+            detail.Columns.Add("BrironexField", typeof(string));
+            detail.Columns.Add("BrironexFieldID", typeof(long));
+            detail.Columns.Add("MapFieldID", typeof(long));
+            detail.Columns.Add("LineID", typeof(string));
+            detail.Columns.Add("ModeForm", typeof(int));
+            foreach (var l in Lines)
+                detail.Rows.Add(DBNull.Value, l.Field, l.FieldID ?? DBNull.Value, l.MapID ?? DBNull.Value, l.LineID, DBNull.Value);
+            return ds;
+        }
+
+        [Fact]
+        public void CsvFormatDefinitionDropsBlankLinesAndLinksTheRestToItsHeader()
+        {
+            blCSVFormatDef def = new blCSVFormatDef(NoServer, new SystemDef(), new ReturnTypes());
+            DataSet ds = FormatDef("Party list", ("PartyName", 3L, 7L, "1"), ("", null, null, ""));
+
+            Assert.Equal("", def.blValiData(ds));
+            Assert.Equal(12L, ds.Tables[1].Rows[0]["FKCSVFormatDefID"]);
+            Assert.Equal(2, ds.Tables[1].Rows[1]["ModeForm"]);
+            Assert.Equal(DBNull.Value, ds.Tables[1].Rows[1]["FKCSVFormatDefID"]);
+        }
+
+        [Fact]
+        public void CsvFormatDefinitionRefusesNoNameNoLinesAndUnmappedLines()
+        {
+            blCSVFormatDef def = new blCSVFormatDef(NoServer, new SystemDef(), new ReturnTypes());
+
+            Assert.Equal("FormatName Empty", def.blValiData(FormatDef("  ", ("PartyName", 3L, 7L, "1"))));
+            Assert.Equal("Detail Not Exist", def.blValiData(FormatDef("Party list")));
+            Assert.Equal("Detail Not Proper", def.blValiData(FormatDef("Party list", ("PartyName", 3L, null, "1"))));
+            Assert.Equal("Detail Not Proper", def.blPriceListValiData(FormatDef("Rates", ("MRP", null, 4L, ""))));
+        }
+
+        static DataRow Payment(params string[] Columns)
+        {
+            DataTable t = new DataTable("Payment");
+            foreach (string c in Columns)
+                t.Columns.Add(c, c.EndsWith("Date") ? typeof(DateTime) : c.EndsWith("Amt") ? typeof(decimal) : typeof(string));
+            DataRow dr = t.NewRow();
+            t.Rows.Add(dr);
+            return dr;
+        }
+
+        /// <summary>Puts a copy of this assembly where the job looks for the terminal's component.</summary>
+        static string TerminalBesideProgram()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "cardterm" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            General.gblstrExecutableDir = dir;
+            File.Copy(typeof(FakeCardTerminal).Assembly.Location, dir + "\\Terminal.dll");
+            return "Terminal.dll";
+        }
+
+        [Fact]
+        public void CardPaymentSendsTheAmountInPaiseAndKeepsTheSlipNumberAndExpiryOfAnApprovedReply()
+        {
+            string exeDir = General.gblstrExecutableDir;
+            try
+            {
+                string assembly = TerminalBesideProgram();
+                DataRow dr = Payment("CreditCardNo", "CreditCardDate", "CreditCardAmt");
+                dr["CreditCardAmt"] = 12.50m;
+                blCreditCardProcessing card = new blCreditCardProcessing();
+                string error = "";
+
+                // The terminal component is a copy loaded on its own, so its reply is set through that copy.
+                Type terminal = System.Reflection.Assembly.LoadFile(General.gblstrExecutableDir + "\\" + assembly).GetType(typeof(FakeCardTerminal).FullName);
+                terminal.GetField("Reply").SetValue(null, "0,\"4111\",\"APPROVED\",\"S-778\",\"0226\",5,6,7,8,9,10,\"AUTH 991\"");
+                bool ok = card.GetCreditCard(dr, "SINV", assembly, typeof(FakeCardTerminal).FullName, "Pay", "TranType,AMOUNT;Response", ref error);
+
+                Assert.True(ok);
+                Assert.Equal("4001,1250.00", ((object[])terminal.GetField("Sent").GetValue(null))[0]);
+                Assert.Equal("S-778", dr["CreditCardNo"]);
+                Assert.Equal(new DateTime(2026, 2, 28), dr["CreditCardDate"]);
+
+                terminal.GetField("Reply").SetValue(null, "0,\"4111\",\"DECLINED\",\"\",\"0226\"");
+                Assert.False(card.GetCreditCard(dr, "PCRN", assembly, typeof(FakeCardTerminal).FullName, "Pay", "TranType;Response", ref error));
+                Assert.Equal("DECLINED", error);
+                Assert.Equal("4002", ((object[])terminal.GetField("Sent").GetValue(null))[0]);
+            }
+            finally
+            {
+                General.gblstrExecutableDir = exeDir;
+            }
+        }
+
+        [Fact]
+        public void CardPaymentFailsWhenTheTerminalComponentIsMissingOrSilent()
+        {
+            string exeDir = General.gblstrExecutableDir;
+            try
+            {
+                string assembly = TerminalBesideProgram();
+                blCreditCardProcessing card = new blCreditCardProcessing();
+                string error = "";
+
+                Assert.False(card.GetCreditCard(Payment("DocNo", "DocDate"), "RCPT", "NoSuch.dll", "X", "Pay", "AMOUNT;Response", ref error));
+                Assert.Equal("", error);
+
+                Type terminal = System.Reflection.Assembly.LoadFile(General.gblstrExecutableDir + "\\" + assembly).GetType(typeof(FakeCardTerminal).FullName);
+                terminal.GetField("Reply").SetValue(null, " ");
+                Assert.False(card.GetCreditCard(Payment("DocNo", "DocDate"), "RCPT", assembly, typeof(FakeCardTerminal).FullName, "Pay", "AMOUNT;Response", ref error));
+                Assert.Equal("Credit Card Machine Not Connected.", error);
+            }
+            finally
+            {
+                General.gblstrExecutableDir = exeDir;
+            }
+        }
+
+        [Fact]
+        public void ReportTemplatePointsEveryConnectionAtTheCurrentDatabase()
+        {
+            string server = General.gblstrServerName, db = General.gblstrDBName, uid = General.gblstrUID, pwd = General.gblstrPassword;
+            try
+            {
+                General.gblstrServerName = "HOST1";
+                General.gblstrDBName = "ERP2025";
+                General.gblstrUID = "";
+                blExportImpFormat format = new blExportImpFormat(NoServer, new SystemDef(), new ReturnTypes());
+                string template = "<R><ConnectionString>old one</ConnectionString><X/><ConnectionString>old two</ConnectionString></R>";
+
+                format.SetFormat(ref template);
+                string windows = "<ConnectionString>Provider=SQLOLEDB.1;Integrated Security=SSPI;Persist Security Info=False;Initial Catalog=ERP2025;Data Source=HOST1</ConnectionString>";
+                Assert.Equal("<R>" + windows + "<X/>" + windows + "</R>", template);
+
+                General.gblstrUID = "sa";
+                General.gblstrPassword = "pw";
+                template = "<ConnectionString>x</ConnectionString>";
+                format.SetFormat(ref template);
+                Assert.Equal("<ConnectionString>Provider=SQLOLEDB.1;Password=pw;Persist Security Info=True;User ID=sa;Initial Catalog=ERP2025;Data Source=HOST1</ConnectionString>", template);
+            }
+            finally
+            {
+                General.gblstrServerName = server; General.gblstrDBName = db; General.gblstrUID = uid; General.gblstrPassword = pwd;
+            }
+        }
+
+        [Fact]
+        public void MarketDataLoginRefusesEveryEmptyFieldAtOnce()
+        {
+            blAWACSDtl awacs = new blAWACSDtl(NoServer, new SystemDef(), new ReturnTypes());
+            drAWACSDtl row = awacs.dsAWACSDtl.AWACS_Dtl.GetNewRow();
+            row.AWACSCode = " ";
+            row.AWACSUserName = "";
+            row.AWACSPwd = "";
+            awacs.dsAWACSDtl.AWACS_Dtl.AddRow(row);
+
+            Assert.Equal(new[] { "Code", "User Name", "Password", "Issue Date" }, Centers(awacs.blValidData()));
+
+            row.AWACSCode = "AW1";
+            row.AWACSUserName = "dist";
+            row.AWACSPwd = "secret";
+            row.IssueDate = new DateTime(2025, 4, 1);
+            Assert.Empty(Centers(awacs.blValidData()));
+        }
+
+        [Fact]
+        public void DashboardWithoutChartsIsNotSaved()
+        {
+            blDashBoardMas board = new blDashBoardMas(NoServer, new SystemDef(), new ReturnTypes());
+            DataSet ds = new DataSet();
+            ds.Tables.Add("DashBoard_Mas");
+            DataTable detail = ds.Tables.Add("DashBoard_Dtl");
+            detail.Columns.Add("ChartID");
+            detail.Columns.Add("FKDashBoardID", typeof(long));
+            detail.Columns.Add("ModeForm", typeof(int));
+
+            Assert.False(board.blSaveDashBoard(ds));
+        }
+    }
+}
