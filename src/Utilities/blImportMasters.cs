@@ -2295,7 +2295,7 @@ namespace BL.Utilities
         {
             string post = "";
             blLedgerAccount objAcc = new blLedgerAccount(ConnectionString, objSystemDef, objReturnTypes);
-            DataSet dsCustAcc = objAcc.blGetUniqueData(0, SystemClass.General.FormMode.Add);
+            objAcc.blGetUniqueData(0, SystemClass.General.FormMode.Add);
             dsLedgerAccount dsLedger = objAcc.dsLedgerAccount;
             DataRow dr = dsLedger.Tables[0].NewRow();
             dr["PKID"] = 0;
@@ -2339,7 +2339,7 @@ namespace BL.Utilities
         {
             string post = "";
             blLedgerAccount objAcc = new blLedgerAccount(ConnectionString, objSystemDef, objReturnTypes);
-            DataSet dsAcc = objAcc.blGetUniqueData(0, SystemClass.General.FormMode.Add);
+            objAcc.blGetUniqueData(0, SystemClass.General.FormMode.Add);
             dsLedgerAccount dsLedger = objAcc.dsLedgerAccount;
             DataRow dr = dsLedger.Tables[0].NewRow();
             dr["PKID"] = 0;
