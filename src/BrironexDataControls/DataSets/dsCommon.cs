@@ -96,7 +96,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("Remarks", typeof(string));
             AddColumn("ExciseType", typeof(string));
             AddColumn("TotalAftDisc", typeof(decimal));
-            AddColumn("Scheme", typeof(decimal));
+            AddColumn("Scheme", typeof(string));
             AddColumn("Charged", typeof(decimal));
             AddColumn("Free", typeof(decimal));
             AddColumn("FKSeriesID", typeof(long));
