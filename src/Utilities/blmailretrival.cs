@@ -127,9 +127,7 @@ namespace BL.Utilities
 
             String[] Param = { "mid" };
             Object[] ParamValue = { id };
-            // The stored procedure's result is not used, so the value returned below is the
-            // initial one.
-            GlobalConnection.ExecuteSPReturn("uspDeleteMail", Param, ParamValue, ConnectionString);
+            Result = GlobalConnection.ExecuteSPReturn("uspDeleteMail", Param, ParamValue, ConnectionString);
             return Result;
         }
 
