@@ -6,7 +6,7 @@ using GeneralClass;
 
 namespace BL.Reports
 {
-    class blCustomerLedger : BL.blReports
+    class blCustomerLedger : blReports
     {
         #region Constructor
         public blCustomerLedger()
@@ -294,7 +294,7 @@ namespace BL.Reports
 
     }
 
-    class blCustomerPoints : BL.blReports
+    class blCustomerPoints : blReports
     {
         #region Constructor
         public blCustomerPoints()
@@ -374,7 +374,7 @@ namespace BL.Reports
 
     }
 
-    class blCustomerWiseProfit : BL.blReports
+    class blCustomerWiseProfit : blReports
     {
         #region Constructor
         public blCustomerWiseProfit()
@@ -458,7 +458,7 @@ namespace BL.Reports
 
     }
 
-    class blCustWiseProd : BL.blReports
+    class blCustWiseProd : blReports
     {
         #region Constructor
         public blCustWiseProd()

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Linq;
-using IXLATO.BL;
 using SystemClass;
 
 namespace BL.Reports

@@ -1,15 +1,11 @@
 using System.Data;
 using System;
-using BL.Master;
 using GeneralClass;
-using MessageClass;
-using RegistrationClass;
 
 using SystemClass;
 using ErrorClass;
 
-using static GeneralClass.General;
-using BL.Transaction;
+using static SystemClass.General;
 
 namespace BL.Reports
 {

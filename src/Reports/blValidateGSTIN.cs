@@ -1,4 +1,3 @@
-using ERPViewModel;
 using System;
 using System.Data;
 

@@ -1,9 +1,7 @@
 using System;
 using System.Data;
 using SystemClass;
-using MessageClass;
 using GeneralClass;
-using DLL;
 
 namespace BL.Reports
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using SystemClass;
-using MessageClass;
 
 namespace BL.Reports
 {

@@ -154,6 +154,17 @@ namespace SystemClass
             return ds;
         }
 
+        /// <summary>Fills the tables, in order, with the procedure's result sets.</summary>
+        public static DataSet GetDataSet(DataSet ds, string SPName, string[] ParamNames, object[] ParamValues, DataTable[] Tables, string ConnectionString)
+        {
+            Run(ConnectionString, SPName, ParamNames, ParamValues, cmd =>
+            {
+                using (SqlDataAdapter da = new SqlDataAdapter(cmd))
+                    return da.Fill(0, 0, Tables);
+            });
+            return ds;
+        }
+
         public static DataTable GetDataTable(DataTable Table, string SPName, string ConnectionString)
             => GetDataTable(Table, SPName, null, null, ConnectionString);
 

@@ -483,7 +483,7 @@ namespace SystemClass
         public int PWDExpDays { get; set; }
         public int PWDMinLength { get; set; }
         public int RightMargin { get; set; }
-        public int SchemeDiscType { get; set; }
+        public char SchemeDiscType { get; set; }
         public int SchExpDays { get; set; }
         public int TaxPeriod { get; set; }
         public int UploadImageHeight { get; set; }

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using MsgClass; using ERPViewModel;
 using GeneralClass;
 using SystemClass;
 using BL.Account;

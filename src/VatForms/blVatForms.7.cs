@@ -1,8 +1,6 @@
 using System;
 using System.Data;
-using BL.FunctionFix;
 using BL.GST;
-using DLL.Forms;
 using GeneralClass;
 using BrironexDataControls;
 using SystemClass;

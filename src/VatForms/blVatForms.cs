@@ -4,10 +4,8 @@ using GeneralClass;
 using SystemClass;
 using BL.Main;
 using BL.Reports;
-using BL.InventoryReports;
 using BL;
 using libxl;
-using ERPViewModel;
 
 namespace BL.VatForms
 {
