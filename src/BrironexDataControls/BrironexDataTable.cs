@@ -23,6 +23,15 @@ namespace BrironexDataControls
             return column;
         }
 
+        /// <summary>Adds a column with its caption and the value new rows take.</summary>
+        public BrironexDataColumn AddDataColumn(string columnName, Type dataType, string caption, object defaultValue)
+        {
+            BrironexDataColumn column = AddColumn(columnName, dataType);
+            column.Caption = caption;
+            column.DefaultValue = defaultValue;
+            return column;
+        }
+
         protected BrironexDataColumn Column(string columnName)
         {
             return this.Columns[columnName] as BrironexDataColumn;

@@ -175,12 +175,12 @@ namespace BrironexDataControls.DataSets
 
         public dtPriceList(string tableName) : base(tableName)
         {
-            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
-            AddColumn("Color", typeof(string));
-            AddColumn("FromDate", typeof(DateTime));
-            AddColumn("FKProdID", typeof(long));
             AddColumn("Batch", typeof(string));
+            AddColumn("Color", typeof(string));
+            AddColumn("FKProdID", typeof(long));
+            AddColumn("FromDate", typeof(DateTime));
             AddColumn("MRP", typeof(decimal));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("Select", typeof(bool));
             AddColumn("FKReferByID", typeof(long));
             AddColumn("FKPartyID", typeof(long));

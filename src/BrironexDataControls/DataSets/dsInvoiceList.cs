@@ -19,15 +19,15 @@ namespace BrironexDataControls.DataSets
 
             public InvListDataTable(string tableName) : base(tableName)
             {
-                AddColumn("Color", typeof(string));
                 AddColumn("Batch", typeof(string));
-                AddColumn("FKProdID", typeof(long));
+                AddColumn("Color", typeof(string));
                 AddColumn("DueQty", typeof(decimal));
+                AddColumn("FKProdID", typeof(long));
                 AddColumn("IsColorApplied", typeof(bool));
                 AddColumn("InvoiceNo", typeof(string));
-                AddColumn("ID", typeof(long));
-                AddColumn("FKSeriesID", typeof(long));
                 AddColumn("FKLinkedProdID", typeof(long));
+                AddColumn("FKSeriesID", typeof(long));
+                AddColumn("ID", typeof(long));
                 AddColumn("Status", typeof(bool));
                 AddColumn("RefNo", typeof(string));
                 AddColumn("SrNo", typeof(long));

@@ -20,8 +20,8 @@ namespace BrironexDataControls.DataSets
 
         public dtPendingBills(string tableName) : base(tableName)
         {
-            AddColumn("FKLocationID", typeof(long));
             AddColumn("FKAccountID", typeof(long));
+            AddColumn("FKLocationID", typeof(long));
             AddColumn("PKID", typeof(long));
             AddColumn("FKPartyID", typeof(long));
             AddColumn("FKInvSrID", typeof(long));

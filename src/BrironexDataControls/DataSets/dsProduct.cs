@@ -349,10 +349,10 @@ namespace BrironexDataControls.DataSets
             AddColumn("MRP", typeof(decimal));
             AddColumn("ProdBarcode", typeof(string));
             AddColumn("StockDate", typeof(DateTime));
+            AddColumn("Batch", typeof(string));
             AddColumn("Color", typeof(string));
             AddColumn("CostRate", typeof(decimal));
             AddColumn("MRPSaleRateUnit", typeof(char));
-            AddColumn("Batch", typeof(string));
             AddColumn("ExpiryDate", typeof(DateTime));
             AddColumn("PKLotID", typeof(long));
             AddColumn("LotAlias", typeof(string));

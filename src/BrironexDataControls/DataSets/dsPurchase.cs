@@ -781,28 +781,28 @@ namespace BrironexDataControls.DataSets
             AddColumn("DueQty", typeof(decimal));
             AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("SrNo", typeof(long));
-            AddColumn("Rate", typeof(decimal));
             AddColumn("Qty", typeof(decimal));
-            AddColumn("OrderBookQty", typeof(decimal));
+            AddColumn("Rate", typeof(decimal));
             AddColumn("IsAlreadyPurchased", typeof(bool));
+            AddColumn("OrderBookQty", typeof(decimal));
             AddColumn("Select", typeof(bool));
-            AddColumn("OrderSrNo", typeof(long));
-            AddColumn("FKOrderSrID", typeof(long));
             AddColumn("FKOrderID", typeof(long));
+            AddColumn("FKOrderSrID", typeof(long));
+            AddColumn("OrderSrNo", typeof(long));
             AddColumn("FKLinkedProdID", typeof(long));
             AddColumn("TranAlias", typeof(string));
-            AddColumn("IsVirtual", typeof(bool));
             AddColumn("CauseOfVirtual", typeof(bool));
             AddColumn("FKLotID", typeof(long));
-            AddColumn("ReturnTypeID", typeof(long));
+            AddColumn("IsVirtual", typeof(bool));
             AddColumn("AutoAlreadyPurchased", typeof(bool));
+            AddColumn("ReturnTypeID", typeof(long));
             AddColumn("StockFlag", typeof(char));
-            AddColumn("FKProdID", typeof(long));
             AddColumn("FKLocationID", typeof(long));
+            AddColumn("FKProdID", typeof(long));
             AddColumn("DiscDtl", typeof(string));
             AddColumn("FKChallanID", typeof(long));
-            AddColumn("Color", typeof(string));
             AddColumn("Batch", typeof(string));
+            AddColumn("Color", typeof(string));
             AddColumn("Brand", typeof(string));
             AddColumn("FKMktGroupID", typeof(long));
             AddColumn("FKProdCatgID", typeof(long));
@@ -850,7 +850,6 @@ namespace BrironexDataControls.DataSets
             AddColumn("TotFreeQty", typeof(decimal));
             AddColumn("TotQtyUnit2", typeof(decimal));
             AddColumn("TotFreeQtyUnit2", typeof(decimal));
-            AddColumn("AddData", typeof(string));
             AddColumn("TotalAftDisc", typeof(decimal));
             AddColumn("TotalQty", typeof(decimal));
             AddColumn("MRPAmount", typeof(decimal));
@@ -1088,8 +1087,6 @@ namespace BrironexDataControls.DataSets
         public BrironexDataColumn AdSCRate2Column => Column("AdSCRate2");
 
         public BrironexDataColumn AdSCRate3Column => Column("AdSCRate3");
-
-        public BrironexDataColumn AddDataColumn => Column("AddData");
 
         public BrironexDataColumn AddLTColumn => Column("AddLT");
 
@@ -2023,9 +2020,9 @@ namespace BrironexDataControls.DataSets
         public dtAdvanceAdj(string tableName) : base(tableName)
         {
             AddColumn("Amount", typeof(decimal));
-            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
-            AddColumn("FKSeriesID", typeof(long));
             AddColumn("FKID", typeof(long));
+            AddColumn("FKSeriesID", typeof(long));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("EntryNo", typeof(string));
             AddColumn("SrNo", typeof(long));
             AddColumn("EntryDate", typeof(DateTime));
@@ -2107,12 +2104,12 @@ namespace BrironexDataControls.DataSets
         {
             AddColumn("FKLocationID", typeof(long));
             AddColumn("StockLocation", typeof(string));
-            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("Account", typeof(string));
-            AddColumn("PartyFlag", typeof(char));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("Party", typeof(string));
-            AddColumn("Modeform", typeof(int));
+            AddColumn("PartyFlag", typeof(char));
             AddColumn("FKAccountID", typeof(long));
+            AddColumn("Modeform", typeof(int));
             AddColumn("Credit", typeof(decimal));
             AddColumn("Debit", typeof(decimal));
             AddColumn("VoucherAmt", typeof(decimal));
@@ -2214,8 +2211,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("OutTrnSrNo", typeof(long));
             AddColumn("OutTrnID", typeof(long));
             AddColumn("FKUserID", typeof(long));
-            AddColumn("SrNo", typeof(long));
             AddColumn("FKLocationID", typeof(long));
+            AddColumn("SrNo", typeof(long));
             AddColumn("RefInTrnID", typeof(long));
             AddColumn("RefOutTrnID", typeof(long));
             AddColumn("InTrnFKSeriesID", typeof(long));
@@ -2310,9 +2307,9 @@ namespace BrironexDataControls.DataSets
 
         public dtInvProdAttrLnk(string tableName) : base(tableName)
         {
+            AddColumn("FKID", typeof(long));
             AddColumn("FKSeriesID", typeof(long));
             AddColumn("SrNo", typeof(long));
-            AddColumn("FKID", typeof(long));
             AddColumn("InvAttrName", typeof(string));
             AddColumn("FKInvAttrID", typeof(long));
         }

@@ -59,10 +59,10 @@ namespace BrironexDataControls.DataSets
         public dtReferByDtl(string tableName) : base(tableName)
         {
             AddColumn("FKMktGroupID", typeof(long));
-            AddColumn("Modeform", typeof(int));
+            AddColumn("FKPartyID", typeof(long));
             AddColumn("FKProdCatgID", typeof(long));
             AddColumn("FKProdID", typeof(long));
-            AddColumn("FKPartyID", typeof(long));
+            AddColumn("Modeform", typeof(int));
             AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("NameToDisplay", typeof(string));
             AddColumn("GroupName", typeof(string));
@@ -109,11 +109,11 @@ namespace BrironexDataControls.DataSets
 
         public dtTargetDtl(string tableName) : base(tableName)
         {
-            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
-            AddColumn("TargetToDate", typeof(DateTime));
-            AddColumn("TargetFromDate", typeof(DateTime));
             AddColumn("Basis", typeof(char));
             AddColumn("ID", typeof(string));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
+            AddColumn("TargetFromDate", typeof(DateTime));
+            AddColumn("TargetToDate", typeof(DateTime));
             AddColumn("Description", typeof(string));
             AddColumn("NameToDisplay", typeof(string));
             AddColumn("TargetQty", typeof(decimal));
