@@ -270,7 +270,6 @@ namespace BrironexDataControls.DataSets
                 AddColumn("OrderStatus", typeof(string));
                 AddColumn("pProdConv1", typeof(decimal));
                 AddColumn("PrevModeForm", typeof(int));
-                AddColumn("CancelEdit", typeof(bool));
                 AddColumn("PurchaseRateUnitDesc", typeof(string));
                 AddColumn("EntryNo", typeof(string));
                 AddColumn("SCRate", typeof(decimal));

@@ -1054,7 +1054,6 @@ namespace BrironexDataControls.DataSets
             AddColumn("OrderStatus", typeof(string));
             AddColumn("pProdConv1", typeof(decimal));
             AddColumn("PrevModeForm", typeof(int));
-            AddColumn("CancelEdit", typeof(bool));
             AddColumn("EntryNo", typeof(string));
             AddColumn("RefOrderNo", typeof(string));
             AddColumn("SCOnAmt", typeof(decimal));
@@ -1514,8 +1513,6 @@ namespace BrironexDataControls.DataSets
         public char BestBeforeUnit { get => Get<char>("BestBeforeUnit"); set => Set("BestBeforeUnit", value); }
 
         public string Brand { get => Get<string>("Brand"); set => Set("Brand", value); }
-
-        public bool CancelEdit { get => Get<bool>("CancelEdit"); set => Set("CancelEdit", value); }
 
         public string CaseLot { get => Get<string>("CaseLot"); set => Set("CaseLot", value); }
 
