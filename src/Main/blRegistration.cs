@@ -78,12 +78,12 @@ namespace BL.Main
                 new XElement("RegName", name),
                 new XElement("Modules", Modules),
                 new XElement("ExtraFlags", ExtraFlags),
-                new XElement("ValidTill", ValidTill.ToString("yyyy-MM-dd")),
+                new XElement("ValidTill", BrironexConvert.ToDateTimeString(ValidTill)),
                 new XElement("NoOfUsers", NoOfUsers),
                 new XElement("Password", Password),
                 new XElement("NoOfLocations", NoOfLocations),
                 new XElement("BusinessType", BusinessType),
-                new XElement("DueDate", DueDate.ToString("yyyy-MM-dd")),
+                new XElement("DueDate", BrironexConvert.ToDateTimeString(DueDate)),
                 new XElement("RegBrand", RegBrand),
                 new XElement("MasterRegSrNo", MasterRegSrNo)).Save(ClientInfoFile(ExeName, VerTag));
         }
