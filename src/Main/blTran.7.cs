@@ -218,7 +218,7 @@ namespace BL.Main
                                         // series captured before the save.
                                         string[] prmNames1 = { "Remarks", "nUID", "FKSeriesID" };
                                         object[] prmValues1 = { BrironexConvert.ToString(dsInvoice.Tables["ExtraInfo"].Rows[0]["Remarks"]), PkSrId, FKSeriesId};
-                                        DataSet ds1 = SystemClass.GlobalConnection.SetAddData("uspSaveTrnExtraInfo", prmNames1, prmValues1, ConnectionString);
+                                        SystemClass.GlobalConnection.SetAddData("uspSaveTrnExtraInfo", prmNames1, prmValues1, ConnectionString);
                                     }
 
                                     // The header is rebuilt from the row the save returned, so
