@@ -198,7 +198,7 @@ namespace BL.Main
                     {
                         // A new document gets a blocking message. Editing an existing one only
                         // gets a warning.
-                        char modeform = (BrironexConvert.ToInt32(dsInvoice.ExtendedProperties["ModeForm"]) == (int)LMSEntityInfo.ModeForm.New) ? 'A' : 'E';
+                        char modeform = (BrironexConvert.ToInt32(dsInvoice.ExtendedProperties["ModeForm"]) == (int)SystemClass.General.FormMode.New) ? 'A' : 'E';
                         if (modeform == 'A')
                         {
                             drMessage dr = dsMessages.Messages.GetNewRow();
