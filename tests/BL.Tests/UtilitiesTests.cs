@@ -203,6 +203,15 @@ namespace BL.Tests
         }
 
         [Fact]
+        public void MailAccountNeedsHostUserAndPassword()
+        {
+            blmailretrival mail = new blmailretrival(NoServer, new SystemDef(), new ReturnTypes());
+            mail.dsMailRetrive.Mail_Account.AddRow(mail.dsMailRetrive.Mail_Account.GetNewRow());
+
+            Assert.Equal(new[] { "HostName", "UserName", "Password" }, Centers(mail.blValidData()));
+        }
+
+        [Fact]
         public void DashboardWithoutChartsIsNotSaved()
         {
             blDashBoardMas board = new blDashBoardMas(NoServer, new SystemDef(), new ReturnTypes());
