@@ -1,0 +1,142 @@
+using System;
+using System.Data;
+using System.IO;
+using BL.Main;
+using BrironexDataControls.DataSets;
+using SystemClass;
+using Xunit;
+
+namespace BL.Tests
+{
+    public class MainTests
+    {
+        [Fact]
+        public void RegistrationIsReadFromBesideTheProgramAndNoPasswordPassesIt()
+        {
+            // A version tag of its own keeps this registration file apart from any other.
+            string VerTag = "Test" + Guid.NewGuid().ToString("N");
+            SystemDef objSystemDef = new SystemDef();
+            blRegistration objRegistration = new blRegistration("", objSystemDef, new ReturnTypes());
+
+            // No registration yet: every field is empty, which blLogin treats as a demo.
+            objRegistration.ReadClientInfo(272, @"\SWILRETAIL.EXE", VerTag, "", false, 1);
+            Assert.Equal("", objSystemDef.RegPassword);
+            Assert.Equal(0, objSystemDef.NoOfRegUsers);
+
+            // Written as the LMS sync writes a demo registration: name, address and station padded into one block.
+            DateTime ValidTill = new DateTime(2026, 1, 12);
+            objRegistration.WriteClientInfo(272, VerTag, "D123", "Acme Traders".PadRight(100) + " " + "12 Main Road".PadRight(150) + " " + "Pune".PadRight(20),
+                @"\SWILRETAIL.EXE", "", "FTFFFFFTFFFFF0FFFFFF", ValidTill, "1", "99999999", "1", "M", ValidTill, "", "");
+            try
+            {
+                objRegistration.ReadClientInfo(272, @"\SWILRETAIL.EXE", VerTag, "", false, 1);
+
+                Assert.Equal(("D123", "Acme Traders", "12 Main Road", "Pune"), (objSystemDef.RegSrNo, objSystemDef.RegTo, objSystemDef.RegAddress, objSystemDef.RegStation));
+                Assert.Equal((1, 1, ValidTill, "M"), (objSystemDef.NoOfRegUsers, objSystemDef.NoOfRegLocations, objSystemDef.ValidTill, objSystemDef.RegBusinessType));
+                foreach (string Password in new[] { objSystemDef.RegPassword, "", "A1B2C3D4" })
+                    Assert.False(objRegistration.blCheckPassword(Password, objSystemDef.RegSrNo, objSystemDef.RegTo, objSystemDef.RegAddress, objSystemDef.RegStation,
+                        objSystemDef.RegKey, objSystemDef.RegUsers, "TCS1.1", objSystemDef.ExtraFlags, objSystemDef.ValidTill, objSystemDef.RegLocations,
+                        objSystemDef.AscDueDate, objSystemDef.RegBrand, objSystemDef.MasterRegSrNo, ""));
+            }
+            finally
+            {
+                File.Delete(Path.Combine(General.gblstrExecutableDir, "SWILRETAIL" + VerTag + ".reg"));
+            }
+        }
+
+        [Fact]
+        public void DistributorCsvRepeatsTheBillOnEachLineAndFillsOneTaxGroup()
+        {
+            SystemDef objSystemDef = new SystemDef { AmountRoundOfFactor = 2, BranchGSTIN = "27AAAAA0000A1Z5" };
+            DataSet ds = new DataSet();
+            DataTable dtTran = ds.Tables.Add("Transaction");
+            dtTran.Columns.Add("ID", typeof(long));
+            dtTran.Columns.Add("DocumentNo");
+            dtTran.Columns.Add("EntryDate", typeof(DateTime));
+            dtTran.Columns.Add("NetAmt", typeof(decimal));
+            dtTran.Columns.Add("CreditDate", typeof(DateTime));
+            dtTran.Columns.Add("EWayNo");
+            dtTran.Rows.Add(7L, "SI/7", new DateTime(2026, 1, 5), 250.456M, new DateTime(2026, 2, 4), "EW1");
+            DataTable dtDtl = ds.Tables.Add("Detail");
+            foreach (string col in new[] { "Alias", "NameToDisplay", "Unit2", "MfgGroupName", "GroupName", "BatchToPrint", "HSNCode" })
+                dtDtl.Columns.Add(col);
+            foreach (string col in new[] { "ProdConv1", "Rate", "MRPToPrint", "TotalAftDisc", "Qty", "FreeQty", "SchemeDisc", "TradeDisc", "TradeRate",
+                "SCRate", "SCAmt", "TaxRate", "TaxAmt", "AdSCRate", "AdSCAmt" })
+                dtDtl.Columns.Add(col, typeof(decimal));
+            dtDtl.Columns.Add("ID", typeof(long));
+            dtDtl.Columns.Add("SrNo", typeof(int));
+            dtDtl.Columns.Add("FKProdID", typeof(long));
+            dtDtl.Columns.Add("ExpiryDate", typeof(DateTime));
+            // Intra-state line: SGST and CGST; the item has no alias and a comma in its name.
+            DataRow dr = dtDtl.Rows.Add("", "Paracetamol, 500mg", "TAB", "Cipla", "Analgesic", "B1", "3004",
+                10M, 10.5M, 15M, 105.456M, 10M, 1M, 0M, 2M, 9M, 6M, 6.33M, 6M, 12.66M, 0M, 0M, 7L, 1, 501L);
+            // Inter-state line: IGST is the tax less the cess.
+            dtDtl.Rows.Add("AMX", "Amoxicillin", "CAP", "Cipla", "Antibiotic", "B2", "3004",
+                10M, 20M, 30M, 200M, 10M, 0M, 0M, 0M, 18M, 0M, 0M, 12M, 24M, 1M, 2M, 7L, 2, 502L);
+
+            string[] lines = new blGeneral("", objSystemDef, new ReturnTypes()).blCreateCSVFromDataSetSamarth(ds).ToString()
+                .Split("\r\n", StringSplitOptions.RemoveEmptyEntries);
+
+            Assert.Equal(3, lines.Length);
+            string[] first = lines[1].Split(','), second = lines[2].Split(',');
+            Assert.Equal(new[] { "SI/7", "05/01/2026", "1", "501", "Paracetamol  500mg", "10 TAB" }, first[0..6]);
+            Assert.Equal("", first[9]);
+            Assert.Equal(("105.46", "250.46", "04/02/2026"), (first[12], first[21], first[23]));
+            Assert.Equal(new[] { "6", "6.33", "6", "6.33", "", "" }, first[25..31]);
+            Assert.Equal(new[] { "3004", "27AAAAA0000A1Z5", "EW1" }, first[33..36]);
+            Assert.Equal(("AMX", "250.46"), (second[3], second[21]));
+            Assert.Equal(new[] { "", "", "", "", "12", "22" }, second[25..31]);
+        }
+
+        [Fact]
+        public void QuantityTotalsAreCountedInTheFirstUnit()
+        {
+            blTran objTran = new blTran("", new SystemDef(), new ReturnTypes());
+            DataTable dt = new DataTable();
+            dt.Columns.Add("QtyUnit", typeof(char));
+            dt.Columns.Add("FreeQtyUnit", typeof(char));
+            dt.Columns.Add("ProdConv1", typeof(decimal));
+            dt.Columns.Add("FreeQty", typeof(decimal));
+
+            // 2 boxes of 10 with 5 loose free: 2.5 boxes.
+            Assert.Equal(2.5M, objTran.blCalculateTotalQty(dt.Rows.Add('1', '2', 10M, 5M), 2M));
+            // 25 loose with a box free: 3.5 boxes, rounded to 4 places (1 of 3 is 0.3333).
+            Assert.Equal(3.5M, objTran.blCalculateTotalQty(dt.Rows.Add('2', '1', 10M, 1M), 25M));
+            Assert.Equal(0.3333M, objTran.blCalculateTotalQty(dt.Rows.Add('2', '1', 3M, 0M), 1M));
+            // Without a conversion the quantity stands as entered and the free quantity is left out.
+            Assert.Equal(25M, objTran.blCalculateTotalQty(dt.Rows.Add('2', '1', 0M, 1M), 25M));
+        }
+
+        [Fact]
+        public void CashDiscountIsAPercentOfTheChosenSubtotalOrAFlatAmount()
+        {
+            blTran objTran = new blTran("", new SystemDef { AmountRoundOfFactor = 2 }, new ReturnTypes());
+            dsPurchase dsInvoice = objTran.dsInvoice;
+            drTransaction drTran = dsInvoice.Transaction.GetNewRow();
+            dsInvoice.Transaction.AddRow(drTran);
+            foreach ((int ModeForm, decimal AftDisc, decimal Final) in new[] { (1, 1234.5M, 1400M), (2, 500M, 590M) })
+            {
+                drDetail drDtl = dsInvoice.Detail.GetNewRow();
+                drDtl.ModeForm = ModeForm;
+                drDtl.TotalAftDisc = AftDisc;
+                drDtl.FinalAmt = Final;
+                dsInvoice.Detail.AddRow(drDtl);
+            }
+            drTran.CashDisc = 2.5M;
+
+            // 'I': on the amount after discount; the deleted line (ModeForm 2) is left out. 30.8625 rounds to 30.86.
+            drTran.CashDiscType = "I";
+            Assert.Equal(30.86M, objTran.blSetCashDiscount());
+            // 'N': on the final amount with tax.
+            drTran.CashDiscType = "N";
+            Assert.Equal(35M, objTran.blSetCashDiscount());
+            // Any other type: the value itself is the amount.
+            drTran.CashDiscType = "A";
+            Assert.Equal(2.5M, objTran.blSetCashDiscount());
+            Assert.Equal(2.5M, drTran.CashDiscAmt);
+            // No cash discount: nothing.
+            drTran.CashDisc = 0M;
+            Assert.Equal(0M, objTran.blSetCashDiscount());
+        }
+    }
+}

@@ -1,0 +1,83 @@
+using System;
+using System.Data;
+using System.IO;
+using BL.Main;
+using SystemClass;
+using Xunit;
+
+namespace BL.Tests
+{
+    public class StartTests
+    {
+        static string Run(string Commands)
+        {
+            StringWriter output = new StringWriter();
+            Program.RunCommands(new StringReader(Commands), output);
+            return output.ToString();
+        }
+
+        [Fact]
+        public void CommandLoopCreatesTheClassCallsTheMethodAndStopsAtExit()
+        {
+            string output = Run("blLogin blCheckStrongPwd Abcdefg1\nblLogin blCheckStrongPwd abcdefg1\nexit\nblLogin blCheckStrongPwd Abcdefg1\n");
+
+            Assert.Equal("True" + Environment.NewLine + "False" + Environment.NewLine, output);
+        }
+
+        [Fact]
+        public void CommandLoopAnswersAWrongCommandAndGoesOn()
+        {
+            string output = Run("blNoSuchClass blGetData\nblLogin blNoSuchMethod\nblLogin blCheckStrongPwd\nblLogin blCheckStrongPwd Abcdefg1\n");
+
+            Assert.Equal(new[] { "No class blNoSuchClass", "No method blNoSuchMethod of blLogin takes these arguments.",
+                "No method blCheckStrongPwd of blLogin takes these arguments.", "True" },
+                output.TrimEnd().Split(Environment.NewLine));
+        }
+
+        [Fact]
+        public void CommandLoopReadsADataSetArgumentFromItsXmlFile()
+        {
+            DataSet ds = new DataSet();
+            DataTable dtTran = ds.Tables.Add("Transaction");
+            dtTran.Columns.Add("ID", typeof(long));
+            dtTran.Columns.Add("DocumentNo");
+            dtTran.Columns.Add("EntryDate", typeof(DateTime));
+            dtTran.Columns.Add("NetAmt", typeof(decimal));
+            dtTran.Columns.Add("CreditDate", typeof(DateTime));
+            dtTran.Columns.Add("EWayNo");
+            dtTran.Rows.Add(7L, "SI/7", new DateTime(2026, 1, 5), 100M, new DateTime(2026, 2, 4), "");
+            ds.Tables.Add("Detail").Columns.Add("ID", typeof(long));
+            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
+            ds.WriteXml(path, XmlWriteMode.WriteSchema);
+            try
+            {
+                string output = Run("blGeneral blCreateCSVFromDataSetSamarth " + path + "\n");
+
+                Assert.StartsWith("BillNo,BillDate,SrNo,ItemCode,", output);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void LoginIsRefusedWhenTheServerCannotBeReached()
+        {
+            // Nothing listens on port 1 of this machine; the connection is given up after a second.
+            string connection = new Microsoft.Data.SqlClient.SqlConnectionStringBuilder
+            {
+                DataSource = "localhost,1",
+                InitialCatalog = "ERP",
+                ConnectTimeout = 1
+            }.ConnectionString;
+            string ErrorMsg = "";
+            long UserID = 0;
+
+            using (blLogin objLogin = new blLogin(connection, new SystemDef(), new ReturnTypes()))
+                Assert.ThrowsAny<Exception>(() => UserID = objLogin.blValidateLogin("admin", "secret", ref ErrorMsg, ""));
+
+            Assert.Equal(0, UserID);
+        }
+    }
+}
