@@ -21,7 +21,7 @@ namespace BL.Reports {
                         "ReferByFilter", "AutoAdjust", "strFilterParty", "strFilterSeries", "FKAccID", "FKPartyID", "FKUserID"}, new object[] {
                         ToDate, AccFilter, FlagSalePurchase, RptType, ColName, OrderColumn, 
                         IncCrNote, IsAsOn,LocationID, ShowCrNote, ReferByBasisOf, OverDueByNDays, 
-                        strFilterReferBy, AutoAdjust, strFilterParty, strFilterSeries, FKAccID, FKPartyID, gblstrUserID});           
+                        strFilterReferBy, AutoAdjust, strFilterParty, strFilterSeries, FKAccID, FKPartyID, objSystemDef.UserID});           
 
             
             return dsReturn;
