@@ -75,7 +75,7 @@ namespace BL.Tests
                 10M, 20M, 30M, 200M, 10M, 0M, 0M, 0M, 18M, 0M, 0M, 12M, 24M, 1M, 2M, 7L, 2, 502L);
 
             string[] lines = new blGeneral("", objSystemDef, new ReturnTypes()).blCreateCSVFromDataSetSamarth(ds).ToString()
-                .Split("\r\n", StringSplitOptions.RemoveEmptyEntries);
+                .Split(new[] { "\r\n", "\n" }, StringSplitOptions.RemoveEmptyEntries);
 
             Assert.Equal(3, lines.Length);
             string[] first = lines[1].Split(','), second = lines[2].Split(',');

@@ -64,7 +64,9 @@ namespace BL.Tests
         [Fact]
         public void LoginIsRefusedWhenTheServerCannotBeReached()
         {
-            // Nothing listens on port 1 of this machine; the connection is given up after a second.
+            // Nothing listens on port 1 of this machine; the connection is given up after a second,
+            // as is the check of the settings' server that blLogin makes first.
+            General.gblintConnectTimeout = 1;
             string connection = new Microsoft.Data.SqlClient.SqlConnectionStringBuilder
             {
                 DataSource = "localhost,1",
