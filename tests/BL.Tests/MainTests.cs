@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using BL.Main;
 using BrironexDataControls.DataSets;
 using SystemClass;
@@ -86,6 +87,27 @@ namespace BL.Tests
             Assert.Equal(new[] { "3004", "27AAAAA0000A1Z5", "EW1" }, first[33..36]);
             Assert.Equal(("AMX", "250.46"), (second[3], second[21]));
             Assert.Equal(new[] { "", "", "", "", "12", "22" }, second[25..31]);
+        }
+
+        [Fact]
+        public void ValidationStopsADocumentPastTheLicenceOrInTheLockedPeriod()
+        {
+            SystemDef objSystemDef = new SystemDef { ValidTill = new DateTime(2026, 1, 1) };
+            blTran objTran = new blTran("", objSystemDef, new ReturnTypes());
+            drTransaction drTran = objTran.dsInvoice.Transaction.GetNewRow();
+            objTran.dsInvoice.Transaction.AddRow(drTran);
+            drTran["LockExtendDays"] = 5;
+
+            // More than 60 days past the licence: that one message, whatever else the document holds.
+            drTran.EntryDate = new DateTime(2026, 3, 3);
+            dsMessage dsMsg = objTran.blValidData();
+            Assert.Equal("Services Discontinued", Assert.Single(dsMsg.Messages.Rows.Cast<drMessage>()).MessageCenter);
+
+            // The 60th day passes that check; a lock on 10 March, moved 5 days earlier, still holds 2 March.
+            drTran.EntryDate = new DateTime(2026, 3, 2);
+            objSystemDef.LockDate = new DateTime(2026, 3, 10);
+            dsMsg = objTran.blValidData();
+            Assert.Equal("Invalid Date", Assert.Single(dsMsg.Messages.Rows.Cast<drMessage>()).MessageCenter);
         }
 
         [Fact]
