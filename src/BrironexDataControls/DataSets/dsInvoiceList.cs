@@ -19,15 +19,15 @@ namespace BrironexDataControls.DataSets
 
             public InvListDataTable(string tableName) : base(tableName)
             {
-                AddColumn("Color", typeof(string));
                 AddColumn("Batch", typeof(string));
-                AddColumn("FKProdID", typeof(long));
+                AddColumn("Color", typeof(string));
                 AddColumn("DueQty", typeof(decimal));
+                AddColumn("FKProdID", typeof(long));
                 AddColumn("IsColorApplied", typeof(bool));
                 AddColumn("InvoiceNo", typeof(string));
-                AddColumn("ID", typeof(long));
-                AddColumn("FKSeriesID", typeof(long));
                 AddColumn("FKLinkedProdID", typeof(long));
+                AddColumn("FKSeriesID", typeof(long));
+                AddColumn("ID", typeof(long));
                 AddColumn("Status", typeof(bool));
                 AddColumn("RefNo", typeof(string));
                 AddColumn("SrNo", typeof(long));
@@ -270,7 +270,6 @@ namespace BrironexDataControls.DataSets
                 AddColumn("OrderStatus", typeof(string));
                 AddColumn("pProdConv1", typeof(decimal));
                 AddColumn("PrevModeForm", typeof(int));
-                AddColumn("CancelEdit", typeof(bool));
                 AddColumn("PurchaseRateUnitDesc", typeof(string));
                 AddColumn("EntryNo", typeof(string));
                 AddColumn("SCRate", typeof(decimal));
