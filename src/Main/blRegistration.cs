@@ -27,7 +27,7 @@ namespace BL.Main
         {
         }
 
-        /// <summary>The registration file of a program file (e.g. "\SWILRETAIL.EXE") and version tag.</summary>
+        /// <summary>The registration file of the program file that the callers name, and the version tag.</summary>
         static string ClientInfoFile(string ExeName, string VerTag)
         {
             return Path.Combine(SystemClass.General.gblstrExecutableDir, Path.GetFileNameWithoutExtension(ExeName.TrimStart('\\', '/')) + VerTag + ".reg");
