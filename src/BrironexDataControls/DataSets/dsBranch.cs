@@ -90,6 +90,12 @@ namespace BrironexDataControls.DataSets
     {
         public drBranch(DataRowBuilder builder) : base(builder) { }
 
+        public long PKID
+        {
+            get { return Get<long>("PKID"); }
+            set { Set("PKID", value); }
+        }
+
         public string Branch
         {
             get { return Get<string>("Branch"); }
