@@ -212,6 +212,100 @@ namespace BL.Tests
         }
 
         [Fact]
+        public void UnifyDownloadMapsTheLastTransactionIntoTheImportLayout()
+        {
+            blSwilUnify unify = new blSwilUnify(NoServer, new SystemDef { RegSrNo = "A12345" }, new ReturnTypes { Saleable = "Saleable", SaleableID = 1, Expiry = "Expiry", ExpiryID = 2 });
+            string json = "{\"success\":\"true\",\"transactions\":[" +
+                "{\"TransactionDetails\":{\"transactionID\":\"OLD-1\",\"transactionDate\":\"2025-01-02\"},\"senderDetails\":{\"address\":{\"location\":\"Pune\"}},\"valueDetails\":{},\"lineItems\":[],\"otherCharges\":[]}," +
+                "{\"TransactionDetails\":{\"transactionID\":\"INV-9KEY\",\"transactionDate\":\"2025-03-31\",\"RatesInclTax\":true}," +
+                "\"senderDetails\":{\"address\":{\"location\":\"Nagpur\"}}," +
+                "\"valueDetails\":{\"totalAmount\":1180.5,\"totalCashDiscountAmount\":10,\"totalAdditionalChargeAmount\":5,\"totalFreightAmount\":20,\"FreightType\":\"A\"}," +
+                "\"lineItems\":[{\"serialNumber\":1,\"productName\":\"Paracetamol 500\",\"BatchNumber\":\"B1\",\"ExpiryDate\":\"2027-06-30\",\"IGSTPrec\":0,\"CGSTPrec\":6,\"SGSTPrec\":6," +
+                "\"MRP\":30,\"pricePerUnit\":20,\"Quantity\":10,\"FreeQuantity\":2,\"unitOfMeasurement\":\"Loose\",\"returnType\":\"Expiry\",\"Scheme\":\"10+2\"," +
+                "\"ProductDetails\":{\"CompanyCode\":\"C1\",\"CompanyName\":\"Cipla\",\"Alias\":\"PCM500\",\"ManufactureDate\":\"/  /\"}}," +
+                "{\"serialNumber\":2,\"productName\":\"ORS\",\"IGSTPrec\":12,\"returnType\":\"Unknown\",\"ProductDetails\":{}}]," +
+                "\"otherCharges\":[{\"Description\":\"Freight\",\"Amount\":20,\"NetAmount\":22.4,\"AddLess\":\"A\"}]}]}";
+
+            DataSet ds = unify.blGetSwilUnifyTransaction(json, null, "KEY");
+
+            DataRow head = ds.Tables["Transaction"].Rows.Cast<DataRow>().Single();
+            Assert.Equal("INV-9", head["DocumentNo"]);
+            Assert.Equal(new DateTime(2025, 3, 31), head["EntryDate"]);
+            Assert.Equal("Nagpur", head["PartyStation"]);
+            Assert.Equal(1180.5m, head["NetAmt"]);
+            Assert.Equal(true, head["RatesInclTax"]);
+            DataRow[] lines = ds.Tables["Detail"].Rows.Cast<DataRow>().ToArray();
+            Assert.Equal(2, lines.Length);
+            Assert.Equal(6m, lines[0]["TaxRate"]);
+            Assert.Equal(12m, lines[1]["TaxRate"]);
+            Assert.Equal("2", lines[0]["QtyUnit"]);
+            Assert.Equal("1", lines[1]["QtyUnit"]);
+            Assert.Equal(2L, lines[0]["ReturnTypeID"]);
+            Assert.Equal(1L, lines[1]["ReturnTypeID"]);
+            Assert.Equal(DBNull.Value, lines[0]["MfgDate"]);
+            Assert.Equal(new DateTime(2027, 6, 30), lines[0]["ExpiryDate"]);
+            Assert.Equal(10m, lines[0]["Charged"]);
+            Assert.Equal(2m, lines[0]["Free"]);
+            Assert.Equal(DBNull.Value, lines[1]["Charged"]);
+            Assert.Equal("Freight", ds.Tables["BillingHead_Dtl"].Rows[0]["BillingHead"]);
+        }
+
+        [Fact]
+        public void PartnerAddOnsStayLockedWhateverPasswordIsTyped()
+        {
+            SystemDef def = new SystemDef { RegSrNo = "A12345", RegTo = "M/S  Shree  Pharma", BranchNo = 1 };
+            blAllScan scan = new blAllScan(NoServer, def, new ReturnTypes());
+
+            Assert.False(scan.blCheckPassword("ANYPASSWORD", DateTime.Today.AddYears(1)));
+        }
+
+        static drDeclareMas NewForm(dsDeclare ds)
+        {
+            drDeclareMas row = ds.Declare_Mas.GetNewRow();
+            ds.Declare_Mas.AddRow(row);
+            return row;
+        }
+
+        [Fact]
+        public void IssuedDeclarationFormNeedsDatesStatusPartyAndBills()
+        {
+            blIssueForm issue = new blIssueForm(NoServer, new SystemDef(), new ReturnTypes());
+            drDeclareMas form = NewForm(issue.dsIssueForm);
+            form.Status = ' ';
+            Assert.Equal(new[] { "Receive Date", "Issue Date", "Status" }, Centers(issue.blValidData()));
+
+            form.ReceiptDate = new DateTime(2025, 4, 1);
+            form.IssueDate = new DateTime(2025, 4, 2);
+            form.FromDate = new DateTime(2025, 3, 31);
+            form.ToDate = new DateTime(2025, 3, 1);
+            form.Status = 'B';
+            form.Type = "S";
+            Assert.Equal(new[] { "Date Range", "Party", "Bills" }, Centers(issue.blValidData()));
+
+            form.ToDate = new DateTime(2025, 3, 31);
+            form.FKCustomerID = 7;
+            DataRow bill = issue.dsIssueForm.Declare_Dtl.NewRow();
+            bill["Checked"] = true;
+            issue.dsIssueForm.Declare_Dtl.Rows.Add(bill);
+            Assert.Empty(Centers(issue.blValidData()));
+
+            form.Status = 'W';
+            form.Type = "";
+            Assert.Equal(new[] { "Transaction Type" }, Centers(issue.blValidData()));
+        }
+
+        [Fact]
+        public void FeedbackNeedsASenderAndAText()
+        {
+            blFeedback feedback = new blFeedback(NoServer, new SystemDef(), new ReturnTypes());
+            drFeedback row = feedback.dsFeedback.Feedback.GetNewRow();
+            row.SenderName = " ";
+            feedback.dsFeedback.Feedback.AddRow(row);
+
+            Assert.Equal(new[] { "Empty Name", "Empty FeedBack" }, Centers(feedback.blValidData()));
+        }
+
+        [Fact]
         public void DashboardWithoutChartsIsNotSaved()
         {
             blDashBoardMas board = new blDashBoardMas(NoServer, new SystemDef(), new ReturnTypes());
