@@ -254,9 +254,15 @@ namespace BL.Tests
         public void PartnerAddOnsStayLockedWhateverPasswordIsTyped()
         {
             SystemDef def = new SystemDef { RegSrNo = "A12345", RegTo = "M/S  Shree  Pharma", BranchNo = 1 };
-            blAllScan scan = new blAllScan(NoServer, def, new ReturnTypes());
+            DateTime till = DateTime.Today.AddYears(1);
+            ReturnTypes rt = new ReturnTypes();
 
-            Assert.False(scan.blCheckPassword("ANYPASSWORD", DateTime.Today.AddYears(1)));
+            Assert.False(new blAllScan(NoServer, def, rt).blCheckPassword("ANYPASSWORD", till));
+            Assert.False(new blRetailio(NoServer, def, rt).blCheckPassword("ANYPASSWORD", "STK1", till));
+            Assert.False(new blOrderGenie(NoServer, def, rt).blCheckPassword("ANYPASSWORD", "STK1", till));
+            Assert.False(new blPharamarackFENROTOR(NoServer, def, rt).blCheckPassword("STK1", "ANYPASSWORD", till));
+            Assert.False(new blCapillary(NoServer, def, rt).blCheckPassword("STK1", "ANYPASSWORD", till));
+            Assert.False(new blSmartStockist(NoServer, def, rt).blCheckPassword("ANYPASSWORD", "user1", till));
         }
 
         static drDeclareMas NewForm(dsDeclare ds)
@@ -303,6 +309,87 @@ namespace BL.Tests
             feedback.dsFeedback.Feedback.AddRow(row);
 
             Assert.Equal(new[] { "Empty Name", "Empty FeedBack" }, Centers(feedback.blValidData()));
+        }
+
+        [Fact]
+        public void BankRequestsAreRefusedWithoutALicensedBankPassword()
+        {
+            SystemDef def = new SystemDef { RegSrNo = "A12345", ICICIPWD = "ANYPASSWORD" };
+            SystemDef global = General.objSystemDef;
+            try
+            {
+                General.objSystemDef = def;
+                blICICI bank = new blICICI(NoServer, def, new ReturnTypes());
+                string message = "";
+
+                DataSet ds = bank.blCallApi("BI", "", "", ref message);
+
+                Assert.Equal("Invalid Password, Please Contact Customer Care", message);
+                Assert.Empty(ds.Tables.Cast<DataTable>());
+            }
+            finally
+            {
+                General.objSystemDef = global;
+            }
+        }
+
+        [Fact]
+        public void DemoRegistrationsSendNothingToTheCentralServices()
+        {
+            SystemDef demo = new SystemDef { RegSrNo = "R99999", MultiCompany = 1 };
+
+            Assert.False(new blDynamic(NoServer, demo, new ReturnTypes()).blExportDynamicForm(12));
+            Assert.True(new blSyncLMSData(NoServer, demo).blUploadData(true));
+        }
+
+        [Fact]
+        public void BarcodePreviewShowsEachProductOnceWithItsTotalQuantity()
+        {
+            blPrintBarcode barcode = new blPrintBarcode(NoServer, new SystemDef(), new ReturnTypes());
+            DataTable lots = new DataTable("BarDetail");
+            lots.Columns.Add("FKProdID", typeof(long));
+            lots.Columns.Add("Batch", typeof(string));
+            lots.Columns.Add("TotQty", typeof(decimal));
+            lots.Rows.Add(5L, "B1", 10m);
+            lots.Rows.Add(6L, "C1", 1m);
+            lots.Rows.Add(5L, "B2", 2.5m);
+
+            DataTable preview = barcode.blSetDtBarDetail(lots).Tables[0];
+
+            Assert.Equal(2, preview.Rows.Count);
+            Assert.Equal("B1", preview.Rows[0]["Batch"]);
+            Assert.Equal(12.5m, preview.Rows[0]["TotQty"]);
+            Assert.Equal(1m, preview.Rows[1]["TotQty"]);
+        }
+
+        [Fact]
+        public void MasterImportReadsTheWorkbookIntoTheMasterLayoutSkippingBlankRows()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "import" + Guid.NewGuid().ToString("N") + ".xlsx");
+            DataSet sheet = new DataSet();
+            DataTable t = sheet.Tables.Add("Station");
+            t.Columns.Add("Station");
+            t.Columns.Add("Pincode");
+            t.Rows.Add("Nagpur", "440001");
+            t.Rows.Add("", "");
+            t.Rows.Add("Pune", " ");
+            Assert.True(new BL.Main.LibExcel(path).SetDataToBook(path, sheet, 0, null, true));
+            DataSet master = new DataSet();
+            DataTable m = master.Tables.Add("Station_Mas");
+            m.Columns.Add("Station", typeof(string));
+            m.Columns.Add("Pincode", typeof(long));
+            m.Columns.Add("FKDistrictID", typeof(long));
+            blImportMasters import = new blImportMasters(NoServer, new SystemDef(), new ReturnTypes());
+
+            DataSet ds = import.ImportFromExcel(master, path);
+
+            Assert.Equal(2, ds.Tables[0].Rows.Count);
+            Assert.Equal(440001L, ds.Tables[0].Rows[0]["Pincode"]);
+            Assert.Equal("Pune", ds.Tables[0].Rows[1]["Station"]);
+            Assert.Equal(0L, ds.Tables[0].Rows[1]["Pincode"]);
+            Assert.Equal("True", m.Columns["Pincode"].ExtendedProperties["Import"]);
+            Assert.Equal("False", m.Columns["FKDistrictID"].ExtendedProperties["Import"]);
+            File.Delete(path);
         }
 
         [Fact]
