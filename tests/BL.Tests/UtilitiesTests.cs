@@ -7,6 +7,10 @@ using BrironexDataControls.DataSets;
 using SystemClass;
 using Xunit;
 
+// The program's settings are static (SystemClass.General): tests that set them must not run beside
+// tests that read them, so the test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace BL.Tests
 {
     /// <summary>
