@@ -7,6 +7,10 @@ using BrironexDataControls.DataSets;
 using SystemClass;
 using Xunit;
 
+// The program's settings are static (SystemClass.General): tests that set them must not run beside
+// tests that read them, so the test classes run one after another.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace BL.Tests
 {
     /// <summary>
@@ -209,6 +213,187 @@ namespace BL.Tests
             mail.dsMailRetrive.Mail_Account.AddRow(mail.dsMailRetrive.Mail_Account.GetNewRow());
 
             Assert.Equal(new[] { "HostName", "UserName", "Password" }, Centers(mail.blValidData()));
+        }
+
+        [Fact]
+        public void UnifyDownloadMapsTheLastTransactionIntoTheImportLayout()
+        {
+            blSwilUnify unify = new blSwilUnify(NoServer, new SystemDef { RegSrNo = "A12345" }, new ReturnTypes { Saleable = "Saleable", SaleableID = 1, Expiry = "Expiry", ExpiryID = 2 });
+            string json = "{\"success\":\"true\",\"transactions\":[" +
+                "{\"TransactionDetails\":{\"transactionID\":\"OLD-1\",\"transactionDate\":\"2025-01-02\"},\"senderDetails\":{\"address\":{\"location\":\"Pune\"}},\"valueDetails\":{},\"lineItems\":[],\"otherCharges\":[]}," +
+                "{\"TransactionDetails\":{\"transactionID\":\"INV-9KEY\",\"transactionDate\":\"2025-03-31\",\"RatesInclTax\":true}," +
+                "\"senderDetails\":{\"address\":{\"location\":\"Nagpur\"}}," +
+                "\"valueDetails\":{\"totalAmount\":1180.5,\"totalCashDiscountAmount\":10,\"totalAdditionalChargeAmount\":5,\"totalFreightAmount\":20,\"FreightType\":\"A\"}," +
+                "\"lineItems\":[{\"serialNumber\":1,\"productName\":\"Paracetamol 500\",\"BatchNumber\":\"B1\",\"ExpiryDate\":\"2027-06-30\",\"IGSTPrec\":0,\"CGSTPrec\":6,\"SGSTPrec\":6," +
+                "\"MRP\":30,\"pricePerUnit\":20,\"Quantity\":10,\"FreeQuantity\":2,\"unitOfMeasurement\":\"Loose\",\"returnType\":\"Expiry\",\"Scheme\":\"10+2\"," +
+                "\"ProductDetails\":{\"CompanyCode\":\"C1\",\"CompanyName\":\"Cipla\",\"Alias\":\"PCM500\",\"ManufactureDate\":\"/  /\"}}," +
+                "{\"serialNumber\":2,\"productName\":\"ORS\",\"IGSTPrec\":12,\"returnType\":\"Unknown\",\"ProductDetails\":{}}]," +
+                "\"otherCharges\":[{\"Description\":\"Freight\",\"Amount\":20,\"NetAmount\":22.4,\"AddLess\":\"A\"}]}]}";
+
+            DataSet ds = unify.blGetSwilUnifyTransaction(json, null, "KEY");
+
+            DataRow head = ds.Tables["Transaction"].Rows.Cast<DataRow>().Single();
+            Assert.Equal("INV-9", head["DocumentNo"]);
+            Assert.Equal(new DateTime(2025, 3, 31), head["EntryDate"]);
+            Assert.Equal("Nagpur", head["PartyStation"]);
+            Assert.Equal(1180.5m, head["NetAmt"]);
+            Assert.Equal(true, head["RatesInclTax"]);
+            DataRow[] lines = ds.Tables["Detail"].Rows.Cast<DataRow>().ToArray();
+            Assert.Equal(2, lines.Length);
+            Assert.Equal(6m, lines[0]["TaxRate"]);
+            Assert.Equal(12m, lines[1]["TaxRate"]);
+            Assert.Equal("2", lines[0]["QtyUnit"]);
+            Assert.Equal("1", lines[1]["QtyUnit"]);
+            Assert.Equal(2L, lines[0]["ReturnTypeID"]);
+            Assert.Equal(1L, lines[1]["ReturnTypeID"]);
+            Assert.Equal(DBNull.Value, lines[0]["MfgDate"]);
+            Assert.Equal(new DateTime(2027, 6, 30), lines[0]["ExpiryDate"]);
+            Assert.Equal(10m, lines[0]["Charged"]);
+            Assert.Equal(2m, lines[0]["Free"]);
+            Assert.Equal(DBNull.Value, lines[1]["Charged"]);
+            Assert.Equal("Freight", ds.Tables["BillingHead_Dtl"].Rows[0]["BillingHead"]);
+        }
+
+        [Fact]
+        public void PartnerAddOnsStayLockedWhateverPasswordIsTyped()
+        {
+            SystemDef def = new SystemDef { RegSrNo = "A12345", RegTo = "M/S  Shree  Pharma", BranchNo = 1 };
+            DateTime till = DateTime.Today.AddYears(1);
+            ReturnTypes rt = new ReturnTypes();
+
+            Assert.False(new blAllScan(NoServer, def, rt).blCheckPassword("ANYPASSWORD", till));
+            Assert.False(new blRetailio(NoServer, def, rt).blCheckPassword("ANYPASSWORD", "STK1", till));
+            Assert.False(new blOrderGenie(NoServer, def, rt).blCheckPassword("ANYPASSWORD", "STK1", till));
+            Assert.False(new blPharamarackFENROTOR(NoServer, def, rt).blCheckPassword("STK1", "ANYPASSWORD", till));
+            Assert.False(new blCapillary(NoServer, def, rt).blCheckPassword("STK1", "ANYPASSWORD", till));
+            Assert.False(new blSmartStockist(NoServer, def, rt).blCheckPassword("ANYPASSWORD", "user1", till));
+        }
+
+        static drDeclareMas NewForm(dsDeclare ds)
+        {
+            drDeclareMas row = ds.Declare_Mas.GetNewRow();
+            ds.Declare_Mas.AddRow(row);
+            return row;
+        }
+
+        [Fact]
+        public void IssuedDeclarationFormNeedsDatesStatusPartyAndBills()
+        {
+            blIssueForm issue = new blIssueForm(NoServer, new SystemDef(), new ReturnTypes());
+            drDeclareMas form = NewForm(issue.dsIssueForm);
+            form.Status = ' ';
+            Assert.Equal(new[] { "Receive Date", "Issue Date", "Status" }, Centers(issue.blValidData()));
+
+            form.ReceiptDate = new DateTime(2025, 4, 1);
+            form.IssueDate = new DateTime(2025, 4, 2);
+            form.FromDate = new DateTime(2025, 3, 31);
+            form.ToDate = new DateTime(2025, 3, 1);
+            form.Status = 'B';
+            form.Type = "S";
+            Assert.Equal(new[] { "Date Range", "Party", "Bills" }, Centers(issue.blValidData()));
+
+            form.ToDate = new DateTime(2025, 3, 31);
+            form.FKCustomerID = 7;
+            DataRow bill = issue.dsIssueForm.Declare_Dtl.NewRow();
+            bill["Checked"] = true;
+            issue.dsIssueForm.Declare_Dtl.Rows.Add(bill);
+            Assert.Empty(Centers(issue.blValidData()));
+
+            form.Status = 'W';
+            form.Type = "";
+            Assert.Equal(new[] { "Transaction Type" }, Centers(issue.blValidData()));
+        }
+
+        [Fact]
+        public void FeedbackNeedsASenderAndAText()
+        {
+            blFeedback feedback = new blFeedback(NoServer, new SystemDef(), new ReturnTypes());
+            drFeedback row = feedback.dsFeedback.Feedback.GetNewRow();
+            row.SenderName = " ";
+            feedback.dsFeedback.Feedback.AddRow(row);
+
+            Assert.Equal(new[] { "Empty Name", "Empty FeedBack" }, Centers(feedback.blValidData()));
+        }
+
+        [Fact]
+        public void BankRequestsAreRefusedWithoutALicensedBankPassword()
+        {
+            SystemDef def = new SystemDef { RegSrNo = "A12345", ICICIPWD = "ANYPASSWORD" };
+            SystemDef global = General.objSystemDef;
+            try
+            {
+                General.objSystemDef = def;
+                blICICI bank = new blICICI(NoServer, def, new ReturnTypes());
+                string message = "";
+
+                DataSet ds = bank.blCallApi("BI", "", "", ref message);
+
+                Assert.Equal("Invalid Password, Please Contact Customer Care", message);
+                Assert.Empty(ds.Tables.Cast<DataTable>());
+            }
+            finally
+            {
+                General.objSystemDef = global;
+            }
+        }
+
+        [Fact]
+        public void DemoRegistrationsSendNothingToTheCentralServices()
+        {
+            SystemDef demo = new SystemDef { RegSrNo = "R99999", MultiCompany = 1 };
+
+            Assert.False(new blDynamic(NoServer, demo, new ReturnTypes()).blExportDynamicForm(12));
+            Assert.True(new blSyncLMSData(NoServer, demo).blUploadData(true));
+        }
+
+        [Fact]
+        public void BarcodePreviewShowsEachProductOnceWithItsTotalQuantity()
+        {
+            blPrintBarcode barcode = new blPrintBarcode(NoServer, new SystemDef(), new ReturnTypes());
+            DataTable lots = new DataTable("BarDetail");
+            lots.Columns.Add("FKProdID", typeof(long));
+            lots.Columns.Add("Batch", typeof(string));
+            lots.Columns.Add("TotQty", typeof(decimal));
+            lots.Rows.Add(5L, "B1", 10m);
+            lots.Rows.Add(6L, "C1", 1m);
+            lots.Rows.Add(5L, "B2", 2.5m);
+
+            DataTable preview = barcode.blSetDtBarDetail(lots).Tables[0];
+
+            Assert.Equal(2, preview.Rows.Count);
+            Assert.Equal("B1", preview.Rows[0]["Batch"]);
+            Assert.Equal(12.5m, preview.Rows[0]["TotQty"]);
+            Assert.Equal(1m, preview.Rows[1]["TotQty"]);
+        }
+
+        [Fact]
+        public void MasterImportReadsTheWorkbookIntoTheMasterLayoutSkippingBlankRows()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "import" + Guid.NewGuid().ToString("N") + ".xlsx");
+            DataSet sheet = new DataSet();
+            DataTable t = sheet.Tables.Add("Station");
+            t.Columns.Add("Station");
+            t.Columns.Add("Pincode");
+            t.Rows.Add("Nagpur", "440001");
+            t.Rows.Add("", "");
+            t.Rows.Add("Pune", " ");
+            Assert.True(new BL.Main.LibExcel(path).SetDataToBook(path, sheet, 0, null, true));
+            DataSet master = new DataSet();
+            DataTable m = master.Tables.Add("Station_Mas");
+            m.Columns.Add("Station", typeof(string));
+            m.Columns.Add("Pincode", typeof(long));
+            m.Columns.Add("FKDistrictID", typeof(long));
+            blImportMasters import = new blImportMasters(NoServer, new SystemDef(), new ReturnTypes());
+
+            DataSet ds = import.ImportFromExcel(master, path);
+
+            Assert.Equal(2, ds.Tables[0].Rows.Count);
+            Assert.Equal(440001L, ds.Tables[0].Rows[0]["Pincode"]);
+            Assert.Equal("Pune", ds.Tables[0].Rows[1]["Station"]);
+            Assert.Equal(0L, ds.Tables[0].Rows[1]["Pincode"]);
+            Assert.Equal("True", m.Columns["Pincode"].ExtendedProperties["Import"]);
+            Assert.Equal("False", m.Columns["FKDistrictID"].ExtendedProperties["Import"]);
+            File.Delete(path);
         }
 
         [Fact]
