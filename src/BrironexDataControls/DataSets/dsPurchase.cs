@@ -770,7 +770,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("pInterest", typeof(decimal));
             AddColumn("pPayRcptAmt", typeof(decimal));
             AddColumn("CrDr", typeof(int));
-            AddColumn("AmountCrDr", typeof(char));
+            AddColumn("AmountCrDr", typeof(decimal));
             AddColumn("Amount", typeof(decimal));
             AddColumn("SeriesNo", typeof(string));
             AddColumn("EntryDate", typeof(DateTime));
@@ -1862,7 +1862,7 @@ namespace BrironexDataControls.DataSets
 
         public dtAdjustments(string tableName) : base(tableName)
         {
-            AddColumn("AmountCrDr", typeof(char));
+            AddColumn("AmountCrDr", typeof(decimal));
             AddColumn("FKInvoiceID", typeof(long));
             AddColumn("FKInvoiceSrID", typeof(long));
             AddColumn("FKCreditSlipID", typeof(long));
