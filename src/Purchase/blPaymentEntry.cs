@@ -172,6 +172,7 @@ namespace BL.Purchase
             string strErr = "";
             foreach (drTransaction dr in drDetails)
             {
+                strErr = "";
                 // Doubling single quotes gets the names ready for SQL text. Running validation
                 // twice doubles them again.
                 dr.Party = dr.Party.Replace("'", "''");
@@ -223,9 +224,7 @@ namespace BL.Purchase
                         {
                             // Missing fields are joined into one comma list, and the leading comma
                             // is removed below. For example ",Cheque No ,Bank " becomes "Cheque No
-                            // ,Bank ". strErr is declared outside the loop and never reset, so
-                            // fields from earlier rows also show up in the messages for later
-                            // rows.
+                            // ,Bank ".
                             strErr = strErr + ",Cheque Amount ";
                         }
                         if (dr.ChequeNo.ToString().Trim().Length == 0)

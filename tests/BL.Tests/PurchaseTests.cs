@@ -151,5 +151,33 @@ namespace BL.Tests
             Assert.Equal(200m, payment.blCalculateBalanceAmount(ds.Detail, row));
             Assert.Equal((20m, 1000m), (row.Rebate, row.TotalAmt));
         }
+
+        [Fact]
+        public void PaymentEntryNamesTheMissingChequeDetailsOfEachRowAlone()
+        {
+            GlobalError.AddDefaultData();
+            SystemDef def = new SystemDef { CurrFRDate = new DateTime(2000, 4, 1), CurrTODate = new DateTime(2099, 3, 31), CustSelectInRcpt = "A" };
+            blPaymentEntry payment = new blPaymentEntry(NoServer, def, new ReturnTypes());
+            drTransaction head = payment.dsInvoice.Transaction.GetNewRow();
+            head.FKSeriesID = 1;
+            head.EntryDate = DateTime.Now.Date.AddDays(1);
+            payment.dsInvoice.Transaction.AddRow(head);
+            dsReceiptEntry.ReceiptEntryDataTable rows = ((dsReceiptEntry)payment.dsInvoice).ReceiptEntry;
+            foreach (string chequeNo in new[] { "", "000123" })
+            {
+                drTransaction dr = rows.GetNewRow();
+                dr.FKPostAccID = dr.FKSeriesID = dr.FKPartyID = 5;
+                dr.Cheque = true;
+                dr.ChequeAmt = 100m;
+                dr.ChequeNo = chequeNo;
+                dr.ChequeDate = DateTime.Today;
+                rows.AddRow(dr);
+            }
+
+            dsMessage messages = payment.blValidData();
+
+            // No refer-by on the header names the selection basis (area); each row lists only what it lacks.
+            Assert.Equal(new[] { GlobalError.GetMessage("Empty", "Area"), GlobalError.GetMessage("NtValRowNo", "Cheque No ,Bank ", "1"), GlobalError.GetMessage("NtValRowNo", "Bank ", "2") }, Texts(messages.Messages));
+        }
     }
 }

@@ -173,5 +173,39 @@ namespace BL.Tests
 
             Assert.Equal("PassInCorr", notes.blAddTCSDebitNote(ds, 1, DateTime.Today));
         }
+
+        [Fact]
+        public void ReceiptEntryChecksOnlyRowsWithAPostingAccountEachByItsMode()
+        {
+            SystemDef def = new SystemDef { CurrFRDate = new DateTime(2000, 4, 1), CurrTODate = new DateTime(2099, 3, 31) };
+            blReceiptEntry entry = new blReceiptEntry(NoServer, def, new ReturnTypes());
+            drTransaction head = entry.dsInvoice.Transaction.GetNewRow();
+            head.FKSeriesID = 1;
+            head.EntryDate = DateTime.Now.Date.AddDays(1);
+            entry.dsInvoice.Transaction.AddRow(head);
+            dsReceiptEntry.ReceiptEntryDataTable rows = ((dsReceiptEntry)entry.dsInvoice).ReceiptEntry;
+            drTransaction blank = rows.GetNewRow();
+            rows.AddRow(blank);
+            drTransaction cash = rows.GetNewRow();
+            cash.FKPostAccID = 5;
+            cash.FKSeriesID = 1;
+            cash.Cash = true;
+            rows.AddRow(cash);
+            drTransaction cheque = rows.GetNewRow();
+            cheque.FKPostAccID = 5;
+            cheque.Cheque = true;
+            cheque.ChequeAmt = 100m;
+            rows.AddRow(cheque);
+
+            dsMessage messages = entry.blValidData();
+
+            Assert.Equal(2m, blank.Points);
+            // Row 2 has no amount; row 3 no series, cheque details or bank, the bank reported once for the header.
+            Assert.Equal(new[] { "Detail", "Detail", "Detail", "Header" }, messages.Messages.Rows.Cast<drMessage>().Select(m => m.MessageCenter).ToArray());
+            Assert.Equal("SeriesForRowNo", messages.Messages[1].Message);
+
+            cash.FKPostAccID = cheque.FKPostAccID = 0;
+            Assert.Contains("EntOneDtl", Texts(entry.blValidData().Messages));
+        }
     }
 }
