@@ -179,5 +179,18 @@ namespace BL.Tests
             // No refer-by on the header names the selection basis (area); each row lists only what it lacks.
             Assert.Equal(new[] { GlobalError.GetMessage("Empty", "Area"), GlobalError.GetMessage("NtValRowNo", "Cheque No ,Bank ", "1"), GlobalError.GetMessage("NtValRowNo", "Bank ", "2") }, Texts(messages.Messages));
         }
+
+        [Fact]
+        public void BreakageAndExpiryReturnListsVendorsWithAHiddenTickAndADateRange()
+        {
+            blCreateBrkExpRtn returns = new blCreateBrkExpRtn(NoServer, new SystemDef(), new ReturnTypes());
+
+            returns.SetColumnList("");
+            returns.SetParamList("");
+
+            Assert.Equal(new[] { "Checked", "Name", "Station", "Products", "Amount" }, returns.ColumnList.Select(c => c.FieldName).ToArray());
+            Assert.Equal(new[] { false, true, true, true, true }, returns.ColumnList.Select(c => c.Visible).ToArray());
+            Assert.Contains(returns.ParamList, p => p.ControlName == "DateRange");
+        }
     }
 }

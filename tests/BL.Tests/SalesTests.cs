@@ -207,5 +207,21 @@ namespace BL.Tests
             cash.FKPostAccID = cheque.FKPostAccID = 0;
             Assert.Contains("EntOneDtl", Texts(entry.blValidData().Messages));
         }
+
+        [Fact]
+        public void DishonouredChequeNeedsItsBankAccountWhereAReturnedOneDoesNot()
+        {
+            SystemDef def = new SystemDef { CurrFRDate = new DateTime(2000, 4, 1), CurrTODate = new DateTime(2099, 3, 31) };
+            BL.Main.blTran[] entries = { new blChequeDishonoured(NoServer, def, new ReturnTypes()), new blChequeReturn(NoServer, def, new ReturnTypes()) };
+            foreach (BL.Main.blTran entry in entries)
+            {
+                drTransaction head = entry.dsInvoice.Transaction.GetNewRow();
+                head.EntryDate = DateTime.Now.Date.AddDays(1);
+                entry.dsInvoice.Transaction.AddRow(head);
+            }
+
+            Assert.Equal(new[] { GlobalError.GetMessage("SelAcc"), "ChqNo", GlobalError.GetMessage("Series") }, Texts(entries[0].blValidData().Messages));
+            Assert.Equal(new[] { "ChqNo", GlobalError.GetMessage("Series") }, Texts(entries[1].blValidData().Messages));
+        }
     }
 }
