@@ -156,6 +156,34 @@ namespace BL.Tests
         }
 
         [Fact]
+        public void MailScheduleToAListNeedsAChosenContact()
+        {
+            blSendSms bl = new blSendSms(NoServer, Def(), Ret());
+            drMailSMSSchedule dr = bl.dsMailSMSSchedule.MailSMSSchedule_Mas.GetNewRow();
+            dr.MailFlag = 'E';
+            dr.TranFlag = 'T';
+            dr.FKFormID = 3;
+            dr.SendToList = true;
+            dr.SendAttachment = true;
+            dr.AttachmentType = "PDF";
+            bl.dsMailSMSSchedule.MailSMSSchedule_Mas.AddRow(dr);
+            drContact contact = bl.dsMailSMSSchedule.Contact_Mas.GetNewRow();
+            contact.Party = "Shop";
+            bl.dsMailSMSSchedule.Contact_Mas.AddRow(contact);
+            Assert.Single(bl.blValidData().Messages.Rows);
+
+            // A saved schedule read back without party names has every contact chosen.
+            dr.PKID = 9;
+            contact.Party = "";
+            Assert.Empty(bl.blValidData().Messages.Rows);
+            Assert.True(contact.Selected);
+
+            // A transaction schedule that sends an attachment must say its type.
+            dr.AttachmentType = "";
+            Assert.Single(bl.blValidData().Messages.Rows);
+        }
+
+        [Fact]
         public void MailScheduleListsTheIntegrationSchedules()
         {
             blMail bl = new blMail(NoServer, Def(), Ret());
