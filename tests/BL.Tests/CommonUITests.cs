@@ -184,11 +184,14 @@ namespace BL.Tests
         }
 
         [Fact]
-        public void MailScheduleListsTheIntegrationSchedules()
+        public void TheCommandLoopListsTheIntegrationSchedulesThroughTheMailJob()
         {
-            blMail bl = new blMail(NoServer, Def(), Ret());
-            DataSet ds = bl.blGetDataToSchedule('I', 'S', "", 0);
+            Def();
+            System.IO.StringWriter output = new System.IO.StringWriter();
+            Program.RunCommands(new System.IO.StringReader("blMail blGetDataToSchedule I S \"\" 0\nexit\n"), output);
 
+            DataSet ds = new DataSet();
+            ds.ReadXml(new System.IO.StringReader(output.ToString()));
             DataTable dt = Assert.Single(ds.Tables.Cast<DataTable>());
             Assert.Equal(new[] { "PKFormID", "FormDesc", "Col1" }, dt.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
             Assert.Contains(dt.Rows.Cast<DataRow>(), r => r["PKFormID"].ToString() == "-9" && r["FormDesc"].ToString() == "PHARMARACK (Import Order)");
