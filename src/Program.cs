@@ -74,7 +74,11 @@ namespace BL
         {
             if (words.Length < 2)
                 return "Usage: ClassName Method args...";
-            Type type = typeof(Program).Assembly.GetTypes().FirstOrDefault(t => t.IsClass && (t.Name == words[0] || t.FullName == words[0]) && t.Namespace != null && t.Namespace.StartsWith("BL"));
+            // A class whose screen hands it values first names them in brackets: blSchemeMaster(S).
+            Match name = Regex.Match(words[0], @"^([\w.]+)(?:\((.*)\))?$");
+            string className = name.Groups[1].Value;
+            string[] ctorArgs = name.Groups[2].Success ? name.Groups[2].Value.Split(',') : new string[0];
+            Type type = typeof(Program).Assembly.GetTypes().FirstOrDefault(t => t.IsClass && (t.Name == className || t.FullName == className) && t.Namespace != null && t.Namespace.StartsWith("BL"));
             if (type == null)
                 return "No class " + words[0];
             string[] args = words.Skip(2).ToArray();
@@ -95,7 +99,7 @@ namespace BL
                 }
                 if (!converted)
                     continue;
-                object target = method.IsStatic ? null : CreateClass(type);
+                object target = method.IsStatic ? null : CreateClass(type, ctorArgs);
                 object result = method.Invoke(target, values);
                 for (int i = 0; i < pars.Length; i++)
                     if (pars[i].ParameterType.IsByRef)
@@ -105,13 +109,29 @@ namespace BL
             return "No method " + words[1] + " of " + type.Name + " takes these arguments.";
         }
 
-        /// <summary>Creates the class as a screen does: with the connection string, objSystemDef and objReturnTypes.</summary>
-        static object CreateClass(Type type)
+        /// <summary>
+        /// Creates the class as a screen does: with the values the screen hands it first (ctorArgs),
+        /// then the connection string, objSystemDef and objReturnTypes.
+        /// </summary>
+        static object CreateClass(Type type, string[] ctorArgs)
         {
-            ConstructorInfo ctor = type.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null,
-                new[] { typeof(string), typeof(SystemDef), typeof(ReturnTypes) }, null);
-            if (ctor != null)
-                return ctor.Invoke(new object[] { General.ConnectionString, General.objSystemDef, General.objReturnTypes });
+            foreach (ConstructorInfo ctor in type.GetConstructors(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
+            {
+                ParameterInfo[] pars = ctor.GetParameters();
+                if (pars.Length != ctorArgs.Length + 3 || pars[pars.Length - 3].ParameterType != typeof(string)
+                    || pars[pars.Length - 2].ParameterType != typeof(SystemDef) || pars[pars.Length - 1].ParameterType != typeof(ReturnTypes))
+                    continue;
+                object[] values = new object[pars.Length];
+                bool converted = true;
+                for (int i = 0; i < ctorArgs.Length && converted; i++)
+                    converted = TryConvert(ctorArgs[i], pars[i].ParameterType, out values[i]);
+                if (!converted)
+                    continue;
+                values[pars.Length - 3] = General.ConnectionString;
+                values[pars.Length - 2] = General.objSystemDef;
+                values[pars.Length - 1] = General.objReturnTypes;
+                return ctor.Invoke(values);
+            }
             return Activator.CreateInstance(type, true);
         }
 

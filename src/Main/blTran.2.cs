@@ -639,9 +639,8 @@ namespace BL.Main
             {
                 drMessage drErrorMessage = dsMessages.Messages.GetNewRow();
                 drErrorMessage.MessageCenter = "Header";
-                // Drops the first two characters of the text, which is where the leading separator
-                // of the accumulated list sits.
-                drErrorMessage.Message = errMessage.Substring(2);
+                // Drops the leading separator of the accumulated list ("," or ", ").
+                drErrorMessage.Message = errMessage.TrimStart(',', ' ');
                 dsMessages.Messages.AddRow(drErrorMessage);
             }
         }

@@ -35,6 +35,17 @@ namespace BL.Tests
         }
 
         [Fact]
+        public void CommandLoopHandsTheClassTheValuesItsScreenGivesFirst()
+        {
+            // blSchemeMaster has no constructor without the During letter that its screens pass; with
+            // it, the validation runs on the empty master.
+            string[] output = Run("blSchemeMaster blValidData\nblSchemeMaster(S) blValidData\n").TrimEnd().Split(Environment.NewLine);
+
+            Assert.NotEqual("There is no row at position 0.", output[0]);
+            Assert.Equal("There is no row at position 0.", output[1]);
+        }
+
+        [Fact]
         public void CommandLoopReadsADataSetArgumentFromItsXmlFile()
         {
             DataSet ds = new DataSet();
