@@ -58,6 +58,19 @@ namespace BL.Tests
         }
 
         [Fact]
+        public void ReceivedTransferIndentCannotBeDeletedCancelledOrMadeDraft()
+        {
+            blStkTransferIndent indent = new blStkTransferIndent(NoServer, new SystemDef(), new ReturnTypes());
+            drTransaction header = NewHeader(indent.dsInvoice);
+            string error = "";
+
+            Assert.False(indent.blCheckReferences(1, 2, ref error));
+            header.IsReceived = true;
+            Assert.True(indent.blCheckReferences(1, 2, ref error));
+            Assert.StartsWith("This Indent is Received.", error);
+        }
+
+        [Fact]
         public void GenericAndScheduleMastersRefuseABlankNameWithoutLookingForDuplicates()
         {
             blGenericMaster generic = new blGenericMaster(NoServer, new SystemDef(), new ReturnTypes());
