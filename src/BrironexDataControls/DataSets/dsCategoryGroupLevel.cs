@@ -22,6 +22,7 @@ namespace BrironexDataControls.DataSets
         {
             AddColumn("CategoryGroup", typeof(string));
             AddColumn("GroupLevel", typeof(int));
+            AddColumn("PKID", typeof(long));
         }
     }
 

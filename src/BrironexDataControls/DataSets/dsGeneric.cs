@@ -21,6 +21,7 @@ namespace BrironexDataControls.DataSets
         public dtGenericMas(string tableName) : base(tableName)
         {
             AddColumn("GenericName", typeof(string));
+            AddColumn("PKID", typeof(long));
         }
     }
 

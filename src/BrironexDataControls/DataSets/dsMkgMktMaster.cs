@@ -23,6 +23,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("GroupName", typeof(string));
             AddColumn("PKID", typeof(long));
             AddColumn("FKUserID", typeof(long));
+            AddColumn("Alias", typeof(string));
         }
     }
 

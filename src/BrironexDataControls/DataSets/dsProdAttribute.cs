@@ -21,6 +21,7 @@ namespace BrironexDataControls.DataSets
         public dtProdAttributeMas(string tableName) : base(tableName)
         {
             AddColumn("Attribute", typeof(string));
+            AddColumn("PKID", typeof(long));
         }
     }
 

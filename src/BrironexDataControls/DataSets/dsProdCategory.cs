@@ -36,6 +36,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("Category", typeof(string));
             AddColumn("FKSaleTaxID", typeof(long));
             AddColumn("FKPurchaseTaxID", typeof(long));
+            AddColumn("PKID", typeof(long));
+            AddColumn("Alias", typeof(string));
         }
 
         public BrironexDataColumn DiscOnSaleColumn => Column("DiscOnSale");
