@@ -16,8 +16,8 @@ namespace BL.Utilities
     /// </summary>
     public class WSCall
     {
-        public string Url = "";
-        public string MethodName = "";
+        private string Url = "";
+        private string MethodName = "";
         /// <summary>The service namespace; the SOAPAction header is this followed by the method name.</summary>
         public string SoapAction = "";
         public Dictionary<string, string> Param = new Dictionary<string, string>();
@@ -33,7 +33,7 @@ namespace BL.Utilities
         }
 
         /// <summary>Builds the envelope; with Encode the parameter values are escaped as XML text.</summary>
-        public string GetEnvelope(bool Encode)
+        private string GetEnvelope(bool Encode)
         {
             StringBuilder sb = new StringBuilder();
             sb.Append("<?xml version=\"1.0\" encoding=\"utf-8\"?>");
@@ -81,7 +81,7 @@ namespace BL.Utilities
         }
 
         /// <summary>The text of the MethodNameResult element of a reply, "" when it has none.</summary>
-        public string ReadResult(string Reply)
+        private string ReadResult(string Reply)
         {
             XmlDocument doc = new XmlDocument();
             doc.LoadXml(Reply);
