@@ -1,5 +1,4 @@
 using BL.GST;
-using ERP.ViewModel.ModelGST;
 using MySql.Data.MySqlClient;
 using Newtonsoft.Json;
 using System.Collections.Generic;

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using libxl;
 using Newtonsoft.Json;
+using BL.Utilities;
 
 namespace BL.GST
 {
@@ -525,11 +526,11 @@ namespace BL.GST
                 g.Add("POS");
                 g.Add("TaxRate");                
                 IList<DataTableAggregateFunction> h = new List<DataTableAggregateFunction>();
-                h.Add(new DataTableAggregateFunction { enmFunction = AggregateFunction.sum, ColumnName = "TaxableAmt", OutPutColumnName = "TaxableAmt" });
-                h.Add(new DataTableAggregateFunction { enmFunction = AggregateFunction.sum, ColumnName = "IGSTAmt", OutPutColumnName = "IGSTAmt" });
-                h.Add(new DataTableAggregateFunction { enmFunction = AggregateFunction.sum, ColumnName = "CGSTAmt", OutPutColumnName = "CGSTAmt" });
-                h.Add(new DataTableAggregateFunction { enmFunction = AggregateFunction.sum, ColumnName = "SGSTAmt", OutPutColumnName = "SGSTAmt" });
-                h.Add(new DataTableAggregateFunction { enmFunction = AggregateFunction.sum, ColumnName = "CessAmt", OutPutColumnName = "CessAmt" });
+                h.Add(new DataTableAggregateFunction { enmFunction = Utilities.AggregateFunction.sum, ColumnName = "TaxableAmt", OutPutColumnName = "TaxableAmt" });
+                h.Add(new DataTableAggregateFunction { enmFunction = Utilities.AggregateFunction.sum, ColumnName = "IGSTAmt", OutPutColumnName = "IGSTAmt" });
+                h.Add(new DataTableAggregateFunction { enmFunction = Utilities.AggregateFunction.sum, ColumnName = "CGSTAmt", OutPutColumnName = "CGSTAmt" });
+                h.Add(new DataTableAggregateFunction { enmFunction = Utilities.AggregateFunction.sum, ColumnName = "SGSTAmt", OutPutColumnName = "SGSTAmt" });
+                h.Add(new DataTableAggregateFunction { enmFunction = Utilities.AggregateFunction.sum, ColumnName = "CessAmt", OutPutColumnName = "CessAmt" });
                 // These column definitions are replaced by the result of GetGroupBy on the next
                 // statement, so they do not shape Temp.
                 DataTable Temp = new DataTable();

@@ -17,17 +17,17 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetPURCH_MRPDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PURCH_MRP + SystemClass.General._EXPURCH_MRP, pComp,TinFlag,false);
+            return this.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PURCH_MRP + SystemClass.General._EXPURCH_MRP, pComp,TinFlag,false);
         }
 
         public DataSet blGetPURCH_REMDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PURCH_REM + SystemClass.General._EXPURCH_REM, pComp,TinFlag,false);
+            return this.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PURCH_REM + SystemClass.General._EXPURCH_REM, pComp,TinFlag,false);
         }
 
         public DataSet blGetPURCH_COMDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PURCH_COM + SystemClass.General._EXPURCH_COM, pComp,TinFlag,false);
+            return this.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PURCH_COM + SystemClass.General._EXPURCH_COM, pComp,TinFlag,false);
         }
 
         /// <summary>
@@ -36,7 +36,7 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetPURCH_TRDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PURCH_TR, pComp,TinFlag,false);
+            return this.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PURCH_TR, pComp,TinFlag,false);
         }
 
         /// <summary>
@@ -46,38 +46,38 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetPIC_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PIC_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PIC_IS, pComp,TinFlag,false);
         }
 
         public DataSet blGetPIW_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PIW_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PIW_IS, pComp,TinFlag,false);
         }
 
         public DataSet blGetPIE_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PIE_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PIE_IS, pComp,TinFlag,false);
         }
 
         public DataSet blGetPIA_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PIA_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PIA_IS, pComp,TinFlag,false);
         }
 
         public DataSet blGetPIB_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PIB_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PIB_IS, pComp,TinFlag,false);
         }
 
         public DataSet blGetPIF_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PIF_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PIF_IS, pComp,TinFlag,false);
         }
 
 
         public DataSet blGetPIT_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PIT_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("PI", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._PIT_IS, pComp,TinFlag,false);
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetPURCH_FEXDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PI", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PURCH_FEX, pComp,TinFlag,false);
+            return this.GetBillDetails("PI", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PURCH_FEX, pComp,TinFlag,false);
         }
 
         /// <summary>
@@ -97,27 +97,27 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetNetGrossSalesFox (DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover ( "SI/SR","", DateFrom, DateUpto, pComp, TinFlag, true);
+            return this.GetTaxTypeWiseTurnover ( "SI/SR","", DateFrom, DateUpto, pComp, TinFlag, true);
         }
 
         public DataSet blGetNetVatSalesFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover ( "SI/SR", SystemClass.General._SALES_VAT, DateFrom, DateUpto, pComp, TinFlag, true);
+            return this.GetTaxTypeWiseTurnover ( "SI/SR", SystemClass.General._SALES_VAT, DateFrom, DateUpto, pComp, TinFlag, true);
         }
 
         public DataSet blGetNetMrpSalesFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover ("SI/SR", SystemClass.General._SALES_MRP , DateFrom, DateUpto, pComp, TinFlag, true);
+            return this.GetTaxTypeWiseTurnover ("SI/SR", SystemClass.General._SALES_MRP , DateFrom, DateUpto, pComp, TinFlag, true);
         }
 
         public DataSet blGetNetRemSalesFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover ("SI/SR", SystemClass.General._SALES_REM, DateFrom, DateUpto, pComp, TinFlag, true);
+            return this.GetTaxTypeWiseTurnover ("SI/SR", SystemClass.General._SALES_REM, DateFrom, DateUpto, pComp, TinFlag, true);
         }
 
         public DataSet blGetNetInterSalesFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover ( "SI/SR", SystemClass.General._SALES_IS, DateFrom, DateUpto, pComp, TinFlag, true);
+            return this.GetTaxTypeWiseTurnover ( "SI/SR", SystemClass.General._SALES_IS, DateFrom, DateUpto, pComp, TinFlag, true);
         }
 
         /// <summary>
@@ -126,26 +126,26 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetNetGrossPurchaseFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover ("PI/PR", "", DateFrom, DateUpto, pComp, TinFlag, true);
+            return this.GetTaxTypeWiseTurnover ("PI/PR", "", DateFrom, DateUpto, pComp, TinFlag, true);
         }
 
         public DataSet blGetNetVatPurchaseFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover ( "PI/PR", SystemClass.General._PURCH_VAT, DateFrom, DateUpto, pComp, TinFlag, true);
+            return this.GetTaxTypeWiseTurnover ( "PI/PR", SystemClass.General._PURCH_VAT, DateFrom, DateUpto, pComp, TinFlag, true);
         }
         public DataSet blGetNetMrpPurchaseFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover ( "PI/PR", SystemClass.General._PURCH_MRP, DateFrom, DateUpto, pComp, TinFlag, true);
+            return this.GetTaxTypeWiseTurnover ( "PI/PR", SystemClass.General._PURCH_MRP, DateFrom, DateUpto, pComp, TinFlag, true);
         }
 
         public DataSet blGetNetRemPurchaseFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover ( "PI/PR", SystemClass.General._PURCH_REM, DateFrom, DateUpto, pComp, TinFlag, true);
+            return this.GetTaxTypeWiseTurnover ( "PI/PR", SystemClass.General._PURCH_REM, DateFrom, DateUpto, pComp, TinFlag, true);
         }
 
         public DataSet blGetNetInterPurchaseFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover ( "PI/PR", SystemClass.General._PURCH_IS, DateFrom, DateUpto, pComp, TinFlag, true);
+            return this.GetTaxTypeWiseTurnover ( "PI/PR", SystemClass.General._PURCH_IS, DateFrom, DateUpto, pComp, TinFlag, true);
         }
 
         /// <summary>
@@ -154,22 +154,22 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetVatSalesReturnFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover ( "SR", SystemClass.General._SALES_VAT, DateFrom, DateUpto, pComp, TinFlag, false);
+            return this.GetTaxTypeWiseTurnover ( "SR", SystemClass.General._SALES_VAT, DateFrom, DateUpto, pComp, TinFlag, false);
         }
 
         public DataSet blGetMrpSalesReturnFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover ("SR", SystemClass.General._SALES_MRP , DateFrom, DateUpto, pComp, TinFlag, false);
+            return this.GetTaxTypeWiseTurnover ("SR", SystemClass.General._SALES_MRP , DateFrom, DateUpto, pComp, TinFlag, false);
         }
 
         public DataSet blGetRemSalesReturnFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover ( "SR", SystemClass.General._SALES_REM, DateFrom, DateUpto, pComp, TinFlag, false);
+            return this.GetTaxTypeWiseTurnover ( "SR", SystemClass.General._SALES_REM, DateFrom, DateUpto, pComp, TinFlag, false);
         }
 
         public DataSet blGetInterSalesReturnFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover ( "SR", SystemClass.General._SALES_IS, DateFrom, DateUpto, pComp, TinFlag, false);
+            return this.GetTaxTypeWiseTurnover ( "SR", SystemClass.General._SALES_IS, DateFrom, DateUpto, pComp, TinFlag, false);
         }
 
         /// <summary>
@@ -178,21 +178,21 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetVatPurchaseReturnFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover ( "PR", SystemClass.General._PURCH_VAT, DateFrom, DateUpto, pComp, TinFlag, false);
+            return this.GetTaxTypeWiseTurnover ( "PR", SystemClass.General._PURCH_VAT, DateFrom, DateUpto, pComp, TinFlag, false);
         }
         public DataSet blGetMrpPurchaseReturnFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover ( "PR", SystemClass.General._PURCH_MRP, DateFrom, DateUpto, pComp, TinFlag, false);
+            return this.GetTaxTypeWiseTurnover ( "PR", SystemClass.General._PURCH_MRP, DateFrom, DateUpto, pComp, TinFlag, false);
         }
 
         public DataSet blGetRemPurchaseReturnFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover ( "PR", SystemClass.General._PURCH_REM, DateFrom, DateUpto, pComp, TinFlag, false);
+            return this.GetTaxTypeWiseTurnover ( "PR", SystemClass.General._PURCH_REM, DateFrom, DateUpto, pComp, TinFlag, false);
         }
 
         public DataSet blGetInterPurchaseReturnFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover ( "PR", SystemClass.General._PURCH_IS, DateFrom, DateUpto, pComp, TinFlag, false);
+            return this.GetTaxTypeWiseTurnover ( "PR", SystemClass.General._PURCH_IS, DateFrom, DateUpto, pComp, TinFlag, false);
         }
 
         /// <summary>
@@ -201,27 +201,27 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetSRSALES_VATDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("SR", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._SALES_VAT + SystemClass.General._EXSALES_VAT, pComp,TinFlag,false);
+            return this.GetBillDetails("SR", DateFrom, DateUpto , objSystemDef.DateFormat, SystemClass.General._SALES_VAT + SystemClass.General._EXSALES_VAT, pComp,TinFlag,false);
         }
 
         public DataSet blGetSRSALES_MRPDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SALES_MRP + SystemClass.General._EXSALES_MRP, pComp,TinFlag,false);
+            return this.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SALES_MRP + SystemClass.General._EXSALES_MRP, pComp,TinFlag,false);
         }
 
         public DataSet blGetSRSALES_REMDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SALES_REM + SystemClass.General._EXSALES_REM, pComp,TinFlag,false);
+            return this.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SALES_REM + SystemClass.General._EXSALES_REM, pComp,TinFlag,false);
         }
 
         public DataSet blGetSRSALES_COMDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat,SystemClass.General._SALES_COM + SystemClass.General._EXSALES_COM, pComp,TinFlag,false);
+            return this.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat,SystemClass.General._SALES_COM + SystemClass.General._EXSALES_COM, pComp,TinFlag,false);
         }
 
         public DataSet blGetSRSALES_TRDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SALES_TR, pComp,TinFlag,false);
+            return this.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SALES_TR, pComp,TinFlag,false);
         }
 
         /// <summary>
@@ -230,47 +230,47 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetSRSALES_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SALES_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SALES_IS, pComp,TinFlag,false);
         }
 
         public DataSet blGetSRSIC_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SIC_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SIC_IS, pComp,TinFlag,false);
         }
 
         public DataSet blGetSRSIW_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SIW_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SIW_IS, pComp,TinFlag,false);
         }
 
         public DataSet blGetSRSIE_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SIE_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SIE_IS, pComp,TinFlag,false);
         }
 
         public DataSet blGetSRSIA_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SIA_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SIA_IS, pComp,TinFlag,false);
         }
 
         public DataSet blGetSRSIB_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SIB_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SIB_IS, pComp,TinFlag,false);
         }
 
         public DataSet blGetSRSIF_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SIF_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SIF_IS, pComp,TinFlag,false);
         }
 
         public DataSet blGetSRSIT_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SIT_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SIT_IS, pComp,TinFlag,false);
         }
 
         public DataSet blGetSRSALES_FEXDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SALES_FEX, pComp,TinFlag,false);
+            return this.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._SALES_FEX, pComp,TinFlag,false);
         }
 
         /// <summary>
@@ -279,67 +279,67 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetPRPURCH_VATDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PURCH_VAT + SystemClass.General._EXPURCH_VAT, pComp,TinFlag,false);
+            return this.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PURCH_VAT + SystemClass.General._EXPURCH_VAT, pComp,TinFlag,false);
         }
 
         public DataSet blGetPRPURCH_MRPDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PURCH_MRP + SystemClass.General._EXPURCH_MRP,  pComp, TinFlag, false);
+            return this.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PURCH_MRP + SystemClass.General._EXPURCH_MRP,  pComp, TinFlag, false);
         }
 
         public DataSet blGetPRPURCH_REMDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PURCH_REM + SystemClass.General._EXPURCH_REM, pComp,TinFlag,false);
+            return this.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PURCH_REM + SystemClass.General._EXPURCH_REM, pComp,TinFlag,false);
         }
 
         public DataSet blGetPRPURCH_COMDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PURCH_COM + SystemClass.General._EXPURCH_COM, pComp,TinFlag,false);
+            return this.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PURCH_COM + SystemClass.General._EXPURCH_COM, pComp,TinFlag,false);
         }
 
         public DataSet blGetPRPURCH_TRDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PURCH_TR, pComp,TinFlag,false);
+            return this.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PURCH_TR, pComp,TinFlag,false);
         }
 
         public DataSet blGetPRPIC_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PIC_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PIC_IS, pComp,TinFlag,false);
         }
 
         public DataSet blGetPRPIW_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PIW_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PIW_IS, pComp,TinFlag,false);
         }
 
         public DataSet blGetPRPIE_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PIE_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PIE_IS, pComp,TinFlag,false);
         }
 
         public DataSet blGetPRPIA_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PIA_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PIA_IS, pComp,TinFlag,false);
         }
 
         public DataSet blGetPRPIB_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PIB_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PIB_IS, pComp,TinFlag,false);
         }
 
         public DataSet blGetPRPIF_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PIF_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PIF_IS, pComp,TinFlag,false);
         }
 
         public DataSet blGetPRPIT_ISDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PIT_IS, pComp,TinFlag,false);
+            return this.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PIT_IS, pComp,TinFlag,false);
         }
 
         public DataSet blGetPRPURCH_FEXDTLFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PURCH_FEX, pComp,TinFlag,false);
+            return this.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, SystemClass.General._PURCH_FEX, pComp,TinFlag,false);
         }
 
         /// <summary>
@@ -350,12 +350,12 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetPartyCatgWisePurchFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetSuppCategoryWiseDetail("PI", TaxTypeStr, DateFrom, DateUpto, FKLocationID, LocationFilter, GeneralClass.BrironexConvert.ToChar(TinFlag));
+            return this.GetSuppCategoryWiseDetail("PI", TaxTypeStr, DateFrom, DateUpto, FKLocationID, LocationFilter, GeneralClass.BrironexConvert.ToChar(TinFlag));
         }
 
         public DataSet blGetPartyCatgWisePurchReturnFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetSuppCategoryWiseDetail("PR", TaxTypeStr, DateFrom, DateUpto, FKLocationID, LocationFilter, GeneralClass.BrironexConvert.ToChar(TinFlag));
+            return this.GetSuppCategoryWiseDetail("PR", TaxTypeStr, DateFrom, DateUpto, FKLocationID, LocationFilter, GeneralClass.BrironexConvert.ToChar(TinFlag));
         }
 
         /// <summary>
@@ -365,17 +365,17 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetPartyCatgWiseNetPurchFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetSuppCategoryWiseDetail("PI/PR", TaxTypeStr, DateFrom, DateUpto, FKLocationID, true, LocationFilter, GeneralClass.BrironexConvert.ToChar(TinFlag));
+            return this.GetSuppCategoryWiseDetail("PI/PR", TaxTypeStr, DateFrom, DateUpto, FKLocationID, true, LocationFilter, GeneralClass.BrironexConvert.ToChar(TinFlag));
         }
 
         public DataSet blGetPartyCatgWiseSalesFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetSuppCategoryWiseDetail("SI", TaxTypeStr, DateFrom, DateUpto, FKLocationID, LocationFilter, GeneralClass.BrironexConvert.ToChar(TinFlag));
+            return this.GetSuppCategoryWiseDetail("SI", TaxTypeStr, DateFrom, DateUpto, FKLocationID, LocationFilter, GeneralClass.BrironexConvert.ToChar(TinFlag));
         }
 
         public DataSet blGetPartyCatgWiseSalesReturnFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetSuppCategoryWiseDetail("SR", TaxTypeStr, DateFrom, DateUpto, FKLocationID, LocationFilter, GeneralClass.BrironexConvert.ToChar(TinFlag));
+            return this.GetSuppCategoryWiseDetail("SR", TaxTypeStr, DateFrom, DateUpto, FKLocationID, LocationFilter, GeneralClass.BrironexConvert.ToChar(TinFlag));
         }
 
         /// <summary>
@@ -384,7 +384,7 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetPartyCatgWiseNetSalesFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetSuppCategoryWiseDetail("SI/SR", TaxTypeStr, DateFrom, DateUpto, FKLocationID, true, LocationFilter, GeneralClass.BrironexConvert.ToChar(TinFlag));
+            return this.GetSuppCategoryWiseDetail("SI/SR", TaxTypeStr, DateFrom, DateUpto, FKLocationID, true, LocationFilter, GeneralClass.BrironexConvert.ToChar(TinFlag));
         }
 
         /// <summary>
@@ -394,12 +394,12 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetPartyWisePurchFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetSuppWiseDetail("PI", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, false);
+            return this.GetSuppWiseDetail("PI", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, false);
         }
 
         public DataSet blGetPartyWisePurchReturnFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetSuppWiseDetail("PR", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, false);
+            return this.GetSuppWiseDetail("PR", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, false);
         }
 
         /// <summary>
@@ -407,24 +407,24 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetPartyWiseNetPurchFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetSuppWiseDetail("PI/PR", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, true);
+            return this.GetSuppWiseDetail("PI/PR", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, true);
         }
 
         public DataSet blGetPartyWiseSalesFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetSuppWiseDetail("SI", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, false);
+            return this.GetSuppWiseDetail("SI", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, false);
         }
 
         public DataSet blGetPartyWiseSalesReturnFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetSuppWiseDetail("SR", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, false);
+            return this.GetSuppWiseDetail("SR", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, false);
         }
         /// <summary>
         /// Net sales: the combined "SI/SR" code is paired with true.
         /// </summary>
         public DataSet blGetPartyWiseNetSalesFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetSuppWiseDetail("SI/SR", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, true);
+            return this.GetSuppWiseDetail("SI/SR", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, true);
         }
 
         /// <summary>
@@ -434,12 +434,12 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetTaxTypeWiseSalesFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover("SI", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, false);
+            return this.GetTaxTypeWiseTurnover("SI", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, false);
         }
 
         public DataSet blGetTaxTypeWiseSalesReturnFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover("SR", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, false);
+            return this.GetTaxTypeWiseTurnover("SR", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, false);
         }
 
         /// <summary>
@@ -448,17 +448,17 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetTaxTypeWiseNetSalesFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover("SI/SR", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, true);
+            return this.GetTaxTypeWiseTurnover("SI/SR", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, true);
         }
 
         public DataSet blGetTaxTypeWisePurchFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover("PI", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, false);
+            return this.GetTaxTypeWiseTurnover("PI", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, false);
         }
 
         public DataSet blGetTaxTypeWisePurchReturnFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover("PR", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, false);
+            return this.GetTaxTypeWiseTurnover("PR", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, false);
         }
 
         /// <summary>
@@ -467,7 +467,7 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetTaxTypeWiseNetPurchFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetTaxTypeWiseTurnover("PI/PR", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, true);
+            return this.GetTaxTypeWiseTurnover("PI/PR", TaxTypeStr, DateFrom, DateUpto, pComp, TinFlag, true);
         }
 
         /// <summary>
@@ -476,12 +476,12 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetBillWiseSalesFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("SI", DateFrom, DateUpto, objSystemDef.DateFormat, TaxTypeStr, pComp, TinFlag, false);
+            return this.GetBillDetails("SI", DateFrom, DateUpto, objSystemDef.DateFormat, TaxTypeStr, pComp, TinFlag, false);
         }
 
         public DataSet blGetBillWiseSalesReturnFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, TaxTypeStr, pComp, TinFlag, false);
+            return this.GetBillDetails("SR", DateFrom, DateUpto, objSystemDef.DateFormat, TaxTypeStr, pComp, TinFlag, false);
         }
 
         /// <summary>
@@ -490,17 +490,17 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetBillWiseNetSalesFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("SI/SR", DateFrom, DateUpto, objSystemDef.DateFormat, TaxTypeStr, pComp, TinFlag, true);
+            return this.GetBillDetails("SI/SR", DateFrom, DateUpto, objSystemDef.DateFormat, TaxTypeStr, pComp, TinFlag, true);
         }
 
         public DataSet blGetBillWisePurchFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PI", DateFrom, DateUpto, objSystemDef.DateFormat, TaxTypeStr, pComp, TinFlag, false);
+            return this.GetBillDetails("PI", DateFrom, DateUpto, objSystemDef.DateFormat, TaxTypeStr, pComp, TinFlag, false);
         }
 
         public DataSet blGetBillWisePurchReturnFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, TaxTypeStr, pComp, TinFlag, false);
+            return this.GetBillDetails("PR", DateFrom, DateUpto, objSystemDef.DateFormat, TaxTypeStr, pComp, TinFlag, false);
         }
 
         /// <summary>
@@ -509,7 +509,7 @@ namespace BL.VatForms
         /// </summary>
         public DataSet blGetBillWiseNetPurchFox(DateTime DateFrom, DateTime DateUpto, string TinFlag, long FKLocationID, string TaxTypeStr, DataTable LocationFilter, string pComp)
         {
-            return base.GetBillDetails("PI/PR", DateFrom, DateUpto, objSystemDef.DateFormat, TaxTypeStr, pComp, TinFlag, true);
+            return this.GetBillDetails("PI/PR", DateFrom, DateUpto, objSystemDef.DateFormat, TaxTypeStr, pComp, TinFlag, true);
         }
     }
 }
