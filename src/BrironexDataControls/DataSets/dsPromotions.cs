@@ -32,10 +32,10 @@ namespace BrironexDataControls.DataSets
             AddColumn("PromotionFromTime", typeof(string));
             AddColumn("PromotionToTime", typeof(string));
             AddColumn("PromotionApplyQty", typeof(decimal));
-            AddColumn("PromotionApplyUnit", typeof(long));
+            AddColumn("PromotionApplyUnit", typeof(char));
             AddColumn("PromotionApplyAmt", typeof(decimal));
             AddColumn("PromotionQty", typeof(decimal));
-            AddColumn("PromotionUnit", typeof(long));
+            AddColumn("PromotionUnit", typeof(char));
             AddColumn("PromotionAmt", typeof(decimal));
         }
     }
@@ -55,10 +55,10 @@ namespace BrironexDataControls.DataSets
         public string PromotionFromTime { get => Get<string>("PromotionFromTime"); set => Set("PromotionFromTime", value); }
         public string PromotionToTime { get => Get<string>("PromotionToTime"); set => Set("PromotionToTime", value); }
         public decimal PromotionApplyQty { get => Get<decimal>("PromotionApplyQty"); set => Set("PromotionApplyQty", value); }
-        public long PromotionApplyUnit { get => Get<long>("PromotionApplyUnit"); set => Set("PromotionApplyUnit", value); }
+        public char PromotionApplyUnit { get => Get<char>("PromotionApplyUnit"); set => Set("PromotionApplyUnit", value); }
         public decimal PromotionApplyAmt { get => Get<decimal>("PromotionApplyAmt"); set => Set("PromotionApplyAmt", value); }
         public decimal PromotionQty { get => Get<decimal>("PromotionQty"); set => Set("PromotionQty", value); }
-        public long PromotionUnit { get => Get<long>("PromotionUnit"); set => Set("PromotionUnit", value); }
+        public char PromotionUnit { get => Get<char>("PromotionUnit"); set => Set("PromotionUnit", value); }
         public decimal PromotionAmt { get => Get<decimal>("PromotionAmt"); set => Set("PromotionAmt", value); }
     }
 
