@@ -192,5 +192,23 @@ namespace BL.Tests
             Assert.Equal(new[] { false, true, true, true, true }, returns.ColumnList.Select(c => c.Visible).ToArray());
             Assert.Contains(returns.ParamList, p => p.ControlName == "DateRange");
         }
+
+        [Fact]
+        public void RCMPostingRunsFromTheStartWithTheRowsReadFromAnXmlFile()
+        {
+            DataSet ds = new DataSet("RCM");
+            DataTable dt = ds.Tables.Add("Invoices");
+            dt.Columns.Add("Select", typeof(bool));
+            dt.Columns.Add("RCM", typeof(bool));
+            dt.Rows.Add(true, true);
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), Guid.NewGuid() + ".xml");
+            ds.WriteXml(path, XmlWriteMode.WriteSchema);
+            System.IO.StringWriter output = new System.IO.StringWriter();
+
+            Program.RunCommands(new System.IO.StringReader("blCreateRCMInvoice blPostRCMInvoice \"" + path + "\"\nexit\n"), output);
+            System.IO.File.Delete(path);
+
+            Assert.Equal("Done." + Environment.NewLine, output.ToString());
+        }
     }
 }
