@@ -17,6 +17,11 @@ namespace BL.Tests
         // A server that is never reached: the paths below do not open a connection.
         private const string NoServer = "Data Source=(local);Initial Catalog=NoDB;Connect Timeout=1";
 
+        // Reported for the DataSets owner: dsPurchase's Voucher_Dtl lacks FKTaxID and TaxableAmt and
+        // carries a second, empty "Modeform" column; Detail.AmountCrDr is a char; CostCenterDtl
+        // lacks SrNo. These tests pass once those are mended.
+        private const string NeedsVoucherTables = "dsPurchase: Voucher_Dtl FKTaxID/TaxableAmt (no Modeform), Detail.AmountCrDr decimal, CostCenterDtl.SrNo";
+
         private static SystemDef Def()
         {
             SystemDef def = new SystemDef();
@@ -61,6 +66,167 @@ namespace BL.Tests
             return dr;
         }
 
+        #region Vouchers
+
+        [Fact]
+        public void JournalVoucherRefusesCreditsAndDebitsThatDoNotBalance()
+        {
+            blJournalVoucher bl = new blJournalVoucher(NoServer, Def(), new ReturnTypes());
+            Header(bl.dsInvoice);
+            Line(bl.dsInvoice, 10, "Rent", 100, 0);
+            Line(bl.dsInvoice, 11, "Bank", 0, 90);
+
+            Assert.Equal(new[] { GlobalError.GetMessage("CrDrAmtBal", GeneralClass.BrironexConvert.ToString(90m), GeneralClass.BrironexConvert.ToString(100m)) }, Errors(bl.blValidData()));
+
+            bl.dsInvoice.VoucherDtl[1].Credit = 100;
+            Assert.Empty(Errors(bl.blValidData()));
+        }
+
+        [Fact(Skip = NeedsVoucherTables)]
+        public void VoucherLinesAreCheckedForAccountsPartiesAndTotals()
+        {
+            blPaymentVoucher bl = new blPaymentVoucher(NoServer, Def(), new ReturnTypes());
+            Header(bl.dsInvoice);
+            // A line without an account is dropped, not reported, and the bills under it go too.
+            drVoucherDtl empty = Line(bl.dsInvoice, 0, "", 0, 0);
+            drDetail bill = bl.dsInvoice.Detail.GetNewRow();
+            bill.SrNo = empty.SrNo;
+            bill.FKInvoiceID = 5;
+            bill.ModeForm = 0;
+            bl.dsInvoice.Detail.AddRow(bill);
+
+            Assert.Equal(new[] { GlobalError.GetMessage("CrDrAmtZero"), GlobalError.GetMessage("AcNtInVouch") }, Errors(bl.blValidData()));
+            Assert.Equal((int)General.FormMode.Remove, empty.ModeForm);
+            Assert.Equal((int)General.FormMode.Remove, bill.ModeForm);
+
+            // The same account twice with no party is refused once.
+            Line(bl.dsInvoice, 10, "Rent", 50, 0);
+            Line(bl.dsInvoice, 10, "Rent", 50, 0);
+            Line(bl.dsInvoice, 11, "Bank", 0, 100);
+            Assert.Equal(new[] { GlobalError.GetMessage("SameAccNotParty", "Rent") }, Errors(bl.blValidData()));
+        }
+
+        [Fact(Skip = NeedsVoucherTables)]
+        public void LinesWithCostCentresMustBeSplitToTheirFullAmount()
+        {
+            blJournalVoucher bl = new blJournalVoucher(NoServer, Def(), new ReturnTypes());
+            Header(bl.dsInvoice);
+            drVoucherDtl rent = Line(bl.dsInvoice, 10, "Rent", 100, 0);
+            rent.ApplyCostCenter = true;
+            Line(bl.dsInvoice, 11, "Bank", 0, 100);
+
+            Assert.Equal(new[] { "Rent," + GlobalError.GetMessage("CostCentEmpty") }, Errors(bl.blValidData()));
+
+            DataRow split = bl.dsInvoice.CostCenterDtl.NewRow();
+            split["SrNo"] = rent.SrNo;
+            split["VoucherAmount"] = -60m;
+            split["ModeForm"] = 0;
+            bl.dsInvoice.CostCenterDtl.Rows.Add(split);
+            Assert.Equal(new[] { "Rent," + GlobalError.GetMessage("CostCentDtl") }, Errors(bl.blValidData()));
+
+            split["VoucherAmount"] = -100m;
+            Assert.Empty(Errors(bl.blValidData()));
+        }
+
+        [Fact(Skip = NeedsVoucherTables)]
+        public void SalesInvoicePostingBalancesPartyAgainstSaleAndTaxAccounts()
+        {
+            blSalesInvoiceVoucher bl = new blSalesInvoiceVoucher(NoServer, Def(), new ReturnTypes());
+            dsPurchase inv = bl.dsInvoice;
+            drTransaction tr = Header(inv);
+            tr.FKLocationID = 1;
+            tr.CreditAmt = 118;
+            tr.FKPostAccID = 30;
+            drTaxDetail tax = inv.TaxDetail.GetNewRow();
+            foreach (DataColumn key in inv.TaxDetail.PrimaryKey)
+                tax[key] = key.DataType == typeof(char) ? (object)'N' : 0L;
+            tax.FKTaxID = 3;
+            tax.PostingAmt = 100;
+            tax.TaxAmt = 18;
+            tax.FKSPPostAccID = 40;
+            tax.FKTPostAccID = 41;
+            tax.TaxCode = "OG18";
+            inv.TaxDetail.AddRow(tax);
+
+            bl.blPostingAccount(inv, "Sale", "SINV", 'S');
+
+            decimal Amt(long acc) => inv.VoucherDtl.ComputeSum("VoucherAmt", "FKAccountID=" + acc + " And ModeForm<>2");
+            Assert.Equal(-118m, Amt(30));
+            Assert.Equal(100m, Amt(40));
+            Assert.Equal(18m, Amt(41));
+            Assert.Equal(118m, inv.VoucherTrn[0].VoucherAmt);
+            Assert.Equal(0m, inv.VoucherDtl.ComputeSum("VoucherAmt", "ModeForm<>2"));
+        }
+
+        [Fact(Skip = NeedsVoucherTables)]
+        public void RoundingDifferenceGoesToTheFirstAccount()
+        {
+            blJournalVoucher bl = new blJournalVoucher(NoServer, Def(), new ReturnTypes());
+            dsPurchase ds = bl.dsInvoice;
+            // As the tax posting adds it before its first entry.
+            ds.VoucherDtl.Columns.Add("IsFirstAc", typeof(bool));
+            bl.VoucherEntry(ds, 40, 100.004m, "", 1, true, 0, 0);
+            bl.VoucherEntry(ds, 41, -99.99m, "", 1, false, 0, 0);
+
+            bl.CheckVoucherAmt(ds);
+
+            Assert.Equal(99.99m, ds.VoucherDtl[0].VoucherAmt);
+            Assert.Equal(0m, ds.VoucherDtl.ComputeSum("VoucherAmt", ""));
+        }
+
+        [Fact(Skip = NeedsVoucherTables)]
+        public void EntriesForOneAccountAndLocationAddUp()
+        {
+            blJournalVoucher bl = new blJournalVoucher(NoServer, Def(), new ReturnTypes());
+            dsPurchase ds = bl.dsInvoice;
+            bl.VoucherEntry(ds, 40, 10, "a", 1);
+            bl.VoucherEntry(ds, 40, 5, "a", 1);
+            bl.VoucherEntry(ds, 40, 7, "a", 2);
+            bl.VoucherEntry(ds, 40, 1, "b", 1);
+
+            Assert.Equal(3, ds.VoucherDtl.Count);
+            Assert.Equal(15m, ds.VoucherDtl[0].VoucherAmt);
+        }
+
+        [Fact(Skip = NeedsVoucherTables)]
+        public void DetailBalanceIsTheLineLessItsAdjustedBills()
+        {
+            blReceiptVoucher bl = new blReceiptVoucher(NoServer, Def(), new ReturnTypes());
+            drVoucherDtl line = Line(bl.dsInvoice, 10, "Party", 0, 100);
+            foreach (decimal paid in new[] { 60m, 40m })
+            {
+                drDetail bill = bl.dsInvoice.Detail.GetNewRow();
+                bill.SrNo = line.SrNo;
+                bill.ModeForm = 0;
+                bill["PayRcptAmt"] = paid;
+                bill["CrDr"] = 1;
+                bl.dsInvoice.Detail.AddRow(bill);
+            }
+
+            Assert.Equal(0m, bl.blCalculateDetailBalance(bl.dsInvoice.Detail, line));
+        }
+
+        #endregion
+
+        [Fact]
+        public void InterestStatementNeedsASeriesAndDetailRows()
+        {
+            blInterestCalStatement bl = new blInterestCalStatement(NoServer, Def(), new ReturnTypes());
+            DataTable trn = bl.dsInvoice.Tables["IntCalStmTrn"];
+            DataRow hdr = trn.NewRow();
+            hdr["FKSeriesID"] = 0;
+            hdr["EntryDate"] = DateTime.Today;
+            trn.Rows.Add(hdr);
+
+            Assert.Equal(new[] { "Header" }, bl.blValidData().Messages.Rows.Cast<DataRow>().Select(r => r["MessageCenter"].ToString()));
+
+            hdr["FKSeriesID"] = 1;
+            Assert.Equal(new[] { "Detail" }, bl.blValidData().Messages.Rows.Cast<DataRow>().Select(r => r["MessageCenter"].ToString()));
+
+            bl.dsInvoice.Tables["IntCalStmDtl"].Rows.Add(bl.dsInvoice.Tables["IntCalStmDtl"].NewRow());
+            Assert.Empty(bl.blValidData().Messages.Rows);
+        }
+
         [Fact]
         public void LedgerDisplayRunsTheBalanceAccountByAccount()
         {
@@ -87,6 +253,18 @@ namespace BL.Tests
             bl.blCalculateBalance(ds, 'A', false);
             Assert.Equal(110m, dt.Rows[3]["Bal"]);
             Assert.Equal("Dr", dt.Rows[3]["Balancetype"]);
+        }
+
+        [Fact]
+        public void PaymentGatewayIsRefusedWithoutARegisteredPassword()
+        {
+            SystemDef def = Def();
+            def.PaytmPWD = "any";
+            blPaytm bl = new blPaytm(NoServer, def, new ReturnTypes());
+
+            Assert.False(bl.ValidPWD);
+            Assert.Null(bl.blGetQR("ORD1", 10, "20260101120000"));
+            Assert.Null(bl.blEDCReq("ORD1", 10, "20260101120000"));
         }
     }
 }
