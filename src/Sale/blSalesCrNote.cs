@@ -221,9 +221,7 @@ namespace BL.Sale
         {
             DataSet dsSalesNote = new DataSet();
             string[] strFields = { "TranAlias", "FromDate", "ToDate", "PartyName", "PartyID", "SeriesID", "FromNo", "ToNo" };
-            // The first value, FromDate, lines up with the "TranAlias" field name, so every value
-            // sits one field left of its name and the last field gets nothing.
-            object[] objValue = { FromDate, ToDate, null, null, null, null, null, null };
+            object[] objValue = { TranAlias, FromDate, ToDate, null, null, null, null, null };
             dsSalesNote = blGetIDList(strFields, objValue);
             if (dsSalesNote.Tables.Count > 0)
             {
