@@ -20,7 +20,6 @@ namespace BL.Tests
         // Reported for the DataSets owner: dsPurchase's Voucher_Dtl lacks FKTaxID and TaxableAmt and
         // carries a second, empty "Modeform" column; Detail.AmountCrDr is a char; CostCenterDtl
         // lacks SrNo. These tests pass once those are mended.
-        private const string NeedsVoucherTables = "dsPurchase: Voucher_Dtl FKTaxID/TaxableAmt (no Modeform), Detail.AmountCrDr decimal, CostCenterDtl.SrNo";
 
         private static SystemDef Def()
         {
@@ -82,7 +81,7 @@ namespace BL.Tests
             Assert.Empty(Errors(bl.blValidData()));
         }
 
-        [Fact(Skip = NeedsVoucherTables)]
+        [Fact]
         public void VoucherLinesAreCheckedForAccountsPartiesAndTotals()
         {
             blPaymentVoucher bl = new blPaymentVoucher(NoServer, Def(), new ReturnTypes());
@@ -106,7 +105,7 @@ namespace BL.Tests
             Assert.Equal(new[] { GlobalError.GetMessage("SameAccNotParty", "Rent") }, Errors(bl.blValidData()));
         }
 
-        [Fact(Skip = NeedsVoucherTables)]
+        [Fact]
         public void LinesWithCostCentresMustBeSplitToTheirFullAmount()
         {
             blJournalVoucher bl = new blJournalVoucher(NoServer, Def(), new ReturnTypes());
@@ -128,7 +127,7 @@ namespace BL.Tests
             Assert.Empty(Errors(bl.blValidData()));
         }
 
-        [Fact(Skip = NeedsVoucherTables)]
+        [Fact]
         public void SalesInvoicePostingBalancesPartyAgainstSaleAndTaxAccounts()
         {
             blSalesInvoiceVoucher bl = new blSalesInvoiceVoucher(NoServer, Def(), new ReturnTypes());
@@ -158,7 +157,7 @@ namespace BL.Tests
             Assert.Equal(0m, inv.VoucherDtl.ComputeSum("VoucherAmt", "ModeForm<>2"));
         }
 
-        [Fact(Skip = NeedsVoucherTables)]
+        [Fact]
         public void RoundingDifferenceGoesToTheFirstAccount()
         {
             blJournalVoucher bl = new blJournalVoucher(NoServer, Def(), new ReturnTypes());
@@ -174,7 +173,7 @@ namespace BL.Tests
             Assert.Equal(0m, ds.VoucherDtl.ComputeSum("VoucherAmt", ""));
         }
 
-        [Fact(Skip = NeedsVoucherTables)]
+        [Fact]
         public void EntriesForOneAccountAndLocationAddUp()
         {
             blJournalVoucher bl = new blJournalVoucher(NoServer, Def(), new ReturnTypes());
@@ -188,7 +187,7 @@ namespace BL.Tests
             Assert.Equal(15m, ds.VoucherDtl[0].VoucherAmt);
         }
 
-        [Fact(Skip = NeedsVoucherTables)]
+        [Fact]
         public void DetailBalanceIsTheLineLessItsAdjustedBills()
         {
             blReceiptVoucher bl = new blReceiptVoucher(NoServer, Def(), new ReturnTypes());

@@ -25,7 +25,6 @@ namespace BrironexDataControls.DataSets
             AddColumn("PKID", typeof(long));
             AddColumn("FKPartyID", typeof(long));
             AddColumn("FKInvSrID", typeof(long));
-            AddColumn("CrDrAmt", typeof(decimal));
             AddColumn("InvSrNo", typeof(string));
             AddColumn("CrDrFlag", typeof(char));
             AddColumn("DueAmt", typeof(decimal));

@@ -8,26 +8,30 @@ namespace BrironexDataControls.DataSets
         public dsPurchase()
         {
             this.DataSetName = "dsPurchase";
+            // The voucher, receipt, payment and transaction models read these tables by position:
+            // 0 header, 1 lines, 2 adjustments, 3 returns, 4 advance adjustments, 5 billing heads,
+            // 6 and 7 unique products, 8 payments, 9 e-way details, 10 attribute links,
+            // 13 voucher detail, 19 cost centres.
             this.Tables.Add(new dtTransaction());
             this.Tables.Add(new dtDetail());
-            this.Tables.Add(new dtPaymentDtl());
             this.Tables.Add(new dtAdjustments());
             this.Tables.Add(new dtDetail("ReturnDtl"));
-            this.Tables.Add(new dtBillingHeadDtl());
             this.Tables.Add(new dtAdvanceAdj());
-            this.Tables.Add(new dtVoucherTrn());
-            this.Tables.Add(new dtVoucherDtl());
-            this.Tables.Add(new dtCostCenterDtl());
+            this.Tables.Add(new dtBillingHeadDtl());
             this.Tables.Add(new dtProdUnique());
             this.Tables.Add(new dtProdUnique("ProdUniqueMasReturn"));
+            this.Tables.Add(new dtPaymentDtl());
             this.Tables.Add(new dtEWayDetail());
             this.Tables.Add(new dtInvProdAttrLnk());
+            this.Tables.Add(new dtVoucherTrn());
             this.Tables.Add(new dsReceiptEntry.ReceiptEntryDataTable());
+            this.Tables.Add(new dtVoucherDtl());
             this.Tables.Add(new dtTaxDetail());
             this.Tables.Add(new dtITC());
             this.Tables.Add(new dtPromotions());
             this.Tables.Add(new dtAdvanceAdjList());
             this.Tables.Add(new dtEInvocieDetail());
+            this.Tables.Add(new dtCostCenterDtl());
             this.Tables.Add(new dtSalHeadAttn());
             this.Tables.Add(new dtPendingBills());
             this.Tables.Add(new dtPurchaseInvAdjDtl());
@@ -2106,7 +2110,6 @@ namespace BrironexDataControls.DataSets
             AddColumn("Party", typeof(string));
             AddColumn("PartyFlag", typeof(char));
             AddColumn("FKAccountID", typeof(long));
-            AddColumn("Modeform", typeof(int));
             AddColumn("Credit", typeof(decimal));
             AddColumn("Debit", typeof(decimal));
             AddColumn("VoucherAmt", typeof(decimal));
@@ -2121,6 +2124,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("FKVoucherID", typeof(long));
             AddColumn("FKSeriesID", typeof(long));
             AddColumn("VoucherNarration", typeof(string));
+            AddColumn("FKTaxID", typeof(long));
+            AddColumn("TaxableAmt", typeof(decimal));
         }
 
         public BrironexDataColumn FKLocationIDColumn => Column("FKLocationID");
@@ -2181,6 +2186,7 @@ namespace BrironexDataControls.DataSets
         {
             AddColumn("VoucherAmount", typeof(decimal));
             AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
+            AddColumn("SrNo", typeof(long));
         }
     }
 
