@@ -17,10 +17,6 @@ namespace BL.Tests
         // A server that is never reached: the paths below do not open a connection.
         private const string NoServer = "Data Source=(local);Initial Catalog=NoDB;Connect Timeout=1";
 
-        // Reported for the DataSets owner: dsPurchase's Voucher_Dtl lacks FKTaxID and TaxableAmt and
-        // carries a second, empty "Modeform" column; Detail.AmountCrDr is a char; CostCenterDtl
-        // lacks SrNo. These tests pass once those are mended.
-
         private static SystemDef Def()
         {
             SystemDef def = new SystemDef();
