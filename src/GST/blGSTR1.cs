@@ -1573,13 +1573,11 @@ namespace BL.GST
 
                 ro.hsn = new Hsn_GSTR1();
                 ro.hsn.data = new List<Datnum_Hsn>();
-                
+                INum = 1;
                 foreach (DataRow dr in dthsn.Rows)
                 {
                     Datnum_Hsn datainst = new Datnum_Hsn();
                     ro.hsn.data.Add(datainst);
-                    // INum is not reset before this loop, so HSN numbering continues from the last
-                    // cdnur item number instead of starting at 1.
                     datainst.num = INum;
                     INum++;
                     datainst.hsn_sc = BrironexConvert.ToString(dr["HSNCODE"]);

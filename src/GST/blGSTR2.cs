@@ -331,13 +331,12 @@ namespace BL.GST
                                 rows[0]["CGSTAmt"] = BrironexConvert.ToDecimal(rows[0]["CGSTAmt"]) + BrironexConvert.ToDecimal(row1["CGSTAmt"]);
                                 rows[0]["SGSTAmt"] = BrironexConvert.ToDecimal(rows[0]["SGSTAmt"]) + BrironexConvert.ToDecimal(row1["SGSTAmt"]);
                                 rows[0]["CessAmount"] = BrironexConvert.ToDecimal(rows[0]["CessAmount"]) + BrironexConvert.ToDecimal(row1["CessAmt"]);
-                                // InputType was already rewritten to a descriptive label above, so
-                                // it never equals "NO" at this point. In practice the full tax is
-                                // therefore added as availed ITC.
-                                rows[0]["IGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["IGSTITCAmt"]) + (BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row1["IGSTAmt"]));
-                                rows[0]["CGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["CGSTITCAmt"]) + (BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row1["CGSTAmt"]));
-                                rows[0]["SGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["SGSTITCAmt"]) + (BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row1["SGSTAmt"]));
-                                rows[0]["CessITCAmount"] = BrironexConvert.ToDecimal(rows[0]["CessITCAmount"]) + (BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row1["CessAmt"]));
+                                // An ineligible line (InputType rewritten to its label above) adds
+                                // no availed ITC.
+                                rows[0]["IGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["IGSTITCAmt"]) + (BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row1["IGSTAmt"]));
+                                rows[0]["CGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["CGSTITCAmt"]) + (BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row1["CGSTAmt"]));
+                                rows[0]["SGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["SGSTITCAmt"]) + (BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row1["SGSTAmt"]));
+                                rows[0]["CessITCAmount"] = BrironexConvert.ToDecimal(rows[0]["CessITCAmount"]) + (BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row1["CessAmt"]));
                             }
                             else
                             {
@@ -356,10 +355,10 @@ namespace BL.GST
                                 // Place of supply is built as state code, a hyphen and the state
                                 // name of the branch, for example "27-StateName".
                                 row2["Pos"] = row1["BranchStateCode"].ToString() + "-" + row1["BranchState"].ToString();
-                                row2["IGSTITCAmt"] = BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : row1["IGSTAmt"];
-                                row2["CGSTITCAmt"] = BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : row1["CGSTAmt"];
-                                row2["SGSTITCAmt"] = BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : row1["SGSTAmt"];
-                                row2["CessITCAmount"] = BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : row1["CessAmt"];
+                                row2["IGSTITCAmt"] = BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : row1["IGSTAmt"];
+                                row2["CGSTITCAmt"] = BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : row1["CGSTAmt"];
+                                row2["SGSTITCAmt"] = BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : row1["SGSTAmt"];
+                                row2["CessITCAmount"] = BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : row1["CessAmt"];
 
                                 row2["ReverseCharge"] = "N";
                                 row2["InputType"] = row1["InputType"];
@@ -379,10 +378,10 @@ namespace BL.GST
                             TotalCGST += BrironexConvert.ToDecimal(row1["CGSTAmt"]);
                             TotalSGST += BrironexConvert.ToDecimal(row1["SGSTAmt"]);
                             TotalCess += BrironexConvert.ToDecimal(row1["CessAmt"]);
-                            TotalIGSTITC += BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row1["IGSTAmt"]);
-                            TotalCGSTITC += BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row1["CGSTAmt"]);
-                            TotalSGSTITC += BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row1["SGSTAmt"]);
-                            TotalCessITC += BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row1["CessAmt"]);
+                            TotalIGSTITC += BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row1["IGSTAmt"]);
+                            TotalCGSTITC += BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row1["CGSTAmt"]);
+                            TotalSGSTITC += BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row1["SGSTAmt"]);
+                            TotalCessITC += BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row1["CessAmt"]);
                         }
                     }
                     else if (BrironexConvert.ToString(row1["PartyGSTType"]) == "U" && BrironexConvert.ToBoolean(row1["ReverseCharge"]) && BrironexConvert.ToDecimal(row1["IGSTRate"]) + BrironexConvert.ToDecimal(row1["CGSTRate"]) + BrironexConvert.ToDecimal(row1["SGSTRate"]) > 0)
@@ -402,10 +401,10 @@ namespace BL.GST
                             rows[0]["CGSTAmt"] = BrironexConvert.ToDecimal(rows[0]["CGSTAmt"]) + BrironexConvert.ToDecimal(row1["CGSTAmt"]);
                             rows[0]["SGSTAmt"] = BrironexConvert.ToDecimal(rows[0]["SGSTAmt"]) + BrironexConvert.ToDecimal(row1["SGSTAmt"]);
                             rows[0]["CessAmount"] = BrironexConvert.ToDecimal(rows[0]["CessAmount"]) + BrironexConvert.ToDecimal(row1["CessAmt"]);
-                            rows[0]["IGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["IGSTITCAmt"]) + (BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row1["IGSTAmt"]));
-                            rows[0]["CGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["CGSTITCAmt"]) + (BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row1["CGSTAmt"]));
-                            rows[0]["SGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["SGSTITCAmt"]) + (BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row1["SGSTAmt"]));
-                            rows[0]["CessITCAmount"] = BrironexConvert.ToDecimal(rows[0]["CessITCAmount"]) + (BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row1["CessAmt"]));
+                            rows[0]["IGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["IGSTITCAmt"]) + (BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row1["IGSTAmt"]));
+                            rows[0]["CGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["CGSTITCAmt"]) + (BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row1["CGSTAmt"]));
+                            rows[0]["SGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["SGSTITCAmt"]) + (BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row1["SGSTAmt"]));
+                            rows[0]["CessITCAmount"] = BrironexConvert.ToDecimal(rows[0]["CessITCAmount"]) + (BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row1["CessAmt"]));
 
                         }
                         else
@@ -423,10 +422,10 @@ namespace BL.GST
                             row2["SGSTAmt"] = row1["SGSTAmt"];
                             row2["CessAmount"] = row1["CessAmt"];
                             row2["Pos"] = row1["StateCode"].ToString() + "-" + row1["State"].ToString();
-                            row2["IGSTITCAmt"] = BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : row1["IGSTAmt"];
-                            row2["CGSTITCAmt"] = BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : row1["CGSTAmt"];
-                            row2["SGSTITCAmt"] = BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : row1["SGSTAmt"];
-                            row2["CessITCAmount"] = BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : row1["CessAmt"];
+                            row2["IGSTITCAmt"] = BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : row1["IGSTAmt"];
+                            row2["CGSTITCAmt"] = BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : row1["CGSTAmt"];
+                            row2["SGSTITCAmt"] = BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : row1["SGSTAmt"];
+                            row2["CessITCAmount"] = BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : row1["CessAmt"];
                             row2["InputType"] = row1["InputType"];
 
                             TableHelp3.Rows.Add(row2);
@@ -438,10 +437,10 @@ namespace BL.GST
                         TotalSGST2 += BrironexConvert.ToDecimal(row1["SGSTAmt"]);
                         TotalCess2 += BrironexConvert.ToDecimal(row1["CessAmt"]);
 
-                        TotalIGSTITC2 += BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row1["IGSTAmt"]);
-                        TotalCGSTITC2 += BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row1["CGSTAmt"]);
-                        TotalSGSTITC2 += BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row1["SGSTAmt"]);
-                        TotalCessITC2 += BrironexConvert.ToString(row1["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row1["CessAmt"]);
+                        TotalIGSTITC2 += BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row1["IGSTAmt"]);
+                        TotalCGSTITC2 += BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row1["CGSTAmt"]);
+                        TotalSGSTITC2 += BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row1["SGSTAmt"]);
+                        TotalCessITC2 += BrironexConvert.ToString(row1["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row1["CessAmt"]);
                     }
                     else if (BrironexConvert.ToBoolean(row1["InterState"]) && BrironexConvert.ToDecimal(row1["IGSTRate"]) == 0)
                     {
@@ -601,10 +600,10 @@ namespace BL.GST
                                 rows[0]["CGSTAmt"] = BrironexConvert.ToDecimal(rows[0]["CGSTAmt"]) + BrironexConvert.ToDecimal(row["CGSTAmt"]);
                                 rows[0]["SGSTAmt"] = BrironexConvert.ToDecimal(rows[0]["SGSTAmt"]) + BrironexConvert.ToDecimal(row["SGSTAmt"]);
                                 rows[0]["CessAmount"] = BrironexConvert.ToDecimal(rows[0]["CessAmount"]) + BrironexConvert.ToDecimal(row["CessAmt"]);
-                                rows[0]["IGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["IGSTITCAmt"]) + (BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["IGSTAmt"]));
-                                rows[0]["CGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["CGSTITCAmt"]) + (BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["CGSTAmt"]));
-                                rows[0]["SGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["SGSTITCAmt"]) + (BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["SGSTAmt"]));
-                                rows[0]["CessITCAmount"] = BrironexConvert.ToDecimal(rows[0]["CessITCAmount"]) + (BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["CessAmt"]));
+                                rows[0]["IGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["IGSTITCAmt"]) + (BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["IGSTAmt"]));
+                                rows[0]["CGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["CGSTITCAmt"]) + (BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["CGSTAmt"]));
+                                rows[0]["SGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["SGSTITCAmt"]) + (BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["SGSTAmt"]));
+                                rows[0]["CessITCAmount"] = BrironexConvert.ToDecimal(rows[0]["CessITCAmount"]) + (BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["CessAmt"]));
                             }
                             else
                             {
@@ -629,10 +628,10 @@ namespace BL.GST
                                 row2["SGSTAmt"] = row["SGSTAmt"];
                                 row2["CessAmount"] = row["CessAmt"];
                                 row2["InputType"] = row["InputType"];
-                                row2["IGSTITCAmt"] = BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["IGSTAmt"]);
-                                row2["CGSTITCAmt"] = BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["CGSTAmt"]);
-                                row2["SGSTITCAmt"] = BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["SGSTAmt"]);
-                                row2["CessITCAmount"] = BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["CessAmt"]);
+                                row2["IGSTITCAmt"] = BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["IGSTAmt"]);
+                                row2["CGSTITCAmt"] = BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["CGSTAmt"]);
+                                row2["SGSTITCAmt"] = BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["SGSTAmt"]);
+                                row2["CessITCAmount"] = BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["CessAmt"]);
 
                                 if (IsSupplierName == true)
                                 {
@@ -646,10 +645,10 @@ namespace BL.GST
                             TotalCGSTN += BrironexConvert.ToDecimal(row["CGSTAmt"]);
                             TotalSGSTN += BrironexConvert.ToDecimal(row["SGSTAmt"]);
                             TotalCessN += BrironexConvert.ToDecimal(row["CessAmt"]);
-                            TotalIGSTITCN += BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["IGSTAmt"]);
-                            TotalCGSTITCN += BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["CGSTAmt"]);
-                            TotalSGSTITCN += BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["SGSTAmt"]);
-                            TotalCessITCN += BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["CessAmt"]);
+                            TotalIGSTITCN += BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["IGSTAmt"]);
+                            TotalCGSTITCN += BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["CGSTAmt"]);
+                            TotalSGSTITCN += BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["SGSTAmt"]);
+                            TotalCessITCN += BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["CessAmt"]);
                         }
                     }
                     else if (string.IsNullOrWhiteSpace(row["GSTNo"].ToString()) && BrironexConvert.ToDecimal(row["IGSTRate"]) + BrironexConvert.ToDecimal(row["CGSTRate"]) + BrironexConvert.ToDecimal(row["SGSTRate"]) > 0)
@@ -664,10 +663,10 @@ namespace BL.GST
                             rows[0]["CGSTAmt"] = BrironexConvert.ToDecimal(rows[0]["CGSTAmt"]) + BrironexConvert.ToDecimal(row["CGSTAmt"]);
                             rows[0]["SGSTAmt"] = BrironexConvert.ToDecimal(rows[0]["SGSTAmt"]) + BrironexConvert.ToDecimal(row["SGSTAmt"]);
                             rows[0]["CessAmount"] = BrironexConvert.ToDecimal(rows[0]["CessAmount"]) + BrironexConvert.ToDecimal(row["CessAmt"]);
-                            rows[0]["IGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["IGSTITCAmt"]) + (BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["IGSTAmt"]));
-                            rows[0]["CGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["CGSTITCAmt"]) + (BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["CGSTAmt"]));
-                            rows[0]["SGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["SGSTITCAmt"]) + (BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["SGSTAmt"]));
-                            rows[0]["CessITCAmount"] = BrironexConvert.ToDecimal(rows[0]["CessITCAmount"]) + (BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["CessAmt"]));
+                            rows[0]["IGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["IGSTITCAmt"]) + (BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["IGSTAmt"]));
+                            rows[0]["CGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["CGSTITCAmt"]) + (BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["CGSTAmt"]));
+                            rows[0]["SGSTITCAmt"] = BrironexConvert.ToDecimal(rows[0]["SGSTITCAmt"]) + (BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["SGSTAmt"]));
+                            rows[0]["CessITCAmount"] = BrironexConvert.ToDecimal(rows[0]["CessITCAmount"]) + (BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["CessAmt"]));
                         }
                         else
                         {
@@ -688,10 +687,10 @@ namespace BL.GST
                             row2["SGSTAmt"] = row["SGSTAmt"];
                             row2["CessAmount"] = row["CessAmt"];
                             row2["InputType"] = row["InputType"];
-                            row2["IGSTITCAmt"] = BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["IGSTAmt"]);
-                            row2["CGSTITCAmt"] = BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["CGSTAmt"]);
-                            row2["SGSTITCAmt"] = BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["SGSTAmt"]);
-                            row2["CessITCAmount"] = BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["CessAmt"]);
+                            row2["IGSTITCAmt"] = BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["IGSTAmt"]);
+                            row2["CGSTITCAmt"] = BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["CGSTAmt"]);
+                            row2["SGSTITCAmt"] = BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["SGSTAmt"]);
+                            row2["CessITCAmount"] = BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["CessAmt"]);
                             if (IsSupplierName == true)
                             {
                                 row2["SupplierName"] = row["PartyWithoutAlias"];
@@ -704,10 +703,10 @@ namespace BL.GST
                         TotalCGSTN2 += BrironexConvert.ToDecimal(row["CGSTAmt"]);
                         TotalSGSTN2 += BrironexConvert.ToDecimal(row["SGSTAmt"]);
                         TotalCessN2 += BrironexConvert.ToDecimal(row["CessAmt"]);
-                        TotalIGSTITCN2 += BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["IGSTAmt"]);
-                        TotalCGSTITCN2 += BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["CGSTAmt"]);
-                        TotalSGSTITCN2 += BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["SGSTAmt"]);
-                        TotalCessITCN2 += BrironexConvert.ToString(row["InputType"]) == "NO" ? 0 : BrironexConvert.ToDecimal(row["CessAmt"]);
+                        TotalIGSTITCN2 += BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["IGSTAmt"]);
+                        TotalCGSTITCN2 += BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["CGSTAmt"]);
+                        TotalSGSTITCN2 += BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["SGSTAmt"]);
+                        TotalCessITCN2 += BrironexConvert.ToString(row["InputType"]) == "Ineligible" ? 0 : BrironexConvert.ToDecimal(row["CessAmt"]);
                     }
                     else if (BrironexConvert.ToBoolean(row["InterState"]) && BrironexConvert.ToDecimal(row["IGSTRate"]) == 0)
                     {
