@@ -352,7 +352,7 @@ namespace BL.Reports
         {
             base.SetParamList(ReportFlag);
 
-            AddParam("DateRange", "DateRange", typeof(DateTime), ReportFlag, "", 1, 0, "Date Range");
+            AddParam("DateRange", "DateRange", typeof(DateTime), ReportFlag, "", 1, 0, "Date Range", 0);
             // DeductRet and DeductCashDisc are checkboxes whose values reach the procedure
             // parameters of the same names.
             AddParam("DeductRet", "checkbox", typeof(bool), ReportFlag, "rgb1", 2, 2, "Deduct Return",125,75,true,null,1);

@@ -63,17 +63,17 @@ namespace BL.Reports
 
             AddIDColumn("FKStockValID", "FKStockValID", 100, false, false, colIndex++);
 
-            AddStringColumn("EntryNo", "EntryNo", 100, mandatory: true, Visible: true, Index: colIndex++, sort: 'x');
+            AddStringColumn("EntryNo", "EntryNo", 100, true, true, colIndex++, 'x');
             SystemClass.General.ColumnStr objCol = null;
-            // AddStringColumn already passes mandatory: true. This lookup sets the flag again on
-            // the stored column, and does nothing if no EntryNo column is found.
+            // AddStringColumn shows EntryNo. This lookup marks the stored column mandatory, and
+            // does nothing if no EntryNo column is found.
             objCol = ColumnList.Find(x => x.FieldName == "EntryNo");
             if (objCol != null)
             {
                 objCol.IsMandatory = true;
             }
 
-            AddProductColumns(ref colIndex, hideCols: true, collapseCols: false);
+            AddProductColumns(ref colIndex, true, false);
 
             AddIDColumn("FKLocationID", "FKLocationID", 100, false, false, colIndex++);
             // Lot columns exist only in the detail layout. In summary StockLocation is still
@@ -89,7 +89,7 @@ namespace BL.Reports
             }
             else
             {
-                AddStringColumn("StockLocation", "StockLocation", 20, mandatory: true, Visible: true, Index: colIndex++);
+                AddStringColumn("StockLocation", "StockLocation", 20, true, true, colIndex++);
             }
 
             // Qty, NetRate and GrossAmt come last, after the product, lot and location columns, so

@@ -337,7 +337,7 @@ namespace BL.Reports
                     }
 
                     AddDtlAmtColumns(ref ColPosition, false);
-                    AddStockColumns(ref ColPosition);
+                    AddStockColumns(ref ColPosition, true);
                 }
                 else
                 {
@@ -379,7 +379,7 @@ namespace BL.Reports
 
                     AddQtyNAmtColumns(ref ColPosition);
                     AddTaxColumns(ref ColPosition);
-                    AddStockColumns(ref ColPosition);
+                    AddStockColumns(ref ColPosition, true);
                     AddQtyColumn("ProdCurStockUnit1", "Prod. Stock(Unit1)", 12, false, false, ColPosition++);
                     AddQtyColumn("ProdCurStockUnit2", "Prod. Stock(Unit2)", 12, false, false, ColPosition++);
                     // For month-wise (M) or date-wise (D) views, the period column is forced
@@ -423,7 +423,7 @@ namespace BL.Reports
                 }
 
                 AddQtyNAmtColumns(ref ColPosition, false);
-                AddStockColumns(ref ColPosition);
+                AddStockColumns(ref ColPosition, true);
             }
             else
             {
@@ -487,7 +487,7 @@ namespace BL.Reports
                 // are always added.
                 if (Grp != "SORD")
                 {
-                    AddStockColumns(ref ColPosition);
+                    AddStockColumns(ref ColPosition, true);
                 }
 
                 AddQtyColumn("ProdCurStockUnit1", "Prod. Stock(Unit1)", 12, false, false, ColPosition++);

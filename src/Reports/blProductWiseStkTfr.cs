@@ -57,7 +57,7 @@ namespace BL.Reports
             base.SetColumnList(ReportFlag);
             int colIndex = 0;
 
-            AddProductColumns(ref colIndex, hideCols: true, collapseCols: false);
+            AddProductColumns(ref colIndex, true, false);
             AddEntryDtlColumns(ref colIndex, true);
 
             SystemClass.General.ColumnStr objCol = null;
@@ -76,27 +76,27 @@ namespace BL.Reports
                 AddLotColumns(ref colIndex, false, false);
             }
 
-            AddStringColumn("Issued Location", "Issued Location", 20, mandatory: true, Visible: true, Index: colIndex++);
+            AddStringColumn("Issued Location", "Issued Location", 20, true, true, colIndex++);
             // These field names must match the result columns exactly, including the bracketed
             // unit text, because the Rate expression refers to "Issued Qty(SellLoose)" by name.
-            AddQtyColumn("Issued Qty(SellLoose)", "Issued Qty", 10, mandatory: true, Visible: true, format: 'y', Index: colIndex++);
-            AddStringColumn("Issued Unit(SellLoose)", "Issued Unit", 10, mandatory: true, Visible: true, Index: colIndex++);
-            AddQtyColumn("Issued Qty(Unit1)", "Issued Qty(Unit1)", 10, format: 'y', Index: colIndex++);
-            AddStringColumn("Issued Unit1", "Issued Unit1", 18, Index: colIndex++);
-            AddQtyColumn("Issued Qty(Unit2)", "Issued Qty(Unit2)", 10, format: 'y', Index: colIndex++);
-            AddStringColumn("Issued Unit2", "Issued Unit2", 10, Index: colIndex++);
+            AddQtyColumn("Issued Qty(SellLoose)", "Issued Qty", 10, true, true, colIndex++, false, false, 'y');
+            AddStringColumn("Issued Unit(SellLoose)", "Issued Unit", 10, true, true, colIndex++);
+            AddQtyColumn("Issued Qty(Unit1)", "Issued Qty(Unit1)", 10, false, false, colIndex++, false, false, 'y');
+            AddStringColumn("Issued Unit1", "Issued Unit1", 18, false, false, colIndex++);
+            AddQtyColumn("Issued Qty(Unit2)", "Issued Qty(Unit2)", 10, false, false, colIndex++, false, false, 'y');
+            AddStringColumn("Issued Unit2", "Issued Unit2", 10, false, false, colIndex++);
 
-            AddStringColumn("Received Location", "Received Location", 18, mandatory: true, Visible: true, Index: colIndex++);
-            AddQtyColumn("Received Qty(SellLoose)", "Received Qty", 10, mandatory: true, Visible: true, format: 'y', Index: colIndex++);
-            AddStringColumn("Received Unit(SellLoose)", "Received Unit", 10, mandatory: true, Visible: true, Index: colIndex++);
-            AddQtyColumn("Received Qty(Unit1)", "Received Qty(Unit1)", 10, format: 'y', Index: colIndex++);
-            AddStringColumn("Received Unit1", "Received Unit1", 10, Index: colIndex++);
-            AddQtyColumn("Received Qty(Unit2)", "Received Qty(Unit2)", 10, format: 'y', Index: colIndex++);
-            AddStringColumn("Received Unit2", "Received Unit2", 10, Index: colIndex++);
+            AddStringColumn("Received Location", "Received Location", 18, true, true, colIndex++);
+            AddQtyColumn("Received Qty(SellLoose)", "Received Qty", 10, true, true, colIndex++, false, false, 'y');
+            AddStringColumn("Received Unit(SellLoose)", "Received Unit", 10, true, true, colIndex++);
+            AddQtyColumn("Received Qty(Unit1)", "Received Qty(Unit1)", 10, false, false, colIndex++, false, false, 'y');
+            AddStringColumn("Received Unit1", "Received Unit1", 10, false, false, colIndex++);
+            AddQtyColumn("Received Qty(Unit2)", "Received Qty(Unit2)", 10, false, false, colIndex++, false, false, 'y');
+            AddStringColumn("Received Unit2", "Received Unit2", 10, false, false, colIndex++);
 
             // Rate has its own column here, but its value is overwritten by the expression set in
             // blViewData.
-            AddRateColumn("Rate", "Rate", 18, mandatory: true, Visible: true, format: 'y', Index: colIndex++);
+            AddRateColumn("Rate", "Rate", 18, true, true, colIndex++, false, false, 'y');
             AddAmountColumn("Amount", "Amount", 18, true, true, colIndex++, true, true, 'y');
             AddIDColumn("UniqueID", "UniqueID", 10, false, false, colIndex++);
             AddStringColumn("Remark", "Remark", 50, false, false, colIndex++);

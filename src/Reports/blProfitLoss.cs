@@ -39,12 +39,12 @@ namespace BL.Reports
             if (ReportFlag == "LY")
             {
                 AddAmountColumn("LastGrpAccBalance", "Amount", 20, true, true, colIndex++, true, true, 'y');
-                AddAmountColumn("LastGrpAccDtlBal", "", 15, mandatory: true, Visible: true, Index: colIndex++);
+                AddAmountColumn("LastGrpAccDtlBal", "", 15, true, true, colIndex++);
             }
 
-            AddStringColumn("GrpAccName", "Particular", 100, sort:'x',mandatory: true, Visible: true, Index: colIndex++);
-            AddStringColumn("Alias", "Alias", 20, sort: 'x', Index: colIndex++);
-            AddAmountColumn("GrpAccDtlBal", "", 15, mandatory: true, Visible: true, Index: colIndex++);
+            AddStringColumn("GrpAccName", "Particular", 100, true, true, colIndex++, 'x');
+            AddStringColumn("Alias", "Alias", 20, false, false, colIndex++, 'x');
+            AddAmountColumn("GrpAccDtlBal", "", 15, true, true, colIndex++);
             AddAmountColumn("GrpAccBalance", "Amount", 20, true, true, colIndex++, true, true, 'y');
             AddStringColumn("GrpAccFlag", "A/c Flag", 0, false, false, colIndex++, DBNull.Value, true);
             AddIDColumn("PKAccGrpID", "PKAccGrpID", 0, false, false, colIndex++, true);

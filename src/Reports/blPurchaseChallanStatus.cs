@@ -151,9 +151,9 @@ namespace BL.Reports
                 // blanks ChallanEntryNo, Vendor, TaxAmt, NetAmt, ChallanID, ChallanSrID, Status
                 // and ChallanTranName.
                 AddStringColumn("ChallanEntryNo", "ChallanEntryNo", 18, false, false, colIndex++);
-                AddStringColumn("ChallanTranName", "ChallanTranName", 18, mandatory: true, Visible: true, Index: colIndex++);
-                AddDateColumn("ChallanEntryDate", "ChallanEntryDate", 18, mandatory: true, Visible: true, Index: colIndex++);
-                AddStringColumn("Vendor", "Vendor", 18, mandatory: true, Visible: true, Index: colIndex++);
+                AddStringColumn("ChallanTranName", "ChallanTranName", 18, true, true, colIndex++);
+                AddDateColumn("ChallanEntryDate", "ChallanEntryDate", 18, true, true, colIndex++);
+                AddStringColumn("Vendor", "Vendor", 18, true, true, colIndex++);
                 AddStringColumn("Alias", "Alias", 18, false, false, colIndex++);
                 AddStringColumn("Address", "Address", 18, false, false, colIndex++);
                 AddStringColumn("Phone", "Phone", 10, false, false, colIndex++);
@@ -163,67 +163,67 @@ namespace BL.Reports
                 AddStringColumn("Website", "Website", 10, false, false, colIndex++);
                 AddDateColumn("DOB", "DOB", 10, false, false, colIndex++);
                 AddDateColumn("DOW", "DOW", 10, false, false, colIndex++);
-                AddStringColumn("Station", "Station", 15, sort: 'x', Index: colIndex++);
-                AddStringColumn("Region", "Region", 15, sort: 'x', Index: colIndex++);
-                AddStringColumn("Area", "Area", 100, sort: 'x', Index: colIndex++);
-                AddStringColumn("Locality", "Locality", 100, sort: 'x', Index: colIndex++);
-                AddAmountColumn("TaxAmt", "TaxAmt", 18, mandatory: true, Visible: true, format: 'y', Index: colIndex++);
-                AddAmountColumn("NetAmt", "NetAmt", 18, mandatory: true, Visible: true, format: 'y', Index: colIndex++);
+                AddStringColumn("Station", "Station", 15, false, false, colIndex++, 'x');
+                AddStringColumn("Region", "Region", 15, false, false, colIndex++, 'x');
+                AddStringColumn("Area", "Area", 100, false, false, colIndex++, 'x');
+                AddStringColumn("Locality", "Locality", 100, false, false, colIndex++, 'x');
+                AddAmountColumn("TaxAmt", "TaxAmt", 18, true, true, colIndex++, false, false, 'y');
+                AddAmountColumn("NetAmt", "NetAmt", 18, true, true, colIndex++, false, false, 'y');
                 AddIDColumn("ChallanID", "ChallanID", 10, false, false, colIndex++);
                 AddIDColumn("ChallanSrID", "ChallanSrID", 10, false, false, colIndex++);
-                AddStringColumn("Status", "Status", 18, mandatory: true, Visible: true, Index: colIndex++);
-                AddStringColumn("TranName", "TranName", 10, mandatory: true, Visible: true, Fb: true, Index: colIndex++);
-                AddStringColumn("EntryNo", "EntryNo", 10, mandatory: true, Visible: true, Index: colIndex++);
-                AddDateColumn("EntryDate", "EntryDate", 12, mandatory: true, Visible: true, Index: colIndex++);
-                AddStringColumn("RefNo", "Ref No", 18, mandatory: true, Visible: true, Index: colIndex++);
-                AddDateColumn("RefDate", "Ref Date", 12, mandatory: true, Visible: true, Index: colIndex++);
-                AddAmountColumn("InvTaxAmt", "InvTaxAmt", 12, mandatory: true, Visible: true, format: 'y', Index: colIndex++);
+                AddStringColumn("Status", "Status", 18, true, true, colIndex++);
+                AddStringColumn("TranName", "TranName", 10, true, true, colIndex++, DBNull.Value, true);
+                AddStringColumn("EntryNo", "EntryNo", 10, true, true, colIndex++);
+                AddDateColumn("EntryDate", "EntryDate", 12, true, true, colIndex++);
+                AddStringColumn("RefNo", "Ref No", 18, true, true, colIndex++);
+                AddDateColumn("RefDate", "Ref Date", 12, true, true, colIndex++);
+                AddAmountColumn("InvTaxAmt", "InvTaxAmt", 12, true, true, colIndex++, false, false, 'y');
                 AddAmountColumn("Amount", "Amount", 12, true, true, colIndex++, true, true, 'y');
                 AddIDColumn("ID", "ID", 10, false, false, colIndex++, true);
                 AddIDColumn("FKSeriesID", "FKSeriesID", 10, false, false, colIndex++, true);
-                AddAmountColumn("OtherAdjAmt", "OtherAdjAmt", 15, format: 'y', Index: colIndex++);
-                AddAmountColumn("ICAmt", "ICAmt", 15, format: 'y', Index: colIndex++);
-                AddAmountColumn("ExciseAmt", "ExciseAmt", 15, format: 'y', Index: colIndex++);
-                AddAmountColumn("GrossAmt", "GrossAmt", 15, format: 'y', Index: colIndex++);
-                AddAmountColumn("TotalAmt", "TotalAmt", 15, format: 'y', Index: colIndex++);
-                AddAmountColumn("AdjAmt", "AdjAmt", 15, mandatory: true, Visible: true, format: 'y', Index: colIndex++);
-                AddAmountColumn("CashAmt", "CashAmt", 15, format: 'y', Index: colIndex++);
-                AddAmountColumn("CreditAmt", "CreditAmt", 15, format: 'y', Index: colIndex++);
-                AddAmountColumn("ChequeAmt", "ChequeAmt", 15, format: 'y', Index: colIndex++);
-                AddAmountColumn("CreditCardAmt", "CreditCardAmt", 15, format: 'y', Index: colIndex++);
+                AddAmountColumn("OtherAdjAmt", "OtherAdjAmt", 15, false, false, colIndex++, false, false, 'y');
+                AddAmountColumn("ICAmt", "ICAmt", 15, false, false, colIndex++, false, false, 'y');
+                AddAmountColumn("ExciseAmt", "ExciseAmt", 15, false, false, colIndex++, false, false, 'y');
+                AddAmountColumn("GrossAmt", "GrossAmt", 15, false, false, colIndex++, false, false, 'y');
+                AddAmountColumn("TotalAmt", "TotalAmt", 15, false, false, colIndex++, false, false, 'y');
+                AddAmountColumn("AdjAmt", "AdjAmt", 15, true, true, colIndex++, false, false, 'y');
+                AddAmountColumn("CashAmt", "CashAmt", 15, false, false, colIndex++, false, false, 'y');
+                AddAmountColumn("CreditAmt", "CreditAmt", 15, false, false, colIndex++, false, false, 'y');
+                AddAmountColumn("ChequeAmt", "ChequeAmt", 15, false, false, colIndex++, false, false, 'y');
+                AddAmountColumn("CreditCardAmt", "CreditCardAmt", 15, false, false, colIndex++, false, false, 'y');
             }
             else
             {
                 base.SetColumnList(ReportFlag);
 
-                AddStringColumn("Transaction", "Transaction", 18, mandatory: true, Visible: true, sort: 'x', Index: colIndex++);
-                AddStringColumn("TranName", "TranName", 25, mandatory: true, Visible: true, sort: 'x', Index: colIndex++);
-                AddStringColumn("EntryNo", "EntryNo", 18, sort: 'x', mandatory: true, Visible: true, Index: colIndex++);
-                AddDateColumn("EntryDate", "EntryDate", 18, mandatory: true, Visible: true, Index: colIndex++);
-                AddStringColumn("RefNo", "Ref No", 18, mandatory: true, Visible: true, Index: colIndex++);
-                AddDateColumn("RefDate", "Ref Date", 12, mandatory: true, Visible: true, Index: colIndex++);
-                AddStringColumn("Vendor", "Vendor", 25, mandatory: true, Visible: true, sort: 'x', Index: colIndex++);
-                AddStringColumn("Alias", "Alias", 10, Index: colIndex++);
-                AddStringColumn("Address", "Address", 15, Index: colIndex++);
-                AddStringColumn("Phone", "Phone", 10, Index: colIndex++);
-                AddStringColumn("Mobile", "Mobile", 10, Index: colIndex++);
-                AddStringColumn("Fax", "Fax", 10, Index: colIndex++);
-                AddStringColumn("Email", "Email", 15, Index: colIndex++);
-                AddStringColumn("Website", "Website", 15, Index: colIndex++);
-                AddDateColumn("DOB", "DOB", 10, Index: colIndex++);
-                AddDateColumn("DOW", "DOW", 10, Index: colIndex++);
-                AddStringColumn("Station", "Station", 100, Index: colIndex++);
-                AddStringColumn("Region", "Region", 100, sort: 'x', Index: colIndex++);
-                AddStringColumn("Area", "Area", 100, sort: 'x', Index: colIndex++);
-                AddStringColumn("Locality", "Locality", 100, sort: 'x', Index: colIndex++);
+                AddStringColumn("Transaction", "Transaction", 18, true, true, colIndex++, 'x');
+                AddStringColumn("TranName", "TranName", 25, true, true, colIndex++, 'x');
+                AddStringColumn("EntryNo", "EntryNo", 18, true, true, colIndex++, 'x');
+                AddDateColumn("EntryDate", "EntryDate", 18, true, true, colIndex++);
+                AddStringColumn("RefNo", "Ref No", 18, true, true, colIndex++);
+                AddDateColumn("RefDate", "Ref Date", 12, true, true, colIndex++);
+                AddStringColumn("Vendor", "Vendor", 25, true, true, colIndex++, 'x');
+                AddStringColumn("Alias", "Alias", 10, false, false, colIndex++);
+                AddStringColumn("Address", "Address", 15, false, false, colIndex++);
+                AddStringColumn("Phone", "Phone", 10, false, false, colIndex++);
+                AddStringColumn("Mobile", "Mobile", 10, false, false, colIndex++);
+                AddStringColumn("Fax", "Fax", 10, false, false, colIndex++);
+                AddStringColumn("Email", "Email", 15, false, false, colIndex++);
+                AddStringColumn("Website", "Website", 15, false, false, colIndex++);
+                AddDateColumn("DOB", "DOB", 10, false, false, colIndex++);
+                AddDateColumn("DOW", "DOW", 10, false, false, colIndex++);
+                AddStringColumn("Station", "Station", 100, false, false, colIndex++);
+                AddStringColumn("Region", "Region", 100, false, false, colIndex++, 'x');
+                AddStringColumn("Area", "Area", 100, false, false, colIndex++, 'x');
+                AddStringColumn("Locality", "Locality", 100, false, false, colIndex++, 'x');
                 // In the summary layout, Tax Amount is not mandatory and starts hidden, while
                 // Amount is shown.
                 AddAmountColumn("Tax Amount", "Tax Amount", 18, false, false, colIndex++, true, true, 'y');
                 AddAmountColumn("Amount", "Amount", 18, true, true, colIndex++, true, true, 'y');
-                AddStringColumn("Status", "Status", 18, mandatory: true, Visible: true, Index: colIndex++);
+                AddStringColumn("Status", "Status", 18, true, true, colIndex++);
                 AddIDColumn("ID", "ID", 100, false, false, colIndex++);
                 AddIDColumn("FKSeriesID", "FKSeriesID", 100, false, false, colIndex++);
-                AddStringColumn("Remarks", "Remarks", 18, mandatory: true, Visible: true, Index: colIndex++);
+                AddStringColumn("Remarks", "Remarks", 18, true, true, colIndex++);
             }
         }
 

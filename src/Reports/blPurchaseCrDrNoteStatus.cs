@@ -222,7 +222,7 @@ namespace BL.Reports
         public override void SetParamList(string ReportFlag)
         {
             base.SetParamList(ReportFlag);
-            AddParam("DateRange", "DateRange", typeof(DateTime), "rtabHome", "", 1, 0, "Date Range");
+            AddParam("DateRange", "DateRange", typeof(DateTime), "rtabHome", "", 1, 0, "Date Range", 0);
             AddParam("ReportType", "cboSumDtl", typeof(char), "rtabHome", "rgb1", 2, 2, "Report Type", 75, 75, true, "S");
             AddParam("OptAll", "RadioButton", typeof(bool), "rtabHome", "rgb2", 3, 3, "All", 75, 50, true, true);
             // Adjusted and Pending share the rgb2 group, so only one of All, Adjusted and Pending

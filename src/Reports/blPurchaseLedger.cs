@@ -155,7 +155,7 @@ namespace BL.Reports
         {
             base.SetParamList(ReportFlag);
             // The report flag is used as the tab name for these controls.
-            AddParam("DateRange", "DateRange", typeof(DateTime), ReportFlag, "", 1, 0);
+            AddParam("DateRange", "DateRange", typeof(DateTime), ReportFlag, "", 1, 0, "", 0);
             AddParam("RptBasis", "ComboBox", typeof(string), ReportFlag, "rgbType", 3, 2, "Report Basis", 80, 105);
             ParamCount = 3;
         }

@@ -236,7 +236,7 @@ namespace BL.Reports
         {
             base.SetParamList(ReportFlag);
 
-            base.AddParam("DateRange", "DateRange", typeof(DateTime), ReportFlag, "", 1, 0);
+            base.AddParam("DateRange", "DateRange", typeof(DateTime), ReportFlag, "", 1, 0, "", 0);
             // The ReportType default is 'S' and the GenerateBasis default is 'A'. blViewData also
             // falls back to 'A' when BasisOf comes in as '\0'.
             base.AddParam("ReportType", "cboReportType", typeof(Char), ReportFlag, "rgb1", 2, 2, "Report Type", 100, 100, true, 'S', 1);

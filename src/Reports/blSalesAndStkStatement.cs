@@ -42,7 +42,7 @@ namespace BL.Reports
             // set is returned exactly as the procedure produced it.
             if (!GenerateData)
             {
-                SetBHCRAttrColumn(objDataSet, isFooter: true);
+                SetBHCRAttrColumn(objDataSet, true);
             }
             return objDataSet;
         }
@@ -64,7 +64,7 @@ namespace BL.Reports
             object[] paramvalue = { FromDate, ToDate, ProductFilter, LocationFilter, IsRateWise, IsSummary, objSystemDef.StockValCalcOn, IsIncludePendingChallan, SalesrateFlag, PurchaseRateFlag, IsDeductReturn, IsPrintPurchaseFreeQty, IsSalesFreeQty, PurchaseRtnFreeQty, IsSalesRtnFreeQty, IsPrintOpClFreeQty, IsPrintPurchaseFreeValue, IsSalesFreeValue, PurchaseRtnFreeValue, IsSalesRtnFreeValue, IsPrintOpClFreeValue, IsPrintReplacement, IsPrintReturn, IsPrintSurplus, IsPrintShortage, IsPrintStockTransfer, IsPrintProdConv, IsPrinNilTranProd, IsPrintPurchaseDetail, PartyFilter, IsIncludePendingReturn, IsPrintFrQtyPurchaseRepl, IsPrintFrQtySalesRepl, IsPrintExpiry, IsMfgRequired, DispVirtual, LocationWise, OrderString, ColumnString, IsReorder, ReorderFactor, IsNearExpiryItem, IsDumpDays, DumpDays, objSystemDef.NoOfDaysNearExp, InvAttr, dtInvAttrFilter, IsCurrentStock, ScheduleID };
             objDataSet = GlobalConnection.GetDataSet("uspSalesAndStkGetData", paramname, paramvalue, ConnectionString);
             // Unlike blViewData, this always applies the footer attribute columns.
-            SetBHCRAttrColumn(objDataSet, isFooter: true);
+            SetBHCRAttrColumn(objDataSet, true);
             return objDataSet;
         }
 
@@ -90,86 +90,86 @@ namespace BL.Reports
             // the base call may define.
             int pos = 0;
 
-            AddIDColumn("FKProdID", "FKProdID", 10, isVisible: true, isEditable: true, pos++);
-            AddStringColumn("NameToDisplay", "NameToDisplay", 30, isVisible: true, true, pos++, 'x', isNotNull: true);
-            AddStringColumn("NameToPrint", "NameToPrint", 30, isVisible: false, false, pos++, 'x');
-            AddStringColumn("Description", "Description", 50, isVisible: false, false, pos++, 'x');
-            AddStringColumn("Product", "Product", 30, isVisible: false, false, pos++);
-            AddStringColumn("ProdAlias", "ProdAlias", 30, isVisible: false, false, pos++);
-            AddStringColumn("Unit1", "Unit1", 30, isVisible: false, false, pos++);
-            AddStringColumn("Unit2", "Unit2", 30, isVisible: false, false, pos++);
-            AddStringColumn("CategoryGroup", "Category Group", 30, isVisible: false, false, pos++, 'x');
-            AddStringColumn("Category", "Category", 30, isVisible: false, false, pos++, 'x');
-            AddStringColumn("MasterMktCo", "Marketing Company", 30, isVisible: false, false, pos++, 'x');
-            AddStringColumn("MarketingCo", "Marketing Group", 30, isVisible: false, false, pos++, 'x');
-            AddStringColumn("ManufacturingCo", "ManufacturingCo", 30, isVisible: true, true, pos++, 'x');
-            AddStringColumn("MfgStation", "Mfg.Station", 20, isVisible: false, false, pos++, 'x');
-            AddStringColumn("Brand", "Brand", 30, isVisible: false, false, pos++, 'x');
-            AddStringColumn("Attribute", "Attribute", 18, isVisible: false, false, pos++);
-            AddStringColumn("HSNCODE", "HSN/SAC", 10, isVisible: true, true, pos++);
-            AddStringColumn("SGSTRate", "SGST", 10, isVisible: false, false, pos++);
-            AddStringColumn("CGSTRate", "CGST", 10, isVisible: false, false, pos++);
-            AddStringColumn("SalesTaxCode", "SalesTax", 12, isVisible: false, false, pos++);
-            AddStringColumn("PurchaseTaxCode", "PurchaseTax", 12, isVisible: false, false, pos++);
-            AddStringColumn("Cess", "Cess", 10, isVisible: false, false, pos++);
-            AddStringColumn("IGSTRate", "IGST", 10, isVisible: false, false, pos++);
-            AddStringColumn("TaxRate", "TaxRate", 10, isVisible: true, true, pos++);
-            AddColumn("CaseLot", "Case Lot", 10, isVisible: false, false, DBNull.Value, typeof(decimal), pos++);
-            AddStringColumn("StockLocation", "StockLocation", 10, isVisible: false, false, pos++);
+            AddIDColumn("FKProdID", "FKProdID", 10, true, true, pos++);
+            AddStringColumn("NameToDisplay", "NameToDisplay", 30, true, true, pos++, 'x', true);
+            AddStringColumn("NameToPrint", "NameToPrint", 30, false, false, pos++, 'x');
+            AddStringColumn("Description", "Description", 50, false, false, pos++, 'x');
+            AddStringColumn("Product", "Product", 30, false, false, pos++);
+            AddStringColumn("ProdAlias", "ProdAlias", 30, false, false, pos++);
+            AddStringColumn("Unit1", "Unit1", 30, false, false, pos++);
+            AddStringColumn("Unit2", "Unit2", 30, false, false, pos++);
+            AddStringColumn("CategoryGroup", "Category Group", 30, false, false, pos++, 'x');
+            AddStringColumn("Category", "Category", 30, false, false, pos++, 'x');
+            AddStringColumn("MasterMktCo", "Marketing Company", 30, false, false, pos++, 'x');
+            AddStringColumn("MarketingCo", "Marketing Group", 30, false, false, pos++, 'x');
+            AddStringColumn("ManufacturingCo", "ManufacturingCo", 30, true, true, pos++, 'x');
+            AddStringColumn("MfgStation", "Mfg.Station", 20, false, false, pos++, 'x');
+            AddStringColumn("Brand", "Brand", 30, false, false, pos++, 'x');
+            AddStringColumn("Attribute", "Attribute", 18, false, false, pos++);
+            AddStringColumn("HSNCODE", "HSN/SAC", 10, true, true, pos++);
+            AddStringColumn("SGSTRate", "SGST", 10, false, false, pos++);
+            AddStringColumn("CGSTRate", "CGST", 10, false, false, pos++);
+            AddStringColumn("SalesTaxCode", "SalesTax", 12, false, false, pos++);
+            AddStringColumn("PurchaseTaxCode", "PurchaseTax", 12, false, false, pos++);
+            AddStringColumn("Cess", "Cess", 10, false, false, pos++);
+            AddStringColumn("IGSTRate", "IGST", 10, false, false, pos++);
+            AddStringColumn("TaxRate", "TaxRate", 10, true, true, pos++);
+            AddColumn("CaseLot", "Case Lot", 10, false, false, DBNull.Value, typeof(decimal), pos++);
+            AddStringColumn("StockLocation", "StockLocation", 10, false, false, pos++);
 
             // Only L2 carries the period dates as columns. L1 shows the product conversion factor,
             // and every other flag adds the same column but hidden. In all three cases exactly one
             // or two columns are added here, so the following positions differ by flag.
             if (ReportFlag == "L2")
             {
-                AddDateColumn("FromDate", "FromDate", 30, isVisible: false, false, pos++, 'x');
-                AddDateColumn("ToDate", "ToDate", 30, isVisible: false, false, pos++, 'x');
+                AddDateColumn("FromDate", "FromDate", 30, false, false, pos++, 'x');
+                AddDateColumn("ToDate", "ToDate", 30, false, false, pos++, 'x');
             }
             else if (ReportFlag == "L1")
             {
-                AddAmountColumn("ProdProdConv1", "ProdProdConv", 18, true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
+                AddAmountColumn("ProdProdConv1", "ProdProdConv", 18, true, true, pos++, false, false, 'y');
             }
             else
             {
-                AddAmountColumn("ProdProdConv1", "ProdProdConv", 18, false, false, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
+                AddAmountColumn("ProdProdConv1", "ProdProdConv", 18, false, false, pos++, false, false, 'y');
             }
-            AddStringColumn("Strength", "Strength", 30, isVisible: false, false, pos++);
-            AddStringColumn("ShelfID", "Shelf No.", 30, isVisible: false, false, pos++);
-            AddAmountColumn("ProdMRP", "ProdMRP", 18, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-            AddAmountColumn("ProdSaleRate", "ProdSaleRate", 18, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-            AddAmountColumn("ProdTradeRate", "ProdTradeRate", 18, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
+            AddStringColumn("Strength", "Strength", 30, false, false, pos++);
+            AddStringColumn("ShelfID", "Shelf No.", 30, false, false, pos++);
+            AddAmountColumn("ProdMRP", "ProdMRP", 18, true, true, pos++, false, false, 'y');
+            AddAmountColumn("ProdSaleRate", "ProdSaleRate", 18, true, true, pos++, false, false, 'y');
+            AddAmountColumn("ProdTradeRate", "ProdTradeRate", 18, true, true, pos++, false, false, 'y');
 
             // Batch-level columns (batch, expiry, manufacturing date, lot rates) are added only
             // for S1 and L1. Other flags skip these 13 positions entirely.
             if (ReportFlag == "S1" || ReportFlag == "L1")
             {
 
-                AddAmountColumn("DtlProdConv1", "ProdConv1", 18, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddStringColumn("Batch", "Batch", 30, isVisible: true, true, pos++);
-                AddDateColumn("ExpiryDate", "ExpiryDate", 18, isVisible: true, true, pos++);
-                AddDateColumn("LotMfgDate", "MfgDate", 18, isVisible: true, true, pos++);
-                AddStringColumn("Color", "Color", 30, isVisible: true, true, pos++);
-                AddAmountColumn("MRP", "MRP", 18, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddColumn("Barcode", "Barcode", 15, isVisible: false, false, DBNull.Value, typeof(long), pos++);
-                AddAmountColumn("SaleRate", "Sale Rate", 18, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
+                AddAmountColumn("DtlProdConv1", "ProdConv1", 18, false, false, pos++, false, false, 'y');
+                AddStringColumn("Batch", "Batch", 30, true, true, pos++);
+                AddDateColumn("ExpiryDate", "ExpiryDate", 18, true, true, pos++);
+                AddDateColumn("LotMfgDate", "MfgDate", 18, true, true, pos++);
+                AddStringColumn("Color", "Color", 30, true, true, pos++);
+                AddAmountColumn("MRP", "MRP", 18, true, true, pos++, false, false, 'y');
+                AddColumn("Barcode", "Barcode", 15, false, false, DBNull.Value, typeof(long), pos++);
+                AddAmountColumn("SaleRate", "Sale Rate", 18, true, true, pos++, false, false, 'y');
                 // Visibility and editability of the trade and distribution rate columns follow the
                 // company settings in objSystemDef rather than fixed values.
-                AddAmountColumn("TradeRate", "Trade Rate", 18, objSystemDef.TradeRate, objSystemDef.TradeRate, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("DistributionRate", "Distribution Rate", 18, objSystemDef.DistributionRate, objSystemDef.DistributionRate, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("PurchaseRate", "Purchase Rate", 18, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddStringColumn("LotRemarks", "Lot Remark", 30, isVisible: false, false, pos++);
-                AddStringColumn("LotAlias", "Lot Alias", 15, isVisible: false, false, pos++);
+                AddAmountColumn("TradeRate", "Trade Rate", 18, objSystemDef.TradeRate, objSystemDef.TradeRate, pos++, false, false, 'y');
+                AddAmountColumn("DistributionRate", "Distribution Rate", 18, objSystemDef.DistributionRate, objSystemDef.DistributionRate, pos++, false, false, 'y');
+                AddAmountColumn("PurchaseRate", "Purchase Rate", 18, true, true, pos++, false, false, 'y');
+                AddStringColumn("LotRemarks", "Lot Remark", 30, false, false, pos++);
+                AddStringColumn("LotAlias", "Lot Alias", 15, false, false, pos++);
             }
 
             // Opening stock columns are added at every detail level.
-            AddQtyColumn("OpStock", "OpStock", 10, isVisible: true, isEditable: true, pos++);
-            AddQtyColumn("OpStockUnit1", "OpStock(Unit1)", 10, isVisible: false, false, pos++);
-            AddQtyColumn("OpStockUnit2", "OpStock(Unit2)", 10, isVisible: false, false, pos++);
-            AddAmountColumn("OpRate", "OpRate", 18, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-            AddAmountColumn("OpValue", "OpValue", 18, isVisible: true, isEditable: true, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-            AddQtyColumn("OpFree", "OpFree", 10, isVisible: false, false, pos++);
-            AddQtyColumn("OpFreeUnit1", "OpFree(Unit1)", 10, isVisible: false, false, pos++);
-            AddQtyColumn("OpFreeUnit2", "OpFree(Unit2)", 10, isVisible: false, false, pos++);
+            AddQtyColumn("OpStock", "OpStock", 10, true, true, pos++);
+            AddQtyColumn("OpStockUnit1", "OpStock(Unit1)", 10, false, false, pos++);
+            AddQtyColumn("OpStockUnit2", "OpStock(Unit2)", 10, false, false, pos++);
+            AddAmountColumn("OpRate", "OpRate", 18, true, true, pos++, false, false, 'y');
+            AddAmountColumn("OpValue", "OpValue", 18, true, true, pos++, true, true, 'y');
+            AddQtyColumn("OpFree", "OpFree", 10, false, false, pos++);
+            AddQtyColumn("OpFreeUnit1", "OpFree(Unit1)", 10, false, false, pos++);
+            AddQtyColumn("OpFreeUnit2", "OpFree(Unit2)", 10, false, false, pos++);
 
             // Inward movement columns (purchase, samples, transfers, job work, conversions,
             // returns, replacements, surplus and other receipts) exist only for L1 and L2.
@@ -177,300 +177,300 @@ namespace BL.Reports
             if (ReportFlag == "L1" || ReportFlag == "L2")
             {
                 //PurchaseQty
-                AddQtyColumn("PurchaseQty", "PurchaseQty", 10, isVisible: true, isEditable: true, pos++);
-                AddQtyColumn("PurchaseQtyUnit1", "PurchaseQty(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseQtyUnit2", "PurchaseQty(Unit2)", 10, isVisible: false, false, pos++);
-                AddAmountColumn("PurchaseRateStk", "PurchaseRate", 18, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("PurchaseValue", "PurchaseValue", 18, isVisible: true, true, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddQtyColumn("PurchaseFreeQty", "PurchaseFreeQty", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseFreeQtyUnit1", "PurchaseFreeQty(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseFreeQtyUnit2", "PurchaseFreeQty(Unit2)", 10, isVisible: false, false, pos++);
+                AddQtyColumn("PurchaseQty", "PurchaseQty", 10, true, true, pos++);
+                AddQtyColumn("PurchaseQtyUnit1", "PurchaseQty(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("PurchaseQtyUnit2", "PurchaseQty(Unit2)", 10, false, false, pos++);
+                AddAmountColumn("PurchaseRateStk", "PurchaseRate", 18, true, true, pos++, false, false, 'y');
+                AddAmountColumn("PurchaseValue", "PurchaseValue", 18, true, true, pos++, true, true, 'y');
+                AddQtyColumn("PurchaseFreeQty", "PurchaseFreeQty", 10, false, false, pos++);
+                AddQtyColumn("PurchaseFreeQtyUnit1", "PurchaseFreeQty(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("PurchaseFreeQtyUnit2", "PurchaseFreeQty(Unit2)", 10, false, false, pos++);
                 //SampleIn
-                AddAmountColumn("SampleIn", "SampleIn", 18, isVisible: true, isEditable: true, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("SampleInUnit1", "SampleIn(Unit1)", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("SampleInUnit2", "SampleIn(Unit2)", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("SampleInRate", "SampleInRate", 18, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("SampleInValue", "SampleInValue", 18, isVisible: true, isEditable: true, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("SampleInFree", "SampleInFree", 18, isVisible: true, isEditable: true, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("SampleInFreeUnit1", "SampleInFree(Unit1)", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("SampleInFreeUnit2", "SampleInFree(Unit2)", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
+                AddAmountColumn("SampleIn", "SampleIn", 18, true, true, pos++, true, true, 'y');
+                AddAmountColumn("SampleInUnit1", "SampleIn(Unit1)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("SampleInUnit2", "SampleIn(Unit2)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("SampleInRate", "SampleInRate", 18, true, true, pos++, false, false, 'y');
+                AddAmountColumn("SampleInValue", "SampleInValue", 18, true, true, pos++, true, true, 'y');
+                AddAmountColumn("SampleInFree", "SampleInFree", 18, true, true, pos++, true, true, 'y');
+                AddAmountColumn("SampleInFreeUnit1", "SampleInFree(Unit1)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("SampleInFreeUnit2", "SampleInFree(Unit2)", 18, false, false, pos++, true, true, 'y');
                 //TransferIn
-                AddAmountColumn("TransferIn", "TransferIn", 18, isVisible: true, isEditable: true, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("TransferInUnit1", "TransferIn(Unit1)", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("TransferInUnit2", "TransferIn(Unit2)", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("TransferInRate", "TransferInRate", 18, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("TransferInValue", "TransferInValue", 18, isVisible: true, isEditable: true, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("TransferInFree", "TransferInFree", 18, isVisible: true, isEditable: true, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("TransferInFreeUnit1", "TransferInFree(Unit1)", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("TransferInFreeUnit2", "TransferInFree(Unit2)", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
+                AddAmountColumn("TransferIn", "TransferIn", 18, true, true, pos++, true, true, 'y');
+                AddAmountColumn("TransferInUnit1", "TransferIn(Unit1)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("TransferInUnit2", "TransferIn(Unit2)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("TransferInRate", "TransferInRate", 18, true, true, pos++, false, false, 'y');
+                AddAmountColumn("TransferInValue", "TransferInValue", 18, true, true, pos++, true, true, 'y');
+                AddAmountColumn("TransferInFree", "TransferInFree", 18, true, true, pos++, true, true, 'y');
+                AddAmountColumn("TransferInFreeUnit1", "TransferInFree(Unit1)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("TransferInFreeUnit2", "TransferInFree(Unit2)", 18, false, false, pos++, true, true, 'y');
                 //JWReceivedQty
-                AddQtyColumn("JWReceivedQty", "JWReceivedQty", 10, isVisible: true, isEditable: true, pos++);
-                AddQtyColumn("JWReceivedQtyUnit1", "JWReceivedQty(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("JWReceivedQtyUnit2", "JWReceivedQty(Unit2)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("JWReceivedQtyRate", "JWReceivedQtyRate", 10, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false);
-                AddQtyColumn("JWReceivedQtyValue", "JWReceivedQtyValue", 10, isVisible: true, isEditable: true, pos++);
+                AddQtyColumn("JWReceivedQty", "JWReceivedQty", 10, true, true, pos++);
+                AddQtyColumn("JWReceivedQtyUnit1", "JWReceivedQty(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("JWReceivedQtyUnit2", "JWReceivedQty(Unit2)", 10, false, false, pos++);
+                AddQtyColumn("JWReceivedQtyRate", "JWReceivedQtyRate", 10, true, true, pos++, false, false);
+                AddQtyColumn("JWReceivedQtyValue", "JWReceivedQtyValue", 10, true, true, pos++);
                 //ProdConvOutQty
-                AddQtyColumn("ProdConvOutQty", "ProdConvOutQty", 10, isVisible: false, false, pos++);
-                AddQtyColumn("ProdConvOutQtyUnit1", "ProdConvOutQty(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("ProdConvOutQtyUnit2", "ProdConvOutQty(Unit2)", 10, isVisible: false, false, pos++);
-                AddAmountColumn("ProdConvOutRate", "ProdConvOutRate", 18, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("ProdConvOutValue", "ProdConvOutValue", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
+                AddQtyColumn("ProdConvOutQty", "ProdConvOutQty", 10, false, false, pos++);
+                AddQtyColumn("ProdConvOutQtyUnit1", "ProdConvOutQty(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("ProdConvOutQtyUnit2", "ProdConvOutQty(Unit2)", 10, false, false, pos++);
+                AddAmountColumn("ProdConvOutRate", "ProdConvOutRate", 18, false, false, pos++, false, false, 'y');
+                AddAmountColumn("ProdConvOutValue", "ProdConvOutValue", 18, false, false, pos++, true, true, 'y');
                 //SalesReturnQty
-                AddQtyColumn("SalesReturnQty", "SalesReturnQty", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnQtyUnit1", "SalesReturnQty(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnQtyUnit2", "SalesReturnQty(Unit2)", 10, isVisible: false, false, pos++);
-                AddAmountColumn("SalesReturnRate", "SalesReturnRate", 18, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("SalesReturnValue", "SalesReturnValue", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddQtyColumn("SalesReturnFreeQty", "SalesReturnFreeQty", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnFreeQtyUnit1", "SalesReturnFreeQty(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnFreeQtyUnit2", "SalesReturnFreeQty(Unit2)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnQtyExp", "SalesReturnQtyExp", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnQtyExpUnit1", "SalesReturnQtyExp(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnQtyExpUnit2", "SalesReturnQtyExp(Unit2)", 10, isVisible: false, false, pos++);
-                AddAmountColumn("SalesReturnRateExp", "SalesReturnRateExp", 18, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("SalesReturnValueExp", "SalesReturnValueExp", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddQtyColumn("SalesReturnFreeQtyExp", "SalesReturnFreeQtyExp", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnFreeQtyExpUnit1", "SalesReturnFreeQtyExp(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnFreeQtyExpUnit2", "SalesReturnFreeQtyExp(Unit2)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnQtyTr", "SalesReturnQtyTr", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnQtyTrUnit1", "SalesReturnQtyTr(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnQtyTrUnit2", "SalesReturnQtyTr(Unit2)", 10, isVisible: false, false, pos++);
-                AddAmountColumn("SalesReturnRateTr", "SalesReturnRateTr", 18, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("SalesReturnValueTr", "SalesReturnValueTr", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddQtyColumn("SalesReturnFreeQtyTr", "SalesReturnFreeQtyTr", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnFreeQtyTrUnit1", "SalesReturnFreeQtyTr(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnFreeQtyTrUnit2", "SalesReturnFreeQtyTr(Unit2)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnQtyExpTr", "SalesReturnQtyExpTr", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnQtyExpTrUnit1", "SalesReturnQtyExpTr(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnQtyExpTrUnit2", "SalesReturnQtyExpTr(Unit2)", 10, isVisible: false, false, pos++);
-                AddAmountColumn("SalesReturnRateExpTr", "SalesReturnRateExpTr", 18, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("SalesReturnValueExpTr", "SalesReturnValueExpTr", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddQtyColumn("SalesReturnFreeQtyExpTr", "SalesReturnFreeQtyExpTr", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnFreeQtyExpTrUnit1", "SalesReturnFreeQtyExpTr(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnFreeQtyExpTrUnit2", "SalesReturnFreeQtyExpTr(Unit2)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnQtySm", "SalesReturnQty(Sample)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnQtySmUnit1", "SalesReturnQtySm(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnQtySmUnit2", "SalesReturnQtySm(Unit2)", 10, isVisible: false, false, pos++);
-                AddAmountColumn("SalesReturnRateSm", "SalesReturnRateSm", 18, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("SalesReturnValueSm", "SalesReturnValueSm", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddQtyColumn("SalesReturnFreeQtySm", "SalesReturnFreeQtySm", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnFreeQtySmUnit1", "SalesReturnFreeQtySm(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnFreeQtySmUnit2", "SalesReturnFreeQtySm(Unit2)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnQtyExpSm", "SalesReturnQtyExpSm", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnQtyExpSmUnit1", "SalesReturnQtyExpSm(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnQtyExpSmUnit2", "SalesReturnQtyExpSm(Unit2)", 10, isVisible: false, false, pos++);
-                AddAmountColumn("SalesReturnRateExpSm", "SalesReturnRateExpSm", 18, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("SalesReturnValueExpSm", "SalesReturnValueExpSm", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddQtyColumn("SalesReturnFreeQtyExpSm", "SalesReturnFreeQtyExpSm", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnFreeQtyExpSmUnit1", "SalesReturnFreeQtyExpSm(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReturnFreeQtyExpSmUnit2", "SalesReturnFreeQtyExpSm(Unit2)", 10, isVisible: false, false, pos++);
+                AddQtyColumn("SalesReturnQty", "SalesReturnQty", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnQtyUnit1", "SalesReturnQty(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnQtyUnit2", "SalesReturnQty(Unit2)", 10, false, false, pos++);
+                AddAmountColumn("SalesReturnRate", "SalesReturnRate", 18, true, true, pos++, false, false, 'y');
+                AddAmountColumn("SalesReturnValue", "SalesReturnValue", 18, false, false, pos++, true, true, 'y');
+                AddQtyColumn("SalesReturnFreeQty", "SalesReturnFreeQty", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnFreeQtyUnit1", "SalesReturnFreeQty(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnFreeQtyUnit2", "SalesReturnFreeQty(Unit2)", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnQtyExp", "SalesReturnQtyExp", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnQtyExpUnit1", "SalesReturnQtyExp(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnQtyExpUnit2", "SalesReturnQtyExp(Unit2)", 10, false, false, pos++);
+                AddAmountColumn("SalesReturnRateExp", "SalesReturnRateExp", 18, false, false, pos++, false, false, 'y');
+                AddAmountColumn("SalesReturnValueExp", "SalesReturnValueExp", 18, false, false, pos++, true, true, 'y');
+                AddQtyColumn("SalesReturnFreeQtyExp", "SalesReturnFreeQtyExp", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnFreeQtyExpUnit1", "SalesReturnFreeQtyExp(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnFreeQtyExpUnit2", "SalesReturnFreeQtyExp(Unit2)", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnQtyTr", "SalesReturnQtyTr", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnQtyTrUnit1", "SalesReturnQtyTr(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnQtyTrUnit2", "SalesReturnQtyTr(Unit2)", 10, false, false, pos++);
+                AddAmountColumn("SalesReturnRateTr", "SalesReturnRateTr", 18, false, false, pos++, false, false, 'y');
+                AddAmountColumn("SalesReturnValueTr", "SalesReturnValueTr", 18, false, false, pos++, true, true, 'y');
+                AddQtyColumn("SalesReturnFreeQtyTr", "SalesReturnFreeQtyTr", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnFreeQtyTrUnit1", "SalesReturnFreeQtyTr(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnFreeQtyTrUnit2", "SalesReturnFreeQtyTr(Unit2)", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnQtyExpTr", "SalesReturnQtyExpTr", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnQtyExpTrUnit1", "SalesReturnQtyExpTr(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnQtyExpTrUnit2", "SalesReturnQtyExpTr(Unit2)", 10, false, false, pos++);
+                AddAmountColumn("SalesReturnRateExpTr", "SalesReturnRateExpTr", 18, false, false, pos++, false, false, 'y');
+                AddAmountColumn("SalesReturnValueExpTr", "SalesReturnValueExpTr", 18, false, false, pos++, true, true, 'y');
+                AddQtyColumn("SalesReturnFreeQtyExpTr", "SalesReturnFreeQtyExpTr", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnFreeQtyExpTrUnit1", "SalesReturnFreeQtyExpTr(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnFreeQtyExpTrUnit2", "SalesReturnFreeQtyExpTr(Unit2)", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnQtySm", "SalesReturnQty(Sample)", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnQtySmUnit1", "SalesReturnQtySm(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnQtySmUnit2", "SalesReturnQtySm(Unit2)", 10, false, false, pos++);
+                AddAmountColumn("SalesReturnRateSm", "SalesReturnRateSm", 18, false, false, pos++, false, false, 'y');
+                AddAmountColumn("SalesReturnValueSm", "SalesReturnValueSm", 18, false, false, pos++, true, true, 'y');
+                AddQtyColumn("SalesReturnFreeQtySm", "SalesReturnFreeQtySm", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnFreeQtySmUnit1", "SalesReturnFreeQtySm(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnFreeQtySmUnit2", "SalesReturnFreeQtySm(Unit2)", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnQtyExpSm", "SalesReturnQtyExpSm", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnQtyExpSmUnit1", "SalesReturnQtyExpSm(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnQtyExpSmUnit2", "SalesReturnQtyExpSm(Unit2)", 10, false, false, pos++);
+                AddAmountColumn("SalesReturnRateExpSm", "SalesReturnRateExpSm", 18, false, false, pos++, false, false, 'y');
+                AddAmountColumn("SalesReturnValueExpSm", "SalesReturnValueExpSm", 18, false, false, pos++, true, true, 'y');
+                AddQtyColumn("SalesReturnFreeQtyExpSm", "SalesReturnFreeQtyExpSm", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnFreeQtyExpSmUnit1", "SalesReturnFreeQtyExpSm(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("SalesReturnFreeQtyExpSmUnit2", "SalesReturnFreeQtyExpSm(Unit2)", 10, false, false, pos++);
                 //PurchaseReplQty
-                AddQtyColumn("PurchaseReplQty", "PurchaseReplQty", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReplQtyUnit1", "PurchaseReplQty(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReplQtyUnit2", "PurchaseReplQty(Unit2)", 10, isVisible: false, false, pos++);
-                AddAmountColumn("PurchaseReplRate", "PurchaseReplRate", 18, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("PurchaseReplValue", "PurchaseReplValue", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddQtyColumn("PurchaseReplFreeQty", "PurchaseReplFreeQty", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReplFreeQtyUnit1", "PurchaseReplFreeQty(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReplFreeQtyUnit2", "PurchaseReplFreeQty(Unit2)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SurplusStock", "SurplusStock", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SurplusStockUnit1", "SurplusStock(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SurplusStockUnit2", "SurplusStock(Unit2)", 10, isVisible: false, false, pos++);
-                AddAmountColumn("SurplusStockRate", "SurplusStockRate", 18, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("SurplusStockValue", "SurplusStockValue", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("RecievedLocationTransfer", "RecievedLocationTransfer", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("RecievedLocationTransferUnit1", "RecievedLocationTransfer(Unit1)", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("RecievedLocationTransferUnit2", "RecievedLocationTransfer(Unit2)", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("RecievedLocationTransferRate", "RecievedLocationTransferRate", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("RecievedLocationTransferValue", "RecievedLocationTransferValue", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("OtherReceipts", "Other Receipts", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("OtherReceiptsUnit1", "Other Receipts(Unit1)", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("OtherReceiptsUnit2", "Other Receipts(Unit2)", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("OtherFreeReceipts", "Other Free Receipts", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("OtherFreeReceiptsUnit1", "Other Free Receipts(Unit1)", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("OtherFreeReceiptsUnit2", "Other Free Receipts(Unit2)", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("OtherReceiptsRate", "Other Receipts Rate", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("OtherReceiptsValue", "Other Receipts Value", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
+                AddQtyColumn("PurchaseReplQty", "PurchaseReplQty", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReplQtyUnit1", "PurchaseReplQty(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReplQtyUnit2", "PurchaseReplQty(Unit2)", 10, false, false, pos++);
+                AddAmountColumn("PurchaseReplRate", "PurchaseReplRate", 18, false, false, pos++, false, false, 'y');
+                AddAmountColumn("PurchaseReplValue", "PurchaseReplValue", 18, false, false, pos++, true, true, 'y');
+                AddQtyColumn("PurchaseReplFreeQty", "PurchaseReplFreeQty", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReplFreeQtyUnit1", "PurchaseReplFreeQty(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReplFreeQtyUnit2", "PurchaseReplFreeQty(Unit2)", 10, false, false, pos++);
+                AddQtyColumn("SurplusStock", "SurplusStock", 10, false, false, pos++);
+                AddQtyColumn("SurplusStockUnit1", "SurplusStock(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("SurplusStockUnit2", "SurplusStock(Unit2)", 10, false, false, pos++);
+                AddAmountColumn("SurplusStockRate", "SurplusStockRate", 18, false, false, pos++, false, false, 'y');
+                AddAmountColumn("SurplusStockValue", "SurplusStockValue", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("RecievedLocationTransfer", "RecievedLocationTransfer", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("RecievedLocationTransferUnit1", "RecievedLocationTransfer(Unit1)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("RecievedLocationTransferUnit2", "RecievedLocationTransfer(Unit2)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("RecievedLocationTransferRate", "RecievedLocationTransferRate", 18, false, false, pos++, false, false, 'y');
+                AddAmountColumn("RecievedLocationTransferValue", "RecievedLocationTransferValue", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("OtherReceipts", "Other Receipts", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("OtherReceiptsUnit1", "Other Receipts(Unit1)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("OtherReceiptsUnit2", "Other Receipts(Unit2)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("OtherFreeReceipts", "Other Free Receipts", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("OtherFreeReceiptsUnit1", "Other Free Receipts(Unit1)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("OtherFreeReceiptsUnit2", "Other Free Receipts(Unit2)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("OtherReceiptsRate", "Other Receipts Rate", 18, false, false, pos++, false, false, 'y');
+                AddAmountColumn("OtherReceiptsValue", "Other Receipts Value", 18, false, false, pos++, false, false, 'y');
             }
 
             // Location and in-stock columns are added for every flag. Their positions depend on
             // which blocks above were included.
-            AddIDColumn("FKLocationID", "FKLocationID", 10, isVisible: false, isEditable: false, pos++);
-            AddStringColumn("Branch", "Branch", 12, isVisible: false, false, pos++);
-            AddStringColumn("BranchAlias", "BranchAlias", 10, isVisible: false, false, pos++);
+            AddIDColumn("FKLocationID", "FKLocationID", 10, false, false, pos++);
+            AddStringColumn("Branch", "Branch", 12, false, false, pos++);
+            AddStringColumn("BranchAlias", "BranchAlias", 10, false, false, pos++);
             AddQtyColumn("InStock", "In Stock", 10, true, true, pos++);
-            AddQtyColumn("InStockUnit1", "In Stock(Unit1)", 10, isVisible: false, false, pos++);
-            AddQtyColumn("InStockUnit2", "In Stock(Unit2)", 10, isVisible: false, false, pos++);
-            AddAmountColumn("InStockRate", "In Stock Rate", 18, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-            AddAmountColumn("InStockValue", "In Stock Value", 18, true, true, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
+            AddQtyColumn("InStockUnit1", "In Stock(Unit1)", 10, false, false, pos++);
+            AddQtyColumn("InStockUnit2", "In Stock(Unit2)", 10, false, false, pos++);
+            AddAmountColumn("InStockRate", "In Stock Rate", 18, true, true, pos++, false, false, 'y');
+            AddAmountColumn("InStockValue", "In Stock Value", 18, true, true, pos++, true, true, 'y');
 
             // Outward movement columns (sales, samples, transfers, job work, returns,
             // replacements, conversions, shortage, other issues) exist only for L1 and L2,
             // mirroring the inward block.
             if (ReportFlag == "L1" || ReportFlag == "L2")
             {
-                AddQtyColumn("SalesQty", "SalesQty", 10, isVisible: true, isEditable: true, pos++);
-                AddQtyColumn("SalesQtyUnit1", "SalesQty(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesQtyUnit2", "SalesQty(Unit2)", 10, isVisible: false, false, pos++);
-                AddAmountColumn("SalesRate", "SalesRate", 18, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("SalesValue", "SalesValue", 18, isVisible: true, isEditable: true, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddQtyColumn("SalesFreeQty", "SalesFreeQty", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesFreeQtyUnit1", "SalesFreeQty(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesFreeQtyUnit2", "SalesFreeQty(Unit2)", 10, isVisible: false, false, pos++);
-                AddAmountColumn("SampleOut", "SampleOut", 18, isVisible: true, isEditable: true, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("SampleOutUnit1", "SampleOut(Unit1)", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("SampleOutUnit2", "SampleOut(Unit2)", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("SampleOutRate", "SampleOutRate", 18, isVisible: true, isEditable: true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("SampleOutValue", "SampleOutValue", 18, isVisible: true, isEditable: true, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("SampleOutFree", "SampleOutFree", 18, isVisible: true, isEditable: true, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("SampleOutFreeUnit1", "SampleOutFree(Unit1)", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("SampleOutFreeUnit2", "SampleOutFree(Unit2)", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("TransferOut", "TransferOut", 18, isVisible: true, isEditable: true, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("TransferOutUnit1", "TransferOut(Unit1)", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("TransferOutUnit2", "TransferOut(Unit2)", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("TransferOutRate", "TransferOutRate", 18, isVisible: true, isEditable: true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("TransferOutValue", "TransferOutValue", 18, isVisible: true, isEditable: true, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("TransferOutFree", "TransferOutFree", 18, isVisible: true, isEditable: true, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("TransferOutFreeUnit1", "TransferOutFree(Unit1)", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("TransferOutFreeUnit2", "TransferOutFree(Unit2)", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddQtyColumn("JWIssuedQty", "JWIssuedQty", 10, isVisible: true, isEditable: true, pos++);
-                AddQtyColumn("JWIssuedQtyUnit1", "JWIssuedQty(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("JWIssuedQtyUnit2", "JWIssuedQty(Unit2)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("JWIssuedQtyRate", "JWIssuedQtyRate", 10, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false);
-                AddQtyColumn("JWIssuedQtyValue", "JWIssuedQtyValue", 10, isVisible: true, isEditable: true, pos++);
+                AddQtyColumn("SalesQty", "SalesQty", 10, true, true, pos++);
+                AddQtyColumn("SalesQtyUnit1", "SalesQty(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("SalesQtyUnit2", "SalesQty(Unit2)", 10, false, false, pos++);
+                AddAmountColumn("SalesRate", "SalesRate", 18, true, true, pos++, false, false, 'y');
+                AddAmountColumn("SalesValue", "SalesValue", 18, true, true, pos++, true, true, 'y');
+                AddQtyColumn("SalesFreeQty", "SalesFreeQty", 10, false, false, pos++);
+                AddQtyColumn("SalesFreeQtyUnit1", "SalesFreeQty(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("SalesFreeQtyUnit2", "SalesFreeQty(Unit2)", 10, false, false, pos++);
+                AddAmountColumn("SampleOut", "SampleOut", 18, true, true, pos++, true, true, 'y');
+                AddAmountColumn("SampleOutUnit1", "SampleOut(Unit1)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("SampleOutUnit2", "SampleOut(Unit2)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("SampleOutRate", "SampleOutRate", 18, true, true, pos++, false, false, 'y');
+                AddAmountColumn("SampleOutValue", "SampleOutValue", 18, true, true, pos++, true, true, 'y');
+                AddAmountColumn("SampleOutFree", "SampleOutFree", 18, true, true, pos++, true, true, 'y');
+                AddAmountColumn("SampleOutFreeUnit1", "SampleOutFree(Unit1)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("SampleOutFreeUnit2", "SampleOutFree(Unit2)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("TransferOut", "TransferOut", 18, true, true, pos++, true, true, 'y');
+                AddAmountColumn("TransferOutUnit1", "TransferOut(Unit1)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("TransferOutUnit2", "TransferOut(Unit2)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("TransferOutRate", "TransferOutRate", 18, true, true, pos++, false, false, 'y');
+                AddAmountColumn("TransferOutValue", "TransferOutValue", 18, true, true, pos++, true, true, 'y');
+                AddAmountColumn("TransferOutFree", "TransferOutFree", 18, true, true, pos++, true, true, 'y');
+                AddAmountColumn("TransferOutFreeUnit1", "TransferOutFree(Unit1)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("TransferOutFreeUnit2", "TransferOutFree(Unit2)", 18, false, false, pos++, true, true, 'y');
+                AddQtyColumn("JWIssuedQty", "JWIssuedQty", 10, true, true, pos++);
+                AddQtyColumn("JWIssuedQtyUnit1", "JWIssuedQty(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("JWIssuedQtyUnit2", "JWIssuedQty(Unit2)", 10, false, false, pos++);
+                AddQtyColumn("JWIssuedQtyRate", "JWIssuedQtyRate", 10, true, true, pos++, false, false);
+                AddQtyColumn("JWIssuedQtyValue", "JWIssuedQtyValue", 10, true, true, pos++);
                 //PurchaseReturnQty
-                AddQtyColumn("PurchaseReturnQty", "PurchaseReturnQty", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnQtyUnit1", "PurchaseReturnQty(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnQtyUnit2", "PurchaseReturnQty(Unit2)", 10, isVisible: false, false, pos++);
-                AddAmountColumn("PurchaseRtnRate", "PurchaseRtnRate", 18, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("PurchaseRtnValue", "PurchaseRtnValue", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddQtyColumn("PurchaseReturnFreeQty", "PurchaseReturnFreeQty", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnFreeQtyUnit1", "PurchaseReturnFreeQty(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnFreeQtyUnit2", "PurchaseReturnFreeQty(Unit2)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnQtyExp", "PurchaseReturnQtyExp", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnQtyExpUnit1", "PurchaseReturnQtyExp(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnQtyExpUnit2", "PurchaseReturnQtyExp(Unit2)", 10, isVisible: false, false, pos++);
-                AddAmountColumn("PurchaseRtnRateExp", "PurchaseRtnRateExp", 18, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("PurchaseRtnValueExp", "PurchaseRtnValueExp", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddQtyColumn("PurchaseReturnFreeQtyExp", "PurchaseReturnFreeQtyExp", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnFreeQtyExpUnit1", "PurchaseReturnFreeQtyExp(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnFreeQtyExpUnit2", "PurchaseReturnFreeQtyExp(Unit2)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnQtyTr", "PurchaseReturnQtyTr", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnQtyTrUnit1", "PurchaseReturnQtyTr(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnQtyTrUnit2", "PurchaseReturnQtyTr(Unit2)", 10, isVisible: false, false, pos++);
-                AddAmountColumn("PurchaseRtnRateTr", "PurchaseRtnRateTr", 18, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("PurchaseRtnValueTr", "PurchaseRtnValueTr", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddQtyColumn("PurchaseReturnFreeQtyTr", "PurchaseReturnFreeQtyTr", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnFreeQtyTrUnit1", "PurchaseReturnFreeQtyTr(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnFreeQtyTrUnit2", "PurchaseReturnFreeQtyTr(Unit2)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnQtyExpTr", "PurchaseReturnQtyExpTr", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnQtyExpTrUnit1", "PurchaseReturnQtyExpTr(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnQtyExpTrUnit2", "PurchaseReturnQtyExpTr(Unit2)", 10, isVisible: false, false, pos++);
-                AddAmountColumn("PurchaseRtnRateExpTr", "PurchaseRtnRateExpTr", 18, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("PurchaseRtnValueExpTr", "PurchaseRtnValueExpTr", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddQtyColumn("PurchaseReturnFreeQtyExpTr", "PurchaseReturnFreeQtyExpTr", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnFreeQtyExpTrUnit1", "PurchaseReturnFreeQtyExpTr(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnFreeQtyExpTrUnit2", "PurchaseReturnFreeQtyExpTr(Unit2)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnQtySm", "PurchaseReturnQtySm", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnQtySmUnit1", "PurchaseReturnQtySm(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnQtySmUnit2", "PurchaseReturnQtySm(Unit2)", 10, isVisible: false, false, pos++);
-                AddAmountColumn("PurchaseRtnRateSm", "PurchaseRtnRateSm", 18, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("PurchaseRtnValueSm", "PurchaseRtnValueSm", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddQtyColumn("PurchaseReturnFreeQtySm", "PurchaseReturnFreeQtySm", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnFreeQtySmUnit1", "PurchaseReturnFreeQtySm(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnFreeQtySmUnit2", "PurchaseReturnFreeQtySm(Unit2)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnQtyExpSm", "PurchaseReturnQtyExpSm", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnQtyExpSmUnit1", "PurchaseReturnQtyExpSm(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnQtyExpSmUnit2", "PurchaseReturnQtyExpSm(Unit2)", 10, isVisible: false, false, pos++);
-                AddAmountColumn("PurchaseRtnRateExpSm", "PurchaseRtnRateExpSm", 18, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("PurchaseRtnValueExpSm", "PurchaseRtnValueExpSm", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddQtyColumn("PurchaseReturnFreeQtyExpSm", "PurchaseReturnFreeQtyExpSm", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnFreeQtyExpSmUnit1", "PurchaseReturnFreeQtyExpSm(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("PurchaseReturnFreeQtyExpSmUnit2", "PurchaseReturnFreeQtyExpSm(Unit2)", 10, isVisible: false, false, pos++);
+                AddQtyColumn("PurchaseReturnQty", "PurchaseReturnQty", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnQtyUnit1", "PurchaseReturnQty(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnQtyUnit2", "PurchaseReturnQty(Unit2)", 10, false, false, pos++);
+                AddAmountColumn("PurchaseRtnRate", "PurchaseRtnRate", 18, true, true, pos++, false, false, 'y');
+                AddAmountColumn("PurchaseRtnValue", "PurchaseRtnValue", 18, false, false, pos++, true, true, 'y');
+                AddQtyColumn("PurchaseReturnFreeQty", "PurchaseReturnFreeQty", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnFreeQtyUnit1", "PurchaseReturnFreeQty(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnFreeQtyUnit2", "PurchaseReturnFreeQty(Unit2)", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnQtyExp", "PurchaseReturnQtyExp", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnQtyExpUnit1", "PurchaseReturnQtyExp(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnQtyExpUnit2", "PurchaseReturnQtyExp(Unit2)", 10, false, false, pos++);
+                AddAmountColumn("PurchaseRtnRateExp", "PurchaseRtnRateExp", 18, false, false, pos++, false, false, 'y');
+                AddAmountColumn("PurchaseRtnValueExp", "PurchaseRtnValueExp", 18, false, false, pos++, true, true, 'y');
+                AddQtyColumn("PurchaseReturnFreeQtyExp", "PurchaseReturnFreeQtyExp", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnFreeQtyExpUnit1", "PurchaseReturnFreeQtyExp(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnFreeQtyExpUnit2", "PurchaseReturnFreeQtyExp(Unit2)", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnQtyTr", "PurchaseReturnQtyTr", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnQtyTrUnit1", "PurchaseReturnQtyTr(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnQtyTrUnit2", "PurchaseReturnQtyTr(Unit2)", 10, false, false, pos++);
+                AddAmountColumn("PurchaseRtnRateTr", "PurchaseRtnRateTr", 18, false, false, pos++, false, false, 'y');
+                AddAmountColumn("PurchaseRtnValueTr", "PurchaseRtnValueTr", 18, false, false, pos++, true, true, 'y');
+                AddQtyColumn("PurchaseReturnFreeQtyTr", "PurchaseReturnFreeQtyTr", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnFreeQtyTrUnit1", "PurchaseReturnFreeQtyTr(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnFreeQtyTrUnit2", "PurchaseReturnFreeQtyTr(Unit2)", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnQtyExpTr", "PurchaseReturnQtyExpTr", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnQtyExpTrUnit1", "PurchaseReturnQtyExpTr(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnQtyExpTrUnit2", "PurchaseReturnQtyExpTr(Unit2)", 10, false, false, pos++);
+                AddAmountColumn("PurchaseRtnRateExpTr", "PurchaseRtnRateExpTr", 18, false, false, pos++, false, false, 'y');
+                AddAmountColumn("PurchaseRtnValueExpTr", "PurchaseRtnValueExpTr", 18, false, false, pos++, true, true, 'y');
+                AddQtyColumn("PurchaseReturnFreeQtyExpTr", "PurchaseReturnFreeQtyExpTr", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnFreeQtyExpTrUnit1", "PurchaseReturnFreeQtyExpTr(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnFreeQtyExpTrUnit2", "PurchaseReturnFreeQtyExpTr(Unit2)", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnQtySm", "PurchaseReturnQtySm", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnQtySmUnit1", "PurchaseReturnQtySm(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnQtySmUnit2", "PurchaseReturnQtySm(Unit2)", 10, false, false, pos++);
+                AddAmountColumn("PurchaseRtnRateSm", "PurchaseRtnRateSm", 18, false, false, pos++, false, false, 'y');
+                AddAmountColumn("PurchaseRtnValueSm", "PurchaseRtnValueSm", 18, false, false, pos++, true, true, 'y');
+                AddQtyColumn("PurchaseReturnFreeQtySm", "PurchaseReturnFreeQtySm", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnFreeQtySmUnit1", "PurchaseReturnFreeQtySm(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnFreeQtySmUnit2", "PurchaseReturnFreeQtySm(Unit2)", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnQtyExpSm", "PurchaseReturnQtyExpSm", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnQtyExpSmUnit1", "PurchaseReturnQtyExpSm(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnQtyExpSmUnit2", "PurchaseReturnQtyExpSm(Unit2)", 10, false, false, pos++);
+                AddAmountColumn("PurchaseRtnRateExpSm", "PurchaseRtnRateExpSm", 18, false, false, pos++, false, false, 'y');
+                AddAmountColumn("PurchaseRtnValueExpSm", "PurchaseRtnValueExpSm", 18, false, false, pos++, true, true, 'y');
+                AddQtyColumn("PurchaseReturnFreeQtyExpSm", "PurchaseReturnFreeQtyExpSm", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnFreeQtyExpSmUnit1", "PurchaseReturnFreeQtyExpSm(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("PurchaseReturnFreeQtyExpSmUnit2", "PurchaseReturnFreeQtyExpSm(Unit2)", 10, false, false, pos++);
                 //SalesReplQty
-                AddQtyColumn("SalesReplQty", "SalesReplQty", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReplQtyUnit1", "SalesReplQty(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReplQtyUnit2", "SalesReplQty(Unit2)", 10, isVisible: false, false, pos++);
-                AddAmountColumn("SalesReplRate", "SalesReplRate", 18, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("SalesReplValue", "SalesReplValue", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddQtyColumn("SalesReplFreeQty", "SalesReplFreeQty", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReplFreeQtyUnit1", "SalesReplFreeQty(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("SalesReplFreeQtyUnit2", "SalesReplFreeQty(Unit2)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("ProdConvInQty", "ProdConvInQty", 10, isVisible: false, false, pos++);
-                AddQtyColumn("ProdConvInQtyUnit1", "ProdConvInQty(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("ProdConvInQtyUnit2", "ProdConvInQty(Unit2)", 10, isVisible: false, false, pos++);
-                AddAmountColumn("ProdConvInRate", "ProdConvInRate", 18, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("ProdConvInValue", "ProdConvInValue", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddQtyColumn("ShortageStock", "ShortageStock", 10, isVisible: false, false, pos++);
-                AddQtyColumn("ShortageStockUnit1", "ShortageStock(Unit1)", 10, isVisible: false, false, pos++);
-                AddQtyColumn("ShortageStockUnit2", "ShortageStock(Unit2)", 10, isVisible: false, false, pos++);
-                AddAmountColumn("ShortageStockRate", "ShortageStockRate", 18, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("ShortageStockValue", "ShortageStockValue", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("IssueLocationTransfer", "IssueLocationTransfer", 18, isVisible: false, isEditable: false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("IssueLocationTransferUnit1", "IssueLocationTransfer(Unit1)", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("IssueLocationTransferUnit2", "IssueLocationTransfer(Unit2)", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("IssueLocationTransferRate", "IssueLocationTransferRate", 18, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("IssueLocationTransferValue", "IssueLocationTransferValue", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("OtherIssues", "Other Issues", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("OtherFreeIssues", "Other Free Issues", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("OtherFreeIssuesUnit1", "Other Free Issues(Unit1)", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("OtherFreeIssuesUnit2", "Other Free Issues(Unit2)", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("OtherIssuesUnit1", "Other Issues(Unit1)", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("OtherIssuesUnit2", "Other Issues(Unit2)", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("OtherIssuesRate", "Other Issues Rate", 18, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-                AddAmountColumn("OtherIssuesValue", "Other Issues Value", 18, isVisible: true, true, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
+                AddQtyColumn("SalesReplQty", "SalesReplQty", 10, false, false, pos++);
+                AddQtyColumn("SalesReplQtyUnit1", "SalesReplQty(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("SalesReplQtyUnit2", "SalesReplQty(Unit2)", 10, false, false, pos++);
+                AddAmountColumn("SalesReplRate", "SalesReplRate", 18, true, true, pos++, false, false, 'y');
+                AddAmountColumn("SalesReplValue", "SalesReplValue", 18, false, false, pos++, true, true, 'y');
+                AddQtyColumn("SalesReplFreeQty", "SalesReplFreeQty", 10, false, false, pos++);
+                AddQtyColumn("SalesReplFreeQtyUnit1", "SalesReplFreeQty(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("SalesReplFreeQtyUnit2", "SalesReplFreeQty(Unit2)", 10, false, false, pos++);
+                AddQtyColumn("ProdConvInQty", "ProdConvInQty", 10, false, false, pos++);
+                AddQtyColumn("ProdConvInQtyUnit1", "ProdConvInQty(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("ProdConvInQtyUnit2", "ProdConvInQty(Unit2)", 10, false, false, pos++);
+                AddAmountColumn("ProdConvInRate", "ProdConvInRate", 18, true, true, pos++, false, false, 'y');
+                AddAmountColumn("ProdConvInValue", "ProdConvInValue", 18, false, false, pos++, true, true, 'y');
+                AddQtyColumn("ShortageStock", "ShortageStock", 10, false, false, pos++);
+                AddQtyColumn("ShortageStockUnit1", "ShortageStock(Unit1)", 10, false, false, pos++);
+                AddQtyColumn("ShortageStockUnit2", "ShortageStock(Unit2)", 10, false, false, pos++);
+                AddAmountColumn("ShortageStockRate", "ShortageStockRate", 18, true, true, pos++, false, false, 'y');
+                AddAmountColumn("ShortageStockValue", "ShortageStockValue", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("IssueLocationTransfer", "IssueLocationTransfer", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("IssueLocationTransferUnit1", "IssueLocationTransfer(Unit1)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("IssueLocationTransferUnit2", "IssueLocationTransfer(Unit2)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("IssueLocationTransferRate", "IssueLocationTransferRate", 18, true, true, pos++, false, false, 'y');
+                AddAmountColumn("IssueLocationTransferValue", "IssueLocationTransferValue", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("OtherIssues", "Other Issues", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("OtherFreeIssues", "Other Free Issues", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("OtherFreeIssuesUnit1", "Other Free Issues(Unit1)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("OtherFreeIssuesUnit2", "Other Free Issues(Unit2)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("OtherIssuesUnit1", "Other Issues(Unit1)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("OtherIssuesUnit2", "Other Issues(Unit2)", 18, false, false, pos++, true, true, 'y');
+                AddAmountColumn("OtherIssuesRate", "Other Issues Rate", 18, false, false, pos++, false, false, 'y');
+                AddAmountColumn("OtherIssuesValue", "Other Issues Value", 18, true, true, pos++, true, true, 'y');
             }
 
             AddQtyColumn("OutStock", "Out Stock", 10, true, true, pos++);
-            AddQtyColumn("OutStockUnit1", "Out Stock(Unit1)", 10, isVisible: false, isEditable: false, pos++, isHideOnMobile: false, isFooterTotal: false);
-            AddQtyColumn("OutStockUnit2", "Out Stock(Unit2)", 10, isVisible: false, isEditable: false, pos++, isHideOnMobile: false, isFooterTotal: false);
-            AddAmountColumn("OutStockRate", "Out Stock Rate", 18, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-            AddAmountColumn("OutStockValue", "Out Stock Value", 18, isVisible: true, isEditable: true, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
+            AddQtyColumn("OutStockUnit1", "Out Stock(Unit1)", 10, false, false, pos++, false, false);
+            AddQtyColumn("OutStockUnit2", "Out Stock(Unit2)", 10, false, false, pos++, false, false);
+            AddAmountColumn("OutStockRate", "Out Stock Rate", 18, true, true, pos++, false, false, 'y');
+            AddAmountColumn("OutStockValue", "Out Stock Value", 18, true, true, pos++, true, true, 'y');
             // These columns are added only when the original ReportFlag carried ":D". They sit
             // between outward stock and closing stock.
             if (isStockDetail)
             {
-                AddQtyColumn("IssueAttrQty", "Issue Other Qty", 18, true, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-                AddAmountColumn("IssueAttrValue", "Issue Other Value", 18, true, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
+                AddQtyColumn("IssueAttrQty", "Issue Other Qty", 18, true, false, pos++, true, true, 'y');
+                AddAmountColumn("IssueAttrValue", "Issue Other Value", 18, true, false, pos++, true, true, 'y');
             }
             // Closing stock as on the end date, current stock and in-transit columns follow at
             // every detail level.
-            AddQtyColumn("ClosingStock", "Cl.Stock As On", 10, isVisible: true, true, pos++);
-            AddQtyColumn("ClosingStockUnit1", "Cl.Stock As On(Unit1)", 10, isVisible: false, isEditable: false, pos++, isHideOnMobile: false, isFooterTotal: false);
-            AddQtyColumn("ClosingStockUnit2", "Cl.Stock As On(Unit2)", 10, isVisible: false, isEditable: false, pos++, isHideOnMobile: false, isFooterTotal: false);
-            AddAmountColumn("ClosingStockRate", "Closing Stock Rate", 18, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-            AddAmountColumn("ClValue", "Cl.Value", 18, true, true, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
+            AddQtyColumn("ClosingStock", "Cl.Stock As On", 10, true, true, pos++);
+            AddQtyColumn("ClosingStockUnit1", "Cl.Stock As On(Unit1)", 10, false, false, pos++, false, false);
+            AddQtyColumn("ClosingStockUnit2", "Cl.Stock As On(Unit2)", 10, false, false, pos++, false, false);
+            AddAmountColumn("ClosingStockRate", "Closing Stock Rate", 18, true, true, pos++, false, false, 'y');
+            AddAmountColumn("ClValue", "Cl.Value", 18, true, true, pos++, true, true, 'y');
 
-            AddQtyColumn("ClosingFree", "Cl.Free As On", 10, isVisible: false, false, pos++);
-            AddQtyColumn("ClosingFreeUnit1", "Cl.Free As On(Unit1)", 10, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false);
-            AddQtyColumn("ClosingFreeUnit2", "Cl.Free As On(Unit2)", 10, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false);
-            AddQtyColumn("ClStock", "Cur.Stock", 10, isVisible: true, true, pos++);
-            AddQtyColumn("ClStockUnit1", "Cur.Stock(Unit1)", 10, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false);
-            AddQtyColumn("ClStockUnit2", "Cur.Stock(Unit2)", 10, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false);
-            AddAmountColumn("ClRate", "Cur.Stock Rate", 18, isVisible: true, true, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-            AddAmountColumn("ClStockValue", "Cur.Stock Value", 18, true, true, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
+            AddQtyColumn("ClosingFree", "Cl.Free As On", 10, false, false, pos++);
+            AddQtyColumn("ClosingFreeUnit1", "Cl.Free As On(Unit1)", 10, false, false, pos++, false, false);
+            AddQtyColumn("ClosingFreeUnit2", "Cl.Free As On(Unit2)", 10, false, false, pos++, false, false);
+            AddQtyColumn("ClStock", "Cur.Stock", 10, true, true, pos++);
+            AddQtyColumn("ClStockUnit1", "Cur.Stock(Unit1)", 10, false, false, pos++, false, false);
+            AddQtyColumn("ClStockUnit2", "Cur.Stock(Unit2)", 10, false, false, pos++, false, false);
+            AddAmountColumn("ClRate", "Cur.Stock Rate", 18, true, true, pos++, false, false, 'y');
+            AddAmountColumn("ClStockValue", "Cur.Stock Value", 18, true, true, pos++, true, true, 'y');
 
-            AddAmountColumn("InTransit", "In Transit", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
-            AddAmountColumn("InTransitUnit1", "In Transit(Unit1)", 18, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-            AddAmountColumn("InTransitUnit2", "In Transit(Unit2)", 18, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false, 'y');
-            AddAmountColumn("InTransitValue", "In Transit Value", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
+            AddAmountColumn("InTransit", "In Transit", 18, false, false, pos++, true, true, 'y');
+            AddAmountColumn("InTransitUnit1", "In Transit(Unit1)", 18, false, false, pos++, false, false, 'y');
+            AddAmountColumn("InTransitUnit2", "In Transit(Unit2)", 18, false, false, pos++, false, false, 'y');
+            AddAmountColumn("InTransitValue", "In Transit Value", 18, false, false, pos++, true, true, 'y');
 
-            AddQtyColumn("NetClosingStock", "Net Closing Stock", 10, isVisible: false, false, pos++);
-            AddQtyColumn("NetClosingStockUnit1", "Net Closing Stock(Unit1)", 10, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false);
-            AddQtyColumn("NetClosingStockUnit2", "Net Closing Stock(Unit2)", 10, isVisible: false, false, pos++, isHideOnMobile: false, isFooterTotal: false);
-            AddAmountColumn("NetClValue", "Net Cl.Value", 18, isVisible: false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
+            AddQtyColumn("NetClosingStock", "Net Closing Stock", 10, false, false, pos++);
+            AddQtyColumn("NetClosingStockUnit1", "Net Closing Stock(Unit1)", 10, false, false, pos++, false, false);
+            AddQtyColumn("NetClosingStockUnit2", "Net Closing Stock(Unit2)", 10, false, false, pos++, false, false);
+            AddAmountColumn("NetClValue", "Net Cl.Value", 18, false, false, pos++, true, true, 'y');
 
             AddQtyColumn("ReorderQty", "Reorder Qty", 18, false, false, pos++);
-            AddAmountColumn("ReorderValue", "Reorder Value", 18, false, false, pos++, isHideOnMobile: true, isFooterTotal: true, 'y');
+            AddAmountColumn("ReorderValue", "Reorder Value", 18, false, false, pos++, true, true, 'y');
             // The Generic and Schedule columns are added only when the business type is "M". For
             // other types, ImageID and Vendor move up two positions.
             if (objSystemDef.RegBusinessType == "M")
             {
-                AddStringColumn("Generic", "Generic", 50, isVisible: false, false, pos++);
-                AddStringColumn("GenericSchedule", "Schedule", 50, isVisible: false, false, pos++);
+                AddStringColumn("Generic", "Generic", 50, false, false, pos++);
+                AddStringColumn("GenericSchedule", "Schedule", 50, false, false, pos++);
             }
             AddStringColumn("ImageID", "Product Image", 20, false, false, pos++);
-            AddStringColumn("Vendor", "Vendor", 20, isVisible: false, false, pos++);
+            AddStringColumn("Vendor", "Vendor", 20, false, false, pos++);
         }
 
         /// <summary>

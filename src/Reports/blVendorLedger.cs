@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using SystemClass;
 using GeneralClass;
+using static SystemClass.General;
 
 namespace BL.Reports
 {
