@@ -156,11 +156,42 @@ namespace BL.Tests
         }
 
         [Fact]
-        public void MailScheduleListsTheIntegrationSchedules()
+        public void MailScheduleToAListNeedsAChosenContact()
         {
-            blMail bl = new blMail(NoServer, Def(), Ret());
-            DataSet ds = bl.blGetDataToSchedule('I', 'S', "", 0);
+            blSendSms bl = new blSendSms(NoServer, Def(), Ret());
+            drMailSMSSchedule dr = bl.dsMailSMSSchedule.MailSMSSchedule_Mas.GetNewRow();
+            dr.MailFlag = 'E';
+            dr.TranFlag = 'T';
+            dr.FKFormID = 3;
+            dr.SendToList = true;
+            dr.SendAttachment = true;
+            dr.AttachmentType = "PDF";
+            bl.dsMailSMSSchedule.MailSMSSchedule_Mas.AddRow(dr);
+            drContact contact = bl.dsMailSMSSchedule.Contact_Mas.GetNewRow();
+            contact.Party = "Shop";
+            bl.dsMailSMSSchedule.Contact_Mas.AddRow(contact);
+            Assert.Single(bl.blValidData().Messages.Rows);
 
+            // A saved schedule read back without party names has every contact chosen.
+            dr.PKID = 9;
+            contact.Party = "";
+            Assert.Empty(bl.blValidData().Messages.Rows);
+            Assert.True(contact.Selected);
+
+            // A transaction schedule that sends an attachment must say its type.
+            dr.AttachmentType = "";
+            Assert.Single(bl.blValidData().Messages.Rows);
+        }
+
+        [Fact]
+        public void TheCommandLoopListsTheIntegrationSchedulesThroughTheMailJob()
+        {
+            Def();
+            System.IO.StringWriter output = new System.IO.StringWriter();
+            Program.RunCommands(new System.IO.StringReader("blMail blGetDataToSchedule I S \"\" 0\nexit\n"), output);
+
+            DataSet ds = new DataSet();
+            ds.ReadXml(new System.IO.StringReader(output.ToString()));
             DataTable dt = Assert.Single(ds.Tables.Cast<DataTable>());
             Assert.Equal(new[] { "PKFormID", "FormDesc", "Col1" }, dt.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
             Assert.Contains(dt.Rows.Cast<DataRow>(), r => r["PKFormID"].ToString() == "-9" && r["FormDesc"].ToString() == "PHARMARACK (Import Order)");
