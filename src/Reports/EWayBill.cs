@@ -123,7 +123,7 @@ namespace BL.Reports
             base.SetColumnList(ReportFlag);
             AddStringColumn("CTIN", "CTIN", 50, true, true, Ctr++, 'x', false);
             AddStringColumn("DATE", "DATE", 50, true, true, Ctr++, 'x', false);
-            AddStringColumn("INUM", "EntryNo", 50, true, true, Ctr++, 'x', false);
+            AddStringColumn("ENTRYNO", "EntryNo", 50, true, true, Ctr++, 'x', false);
             AddStringColumn("ERROR_MESSAGE", "ERROR_MESSAGE", 50, true, true, Ctr++, 'x', false);
             AddStringColumn("ERROR_CD", "ERROR_CD", 50, true, true, Ctr++, 'x', false);
         }
