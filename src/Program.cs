@@ -46,7 +46,7 @@ namespace BL
         /// <summary>
         /// Reads commands, one a line, until "exit" or the end of input: a BL class, one of its
         /// public methods and the arguments (text in double quotes may hold spaces). A DataSet
-        /// argument is the path of an XML file, read into the parameter's own DataSet type. Prints
+        /// argument is the path of an XML file, read into the parameter's own DataSet type (a DataTable argument likewise). Prints
         /// what the method returns (a DataSet as its XML) and the values of its ref/out parameters.
         /// </summary>
         internal static void RunCommands(TextReader input, TextWriter output)
@@ -111,28 +111,34 @@ namespace BL
 
         /// <summary>
         /// Creates the class as a screen does: with the values the screen hands it first (ctorArgs),
-        /// then the connection string, objSystemDef and objReturnTypes.
+        /// then the connection string, objSystemDef and objReturnTypes; a class that takes no
+        /// connection gets the values alone.
         /// </summary>
         static object CreateClass(Type type, string[] ctorArgs)
         {
-            foreach (ConstructorInfo ctor in type.GetConstructors(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance))
-            {
-                ParameterInfo[] pars = ctor.GetParameters();
-                if (pars.Length != ctorArgs.Length + 3 || pars[pars.Length - 3].ParameterType != typeof(string)
-                    || pars[pars.Length - 2].ParameterType != typeof(SystemDef) || pars[pars.Length - 1].ParameterType != typeof(ReturnTypes))
-                    continue;
-                object[] values = new object[pars.Length];
-                bool converted = true;
-                for (int i = 0; i < ctorArgs.Length && converted; i++)
-                    converted = TryConvert(ctorArgs[i], pars[i].ParameterType, out values[i]);
-                if (!converted)
-                    continue;
-                values[pars.Length - 3] = General.ConnectionString;
-                values[pars.Length - 2] = General.objSystemDef;
-                values[pars.Length - 1] = General.objReturnTypes;
-                return ctor.Invoke(values);
-            }
-            return Activator.CreateInstance(type, true);
+            ConstructorInfo[] ctors = type.GetConstructors(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance);
+            foreach (bool withConnection in new[] { true, false })
+                foreach (ConstructorInfo ctor in ctors)
+                {
+                    ParameterInfo[] pars = ctor.GetParameters();
+                    if (pars.Length != ctorArgs.Length + (withConnection ? 3 : 0) || (withConnection && (pars[pars.Length - 3].ParameterType != typeof(string)
+                        || pars[pars.Length - 2].ParameterType != typeof(SystemDef) || pars[pars.Length - 1].ParameterType != typeof(ReturnTypes))))
+                        continue;
+                    object[] values = new object[pars.Length];
+                    bool converted = true;
+                    for (int i = 0; i < ctorArgs.Length && converted; i++)
+                        converted = TryConvert(ctorArgs[i], pars[i].ParameterType, out values[i]);
+                    if (!converted)
+                        continue;
+                    if (withConnection)
+                    {
+                        values[pars.Length - 3] = General.ConnectionString;
+                        values[pars.Length - 2] = General.objSystemDef;
+                        values[pars.Length - 1] = General.objReturnTypes;
+                    }
+                    return ctor.Invoke(values);
+                }
+            throw new MissingMethodException("No constructor of " + type.Name + " takes these values.");
         }
 
         static bool TryConvert(string text, Type type, out object value)
@@ -147,6 +153,15 @@ namespace BL
                     DataSet ds = (DataSet)Activator.CreateInstance(type == typeof(DataSet) ? typeof(DataSet) : type, true);
                     ds.ReadXml(text);
                     value = ds;
+                }
+                else if (typeof(DataTable).IsAssignableFrom(type))
+                {
+                    // A DataTable argument is the path of an XML file holding the table.
+                    DataSet ds = new DataSet();
+                    ds.ReadXml(text);
+                    DataTable dt = (DataTable)Activator.CreateInstance(type, true);
+                    dt.Merge(ds.Tables[0], false, MissingSchemaAction.Add);
+                    value = dt;
                 }
                 else if (type.IsEnum)
                     value = Enum.Parse(type, text, true);
