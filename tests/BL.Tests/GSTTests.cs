@@ -149,6 +149,30 @@ namespace BL.Tests
         }
 
         [Fact]
+        public void GSTR2ReconciliationShowsPortalNextToBookFiguresForEachLevel()
+        {
+            blReconcileGSTR2 rec = new blReconcileGSTR2(NoServer, new SystemDef(), new ReturnTypes());
+
+            rec.SetParamList("GSTIN");
+            Assert.Equal(("Month", "cboMonth", 0, 0), (rec.ParamList.Single().ControlName, rec.ParamList.Single().ControlType, rec.ParamList.Single().TabIndex, rec.ParamList.Single().ValueSeq));
+
+            rec.SetColumnList("GSTIN");
+            Assert.Equal(new[] { "GSTIN", "FiledGSTR1", "Party", "GSTNCount", "InvCount", "GSTNAmount", "Amount", "GSTNTaxAmount", "TaxAmount" }, rec.ColumnList.Select(c => c.FieldName));
+            rec.SetColumnList("IMP");
+            Assert.Equal(9, rec.ColumnList.Count);
+            rec.SetColumnList("INV");
+            Assert.Equal(16, rec.ColumnList.Count);
+            Assert.Equal(("Status", "CheckSum"), (rec.ColumnList.First().FieldName, rec.ColumnList.Last().FieldName));
+            rec.SetColumnList("TAX");
+            // Each portal (GSTN) amount stands before the book amount it is checked against.
+            Assert.Equal(new[] { "TaxRate", "Taxable", "TaxAmt", "PTaxable", "PTaxAmt", "IGST", "PIGST", "SGST", "PSGST", "CGST", "PCGST", "CESS", "PCESS", "Eligible", "ITCIGST", "ITCSGST", "ITCCGST", "ITCCESS" },
+                rec.ColumnList.Select(c => c.FieldName));
+            Assert.Equal(Enumerable.Range(0, 18), rec.ColumnList.Select(c => (int)c.ColumnSeq));
+            rec.SetColumnList("OTHER");
+            Assert.Empty(rec.ColumnList);
+        }
+
+        [Fact]
         public void VATQuartersFollowTheFinancialYear()
         {
             SystemDef def = new SystemDef { CurrFRDate = new DateTime(2025, 4, 1), CurrTODate = new DateTime(2026, 3, 31) };
