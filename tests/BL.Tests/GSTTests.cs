@@ -100,6 +100,8 @@ namespace BL.Tests
 
             // A valid line: a real GSTIN, 9% + 9% of 1000 in equal halves, a 4-digit HSN.
             Assert.Empty(check.Check(Line("27AAPFU0939F1ZV", "3004", 1000m, 9m, 90m, 90m)));
+            // One character off: the check character no longer matches.
+            Assert.StartsWith("Invalid GSTIN/UIN of Recipient27AAPFU0939F1ZW", Assert.Single(check.Check(Line("27AAPFU0939F1ZW", "3004", 1000m, 9m, 90m, 90m))));
 
             string[] wrong = check.Check(Line("AB1234", "30041", 1000m, 9m, 90m, 80m));
             Assert.Equal(6, wrong.Length);

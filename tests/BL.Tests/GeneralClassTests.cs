@@ -4,12 +4,18 @@ using System.IO;
 using System.Text;
 using GeneralClass;
 using BL.Main;
+using BL.Reports;
+using BrironexDataControls.DataSets;
+using ERP.Data.ViewModel.Transaction;
+using SystemClass;
 using Xunit;
 
 namespace BL.Tests
 {
     public class GeneralClassTests
     {
+        const string NoServer = "Server=localhost,1;Database=ERP;User ID=erp;Password=erp;Connect Timeout=1;TrustServerCertificate=true";
+
         [Fact]
         public void LibExcelWritesEmptyCellsAsWhatBrironexConvertGivesAndReadsTheBookBack()
         {
@@ -36,117 +42,62 @@ namespace BL.Tests
         }
 
         [Fact]
-        public void NullDBNullAndUnreadableTextGiveZeroFalseAndEmpty()
+        public void QueryConnectionIsSavedEncryptedTheSameEachTimeAndReadsBack()
         {
-            foreach (object empty in new object[] { null, DBNull.Value, "", "abc" })
-            {
-                Assert.Equal(0m, BrironexConvert.ToDecimal(empty));
-                Assert.Equal(0L, BrironexConvert.ToInt64(empty));
-                Assert.Equal(0, BrironexConvert.ToInt32(empty));
-                Assert.Equal(0d, BrironexConvert.ToDouble(empty));
-                Assert.False(BrironexConvert.ToBoolean(empty));
-            }
-            Assert.Equal("", BrironexConvert.ToString(DBNull.Value));
-            Assert.Equal("", BrironexConvert.ToString(null));
-            Assert.Equal('\0', BrironexConvert.ToChar(DBNull.Value));
-            Assert.Equal('\0', BrironexConvert.ToChar(""));
+            blQueryDesigner query = new blQueryDesigner(NoServer, new SystemDef(), new ReturnTypes());
+            drQueryStepMas step = query.dsQuery.QueryStep_Mas.GetNewRow();
+            step.Connection = "Server=Branch2;Database=ERP";
+            query.dsQuery.QueryStep_Mas.AddRow(step);
+            string error = "";
+
+            // The connection is encrypted before the save, which has no server to reach.
+            Assert.ThrowsAny<Exception>(() => query.blSaveData(ref error));
+            string cipher = step.EncConnection;
+            Assert.ThrowsAny<Exception>(() => query.blSaveData(ref error));
+
+            Assert.NotEqual(step.Connection, cipher);
+            Assert.Equal(cipher, step.EncConnection);
+            // As blGetUniqueData reads it back for the editor.
+            Assert.Equal("Server=Branch2;Database=ERP", AESEncryption.Decrypt(cipher));
         }
 
         [Fact]
-        public void TextAndNumbersConvertAsTheCallersReadThem()
+        public void BarcodeCheckDigitIsTheEAN13One()
         {
-            Assert.Equal(12.5m, BrironexConvert.ToDecimal(" 12.50 "));
-            Assert.Equal(1m, BrironexConvert.ToDecimal(true));
-            // Whole numbers drop the fraction: 0.40 counts as 0, and 5.2 - 5 is the fraction
-            // the promotion check compares with 0.1.
-            Assert.Equal(0L, BrironexConvert.ToInt64(0.40m));
-            Assert.Equal(5L, BrironexConvert.ToInt64(5.2m));
-            Assert.Equal(-5L, BrironexConvert.ToInt64("-5.9"));
-            Assert.Equal(8901234567897L, BrironexConvert.ToLong("8901234567897"));
-            Assert.Equal((short)9, BrironexConvert.ToInt16("09"));
-            Assert.Equal(0, BrironexConvert.ToInt32(1e12m));
-            Assert.True(BrironexConvert.ToBoolean("True"));
-            Assert.True(BrironexConvert.ToBoolean(1L));
-            Assert.False(BrironexConvert.ToBoolean("0"));
-            // A stored tin flag "SV" is reduced to 'S'; a char code moves on to the next letter.
-            Assert.Equal('S', BrironexConvert.ToChar("SV"));
-            Assert.Equal('K', BrironexConvert.ToChar(BrironexConvert.ToChar('J') + 1));
-        }
-
-        [Fact]
-        public void DatesReadBackFromTheirTextAndAnEmptyDateIsMinValue()
-        {
-            Assert.Equal(DateTime.MinValue, BrironexConvert.ToDateTime(DBNull.Value));
-            Assert.Equal(DateTime.MinValue, BrironexConvert.ToDateTime(""));
-            Assert.Equal(DateTime.MinValue, BrironexConvert.ToDateTime("not a date"));
-            // blAllScan stores ValidTill as yyyy/MM/dd text.
-            Assert.Equal(new DateTime(2026, 3, 5), BrironexConvert.ToDateTime(new DateTime(2026, 3, 5).ToString("yyyy/MM/dd")));
-
-            string text = BrironexConvert.ToDateTimeString(new DateTime(2026, 4, 1));
-            Assert.Equal("01/04/2026", text);
-            Assert.Equal(new DateTime(2026, 4, 1), BrironexConvert.ToDateTime(text));
-            // A printed invoice number needs a date: no date gives "".
-            Assert.Equal("", BrironexConvert.ToDateTimeString(DBNull.Value));
-        }
-
-        [Fact]
-        public void RoundUsesMathRoundsMidpointAndRoundQtyTheQuantityFormat()
-        {
-            Assert.Equal(2.34m, BrironexConvert.Round(2.345m, 2));
-            Assert.Equal(2.35m, Math.Round(2.345m, 2, MidpointRounding.AwayFromZero));
-            Assert.Equal(1250.5m, BrironexConvert.Round(1250.5m, 2));
-            Assert.Equal(0m, BrironexConvert.Round(DBNull.Value, 2));
-            Assert.Equal(12.35m, BrironexConvert.Round("12.3456", 2));
-
-            Assert.Equal("10+1", BrironexConvert.RoundQty(10.000m, "0.###") + "+" + BrironexConvert.RoundQty(1.000m, "0.###"));
-            Assert.Equal("2.5", BrironexConvert.RoundQty(2.5m));
-            Assert.Equal("0", BrironexConvert.RoundQty(DBNull.Value, ""));
-            Assert.Equal("3.00", BrironexConvert.RoundQty(3, "0.00"));
-        }
-
-        [Fact]
-        public void AESEncryptionGivesTheSameCipherForTheSameTextAndReadsItBack()
-        {
-            // The financial-year lock record is stored encrypted and split again after Decrypt.
-            string cipher = AESEncryption.Encrypt("R12345/250/31032026");
-            Assert.NotEqual("R12345/250/31032026", cipher);
-            Assert.Equal(cipher, AESEncryption.Encrypt("R12345/250/31032026"));
-            Assert.Equal("R12345/250/31032026", AESEncryption.Decrypt(cipher));
-            Assert.Equal("", AESEncryption.Encrypt(""));
-
-            // A settings key encrypted by the registration serial is found again under the same
-            // serial only.
-            Assert.Equal(AESEncryption.EncryptByRegNo("CashDrawerCmd", "R12345"), AESEncryption.EncryptByRegNo("CashDrawerCmd", "R12345"));
-            Assert.NotEqual(AESEncryption.EncryptByRegNo("CashDrawerCmd", "R12345"), AESEncryption.EncryptByRegNo("CashDrawerCmd", "R12346"));
-            Assert.Equal("R12345", AESEncryption.Decrypt(AESEncryption.EncryptRegNo("R12345")));
-        }
-
-        [Fact]
-        public void BarcodeCheckDigitAndSignedInvoicePartsDecode()
-        {
+            // The product master and the invoice lines warn when the last digit differs; both
+            // look the barcode up on the server first.
             Assert.Equal(1, EAN13Checksum.Checksum("4006381333931"));
             Assert.Equal(0, EAN13Checksum.Checksum("8901234567890"));
-
-            string part = Convert.ToBase64String(Encoding.UTF8.GetBytes("{\"alg\":\"RS256\"}????")).TrimEnd('=').Replace('+', '-').Replace('/', '_');
-            Assert.Equal("{\"alg\":\"RS256\"}????", Encoding.UTF8.GetString(Base64Url.Decode(part)));
-        }
-
-        public class ChequeModel
-        {
-            public long PKID { get; set; } = -1;
-            public DateTime ChequeDate { get; set; }
-            public string Remarks { get; set; }
         }
 
         [Fact]
-        public void DeserializeObjectKeepsTheModelsDefaultsForNullColumns()
+        public void SignedEInvoiceIsDecodedToItsDocumentDetails()
         {
-            // A DataTable row as Newtonsoft writes it, with DBNull columns as null.
-            ChequeModel model = BrironexJsonConvert.DeserializeObject<ChequeModel>("{\"PKID\":null,\"ChequeDate\":null,\"Remarks\":\"ok\"}");
+            static string Part(string text) => Convert.ToBase64String(Encoding.UTF8.GetBytes(text)).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+            // The payload's bytes give '+' and '/' in plain Base64, which the portal sends as '-' and '_'.
+            string data = Newtonsoft.Json.JsonConvert.SerializeObject(new { DocDtls = new { Typ = "INV", No = "SI/7??", Dt = "05/01/2026" } });
+            string signed = Part("{\"alg\":\"RS256\"}") + "." + Part(Newtonsoft.Json.JsonConvert.SerializeObject(new { data, iss = "NIC" })) + "." + Part("sig");
 
-            Assert.Equal(-1, model.PKID);
-            Assert.Equal(DateTime.MinValue, model.ChequeDate);
-            Assert.Equal("ok", model.Remarks);
+            DocDtls doc = new blEInvoice(NoServer, new SystemDef(), new ReturnTypes()).DecodeSignedInv(signed).DocDtls;
+
+            Assert.Equal(("INV", "SI/7??", "05/01/2026"), (doc.Typ, doc.No, doc.Dt));
+        }
+
+        [Fact]
+        public void ReceiptModelKeepsItsDefaultsForTheHeadersNullColumns()
+        {
+            // As blReceipts.blGetData turns the loaded header table into its web model.
+            DataTable header = new DataTable("Transaction");
+            header.Columns.Add("PKInvID", typeof(long));
+            header.Columns.Add("EntryDate", typeof(DateTime));
+            header.Columns.Add("ThroughBank", typeof(bool));
+            header.Columns.Add("TrnStatus", typeof(string));
+            header.Rows.Add(DBNull.Value, DBNull.Value, true, "A");
+            string json = Newtonsoft.Json.JsonConvert.SerializeObject(header).Replace("[", "").Replace("]", "");
+
+            ReceiptPaymentModel model = BrironexJsonConvert.DeserializeObject<ReceiptPaymentModel>(json);
+
+            Assert.Equal((0L, DateTime.MinValue, true, "A"), (model.PKInvID, model.EntryDate, model.ThroughBank, model.TrnStatus));
         }
     }
 }

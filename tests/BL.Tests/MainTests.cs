@@ -48,7 +48,7 @@ namespace BL.Tests
         [Fact]
         public void DistributorCsvRepeatsTheBillOnEachLineAndFillsOneTaxGroup()
         {
-            SystemDef objSystemDef = new SystemDef { AmountRoundOfFactor = 2, BranchGSTIN = "27AAAAA0000A1Z5" };
+            SystemDef objSystemDef = new SystemDef { AmountRoundOfFactor = 2, NumberFormat = "0.###", BranchGSTIN = "27AAAAA0000A1Z5" };
             DataSet ds = new DataSet();
             DataTable dtTran = ds.Tables.Add("Transaction");
             dtTran.Columns.Add("ID", typeof(long));
@@ -70,7 +70,7 @@ namespace BL.Tests
             dtDtl.Columns.Add("ExpiryDate", typeof(DateTime));
             // Intra-state line: SGST and CGST; the item has no alias and a comma in its name.
             DataRow dr = dtDtl.Rows.Add("", "Paracetamol, 500mg", "TAB", "Cipla", "Analgesic", "B1", "3004",
-                10M, 10.5M, 15M, 105.456M, 10M, 1M, 0M, 2M, 9M, 6M, 6.33M, 6M, 12.66M, 0M, 0M, 7L, 1, 501L);
+                10M, 10.5M, 15M, 105.456M, 10.500M, 1M, 0M, 2M, 9M, 6M, 6.33M, 6M, 12.66M, 0M, 0M, 7L, 1, 501L);
             // Inter-state line: IGST is the tax less the cess.
             dtDtl.Rows.Add("AMX", "Amoxicillin", "CAP", "Cipla", "Antibiotic", "B2", "3004",
                 10M, 20M, 30M, 200M, 10M, 0M, 0M, 0M, 18M, 0M, 0M, 12M, 24M, 1M, 2M, 7L, 2, 502L);
@@ -82,7 +82,8 @@ namespace BL.Tests
             string[] first = lines[1].Split(','), second = lines[2].Split(',');
             Assert.Equal(new[] { "SI/7", "05/01/2026", "1", "501", "Paracetamol  500mg", "10 TAB" }, first[0..6]);
             Assert.Equal("", first[9]);
-            Assert.Equal(("105.46", "250.46", "04/02/2026"), (first[12], first[21], first[23]));
+            // Quantities in the quantity format, without trailing zeros.
+            Assert.Equal(("105.46", "10.5", "1", "250.46", "04/02/2026"), (first[12], first[13], first[14], first[21], first[23]));
             Assert.Equal(new[] { "6", "6.33", "6", "6.33", "", "" }, first[25..31]);
             Assert.Equal(new[] { "3004", "27AAAAA0000A1Z5", "EW1" }, first[33..36]);
             Assert.Equal(("AMX", "250.46"), (second[3], second[21]));
@@ -136,7 +137,7 @@ namespace BL.Tests
             dsPurchase dsInvoice = objTran.dsInvoice;
             drTransaction drTran = dsInvoice.Transaction.GetNewRow();
             dsInvoice.Transaction.AddRow(drTran);
-            foreach ((int ModeForm, decimal AftDisc, decimal Final) in new[] { (1, 1234.5M, 1400M), (2, 500M, 590M) })
+            foreach ((int ModeForm, decimal AftDisc, decimal Final) in new[] { (1, 1234.6M, 1400M), (2, 500M, 590M) })
             {
                 drDetail drDtl = dsInvoice.Detail.GetNewRow();
                 drDtl.ModeForm = ModeForm;
@@ -146,7 +147,7 @@ namespace BL.Tests
             }
             drTran.CashDisc = 2.5M;
 
-            // 'I': on the amount after discount; the deleted line (ModeForm 2) is left out. 30.8625 rounds to 30.86.
+            // 'I': on the amount after discount; the deleted line (ModeForm 2) is left out. 30.865 rounds to the even 30.86.
             drTran.CashDiscType = "I";
             Assert.Equal(30.86M, objTran.blSetCashDiscount());
             // 'N': on the final amount with tax.

@@ -177,7 +177,7 @@ namespace BL.Tests
             dsMessage messages = payment.blValidData();
 
             // No refer-by on the header names the selection basis (area); each row lists only what it lacks.
-            Assert.Equal(new[] { GlobalError.GetMessage("Empty", "Area"), GlobalError.GetMessage("NtValRowNo", "Cheque No ,Bank ", "1"), GlobalError.GetMessage("NtValRowNo", "Bank ", "2") }, Texts(messages.Messages));
+            Assert.Equal(new[] { "Area cannot be empty.", "Cheque No ,Bank  is not valid in row 1.", "Bank  is not valid in row 2." }, Texts(messages.Messages));
         }
 
         [Fact]

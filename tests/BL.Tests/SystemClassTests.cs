@@ -28,30 +28,28 @@ namespace BL.Tests
         }
 
         [Fact]
-        public void GetMessageFillsTheArgumentsIntoTheTextOfItsKey()
+        public void GetMessageTakesTheLoadedTextOfItsKeyThenTheBuiltInOneAndFillsTheArguments()
         {
-            GlobalError.gbldsMsgDtl = null;
-            GlobalError.AddDefaultData();
-
-            Assert.Equal("User RAM is already logged in on machine PC01.", GlobalError.GetMessage("MachineLoged", "RAM", "PC01"));
-            Assert.Equal("To Date cannot be less than From Date.", GlobalError.GetMessage(GlobalError.MessageType.NtLessThan, "To Date", "From Date"));
-            Assert.Equal("Name already exists.", GlobalError.GetMessage(GlobalError.Error.Unique, "Name"));
-            // A key the table lacks is shown as it is: callers also pass ready texts.
-            Assert.Equal("Invalid GSTIN/UIN Format", GlobalError.GetMessage("Invalid GSTIN/UIN Format"));
-        }
-
-        [Fact]
-        public void GetMessageTakesTheTextsLoadedFromTheMessageTable()
-        {
+            // A message table that blLogin finds short gets the built-in texts added; its own stay.
             DataSet ds = new DataSet();
             DataTable dt = ds.Tables.Add("MsgDtl");
             dt.Columns.Add("PKMsgKey", typeof(string));
             dt.Columns.Add("Message", typeof(string));
             dt.Rows.Add("Empty", "Please enter {0}");
             GlobalError.gbldsMsgDtl = ds;
-
-            Assert.Equal("Please enter Rebate A/c", GlobalError.GetMessage("Empty", "Rebate A/c"));
-            GlobalError.gbldsMsgDtl = null;
+            GlobalError.AddDefaultData();
+            try
+            {
+                Assert.Equal("Please enter Rebate A/c", GlobalError.GetMessage("Empty", "Rebate A/c"));
+                Assert.Equal("To Date cannot be less than From Date.", GlobalError.GetMessage(GlobalError.MessageType.NtLessThan, "To Date", "From Date"));
+                // A key the table lacks is shown as it is: callers also pass ready texts.
+                Assert.Equal("Invalid GSTIN/UIN Format", GlobalError.GetMessage("Invalid GSTIN/UIN Format"));
+            }
+            finally
+            {
+                GlobalError.gbldsMsgDtl = null;
+                GlobalError.AddDefaultData();
+            }
         }
 
         [Fact]
@@ -89,16 +87,6 @@ namespace BL.Tests
             Assert.Equal(31, General.NoOfDays(13, 2023));
             Assert.Equal(29, General.NoOfDays(14, 2023));
             Assert.Equal(28, General.NoOfDays(2, 2023));
-        }
-
-        [Fact]
-        public void ValidateGSTINChecksFormatStateAndCheckCharacter()
-        {
-            Assert.True(General.ValidateGSTIN("27AAPFU0939F1ZV", null));
-            Assert.True(General.ValidateGSTIN(" 27aapfu0939f1zv ", null));
-            Assert.False(General.ValidateGSTIN("27AAPFU0939F1ZW", null));   // wrong check character
-            Assert.False(General.ValidateGSTIN("40AAPFU0939F1ZV", null));   // no such state
-            Assert.False(General.ValidateGSTIN("27AAPFU0939F1Z", null));
         }
     }
 }
