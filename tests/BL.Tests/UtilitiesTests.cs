@@ -267,6 +267,7 @@ namespace BL.Tests
             Assert.False(new blPharamarackFENROTOR(NoServer, def, rt).blCheckPassword("STK1", "ANYPASSWORD", till));
             Assert.False(new blCapillary(NoServer, def, rt).blCheckPassword("STK1", "ANYPASSWORD", till));
             Assert.False(new blSmartStockist(NoServer, def, rt).blCheckPassword("ANYPASSWORD", "user1", till));
+            Assert.False(new blIMS(NoServer, def, rt).blCheckPassword("api", "apipw", "STK1", "ANYPASSWORD", till));
         }
 
         static drDeclareMas NewForm(dsDeclare ds)
