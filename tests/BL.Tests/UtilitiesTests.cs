@@ -82,6 +82,19 @@ namespace BL.Tests
             Assert.Equal("Detail Not Proper", def.blPriceListValiData(FormatDef("Rates", ("MRP", null, 4L, ""))));
         }
 
+        [Fact]
+        public void TheCommandLoopChecksACsvFormatDefinitionReadFromItsXmlFile()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "csvdef" + Guid.NewGuid().ToString("N") + ".xml");
+            FormatDef(" ", ("PartyName", 3L, 7L, "1")).WriteXml(path, XmlWriteMode.WriteSchema);
+            StringWriter output = new StringWriter();
+
+            Program.RunCommands(new StringReader("blCSVFormatDef blValiData \"" + path + "\"\nexit\n"), output);
+
+            Assert.Equal("FormatName Empty", output.ToString().Trim());
+            File.Delete(path);
+        }
+
         static DataRow Payment(params string[] Columns)
         {
             DataTable t = new DataTable("Payment");
