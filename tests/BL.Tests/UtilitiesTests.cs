@@ -115,6 +115,17 @@ namespace BL.Tests
             return "Terminal.dll";
         }
 
+        static void RemoveTerminal()
+        {
+            try
+            {
+                File.Delete(General.gblstrExecutableDir + "\\Terminal.dll");
+                Directory.Delete(General.gblstrExecutableDir, true);
+            }
+            catch (IOException) { }
+            catch (UnauthorizedAccessException) { }
+        }
+
         [Fact]
         public void CardPaymentSendsTheAmountInPaiseAndKeepsTheSlipNumberAndExpiryOfAnApprovedReply()
         {
@@ -144,6 +155,7 @@ namespace BL.Tests
             }
             finally
             {
+                RemoveTerminal();
                 General.gblstrExecutableDir = exeDir;
             }
         }
@@ -168,6 +180,7 @@ namespace BL.Tests
             }
             finally
             {
+                RemoveTerminal();
                 General.gblstrExecutableDir = exeDir;
             }
         }
