@@ -231,6 +231,11 @@ namespace SystemClass
             gblstrImageDBName = Value("ImageDatabase", "");
             gblintConnectTimeout = int.TryParse(Value("ConnectTimeout", "15"), out int t) ? t : 15;
             ConnectionString = BuildConnectionString(gblstrServerName, gblstrUID, gblstrPassword, gblstrDBName);
+            // The partner and portal requests (some to fixed addresses in the code) go through this
+            // proxy, which the shipped settings point at this machine.
+            string proxy = Value("WebProxy", "");
+            if (proxy != "")
+                System.Net.WebRequest.DefaultWebProxy = System.Net.Http.HttpClient.DefaultProxy = new System.Net.WebProxy(proxy);
             return true;
         }
 
