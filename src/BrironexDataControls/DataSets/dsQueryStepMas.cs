@@ -20,6 +20,7 @@ namespace BrironexDataControls.DataSets
 
         public dtQueryStepMas(string tableName) : base(tableName)
         {
+            AddColumn("PKID", typeof(long));
             AddColumn("Connection", typeof(string));
             AddColumn("EncConnection", typeof(string));
             AddColumn("QueryStepName", typeof(string));
