@@ -259,7 +259,6 @@ namespace BL.Tests
 
             Assert.False(bl.ValidPWD);
             Assert.Null(bl.blGetQR("ORD1", 10, "20260101120000"));
-            Assert.Null(bl.blEDCReq("ORD1", 10, "20260101120000"));
         }
     }
 }

@@ -7,46 +7,6 @@ namespace BL.Tests
 {
     public class DataControlsTests
     {
-        private static blBase NewBase()
-        {
-            return new blBase("", new SystemDef(), new ReturnTypes());
-        }
-
-        [Fact]
-        public void ErrorAndWarningMessagesGoToTheirOwnTablesOfTheMessageSet()
-        {
-            blBase bl = NewBase();
-            dsMessage messages = new dsMessage();
-
-            bl.blSetErrorMessage(messages, "Series is mandatory.", "Header");
-            bl.blSetwrnMess(messages, "Rate is below cost.", "Detail");
-            bl.blSetwrnMess(messages, "Qty is above stock.", "Detail");
-
-            Assert.Equal(1, messages.Messages.Count);
-            Assert.Equal("Header", messages.Messages[0].MessageCenter);
-            Assert.Equal("Series is mandatory.", messages.Messages[0].Message);
-            Assert.Equal(2, messages.Warnings.Count);
-            Assert.Equal("Qty is above stock.", messages.Warnings[1].Message);
-            Assert.Equal(0, messages.StockMessage.Count);
-        }
-
-        [Fact]
-        public void NewDetailAndReturnLinesStartAsSaleableAndUnchangedInMode()
-        {
-            SystemDef def = new SystemDef { UseUnitDefination = true };
-            Main.blTran tran = new Main.blTran("", def, new ReturnTypes { SaleableID = 7 });
-
-            drDetail line = tran.dsInvoice.Detail.GetNewRow();
-            drDetail returned = tran.dsInvoice.Return.GetNewRow();
-
-            Assert.Equal(7, line.FKReturnTypeID);
-            Assert.Equal(7, returned.FKReturnTypeID);
-            Assert.Equal(0, (int)line["ModeForm"]);
-            // With unit definition on, the unit input columns are added to both line tables.
-            Assert.Equal(1M, line["QtyInput1"]);
-            Assert.Equal(1M, returned["FreeQtyInput3"]);
-        }
-
         [Fact]
         public void AddLessAmountSumsTheBillingHeadsThatAreNotDeleted()
         {

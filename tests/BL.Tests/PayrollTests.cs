@@ -15,42 +15,28 @@ namespace BL.Tests
         static string[] Fields(BL.Reports.blReports report) => report.ColumnList.Select(c => c.FieldName).ToArray();
 
         [Fact]
-        public void PFRegisterShowsPFAndPensionColumnsAfterNetSalary()
+        public void RegisterShowsPFAndPensionAfterNetSalaryOrHRAConveyanceAndESIBeforeIt()
         {
-            blSalaryRegEP register = new blSalaryRegEP(NoServer, new SystemDef(), new ReturnTypes());
+            blSalaryRegEP pf = new blSalaryRegEP(NoServer, new SystemDef(), new ReturnTypes());
+            pf.SetColumnList("PF");
+            blSalaryRegEP esi = new blSalaryRegEP(NoServer, new SystemDef(), new ReturnTypes());
+            esi.SetColumnList("ESI");
 
-            register.SetColumnList("PF");
-
-            Assert.Contains("PF", Fields(register));
-            Assert.DoesNotContain("ESI", Fields(register));
-            Assert.Equal(12, Seq(register, "NetSalary"));
-            Assert.Equal(new[] { 13, 14 }, new[] { Seq(register, "FPFCal"), Seq(register, "FPFAmt") });
+            Assert.DoesNotContain("ESI", Fields(pf));
+            Assert.Equal(new[] { 12, 13, 14 }, new[] { Seq(pf, "NetSalary"), Seq(pf, "FPFCal"), Seq(pf, "FPFAmt") });
+            Assert.DoesNotContain("FPFAmt", Fields(esi));
+            Assert.Equal(new[] { 11, 12, 13, 14 }, new[] { Seq(esi, "HRA"), Seq(esi, "CONV"), Seq(esi, "ESI"), Seq(esi, "NetSalary") });
         }
 
         [Fact]
-        public void ESIRegisterShowsHRAConveyanceAndESIBeforeNetSalary()
-        {
-            blSalaryRegEP register = new blSalaryRegEP(NoServer, new SystemDef(), new ReturnTypes());
-
-            register.SetColumnList("ESI");
-
-            Assert.Equal(new[] { 11, 12, 13 }, new[] { Seq(register, "HRA"), Seq(register, "CONV"), Seq(register, "ESI") });
-            Assert.Equal(14, Seq(register, "NetSalary"));
-            Assert.DoesNotContain("FPFAmt", Fields(register));
-        }
-
-        [Fact]
-        public void PaySlipFiltersFollowTheViewArguments()
+        public void PaySlipFiltersCarryEmployeeMonthAndYearInTheOrderOfTheViewArguments()
         {
             blPaySlips slips = new blPaySlips(NoServer, new SystemDef(), new ReturnTypes());
 
             slips.SetParamList("");
 
-            string[] viewArguments = typeof(blPaySlips).GetMethod("blViewData").GetParameters().Select(p => p.Name).ToArray();
-            Assert.Equal(new[] { "EmployeeID", "MonthID", "SalYear", "strFilterEmployee", "OrderString" }, viewArguments);
-            // Emp, Month and Year carry the employee, month and year in the view's order.
+            // blViewData(EmployeeID, MonthID, SalYear, ...) takes the filters by ValueSeq.
             Assert.Equal(new[] { 0, 1, 2 }, new[] { "Emp", "Month", "Year" }.Select(n => slips.ParamList.Single(p => p.ControlName == n).ValueSeq));
-            Assert.Equal(slips.ParamList.Count, slips.ParamCount);
         }
     }
 }

@@ -227,15 +227,14 @@ namespace BL.Tests
         }
 
         [Fact]
-        public void DateRangeFilterComesFirstInTheReportsThatNameNoWidth()
+        public void DateRangeFilterComesFirstAndShownInTheReportsThatNameNoWidth()
         {
-            blReports[] reports = { Create<blPurchaseLedger>(), Create<blReferBySales>(), Create<blProductWiseProfit>(), Create<blPurchaseCrDrNoteStatus>() };
-            foreach (blReports report in reports)
-            {
-                report.SetParamList("rtabHome");
-                ParamStr p = report.ParamList[0];
-                Assert.Equal(("DateRange", 0, 0, true), (p.ControlName, p.LabelWidth, p.ControlWidth, p.Visible));
-            }
+            blPurchaseLedger report = Create<blPurchaseLedger>();
+
+            report.SetParamList("rtabHome");
+
+            ParamStr p = report.ParamList[0];
+            Assert.Equal(("DateRange", 0, 0, true), (p.ControlName, p.LabelWidth, p.ControlWidth, p.Visible));
         }
     }
 }

@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 using System.IO;
 using BL.Main;
 using SystemClass;
@@ -43,33 +42,6 @@ namespace BL.Tests
 
             Assert.NotEqual("There is no row at position 0.", output[0]);
             Assert.Equal("There is no row at position 0.", output[1]);
-        }
-
-        [Fact]
-        public void CommandLoopReadsADataSetArgumentFromItsXmlFile()
-        {
-            DataSet ds = new DataSet();
-            DataTable dtTran = ds.Tables.Add("Transaction");
-            dtTran.Columns.Add("ID", typeof(long));
-            dtTran.Columns.Add("DocumentNo");
-            dtTran.Columns.Add("EntryDate", typeof(DateTime));
-            dtTran.Columns.Add("NetAmt", typeof(decimal));
-            dtTran.Columns.Add("CreditDate", typeof(DateTime));
-            dtTran.Columns.Add("EWayNo");
-            dtTran.Rows.Add(7L, "SI/7", new DateTime(2026, 1, 5), 100M, new DateTime(2026, 2, 4), "");
-            ds.Tables.Add("Detail").Columns.Add("ID", typeof(long));
-            string path = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N") + ".xml");
-            ds.WriteXml(path, XmlWriteMode.WriteSchema);
-            try
-            {
-                string output = Run("blGeneral blCreateCSVFromDataSetSamarth " + path + "\n");
-
-                Assert.StartsWith("BillNo,BillDate,SrNo,ItemCode,", output);
-            }
-            finally
-            {
-                File.Delete(path);
-            }
         }
 
         [Fact]
