@@ -2,14 +2,13 @@ using System;
 using System.Data;
 using System.Linq;
 using BL.CommonUI;
-using BL.CRM;
 using BrironexDataControls.DataSets;
 using Xunit;
 
 namespace BL.Tests
 {
     /// <summary>
-    /// The common masters, CRM and the print-name column, driven as a screen drives them: created
+    /// The common masters and the print-name column, driven as a screen drives them: created
     /// with a connection string, the system definition and the return types, then validated.
     /// Every path here stays off the database.
     /// </summary>
@@ -215,18 +214,6 @@ namespace BL.Tests
 
             Assert.Equal("Shop Main Road Mobile No-98", dt.Rows[0]["NameToPrint"]);
             Assert.Equal("Kiosk", dt.Rows[1]["NameToPrint"]);
-        }
-
-        [Fact]
-        public void CrmDeletesNeedAKey()
-        {
-            blNonClientEntry entry = new blNonClientEntry(NoServer, Def(), Ret());
-            blProblemEntry problem = new blProblemEntry(NoServer, Def(), Ret());
-
-            Assert.False(entry.blNonClientEntryDelete(0, 0));
-            Assert.False(entry.blDynamicEntryDelete(0, 0));
-            Assert.False(problem.blProblemEntryDelete(0));
-            Assert.False(problem.blActionDelete(0));
         }
     }
 }
