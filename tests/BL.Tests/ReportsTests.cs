@@ -225,5 +225,55 @@ namespace BL.Tests
             Assert.Contains("DueDateMonth", Fields(report));
             Assert.False(report.ColumnList.Find(c => c.FieldName == "Account").Visible);
         }
+
+        // ---- e-invoice and e-way bill ----
+
+        static DataRow Invoice(string phone = "9822012345", string email = "a@b.in", string pin = "411001", string hsn = "")
+            => Row(("BranchGSTIN", "27AAAAA0000A1Z5"), ("FromPlace", "Pune"), ("FromPin", "411002"), ("FromStateCode", "27"),
+                   ("Pincode", pin), ("PartyStateCode", "27"), ("Address", "MG Road"), ("FromPhone", "020123456"),
+                   ("Phone", phone), ("FromEmail", "sales@firm.in"), ("Email", email), ("ProductHSNLenODD", hsn),
+                   ("TransDistance", "12"));
+
+        [Fact]
+        public void EInvoiceIsCheckedForAddressPhoneAndMailBeforeUpload()
+        {
+            blEInvoice job = Create<blEInvoice>();
+
+            Assert.Equal("", job.blValidateInvoice(Invoice()));
+            Assert.Equal("Party PinCode,Party Phone No.,Party Email Not Proper.\r\n\r\n",
+                job.blValidateInvoice(Invoice(phone: "98-220", email: "a@b", pin: " ")));
+            Assert.EndsWith("Following HSN Length Not Valid:\r\n\r\nSoap 340\r\n\r\nPlease Check HSN Code in Master.",
+                job.blValidateInvoice(Invoice(hsn: "Soap 340 ")));
+        }
+
+        [Fact]
+        public void SignedInvoiceIsReadBackFromTheMiddleOfItsToken()
+        {
+            blEInvoice job = Create<blEInvoice>();
+            string payload = "{\"data\":\"{\\\"DocDtls\\\":{\\\"Typ\\\":\\\"INV\\\",\\\"No\\\":\\\"S/12\\\",\\\"Dt\\\":\\\"05/04/2024\\\"}}\",\"iss\":\"NIC\"}";
+            string Part(string s) => Convert.ToBase64String(Encoding.UTF8.GetBytes(s)).TrimEnd('=').Replace('+', '-').Replace('/', '_');
+
+            SignedInvData inv = job.DecodeSignedInv(Part("{\"alg\":\"RS256\"}") + "." + Part(payload) + "." + Part("sig"));
+
+            Assert.Equal(("INV", "S/12", "05/04/2024"), (inv.DocDtls.Typ, inv.DocDtls.No, inv.DocDtls.Dt));
+        }
+
+        [Fact]
+        public void EWayBillNeedsDistanceAndSplitsLongAddressesAt120()
+        {
+            blEWayBill job = Create<blEWayBill>();
+            DataRow dr = Invoice();
+            Assert.Equal("", job.blValidateInvoice(dr));
+            dr["TransDistance"] = "";
+            dr["Pincode"] = "";
+            Assert.Equal("\n Party PinCode is blank\n Distance is blank", job.blValidateInvoice(dr));
+
+            string add1 = "", add2 = "";
+            string address = new string('a', 120) + "bcd";
+            job.SetAddress("  " + address + " ", ref add1, ref add2);
+            Assert.Equal((new string('a', 120), "bcd"), (add1, add2));
+            job.SetAddress(" Shop 4 ", ref add1, ref add2);
+            Assert.Equal(("Shop 4", ""), (add1, add2));
+        }
     }
 }
