@@ -311,8 +311,8 @@ namespace SystemClass
 
         /// <summary>
         /// A stored setting as the member's type: an empty value gives the type's default; a
-        /// switch is on for "True", "1" or "Y"; numbers and dates are read in the invariant
-        /// culture, then in the machine's.
+        /// switch is on for "True", "1" or "Y"; numbers are read in the invariant culture, then in
+        /// the machine's; dates as BrironexConvert reads them (day first).
         /// </summary>
         private static object SysDefValue(object value, Type type)
         {
@@ -321,8 +321,8 @@ namespace SystemClass
             if (text == "") return type == typeof(char) ? ' ' : Activator.CreateInstance(type);
             if (type == typeof(bool)) return text == "1" || text.Equals("True", StringComparison.OrdinalIgnoreCase) || text.Equals("Y", StringComparison.OrdinalIgnoreCase);
             if (type == typeof(char)) return text[0];
-            if (type == typeof(DateTime))
-                return DateTime.TryParse(text, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime d) || DateTime.TryParse(text, out d) ? d : DateTime.MinValue;
+            // Dates are saved day first (blSetSystemDefault writes them with ToDateTimeString).
+            if (type == typeof(DateTime)) return GeneralClass.BrironexConvert.ToDateTime(text);
             return decimal.TryParse(text, NumberStyles.Any, CultureInfo.InvariantCulture, out decimal n) || decimal.TryParse(text, out n)
                 ? Convert.ChangeType(Math.Round(n, type == typeof(decimal) ? 6 : 0), type) : Activator.CreateInstance(type);
         }

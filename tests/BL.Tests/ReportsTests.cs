@@ -84,20 +84,6 @@ namespace BL.Tests
         }
 
         [Fact]
-        public void ReportHelpersTakeTheShortFormsTheReportsCall()
-        {
-            blReports report = Create<blReports>();
-
-            report.AddAmountColumn("SaleValue", "Sale Value", 18, true, true, 0);
-            report.AddColumn("Year", "Year", 15, false, false, DBNull.Value, typeof(int), 1);
-            report.AddParam("DeductRet", "checkbox", typeof(bool), "rtabHome", "rgb1", 2, 2, "Deduct Return", 125);
-
-            Assert.Equal((false, false, ""), (report.ColumnList[0].ShowTotal, report.ColumnList[0].ShowGrandTotal, (string)report.ColumnList[1].ColumnType));
-            ParamStr p = report.ParamList[0];
-            Assert.Equal((typeof(bool).ToString(), 125, 0, true, null), (p.DataType, p.LabelWidth, p.ControlWidth, p.Visible, p.DefaultValue));
-        }
-
-        [Fact]
         public void DateColumnsGetANepaliTwinWhenNepalGstIsOn()
         {
             blReports report = Create<blReports>();

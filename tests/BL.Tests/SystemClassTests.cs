@@ -68,6 +68,7 @@ namespace BL.Tests
             dt.Rows.Add("EditRate", "True", 7L);           // the user's own right wins
             dt.Rows.Add("EditMRP", "True", 8L);            // another user's row is not read
             dt.Rows.Add("NoSuchSetting", "1", 0L);
+            dt.Rows.Add("FRDate", "01/04/2026", 0L);       // saved day first by blSetSystemDefault
             SystemDef def = new SystemDef();
 
             General.SetSysDefToGeneral(ds, 7, def);
@@ -78,6 +79,7 @@ namespace BL.Tests
             Assert.Equal(6, def.HSNWidthInGSTR);
             Assert.True(def.EditRate);
             Assert.False(def.EditMRP);
+            Assert.Equal(new DateTime(2026, 4, 1), def.FRDate);
         }
 
         [Fact]
