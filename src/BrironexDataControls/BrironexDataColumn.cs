@@ -7,8 +7,6 @@ namespace BrironexDataControls
     public class BrironexDataColumn : DataColumn
     {
         public bool IsMandatory { get; set; }
-        public bool Visible { get; set; } = true;
-        public bool Print { get; set; } = true;
 
         public BrironexDataColumn() { }
 

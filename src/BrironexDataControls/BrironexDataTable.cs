@@ -37,11 +37,6 @@ namespace BrironexDataControls
             return this.Columns[columnName] as BrironexDataColumn;
         }
 
-        public DataRow GetNewRow()
-        {
-            return this.NewRow();
-        }
-
         public void AddRow(DataRow row)
         {
             this.Rows.Add(row);
@@ -77,16 +72,6 @@ namespace BrironexDataControls
                 if (source.Table.Columns.Contains(column.ColumnName))
                     target[column.ColumnName] = source[column.ColumnName];
             }
-        }
-
-        public DataRow[] GetSelectedRows(string filter)
-        {
-            return this.Select(filter);
-        }
-
-        public DataRow[] GetSelectedRows(string filter, string sort)
-        {
-            return this.Select(filter, sort);
         }
 
         public IEnumerator GetEnumerator()

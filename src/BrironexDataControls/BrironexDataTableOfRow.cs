@@ -16,17 +16,17 @@ namespace BrironexDataControls
             get { return (TRow)this.Rows[index]; }
         }
 
-        public new TRow GetNewRow()
+        public TRow GetNewRow()
         {
             return (TRow)this.NewRow();
         }
 
-        public new TRow[] GetSelectedRows(string filter)
+        public TRow[] GetSelectedRows(string filter)
         {
             return this.Select(filter).Cast<TRow>().ToArray();
         }
 
-        public new TRow[] GetSelectedRows(string filter, string sort)
+        public TRow[] GetSelectedRows(string filter, string sort)
         {
             return this.Select(filter, sort).Cast<TRow>().ToArray();
         }

@@ -529,11 +529,6 @@ namespace SystemClass
             => SetAddDataXML(SPName, ds, null, Mode, nUID, TableName, ref ConstraintErrMsg, ref AdjErrMsg, FKFormID, OtherConnection, OtherSP,
                 ExtraNames, ExtraValues, ConnectionString, null);
 
-        public static long SetAddDataXML(string SPName, DataTable[] Tables, char Mode, long nUID, string TableName, ref string ConstraintErrMsg,
-            ref string AdjErrMsg, int FKFormID, string OtherConnection, string OtherSP, string[] ExtraNames, object[] ExtraValues, string ConnectionString)
-            => SetAddDataXML(SPName, null, Tables, Mode, nUID, TableName, ref ConstraintErrMsg, ref AdjErrMsg, FKFormID, OtherConnection, OtherSP,
-                ExtraNames, ExtraValues, ConnectionString, null);
-
         public static long SetAddDataXML(string SPName, DataTable[] Tables, DataSet ds, char Mode, long nUID, string TableName, ref string ConstraintErrMsg,
             ref string AdjErrMsg, int FKFormID, string OtherConnection, string OtherSP, string[] ExtraNames, object[] ExtraValues, string ConnectionString)
             => SetAddDataXML(SPName, ds, Tables, Mode, nUID, TableName, ref ConstraintErrMsg, ref AdjErrMsg, FKFormID, OtherConnection, OtherSP,
@@ -563,15 +558,6 @@ namespace SystemClass
             MainSaved = o.MainSaved;
             dsOutput = o.Output;
             return id;
-        }
-
-        public static long SetAddDataXML(string SPName, DataTable[] Tables, char Mode, long nUID, string TableName, ref string ConstraintErrMsg,
-            ref string AdjErrMsg, int FKFormID, string OtherConnection, string OtherSP, bool KeepMainSave, ref bool MainSaved,
-            string[] ExtraNames, object[] ExtraValues, string ConnectionString)
-        {
-            DataSet dsOutput = null;
-            return SetAddDataXML(SPName, Tables, Mode, nUID, TableName, ref ConstraintErrMsg, ref AdjErrMsg, FKFormID, OtherConnection, OtherSP,
-                KeepMainSave, ref MainSaved, ExtraNames, ExtraValues, ConnectionString, ref dsOutput);
         }
 
         private static long SetAddDataXML(string SPName, DataSet ds, DataTable[] Tables, char Mode, long nUID, string TableName, ref string ConstraintErrMsg,

@@ -21,8 +21,6 @@ namespace BrironexDataControls.DataSets
 
         public dtCustVend Transaction => (dtCustVend)this.Tables["Transaction"];
 
-        public dtCustVendDtl Detail => (dtCustVendDtl)this.Tables["Detail"];
-
         public dtPriceList PriceList => (dtPriceList)this.Tables["PriceList"];
 
         public dtVendorProd ProdDtl => (dtVendorProd)this.Tables["ProdDtl"];
@@ -30,8 +28,6 @@ namespace BrironexDataControls.DataSets
         public dtLicDetail LicDetail => (dtLicDetail)this.Tables["LicDetail"];
 
         public dtCustomerLOCDtl CustomerLoc_Lnk => (dtCustomerLOCDtl)this.Tables["CustomerLoc_Lnk"];
-
-        public dtVendorLOCDtl VendorLoc_Lnk => (dtVendorLOCDtl)this.Tables["VendorLoc_Lnk"];
 
         // Clone and Copy create the set through this constructor before copying its schema.
         private dsCustVend() { }

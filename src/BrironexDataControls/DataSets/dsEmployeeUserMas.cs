@@ -96,8 +96,6 @@ namespace BrironexDataControls.DataSets
 
         public long FKUserID { get => Get<long>("FKUserID"); set => Set("FKUserID", value); }
 
-        public DateTime LockDate { get => Get<DateTime>("LockDate"); set => Set("LockDate", value); }
-
         public long LockDays { get => Get<long>("LockDays"); set => Set("LockDays", value); }
 
         public string MailID { get => Get<string>("MailID"); set => Set("MailID", value); }
@@ -123,8 +121,6 @@ namespace BrironexDataControls.DataSets
         public string Pwd { get => Get<string>("Pwd"); set => Set("Pwd", value); }
 
         public string RestrictedSeries { get => Get<string>("RestrictedSeries"); set => Set("RestrictedSeries", value); }
-
-        public DateTime RptLockDate { get => Get<DateTime>("RptLockDate"); set => Set("RptLockDate", value); }
 
         public long RptLockDays { get => Get<long>("RptLockDays"); set => Set("RptLockDays", value); }
 

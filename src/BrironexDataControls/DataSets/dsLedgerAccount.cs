@@ -21,8 +21,6 @@ namespace BrironexDataControls.DataSets
 
         public dtLicDetail LicDetail => (dtLicDetail)this.Tables["LicDetail"];
 
-        public dtLedgerTransaction Transaction => (dtLedgerTransaction)this.Tables["Transaction"];
-
         public dtAccountLocDtl AccountLocDtl => (dtAccountLocDtl)this.Tables["AccountLocDtl"];
     }
 

@@ -22,8 +22,6 @@ namespace BrironexDataControls.DataSets
 
         public dtBalance Balance => (dtBalance)this.Tables["Balance"];
 
-        public dtLicDetail LicDetail => (dtLicDetail)this.Tables["LicDetail"];
-
         public dtLedgerLic LedgerLic => (dtLedgerLic)this.Tables["LedgerLic"];
 
         public dtAccountMas Account => (dtAccountMas)this.Tables["Account"];

@@ -75,9 +75,6 @@ namespace BrironexDataControls.DataSets
 
         public dtSalHeadAttn SalHeadAttn => (dtSalHeadAttn)this.Tables["SalHeadAttn"];
 
-        public dtPendingBills PendingBills => (dtPendingBills)this.Tables["PendingBills"];
-
-        public dtPurchaseInvAdjDtl PurchaseInvAdj_Dtl => (dtPurchaseInvAdjDtl)this.Tables["PurchaseInvAdj_Dtl"];
     }
 
     public class dtTransaction : BrironexDataTable<drTransaction>
@@ -492,8 +489,6 @@ namespace BrironexDataControls.DataSets
 
         public string Connection { get => Get<string>("Connection"); set => Set("Connection", value); }
 
-        public string Contact { get => Get<string>("Contact"); set => Set("Contact", value); }
-
         public string CrAccNo { get => Get<string>("CrAccNo"); set => Set("CrAccNo", value); }
 
         public bool Credit { get => Get<bool>("Credit"); set => Set("Credit", value); }
@@ -514,15 +509,11 @@ namespace BrironexDataControls.DataSets
 
         public decimal CreditLimit { get => Get<decimal>("CreditLimit"); set => Set("CreditLimit", value); }
 
-        public string CurrentBal { get => Get<string>("CurrentBal"); set => Set("CurrentBal", value); }
-
         public char CustomerType { get => Get<char>("CustomerType"); set => Set("CustomerType", value); }
 
         public DateTime DATE_MODIFIED { get => Get<DateTime>("DATE_MODIFIED"); set => Set("DATE_MODIFIED", value); }
 
         public bool DefQty { get => Get<bool>("DefQty"); set => Set("DefQty", value); }
-
-        public string DefaultRemark { get => Get<string>("DefaultRemark"); set => Set("DefaultRemark", value); }
 
         public DateTime DeliveryDate { get => Get<DateTime>("DeliveryDate"); set => Set("DeliveryDate", value); }
 
@@ -589,8 +580,6 @@ namespace BrironexDataControls.DataSets
         public long FKTaxID { get => Get<long>("FKTaxID"); set => Set("FKTaxID", value); }
 
         public long FKUserID { get => Get<long>("FKUserID"); set => Set("FKUserID", value); }
-
-        public string Fax { get => Get<string>("Fax"); set => Set("Fax", value); }
 
         public decimal FreightAmt { get => Get<decimal>("FreightAmt"); set => Set("FreightAmt", value); }
 
@@ -679,10 +668,6 @@ namespace BrironexDataControls.DataSets
         public bool ReferByMandatory { get => Get<bool>("ReferByMandatory"); set => Set("ReferByMandatory", value); }
 
         public decimal RefundAmt { get => Get<decimal>("RefundAmt"); set => Set("RefundAmt", value); }
-
-        public string RegBrand { get => Get<string>("RegBrand"); set => Set("RegBrand", value); }
-
-        public bool RemarkInB2C { get => Get<bool>("RemarkInB2C"); set => Set("RemarkInB2C", value); }
 
         public string Remarks { get => Get<string>("Remarks"); set => Set("Remarks", value); }
 
@@ -1496,10 +1481,6 @@ namespace BrironexDataControls.DataSets
 
         public bool AddLT { get => Get<bool>("AddLT"); set => Set("AddLT", value); }
 
-        public bool AllowDecimal { get => Get<bool>("AllowDecimal"); set => Set("AllowDecimal", value); }
-
-        public string BarCode { get => Get<string>("BarCode"); set => Set("BarCode", value); }
-
         public long Barcode { get => Get<long>("Barcode"); set => Set("Barcode", value); }
 
         public bool BarcodeScaned { get => Get<bool>("BarcodeScaned"); set => Set("BarcodeScaned", value); }
@@ -1508,17 +1489,7 @@ namespace BrironexDataControls.DataSets
 
         public string BatchToPrint { get => Get<string>("BatchToPrint"); set => Set("BatchToPrint", value); }
 
-        public int BestBefore { get => Get<int>("BestBefore"); set => Set("BestBefore", value); }
-
-        public char BestBeforeUnit { get => Get<char>("BestBeforeUnit"); set => Set("BestBeforeUnit", value); }
-
         public string Brand { get => Get<string>("Brand"); set => Set("Brand", value); }
-
-        public string CaseLot { get => Get<string>("CaseLot"); set => Set("CaseLot", value); }
-
-        public string Category { get => Get<string>("Category"); set => Set("Category", value); }
-
-        public string CategoryGroup { get => Get<string>("CategoryGroup"); set => Set("CategoryGroup", value); }
 
         public bool CauseOfVirtual { get => Get<bool>("CauseOfVirtual"); set => Set("CauseOfVirtual", value); }
 
@@ -1532,29 +1503,9 @@ namespace BrironexDataControls.DataSets
 
         public decimal CurrQty { get => Get<decimal>("CurrQty"); set => Set("CurrQty", value); }
 
-        public decimal DeductionDamaged { get => Get<decimal>("DeductionDamaged"); set => Set("DeductionDamaged", value); }
-
-        public int DeductionDays { get => Get<int>("DeductionDays"); set => Set("DeductionDays", value); }
-
-        public decimal DeductionExpired { get => Get<decimal>("DeductionExpired"); set => Set("DeductionExpired", value); }
-
-        public string DiscountOn { get => Get<string>("DiscountOn"); set => Set("DiscountOn", value); }
-
-        public decimal DiscountPer { get => Get<decimal>("DiscountPer"); set => Set("DiscountPer", value); }
-
-        public decimal DistRateMargin { get => Get<decimal>("DistRateMargin"); set => Set("DistRateMargin", value); }
-
-        public string DistRateOn { get => Get<string>("DistRateOn"); set => Set("DistRateOn", value); }
-
-        public decimal DistRateRoundOff { get => Get<decimal>("DistRateRoundOff"); set => Set("DistRateRoundOff", value); }
-
         public decimal DistributionRate { get => Get<decimal>("DistributionRate"); set => Set("DistributionRate", value); }
 
-        public DateTime EntryDate { get => Get<DateTime>("EntryDate"); set => Set("EntryDate", value); }
-
         public decimal ExciseAmt { get => Get<decimal>("ExciseAmt"); set => Set("ExciseAmt", value); }
-
-        public decimal ExciseRate { get => Get<decimal>("ExciseRate"); set => Set("ExciseRate", value); }
 
         public char ExciseType { get => Get<char>("ExciseType"); set => Set("ExciseType", value); }
 
@@ -1576,10 +1527,6 @@ namespace BrironexDataControls.DataSets
 
         public long FKLotID { get => Get<long>("FKLotID"); set => Set("FKLotID", value); }
 
-        public long FKMfgGroupID { get => Get<long>("FKMfgGroupID"); set => Set("FKMfgGroupID", value); }
-
-        public long FKMktCompanyID { get => Get<long>("FKMktCompanyID"); set => Set("FKMktCompanyID", value); }
-
         public long FKMktGroupID { get => Get<long>("FKMktGroupID"); set => Set("FKMktGroupID", value); }
 
         public long FKOrderID { get => Get<long>("FKOrderID"); set => Set("FKOrderID", value); }
@@ -1592,11 +1539,7 @@ namespace BrironexDataControls.DataSets
 
         public long FKProdID { get => Get<long>("FKProdID"); set => Set("FKProdID", value); }
 
-        public long FKPurchaseTaxID { get => Get<long>("FKPurchaseTaxID"); set => Set("FKPurchaseTaxID", value); }
-
         public long FKReturnTypeID { get => Get<long>("FKReturnTypeID"); set => Set("FKReturnTypeID", value); }
-
-        public long FKSaleTaxID { get => Get<long>("FKSaleTaxID"); set => Set("FKSaleTaxID", value); }
 
         public long FKSeriesID { get => Get<long>("FKSeriesID"); set => Set("FKSeriesID", value); }
 
@@ -1612,25 +1555,11 @@ namespace BrironexDataControls.DataSets
 
         public decimal FutureScheme { get => Get<decimal>("FutureScheme"); set => Set("FutureScheme", value); }
 
-        public string Generic1 { get => Get<string>("Generic1"); set => Set("Generic1", value); }
-
-        public string Generic2 { get => Get<string>("Generic2"); set => Set("Generic2", value); }
-
         public decimal GrossAmt { get => Get<decimal>("GrossAmt"); set => Set("GrossAmt", value); }
 
         public decimal GrossAmtOfFreeProd { get => Get<decimal>("GrossAmtOfFreeProd"); set => Set("GrossAmtOfFreeProd", value); }
 
-        public string GroupAlias { get => Get<string>("GroupAlias"); set => Set("GroupAlias", value); }
-
-        public string GroupName { get => Get<string>("GroupName"); set => Set("GroupName", value); }
-
-        public string HSNCODE { get => Get<string>("HSNCODE"); set => Set("HSNCODE", value); }
-
-        public decimal ICAmt { get => Get<decimal>("ICAmt"); set => Set("ICAmt", value); }
-
         public long ID { get => Get<long>("ID"); set => Set("ID", value); }
-
-        public decimal IncreaseSaleRateBy { get => Get<decimal>("IncreaseSaleRateBy"); set => Set("IncreaseSaleRateBy", value); }
 
         public decimal Interest { get => Get<decimal>("Interest"); set => Set("Interest", value); }
 
@@ -1644,15 +1573,7 @@ namespace BrironexDataControls.DataSets
 
         public bool IsAlreadyPurchased { get => Get<bool>("IsAlreadyPurchased"); set => Set("IsAlreadyPurchased", value); }
 
-        public bool IsBarCodeApplied { get => Get<bool>("IsBarCodeApplied"); set => Set("IsBarCodeApplied", value); }
-
-        public bool IsBatchApplied { get => Get<bool>("IsBatchApplied"); set => Set("IsBatchApplied", value); }
-
-        public bool IsColorApplied { get => Get<bool>("IsColorApplied"); set => Set("IsColorApplied", value); }
-
         public bool IsExpiryApplied { get => Get<bool>("IsExpiryApplied"); set => Set("IsExpiryApplied", value); }
-
-        public bool IsMfgDateApplied { get => Get<bool>("IsMfgDateApplied"); set => Set("IsMfgDateApplied", value); }
 
         public bool IsUniqueIDApplied { get => Get<bool>("IsUniqueIDApplied"); set => Set("IsUniqueIDApplied", value); }
 
@@ -1668,31 +1589,9 @@ namespace BrironexDataControls.DataSets
 
         public decimal MRP { get => Get<decimal>("MRP"); set => Set("MRP", value); }
 
-        public decimal MRPCalcFactor { get => Get<decimal>("MRPCalcFactor"); set => Set("MRPCalcFactor", value); }
-
-        public decimal MRPCalcRound { get => Get<decimal>("MRPCalcRound"); set => Set("MRPCalcRound", value); }
-
-        public char MRPOn { get => Get<char>("MRPOn"); set => Set("MRPOn", value); }
-
         public decimal MRPToPrint { get => Get<decimal>("MRPToPrint"); set => Set("MRPToPrint", value); }
 
         public char MRPUnit { get => Get<char>("MRPUnit"); set => Set("MRPUnit", value); }
-
-        public string MarginOn { get => Get<string>("MarginOn"); set => Set("MarginOn", value); }
-
-        public decimal MarginPer { get => Get<decimal>("MarginPer"); set => Set("MarginPer", value); }
-
-        public decimal MaxDiscount { get => Get<decimal>("MaxDiscount"); set => Set("MaxDiscount", value); }
-
-        public decimal MaxStock { get => Get<decimal>("MaxStock"); set => Set("MaxStock", value); }
-
-        public DateTime MfgDate { get => Get<DateTime>("MfgDate"); set => Set("MfgDate", value); }
-
-        public string MfgGroupAlias { get => Get<string>("MfgGroupAlias"); set => Set("MfgGroupAlias", value); }
-
-        public string MfgGroupName { get => Get<string>("MfgGroupName"); set => Set("MfgGroupName", value); }
-
-        public decimal MinStock { get => Get<decimal>("MinStock"); set => Set("MinStock", value); }
 
         public int ModeForm { get => Get<int>("ModeForm"); set => Set("ModeForm", value); }
 
@@ -1702,11 +1601,7 @@ namespace BrironexDataControls.DataSets
 
         public string NameToDisplay { get => Get<string>("NameToDisplay"); set => Set("NameToDisplay", value); }
 
-        public string NameToPrint { get => Get<string>("NameToPrint"); set => Set("NameToPrint", value); }
-
         public decimal OrderBookQty { get => Get<decimal>("OrderBookQty"); set => Set("OrderBookQty", value); }
-
-        public DateTime OrderDate { get => Get<DateTime>("OrderDate"); set => Set("OrderDate", value); }
 
         public long OrderSrNo { get => Get<long>("OrderSrNo"); set => Set("OrderSrNo", value); }
 
@@ -1714,11 +1609,7 @@ namespace BrironexDataControls.DataSets
 
         public decimal PayRcptAmt { get => Get<decimal>("PayRcptAmt"); set => Set("PayRcptAmt", value); }
 
-        public string ProdCatgColor { get => Get<string>("ProdCatgColor"); set => Set("ProdCatgColor", value); }
-
         public decimal ProdConv1 { get => Get<decimal>("ProdConv1"); set => Set("ProdConv1", value); }
-
-        public decimal ProdConv2 { get => Get<decimal>("ProdConv2"); set => Set("ProdConv2", value); }
 
         public string ProdProduct { get => Get<string>("ProdProduct"); set => Set("ProdProduct", value); }
 
@@ -1748,31 +1639,19 @@ namespace BrironexDataControls.DataSets
 
         public string SKUDefinition { get => Get<string>("SKUDefinition"); set => Set("SKUDefinition", value); }
 
-        public decimal SKUStock { get => Get<decimal>("SKUStock"); set => Set("SKUStock", value); }
-
         public object SaleCharged { get => Get<object>("SaleCharged"); set => Set("SaleCharged", value); }
 
         public object SaleFree { get => Get<object>("SaleFree"); set => Set("SaleFree", value); }
 
         public decimal SaleRate { get => Get<decimal>("SaleRate"); set => Set("SaleRate", value); }
 
-        public string SaleRateCalcMethod { get => Get<string>("SaleRateCalcMethod"); set => Set("SaleRateCalcMethod", value); }
-
-        public decimal SaleRateCalcRound { get => Get<decimal>("SaleRateCalcRound"); set => Set("SaleRateCalcRound", value); }
-
         public object SaleSchemeDisc { get => Get<object>("SaleSchemeDisc"); set => Set("SaleSchemeDisc", value); }
 
         public object SaleSchemeQty { get => Get<object>("SaleSchemeQty"); set => Set("SaleSchemeQty", value); }
 
-        public decimal SaleTaxRate { get => Get<decimal>("SaleTaxRate"); set => Set("SaleTaxRate", value); }
-
-        public string Schedule { get => Get<string>("Schedule"); set => Set("Schedule", value); }
-
         public decimal SchemeDiscAmt { get => Get<decimal>("SchemeDiscAmt"); set => Set("SchemeDiscAmt", value); }
 
         public bool SellLoose { get => Get<bool>("SellLoose"); set => Set("SellLoose", value); }
-
-        public long ShelfID { get => Get<long>("ShelfID"); set => Set("ShelfID", value); }
 
         public decimal Shortage { get => Get<decimal>("Shortage"); set => Set("Shortage", value); }
 
@@ -1799,12 +1678,6 @@ namespace BrironexDataControls.DataSets
         public decimal TradeDiscAmt { get => Get<decimal>("TradeDiscAmt"); set => Set("TradeDiscAmt", value); }
 
         public decimal TradeRate { get => Get<decimal>("TradeRate"); set => Set("TradeRate", value); }
-
-        public decimal TradeRateMargin { get => Get<decimal>("TradeRateMargin"); set => Set("TradeRateMargin", value); }
-
-        public string TradeRateOn { get => Get<string>("TradeRateOn"); set => Set("TradeRateOn", value); }
-
-        public decimal TradeRateRoundoff { get => Get<decimal>("TradeRateRoundoff"); set => Set("TradeRateRoundoff", value); }
 
         public string UniqueID { get => Get<string>("UniqueID"); set => Set("UniqueID", value); }
 
@@ -2079,10 +1952,6 @@ namespace BrironexDataControls.DataSets
     public class drVoucherTrn : BrironexDataRow
     {
         public drVoucherTrn(DataRowBuilder builder) : base(builder) { }
-
-        public DateTime EntryDate { get => Get<DateTime>("EntryDate"); set => Set("EntryDate", value); }
-
-        public string EntryNo { get => Get<string>("EntryNo"); set => Set("EntryNo", value); }
 
         public long FKSeriesID { get => Get<long>("FKSeriesID"); set => Set("FKSeriesID", value); }
 

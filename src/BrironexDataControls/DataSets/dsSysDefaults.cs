@@ -11,6 +11,5 @@ namespace BrironexDataControls.DataSets
             this.Tables.Add(new dtSysDefault());
         }
 
-        public dtSysDefault SysDefault => (dtSysDefault)this.Tables["SysDefault"];
     }
 }

@@ -14,7 +14,6 @@ namespace BrironexDataControls.DataSets
 
         public dtTaxMaster Tax_Mas => (dtTaxMaster)this.Tables["Tax_Mas"];
 
-        public dtTaxLocLnk TaxLoc_Lnk => (dtTaxLocLnk)this.Tables["TaxLoc_Lnk"];
     }
 
     public class dtTaxMaster : BrironexDataTable<drTaxMaster>
