@@ -3,7 +3,7 @@ using System.Data;
 
 namespace BrironexDataControls
 {
-    /// <summary>A column of a typed table, with the screen hints that the business layer sets.</summary>
+    /// <summary>A column of a typed table, with the mandatory flag that the business layer sets.</summary>
     public class BrironexDataColumn : DataColumn
     {
         public bool IsMandatory { get; set; }

@@ -6,7 +6,5 @@ namespace BrironexDataControls
     public class BrironexDataSet : DataSet
     {
         public BrironexDataSet() { }
-
-        public BrironexDataSet(string dataSetName) : base(dataSetName) { }
     }
 }

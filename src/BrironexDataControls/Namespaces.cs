@@ -2,8 +2,6 @@
 // them is used by this version, so each is declared empty.
 namespace BrironexDataControls.Controls { }
 namespace BrironexDataControls.TextBox { }
-namespace BrironexDataControls.Receivable { }
-namespace BrironexDataControls.BusinessLayer { }
 namespace BrironexDataControls.ListSet { }
 namespace BrironexDataControls.WinControls { }
 namespace BrironexDataControls.BaseClasses { }
