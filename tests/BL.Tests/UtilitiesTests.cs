@@ -82,6 +82,19 @@ namespace BL.Tests
             Assert.Equal("Detail Not Proper", def.blPriceListValiData(FormatDef("Rates", ("MRP", null, 4L, ""))));
         }
 
+        [Fact]
+        public void TheCommandLoopChecksACsvFormatDefinitionReadFromItsXmlFile()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "csvdef" + Guid.NewGuid().ToString("N") + ".xml");
+            FormatDef(" ", ("PartyName", 3L, 7L, "1")).WriteXml(path, XmlWriteMode.WriteSchema);
+            StringWriter output = new StringWriter();
+
+            Program.RunCommands(new StringReader("blCSVFormatDef blValiData \"" + path + "\"\nexit\n"), output);
+
+            Assert.Equal("FormatName Empty", output.ToString().Trim());
+            File.Delete(path);
+        }
+
         static DataRow Payment(params string[] Columns)
         {
             DataTable t = new DataTable("Payment");
@@ -100,6 +113,17 @@ namespace BL.Tests
             General.gblstrExecutableDir = dir;
             File.Copy(typeof(FakeCardTerminal).Assembly.Location, dir + "\\Terminal.dll");
             return "Terminal.dll";
+        }
+
+        static void RemoveTerminal()
+        {
+            try
+            {
+                File.Delete(General.gblstrExecutableDir + "\\Terminal.dll");
+                Directory.Delete(General.gblstrExecutableDir, true);
+            }
+            catch (IOException) { }
+            catch (UnauthorizedAccessException) { }
         }
 
         [Fact]
@@ -131,6 +155,7 @@ namespace BL.Tests
             }
             finally
             {
+                RemoveTerminal();
                 General.gblstrExecutableDir = exeDir;
             }
         }
@@ -155,6 +180,7 @@ namespace BL.Tests
             }
             finally
             {
+                RemoveTerminal();
                 General.gblstrExecutableDir = exeDir;
             }
         }
@@ -267,6 +293,7 @@ namespace BL.Tests
             Assert.False(new blPharamarackFENROTOR(NoServer, def, rt).blCheckPassword("STK1", "ANYPASSWORD", till));
             Assert.False(new blCapillary(NoServer, def, rt).blCheckPassword("STK1", "ANYPASSWORD", till));
             Assert.False(new blSmartStockist(NoServer, def, rt).blCheckPassword("ANYPASSWORD", "user1", till));
+            Assert.False(new blIMS(NoServer, def, rt).blCheckPassword("api", "apipw", "STK1", "ANYPASSWORD", till));
         }
 
         static drDeclareMas NewForm(dsDeclare ds)
