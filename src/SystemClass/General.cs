@@ -278,7 +278,7 @@ namespace SystemClass
             { "QtyNumberFormat", "NumberFormat" }, { "ExciseType", "PExciseType" }, { "AliasInProdList", "IsAliasInProdList" },
             { "CalcDueDateFromLRDate", "LRDate" }, { "CalcDeductionFromLRDate", "DeductionByLRDate" },
             { "CalcDueDateFromInvoiceDate", "InvoiceDate" }, { "CustomerSelectionInReceipt", "CustSelectInRcpt" },
-            { "ReferBySingleSelection", "ReferBySingle" }, { "NOofColumns", "NoofColumns" }, { "EditableColor", "EditableColour" }
+            { "ReferBySingleSelection", "ReferBySingle" }, { "EditableColor", "EditableColour" }
         };
 
         /// <summary>
