@@ -57,17 +57,9 @@ namespace BrironexDataControls.DataSets
             AddColumn("ReferBy", typeof(string));
             AddColumn("Address", typeof(string));
             AddColumn("Contact", typeof(string));
-            AddColumn("ReferByLocality", typeof(string));
-            AddColumn("ReferByArea", typeof(string));
-            AddColumn("ReferByRegion", typeof(string));
-            AddColumn("ReferByZone", typeof(string));
             AddColumn("CreditDays", typeof(int));
             AddColumn("CreditLimit", typeof(decimal));
-            AddColumn("Bank", typeof(string));
             AddColumn("AccountNo", typeof(string));
-            AddColumn("IFSCCode", typeof(string));
-            AddColumn("Website", typeof(string));
-            AddColumn("Remark", typeof(string));
             AddColumn("FKCarrierID", typeof(long));
             AddColumn("Carrier", typeof(string));
             AddColumn("Party", typeof(string));
