@@ -11,11 +11,11 @@ namespace BrironexDataControls.DataSets
             this.Tables.Add(new dsInvoiceList.InvListDataTable());
         }
 
-        public dsInvoiceList.InvListDataTable InvList => (dsInvoiceList.InvListDataTable)this.Tables["InvList"];
+        public dsInvoiceList.InvListDataTable InvList => (dsInvoiceList.InvListDataTable)this.Tables["Detail"];
 
         public class InvListDataTable : BrironexDataTable<InvListRow>
         {
-            public InvListDataTable() : this("InvList") { }
+            public InvListDataTable() : this("Detail") { }
 
             public InvListDataTable(string tableName) : base(tableName)
             {

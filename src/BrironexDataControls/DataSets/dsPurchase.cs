@@ -290,13 +290,10 @@ namespace BrironexDataControls.DataSets
             AddColumn("DefaultQty", typeof(decimal));
             AddColumn("BHCount", typeof(int));
             AddColumn("ReturnType", typeof(string));
-            AddColumn("GrNo", typeof(string));
-            AddColumn("GrDate", typeof(DateTime));
             AddColumn("Customer", typeof(string));
             AddColumn("CustomerRegNo", typeof(string));
             AddColumn("CustomerAdd", typeof(string));
             AddColumn("CrNoteExists", typeof(string));
-            AddColumn("FKBankChequeId", typeof(long));
             AddColumn("CrNoteNo", typeof(string));
             AddColumn("LRNo", typeof(string));
             AddColumn("PermitNo", typeof(string));
@@ -796,7 +793,6 @@ namespace BrironexDataControls.DataSets
             AddColumn("FKMktGroupID", typeof(long));
             AddColumn("FKProdCatgID", typeof(long));
             AddColumn("ProdProduct", typeof(string));
-            AddColumn("FKLOcationID", typeof(long));
             AddColumn("InvoiceNo", typeof(string));
             AddColumn("InvoiceDate", typeof(DateTime));
             AddColumn("LotDisc", typeof(decimal));
@@ -1000,7 +996,6 @@ namespace BrironexDataControls.DataSets
             AddColumn("Alias", typeof(string));
             AddColumn("ProdAlias", typeof(string));
             AddColumn("FKHSNID", typeof(long));
-            AddColumn("BarCode", typeof(string));
             AddColumn("Unit2", typeof(string));
             AddColumn("Unit1", typeof(string));
             AddColumn("IsUniqueIDApplied", typeof(bool));
@@ -1011,8 +1006,6 @@ namespace BrironexDataControls.DataSets
             AddColumn("EditedDisc", typeof(string));
             AddColumn("pFKLotID", typeof(long));
             AddColumn("BarcodeScaned", typeof(bool));
-            AddColumn("MrpUnit", typeof(char));
-            AddColumn("MrpUnitDesc", typeof(string));
             AddColumn("FKMktCompanyID", typeof(long));
             AddColumn("LotRemarks", typeof(string));
             AddColumn("RefInvoiceNo", typeof(string));

@@ -62,7 +62,6 @@ namespace BrironexDataControls.DataSets
             AddColumn("FKPartyID", typeof(long));
             AddColumn("FKProdCatgID", typeof(long));
             AddColumn("FKProdID", typeof(long));
-            AddColumn("Modeform", typeof(int));
             AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("NameToDisplay", typeof(string));
             AddColumn("GroupName", typeof(string));
