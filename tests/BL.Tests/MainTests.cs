@@ -20,17 +20,17 @@ namespace BL.Tests
             blRegistration objRegistration = new blRegistration("", objSystemDef, new ReturnTypes());
 
             // No registration yet: every field is empty, which blLogin treats as a demo.
-            objRegistration.ReadClientInfo(272, @"\SWILRETAIL.EXE", VerTag, "", false, 1);
+            objRegistration.ReadClientInfo(272, @"\BLTEST.EXE", VerTag, "", false, 1);
             Assert.Equal("", objSystemDef.RegPassword);
             Assert.Equal(0, objSystemDef.NoOfRegUsers);
 
             // Written as the LMS sync writes a demo registration: name, address and station padded into one block.
             DateTime ValidTill = new DateTime(2026, 1, 12);
             objRegistration.WriteClientInfo(272, VerTag, "D123", "Acme Traders".PadRight(100) + " " + "12 Main Road".PadRight(150) + " " + "Pune".PadRight(20),
-                @"\SWILRETAIL.EXE", "", "FTFFFFFTFFFFF0FFFFFF", ValidTill, "1", "99999999", "1", "M", ValidTill, "", "");
+                @"\BLTEST.EXE", "", "FTFFFFFTFFFFF0FFFFFF", ValidTill, "1", "99999999", "1", "M", ValidTill, "", "");
             try
             {
-                objRegistration.ReadClientInfo(272, @"\SWILRETAIL.EXE", VerTag, "", false, 1);
+                objRegistration.ReadClientInfo(272, @"\BLTEST.EXE", VerTag, "", false, 1);
 
                 Assert.Equal(("D123", "Acme Traders", "12 Main Road", "Pune"), (objSystemDef.RegSrNo, objSystemDef.RegTo, objSystemDef.RegAddress, objSystemDef.RegStation));
                 Assert.Equal((1, 1, ValidTill, "M"), (objSystemDef.NoOfRegUsers, objSystemDef.NoOfRegLocations, objSystemDef.ValidTill, objSystemDef.RegBusinessType));
@@ -41,7 +41,7 @@ namespace BL.Tests
             }
             finally
             {
-                File.Delete(Path.Combine(General.gblstrExecutableDir, "SWILRETAIL" + VerTag + ".reg"));
+                File.Delete(Path.Combine(General.gblstrExecutableDir, "BLTEST" + VerTag + ".reg"));
             }
         }
 
