@@ -149,10 +149,7 @@ namespace SystemClass
 
         /// <summary>Fills one table of the DataSet with the procedure's first result set.</summary>
         public static DataSet GetDataSet(DataSet ds, string SPName, string[] ParamNames, object[] ParamValues, DataTable Table, string ConnectionString)
-        {
-            Run(ConnectionString, SPName, ParamNames, ParamValues, cmd => FillTable(Table, cmd));
-            return ds;
-        }
+            => GetDataSet(ds, SPName, ParamNames, ParamValues, new[] { Table }, ConnectionString);
 
         /// <summary>Fills the tables, in order, with the procedure's result sets.</summary>
         public static DataSet GetDataSet(DataSet ds, string SPName, string[] ParamNames, object[] ParamValues, DataTable[] Tables, string ConnectionString)
