@@ -63,10 +63,10 @@ namespace BL.Reports
 
             AddIDColumn("FKStockValID", "FKStockValID", 100, false, false, colIndex++);
 
-            AddStringColumn("EntryNo", "EntryNo", 100, true, true, colIndex++, 'x');
+            AddStringColumn("EntryNo", "EntryNo", 100, true, true, colIndex++, 'x', IsMandatory: true);
             SystemClass.General.ColumnStr objCol = null;
-            // AddStringColumn shows EntryNo. This lookup marks the stored column mandatory, and
-            // does nothing if no EntryNo column is found.
+            // AddStringColumn already passes mandatory: true. This lookup sets the flag again on
+            // the stored column, and does nothing if no EntryNo column is found.
             objCol = ColumnList.Find(x => x.FieldName == "EntryNo");
             if (objCol != null)
             {
@@ -89,7 +89,7 @@ namespace BL.Reports
             }
             else
             {
-                AddStringColumn("StockLocation", "StockLocation", 20, true, true, colIndex++);
+                AddStringColumn("StockLocation", "StockLocation", 20, true, true, colIndex++, IsMandatory: true);
             }
 
             // Qty, NetRate and GrossAmt come last, after the product, lot and location columns, so

@@ -76,19 +76,19 @@ namespace BL.Reports
                 AddLotColumns(ref colIndex, false, false);
             }
 
-            AddStringColumn("Issued Location", "Issued Location", 20, true, true, colIndex++);
+            AddStringColumn("Issued Location", "Issued Location", 20, true, true, colIndex++, IsMandatory: true);
             // These field names must match the result columns exactly, including the bracketed
             // unit text, because the Rate expression refers to "Issued Qty(SellLoose)" by name.
-            AddQtyColumn("Issued Qty(SellLoose)", "Issued Qty", 10, true, true, colIndex++, false, false, 'y');
-            AddStringColumn("Issued Unit(SellLoose)", "Issued Unit", 10, true, true, colIndex++);
+            AddQtyColumn("Issued Qty(SellLoose)", "Issued Qty", 10, true, true, colIndex++, false, false, 'y', IsMandatory: true);
+            AddStringColumn("Issued Unit(SellLoose)", "Issued Unit", 10, true, true, colIndex++, IsMandatory: true);
             AddQtyColumn("Issued Qty(Unit1)", "Issued Qty(Unit1)", 10, false, false, colIndex++, false, false, 'y');
             AddStringColumn("Issued Unit1", "Issued Unit1", 18, false, false, colIndex++);
             AddQtyColumn("Issued Qty(Unit2)", "Issued Qty(Unit2)", 10, false, false, colIndex++, false, false, 'y');
             AddStringColumn("Issued Unit2", "Issued Unit2", 10, false, false, colIndex++);
 
-            AddStringColumn("Received Location", "Received Location", 18, true, true, colIndex++);
-            AddQtyColumn("Received Qty(SellLoose)", "Received Qty", 10, true, true, colIndex++, false, false, 'y');
-            AddStringColumn("Received Unit(SellLoose)", "Received Unit", 10, true, true, colIndex++);
+            AddStringColumn("Received Location", "Received Location", 18, true, true, colIndex++, IsMandatory: true);
+            AddQtyColumn("Received Qty(SellLoose)", "Received Qty", 10, true, true, colIndex++, false, false, 'y', IsMandatory: true);
+            AddStringColumn("Received Unit(SellLoose)", "Received Unit", 10, true, true, colIndex++, IsMandatory: true);
             AddQtyColumn("Received Qty(Unit1)", "Received Qty(Unit1)", 10, false, false, colIndex++, false, false, 'y');
             AddStringColumn("Received Unit1", "Received Unit1", 10, false, false, colIndex++);
             AddQtyColumn("Received Qty(Unit2)", "Received Qty(Unit2)", 10, false, false, colIndex++, false, false, 'y');
@@ -96,7 +96,7 @@ namespace BL.Reports
 
             // Rate has its own column here, but its value is overwritten by the expression set in
             // blViewData.
-            AddRateColumn("Rate", "Rate", 18, true, true, colIndex++, false, false, 'y');
+            AddRateColumn("Rate", "Rate", 18, true, true, colIndex++, false, false, 'y', IsMandatory: true);
             AddAmountColumn("Amount", "Amount", 18, true, true, colIndex++, true, true, 'y');
             AddIDColumn("UniqueID", "UniqueID", 10, false, false, colIndex++);
             AddStringColumn("Remark", "Remark", 50, false, false, colIndex++);

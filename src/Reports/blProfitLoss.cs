@@ -39,12 +39,12 @@ namespace BL.Reports
             if (ReportFlag == "LY")
             {
                 AddAmountColumn("LastGrpAccBalance", "Amount", 20, true, true, colIndex++, true, true, 'y');
-                AddAmountColumn("LastGrpAccDtlBal", "", 15, true, true, colIndex++);
+                AddAmountColumn("LastGrpAccDtlBal", "", 15, true, true, colIndex++, IsMandatory: true);
             }
 
-            AddStringColumn("GrpAccName", "Particular", 100, true, true, colIndex++, 'x');
+            AddStringColumn("GrpAccName", "Particular", 100, true, true, colIndex++, 'x', IsMandatory: true);
             AddStringColumn("Alias", "Alias", 20, false, false, colIndex++, 'x');
-            AddAmountColumn("GrpAccDtlBal", "", 15, true, true, colIndex++);
+            AddAmountColumn("GrpAccDtlBal", "", 15, true, true, colIndex++, IsMandatory: true);
             AddAmountColumn("GrpAccBalance", "Amount", 20, true, true, colIndex++, true, true, 'y');
             AddStringColumn("GrpAccFlag", "A/c Flag", 0, false, false, colIndex++, DBNull.Value, true);
             AddIDColumn("PKAccGrpID", "PKAccGrpID", 0, false, false, colIndex++, true);

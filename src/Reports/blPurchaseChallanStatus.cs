@@ -151,9 +151,9 @@ namespace BL.Reports
                 // blanks ChallanEntryNo, Vendor, TaxAmt, NetAmt, ChallanID, ChallanSrID, Status
                 // and ChallanTranName.
                 AddStringColumn("ChallanEntryNo", "ChallanEntryNo", 18, false, false, colIndex++);
-                AddStringColumn("ChallanTranName", "ChallanTranName", 18, true, true, colIndex++);
-                AddDateColumn("ChallanEntryDate", "ChallanEntryDate", 18, true, true, colIndex++);
-                AddStringColumn("Vendor", "Vendor", 18, true, true, colIndex++);
+                AddStringColumn("ChallanTranName", "ChallanTranName", 18, true, true, colIndex++, IsMandatory: true);
+                AddDateColumn("ChallanEntryDate", "ChallanEntryDate", 18, true, true, colIndex++, IsMandatory: true);
+                AddStringColumn("Vendor", "Vendor", 18, true, true, colIndex++, IsMandatory: true);
                 AddStringColumn("Alias", "Alias", 18, false, false, colIndex++);
                 AddStringColumn("Address", "Address", 18, false, false, colIndex++);
                 AddStringColumn("Phone", "Phone", 10, false, false, colIndex++);
@@ -167,17 +167,17 @@ namespace BL.Reports
                 AddStringColumn("Region", "Region", 15, false, false, colIndex++, 'x');
                 AddStringColumn("Area", "Area", 100, false, false, colIndex++, 'x');
                 AddStringColumn("Locality", "Locality", 100, false, false, colIndex++, 'x');
-                AddAmountColumn("TaxAmt", "TaxAmt", 18, true, true, colIndex++, false, false, 'y');
-                AddAmountColumn("NetAmt", "NetAmt", 18, true, true, colIndex++, false, false, 'y');
+                AddAmountColumn("TaxAmt", "TaxAmt", 18, true, true, colIndex++, false, false, 'y', IsMandatory: true);
+                AddAmountColumn("NetAmt", "NetAmt", 18, true, true, colIndex++, false, false, 'y', IsMandatory: true);
                 AddIDColumn("ChallanID", "ChallanID", 10, false, false, colIndex++);
                 AddIDColumn("ChallanSrID", "ChallanSrID", 10, false, false, colIndex++);
-                AddStringColumn("Status", "Status", 18, true, true, colIndex++);
+                AddStringColumn("Status", "Status", 18, true, true, colIndex++, IsMandatory: true);
                 AddStringColumn("TranName", "TranName", 10, true, true, colIndex++, DBNull.Value, true);
-                AddStringColumn("EntryNo", "EntryNo", 10, true, true, colIndex++);
-                AddDateColumn("EntryDate", "EntryDate", 12, true, true, colIndex++);
-                AddStringColumn("RefNo", "Ref No", 18, true, true, colIndex++);
-                AddDateColumn("RefDate", "Ref Date", 12, true, true, colIndex++);
-                AddAmountColumn("InvTaxAmt", "InvTaxAmt", 12, true, true, colIndex++, false, false, 'y');
+                AddStringColumn("EntryNo", "EntryNo", 10, true, true, colIndex++, IsMandatory: true);
+                AddDateColumn("EntryDate", "EntryDate", 12, true, true, colIndex++, IsMandatory: true);
+                AddStringColumn("RefNo", "Ref No", 18, true, true, colIndex++, IsMandatory: true);
+                AddDateColumn("RefDate", "Ref Date", 12, true, true, colIndex++, IsMandatory: true);
+                AddAmountColumn("InvTaxAmt", "InvTaxAmt", 12, true, true, colIndex++, false, false, 'y', IsMandatory: true);
                 AddAmountColumn("Amount", "Amount", 12, true, true, colIndex++, true, true, 'y');
                 AddIDColumn("ID", "ID", 10, false, false, colIndex++, true);
                 AddIDColumn("FKSeriesID", "FKSeriesID", 10, false, false, colIndex++, true);
@@ -186,7 +186,7 @@ namespace BL.Reports
                 AddAmountColumn("ExciseAmt", "ExciseAmt", 15, false, false, colIndex++, false, false, 'y');
                 AddAmountColumn("GrossAmt", "GrossAmt", 15, false, false, colIndex++, false, false, 'y');
                 AddAmountColumn("TotalAmt", "TotalAmt", 15, false, false, colIndex++, false, false, 'y');
-                AddAmountColumn("AdjAmt", "AdjAmt", 15, true, true, colIndex++, false, false, 'y');
+                AddAmountColumn("AdjAmt", "AdjAmt", 15, true, true, colIndex++, false, false, 'y', IsMandatory: true);
                 AddAmountColumn("CashAmt", "CashAmt", 15, false, false, colIndex++, false, false, 'y');
                 AddAmountColumn("CreditAmt", "CreditAmt", 15, false, false, colIndex++, false, false, 'y');
                 AddAmountColumn("ChequeAmt", "ChequeAmt", 15, false, false, colIndex++, false, false, 'y');
@@ -196,13 +196,13 @@ namespace BL.Reports
             {
                 base.SetColumnList(ReportFlag);
 
-                AddStringColumn("Transaction", "Transaction", 18, true, true, colIndex++, 'x');
-                AddStringColumn("TranName", "TranName", 25, true, true, colIndex++, 'x');
-                AddStringColumn("EntryNo", "EntryNo", 18, true, true, colIndex++, 'x');
-                AddDateColumn("EntryDate", "EntryDate", 18, true, true, colIndex++);
-                AddStringColumn("RefNo", "Ref No", 18, true, true, colIndex++);
-                AddDateColumn("RefDate", "Ref Date", 12, true, true, colIndex++);
-                AddStringColumn("Vendor", "Vendor", 25, true, true, colIndex++, 'x');
+                AddStringColumn("Transaction", "Transaction", 18, true, true, colIndex++, 'x', IsMandatory: true);
+                AddStringColumn("TranName", "TranName", 25, true, true, colIndex++, 'x', IsMandatory: true);
+                AddStringColumn("EntryNo", "EntryNo", 18, true, true, colIndex++, 'x', IsMandatory: true);
+                AddDateColumn("EntryDate", "EntryDate", 18, true, true, colIndex++, IsMandatory: true);
+                AddStringColumn("RefNo", "Ref No", 18, true, true, colIndex++, IsMandatory: true);
+                AddDateColumn("RefDate", "Ref Date", 12, true, true, colIndex++, IsMandatory: true);
+                AddStringColumn("Vendor", "Vendor", 25, true, true, colIndex++, 'x', IsMandatory: true);
                 AddStringColumn("Alias", "Alias", 10, false, false, colIndex++);
                 AddStringColumn("Address", "Address", 15, false, false, colIndex++);
                 AddStringColumn("Phone", "Phone", 10, false, false, colIndex++);
@@ -220,10 +220,10 @@ namespace BL.Reports
                 // Amount is shown.
                 AddAmountColumn("Tax Amount", "Tax Amount", 18, false, false, colIndex++, true, true, 'y');
                 AddAmountColumn("Amount", "Amount", 18, true, true, colIndex++, true, true, 'y');
-                AddStringColumn("Status", "Status", 18, true, true, colIndex++);
+                AddStringColumn("Status", "Status", 18, true, true, colIndex++, IsMandatory: true);
                 AddIDColumn("ID", "ID", 100, false, false, colIndex++);
                 AddIDColumn("FKSeriesID", "FKSeriesID", 100, false, false, colIndex++);
-                AddStringColumn("Remarks", "Remarks", 18, true, true, colIndex++);
+                AddStringColumn("Remarks", "Remarks", 18, true, true, colIndex++, IsMandatory: true);
             }
         }
 

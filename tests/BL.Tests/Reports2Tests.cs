@@ -28,6 +28,8 @@ namespace BL.Tests
 
         static string Layout(ColumnStr c) => $"{c.Visible}/{c.Print}/{c.ShowTotal}/{c.ShowGrandTotal}/{c.IsMandatory}/{c.AxisForGraph}";
 
+        static string Shown(ColumnStr c) => $"{c.FieldName}:{c.Visible}/{c.Print}/{c.ShowTotal}/{c.ShowGrandTotal}";
+
         // ---- GST error report (blErrorData) ----
 
         [Fact]
@@ -126,9 +128,10 @@ namespace BL.Tests
 
                 string[] shared = Fields(purchase).Intersect(Fields(sales)).ToArray();
                 Assert.True(shared.Length > 20);
-                Func<blReports, string, string> shown = (r, f) => f + ":" + Layout(Col(r, f)).Substring(0, Layout(Col(r, f)).LastIndexOf('/'));
-                Assert.Equal(shared.Select(f => shown(sales, f)), shared.Select(f => shown(purchase, f)));
+                Assert.Equal(shared.Select(f => Shown(Col(sales, f))), shared.Select(f => Shown(Col(purchase, f))));
                 Assert.Equal(Col(sales, "Customer").Visible, Col(purchase, "Vendor").Visible);
+                // The purchase side marks its key columns mandatory.
+                Assert.All(new[] { flag == "L" ? "ChallanTranName" : "Transaction", "Vendor", "EntryNo", "Status" }, f => Assert.True(Col(purchase, f).IsMandatory, f));
             }
         }
 
@@ -142,7 +145,9 @@ namespace BL.Tests
                 blBalanceSheet bs = Create<blBalanceSheet>();
                 bs.SetColumnList(flag, "tab");
 
-                Assert.Equal(bs.ColumnList.Select(c => c.FieldName + ":" + Layout(c)), pl.ColumnList.Select(c => c.FieldName + ":" + Layout(c)));
+                Assert.Equal(bs.ColumnList.Select(c => Shown(c) + "/" + c.AxisForGraph), pl.ColumnList.Select(c => Shown(c) + "/" + c.AxisForGraph));
+                // Profit and loss marks its group name and detail balance mandatory.
+                Assert.True(Col(pl, "GrpAccName").IsMandatory && Col(pl, "GrpAccDtlBal").IsMandatory);
             }
         }
 
@@ -195,7 +200,8 @@ namespace BL.Tests
             report.SetColumnList("S");
 
             Assert.True(Col(report, "NameToDisplay").IsMandatory);
-            Assert.Equal("True/True/False/False/False/y", Layout(Col(report, "Received Qty(SellLoose)")));
+            Assert.Equal("True/True/False/False/True/y", Layout(Col(report, "Received Qty(SellLoose)")));
+            Assert.True(Col(report, "Issued Location").IsMandatory && Col(report, "Rate").IsMandatory);
             Assert.Equal("False/False/False/False/False/y", Layout(Col(report, "Issued Qty(Unit2)")));
             Assert.DoesNotContain("Batch", Fields(report));
         }
