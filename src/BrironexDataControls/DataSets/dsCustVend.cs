@@ -42,6 +42,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("Status", typeof(string));
             AddColumn("Fax", typeof(string));
             AddColumn("FKStateID", typeof(long));
+            AddColumn("StateCode", typeof(string));
             AddColumn("PKID", typeof(long));
             AddColumn("GSTNo", typeof(string));
             AddColumn("Composition", typeof(bool));
@@ -69,6 +70,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("Email", typeof(string));
             AddColumn("EmailCC", typeof(string));
             AddColumn("FKStationID", typeof(long));
+            AddColumn("FKLocalityID", typeof(long));
+            AddColumn("FKAccGrpID", typeof(long));
             AddColumn("DOB", typeof(DateTime));
             AddColumn("OverDueDays", typeof(int));
             AddColumn("Station", typeof(string));
@@ -167,6 +170,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("Color", typeof(string));
             AddColumn("FKProdID", typeof(long));
             AddColumn("FromDate", typeof(DateTime));
+            AddColumn("ToDate", typeof(DateTime));
             AddColumn("MRP", typeof(decimal));
             AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
             AddColumn("Select", typeof(bool));
@@ -226,6 +230,7 @@ namespace BrironexDataControls.DataSets
         public dtCustomerLOCDtl(string tableName) : base(tableName)
         {
             AddColumn("FKCustomerID", typeof(long));
+            AddColumn("FKLocationID", typeof(long));
             AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
         }
 
@@ -243,6 +248,7 @@ namespace BrironexDataControls.DataSets
 
         public dtVendorLOCDtl(string tableName) : base(tableName)
         {
+            AddColumn("FKLocationID", typeof(long));
             AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
         }
     }
@@ -258,6 +264,8 @@ namespace BrironexDataControls.DataSets
 
         public dtVendorProd(string tableName) : base(tableName)
         {
+            AddColumn("FKProdID", typeof(long));
+            AddColumn("FKMktGroupID", typeof(long));
             AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
         }
     }

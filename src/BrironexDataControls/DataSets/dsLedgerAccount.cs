@@ -145,10 +145,12 @@ namespace BrironexDataControls.DataSets
         public dtLicDetail(string tableName) : base(tableName)
         {
             AddColumn("FKAccountID", typeof(long));
+            AddColumn("FKPartyID", typeof(long));
             AddColumn("Description", typeof(string));
             AddColumn("No", typeof(string));
             AddColumn("IssueDate", typeof(DateTime));
             AddColumn("ValidTill", typeof(DateTime));
+            AddColumn("ModeForm", typeof(int)).DefaultValue = 0;
         }
     }
 
