@@ -466,14 +466,15 @@ namespace SystemClass
         /// <summary>
         /// Checks a GSTIN (case and outer blanks ignored): 15 characters, a state code 01-38 or
         /// 97/99, ten letters or digits (the PAN or other ID), an entity character, a letter
-        /// (usually Z) and the check character computed over the first 14.
+        /// (usually Z) and the check character computed over the first 14. An empty GSTIN (a party
+        /// without GST registration) is valid.
         /// </summary>
         public static bool ValidateGSTIN(string GSTIN, SystemDef objSystemDef)
         {
             const string chars = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZ";
             string g = (GSTIN ?? "").Trim().ToUpperInvariant();
             if (g.Length != 15 || !System.Text.RegularExpressions.Regex.IsMatch(g, "^[0-9]{2}[A-Z0-9]{10}[0-9A-Z][A-Z][0-9A-Z]$"))
-                return false;
+                return g.Length == 0;
             int state = int.Parse(g.Substring(0, 2));
             if ((state < 1 || state > 38) && state != 97 && state != 99)
                 return false;
