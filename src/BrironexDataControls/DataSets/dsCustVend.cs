@@ -89,6 +89,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("Customer", typeof(string));
             AddColumn("FKUserID", typeof(long));
             AddColumn("IsDefaulter", typeof(bool));
+            AddColumn("Points", typeof(int));
             AddColumn("DiscDate", typeof(DateTime));
             AddColumn("StatusDesc", typeof(string));
         }
