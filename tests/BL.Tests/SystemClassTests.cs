@@ -90,5 +90,15 @@ namespace BL.Tests
             Assert.Equal(29, General.NoOfDays(14, 2023));
             Assert.Equal(28, General.NoOfDays(2, 2023));
         }
+
+        [Fact]
+        public void ValidateGSTINPassesAPartyWithoutGSTAndRefusesAWrongNumber()
+        {
+            // The customer, vendor, branch and ledger masters check the GSTIN before they test it
+            // for blanks; those masters read the database when created, so the rule is checked here.
+            Assert.True(General.ValidateGSTIN("", new SystemDef()));
+            Assert.True(General.ValidateGSTIN("  ", new SystemDef()));
+            Assert.False(General.ValidateGSTIN("27AAPFU0939F1Z", new SystemDef()));
+        }
     }
 }
