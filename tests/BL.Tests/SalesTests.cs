@@ -140,6 +140,35 @@ namespace BL.Tests
         }
 
         [Fact]
+        public void NewSalesInvoiceTaxesALineByThePartysGSTINElseByItsState()
+        {
+            blSalesInvoice invoice = new blSalesInvoice(NoServer, new SystemDef(), new ReturnTypes());
+            // A new document only clears the DataSets; the header row is the screen's.
+            invoice.blGetData(0, 0, General.FormMode.Add);
+            drTransaction head = invoice.dsInvoice.Transaction.GetNewRow();
+            head.BranchGSTIN = "27AAAAA0000A1Z5";
+            head.StateCodeLoc = "27";
+            invoice.dsInvoice.Transaction.AddRow(head);
+            // The party chosen: unregistered (no GSTIN), in another state.
+            head.FKPartyID = 7;
+            head.StateCode = "29";
+            DataTable products = new DataTable();
+            foreach (string column in new[] { "FKSaleTaxID", "SalesTax", "FKSalesTaxIDWithoutCForm", "SalesTaxWithoutCForm" })
+                products.Columns.Add(column, typeof(object));
+            DataRow product = products.Rows.Add(5L, "GST 12", 12L, "IGST 12");
+            drDetail line = invoice.dsInvoice.Detail.GetNewRow();
+            invoice.dsInvoice.Detail.AddRow(line);
+
+            invoice.SetTaxID(line, 'S', invoice.dsInvoice, "SINV", product);
+            Assert.Equal((12L, "IGST 12"), (line.FKTaxID, (string)line["TaxCode"]));
+
+            // A registered party: its GSTIN, here of the branch's state, decides over the state code.
+            head["PartyGSTNo"] = "27BBBBB1111B1Z6";
+            invoice.SetTaxID(line, 'S', invoice.dsInvoice, "SINV", product);
+            Assert.Equal((5L, "GST 12"), (line.FKTaxID, (string)line["TaxCode"]));
+        }
+
+        [Fact]
         public void ReceiptBalanceIsWhatWasPaidLessWhatTheBillsTakeUp()
         {
             blReceipts receipt = new blReceipts(NoServer, new SystemDef(), new ReturnTypes());

@@ -126,9 +126,11 @@ namespace BrironexDataControls.DataSets
             AddColumn("Series", typeof(string));
             AddColumn("EntryNo", typeof(long));
             AddColumn("FKReferByID1", typeof(long));
+            AddColumn("FKReferByID3", typeof(long));
             AddColumn("Remarks", typeof(string));
             AddColumn("SeriesTaxType", typeof(string));
             AddColumn("OverDueDays", typeof(int));
+            AddColumn("StmtPeriod", typeof(int));
             AddColumn("Party", typeof(string));
             AddColumn("AdjPostAmt", typeof(decimal));
             AddColumn("AdvanceAdjAmt", typeof(decimal));
@@ -198,6 +200,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("AllowPartScheme", typeof(bool));
             AddColumn("GRDate", typeof(DateTime));
             AddColumn("CreditDays", typeof(int));
+            AddColumn("PaymentMode", typeof(string));
+            AddColumn("PaymentDays", typeof(int));
             AddColumn("SeriesPayMode", typeof(char));
             AddColumn("DueAmt", typeof(decimal));
             AddColumn("BillingRate", typeof(string));
@@ -225,6 +229,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("License4", typeof(string));
             AddColumn("License5", typeof(string));
             AddColumn("PartyGSTType", typeof(string));
+            AddColumn("PartyGSTNo", typeof(string));
+            AddColumn("PartyGSTDate", typeof(DateTime));
             AddColumn("ReferBy1", typeof(string));
             AddColumn("RateHikeBy", typeof(int));
             AddColumn("FKSeriesReferByID", typeof(long));
