@@ -92,6 +92,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("CreditCard", typeof(bool));
             AddColumn("RcptByCreditCard", typeof(bool));
             AddColumn("ThroughBank", typeof(bool));
+            AddColumn("ThroughBankAmt", typeof(decimal));
+            AddColumn("FKBankThroughBankID", typeof(long));
             AddColumn("ChequeDate", typeof(DateTime));
             AddColumn("CreditCardDate", typeof(DateTime));
             AddColumn("FKRebateAcID", typeof(long));
