@@ -972,6 +972,10 @@ namespace BrironexDataControls.DataSets
             AddColumn("InvoiceSrNo", typeof(long));
             AddColumn("FKInvoiceID", typeof(long));
             AddColumn("FKInvoiceSrID", typeof(long));
+            AddColumn("FKCreditSlipID", typeof(long));
+            AddColumn("FKSalesRtnSrID", typeof(long));
+            AddColumn("AdjAmt", typeof(decimal));
+            AddColumn("Remark", typeof(string));
             AddColumn("FKReplID", typeof(long));
             AddColumn("FKReplSrID", typeof(long));
             AddColumn("TaxCalcMethodDesc", typeof(string));
@@ -1943,6 +1947,7 @@ namespace BrironexDataControls.DataSets
         {
             AddColumn("VoucherAmt", typeof(decimal));
             AddColumn("PKVoucherID", typeof(long));
+            AddColumn("PKInvID", typeof(long));
             AddColumn("FKSeriesID", typeof(long));
             AddColumn("FKUserID", typeof(long));
             AddColumn("VoucherNarration", typeof(string));
