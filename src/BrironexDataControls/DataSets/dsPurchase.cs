@@ -92,6 +92,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("CreditCard", typeof(bool));
             AddColumn("RcptByCreditCard", typeof(bool));
             AddColumn("ThroughBank", typeof(bool));
+            AddColumn("ThroughBankAmt", typeof(decimal));
+            AddColumn("FKBankThroughBankID", typeof(long));
             AddColumn("ChequeDate", typeof(DateTime));
             AddColumn("CreditCardDate", typeof(DateTime));
             AddColumn("FKRebateAcID", typeof(long));
@@ -126,9 +128,11 @@ namespace BrironexDataControls.DataSets
             AddColumn("Series", typeof(string));
             AddColumn("EntryNo", typeof(long));
             AddColumn("FKReferByID1", typeof(long));
+            AddColumn("FKReferByID3", typeof(long));
             AddColumn("Remarks", typeof(string));
             AddColumn("SeriesTaxType", typeof(string));
             AddColumn("OverDueDays", typeof(int));
+            AddColumn("StmtPeriod", typeof(int));
             AddColumn("Party", typeof(string));
             AddColumn("AdjPostAmt", typeof(decimal));
             AddColumn("AdvanceAdjAmt", typeof(decimal));
@@ -198,6 +202,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("AllowPartScheme", typeof(bool));
             AddColumn("GRDate", typeof(DateTime));
             AddColumn("CreditDays", typeof(int));
+            AddColumn("PaymentMode", typeof(string));
+            AddColumn("PaymentDays", typeof(int));
             AddColumn("SeriesPayMode", typeof(char));
             AddColumn("DueAmt", typeof(decimal));
             AddColumn("BillingRate", typeof(string));
@@ -225,6 +231,8 @@ namespace BrironexDataControls.DataSets
             AddColumn("License4", typeof(string));
             AddColumn("License5", typeof(string));
             AddColumn("PartyGSTType", typeof(string));
+            AddColumn("PartyGSTNo", typeof(string));
+            AddColumn("PartyGSTDate", typeof(DateTime));
             AddColumn("ReferBy1", typeof(string));
             AddColumn("RateHikeBy", typeof(int));
             AddColumn("FKSeriesReferByID", typeof(long));
@@ -964,6 +972,10 @@ namespace BrironexDataControls.DataSets
             AddColumn("InvoiceSrNo", typeof(long));
             AddColumn("FKInvoiceID", typeof(long));
             AddColumn("FKInvoiceSrID", typeof(long));
+            AddColumn("FKCreditSlipID", typeof(long));
+            AddColumn("FKSalesRtnSrID", typeof(long));
+            AddColumn("AdjAmt", typeof(decimal));
+            AddColumn("Remark", typeof(string));
             AddColumn("FKReplID", typeof(long));
             AddColumn("FKReplSrID", typeof(long));
             AddColumn("TaxCalcMethodDesc", typeof(string));
@@ -1935,6 +1947,7 @@ namespace BrironexDataControls.DataSets
         {
             AddColumn("VoucherAmt", typeof(decimal));
             AddColumn("PKVoucherID", typeof(long));
+            AddColumn("PKInvID", typeof(long));
             AddColumn("FKSeriesID", typeof(long));
             AddColumn("FKUserID", typeof(long));
             AddColumn("VoucherNarration", typeof(string));
