@@ -2100,7 +2100,7 @@ namespace BL.Sale
                             + BrironexConvert.ToInt64(drExpTrn["SeriesID"]).ToString());
                 foreach (DataRow dr in drh)
                 {
-                    DataRow dr1 = objDsPur.Tables[3].NewRow();
+                    DataRow dr1 = objDsPur.Tables[2].NewRow();
                     dr1["FKInvoiceID"] = (GeneralClass.BrironexConvert.ToString(dr["FKInvID"]));
                     dr1["FKInvoiceSrID"] = (GeneralClass.BrironexConvert.ToString(dr["FKInvSrID"]));
                     dr1["FKCreditSlipID"] = dr["FKCreditSlipID"];
@@ -2116,7 +2116,7 @@ namespace BL.Sale
                     dr1["AdjAmt"] = dr["AdjAmt"];
                     dr1["Remark"] = dr["EntryRemark"];
                     if (dr1.Table.Columns.Contains("pSalesAdjAmt")) dr1["pSalesAdjAmt"] = dr["EntryAdjAmt"];
-                    objDsPur.Tables[3].Rows.Add(dr1);
+                    objDsPur.Tables[2].Rows.Add(dr1);
                 }
             }
 

@@ -972,10 +972,6 @@ namespace BrironexDataControls.DataSets
             AddColumn("InvoiceSrNo", typeof(long));
             AddColumn("FKInvoiceID", typeof(long));
             AddColumn("FKInvoiceSrID", typeof(long));
-            AddColumn("FKCreditSlipID", typeof(long));
-            AddColumn("FKSalesRtnSrID", typeof(long));
-            AddColumn("AdjAmt", typeof(decimal));
-            AddColumn("Remark", typeof(string));
             AddColumn("FKReplID", typeof(long));
             AddColumn("FKReplSrID", typeof(long));
             AddColumn("TaxCalcMethodDesc", typeof(string));
