@@ -9,10 +9,10 @@ namespace BrironexDataControls.DataSets
         {
             this.DataSetName = "dsCustVend";
             this.Tables.Add(new dtCustVend());
+            this.Tables.Add(new dtLicDetail());
             this.Tables.Add(new dtCustVendDtl());
             this.Tables.Add(new dtPriceList());
             this.Tables.Add(new dtVendorProd());
-            this.Tables.Add(new dtLicDetail());
             if (PartyFlag == 'C')
                 this.Tables.Add(new dtCustomerLOCDtl());
             else
