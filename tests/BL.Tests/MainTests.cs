@@ -161,5 +161,44 @@ namespace BL.Tests
             drTran.CashDisc = 0M;
             Assert.Equal(0M, objTran.blSetCashDiscount());
         }
+
+        [Fact]
+        public void InvoiceExportCarriesItsUniqueIDsServiceLinesAndChargesIntoTheExchangeSet()
+        {
+            SystemDef objSystemDef = new SystemDef { IsServInv = true };
+            blGeneral objGeneral = new blGeneral("", objSystemDef, new ReturnTypes());
+            dsPurchase dsInvoice = new dsPurchase();
+            foreach ((string UniqueID, string Image) in new[] { ("SN-1", "-1"), ("SN-2", "12") })
+            {
+                DataRow drUnique = dsInvoice.Tables["ProdUniqueMas"].NewRow();
+                (drUnique["FKProdID"], drUnique["UniqueID"], drUnique["OutTrnID"], drUnique["OutTrnSrNo"], drUnique["Image"]) = (9L, UniqueID, 7L, 1L, Image);
+                dsInvoice.Tables["ProdUniqueMas"].Rows.Add(drUnique);
+            }
+            DataTable dtServ = dsInvoice.Tables.Add("ServSalesInv_Dtl");
+            foreach (string Col in ("FKServSalesInvID FKSeriesID ServSalesInvSrNo FKServID ServName ServCharge ServUnit ChargePUnit ConsumedQty GrossAmt TaxAmt ServTax "
+                + "ServTaxAmt EduTax EduTaxAmt HighEduTax HighEduTaxAmt TotalAftDisc ModeForm Remarks ServType ServFrDate ServToDate PostingAccId DiscAmt FKServCatgID ServCatgName").Split(' '))
+                dtServ.Columns.Add(Col);
+            DataRow drServ = dtServ.NewRow();
+            (drServ["FKServSalesInvID"], drServ["FKSeriesID"], drServ["ServName"], drServ["DiscAmt"], drServ["ModeForm"]) = ("7", "3", "Installation", "50", "0");
+            dtServ.Rows.Add(drServ);
+            drBillingHead drHead = dsInvoice.BillingHeadDtl.GetNewRow();
+            (drHead["FKID"], drHead["Account"], drHead["Amount"]) = (7L, "Freight", 20M);
+            dsInvoice.BillingHeadDtl.AddRow(drHead);
+
+            DataSet dsExport = objGeneral.AddData("SINV", dsInvoice, "", "", 0, 1, new dsCommon(), false, "", false, false, false, false, false);
+
+            // The imports read the unique IDs as table 2, by the exporting invoice's line.
+            DataRow[] drs = dsExport.Tables[2].Select("OutTrnID = 7 And OutTrnSrNo = 1");
+            Assert.Equal(new[] { "SN-1", "SN-2" }, drs.Select(dr => (string)dr["UniqueID"]));
+            Assert.Equal(new object[] { DBNull.Value, "12" }, drs.Select(dr => dr["Image"]));
+            DataRow drExpServ = Assert.Single(dsExport.Tables["ServInv_Dtl"].Rows.Cast<DataRow>());
+            Assert.Equal((7L, 3L, "Installation", 50M), ((long)drExpServ["FKServInvID"], (long)drExpServ["FKServInvSrID"], (string)drExpServ["ServName"], (decimal)drExpServ["ServDisc"]));
+            DataRow drExpHead = Assert.Single(dsExport.Tables["BillingHead_Dtl"].Rows.Cast<DataRow>());
+            Assert.Equal((7L, "Freight", 20M), ((long)drExpHead["FKInvID"], (string)drExpHead["AccountName"], (decimal)drExpHead["Amount"]));
+
+            // Without service invoicing the service lines stay behind.
+            objSystemDef.IsServInv = false;
+            Assert.Empty(objGeneral.AddData("SINV", dsInvoice, "", "", 0, 1, new dsCommon(), false, "", false, false, false, false, false).Tables["ServInv_Dtl"].Rows);
+        }
     }
 }

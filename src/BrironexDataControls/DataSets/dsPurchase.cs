@@ -1820,6 +1820,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("FKSCPostAccID", typeof(long));
             AddColumn("FKAdSCPostAccID", typeof(long));
             AddColumn("TaxDesc", typeof(string));
+            AddColumn("HSNCODE", typeof(string));
         }
     }
 
