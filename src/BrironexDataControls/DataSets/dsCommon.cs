@@ -16,7 +16,7 @@ namespace BrironexDataControls.DataSets
             this.DataSetName = "dsCommon";
             this.Tables.Add(new dtCommonTransaction());
             this.Tables.Add(new dtCommonDetail());
-            this.Tables.Add(new dtCommonProdUnique());
+            this.Tables.Add(new dtProdUnique("ProdUnique_Mas"));
             this.Tables.Add(new dtCommonInvAdj());
             this.Tables.Add(new dtCommonServInv());
             this.Tables.Add(new dtCommonBillingHead());
@@ -265,30 +265,6 @@ namespace BrironexDataControls.DataSets
             AddColumn("RefReturnNo", typeof(string));
             AddColumn("LotAlias", typeof(string));
             AddColumn("MasterLotID", typeof(long));
-        }
-    }
-
-    /// <summary>The unique product IDs of an exported document's lines.</summary>
-    public class dtCommonProdUnique : BrironexDataTable
-    {
-        public dtCommonProdUnique() : this("ProdUnique_Mas") { }
-
-        public dtCommonProdUnique(string tableName) : base(tableName)
-        {
-            AddColumn("PKProdUniqueID", typeof(long));
-            AddColumn("FKProdID", typeof(long));
-            AddColumn("UniqueID", typeof(string));
-            AddColumn("FKLotID", typeof(long));
-            AddColumn("FKLocationID", typeof(long));
-            AddColumn("InTrnFKSeriesID", typeof(long));
-            AddColumn("InTrnID", typeof(long));
-            AddColumn("InTrnSrNo", typeof(long));
-            AddColumn("OutTrnFKSeriesID", typeof(long));
-            AddColumn("OutTrnID", typeof(long));
-            AddColumn("OutTrnSrNo", typeof(long));
-            AddColumn("Sold", typeof(bool));
-            AddColumn("Image", typeof(string));
-            AddColumn("ModeForm", typeof(decimal)).DefaultValue = 0m;
         }
     }
 
