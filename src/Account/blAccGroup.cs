@@ -146,10 +146,9 @@ namespace BL.Account
         public bool blAccGrpImportRowNew(DataSet dsAccGrp)
         {
             long retValue = 0;
-            // The value returned from the import is never checked, so this method always returns
-            // true.
+            // Returns true only when the import returns an ID above 0.
             retValue = GlobalConnection.SetAddDataXML("uspAccGrpImportRowNew", dsAccGrp, 0, 'A', "tblAccGrp_Mas", true, 142, "", "", ConnectionString);
-            return true;
+            return retValue > 0;
         }
 
         /// <summary>
