@@ -179,7 +179,7 @@ namespace BL.CommonUI
                                             }
                                             // Drops the trailing separator after the last field.
                                             sbRows = sbRows.Remove(sbRows.Length-1, 1);
-                                            sbRows = sbRows.Append("\r\n");
+                                            sbRows = sbRows.Append("\n");
 
                                         }
                                         catch (Exception ex)
