@@ -160,7 +160,7 @@ namespace BL.CommonUI
                         // Duplicate test here includes Batch, Color and MRP, so the same product
                         // at a different MRP or batch is treated as a new entry. Rows with
                         // ModeForm 2 are ignored.
-                        drows = dsParty.PriceList.Select("ModeForm<>2 And FKProdID  = " + dr.FKProdID + " And IsNull(Batch,'')='" + dr.Batch + "' And IsNull(Color,'')='" + dr.Color + "' And MRP=" + dr.MRP);
+                        drows = dsParty.PriceList.Select("ModeForm<>2 And FKProdID  = " + dr.FKProdID + " And IsNull(Batch,'')='" + (dr.Batch ?? "").Replace("'", "''") + "' And IsNull(Color,'')='" + (dr.Color ?? "").Replace("'", "''") + "' And MRP=" + dr.MRP);
                         // Fax "R" marks the target as a referrer: the row is keyed by FKStateID as
                         // FKReferByID and FKPartyID is zeroed. Exactly one of the two keys is set.
                         if (dsParty.Transaction[0].Fax == "R")
