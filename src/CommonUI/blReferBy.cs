@@ -116,7 +116,7 @@ namespace BL.CommonUI
                 int RowNo = 0;
                 foreach (drTargetDtl drTarget in dsRefferBy.Target_Dtl.Rows)
                 {
-                    string ID = drTarget.ID;
+                    string ID = drTarget.ID.Replace("'", "''");
                     if (ID == "--All 'Products'--")
                     {
                         // Single quotes are doubled because this ID goes inside a quoted literal
@@ -510,9 +510,8 @@ namespace BL.CommonUI
                         dr.ActualQtyUnit = '1';
                         dr.ActualQtyUnitDesc = objSystemDef.Unit1.Trim().Length > 0 ? objSystemDef.Unit1 : "Unit1";
                     }
-                    // If TargetQty is 0, the first test always passes, so any row with data goes
-                    // on to the incentive calculation.
-                    if ((dr.ActualQty >= dr.TargetQty)
+                    // The quantity test applies only when TargetQty is above 0.
+                    if ((dr.TargetQty > 0 && dr.ActualQty >= dr.TargetQty)
                         || (dr.TargetValue > 0 && dr.ActualValue >= dr.TargetValue)
                         || (dr.QualQty > 0 && dr.ActualQty >= dr.QualQty)
                         || (dr.QualValue > 0 && dr.ActualValue >= dr.QualValue))
@@ -543,7 +542,7 @@ namespace BL.CommonUI
 
                         // This is the average rate per unit. For example, a value of 1000 over a
                         // quantity of 50 gives 20.
-                        decimal ActAvgRate = ActValue / ActQty;
+                        decimal ActAvgRate = ActQty != 0 ? ActValue / ActQty : 0.00M;
 
                         decimal Amt = 0.00M;
                         decimal AdditionalATAmt = 0.00M;
