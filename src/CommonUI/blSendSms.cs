@@ -307,14 +307,13 @@ namespace BL.CommonUI
             return dsMessages;
         }
         /// <summary>
-        /// The values follow the order Width, Height while the names follow Height, Width, so each
-        /// parameter receives the other value. The result is always 0, whatever the procedure
-        /// returns.
+        /// The values follow the same order as the parameter names. The result is always 0,
+        /// whatever the procedure returns.
         /// </summary>
         public Int64 blAddUpdateBulletinBoardPos(string FKFormID, int X, int Y, int Height, int Width, Int64 FKUserID)
         {
             string[] strParam = { "FKFormID", "X", "Y", "Height", "Width", "FKUserID" };
-            object[] objValue = { FKFormID, X, Y, Width, Height, FKUserID };
+            object[] objValue = { FKFormID, X, Y, Height, Width, FKUserID };
             Object Outpara = new Object();
             Outpara = SystemClass.GlobalConnection.ExecuteSPReturnId("uspBulletainBoardPosAddUpd", strParam, objValue, Outpara, this.ConnectionString);
 
