@@ -125,9 +125,13 @@ namespace BL.CommonUI
                 drAccountMas.FKUserID = BrironexConvert.ToInt64(SystemClass.General.objSystemDef.UserID);
 
                 dsLedgerAccount.AccountMas.AddRow(drAccountMas);
-                // The error text from the save is not returned, so a failed create shows up only
-                // through the returned ID.
+                // A failed create is reported as a validation error carrying the save's error
+                // text.
                 PKAccountID = objblLedgerAccount.blSaveData(ref sErrorMsg);
+                if (PKAccountID <= 0)
+                {
+                    blSetErrorMessage(dsMessages, sErrorMsg, AccountName);
+                }
             }
             blGen = null;
             return PKAccountID;
