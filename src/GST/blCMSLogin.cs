@@ -5,6 +5,7 @@ using BrironexDataControls.DataSets;
 using SystemClass;
 using System;
 using System.Data;
+using System.Globalization;
 
 namespace BL.GST
 {
@@ -46,7 +47,7 @@ namespace BL.GST
             string[] ParaList = { "FirmCode", "ASP", "CMSUserID", "CMSPassword", "EWBUserID", "EWBPassword","CMSEInvPwd","CMSEInvValidTill","CMSEInvEffDate",
                                   "FKUserID","SwilUserID","SwilPassword","Path", "IsCMS"};
             object[] ParaValue = { FirmCode, ASP, CMSUserID, CMSPassword, EWBUserID, EWBPassword,CMSEInvPwd,CMSEInvValidTill.ToString("yyyy/MM/dd"),
-                CMSEInvEffDate.ToString("yyyy/MM/dd"),objSystemDef.UserID,SwilUserID,SwilPassword,Path, IsCMS};
+                CMSEInvEffDate.ToString("yyyy/MM/dd", CultureInfo.InvariantCulture),objSystemDef.UserID,SwilUserID,SwilPassword,Path, IsCMS};
             GlobalConnection.ExecuteSP("uspUpdateCMSLoginDtl", ParaList, ParaValue, ConnectionString);
         }
 
