@@ -53,7 +53,7 @@ namespace BL.GST
             FirmCode = "/" + objSystemDef.BranchNo.ToString().PadLeft(2, '0');
             string[] strParam = { "FirmCode", "ASP", "UserID", "Password", "Token", "CompanyPassword", "ValidTill", "EffDate", "FKUserID", "UserName" };
             // Dates are passed as "yyyy/MM/dd" text rather than DateTime values.
-            object[] objValues = { FirmCode, ASP, DORBENORUserID, DORBENORPassword, Token, CompanyPassword, ValidTill.ToString("yyyy/MM/dd"), EffDate.ToString("yyyy/MM/dd"), objSystemDef.UserID,DORBENORUserName };
+            object[] objValues = { FirmCode, ASP, DORBENORUserID, DORBENORPassword, Token, CompanyPassword, ValidTill.ToString("yyyy/MM/dd"), EffDate.ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture), objSystemDef.UserID,DORBENORUserName };
             SystemClass.GlobalConnection.ExecuteSP("uspUpdateDORBENORLoginDtl", strParam, objValues, ConnectionString);
         }
 
