@@ -141,8 +141,6 @@ namespace BL.GST
             dcmAvailableImpSGST += BrironexConvert.ToDecimal(ds.Tables[5].Rows[0]["IMPSGSTAmt"]);
             dcmAvailableImpCess += BrironexConvert.ToDecimal(ds.Tables[5].Rows[0]["IMPCessAmt"]);
 
-            dcmIneligibleCess += BrironexConvert.ToDecimal(ds.Tables[5].Rows[0]["IRCessAmt"]);
-
             dcmAvailableRevTaxable += BrironexConvert.ToDecimal(ds.Tables[5].Rows[0]["RTaxableAmt"]);
             dcmAvailableRevIGST += BrironexConvert.ToDecimal(ds.Tables[5].Rows[0]["RIGSTAmt"]);
             dcmAvailableRevCGST += BrironexConvert.ToDecimal(ds.Tables[5].Rows[0]["RCGSTAmt"]);
@@ -1037,7 +1035,7 @@ namespace BL.GST
                 // The cash column is payable minus the total paid through credit from all three
                 // heads. Since each payment is capped at the unpaid amount, the result is never
                 // negative.
-                objSheet.writeNum(intRow, 10, BrironexConvert.ToDouble((dcmNetIGST - (dcmIGSTPaidByIGST + dcmIGSTPaidByCGST + dcmIGSTPaidBySGST))), ExcelFile.oNumD2Border);
+                objSheet.writeNum(intRow, 11, BrironexConvert.ToDouble((dcmNetIGST - (dcmIGSTPaidByIGST + dcmIGSTPaidByCGST + dcmIGSTPaidBySGST))), ExcelFile.oNumD2Border);
 
                 objSheet.setMerge(intRow, intRow, 3, 4);
                 objSheet.setMerge(intRow, intRow, 5, 6);
@@ -1046,7 +1044,7 @@ namespace BL.GST
                 objSheet.setMerge(intRow, intRow, 13, 14);
                 objSheet.setMerge(intRow, intRow, 15, 16);
 
-                objSheet.setCellFormat(intRow, 11, ExcelFile.oLTextBorder);
+                objSheet.setCellFormat(intRow, 10, ExcelFile.oLTextBorder);
                 objSheet.setCellFormat(intRow, 12, ExcelFile.oLTextBorder);
                 objSheet.setCellFormat(intRow, 13, ExcelFile.oLTextBorder);
                 objSheet.setCellFormat(intRow, 14, ExcelFile.oLTextBorder);
@@ -1059,7 +1057,7 @@ namespace BL.GST
                 objSheet.writeNum(intRow, 3, BrironexConvert.ToDouble((dcmCGSTPaidByIGST)), ExcelFile.oNumD2Border);
                 objSheet.writeNum(intRow, 5, BrironexConvert.ToDouble((dcmCGSTPaidByCGST)), ExcelFile.oNumD2Border);
                 objSheet.writeNum(intRow, 7, BrironexConvert.ToDouble((dcmCGSTPaidBySGST)), ExcelFile.oNumD2Border);
-                objSheet.writeNum(intRow, 10, BrironexConvert.ToDouble((dcmNetCGST - (dcmCGSTPaidByIGST + dcmCGSTPaidByCGST + dcmCGSTPaidBySGST))), ExcelFile.oNumD2Border);
+                objSheet.writeNum(intRow, 11, BrironexConvert.ToDouble((dcmNetCGST - (dcmCGSTPaidByIGST + dcmCGSTPaidByCGST + dcmCGSTPaidBySGST))), ExcelFile.oNumD2Border);
 
                 objSheet.setMerge(intRow, intRow, 3, 4);
                 objSheet.setMerge(intRow, intRow, 5, 6);
@@ -1068,7 +1066,7 @@ namespace BL.GST
                 objSheet.setMerge(intRow, intRow, 13, 14);
                 objSheet.setMerge(intRow, intRow, 15, 16);
 
-                objSheet.setCellFormat(intRow, 11, ExcelFile.oLTextBorder);
+                objSheet.setCellFormat(intRow, 10, ExcelFile.oLTextBorder);
                 objSheet.setCellFormat(intRow, 12, ExcelFile.oLTextBorder);
                 objSheet.setCellFormat(intRow, 13, ExcelFile.oLTextBorder);
                 objSheet.setCellFormat(intRow, 14, ExcelFile.oLTextBorder);
@@ -1081,7 +1079,7 @@ namespace BL.GST
                 objSheet.writeNum(intRow, 3, BrironexConvert.ToDouble((dcmSGSTPaidByIGST)), ExcelFile.oNumD2Border);
                 objSheet.writeNum(intRow, 5, BrironexConvert.ToDouble((dcmSGSTPaidByCGST)), ExcelFile.oNumD2Border);
                 objSheet.writeNum(intRow, 7, BrironexConvert.ToDouble((dcmSGSTPaidBySGST)), ExcelFile.oNumD2Border);
-                objSheet.writeNum(intRow, 10, BrironexConvert.ToDouble((dcmNetSGST - (dcmSGSTPaidByIGST + dcmSGSTPaidByCGST + dcmSGSTPaidBySGST))), ExcelFile.oNumD2Border);
+                objSheet.writeNum(intRow, 11, BrironexConvert.ToDouble((dcmNetSGST - (dcmSGSTPaidByIGST + dcmSGSTPaidByCGST + dcmSGSTPaidBySGST))), ExcelFile.oNumD2Border);
 
                 objSheet.setMerge(intRow, intRow, 3, 4);
                 objSheet.setMerge(intRow, intRow, 5, 6);
@@ -1090,7 +1088,7 @@ namespace BL.GST
                 objSheet.setMerge(intRow, intRow, 13, 14);
                 objSheet.setMerge(intRow, intRow, 15, 16);
 
-                objSheet.setCellFormat(intRow, 11, ExcelFile.oLTextBorder);
+                objSheet.setCellFormat(intRow, 10, ExcelFile.oLTextBorder);
                 objSheet.setCellFormat(intRow, 12, ExcelFile.oLTextBorder);
                 objSheet.setCellFormat(intRow, 13, ExcelFile.oLTextBorder);
                 objSheet.setCellFormat(intRow, 14, ExcelFile.oLTextBorder);
@@ -1101,9 +1099,9 @@ namespace BL.GST
                 objSheet.writeStr(intRow, 1, "Cess", ExcelFile.oLTextBorder);
                 objSheet.writeNum(intRow, 2, BrironexConvert.ToDouble((dcmNetCess)), ExcelFile.oNumD2Border);
                 // For cess, the credit-paid amount goes in column 9 and the cash remainder in
-                // column 10, using the cess split computed earlier.
+                // column 11, using the cess split computed earlier.
                 objSheet.writeNum(intRow, 9, BrironexConvert.ToDouble((dcmInelgOthCess)), ExcelFile.oNumD2Border);
-                objSheet.writeNum(intRow, 10, BrironexConvert.ToDouble((dcmInelgRule42Cess)), ExcelFile.oNumD2Border);
+                objSheet.writeNum(intRow, 11, BrironexConvert.ToDouble((dcmInelgRule42Cess)), ExcelFile.oNumD2Border);
 
                 objSheet.setMerge(intRow, intRow, 3, 4);
                 objSheet.setMerge(intRow, intRow, 5, 6);
@@ -1118,7 +1116,7 @@ namespace BL.GST
                 objSheet.setCellFormat(intRow, 6, ExcelFile.oLTextBorder);
                 objSheet.setCellFormat(intRow, 7, ExcelFile.oLTextBorder);
                 objSheet.setCellFormat(intRow, 8, ExcelFile.oLTextBorder);
-                objSheet.setCellFormat(intRow, 11, ExcelFile.oLTextBorder);
+                objSheet.setCellFormat(intRow, 10, ExcelFile.oLTextBorder);
                 objSheet.setCellFormat(intRow, 12, ExcelFile.oLTextBorder);
                 objSheet.setCellFormat(intRow, 13, ExcelFile.oLTextBorder);
                 objSheet.setCellFormat(intRow, 14, ExcelFile.oLTextBorder);
@@ -1359,19 +1357,19 @@ namespace BL.GST
                 str.Append("\"itc_net\":{");
                 str.Append("\"iamt\":" + (dcmAvailableIGST +
                     dcmAvailableImpIGST +
-                    dcmAvailableRevIGST).ToString().Trim() + ",");
+                    dcmAvailableRevIGST - (dcmRevRule42IGST + dcmRevOthIGST)).ToString().Trim() + ",");
 
                 str.Append("\"camt\":" + (dcmAvailableCGST +
                                    dcmAvailableImpCGST +
-                                   dcmAvailableRevCGST).ToString().Trim() + ",");
+                                   dcmAvailableRevCGST - (dcmRevRule42CGST + dcmRevOthCGST)).ToString().Trim() + ",");
 
                 str.Append("\"samt\":" + (dcmAvailableSGST +
                                    dcmAvailableImpSGST +
-                                   dcmAvailableRevSGST).ToString().Trim() + ",");
+                                   dcmAvailableRevSGST - (dcmRevRule42SGST + dcmRevOthSGST)).ToString().Trim() + ",");
 
                 str.Append("\"csamt\":" + (dcmAvailableCess +
                                    dcmAvailableImpCess +
-                                   dcmAvailableRevCess).ToString().Trim());
+                                   dcmAvailableRevCess - (dcmRevRule42Cess + dcmRevOthCess)).ToString().Trim());
 
                 str.Append("},");
 
