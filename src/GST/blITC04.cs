@@ -319,9 +319,9 @@ namespace BL.GST
             {                
                 ITC04 oITC04 = new ITC04(); ;
                 oITC04.gstin = this.objSystemDef.BranchGSTIN.Trim();
-                // The period string is made from the two-digit year of CurrFRDate followed by the
-                // four-digit year of CurrTODate. For example, 2023 and 2024 give "232024".
-                oITC04.fp = this.objSystemDef.CurrFRDate.ToString("yy") + this.objSystemDef.CurrTODate.ToString("yyyy");
+                // The period string is the two-digit month followed by the four-digit year of
+                // DateUpto. For example, 30-06-2023 gives "062023".
+                oITC04.fp = DateUpto.ToString("MM") + DateUpto.ToString("yyyy");
                 
                 ITC04_m2jw oM2JW = null;
 
