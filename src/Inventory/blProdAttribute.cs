@@ -68,10 +68,10 @@ namespace BL.Inventory
 
         public bool blProdAttrImportRowNew(DataSet dsProdAttr)
         {
-            // The returned id is stored but not checked, so this method returns true whatever the
-            // import did.
+            // The returned id is stored, and only a positive id is reported as a successful
+            // import.
             nUID = GlobalConnection.SetAddDataXML("uspProdAttrImport", dsProdAttr, 0, 'A', "tblProdAttr_Mas", true, (int)General.Master.RcmProdAttrMaster, "", "", ConnectionString);
-            return true;
+            return nUID > 0;
         }
 
         /// <summary>
