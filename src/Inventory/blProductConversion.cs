@@ -251,6 +251,9 @@ namespace BL.Inventory
 
             foreach (DataSets.drDetail drInput in dsProdConv.Detail.Rows)
             {
+                if ((int)drInput["ModeForm"] == 2)
+                    continue;
+                PQRateFactor = 1;
                 // A Color starting with "RateFactor:" holds a rate factor. Up to 9 characters
                 // after the prefix give the purchase factor.
                 if (drInput["Color"].ToString().Length > 11 && ((string)drInput["Color"]).Substring(0, 11) == "RateFactor:")
@@ -264,6 +267,9 @@ namespace BL.Inventory
 
             foreach (DataSets.drDetail drOutput in dsProdConv.Return.Rows)
             {
+                if ((int)drOutput["ModeForm"] == 2)
+                    continue;
+                SQRateFactor = 1;
                 if (drOutput["Color"].ToString().Length > 11 && ((string)drOutput["Color"]).Substring(0, 11) == "RateFactor:")
                 {
                     PQRateFactor = GeneralClass.BrironexConvert.ToInt32(GeneralClass.BrironexConvert.ToDecimal(((string)drOutput["Color"]).Substring(11, Math.Min(((string)drOutput["Color"]).Length - 11, 9))));
@@ -292,6 +298,8 @@ namespace BL.Inventory
                 {
                     XMRP = (NetPurchCost / SaleCost) * (decimal)drOutput[SaleFieldName];
                     YMRP = (XRate / SaleCost) * (decimal)drOutput[SaleFieldName];
+                    SQRateFactor = 1;
+                    PQRateFactor = 1;
 
                     if (drOutput["Color"].ToString().Length > 11 && ((string)drOutput["Color"]).Substring(0, 11) == "RateFactor:")
                     {
