@@ -109,7 +109,7 @@ namespace BL.Inventory
             if (tableName == "Attribute")
             {
                 // Only the first table of the returned set is kept.
-                dsRows.Tables.Add(SystemClass.GlobalConnection.GetDataSet("uspGetList", new string[] { "TableName", "ValueMemberName", "DisplayMemberName" }, new object[] { "tblProdAttr_Mas", "PKProdAttrID", "Attribute" }, ConnectionString).Tables[0]);
+                dsRows.Tables.Add(SystemClass.GlobalConnection.GetDataSet("uspGetList", new string[] { "TableName", "ValueMemberName", "DisplayMemberName" }, new object[] { "tblProdAttr_Mas", "PKProdAttrID", "Attribute" }, ConnectionString).Tables[0].Copy());
             }
                        
             return dsRows;
