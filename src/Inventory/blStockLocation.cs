@@ -356,7 +356,7 @@ namespace BL.Inventory
                         dr.StockLocation = rsl.StockLocation;
                         dr.Alias = rsl.Alias;
                         dr.IsBillingLocation = rsl.IsBillingLocation;
-                        dr.IsAllAccount = rsl.IsAllProduct;
+                        dr.IsAllProduct = rsl.IsAllProduct;
                         dr.IsAllCustomer = rsl.IsAllCustomer;
                         dr.IsAllVendor = rsl.IsAllVendor;
                         dr.IsAllAccount = rsl.IsAllAccount;

@@ -35,6 +35,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("StockLocation", typeof(string));
             AddColumn("Alias", typeof(string));
             AddColumn("IsBillingLocation", typeof(bool));
+            AddColumn("IsAllProduct", typeof(bool));
             AddColumn("IsAllAccount", typeof(bool));
             AddColumn("IsAllCustomer", typeof(bool));
             AddColumn("IsAllVendor", typeof(bool));
@@ -69,6 +70,8 @@ namespace BrironexDataControls.DataSets
         public string Alias { get => Get<string>("Alias"); set => Set("Alias", value); }
 
         public bool IsBillingLocation { get => Get<bool>("IsBillingLocation"); set => Set("IsBillingLocation", value); }
+
+        public bool IsAllProduct { get => Get<bool>("IsAllProduct"); set => Set("IsAllProduct", value); }
 
         public bool IsAllAccount { get => Get<bool>("IsAllAccount"); set => Set("IsAllAccount", value); }
 
