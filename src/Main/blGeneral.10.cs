@@ -109,10 +109,14 @@ namespace BL.Main
                                 // SetData may read further lines from the file and writes merged
                                 // records into data. Line and LineType come back holding the first
                                 // line it did not consume.
-                                this.SetData(ref DataRowArrayFormat, ref LineType, LineTypeID, file, SplitChar, DetailLineID,
-                                    HeaderLineID, FooterLineID, IsHeaderMulti, IsFooterMulti, IsDetailMulti, data, ref Line1, 
-                                    HeaderChkChar, FooterChkChar, DetailChkChar, HeaderRepChar, FooterRepChar, DetailRepChar, 
-                                    ref MultiInSingleLine, ref ChLine);
+                                do
+                                {
+                                    this.SetData(ref DataRowArrayFormat, ref LineType, LineTypeID, file, SplitChar, DetailLineID,
+                                        HeaderLineID, FooterLineID, IsHeaderMulti, IsFooterMulti, IsDetailMulti, data, ref Line1, 
+                                        HeaderChkChar, FooterChkChar, DetailChkChar, HeaderRepChar, FooterRepChar, DetailRepChar, 
+                                        ref MultiInSingleLine, ref ChLine);
+                                }
+                                while (Line1 != null && ((IsHeaderMulti == true && ChLine == HeaderLineID) || (IsFooterMulti == true && ChLine == FooterLineID) || (IsDetailMulti == true && ChLine == DetailLineID)));
                             }
                         }
                     }
@@ -120,6 +124,7 @@ namespace BL.Main
                     var array = Encoding.UTF8.GetBytes(data.ToString());
                     var stream = new MemoryStream(array);
                     // From here on, file reads the merged records rather than the supplier file.
+                    file.Close();
                     file = new StreamReader(stream);
 
                     // The merged text is also written to disk so the combined records can be
@@ -139,7 +144,7 @@ namespace BL.Main
                 string line = file.ReadLine();
                 if (string.IsNullOrWhiteSpace(line))
                 {
-                    file.ReadLine();
+                    line = file.ReadLine();
                 }
                 // With no record-type column, every line is treated as a detail line. If the file
                 // has only a detail column heading, the first line is dropped as that heading.
@@ -441,9 +446,9 @@ namespace BL.Main
 
                 for (int j = 0; j < dsImportFormat.Tables[0].Rows.Count; j++)
                 {
-                    // Cell values are joined with commas and then split again. A comma inside a
-                    // cell therefore splits it into two positions and shifts the later columns.
-                    DataRowArrayFormat = string.Join(",", dsImportFormat.Tables[0].Rows[j].ItemArray).Split(',').ToArray();
+                    // Cell values are taken one per position, so a comma inside a cell stays in
+                    // that cell.
+                    DataRowArrayFormat = dsImportFormat.Tables[0].Rows[j].ItemArray.Select(x => Convert.ToString(x)).ToArray();
                     // Rows whose cells are all null or empty are skipped. Such rows are not
                     // counted in the check below.
                     if (IsEmptyRow(DataRowArrayFormat) == false)
@@ -529,17 +534,18 @@ namespace BL.Main
                     }
                     else
                     {
-                        // The first non-matching line is already in Line. It is passed straight to
-                        // SetData so it is handled as the start of the next record. When it is not
+                        // The first non-matching line is already in Line. It is handled below or
+                        // handed back by the caller as the start of the next record. When it is not
                         // a multi-line type, it is dropped from the merged data.
                         data.AppendLine(MultiInSingleLine);
                         MultiInSingleLine = "";
-                        this.SetData(ref DataRowArrayFormat, ref LineType, LineTypeID, sr, SplitChar, DetailLineID, 
-                            HeaderLineID, FooterLineID, IsMultiHeader, IsMultiFooter, IsMultiDetail, data, ref Line, 
-                            HeaderChkChar, FooterChkChar, DetailChkChar, HeaderRepChar, FooterRepChar, DetailRepChar,
-                            ref MultiInSingleLine, ref ChLine);
                         break;
                     }
+                }
+                if (Line == null)
+                {
+                    data.AppendLine(MultiInSingleLine);
+                    MultiInSingleLine = "";
                 }
             }
             if (IsMultiFooter == true && ChLine == FooterLineID)
@@ -564,16 +570,16 @@ namespace BL.Main
                     }
                     else
                     {
-                        // Unlike headers, footer and detail records lose their last character
-                        // before they are written.
-                        data.AppendLine(MultiInSingleLine.Substring(0, MultiInSingleLine.Length - 1));
+                        // Like headers, footer records are written as merged.
+                        data.AppendLine(MultiInSingleLine);
                         MultiInSingleLine = "";
-                        this.SetData(ref DataRowArrayFormat, ref LineType, LineTypeID, sr, SplitChar, DetailLineID, HeaderLineID, FooterLineID,
-                            IsMultiHeader, IsMultiFooter, IsMultiDetail, data, ref Line, 
-                            HeaderChkChar, FooterChkChar, DetailChkChar, HeaderRepChar, FooterRepChar, DetailRepChar,
-                            ref MultiInSingleLine, ref ChLine);
                         break;
                     }
+                }
+                if (Line == null)
+                {
+                    data.AppendLine(MultiInSingleLine);
+                    MultiInSingleLine = "";
                 }
             }
             if (IsMultiDetail == true && ChLine == DetailLineID)
@@ -581,6 +587,7 @@ namespace BL.Main
                 string TChk = LineType.Substring(0, DetailChkChar);
                 DataRowArrayFormat[LineTypeID] = BrironexConvert.ToString(DataRowArrayFormat[LineTypeID].Substring(DetailRepChar));
                 MultiInSingleLine = DetailLineID + ";" + String.Join(SplitChar.ToString(), DataRowArrayFormat);
+                int FirstLineLength = MultiInSingleLine.Length;
                 Line = sr.ReadLine();
 
                 while (Line != null || !sr.EndOfStream)
@@ -600,14 +607,15 @@ namespace BL.Main
                     }
                     else
                     {
-                        data.AppendLine(MultiInSingleLine.Substring(0, MultiInSingleLine.Length - 1));
+                        data.AppendLine(MultiInSingleLine.Length > FirstLineLength ? MultiInSingleLine.Substring(0, MultiInSingleLine.Length - 1) : MultiInSingleLine);
                         MultiInSingleLine = "";
-                        this.SetData(ref DataRowArrayFormat, ref LineType, LineTypeID, sr, SplitChar, DetailLineID, HeaderLineID, FooterLineID,
-                            IsMultiHeader, IsMultiFooter, IsMultiDetail, data, ref Line, 
-                            HeaderChkChar, FooterChkChar, DetailChkChar, HeaderRepChar, FooterRepChar, DetailRepChar,
-                            ref MultiInSingleLine, ref ChLine);
                         break;
                     }
+                }
+                if (Line == null)
+                {
+                    data.AppendLine(MultiInSingleLine.Length > FirstLineLength ? MultiInSingleLine.Substring(0, MultiInSingleLine.Length - 1) : MultiInSingleLine);
+                    MultiInSingleLine = "";
                 }
             }
         }
