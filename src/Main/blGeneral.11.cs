@@ -63,12 +63,14 @@ namespace BL.Main
                                 }
 
                                 //checked the different column format
-                                if ((SwilColumnFormat.Contains("DD") || SwilColumnFormat.Contains("MM") || SwilColumnFormat.Contains("YY")) && DataToFormat.Length < SwilColumnFormat.Trim().Length)
+                                if ((SwilColumnFormat.Contains("DD") || SwilColumnFormat.Contains("MM") || SwilColumnFormat.Contains("YY")) && DataToFormat.Length < SwilColumnFormat.Trim().Length
+                                    && !(DataToFormat.Split('/', '-', '.').Length == 3 && (SwilColumnFormat == "DD/MMM/YYYY" || SwilColumnFormat == "DD/MM/YYYY" || SwilColumnFormat == "MM-DD-YYYY" || SwilColumnFormat == "DD-MM-YYYY" || (SwilColumnFormat == "M/DD/YYYY" && DataToFormat.Split('/').Length == 3))))
                                 {
-                                    // A date value shorter than its format pattern is blanked, for
-                                    // example "1/2/2013" (8 characters) under "DD/MM/YYYY" (10
-                                    // characters). The blank value is then copied to the output
-                                    // unchanged.
+                                    // A date value shorter than its format pattern is blanked,
+                                    // unless it has three separated parts under a format that
+                                    // splits on separators, such as "1/2/2013" under "DD/MM/YYYY".
+                                    // A blanked value is not converted, and the raw source value
+                                    // is copied to the output unchanged.
                                     DataToFormat = "";
                                 }
                                 if (!String.IsNullOrWhiteSpace(DataToFormat))
@@ -444,9 +446,9 @@ namespace BL.Main
 
                                     else if (SwilColumnFormat == "DMMYYYY")
                                     {
-                                        // Only five-character values are converted. Any other
+                                        // Only seven-character values are converted. Any other
                                         // length is passed through unchanged.
-                                        if (DataToFormat.Length == 5)
+                                        if (DataToFormat.Length == 7)
                                         {
                                             string day = '0' + DataToFormat.Substring(0, 1);
                                             string mon = DataToFormat.Substring(1, 2);
@@ -551,9 +553,8 @@ namespace BL.Main
                     // All double quotes are removed from every field after the split.
                     split = split.Select(x => x.Replace("\"", "")).ToArray();
 
-                    // An empty first field makes Substring throw, which goes to the outer catch
-                    // and aborts the whole import.
-                    if (split.Length >= 1 && split[0].Trim().Substring(0, 1) == "T") //if tag is item then
+                    // An empty first field is not treated as an item tag.
+                    if (split.Length >= 1 && split[0].Trim().StartsWith("T")) //if tag is item then
                     {
                         int cnt = split.Length;
                         if (cnt < ItemLength)
@@ -614,8 +615,8 @@ namespace BL.Main
                             HeaderDescLine = "";
                             j = j + 1;
                         }
-                        HeaderDescLine = sr.ReadLine();
                     }
+                    HeaderDescLine = sr.ReadLine();
                 }
             }
             catch (Exception er)
