@@ -26,6 +26,9 @@ namespace BL.Main
 
                 FirstStr = sr.ReadLine();
                 int intFooterRowCounter = 0;
+                int intHeaderCounter = 0;
+                int intFooterCounter = 0;
+                HashSet<int> FailedHeaders = new HashSet<int>();
                 int FieldCount = 16;
                 int TransactionFieldCount = 32;
                 int DetailFieldCount = 24;
@@ -292,9 +295,12 @@ namespace BL.Main
                         else if (TransactionType == "F")
                         {
                             // Footers are paired with headers purely by order: the nth F line
-                            // fills the nth Transaction row. If there are no Transaction rows,
-                            // dRow stays whatever row the previous line used.
-                            if (dsCSV.Tables[TableName].Rows.Count > 0)
+                            // fills the nth Transaction row. The footer of a removed header is
+                            // skipped. If there are no Transaction rows, dRow stays whatever row
+                            // the previous line used.
+                            if (FailedHeaders.Remove(++intFooterCounter))
+                                TableName = "";
+                            else if (dsCSV.Tables[TableName].Rows.Count > 0)
                             {
                                 dRow = dsCSV.Tables[TableName].Rows[intFooterRowCounter];
                                 intFooterRowCounter++;
@@ -307,8 +313,10 @@ namespace BL.Main
                         {
                             if ((TableName == "Transaction" && TransactionType == "H"))
                             {
+                                intHeaderCounter++;
                                 try
                                 {
+                                    ID = 0;
                                     // The version comes from field 1 unless field 16 is non-empty.
                                     // VersionNo is a value parameter, so the caller never sees the
                                     // version read here.
@@ -358,9 +366,10 @@ namespace BL.Main
                                 {
                                     SystemClass.GlobalError.ErrorHandling(100, ex, false, ex.Message, "CreateCSVA1");
                                     // A header that fails to import is removed. Later T lines
-                                    // still carry its ID, and the next F line pairs by position
-                                    // with whatever row now holds that index.
+                                    // carry only the ID assigned before the failure, if any, and
+                                    // its F line is skipped.
                                     dRow.Table.Rows.Remove(dRow);
+                                    FailedHeaders.Add(intHeaderCounter);
                                     ErrorLog = ErrorLog + "Data Not Proper, Footer Row No:" + intRowCount + ":" + ex.Message + "\n";
                                 }
                             }
@@ -397,6 +406,7 @@ namespace BL.Main
                                 {
                                     SystemClass.GlobalError.ErrorHandling(100, ex, false, ex.Message, "CreateCSVA1");
                                     dRow.Table.Rows.Remove(dRow);
+                                    intFooterRowCounter--;
                                     ErrorLog = ErrorLog + "Data Not Proper, Footer Row No:" + intRowCount + ":" + ex.Message + "\n";
                                 }
                             }
@@ -549,8 +559,8 @@ namespace BL.Main
                                         if (dRow.Table.Columns.Contains("ColorToPrint"))
                                             dRow["ColorToPrint"] = dRow["Color"];
                                     }
-                                    // Every detail row gets the ID of the most recent header, even
-                                    // if that header failed and was removed.
+                                    // Every detail row gets the ID of the most recent header; after
+                                    // a header that failed, the ID assigned before the failure, or 0.
                                     dRow["ID"] = ID;
                                 }
                                 catch (Exception ex)
