@@ -583,7 +583,7 @@ namespace BL.Main
             {
                 // Download the blob's contents and save it to a file
                 BlobDownloadInfo download = blobClient.Download();
-                using (FileStream downloadFileStream = File.OpenWrite(desPath))
+                using (FileStream downloadFileStream = File.Create(desPath))
                 {
                     const int bufferSize = 81920;
                     byte[] buffer = new byte[bufferSize];
