@@ -244,15 +244,15 @@ namespace BL.Main
                     intRemain = (int)(RoundFactor * 100);
                     // For a factor below 1, works in hundredths: factor 0.05 gives step 5; amount
                     // 12.37 has 37 cents, 37 % 5 = 2, below half of 5, so 2 cents come off and the
-                    // result is 12.35. The cent part is cut, not rounded, before the modulo.
-                    int.TryParse((((int)((Amount - (int)Amount) * 100)) % intRemain).ToString(), out intTemp);
-                    // intRemain / 2 is integer division, so for an odd step such as 5 the
-                    // threshold is 2: a remainder of 2 already rounds up (12.32 becomes 12.35).
-                    if (intTemp >= (intRemain / 2))
-                        intTemp = intRemain - intTemp;
+                    // result is 12.35. Digits below a cent are kept in the remainder.
+                    decimal decTemp = ((Amount - (int)Amount) * 100) % intRemain;
+                    // The half-way threshold is exact, so for step 5 it is 2.5: a remainder of 2
+                    // rounds down (12.32 becomes 12.30).
+                    if (decTemp >= ((decimal)intRemain / 2))
+                        decTemp = intRemain - decTemp;
                     else
-                        intTemp = (-1 * intTemp);
-                    Amount += (decimal)intTemp / 100;
+                        decTemp = (-1 * decTemp);
+                    Amount += decTemp / 100;
                 }
                 else
                 {
