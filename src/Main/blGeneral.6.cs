@@ -99,8 +99,7 @@ namespace BL.Main
         public bool blGridLayoutsDelete(string FormName, string GridName,bool Userwise)
         {
             string[] parameters = new string[] { "FormName", "GridName", "FKUserID","Userwise" };
-            // The Userwise argument is not passed on; this overload always sends true.
-            object[] values = { FormName, GridName, objSystemDef.UserID,true };
+            object[] values = { FormName, GridName, objSystemDef.UserID,Userwise };
             return SystemClass.GlobalConnection.ExecuteSPReturn("uspGridLayoutsDelete", parameters, values, ConnectionString);
         }
         public bool blGridLayoutsDelete(string FormName, string GridName, bool Userwise,bool IsCustom,string strFilterRole)
