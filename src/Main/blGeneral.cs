@@ -786,10 +786,8 @@ namespace BL.Main
         /// <returns>The <see cref="DataSet"/>.</returns>
         public DataSet blGetSeriesList(string Transaction, string FKLocationID, object FilterGenerateNo, long FKCustomerID)
         {
-            // The customer id given here is not passed on. Zero is sent instead, with DocType 'B'
-            // and an empty restriction. So this overload always lists series as if no customer
-            // were given.
-            return this.blGetSeriesList(Transaction, FKLocationID, FilterGenerateNo, 0, 'B', string.Empty);
+            // The customer id given here is passed on, with DocType 'B' and an empty restriction.
+            return this.blGetSeriesList(Transaction, FKLocationID, FilterGenerateNo, FKCustomerID, 'B', string.Empty);
         }
 
         /// <summary>
