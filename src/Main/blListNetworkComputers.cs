@@ -34,9 +34,9 @@ namespace BL.Main
                 //
                 if (ret == 0)
                 {
-                    // The loop runs to totalEntries, not entriesRead. It assumes that every entry
-                    // was returned in the buffer.
-                    for (int i = 0; i < totalEntries; i++)
+                    // The loop runs to entriesRead, the number of entries actually returned in the
+                    // buffer.
+                    for (int i = 0; i < entriesRead; i++)
                     {
                         // Records are packed one after another. Entry i starts at buffer + i × the
                         // struct size. For example, with a 16-byte record, entry 3 starts at byte
