@@ -304,7 +304,7 @@ namespace BL.Main
             // When nothing has been supplied yet, the full quantity and free quantity are kept.
             // Otherwise only the pending DueQty is billed, converted back by ProdConv1 for unit
             // '2', and the free quantity is dropped.
-            if ((dueQty == (decimal)drOrder["DueQty"]) || (RefIDColumn == "FKOrderID" && BrironexConvert.ToChar(drOrder["DocType"]) == 'S'))
+            if ((dueQty == (decimal)drOrder["DueQty"]) || (RefIDColumn == "FKOrderID" && drOrder.Table.Columns.Contains("DocType") && BrironexConvert.ToChar(drOrder["DocType"]) == 'S'))
             {
                 drInv["Qty"] = drOrder["Qty"];
                 drInv["FreeQty"] = drOrder["FreeQty"];
