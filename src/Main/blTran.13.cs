@@ -103,12 +103,12 @@ namespace BL.Main
 
 
             // For SGRN and PGRN, ReturnAmt uses TotalAftDisc rather than FinalAmt. TotalAmt is
-            // recomputed with an empty filter, so it overrides the value set above and includes
-            // every Detail row, even ModeForm 2 and virtual rows.
+            // recomputed from the Detail rows alone, so it overrides the value set above; ModeForm
+            // 2 and virtual rows stay excluded.
             if (TranAlias == "SGRN" || TranAlias == "PGRN")
             {
                 dsInvoice.Transaction[0].ReturnAmt = BrironexConvert.Round(BrironexConvert.ToDecimal(dsInvoice.Return.ComputeSum("TotalAftDisc", " ModeForm <> 2 And  Isnull(CauseOfVirtual,0) =0 And ReturnTypeID in(" + objReturnTypes.ExpiryID + "," + objReturnTypes.ShelfExpiryID + "," + objReturnTypes.DamagedID + "," + objReturnTypes.SaleableID + "," + objReturnTypes.RecdShortID + "," + objReturnTypes.PriceDiffID + ")")), objSystemDef.AmountRoundOfFactor);
-                dsInvoice.Transaction[0].TotalAmt = BrironexConvert.Round(BrironexConvert.ToDecimal(dsInvoice.Detail.ComputeSum("TotalAftDisc", "")), objSystemDef.AmountRoundOfFactor);                
+                dsInvoice.Transaction[0].TotalAmt = BrironexConvert.Round(BrironexConvert.ToDecimal(dsInvoice.Detail.ComputeSum("TotalAftDisc", " ModeForm <> 2 And  Isnull(CauseOfVirtual,0) =0")), objSystemDef.AmountRoundOfFactor);                
             }
             else
             {
