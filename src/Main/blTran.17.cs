@@ -103,8 +103,10 @@ internal partial class blTran : blBase
             // get lots
             foreach (drStockMessage drMessage in dsMessages.StockMessage)
             {
-                // This reuses dtInv from the last pass of the first loop, so it stays right only
-                // while every message refers to the same grid.
+                // The grid is chosen again per message, as in the first loop, so RowIndex points
+                // into the right table.
+                dtInv = drMessage.SrNo <= 1000000 ? dsInvoice.Detail : dsInvoice.Return;
+                dtPUnique = drMessage.SrNo <= 1000000 ? dsInvoice.ProdUniqueMas : dsInvoice.ProdUniqueMasReturn;
                 var index = drMessage.RowIndex;
                 drDetail drInv = dtInv[index];
 
