@@ -104,8 +104,8 @@ namespace BL.Main
                 {
                     drDetail.Qty = Qty;
                     drDetail.FreeQty = Count - Qty;
-                    FreeQty = FreeQty - Count - Qty;
-                    Qty = Qty - Count;
+                    FreeQty = FreeQty - (Count - Qty);
+                    Qty = 0;
                 }
 
             }
@@ -254,7 +254,8 @@ namespace BL.Main
             // the lowest apply quantity. If several share that quantity, the one with the highest
             // free quantity is shown. The result reads as "apply+free", e.g. "10+1", or is empty
             // when none match.
-            List<DataRow> dr = new List<DataRow>(dtPromotions.GetSelectedRows("Promotion='FQ' And PromotionApplyOn = 'PN' And PromotionApplyQty = Min(PromotionApplyQty)"));
+            object MinApplyQty = dtPromotions.Compute("Min(PromotionApplyQty)", "Promotion='FQ' And PromotionApplyOn = 'PN'");
+            List<DataRow> dr = new List<DataRow>(MinApplyQty == DBNull.Value ? new DataRow[0] : dtPromotions.GetSelectedRows("Promotion='FQ' And PromotionApplyOn = 'PN' And PromotionApplyQty = " + MinApplyQty));
             if (dr.Count > 0)
             {
                 if (dr.Count > 1)
