@@ -408,7 +408,7 @@ namespace BL.Main
                                                             }
                                                             dr["Charged"] = 0;
                                                             dr["Free"] = 0;
-                                                            ReplacePromoDtl(dr, "PRFQ", GeneralClass.BrironexConvert.ToString(drDetail["FreeQty"]).PadRight(9, ' '), blnIsLotUsed, drPromo.FKLotID, "PLFQ", 18);
+                                                            ReplacePromoDtl(dr, "PRFQ", GeneralClass.BrironexConvert.ToString(dr["FreeQty"]).PadRight(9, ' '), blnIsLotUsed, drPromo.FKLotID, "PLFQ", 18);
                                                             blCalculateQty(dr);
                                                             blCalculateExpression(dr, TranType);
                                                         }
@@ -481,11 +481,11 @@ namespace BL.Main
                                                 }
 
                                                 bool blnIsPartSchemeApplied = false;
-                                                // In this mode, when ApplyScheme is set, the free
-                                                // quantity is always bounded by stock, whatever the
-                                                // document alias. The fallback distribution below
-                                                // then runs only when ApplyScheme is false.
-                                                if (ApplyScheme)
+                                                // In this mode, when ApplyScheme is set and stock
+                                                // cannot cover the charged and free quantity, the free
+                                                // quantity is bounded by stock, whatever the document
+                                                // alias. Otherwise the fallback distribution below runs.
+                                                if (ApplyScheme && decStock < (decQty + decFreeQty))
                                                 {
                                                     blnIsPartSchemeApplied = true;
                                                     decFreeQty = (int)(Math.Floor(Math.Round(decStock - (GeneralClass.BrironexConvert.ToDecimal(drPromo.PromotionApplyQty / (drPromo.PromotionApplyQty + drPromo.PromotionQty))) * decStock, 4, MidpointRounding.AwayFromZero)) / drPromo.PromotionQty) * drPromo.PromotionQty;
@@ -521,9 +521,9 @@ namespace BL.Main
                                                             {
                                                                 decTotalQty = decStock;
                                                                 // Here the capped row's free quantity is the number
-                                                                // of apply blocks, not multiplied by the free
+                                                                // of apply blocks multiplied by the free
                                                                 // quantity.
-                                                                decTempFreeQty = Math.Floor(decTotalQty / decSum);
+                                                                decTempFreeQty = Math.Floor(decTotalQty / decSum) * drPromo.PromotionQty;
                                                             }
                                                             else
                                                             {
@@ -627,7 +627,7 @@ namespace BL.Main
                                                             }
                                                             dr["Charged"] = 0;
                                                             dr["Free"] = 0;
-                                                            ReplacePromoDtl(dr, "PRFQ", GeneralClass.BrironexConvert.ToString(drDetail["FreeQty"]).PadRight(9, ' '), blnIsLotUsed, drPromo.FKLotID, "PLFQ", 18);
+                                                            ReplacePromoDtl(dr, "PRFQ", GeneralClass.BrironexConvert.ToString(dr["FreeQty"]).PadRight(9, ' '), blnIsLotUsed, drPromo.FKLotID, "PLFQ", 18);
                                                             blCalculateQty(dr);
                                                             blCalculateExpression(dr, TranType);
                                                         }
@@ -1126,7 +1126,7 @@ namespace BL.Main
                                 string strTempScheme = ((string)drDetail["PromoDtl"]).Contains("~PRFS") ? ((string)drDetail["PromoDtl"]).Substring(((string)drDetail["PromoDtl"]).IndexOf("PRFS") + 4, 20) : "";
                                 // The recorded part scheme is cleared only when it still matches
                                 // the line's Scheme text.
-                                if (strTempScheme != "" && strTempScheme == GeneralClass.BrironexConvert.ToString(drDetail["Scheme"]))
+                                if (strTempScheme != "" && strTempScheme.TrimEnd() == GeneralClass.BrironexConvert.ToString(drDetail["Scheme"]))
                                 {
                                     drDetail["Scheme"] = "";
                                     drDetail["Charged"] = 0;
