@@ -336,9 +336,9 @@ internal partial class blTran : blBase
 
                 // Highest MinApplyQty the order reaches, in the promotion's own unit. For example,
                 // minimums of 5 and 8 in unit 2 with TotQtyUnit2 of 6 give PromoQty 5.
-                PromoQty = dtNewPromotions.ComputeMax("MinApplyQty", PromoType + sFilter + sLotInLocSch + " And ((MinApplyQty <= " + totalOrderQty + " And PromotionApplyUnit='1') Or (MinApplyQty <= " + totalOrderQtyUnit2 + " And PromotionApplyUnit='2'))");
-                PromotionAmt = dtNewPromotions.ComputeMax("PromotionAmt", PromoType + sFilter + sLotInLocSch + " And MinApplyQty = " + PromoQty);
-                drPromotions = dtNewPromotions.GetSelectedRows(PromoType + sFilter + sLotInLocSch + " And MinApplyQty = " + PromoQty);
+                PromoQty = dtNewPromotions.ComputeMax("MinApplyQty", PromoType + sFilter + sLotInLocSch + " And MinApplyQty > 0 And ((MinApplyQty <= " + totalOrderQty + " And PromotionApplyUnit='1') Or (MinApplyQty <= " + totalOrderQtyUnit2 + " And PromotionApplyUnit='2'))");
+                PromotionAmt = dtNewPromotions.ComputeMax("PromotionAmt", PromoType + sFilter + sLotInLocSch + " And MinApplyQty > 0 And MinApplyQty = " + PromoQty);
+                drPromotions = dtNewPromotions.GetSelectedRows(PromoType + sFilter + sLotInLocSch + " And MinApplyQty > 0 And MinApplyQty = " + PromoQty);
                 PromotionOnLot = true;
             }
             else if (dtNewPromotions.GetSelectedRows(PromoType + sFilter + sLot).Length > 0)             // *** 2 Lot
