@@ -194,7 +194,7 @@ namespace BL.Main
                     // the row's own earlier quantity is not counted against it.
                     orderdueqty = orderdueqty + BrironexConvert.ToDecimal(sr["pTotalQty"]);
 
-                    if (orderdueqty <= 0)
+                    if (orderdueqty <= 0 || BrironexConvert.ToDecimal(sr["TotalQty"]) > orderdueqty)
                     {
                         // A new document gets a blocking message. Editing an existing one only
                         // gets a warning.
@@ -447,6 +447,7 @@ namespace BL.Main
                     drsku[0]["pQty"] = (decimal)drsku[0]["pQty"] + (decimal)dr["pTotalQty"];
                 else
                 {
+                    sExcludeLots = "";
                     DataRow[] drLots = dr.Table.Select("ModeForm=0 And FKProdID = " + ((long)dr["FKProdID"]).ToString() + " And IsNull(FKLotID,0) <> " + ((long)dr["pFKLotID"]).ToString() + " And FKLocationID=" + ((long)dr["FKLocationID"]).ToString());
                     foreach (DataRow drLot in drLots)
                     {
