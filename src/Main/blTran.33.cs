@@ -167,7 +167,7 @@ namespace BL.Main
                 {
                     // Each reference number is kept once in a comma-separated list. The trailing
                     // comma is stripped after the loop.
-                    if (strChallanNo.Contains(dr["ChallanNo"].ToString().Trim() + ",") == false)
+                    if (("," + strChallanNo).Contains("," + dr["ChallanNo"].ToString().Trim() + ",") == false)
                     {
                         strChallanNo = strChallanNo + dr["ChallanNo"].ToString().Trim() + ",";
                     }
@@ -176,14 +176,14 @@ namespace BL.Main
                 {
                     // The date list is keyed on the challan number plus " Dated ", so each challan
                     // appears once with the date of its first row.
-                    if (strChallanDate.Contains(dr["ChallanNo"].ToString().Trim() + " Dated ") == false)
+                    if (("," + strChallanDate).Contains("," + dr["ChallanNo"].ToString().Trim() + " Dated ") == false)
                     {
                         strChallanDate = strChallanDate + dr["ChallanNo"].ToString().Trim() + " Dated " + General.SetDate(BrironexConvert.ToDateTime(dr["ChallanDate"])).Trim() + ",";
                     }
                 }
                 if (BrironexConvert.ToString(dr["InvoiceNo"]).Length > 0)
                 {
-                    if (strInvoiceNo.Contains(dr["InvoiceNo"].ToString().Trim() + ",") == false)
+                    if (("," + strInvoiceNo).Contains("," + dr["InvoiceNo"].ToString().Trim() + ",") == false)
                     {
                         strInvoiceNo = strInvoiceNo + dr["InvoiceNo"].ToString().Trim() + ",";
                     }
@@ -191,7 +191,7 @@ namespace BL.Main
 
                 if (BrironexConvert.ToString(dr["OrderNo"]).Length > 0)
                 {
-                    if (strOderNo.Contains(dr["OrderNo"].ToString().Trim() + ",") == false)
+                    if (("," + strOderNo).Contains("," + dr["OrderNo"].ToString().Trim() + ",") == false)
                     {
                         strOderNo = strOderNo + dr["OrderNo"].ToString().Trim() + ",";
                     }
@@ -202,7 +202,7 @@ namespace BL.Main
                     {
                         // Order dates are gathered only when the Detail table has an OrderDate
                         // column, keyed on the order number like the challan dates.
-                        if (strOrderDate.Contains(dr["OrderNo"].ToString().Trim() + " Dated ") == false)
+                        if (("," + strOrderDate).Contains("," + dr["OrderNo"].ToString().Trim() + " Dated ") == false)
                         {
                             strOrderDate = strOrderDate + dr["OrderNo"].ToString().Trim() + " Dated " + General.SetDate(BrironexConvert.ToDateTime(dr["OrderDate"])).Trim() + ",";
                         }
@@ -219,7 +219,7 @@ namespace BL.Main
                 dr["ID"] = drTran.PKInvID;
                 if (BrironexConvert.ToString(dr["ChallanNo"]).Length > 0)
                 {
-                    if (strReturnNo.Contains(dr["ChallanNo"].ToString().Trim() + ",") == false)
+                    if (("," + strReturnNo).Contains("," + dr["ChallanNo"].ToString().Trim() + ",") == false)
                     {
                         strReturnNo = strReturnNo + dr["ChallanNo"].ToString().Trim() + ",";
                     }
