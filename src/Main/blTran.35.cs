@@ -85,7 +85,7 @@ namespace BL.Main
 				{
 					Rate = Rate / ProdConv1 / (decimal)RateFactor * (decimal)MRPFactor;
 				}
-				else if ((RateUnit == '2' || RateUnit == '5' || RateUnit == '7' || RateUnit == '9') && (MRPUnit == '1' || MRPUnit == '4' || MRPUnit == '6' || MRPUnit == '8'))
+				else if ((RateUnit == '2' || RateUnit == '5' || RateUnit == '7' || RateUnit == '9') && (MRPUnit == '1' || MRPUnit == '3' || MRPUnit == '4' || MRPUnit == '6' || MRPUnit == '8'))
 				{
 					Rate = Rate * (ProdConv1 / (decimal)RateFactor) * (decimal)MRPFactor;
 				}
