@@ -167,9 +167,9 @@ namespace BL.Main
 
 		public string blIsProdLotDeletableByQty(drDetail drInvLot, bool FromIsSave)
 		{
-			// The long 0 becomes the decimal TotalQty of zero, meaning the quantity is taken from
+			// The decimal 0 is a TotalQty of zero, meaning the quantity is taken from
 			// the row or zero.
-			return blIsProdLotDeletableByQty(drInvLot, FromIsSave, 0L);
+			return blIsProdLotDeletableByQty(drInvLot, FromIsSave, 0m);
 		}
 
 		/// <summary>
