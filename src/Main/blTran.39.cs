@@ -35,10 +35,10 @@ namespace BL.Main
                     }
                     if (dsImport.Tables[0].Columns.Contains("Barcode"))
                     {
-                        // The cast to Int64 needs a numeric barcode cell. The barcode, not the
+                        // The barcode is looked up as text. The barcode, not the
                         // name, is then used to find the product whenever the column exists.
                         drInvoice["Barcode"] = BrironexConvert.ToInt64(dr["Barcode"]);
-                        Msg = Msg + this.SetProductFromExcel(IsReturn, drInvoice, "Barcode", (Int64)drInvoice["Barcode"]);
+                        Msg = Msg + this.SetProductFromExcel(IsReturn, drInvoice, "Barcode", BrironexConvert.ToString(dr["Barcode"]));
                     }
                     else
                     {
