@@ -143,6 +143,7 @@ namespace BL.Main
                             {
                                 drDetail dr2 = drDtl.dtDetail.GetNewRow();
                                 drDtl.Table.Rows.Add(dr2);
+                                drDtl = dr2;
                             }
                             else
                             {
@@ -214,6 +215,7 @@ namespace BL.Main
                             // MoveToNext is set so the grid moves to it.
                             drDetail dr2 = drDtl.dtDetail.GetNewRow();
                             drDtl.Table.Rows.Add(dr2);
+                            drDtl = dr2;
                             MoveToNext = true;
                         }
                         // Totals are worked out again after every scanned item, not once at the
@@ -370,9 +372,8 @@ namespace BL.Main
                 // room for large PDFs.
                 oHttpRequest.Timeout = 1000000;
 
-                // ASCII encoding turns any non-ASCII character in the JSON into '?'. The length is
-                // taken from these bytes, not from the string.
-                byte[] bytes = Encoding.ASCII.GetBytes(DataString);
+                // The length is taken from these bytes, not from the string.
+                byte[] bytes = Encoding.UTF8.GetBytes(DataString);
 
                 // Set Request's ContentLength property
                 oHttpRequest.ContentLength = bytes.Length;
