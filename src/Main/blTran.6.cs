@@ -381,7 +381,7 @@ namespace BL.Main
                                     }
 
                                 }
-                                blCalculateExpression(drd, TranType);
+                                blCalculateExpression((drDetail)dr, TranType);
                                 if (lotDisc > 0)
                                 {
                                     // The row's share of the lot discount is in proportion to its
