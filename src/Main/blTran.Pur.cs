@@ -37,9 +37,9 @@ namespace BL.Main
                     NewValue = blGetCustPoints(dsInvoice.Transaction[0].FKPartyID,dsInvoice.Transaction[0].PKInvID,dsInvoice.Transaction[0].FKSeriesID,dsInvoice.Transaction[0].EntryDate);
                     decimal newRedempPoints = GeneralClass.BrironexConvert.ToDecimal(dr["PerRate"]) != 0 && GeneralClass.BrironexConvert.ToString(dr["PerRateOn"]) == "R" ? GeneralClass.BrironexConvert.ToDecimal(dr["PerRate"]) : 1;
                     decimal NewRedemAmt = NewValue * newRedempPoints;
-                    // The redeemed amount is compared against the available points themselves, not
-                    // against NewRedemAmt.
-                    if (GeneralClass.BrironexConvert.ToDecimal(dr["Amount"]) > NewValue)
+                    // The redeemed amount is compared against NewRedemAmt, the available points
+                    // valued at the per-point rate.
+                    if (GeneralClass.BrironexConvert.ToDecimal(dr["Amount"]) > NewRedemAmt)
                     {
                         lMsg +=", Redeemed Points must be less than Avalilable Points";
                         lRetVal=true;
