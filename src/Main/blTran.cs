@@ -364,7 +364,7 @@ namespace BL.Main
                     {
                         if ((bool)dr["IsUniqueIDApplied"])
                         {
-                            if (dr["UniqueID"] != null)
+                            if (dr["UniqueID"] != null && !(dr["UniqueID"] is System.DBNull))
                             {
                                 string UniqueID = (string)dr["UniqueID"];
                                 if (UniqueID.Trim().Length > 0)
