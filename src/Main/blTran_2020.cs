@@ -274,7 +274,7 @@ namespace BL.Main
                     // exceed what the MRP allows.
                     if (text != "V" && saleRateOnMRP > 0M && ((!objSystemDef.RateInclusiveTax && num6 > saleRateOnMRP) || (objSystemDef.RateInclusiveTax && num6 > saleRateOnMRP + vATAmt)))
                     {
-                        num6 = saleRateOnMRP;
+                        num6 = objSystemDef.RateInclusiveTax ? (saleRateOnMRP + vATAmt) : saleRateOnMRP;
                     }
                     drInvoice["SaleTaxRate"] = num2;
                     drInvoice["SaleRateOnMRP"] = saleRateOnMRP;
