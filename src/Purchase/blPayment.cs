@@ -396,14 +396,16 @@ namespace BL.Purchase
 
             if (drPer.Length > 0)
             {
+                List<string> postedSeries = new List<string>();
                 foreach (BrironexDataControls.DataSets.drDetail drDtl in dsPayment.Detail.Rows)
                 {
                     PaySrvID = (long)drDtl["FKLocationID"];
 
-                    if (!(PaySrvID == PayRcptLocID))
+                    if (!(PaySrvID == PayRcptLocID) && (int)drDtl["ModeForm"] != 2 && !postedSeries.Contains(drDtl["SeriesNo"].ToString()))
                     {
-                        // The sums are taken per SeriesNo, not per location. Every row of the same
-                        // series repeats the same entries each time it is visited in the loop.
+                        postedSeries.Add(drDtl["SeriesNo"].ToString());
+                        // The sums are taken per SeriesNo, not per location. Each series is
+                        // posted once, from its first live row at another location.
                         partyPayAmt = GeneralClass.BrironexConvert.ToDecimal(dsPayment.Detail.Compute(" Sum(PayRcptAmt)", "SeriesNo = '" + drDtl["SeriesNo"].ToString() + "' And ModeForm <> 2 "));
                         partyIntAmt = GeneralClass.BrironexConvert.ToDecimal(dsPayment.Detail.Compute("Sum(Interest)", "SeriesNo = '" + drDtl["SeriesNo"].ToString() + "' And ModeForm <> 2 "));
                         partyRebAmt = GeneralClass.BrironexConvert.ToDecimal(dsPayment.Detail.Compute(" Sum(Rebate)", "SeriesNo = '" + drDtl["SeriesNo"].ToString() + "' And ModeForm <> 2 "));
@@ -412,10 +414,10 @@ namespace BL.Purchase
                         objblVouchers.VoucherEntry(ref dsPayment, PAccountID, Decimal.MinusOne * partyPayAmt, trnRef, PaySrvID);
                         if (partyIntAmt > 0)
                             objblVouchers.VoucherEntry(ref dsPayment, objSystemDef.AccPayInterest, Decimal.MinusOne * partyIntAmt, trnRef, PaySrvID);
-                        // Rebate at another location posts to the receipt rebate account, while
-                        // rebate at the receipt location posts to the payment rebate account.
+                        // Rebate at another location posts to the payment rebate account at that
+                        // location, as rebate at the receipt location does.
                         if (partyRebAmt > 0.1M)
-                            objblVouchers.VoucherEntry(ref dsPayment, objSystemDef.AccRcptRebate, partyRebAmt * Decimal.MinusOne, trnRef, PaySrvID);
+                            objblVouchers.VoucherEntry(ref dsPayment, objSystemDef.AccPayRebate, partyRebAmt, trnRef, PaySrvID);
 
                     }
                 }
@@ -493,11 +495,10 @@ namespace BL.Purchase
                         switch (iIndx)
                         {
                             case 0:
-                                // The header table serializes as a JSON array. Stripping the
-                                // brackets turns it into one object, which relies on the header
-                                // holding a single row.
-                                string j = jsonResult.ToString().Replace("[", "").Replace("]", "");
-                                { objModel = BrironexJsonConvert.DeserializeObject<ReceiptPaymentModel>(j); }
+                                // The header table serializes as a JSON array. Its first row
+                                // becomes the model.
+                                List<ReceiptPaymentModel> j = BrironexJsonConvert.DeserializeObject<List<ReceiptPaymentModel>>(jsonResult);
+                                { objModel = (j != null && j.Count > 0) ? j[0] : objModel; }
                                 objModel.PKID = objModel.PKInvID;
                                 objModel.IsPDCApplied = objModel.ThroughBank;
                                 break;
