@@ -657,6 +657,7 @@ namespace BL.Purchase
             if (IsSameTransaction && FKVendorID == 0)
             {
                 dr["FKPartyID"] = blGetPartyID(drExpTrn["PartyName"].ToString(), drExpTrn["PartyAlias"].ToString(), ref FKPostingID);
+                FKVendorID = BrironexConvert.ToInt64(dr["FKPartyID"]);
                 dr["Party"] = drExpTrn["PartyName"];
                 dr["FKPostAccID"] = FKPostingID;
             }
@@ -666,9 +667,8 @@ namespace BL.Purchase
                 dr["Party"] = PartyName;
                 dr["FKPostAccID"] = FKPostingID;
             }
-            // Party details are loaded with the passed FKVendorID even when the party was resolved
-            // by name above.
-            blSetPartyDtl(dsParty, FKVendorID, BrironexConvert.ToInt64(dr["FKLocationID"]));
+            // Party details are loaded for the party set above, including one resolved by name.
+            blSetPartyDtl(dsParty, BrironexConvert.ToInt64(dr["FKPartyID"]), BrironexConvert.ToInt64(dr["FKLocationID"]));
             blSetPartyReferBy();
             dr["ApplyTDS"] = false;
             dr["LRNo"] = drExpTrn["LRNo"];
@@ -1148,11 +1148,11 @@ namespace BL.Purchase
                     // The last cost comes from the latest purchase or opening batch with the same
                     // batch, color and MRP. Sale returns are used only when no such batch exists.
                     DataSets.drBatch[] drBatches = dsProduct.Batch.GetSelectedRows("(TranAlias='PINV' Or TranAlias='PPSL' Or TranAlias='OpBal') And IsNull(Batch,'')='" +
-                        dr1["Batch"]?.ToString() + "' And IsNull(Color,'')='" + dr1["Color"]?.ToString() + "' And MRP=" + dr1["MRP"]?.ToString(), "StockDate Desc");
+                        dr1["Batch"]?.ToString().Replace("'", "''") + "' And IsNull(Color,'')='" + dr1["Color"]?.ToString().Replace("'", "''") + "' And MRP=" + dr1["MRP"]?.ToString(), "StockDate Desc");
                     if (drBatches.Length == 0)
                     {
                         drBatches = dsProduct.Batch.GetSelectedRows("(TranAlias='SRTN' Or TranAlias='SCRN') And IsNull(Batch,'')='" +
-                        dr1["Batch"]?.ToString() + "' And IsNull(Color,'')='" + dr1["Color"]?.ToString() + "' And MRP=" + dr1["MRP"]?.ToString(), "StockDate Desc");
+                        dr1["Batch"]?.ToString().Replace("'", "''") + "' And IsNull(Color,'')='" + dr1["Color"]?.ToString().Replace("'", "''") + "' And MRP=" + dr1["MRP"]?.ToString(), "StockDate Desc");
                     }
                     if (drBatches.Length > 0)
                     {
@@ -1343,6 +1343,9 @@ namespace BL.Purchase
                                 dr["ChallanDate"] = dr2["EntryDate"];
                             }
                             dr["FKLotID"] = dr2["FKLotID"];
+                            dr2["Qty"] = 0;
+                            dr2["FreeQty"] = 0;
+                            break;
                         }
                         else if (ImpTotalQty > GeneralClass.BrironexConvert.ToDecimal(dr2["TotalQty"]))
                         {
