@@ -194,7 +194,7 @@ namespace BL.Purchase
                         if ((TotalQty - (int)TotalQty) > 0.0M)
                             blSetErrorMessage(dsMessages, GlobalError.GetMessage("QtyInVal", (string)drDtl["NameToDisplay"]), "Detail");
                     }
-                    if (drDtl["QtyUnit"] != drDtl["FreeQtyUnit"])
+                    if ((char)drDtl["QtyUnit"] != (char)drDtl["FreeQtyUnit"])
                     {
 
                         if ((char)drDtl["QtyUnit"] == '2')
@@ -206,9 +206,9 @@ namespace BL.Purchase
                         }
                     }
 
-                    // This check runs whatever QtyUnit is, so a fractional free quantity in unit
-                    // '2' fails even when the sum is whole.
-                    if ((char)drDtl["FreeQtyUnit"] == '2')
+                    // A free quantity in unit '2' beside a paid quantity in another unit must be
+                    // whole; with both in unit '2' only the sum is checked above.
+                    if ((char)drDtl["FreeQtyUnit"] == '2' && (char)drDtl["QtyUnit"] != '2')
                     {
                         decimal TotalQty = (decimal)drDtl["FreeQty"];
 
