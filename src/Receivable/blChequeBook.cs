@@ -97,8 +97,8 @@ namespace BL.Receivable
                 // Clear discards that row.
                 dsChequeBook.Clear();
                
-                // Inclusive range, so 100 to 105 produces six rows. If EndTo is below Number, no
-                // rows are produced, and the save below then fails on ChequeBook[0].
+                // Inclusive range, so 100 to 105 produces six rows. blValidData refuses an EndTo
+                // below Number, which would produce none.
                 for (Int64 loop = Number; loop <= EndTo; loop++)
                 {
                     drChequeBook drNewChequeBook = dsChequeBook.ChequeBook.GetNewRow();
@@ -152,6 +152,10 @@ namespace BL.Receivable
             if (dsChequeBook.ChequeBook[0].ChequeNo == "" || dsChequeBook.ChequeBook[0].ChequeNo == "0")
             {
                 blSetErrorMessage(dsMsg, GlobalError.GetMessage("Empty", "Cheque Number"), "Cheque Number");
+            }
+            if (dsChequeBook.ChequeBook[0].PKID == 0 && SystemClass.General.GetNumber(dsChequeBook.ChequeBook[0].EndTo) < SystemClass.General.GetNumber(dsChequeBook.ChequeBook[0].ChequeNo))
+            {
+                blSetErrorMessage(dsMsg, GlobalError.GetMessage("NtLessThan", "End Number", "Cheque Number"), "End Number");
             }
             // The duplicate check runs only when several cheques are issued at once.
             if (IsIssueMulti)
