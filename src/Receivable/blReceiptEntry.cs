@@ -110,6 +110,10 @@ namespace BL.Receivable
                     // and every later check skip them as blank lines.
                     dr.Points = 2;
                 }
+                else if (dr.Points == 2)
+                {
+                    dr.Points = 0;
+                }
             }
             // Only rows not marked 2 are validated. If every row lacks a posting account, the
             // receipt has no detail and gets the "EntOneDtl" error.
