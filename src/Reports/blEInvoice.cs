@@ -694,7 +694,7 @@ namespace BL.Reports
                 httpWebRequest.Method = method;
                 var stream = httpWebRequest.GetRequestStream();
                 var concatstr = DataSting;
-                var myStr = System.Text.Encoding.ASCII.GetBytes(concatstr);
+                var myStr = System.Text.Encoding.UTF8.GetBytes(concatstr);
 
                 stream.Write(myStr, 0, myStr.Length);
 
@@ -1228,6 +1228,22 @@ namespace BL.Reports
 
             DataRow[] drSelRows = dsEWayBill.Tables[0].Select("ISnull(Select,False)=true");
 
+            if (drSelRows.Length > 1)
+            {
+                dsMessage dsAllMessages = new dsMessage();
+                foreach (DataRow drSel in drSelRows)
+                {
+                    DataSet dsRow = dsEWayBill.Clone();
+                    dsRow.Tables[0].ImportRow(drSel);
+                    dsMessages = new dsMessage();
+                    dsMessage dsRowMessages = blAutoCancelIRNByRpt(dsRow);
+                    if (dsRowMessages != null)
+                        dsAllMessages.Merge(dsRowMessages);
+                }
+                dsMessages = dsAllMessages;
+                return dsMessages;
+            }
+
             Int64 FKSeriesID = GeneralClass.BrironexConvert.ToInt64(drSelRows[0]["FKSeriesID"]);
             Int64 PK_ID = GeneralClass.BrironexConvert.ToInt64(drSelRows[0]["PKID"]);
             Int64 EntryNo = GeneralClass.BrironexConvert.ToInt64(drSelRows[0]["EntryNo"]);
@@ -1297,7 +1313,7 @@ namespace BL.Reports
                 httpWebRequest.Headers.Add("client", client);
                 httpWebRequest.Method = method;
                 var stream = httpWebRequest.GetRequestStream();
-                var myStr = System.Text.Encoding.ASCII.GetBytes(DataSting);
+                var myStr = System.Text.Encoding.UTF8.GetBytes(DataSting);
 
                 stream.Write(myStr, 0, myStr.Length);
 
@@ -1570,7 +1586,7 @@ namespace BL.Reports
                 httpWebRequest.Method = method;
                 var stream = httpWebRequest.GetRequestStream();
                 var concatstr = DataSting;
-                var myStr = System.Text.Encoding.ASCII.GetBytes(concatstr);
+                var myStr = System.Text.Encoding.UTF8.GetBytes(concatstr);
                 stream.Write(myStr, 0, myStr.Length);
                 
                 WebResponse response = httpWebRequest.GetResponse();
@@ -1786,7 +1802,7 @@ namespace BL.Reports
                 httpWebRequest.Method = method;
                 var stream = httpWebRequest.GetRequestStream();
                 var concatstr = DataSting;
-                var myStr = System.Text.Encoding.ASCII.GetBytes(concatstr);
+                var myStr = System.Text.Encoding.UTF8.GetBytes(concatstr);
 
                 stream.Write(myStr, 0, myStr.Length);
 
@@ -2628,7 +2644,12 @@ namespace BL.Reports
                         else
                         {
                             List<DORBENORCancelIRNResponse> objCancelIRN = JsonConvert.DeserializeObject<List<DORBENORCancelIRNResponse>>(strResponse);
-                            DORBENORCancelIRNUpdate(objCancelIRN[0].data);
+                            for (int i = 0; i < objCancelIRN.Count; i++)
+                            {
+                                if (i < postTworesult.Count && postTworesult[i].error == true)
+                                    continue;
+                                DORBENORCancelIRNUpdate(objCancelIRN[i].data);
+                            }
 
                             strGenerateError = "Cancelled Successfully";
                         }
@@ -2659,8 +2680,13 @@ namespace BL.Reports
             List<PWCEInvoiceIRN> objEInvoice = JsonConvert.DeserializeObject<List<PWCEInvoiceIRN>>(EInvoiceData);
             if(objEInvoice.Count>0)
             { 
-                Data objEInvoiceDtl = objEInvoice[0].data;
-                UpdatePWCEInvoice(objEInvoiceDtl);
+                foreach (PWCEInvoiceIRN objEInvoiceIRN in objEInvoice)
+                {
+                    if (objEInvoiceIRN.error == true)
+                        continue;
+                    Data objEInvoiceDtl = objEInvoiceIRN.data;
+                    UpdatePWCEInvoice(objEInvoiceDtl);
+                }
             }
             return blnRetVal;
         }
