@@ -634,7 +634,7 @@ namespace BL.Reports
         {
             String authStatus = "";
             String url = "";
-            String loginUrl = @"http://compuewaybill.azurewebsites.net/ewbreqproc.aspx?action=login&userid=" + CMSUserID + "&password=" + CMSpassword + "&prod=1";
+            String loginUrl = @"http://compuewaybill.azurewebsites.net/ewbreqproc.aspx?action=login&userid=" + CMSUserID + "&password=" + CMSpassword.Replace("&", "%26").Replace("#", "%23") + "&prod=1";
             String Method = "GET";
             try
             {
@@ -730,7 +730,7 @@ namespace BL.Reports
 
                 Stream requestStream = httpWebRequest.GetRequestStream();
                 PostString = DataSting;
-                byte[] postBytes = System.Text.Encoding.ASCII.GetBytes(PostString);
+                byte[] postBytes = System.Text.Encoding.UTF8.GetBytes(PostString);
                 requestStream.Write(postBytes, 0, postBytes.Length);
                 WebResponse systemResponse = httpWebRequest.GetResponse();
                 StreamReader streamReader = new StreamReader(systemResponse.GetResponseStream());
@@ -774,7 +774,7 @@ namespace BL.Reports
 
                 Stream requestStream = httpWebRequest.GetRequestStream();
                 PostString = DataSting;
-                byte[] postBytes = System.Text.Encoding.ASCII.GetBytes(PostString);
+                byte[] postBytes = System.Text.Encoding.UTF8.GetBytes(PostString);
                 requestStream.Write(postBytes, 0, postBytes.Length);
                 WebResponse systemResponse = httpWebRequest.GetResponse();
                 StreamReader streamReader = new StreamReader(systemResponse.GetResponseStream());
@@ -972,7 +972,7 @@ namespace BL.Reports
 
             String LogPath = SystemClass.General.gblstrExecutableDir + @"\EWayBills.json";
             File.WriteAllText(LogPath, "E-Way Bills Json File " + Path + " Generated");
-            String JsonString = Newtonsoft.Json.JsonConvert.SerializeObject(Result);
+            String JsonString = Result;
             String MyServerURL = "http://staging.superbill.in";
             String myServicesURL = "https://stagging.superbill.in/api/invoices";
             String myMethod = "POST";
@@ -1009,7 +1009,7 @@ namespace BL.Reports
 
                 Stream requestStream = httpWebRequest.GetRequestStream();
                 var PostString = DataSting;
-                byte[] postBytes = System.Text.Encoding.ASCII.GetBytes(PostString);
+                byte[] postBytes = System.Text.Encoding.UTF8.GetBytes(PostString);
                 requestStream.Write(postBytes, 0, postBytes.Length);
                 WebResponse systemResponse = httpWebRequest.GetResponse();
                 StreamReader streamReader = new StreamReader(systemResponse.GetResponseStream());
