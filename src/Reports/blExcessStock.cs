@@ -72,9 +72,9 @@ namespace BL.Reports
                     objData.Tables[0].Columns.Add("Dump", typeof(bool));
                     // DumpPer arrives as a percentage and is turned into a fraction here. Example:
                     // DumpPer 150 builds "Qty > [Sales Qty] * 1.5". The decimal is formatted with
-                    // the current culture, so a comma decimal separator would produce text the
-                    // expression parser cannot read.
-                    objData.Tables[0].Columns["Dump"].Expression = "Qty > [Sales Qty] * " + (DumpPer / 100).ToString();
+                    // the invariant culture, so the expression parser always sees a period as the
+                    // decimal separator.
+                    objData.Tables[0].Columns["Dump"].Expression = "Qty > [Sales Qty] * " + (DumpPer / 100).ToString(System.Globalization.CultureInfo.InvariantCulture);
                     // Dump is moved to the first position so the flag sits ahead of every other
                     // column.
                     objData.Tables[0].Columns["Dump"].SetOrdinal(0);
@@ -244,7 +244,7 @@ namespace BL.Reports
                     // In the MaxStock mode, Dump compares the excess against a share of MaxStock.
                     // Example: DumpPer 50, MaxStock 10 and excess 6 gives 6 > 5, so the row is
                     // flagged. This runs after summarising, so it uses the merged excess.
-                    objData.Tables[0].Columns["Dump"].Expression = "[Excess Stock] > MaxStock * " + (DumpPer / 100).ToString();
+                    objData.Tables[0].Columns["Dump"].Expression = "[Excess Stock] > MaxStock * " + (DumpPer / 100).ToString(System.Globalization.CultureInfo.InvariantCulture);
                     objData.Tables[0].Columns["Dump"].SetOrdinal(0);
                 }
                 return objData;
