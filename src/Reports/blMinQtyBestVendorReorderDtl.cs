@@ -63,7 +63,7 @@ namespace BL.Reports
                         string[] ParamArray = new string[] { "AsOnDate", "PrintOthers", "ProductFilter", "PartyFilter", "PrintSeqNo",
                     "lRegenerate","ManufacturerFilter"};
                         object[] ParamValue = new object[]
-                        {AsOnDate, PrintOth, ProductFilter, PartyFilter,SeqNo,lRegenerate,ManufacturerFilter};
+                        {AsOnDate, PrintOth, ProductFilter, PartyFilter,PrintSeqNo,lRegenerate,ManufacturerFilter};
                         ds = GlobalConnection.GetDataSet("uspMinQtyBestVendorReOrdRpt", ParamArray, ParamValue, ConnectionString);
                         return ds;
                     }     
