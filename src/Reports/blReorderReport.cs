@@ -205,8 +205,8 @@ namespace BL.Reports
 
 		/// <summary>
 		/// Copies the best vendors for the row's product into slots 0, 1, 2 in returned order.
-		/// Slots with no vendor stay null. A fourth returned row would index a missing column such
-		/// as FKVendorID3 and throw, so NoOfVendors must not lead to more than three rows.
+		/// Slots with no vendor stay null. Returned rows beyond the third are not copied, since
+		/// only three slots exist.
 		/// </summary>
 		public void blSetBestVendorOfProduct(DataRow drRpt,int NoOfVendors,DataTable StationFilter)
 		{
@@ -219,6 +219,7 @@ namespace BL.Reports
 			foreach (DataRow dr in dsRpt.Tables[0].Rows)
 			{
 
+				if (i > 2) break;
 				drRpt["FKVendorID" + i.ToString()] = dr["FKVendorID"];
 				drRpt["Vendor" + i.ToString()] = dr["Vendor"];
 				drRpt["Alias" + i.ToString()] = dr["Alias"];
