@@ -74,7 +74,7 @@ namespace BL.Reports
                         Valid = false;
                         str = "Invalid GSTIN/UIN of Customer, First two characters must be state code " ;
                     }
-                    else if(dr["GSTNo"].ToString().Length != 15) {
+                    else if(GST.Length != 15) {
                         Valid = false;
                         str = "Invalid GSTIN/UIN of Customer, Length must be 15 characters " ;
                     }
@@ -107,7 +107,7 @@ namespace BL.Reports
                         Valid = false;
                         str = "Invalid GSTIN/UIN of Vendor, First two characters must be state code ";
                     }
-                    else if (dr["GSTNo"].ToString().Length != 15)
+                    else if (GST.Length != 15)
                     {
                         Valid = false;
                         str = "Invalid GSTIN/UIN of Vendor, Length must be 15 characters ";
@@ -141,7 +141,7 @@ namespace BL.Reports
                         Valid = false;
                         str = "Invalid GSTIN/UIN of Account, First two characters must be state code ";
                     }
-                    else if (dr["GSTNo"].ToString().Length != 15)
+                    else if (GST.Length != 15)
                     {
                         Valid = false;
                         str = "Invalid GSTIN/UIN of Account, Length must be 15 characters ";
