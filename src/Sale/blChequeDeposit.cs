@@ -130,7 +130,7 @@ namespace BL.Sale
             // Rows with no receipt date are not checked.
             foreach (BrironexDataControls.DataSets.drDetail dr in dsInvoice.Detail.Rows)
             {
-                if (dr["InvoiceDate"] != System.DBNull.Value)
+                if (dr["InvoiceDate"] != System.DBNull.Value && dr["ModeForm"].ToString() != "2")
                 {
                     if (dsInvoice.Transaction[0].EntryDate.Date < GeneralClass.BrironexConvert.ToDateTime(dr["InvoiceDate"]).Date)
                     {
@@ -217,11 +217,10 @@ namespace BL.Sale
                         switch (Count)
                         {
                             case 0:
-                                // Removing the brackets turns the one-row array into a single
-                                // object. This assumes the header table has exactly one row and
-                                // that no value contains a bracket.
-                                var FormData = jsonStr.ToString().Replace("[", "").Replace("]", "");
-                                viewtran = GeneralClass.BrironexJsonConvert.DeserializeObject<ERP.Data.ViewModel.Transaction.ChequeTranModel>(FormData);
+                                // The header table serializes as a JSON array. Its first row
+                                // becomes the model.
+                                var FormData = GeneralClass.BrironexJsonConvert.DeserializeObject<System.Collections.Generic.List<ERP.Data.ViewModel.Transaction.ChequeTranModel>>(jsonStr);
+                                viewtran = (FormData != null && FormData.Count > 0) ? FormData[0] : viewtran;
                                 // The header comes back with PKInvID, and PKID is copied from it
                                 // for the rights and heading logic below.
                                 viewtran.PKID = viewtran.PKInvID;
