@@ -216,6 +216,14 @@ namespace BL.Sale
                 }
 
             }
+            else
+            {
+                objModel.CreationDate = DateTime.Now;
+                objModel.CreatedByUser = objSystemDef.UserName;
+                objModel.FKUserID = objSystemDef.UserID;
+                objModel.ModeForm = (int)SystemGeneral.FormMode.Add;
+                objModel.EntryDate = DateTime.Now.Date;
+            }
             // These setters run in both modes, after the mode is known, because rights and the
             // heading depend on it.
             SetExtProperties(objModel.ExtProperties);
