@@ -1767,6 +1767,7 @@ namespace BL.Sale
             if (IsSameTransaction && FKVendorID == 0)
             {
                 drTrn["FKPartyID"] = blGetPartyID(drExpTrn["PartyName"].ToString(), drExpTrn["PartyAlias"].ToString(), ref FKPostingID);
+                FKVendorID = GeneralClass.BrironexConvert.ToInt64(drTrn["FKPartyID"]);
                 drTrn["Party"] = drExpTrn["PartyName"];
                 drTrn["FKPostAccID"] = FKPostingID;
             }
