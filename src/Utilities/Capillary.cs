@@ -28,6 +28,7 @@ namespace BL.Utilities
         System.DateTime ReturnDate = System.DateTime.MinValue;
         string ExportPath = "";
         string ProductFilter = "";
+        bool UploadFailed = false;
 
         public blCapillary()
         {
@@ -249,6 +250,7 @@ namespace BL.Utilities
                 // Fetches every sale line in the date range. Each row is one invoice line that
                 // also carries the bill header columns.
                 dsInvDetails = objBLSales.blSalesInvDtlGetAll(FromDate.Date, ToDate.Date, true);
+                UploadFailed = false;
 
                 string jsonData = "";
                 // Without a logged date, the automatic run starts from FromDate.
@@ -427,8 +429,9 @@ namespace BL.Utilities
 
                     // The new LogSaleDate is the latest bill time in the whole fetched range. This
                     // includes bills skipped by the date checks, or by the filter, in this run.
+                    // It is not written when any upload in this run failed.
                     DataRow[] drList = dsInvDetails.Tables[0].Select("", "EntryDate Desc,EntryTime Desc");
-                    if (drList.Length > 0)
+                    if (drList.Length > 0 && !UploadFailed)
                     {
                         DateTime LogSalesDate = BrironexConvert.ToDateTime(BrironexConvert.ToDateTime(drList[0]["EntryDate"]).ToString("MM/dd/yyyy") + " " + drList[0]["EntryTime"]?.ToString());
                         string[] ParameterName = { "LogSaleDate" };
@@ -453,6 +456,7 @@ namespace BL.Utilities
                 // Fetches every return line in the date range. Each row is one line carrying the
                 // header columns plus the series and the original invoice number.
                 dsInvDetails = objBLSales.blSalesRtnInvDtlGetAll(FromDate.Date, ToDate.Date);
+                UploadFailed = false;
 
                 string jsonData = "";
                 // Without a logged date, the automatic run starts from FromDate, as for sales.
@@ -636,10 +640,10 @@ namespace BL.Utilities
                         }
                     }
 
-                    // The new LogReturnDate is the latest return time in the whole fetched range,
-                    // regardless of what was uploaded.
+                    // The new LogReturnDate is the latest return time in the whole fetched range.
+                    // It is not written when any upload in this run failed.
                     DataRow[] drList = dsInvDetails.Tables[0].Select("", "EntryDate Desc,EntryTime Desc");
-                    if (drList.Length > 0)
+                    if (drList.Length > 0 && !UploadFailed)
                     {
                         DateTime LogReturnsDate = BrironexConvert.ToDateTime(BrironexConvert.ToDateTime(drList[0]["EntryDate"]).ToString("MM/dd/yyyy") + " " + drList[0]["EntryTime"]?.ToString());
                         string[] ParameterName = { "LogReturnDate" };
@@ -692,8 +696,7 @@ namespace BL.Utilities
 
         /// <summary>
         /// Posts one JSON document and returns the URL plus either the reply body or the exception
-        /// text. Failures never throw, so the caller cannot tell success from failure except by
-        /// reading the text.
+        /// text. Failures never throw; they are recorded in UploadFailed.
         /// </summary>
         public string UploadData(string CapillaryURL, string DataString, string UploadFileName)
         {
@@ -713,8 +716,7 @@ namespace BL.Utilities
                 request.Headers.Add("Authorization", "Basic " + credentials);
                 request.ContentType = "application/json";
                 request.Method = method;
-                // ASCII encoding replaces any non-ASCII character in the JSON with '?'.
-                byte[] bytes = Encoding.ASCII.GetBytes(DataString);
+                byte[] bytes = Encoding.UTF8.GetBytes(DataString);
                 // ContentLength must equal the byte count written below, or the request fails.
                 request.ContentLength = bytes.Length;
                 Stream requestStream = request.GetRequestStream();
@@ -729,6 +731,7 @@ namespace BL.Utilities
             catch (Exception ex)
             {
                 RecordLog += ex.ToString();
+                UploadFailed = true;
             }
 
             // Appends to one log file per upload type, for example "Capillary_UploadSale.txt", in

@@ -436,5 +436,43 @@ namespace BL.Tests
 
             Assert.False(board.blSaveDashBoard(ds));
         }
+
+        [Fact]
+        public async System.Threading.Tasks.Task CapillaryUploadSendsNonAsciiCustomerNamesUnchanged()
+        {
+            System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            System.Net.HttpListener listener = new System.Net.HttpListener();
+            listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
+            listener.Start();
+            string dir = General.gblstrExecutableDir;
+            System.Net.IWebProxy proxy = System.Net.WebRequest.DefaultWebProxy;
+            General.gblstrExecutableDir = Path.Combine(Path.GetTempPath(), "cap" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(General.gblstrExecutableDir);
+            try
+            {
+                // The settings' proxy stands in for the partner host; here the partner is this listener.
+                System.Net.WebRequest.DefaultWebProxy = null;
+                blCapillary capillary = new blCapillary(NoServer, new SystemDef { RegSrNo = "R12345" }, new ReturnTypes());
+                string bill = "{\"firstname\":\"Sree Gan\u00e9sh M\u00e9dicals\"}";
+                var upload = System.Threading.Tasks.Task.Run(() => capillary.UploadData("http://127.0.0.1:" + port + "/", bill, "Sale"));
+                System.Net.HttpListenerContext received = await listener.GetContextAsync().WaitAsync(TimeSpan.FromSeconds(20));
+                string body = await new StreamReader(received.Request.InputStream, System.Text.Encoding.UTF8).ReadToEndAsync();
+                received.Response.Close();
+                await upload.WaitAsync(TimeSpan.FromSeconds(20));
+
+                Assert.Equal(bill, body);
+            }
+            finally
+            {
+                listener.Stop();
+                File.Delete(General.gblstrExecutableDir + "\\Capillary_UploadSale.txt");
+                Directory.Delete(General.gblstrExecutableDir, true);
+                General.gblstrExecutableDir = dir;
+                System.Net.WebRequest.DefaultWebProxy = proxy;
+            }
+        }
     }
 }
