@@ -83,7 +83,7 @@ namespace BL.Utilities
                 BLReq.clientId = FirmCode;
                 BLReq.installationId = objSystemDef.UserName;
                 BLReq.client_type = ClientType;
-                BLReq.password = AllScanPassword;
+                BLReq.password = Password;
                 ResponseModel objResponse = Request(UrltoConnect, BLReq, "/user/register", "register");
                 if (objResponse.Status != en_status.ok.ToString())
                 {
@@ -740,9 +740,7 @@ namespace BL.Utilities
                 Stream uploadStream = default(Stream);
                 if (DataString != null)
                 {
-                    // Encoding.ASCII replaces every non-ASCII character with '?'. Branch names or
-                    // addresses containing such characters reach the service altered.
-                    byte[] dataBytes = Encoding.ASCII.GetBytes(JsonConvert.SerializeObject(DataString));
+                    byte[] dataBytes = Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(DataString));
                     request.ContentLength = dataBytes.Length;
                     uploadStream = request.GetRequestStream();
                     uploadStream.Write(dataBytes, 0, dataBytes.Length);
