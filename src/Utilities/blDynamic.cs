@@ -308,7 +308,7 @@ namespace BL.Utilities
                 {
                     DataTable dtObjects = new DataTable();
                     dtObjects.TableName = "Objects";
-                    foreach (DataRow dr in ds.Tables[0].Rows)
+                    if (ds.Tables[0].Rows.Count > 0)
                     {
                         SystemClass.GlobalConnection.GetDataTable(dtObjects, "uspDynamicFormObjGet", "FKFormID", FormID, ConnectionString);
                     }
@@ -344,13 +344,14 @@ namespace BL.Utilities
                     {
                         dsFrmDef.DynamicFrmTrn[0].IsMainForm = IsMainForm;
                         dsExport.Merge(dsFrmDef);
-                        string QueryNo = dsFrmDef.DynamicFrmTrn[0].GridQuery.Trim();
-                        if (dsFrmDef.DynamicFrmTrn.Rows.Count > 0 && SystemClass.General.IsDigit(QueryNo) && BrironexConvert.ToInt64(QueryNo) > 0)
+                        BrironexDataControls.DataSets.dsDynamicFrm dsDef = (BrironexDataControls.DataSets.dsDynamicFrm)dsFrmDef.Copy();
+                        string QueryNo = dsDef.DynamicFrmTrn[0].GridQuery.Trim();
+                        if (dsDef.DynamicFrmTrn.Rows.Count > 0 && SystemClass.General.IsDigit(QueryNo) && BrironexConvert.ToInt64(QueryNo) > 0)
                         {
-                            ExportQuery(dsFrmDef.DynamicFrmTrn[0],dsExport);
+                            ExportQuery(dsDef.DynamicFrmTrn[0],dsExport);
                         }
 
-                        BrironexDataControls.DataSets.drDynamicFrmDtl[] dr = dsFrmDef.DynamicFrmDtl.GetSelectedRows("ConnectFormID > 10000");
+                        BrironexDataControls.DataSets.drDynamicFrmDtl[] dr = dsDef.DynamicFrmDtl.GetSelectedRows("ConnectFormID > 10000");
                         foreach(BrironexDataControls.DataSets.drDynamicFrmDtl drDetail in dr)
                         {
                             if (drDetail.ConnectFormID == FormID)
