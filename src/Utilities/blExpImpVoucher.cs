@@ -2371,7 +2371,7 @@ namespace BL.Utilities
             {
                 InnerXmlMaster = InnerXmlMaster.Append("<OPENINGBALANCE>" + BrironexConvert.ToDecimal(drTrn["OpBal"]).ToString() + "</OPENINGBALANCE>");
             }
-            else if ((drTrn["AccountGroup"].ToString().TrimEnd().ToUpper() == "OPENING STOCK" || drTrn["AccountGroup"].ToString().TrimEnd().ToUpper() == "STOCK-IN-HAND") & (ExpOpeningBalance) & IsClosingBalance && DateFrom != System.DBNull.Value && DateTo != System.DBNull.Value) // Closing SH will retain SOH
+            else if ((drTrn["AccountGroup"].ToString().TrimEnd().ToUpper() == "OPENING STOCK" || drTrn["AccountGroup"].ToString().TrimEnd().ToUpper() == "STOCK-IN-HAND") & (!ExpOpeningBalance) & IsClosingBalance && DateFrom != System.DBNull.Value && DateTo != System.DBNull.Value) // Closing SH will retain SOH
             {
                 long FKLocationID = LocationID;
                 if (BrironexConvert.ToString(drTrn["Account"]).ToUpper().Contains("COMMON") == true)
