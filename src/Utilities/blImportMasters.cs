@@ -804,8 +804,10 @@ namespace BL.Utilities
                         {
                             for (int i1 = 1; i1 < dr1.Length; i1++)
                             {
+                                int rowPos = dsObj.Tables[0].Rows.IndexOf(dr1[i1]);
                                 dr1[i1].Delete();
-                                index--;
+                                if (rowPos < index)
+                                    index--;
                             }
                             dsObj.Tables[0].AcceptChanges();
                         }
@@ -841,8 +843,10 @@ namespace BL.Utilities
                         {
                             for (int i1 = 1; i1 < dr1.Length; i1++)
                             {
+                                int rowPos = dsObj.Tables[0].Rows.IndexOf(dr1[i1]);
                                 dr1[i1].Delete();
-                                index--;
+                                if (rowPos < index)
+                                    index--;
                             }
                             dsObj.Tables[0].AcceptChanges();
                         }
@@ -1162,11 +1166,9 @@ namespace BL.Utilities
 
                             #endregion
 
-                            // Rows without an id or name are removed before saving. Because the
-                            // row was loaded with id -1 or a real id, this catches the case where
-                            // the template returned no id.
-                            DataRow[] drCheck = dsCustomer.Tables[0].Select("[Customer ID] IS NULL "
-                                                                                + " OR [Party] IS NULL OR [Party] = ''");
+                            // Rows without a name are removed before saving. A new customer keeps
+                            // a blank id.
+                            DataRow[] drCheck = dsCustomer.Tables[0].Select("[Party] IS NULL OR [Party] = ''");
                             for (int index = 0; index < drCheck.Length; index++)
                             {
                                 int i1 = dsCustomer.Tables[0].Rows.IndexOf(drCheck[index]);
@@ -1474,8 +1476,7 @@ namespace BL.Utilities
                             dtPgm.Columns["ModeForm"].DefaultValue = 0;
                             #endregion
 
-                            DataRow[] drCheck = dsVendor.Tables[0].Select("[Vendor ID] IS NULL "
-                                                                                + " OR [Party] IS NULL OR [Party] = ''");
+                            DataRow[] drCheck = dsVendor.Tables[0].Select("[Party] IS NULL OR [Party] = ''");
                             for (int index = 0; index < drCheck.Length; index++)
                             {
                                 int i1 = dsVendor.Tables[0].Rows.IndexOf(drCheck[index]);
