@@ -1001,6 +1001,7 @@ namespace BL.Utilities
                     string Path = ImportPath + @"\" + UploadFileName + ".txt"; //"IMPORT FILE PATH
                     System.IO.StreamReader sw = new System.IO.StreamReader(Path);
                     string s2 = sw.ReadToEnd();
+                    sw.Close();
                     if (s2.Length > 0)
                     {
                         s2 = "{\"SaleO\":" + s2 + "}";
@@ -1166,10 +1167,15 @@ namespace BL.Utilities
                                                 dsSaleO.Transaction.Columns.Remove("Transaction_No");
                                             }
 
+                                            ErrorLog = "";
                                             objblSalesOrder.blSaveData(true, ref ErrorLog);
                                             if (!string.IsNullOrEmpty(ErrorLog))
                                             {
                                                 ErrorMessage = ErrorMessage + ErrorLog + "\r\n";
+                                                foreach (DataRow DTrans in dtOGTrans.Select("Transaction_No='" + TrNo + "'"))
+                                                {
+                                                    dtOGTrans.Rows.Remove(DTrans);
+                                                }
                                             }
                                             if (!dsSaleO.Transaction.Columns.Contains("Transaction_No"))
                                             {
@@ -1194,6 +1200,7 @@ namespace BL.Utilities
                                     TrNo = BrironexConvert.ToString(row["Transaction_No"]);
                                     DataRow dr = dsSaleO.Tables[0].NewRow();
                                     dsSaleO.Tables[0].Rows.Add(dr);
+                                    dr["Transaction_No"] = TrNo;
                                     dr["PKInvID"] = 0;
                                     dr["FKSeriesID"] = SeriesID;
                                     objblSalesOrder.blGetSetSeriesInfo(SeriesID);
@@ -1259,10 +1266,15 @@ namespace BL.Utilities
                                     {
                                         dsSaleO.Transaction.Columns.Remove("Transaction_No");
                                     }
+                                    ErrorLog = "";
                                     objblSalesOrder.blSaveData(true, ref ErrorLog);
                                     if (!string.IsNullOrEmpty(ErrorLog))
                                     {
                                         ErrorMessage = ErrorMessage + ErrorLog + "\r\n";
+                                        foreach (DataRow DTrans in dtOGTrans.Select("Transaction_No='" + TrNo + "'"))
+                                        {
+                                            dtOGTrans.Rows.Remove(DTrans);
+                                        }
                                     }
                                 }
                                 else
@@ -1412,7 +1424,7 @@ namespace BL.Utilities
                 httpRequest.Headers.Add("Authorization", "bearer " + AuthToken);
                 httpRequest.ContentType = "application/json";
                 httpRequest.Method = httpMethod;
-                Byte[] byteArray = System.Text.Encoding.ASCII.GetBytes(DataString);
+                Byte[] byteArray = System.Text.Encoding.UTF8.GetBytes(DataString);
                 httpRequest.ContentLength = byteArray.Length;
                 Stream requestStream = httpRequest.GetRequestStream();
                 requestStream.Write(byteArray, 0, byteArray.Length);
