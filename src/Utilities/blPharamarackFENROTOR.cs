@@ -358,8 +358,8 @@ namespace BL.Utilities
                                 dtInvoiceDate = BrironexConvert.ToDateTime(drInv["EntryDate"]);
                                 // The date is formatted as MM/dd/yyyy, then split and rebuilt as
                                 // day/month/year. For example, 03/07/2024 becomes 07/03/2024. The
-                                // "/" separator follows the current culture.
-                                string strInvoiceDate = dtInvoiceDate.ToString("MM/dd/yyyy");
+                                // "/" separator is fixed by the invariant culture.
+                                string strInvoiceDate = dtInvoiceDate.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                                 string strMonth = strInvoiceDate.Substring(0, strInvoiceDate.IndexOf('/'));
                                 strInvoiceDate = strInvoiceDate.Substring(strInvoiceDate.IndexOf('/') + 1);
                                 string strDay = strInvoiceDate.Substring(0, strInvoiceDate.IndexOf('/'));
@@ -425,9 +425,7 @@ namespace BL.Utilities
                 request.Headers.Add("StoreApiCode", StockistCode);
                 request.ContentType = "application/json";
                 request.Method = method;
-                // The body is encoded as ASCII, so non-ASCII characters in names or addresses are
-                // sent as '?'.
-                var data = Encoding.ASCII.GetBytes(DataString);
+                var data = Encoding.UTF8.GetBytes(DataString);
                 request.ContentLength = data.Length;
                 Stream webpageRequeststream = request.GetRequestStream();
                 webpageRequeststream.Write(data, 0, data.Length);
