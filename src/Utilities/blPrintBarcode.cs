@@ -765,12 +765,16 @@ namespace BL.Utilities
                 DataRow[] CurrentRows = dsBarDetail.Tables[0].Select();
                 dsPrintBarcode.Tables.Add(dtTemp.Copy());
                 dsPrintBarcode.EnforceConstraints = false;
-                dsPrintBarcodeLog = dsPrintBarcode.Clone();
+                if (dsPrintBarcodeLog == null) dsPrintBarcodeLog = new DataSet();
+                dsPrintBarcodeLog.Tables.Clear();
+                dsPrintBarcodeLog.DataSetName = dsPrintBarcode.DataSetName;
+                dsPrintBarcodeLog.Tables.Add(dsPrintBarcode.Tables[0].Clone());
+                dsPrintBarcodeLog.EnforceConstraints = false;
 
                 // The batch file copies BarFormat.PRN to the barcode port, which is LPT1 when the
                 // port is empty.
                 StreamWriter sw = new StreamWriter(SystemClass.General.gblstrExecutableDir + @"\Print.Bat");
-                sw.WriteLine("Type " + SystemClass.General.gblstrExecutableDir + @"\BarFormat.PRN >" + (objSystemDef.BarcodePort == "" ? "LPT1" : SystemClass.General.objSystemDef.BarcodePort));
+                sw.WriteLine("Type \"" + SystemClass.General.gblstrExecutableDir + @"\BarFormat.PRN"" >" + (objSystemDef.BarcodePort == "" ? "LPT1" : SystemClass.General.objSystemDef.BarcodePort));
                 sw.Close();
 
                 DataSet dstemp = new DataSet();
