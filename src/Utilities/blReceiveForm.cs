@@ -111,6 +111,8 @@ namespace BL.Utilities
 
                 nStartNo = General.GetNumberUInt(drwReceiveForm.FormNo);
                 nEndNo = General.GetNumberUInt(drwReceiveForm.To);
+                if (nEndNo < nStartNo)
+                    nEndNo = nStartNo;
 
                 // Clearing drops the entered row that holds the From/To range, which is why its
                 // values were copied into locals first. After this the table holds only the
