@@ -22,9 +22,9 @@ namespace BL.Utilities
             {
                 String[] Parm = { "AddData" };
                 Object[] ObjParm = { xmlString };
-                // The result is discarded, so a merge that reports failure still looks like
-                // success to the caller.
-                GlobalConnection.ExecuteSPReturn("uspProductMerge", Parm, ObjParm, ConnectionString);
+                // A merge that reports failure is raised to the caller as an exception.
+                if (!GlobalConnection.ExecuteSPReturn("uspProductMerge", Parm, ObjParm, ConnectionString))
+                    throw new InvalidOperationException("Product merge failed.");
             }
         }
 
