@@ -632,7 +632,7 @@ namespace BL.Utilities
                     IPValue = BrironexConvert.ToString(rows[0]["SysDefValue"]);
                     if (IPValue.Length > 0)
                     {
-                        string[] IPDtl = IPValue.Split(new string[] { "\n" }, StringSplitOptions.None);
+                        string[] IPDtl = IPValue.Split(new string[] { "\r\n", "\n" }, StringSplitOptions.None);
                         Domain = IPDtl[0];
                         IPv6 = IPDtl[1];
                         IP = IPDtl[2];
@@ -1248,7 +1248,7 @@ namespace BL.Utilities
                     httpWebRequest.Method = "POST";
                     httpWebRequest.Timeout = 1200000;
 
-                    byte[] data = Encoding.ASCII.GetBytes(DataString);
+                    byte[] data = Encoding.UTF8.GetBytes(DataString);
                     httpWebRequest.ContentLength = data.Length;
 
                     var requestStream = httpWebRequest.GetRequestStream();
