@@ -802,6 +802,7 @@ namespace BL.Utilities
             String Result = "";
             String dataString = "";
             String sPackCode = "";
+            String FailedResult = "";
 
             BL.Sale.blSalesInvoice objSalesInvoice = new BL.Sale.blSalesInvoice(ConnectionString, objSystemDef, objReturnTypes);
 
@@ -909,6 +910,10 @@ namespace BL.Utilities
                         {
                             ReturnValue = Result;
                         }
+                        if (Result != "")
+                        {
+                            FailedResult = Result;
+                        }
                         Count = 1;
                         lstInvoice = new List<Invoice>();
                     }
@@ -924,6 +929,10 @@ namespace BL.Utilities
                     }
                 }
 
+                if (Result == "")
+                {
+                    Result = FailedResult;
+                }
                 if (IsShowAlert == true && Result == "")
                 {
                     ReturnValue = "Sales Invoice Uploaded Successfully!";
@@ -953,6 +962,7 @@ namespace BL.Utilities
             File.WriteAllText(SystemClass.General.gblstrExecutableDir + "\\" + UploadFileName + ".txt", "");
             DateTime CurrDate = DateTime.Now;
             String Result = "";
+            String FailedResult = "";
 
             BL.Purchase.blPurchaseOrder objPurchaseOrder = new BL.Purchase.blPurchaseOrder(ConnectionString, objSystemDef, objReturnTypes);
             
@@ -1017,6 +1027,10 @@ namespace BL.Utilities
                         {
                             ReturnValue = Result;
                         }
+                        if (Result != "")
+                        {
+                            FailedResult = Result;
+                        }
                         Count = 1;
                         lstOrder = new List<OrdersUpload>();
                     }
@@ -1032,6 +1046,10 @@ namespace BL.Utilities
                     }
                 }
 
+                if (Result == "")
+                {
+                    Result = FailedResult;
+                }
                 if (IsShowAlert == true && Result == "")
                 {
                     ReturnValue = "Orders Uploaded Successfully!";
@@ -1063,6 +1081,7 @@ namespace BL.Utilities
             File.WriteAllText(SystemClass.General.gblstrExecutableDir + "\\" + UploadFileName + ".txt", "");
             BL.Inventory.blProductMaster objProductMaster = new BL.Inventory.blProductMaster(ConnectionString, objSystemDef, objReturnTypes);
             String Result = "";
+            String FailedResult = "";
             List<EdxDeliverySheet> lstInvoice = new List<EdxDeliverySheet>();
             EdxDeliverySheet delivery;
             DataSet dsDelivery = blDeliveryget();
@@ -1093,9 +1112,9 @@ namespace BL.Utilities
                     delivery.CustomerCode = Convertor.ToString(dr["FKCustomerID"]);
                     delivery.Type = "I/D";
                     delivery.PaymentType = "";
+                    PayType = Convertor.ToString(dr["PaymentType"]);
                     if (PayType.Length > 0)
                     {
-                        PayType = Convertor.ToString(dr["PaymentType"]);
                         delivery.PaymentType = PayType.Remove(PayType.Length - 1, 1);
                     }
                     delivery.ItemCount = Convertor.ToInt64(dr["ItemCount"]);
@@ -1109,6 +1128,10 @@ namespace BL.Utilities
                         if (IsShowAlert == true && Result != "")
                         {
                             result = Result;
+                        }
+                        if (Result != "")
+                        {
+                            FailedResult = Result;
                         }
                         Count = 1;
                         lstInvoice = new List<EdxDeliverySheet>();
@@ -1125,6 +1148,10 @@ namespace BL.Utilities
                     }
                 }
 
+                if (Result == "")
+                {
+                    Result = FailedResult;
+                }
                 if (IsShowAlert == true && Result == "")
                 {
                     result = "Delivery Sheets Uploaded Successfully!";
@@ -1271,15 +1298,21 @@ namespace BL.Utilities
                                         BrironexDataControls.DataSets.dsMessage dsMsg = objSalesOrder.blValidData();
                                         if (dsMsg.Messages.Count == 0)
                                         {
+                                            String SaveBatchId = dsBill.Tables[0].Rows[0]["BatchId"].ToString();
                                             if (objSalesOrder.dsInvoice.Transaction.Columns.Contains("BatchId"))
                                             {
                                                 objSalesOrder.dsInvoice.Transaction.Columns.Remove("BatchId");
                                             }
 
+                                            ResultTrans = "";
                                             objSalesOrder.blSaveData(true, ref ResultTrans);
                                             if (!String.IsNullOrEmpty(ResultTrans))
                                             {
                                                 ErrorMessage = ErrorMessage + ResultTrans + "\r\n";
+                                                foreach (DataRow drSaveDel in DtBatchIDs.Select("BatchId='" + SaveBatchId + "'"))
+                                                {
+                                                    DtBatchIDs.Rows.Remove(drSaveDel);
+                                                }
                                             }
                                             if (!objSalesOrder.dsInvoice.Transaction.Columns.Contains("BatchId"))
                                                 objSalesOrder.dsInvoice.Transaction.Columns.Add("BatchId", typeof(String));
@@ -1594,14 +1627,20 @@ namespace BL.Utilities
                                 BrironexDataControls.DataSets.dsMessage dsMsg = objSalesOrder.blValidData();
                                 if (dsMsg.Messages.Count == 0)
                                 {
+                                    String SaveBatchId = dsBill.Tables[0].Rows[0]["BatchId"].ToString();
                                     if (objSalesOrder.dsInvoice.Transaction.Columns.Contains("BatchId"))
                                     {
                                         objSalesOrder.dsInvoice.Transaction.Columns.Remove("BatchId");
                                     }
+                                    ResultTrans = "";
                                     objSalesOrder.blSaveData(true, ref ResultTrans);
                                     if (!String.IsNullOrEmpty(ResultTrans))
                                     {
                                         ErrorMessage = ErrorMessage + ResultTrans + "\r\n";
+                                        foreach (DataRow drSaveDel in DtBatchIDs.Select("BatchId='" + SaveBatchId + "'"))
+                                        {
+                                            DtBatchIDs.Rows.Remove(drSaveDel);
+                                        }
                                     }
                                 }
                                 else
@@ -1938,7 +1977,7 @@ namespace BL.Utilities
                 req.Method = method;
                 req.Timeout = 1000000;
 
-                byte[] byteArray = System.Text.Encoding.ASCII.GetBytes(DataString);
+                byte[] byteArray = System.Text.Encoding.UTF8.GetBytes(DataString);
 
                 req.ContentLength = byteArray.Length;
                 Stream stream = req.GetRequestStream();
