@@ -79,6 +79,7 @@ namespace BL.VatForms
             DtTaxDtl.Columns.Add("CategoryDesc", typeof(string));
             DtTaxDtl.Columns.Add("TaxCode", typeof(string));
             DtTaxDtl.Columns.Add("ScheduleNo", typeof(string));
+            DtTaxDtl.Columns.Add("Desc2", typeof(string));
 
             DataTable FdTaxDtl;
             FdTaxDtl = new DataTable();
@@ -89,6 +90,7 @@ namespace BL.VatForms
             FdTaxDtl.Columns.Add("CategoryDesc", typeof(string));
             FdTaxDtl.Columns.Add("TaxCode", typeof(string));
             FdTaxDtl.Columns.Add("ScheduleNo", typeof(string));
+            FdTaxDtl.Columns.Add("Desc2", typeof(string));
 
             DataRow dr, dr1;
             DataRow[] dr3;
@@ -138,7 +140,7 @@ namespace BL.VatForms
                     {
                         if (mComditywise)
                         {
-                            dr3 = DtTaxDtl.Select("TaxRate=" + mTaxRate.ToString() + " &&  Desc2='" + mDesc + "'");
+                            dr3 = DtTaxDtl.Select("TaxRate=" + mTaxRate.ToString() + " AND Desc2='" + mDesc + "'");
                         }
                         else
                         {
@@ -158,13 +160,14 @@ namespace BL.VatForms
                             dr1["CategoryDesc"] = mCatgDesc;
                             dr1["TaxCode"] = mTaxCode;
                             dr1["ScheduleNo"] = mSchedNo;
+                            dr1["Desc2"] = mDesc;
                             DtTaxDtl.Rows.Add(dr1);
                         }
                         else
                         {
                             if (mComditywise)
                             {
-                                dr3 = DtTaxDtl.Select("TaxRate=" + mTaxRate.ToString() + " &&  Desc2='" + mDesc + "'");
+                                dr3 = DtTaxDtl.Select("TaxRate=" + mTaxRate.ToString() + " AND Desc2='" + mDesc + "'");
                             }
                             else
                             {
@@ -179,7 +182,7 @@ namespace BL.VatForms
                     {
                         if (mComditywise)
                         {
-                            dr3 = FdTaxDtl.Select("TaxRate=" + mTaxRate.ToString() + " &&  Desc2='" + mDesc + "'");
+                            dr3 = FdTaxDtl.Select("TaxRate=" + mTaxRate.ToString() + " AND Desc2='" + mDesc + "'");
                         }
                         else
                         {
@@ -195,13 +198,14 @@ namespace BL.VatForms
                             dr["CategoryDesc"] = mCatgDesc;
                             dr["TaxCode"] = mTaxCode;
                             dr["ScheduleNo"] = mSchedNo;
+                            dr["Desc2"] = mDesc;
                             FdTaxDtl.Rows.Add(dr);
                         }
                         else
                         {
                             if (mComditywise)
                             {
-                                dr3 = FdTaxDtl.Select("TaxRate=" + mTaxRate.ToString() + " &&  Desc2='" + mDesc + "'");
+                                dr3 = FdTaxDtl.Select("TaxRate=" + mTaxRate.ToString() + " AND Desc2='" + mDesc + "'");
                             }
                             else
                             {
