@@ -474,10 +474,10 @@ namespace BL.Account
         public bool blAccImportRowNew(System.Data.DataSet dsAcc)
         {
             Int64 RetVal = 0;
-            // Always returns true whatever the procedure returns; tag 143 matches the ledger
-            // master tag set in SetDefaults.
+            // Returns true only when the import returns an ID above 0; tag 143 matches the
+            // ledger master tag set in SetDefaults.
             RetVal = SystemClass.GlobalConnection.SetAddDataXML("uspAccImportRowNew", dsAcc, 0L, 'A', "tblAccount_Mas", true, 143, "", "", ConnectionString);
-            return true;
+            return RetVal > 0;
 
         }
 
