@@ -79,10 +79,9 @@ namespace BL.Inventory
         public bool blGenericImportRowNew(DataSet dsGeneric)
         {
             long nUID = 0;
-            // The id returned by the import procedure is never checked, so this method returns
-            // true even when nothing was added.
+            // Only a positive id from the import procedure is reported as a successful import.
             nUID = GlobalConnection.SetAddDataXML("uspGenericAddRowNew", dsGeneric, nUID, 'A', "tblGeneric_Mas", true, (int)General.Master.InvGenericMaster, "", "", ConnectionString);
-            return true;
+            return nUID > 0;
         }
     }
 }
