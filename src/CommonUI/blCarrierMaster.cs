@@ -102,13 +102,13 @@ namespace BL.CommonUI
 
 
         /// <summary>
-        /// Always returns true; the result of the import call is not checked.
+        /// Returns true only when the import call returns an ID above 0.
         /// </summary>
         public bool blCarrierImportRowNew(DataSet dsCarrier)
         {
-            SystemClass.GlobalConnection.SetAddDataXML("uspCarrierImportRowNew", dsCarrier, 0, 'A', "tblCarrier_Mas", true, 203, "", "", ConnectionString);
+            long RetVal = SystemClass.GlobalConnection.SetAddDataXML("uspCarrierImportRowNew", dsCarrier, 0, 'A', "tblCarrier_Mas", true, 203, "", "", ConnectionString);
            
-            return true;
+            return RetVal > 0;
         }
 
         #endregion
