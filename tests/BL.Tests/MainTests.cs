@@ -12,6 +12,55 @@ namespace BL.Tests
     public class MainTests
     {
         [Fact]
+        public void RoundAmountBelowOneGoesToTheNearestMultipleOfTheFactor()
+        {
+            blGeneral objGeneral = new blGeneral("", new SystemDef(), new ReturnTypes());
+
+            // Two cents above a multiple of 0.05 go down, and digits below a cent count too.
+            Assert.Equal(12.30M, objGeneral.RoundAmount(12.32M, 0.05M));
+            Assert.Equal(12.35M, objGeneral.RoundAmount(12.326M, 0.05M));
+        }
+
+        [Fact]
+        public void PriceListFromASheetKeepsACommaInACellAndReadsAShortMonthFirstDate()
+        {
+            DataSet dsFormat = new DataSet();
+            dsFormat.Tables.Add("Transaction");
+            DataTable dtMap = dsFormat.Tables.Add("Detail");
+            dtMap.Columns.Add("LineID");
+            dtMap.Columns.Add("SwilField");
+            dtMap.Columns.Add("SwilFieldID", typeof(int));
+            dtMap.Columns.Add("MapFieldID", typeof(int));
+            dtMap.Columns.Add("ColFormat");
+            dtMap.Rows.Add("T", "Product Name", 0, 0, "");
+            dtMap.Rows.Add("T", "Batch", 1, 1, "");
+            dtMap.Rows.Add("T", "MRP", 3, 2, "");
+            dtMap.Rows.Add("T", "Rate", 4, 3, "");
+            dtMap.Rows.Add("T", "From Date", 6, 4, "MM-DD-YYYY");
+            DataTable dtSheet = new DataTable();
+            foreach (string col in new[] { "Name", "Batch", "MRP", "Rate", "From" })
+                dtSheet.Columns.Add(col);
+            dtSheet.Rows.Add("Paracetamol, 500mg", "B1", "15", "10.5", "4-1-2026");
+            DataSet dsSheet = new DataSet();
+            dsSheet.Tables.Add(dtSheet);
+            DataSet dsCSV = new DataSet();
+            DataTable dtPrice = dsCSV.Tables.Add("PriceList");
+            foreach (string col in new[] { "NameToDisplay", "Batch", "Color", "AppliedOn" })
+                dtPrice.Columns.Add(col);
+            dtPrice.Columns.Add("MRP", typeof(decimal));
+            dtPrice.Columns.Add("Rate", typeof(decimal));
+            dtPrice.Columns.Add("FromDate", typeof(DateTime));
+            dtPrice.Columns.Add("ToDate", typeof(DateTime));
+            string ErrorLog = "";
+
+            new blGeneral("", new SystemDef(), new ReturnTypes()).blCreateDataSetFromPriceListExcelFormat(dsSheet, dsCSV, dsFormat, ref ErrorLog);
+
+            DataRow dr = Assert.Single(dtPrice.Rows.Cast<DataRow>());
+            Assert.Equal(("Paracetamol, 500mg", "B1", 15M, 10.5M), ((string)dr["NameToDisplay"], (string)dr["Batch"], (decimal)dr["MRP"], (decimal)dr["Rate"]));
+            Assert.Equal(new DateTime(2026, 4, 1), dr["FromDate"]);
+        }
+
+        [Fact]
         public void RegistrationIsReadFromBesideTheProgramAndNoPasswordPassesIt()
         {
             // A version tag of its own keeps this registration file apart from any other.
