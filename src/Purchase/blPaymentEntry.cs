@@ -158,6 +158,10 @@ namespace BL.Purchase
                 {
                     dr.Points = 2;
                 }
+                else if (dr.Points == 2)
+                {
+                    dr.Points = 0;
+                }
             }
             // If every row is ignored, this gives one "enter at least one detail" error, and the
             // loop below does nothing.
