@@ -193,9 +193,7 @@ namespace BL.Sale
             {
                 drTran["FKPartyID"] = FKPartyID;
             }
-            // This uses the FKPartyID argument, not the party just resolved, so a looked-up party
-            // does not reach this call.
-            blSetPartyDtl(dsParty, FKPartyID, BrironexConvert.ToInt64(drTran["FKLocationID"]));
+            blSetPartyDtl(dsParty, BrironexConvert.ToInt64(drTran["FKPartyID"]), BrironexConvert.ToInt64(drTran["FKLocationID"]));
             blSetPartyReferBy();
             drTran["FKTaxID"] = FKTaxID;
             drTran["TaxCode"] = TaxCode;
