@@ -537,9 +537,7 @@ namespace BL.Purchase
             {
                 drTrans["FKPartyID"] = FKVendorID;
             }
-            // Party details are loaded with the FKVendorID argument, not the resolved FKPartyID,
-            // so a vendor resolved by name is not used here.
-            blSetPartyDtl(dsParty, FKVendorID, BrironexConvert.ToInt64(drTrans["FKLocationID"]));
+            blSetPartyDtl(dsParty, BrironexConvert.ToInt64(drTrans["FKPartyID"]), BrironexConvert.ToInt64(drTrans["FKLocationID"]));
             blSetPartyReferBy();
 
            
