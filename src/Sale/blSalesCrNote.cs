@@ -333,7 +333,7 @@ namespace BL.Sale
             blSetPartyDtl(dsParty, BrironexConvert.ToInt64(drInvoice["FKPartyID"]), BrironexConvert.ToInt64(drInvoice["FKLocationID"]));
             blSetPartyReferBy();
             //Party type
-            if (drInvoice.Table.Columns.Contains("CustomerType")) drInvoice["CustomerType"] = (FKVendorID == objSystemDef.WalkInCustomer ? "W" : "R");
+            if (drInvoice.Table.Columns.Contains("CustomerType")) drInvoice["CustomerType"] = (BrironexConvert.ToInt64(drInvoice["FKPartyID"]) == objSystemDef.WalkInCustomer ? "W" : "R");
             drInvoice["NetAmt"] = 0;
 
             //Other Adjustment
