@@ -359,11 +359,10 @@ namespace BL.Receivable
                         switch (dataRowNumber)
                         {
                             case 0:
-                                // The header table is serialized as a JSON array. Taking out the
-                                // brackets leaves one object, assuming one header row. Any '[' or
-                                // ']' inside the text values is removed too.
-                                string str = resultData.ToString().Replace("[", "").Replace("]", "");
-                                objModel = GeneralClass.BrironexJsonConvert.DeserializeObject<ERP.Data.ViewModel.Transaction.ReceiptPaymentModel>(str);
+                                // The header table is serialized as a JSON array. Its first row
+                                // becomes the model.
+                                System.Collections.Generic.List<ERP.Data.ViewModel.Transaction.ReceiptPaymentModel> str = GeneralClass.BrironexJsonConvert.DeserializeObject<System.Collections.Generic.List<ERP.Data.ViewModel.Transaction.ReceiptPaymentModel>>(resultData);
+                                objModel = (str != null && str.Count > 0) ? str[0] : objModel;
                                 objModel.PKID = objModel.PKInvID;
                                 objModel.IsPDCApplied = objModel.ThroughBank;
                                 break;
