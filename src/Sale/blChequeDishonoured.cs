@@ -135,10 +135,10 @@ namespace BL.Sale
                         switch (Count)
                         {
                             case 0:
-                                // This assumes a single header row whose values contain no square
-                                // brackets.
-                                var FormData = jsonStr.ToString().Replace("[", "").Replace("]", "");
-                                viewtran = GeneralClass.BrironexJsonConvert.DeserializeObject<ERP.Data.ViewModel.Transaction.ChequeTranModel>(FormData);
+                                // The header table serializes as a JSON array. Its first row
+                                // becomes the model.
+                                var FormData = GeneralClass.BrironexJsonConvert.DeserializeObject<System.Collections.Generic.List<ERP.Data.ViewModel.Transaction.ChequeTranModel>>(jsonStr);
+                                viewtran = (FormData != null && FormData.Count > 0) ? FormData[0] : viewtran;
                                 viewtran.PKID = viewtran.PKInvID;
                                 break;
                             case 1:
