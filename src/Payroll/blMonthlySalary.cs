@@ -508,13 +508,12 @@ namespace BL.Payroll
                         switch (i)
                         {
                             case 0:
-                                // The header table is expected to hold one row. Its JSON array
-                                // brackets are removed so it deserializes as a single object. This
-                                // also strips any brackets inside string values.
-                                string jsonValue = json.ToString().Replace("[", "").Replace("]", "");
+                                // The header table serializes as a JSON array. Its first row
+                                // becomes the model.
+                                List<MonthlySalaryModel> jsonValue = GeneralClass.BrironexJsonConvert.DeserializeObject<List<MonthlySalaryModel>>(json);
                                 // Replaces the model created above, so the ModeForm set earlier is
                                 // overwritten by whatever the header row holds.
-                                objtrans = GeneralClass.BrironexJsonConvert.DeserializeObject<MonthlySalaryModel >(jsonValue);
+                                objtrans = (jsonValue != null && jsonValue.Count > 0) ? jsonValue[0] : objtrans;
                                 objtrans.PKID = objtrans.PKInvID;
                                 break;
                             case 1:
