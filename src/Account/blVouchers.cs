@@ -1885,11 +1885,10 @@ namespace BL.Account
                         switch (iDsTable)
                         {
                             case 0:
-                                // The brackets are stripped so the one-row header array
-                                // deserializes as a single object. Any '[' or ']' inside a value
-                                // is stripped as well.
-                                string ObjData = JsonDtl.ToString().Replace("[", "").Replace("]", "");
-                                objDataModel = GeneralClass.BrironexJsonConvert.DeserializeObject<ERP.Data.ViewModel.Transaction.VoucherModel>(ObjData);
+                                // The header table serializes as a JSON array. Its first row
+                                // becomes the model.
+                                List<ERP.Data.ViewModel.Transaction.VoucherModel> ObjData = GeneralClass.BrironexJsonConvert.DeserializeObject<List<ERP.Data.ViewModel.Transaction.VoucherModel>>(JsonDtl);
+                                objDataModel = (ObjData != null && ObjData.Count > 0) ? ObjData[0] : objDataModel;
                                 objDataModel.PKID = objDataModel.PKInvID;
                                 break;
                             case 1:
