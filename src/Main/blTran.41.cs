@@ -38,17 +38,15 @@ namespace BL.Main
                     switch (i)
                     {
                         case 0:
-                            // The header table is serialized as a JSON array, so the brackets are
-                            // stripped to deserialize one object. This only works while table 0
-                            // holds a single row and no field value contains a bracket; two rows
-                            // would leave two objects joined by a comma.
-                            var data = JSONString.ToString().Replace("[", "").Replace("]", "");
-                            if (!string.IsNullOrEmpty(data))
+                            // The header table is serialized as a JSON array. Its first row
+                            // becomes the model.
+                            var data = BrironexJsonConvert.DeserializeObject<List<EO.Transaction.TransactionModel>>(JSONString);
+                            if (data != null && data.Count > 0)
                             {
                                 // Trans is replaced outright here, so anything set on it before
                                 // table 0 is handled is lost. Later cases fill properties on this
                                 // new object, which is why table 0 must come first.
-                                Trans = BrironexJsonConvert.DeserializeObject<EO.Transaction.TransactionModel>(data);
+                                Trans = data[0];
                                 // PKID is copied from PKInvID so that later lookups keyed on PKID,
                                 // such as the remark lookup, use the invoice's own key.
                                 Trans.PKID =Trans.PKInvID;
@@ -115,10 +113,9 @@ namespace BL.Main
 							Trans.PaymentDtl = BrironexJsonConvert.DeserializeObject<List<EO.Transaction.PaymentDtlModel>>(JSONString);
 							break;
 							case 9:
-							// The e-way table holds a single object, so its brackets are stripped
-							// the same way as the header; the same one-row rule applies.
-							var dataDtlWay = JSONString.ToString().Replace("[", "").Replace("]", "");
-							Trans.dtEWayDetail = BrironexJsonConvert.DeserializeObject<EWayDetailModel>(dataDtlWay);
+							// The e-way table holds a single row, which becomes the e-way model.
+							var dataDtlWay = BrironexJsonConvert.DeserializeObject<List<EWayDetailModel>>(JSONString);
+							Trans.dtEWayDetail = (dataDtlWay != null && dataDtlWay.Count > 0) ? dataDtlWay[0] : null;
 							break;
                         case 10:
 							Trans.InvProdAttrLnk = BrironexJsonConvert.DeserializeObject<List<InvProdAttrLnkModel>>(JSONString);
