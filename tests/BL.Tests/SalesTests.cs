@@ -98,6 +98,48 @@ namespace BL.Tests
         }
 
         [Fact]
+        public void NewChequeBookEndingBeforeItsFirstChequeIsRefused()
+        {
+            blChequeBook book = new blChequeBook(NoServer, new SystemDef(), new ReturnTypes());
+            drChequeBook dr = book.dsChequeBook.ChequeBook.GetNewRow();
+            dr.FKBankID = 4;
+            dr.ChequeNo = "CHQ105";
+            dr.EndTo = "100";
+            book.dsChequeBook.ChequeBook.AddRow(dr);
+
+            dsMessage messages = book.blValidData();
+
+            Assert.Equal(new[] { "End Number" }, messages.Messages.Rows.Cast<drMessage>().Select(m => m.MessageCenter).ToArray());
+        }
+
+        [Fact]
+        public void ReceiptRowGivenItsAccountAfterAValidationIsCheckedAgain()
+        {
+            SystemDef def = new SystemDef { CurrFRDate = new DateTime(2000, 4, 1), CurrTODate = new DateTime(2099, 3, 31) };
+            blReceiptEntry receipt = new blReceiptEntry(NoServer, def, new ReturnTypes());
+            drTransaction tran = receipt.dsInvoice.Transaction.GetNewRow();
+            tran.FKSeriesID = 1;
+            tran.EntryDate = DateTime.Now.Date.AddDays(10);
+            receipt.dsInvoice.Transaction.AddRow(tran);
+            drTransaction paid = receipt.dsInvoice.ReceiptEntry.GetNewRow();
+            paid.FKPostAccID = 5;
+            paid.FKSeriesID = 1;
+            paid.Cash = true;
+            paid.CashAmt = 100m;
+            receipt.dsInvoice.ReceiptEntry.AddRow(paid);
+            drTransaction later = receipt.dsInvoice.ReceiptEntry.GetNewRow();
+            later.FKSeriesID = 1;
+            later.Cash = true;
+            receipt.dsInvoice.ReceiptEntry.AddRow(later);
+
+            Assert.Empty(Texts(receipt.blValidData().Messages));
+
+            // The account is filled in after the first check; the row's zero amount is then refused.
+            later.FKPostAccID = 6;
+            Assert.Equal(new[] { "Detail" }, receipt.blValidData().Messages.Rows.Cast<drMessage>().Select(m => m.MessageCenter).ToArray());
+        }
+
+        [Fact]
         public void ChequeDepositLeavesOutUnselectedChequesAndRefusesADateBeforeTheReceipt()
         {
             SystemDef def = new SystemDef { CurrFRDate = new DateTime(2000, 4, 1), CurrTODate = new DateTime(2099, 3, 31) };
