@@ -321,9 +321,9 @@ namespace BL.Main
             foreach (drProdUnique d in drU)
             {
                 // Duplicates are skipped, giving a comma list such as "A1,B2" from units A1, B2,
-                // A1. The Contains check is a substring test, so an id that ends another id
-                // already in the list, such as "1" after "11", is also skipped.
-                if (!strUniqueID.Contains(d.UniqueID + ","))
+                // A1. An id that ends another id already in the list, such as "1" after "11",
+                // is still added.
+                if (!("," + strUniqueID).Contains("," + d.UniqueID + ","))
                     strUniqueID = strUniqueID + d.UniqueID + ",";
             }
             if (strUniqueID.Length > 0)
