@@ -249,5 +249,75 @@ namespace BL.Tests
             objSystemDef.IsServInv = false;
             Assert.Empty(objGeneral.AddData("SINV", dsInvoice, "", "", 0, 1, new dsCommon(), false, "", false, false, false, false, false).Tables["ServInv_Dtl"].Rows);
         }
+
+        [Fact]
+        public void ALooseRateIsConvertedToTheCaseLotMRPUnit()
+        {
+            blTran objTran = new blTran("", new SystemDef { AmountRoundOfFactor = 2 }, new ReturnTypes());
+            // 5 a piece, 10 pieces a box and a case of 12 boxes: 600 a case.
+            decimal Rate = 5M;
+            objTran.ConvertRate('2', '3', 10M, 1, 12, ref Rate);
+            Assert.Equal(600M, Rate);
+        }
+
+        [Fact]
+        public void AReplacementNoteTotalsItsLiveReplacementLinesOnly()
+        {
+            blTran objTran = new blTran("", new SystemDef { AmountRoundOfFactor = 2 }, new ReturnTypes { SaleableID = 1, ReplID = 2 });
+            objTran.TranAlias = "SGRN";
+            dsPurchase dsInvoice = objTran.dsInvoice;
+            dsInvoice.Transaction.AddRow(dsInvoice.Transaction.GetNewRow());
+            foreach ((dtDetail dtLines, int ModeForm, long ReturnTypeID, decimal AftDisc) in new[] { (dsInvoice.Detail, 0, 2L, 400M), (dsInvoice.Detail, 2, 2L, 250M), (dsInvoice.Return, 0, 1L, 400M) })
+            {
+                drDetail drDtl = dtLines.GetNewRow();
+                (drDtl["ModeForm"], drDtl["ReturnTypeID"], drDtl["TaxCalcMethod"], drDtl["TotalAftDisc"], drDtl["FinalAmt"]) = (ModeForm, ReturnTypeID, 'N', AftDisc, AftDisc);
+                dtLines.AddRow(drDtl);
+            }
+
+            objTran.blSetTotalForGrid(dsInvoice);
+
+            // The deleted line (ModeForm 2) is left out: the goods given in replacement, as returned.
+            Assert.Equal((400M, 400M), (dsInvoice.Transaction[0].TotalAmt, dsInvoice.Transaction[0].ReturnAmt));
+        }
+
+        [Fact]
+        public void ADraftLineWithUniqueIDsButNoSerialStillLoads()
+        {
+            blTran objTran = new blTran("", new SystemDef(), new ReturnTypes());
+            dsPurchase dsInvoice = objTran.dsInvoice;
+            drTransaction drTran = dsInvoice.Transaction.GetNewRow();
+            drTran.DraftMode = true;
+            dsInvoice.Transaction.AddRow(drTran);
+            foreach (object UniqueID in new object[] { DBNull.Value, "A,B" })
+            {
+                drDetail drDtl = dsInvoice.Detail.GetNewRow();
+                (drDtl["IsUniqueIDApplied"], drDtl["UniqueID"], drDtl["StockFlag"], drDtl["FKChallanID"], drDtl["FKInvoiceID"]) = (true, UniqueID, 'I', 0L, 0L);
+                dsInvoice.Detail.AddRow(drDtl);
+            }
+
+            objTran.blGetUniqueIDValue(dsInvoice.Detail, dsInvoice.ProdUniqueMas, 5);
+
+            Assert.Equal(new[] { "A", "B" }, dsInvoice.ProdUniqueMas.Rows.Cast<drProdUnique>().Select(dr => dr.UniqueID));
+        }
+
+        [Fact]
+        public void ALineListsEachOfItsUnitsOnceEvenWhenOneIDEndsAnother()
+        {
+            blTran objTran = new blTran("", new SystemDef(), new ReturnTypes());
+            dsPurchase dsInvoice = objTran.dsInvoice;
+            drDetail drDtl = dsInvoice.Detail.GetNewRow();
+            (drDtl["SrNo"], drDtl["StockFlag"], drDtl["FKChallanID"], drDtl["FKProdID"], drDtl["FKLotID"]) = (1L, 'O', 0L, 9L, 4L);
+            dsInvoice.Detail.AddRow(drDtl);
+            foreach (string UniqueID in new[] { "11", "1", "11" })
+            {
+                drProdUnique drUnique = dsInvoice.ProdUniqueMas.GetNewRow();
+                (drUnique["PKProdUniqueID"], drUnique["FKProdID"], drUnique["FKLotID"], drUnique["OutTrnSrNo"], drUnique["Sold"], drUnique["UniqueID"]) = (7L, 9L, 4L, 1L, true, UniqueID);
+                dsInvoice.ProdUniqueMas.AddRow(drUnique);
+            }
+
+            objTran.SetUniqueIDs(dsInvoice.Detail, dsInvoice.ProdUniqueMas, false);
+
+            Assert.Equal("11,1", drDtl["UniqueID"]);
+        }
     }
 }
