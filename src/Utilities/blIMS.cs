@@ -932,9 +932,7 @@ namespace BL.Utilities
                 WebRequest.Headers.Add("Authorization", "bearer " + Token);
                 WebRequest.ContentType = "application/json";
                 WebRequest.Method = methodType;
-                // Non-ASCII characters in the JSON, such as in names or addresses, are sent as
-                // '?'.
-                byte[] byteArray = Encoding.ASCII.GetBytes(DataString);
+                byte[] byteArray = Encoding.UTF8.GetBytes(DataString);
                 WebRequest.ContentLength = byteArray.Length;
 
                 Stream requestStream = WebRequest.GetRequestStream();
