@@ -281,9 +281,8 @@ namespace BL.Utilities
                 request.ContentType = "application/json";
                 request.Method = StrMethod;
 
-                // The body is encoded as ASCII, so any non-ASCII character in the JSON is sent as
-                // '?'. ContentLength must match the byte count, not the string length.
-                byte[] byteArray = Encoding.ASCII.GetBytes(DataString);
+                // ContentLength must match the byte count, not the string length.
+                byte[] byteArray = Encoding.UTF8.GetBytes(DataString);
                 request.ContentLength = byteArray.Length;
 
                 Stream newStream = request.GetRequestStream();
@@ -393,7 +392,7 @@ namespace BL.Utilities
                 request.Method = "Patch";
                 request.Timeout = 1000000;
 
-                byte[] byteArray = Encoding.ASCII.GetBytes(DataString);
+                byte[] byteArray = Encoding.UTF8.GetBytes(DataString);
 
                 request.ContentLength = byteArray.Length;
 
