@@ -1445,7 +1445,7 @@ namespace BL.Utilities
                 request.Method = method;
                 // The timeout is in milliseconds, so this is about 1000 seconds.
                 request.Timeout = 1000000;
-                byte[] bytes = System.Text.Encoding.ASCII.GetBytes(DataString);
+                byte[] bytes = System.Text.Encoding.UTF8.GetBytes(DataString);
                 request.ContentLength = bytes.Length;
                 Stream requestStream = request.GetRequestStream();
                 requestStream.Write(bytes, 0, bytes.Length);
