@@ -497,8 +497,8 @@ namespace BL.Purchase
                             case 0:
                                 // The header table serializes as a JSON array. Its first row
                                 // becomes the model.
-                                List<ReceiptPaymentModel> j = BrironexJsonConvert.DeserializeObject<List<ReceiptPaymentModel>>(jsonResult);
-                                { objModel = (j != null && j.Count > 0) ? j[0] : objModel; }
+                                List<ReceiptPaymentModel> headers = BrironexJsonConvert.DeserializeObject<List<ReceiptPaymentModel>>(jsonResult);
+                                { objModel = (headers != null && headers.Count > 0) ? headers[0] : objModel; }
                                 objModel.PKID = objModel.PKInvID;
                                 objModel.IsPDCApplied = objModel.ThroughBank;
                                 break;

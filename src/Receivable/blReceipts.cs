@@ -361,8 +361,8 @@ namespace BL.Receivable
                             case 0:
                                 // The header table is serialized as a JSON array. Its first row
                                 // becomes the model.
-                                System.Collections.Generic.List<ERP.Data.ViewModel.Transaction.ReceiptPaymentModel> str = GeneralClass.BrironexJsonConvert.DeserializeObject<System.Collections.Generic.List<ERP.Data.ViewModel.Transaction.ReceiptPaymentModel>>(resultData);
-                                objModel = (str != null && str.Count > 0) ? str[0] : objModel;
+                                System.Collections.Generic.List<ERP.Data.ViewModel.Transaction.ReceiptPaymentModel> headers = GeneralClass.BrironexJsonConvert.DeserializeObject<System.Collections.Generic.List<ERP.Data.ViewModel.Transaction.ReceiptPaymentModel>>(resultData);
+                                objModel = (headers != null && headers.Count > 0) ? headers[0] : objModel;
                                 objModel.PKID = objModel.PKInvID;
                                 objModel.IsPDCApplied = objModel.ThroughBank;
                                 break;
