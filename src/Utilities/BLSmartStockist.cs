@@ -306,11 +306,11 @@ namespace BL.Utilities
                         }
                     }
 
-                    string rowdata = UserID + Separator + dr["PKID"].ToString().ToString() + Separator +
+                    string rowdata = UserID + Separator + dr["PKID"].ToString() + Separator +
                         FormatedStr(dr["Customer"], false) + Separator +
                         FormatedStr(BrironexConvert.ToString(dr["Address"]).Replace("\n", " "), false) + Separator + Separator + Separator +
                         FormatedStr(dr["Station"], false) + Separator + FormatedStr(dr["State"], false) + Separator +
-                        FormatedStr(dr["Locality"], false) + Separator + dr["Pincode"].ToString().ToString() + Separator + 
+                        FormatedStr(dr["Locality"], false) + Separator + dr["Pincode"].ToString() + Separator + 
                         dr["Contact"].ToString() + Separator + Separator + Separator + Separator + 
                         FormatedStr(strDL1, false) + Separator + FormatedStr(strDL2, false) + Separator + 
                         FormatedStr(strDL3, false) + Separator + FormatedStr(strDL4, false) + Separator + 

@@ -1694,7 +1694,7 @@ namespace BL.Utilities
                             // Ledger duplicates are checked on the account name alone, excluding
                             // the row's own id.
                             string[] args = new string[] {  "tblAccount_Mas", "Account", dr["Account Name"].ToString(),
-                                                            "PKAccountId",dr["Account ID"].ToString().ToString() };
+                                                            "PKAccountId",dr["Account ID"].ToString() };
 
                             if (objGeneral.blCheckDuplicate(args, "").Length == 0)
                             {
