@@ -353,13 +353,13 @@ namespace SystemClass
         /// output when RetValReq, whose value comes back as the table "RetVal".
         /// </summary>
         public static DataSet ExecuteQuery(string Query, string[] ParamNames, object[] ParamValues, char ModeForm, long FKFormID, bool RetValReq, string ConnectionString)
-            => Query2(Query, ParamNames, ParamValues, ModeForm, FKFormID, RetValReq, ConnectionString, false);
+            => RunQuery(Query, ParamNames, ParamValues, ModeForm, FKFormID, RetValReq, ConnectionString, false);
 
         /// <summary>As ExecuteQuery, inside a transaction.</summary>
         public static DataSet ExecuteQueryWTHBT(string Query, string[] ParamNames, object[] ParamValues, char ModeForm, long FKFormID, bool RetValReq, string ConnectionString)
-            => Query2(Query, ParamNames, ParamValues, ModeForm, FKFormID, RetValReq, ConnectionString, true);
+            => RunQuery(Query, ParamNames, ParamValues, ModeForm, FKFormID, RetValReq, ConnectionString, true);
 
-        private static DataSet Query2(string Query, string[] ParamNames, object[] ParamValues, char ModeForm, long FKFormID, bool RetValReq, string ConnectionString, bool InTransaction)
+        private static DataSet RunQuery(string Query, string[] ParamNames, object[] ParamValues, char ModeForm, long FKFormID, bool RetValReq, string ConnectionString, bool InTransaction)
         {
             List<string> names = new List<string>(ParamNames ?? new string[0]);
             List<object> values = new List<object>(ParamValues ?? new object[0]);
@@ -383,7 +383,7 @@ namespace SystemClass
         }
 
         public static DataSet ExecuteQueryAddData(string Query, string[] ParamNames, object[] ParamValues, string ConnectionString)
-            => Query2(Query, ParamNames, ParamValues, '\0', 0, false, ConnectionString, true);
+            => RunQuery(Query, ParamNames, ParamValues, '\0', 0, false, ConnectionString, true);
 
         public static int ExecuteSQLQuery(string Query, string ConnectionString)
             => Run(ConnectionString, Query, null, null, cmd => cmd.ExecuteNonQuery());
