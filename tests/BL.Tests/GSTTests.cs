@@ -169,7 +169,7 @@ namespace BL.Tests
             // Each portal (GSTN) amount stands before the book amount it is checked against.
             Assert.Equal(new[] { "TaxRate", "Taxable", "TaxAmt", "PTaxable", "PTaxAmt", "IGST", "PIGST", "SGST", "PSGST", "CGST", "PCGST", "CESS", "PCESS", "Eligible", "ITCIGST", "ITCSGST", "ITCCGST", "ITCCESS" },
                 rec.ColumnList.Select(c => c.FieldName));
-            Assert.Equal(Enumerable.Range(0, 18), rec.ColumnList.Select(c => (int)c.ColumnSeq));
+            Assert.Equal(Enumerable.Range(0, 18), rec.ColumnList.Select(c => c.ColumnSeq));
             rec.SetColumnList("OTHER");
             Assert.Empty(rec.ColumnList);
         }
