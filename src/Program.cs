@@ -150,7 +150,7 @@ namespace BL
                     value = text;
                 else if (typeof(DataSet).IsAssignableFrom(type))
                 {
-                    DataSet ds = (DataSet)Activator.CreateInstance(type == typeof(DataSet) ? typeof(DataSet) : type, true);
+                    DataSet ds = (DataSet)Activator.CreateInstance(type, true);
                     ds.ReadXml(text);
                     value = ds;
                 }
