@@ -1887,8 +1887,8 @@ namespace BL.Account
                             case 0:
                                 // The header table serializes as a JSON array. Its first row
                                 // becomes the model.
-                                List<ERP.Data.ViewModel.Transaction.VoucherModel> ObjData = GeneralClass.BrironexJsonConvert.DeserializeObject<List<ERP.Data.ViewModel.Transaction.VoucherModel>>(JsonDtl);
-                                objDataModel = (ObjData != null && ObjData.Count > 0) ? ObjData[0] : objDataModel;
+                                List<ERP.Data.ViewModel.Transaction.VoucherModel> headers = GeneralClass.BrironexJsonConvert.DeserializeObject<List<ERP.Data.ViewModel.Transaction.VoucherModel>>(JsonDtl);
+                                objDataModel = (headers != null && headers.Count > 0) ? headers[0] : objDataModel;
                                 objDataModel.PKID = objDataModel.PKInvID;
                                 break;
                             case 1:

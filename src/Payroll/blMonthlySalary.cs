@@ -510,10 +510,10 @@ namespace BL.Payroll
                             case 0:
                                 // The header table serializes as a JSON array. Its first row
                                 // becomes the model.
-                                List<MonthlySalaryModel> jsonValue = GeneralClass.BrironexJsonConvert.DeserializeObject<List<MonthlySalaryModel>>(json);
+                                List<MonthlySalaryModel> headers = GeneralClass.BrironexJsonConvert.DeserializeObject<List<MonthlySalaryModel>>(json);
                                 // Replaces the model created above, so the ModeForm set earlier is
                                 // overwritten by whatever the header row holds.
-                                objtrans = (jsonValue != null && jsonValue.Count > 0) ? jsonValue[0] : objtrans;
+                                objtrans = (headers != null && headers.Count > 0) ? headers[0] : objtrans;
                                 objtrans.PKID = objtrans.PKInvID;
                                 break;
                             case 1:

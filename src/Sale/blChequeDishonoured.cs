@@ -137,8 +137,8 @@ namespace BL.Sale
                             case 0:
                                 // The header table serializes as a JSON array. Its first row
                                 // becomes the model.
-                                var FormData = GeneralClass.BrironexJsonConvert.DeserializeObject<System.Collections.Generic.List<ERP.Data.ViewModel.Transaction.ChequeTranModel>>(jsonStr);
-                                viewtran = (FormData != null && FormData.Count > 0) ? FormData[0] : viewtran;
+                                var headers = GeneralClass.BrironexJsonConvert.DeserializeObject<System.Collections.Generic.List<ERP.Data.ViewModel.Transaction.ChequeTranModel>>(jsonStr);
+                                viewtran = (headers != null && headers.Count > 0) ? headers[0] : viewtran;
                                 viewtran.PKID = viewtran.PKInvID;
                                 break;
                             case 1:
