@@ -289,8 +289,8 @@ namespace BL.CommonUI
             }
             SystemClass.GlobalConnection.GetDataTable(dsReferBy.Tables["Detail"], "uspReferByDtlGet", "MainID", ReferByID, ConnectionString);
             // With these default values, rows added later start with ModeForm 0.
-            dsReferBy.Tables["Detail"].Columns["ModeForm"].DefaultValue = (int)0;
-            dsReferBy.Tables["Detail"].Columns["PrevModeForm"].DefaultValue = (int)0;            
+            dsReferBy.Tables["Detail"].Columns["ModeForm"].DefaultValue = 0;
+            dsReferBy.Tables["Detail"].Columns["PrevModeForm"].DefaultValue = 0;            
         }
 
         public void blGetTargetDtlGet(DataSet dsReferBy, long ReferByID)
@@ -300,8 +300,8 @@ namespace BL.CommonUI
                 dsReferBy.Tables.Add("Target_Dtl");
             }
             SystemClass.GlobalConnection.GetDataTable(dsReferBy.Tables["Target_Dtl"], "uspTargetDtlGet", "MainID", ReferByID, ConnectionString);
-            dsReferBy.Tables["Target_Dtl"].Columns["ModeForm"].DefaultValue = (int)0;
-            dsReferBy.Tables["Target_Dtl"].Columns["PrevModeForm"].DefaultValue = (int)0;
+            dsReferBy.Tables["Target_Dtl"].Columns["ModeForm"].DefaultValue = 0;
+            dsReferBy.Tables["Target_Dtl"].Columns["PrevModeForm"].DefaultValue = 0;
             // SrNo is numbered automatically for rows added after the load.
             dsReferBy.Tables["Target_Dtl"].Columns["SrNo"].AutoIncrement = true;
             dsReferBy.Tables["Target_Dtl"].Columns["TargetFromDate"].DefaultValue = System.DateTime.Today.Date;

@@ -545,7 +545,7 @@ namespace BL.Payroll
             SetDefaultButtons(objtrans.EditRights, objtrans.ModeForm);
             string FormCaption = objtrans.FormHeading;
             SetUserRights(objtrans.ExtProperties, objtrans.EditRights, objtrans.ModeForm, objtrans.TrnStatus, objtrans.DraftMode, objtrans.PKID, ref FormCaption);
-            objtrans.FormHeading = (string)FormCaption;
+            objtrans.FormHeading = FormCaption;
             objtrans.PrintReportName = SetPrintFormatFileName(objtrans.FKSeriesID);
             return objtrans;
 

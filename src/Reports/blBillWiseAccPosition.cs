@@ -150,12 +150,12 @@ namespace BL.Reports
             AddParam("Location", "cboLocation", typeof(long), ReportFlag, "rgb1", 2, 1, "Location", 75, 100, true, null);
             // The default "S" selects the summary layout.
             AddParam("ReportType", "cboReportType", typeof(char), ReportFlag, "rgb1", 3, 2, "Report Type", 75, 100, true, "S");
-            AddParam("CreditNote", "cboCreditNote", typeof(int), ReportFlag, "rgb2", 4, 3, "Select", 60, 125, true, (int)0);
-            AddParam("Reports", "cboOutReports", typeof(int), ReportFlag, "rgb2", 5, 4, "Reports", 60, 125, true, (int)0);
+            AddParam("CreditNote", "cboCreditNote", typeof(int), ReportFlag, "rgb2", 4, 3, "Select", 60, 125, true, 0);
+            AddParam("Reports", "cboOutReports", typeof(int), ReportFlag, "rgb2", 5, 4, "Reports", 60, 125, true, 0);
             // Positions jump from 5 to 8, 10, 13 and 16 while the tab indexes stay consecutive
             // from 0 to 8.
             AddParam("AutoAdjustment", "CheckBox", typeof(bool), ReportFlag, "rgb3", 8, 5, "Auto Adjustment", 150, 20, true, true);
-            AddParam("OverDueBy", "IntTextBox", typeof(int), ReportFlag, "rgb3", 10, 6, "Over Due By Days", 100, 75, true, (int)0);
+            AddParam("OverDueBy", "IntTextBox", typeof(int), ReportFlag, "rgb3", 10, 6, "Over Due By Days", 100, 75, true, 0);
 
             
            

@@ -144,8 +144,8 @@ namespace BL.Reports
             AddParam("Date", "DateTimePicker", typeof(DateTime), ReportFlag, "rgb1", 1, 0, "As on Date", 105, 60, true, null, 1);
             AddParam("Location", "cboLocation", typeof(Int64), ReportFlag, "rgb1", 2, 8, "Location", 105, 100, true, null);
             AddParam("ReportType", "cboReportType", typeof(char), ReportFlag, "rgb1", 3, 3, "Report Type", 105, 100, true, "S", 0);
-            AddParam("DebitNote", "cboDebitNote", typeof(Int32), ReportFlag, "rgb2", 4, 17, "Select", 70, 90, true, (Int32)0, 2);
-            AddParam("Reports", "cboOutReports", typeof(Int32), ReportFlag, "rgb2", 5, 18, "Reports", 70, 90, true, (Int32)0, 0);
+            AddParam("DebitNote", "cboDebitNote", typeof(Int32), ReportFlag, "rgb2", 4, 17, "Select", 70, 90, true, 0, 2);
+            AddParam("Reports", "cboOutReports", typeof(Int32), ReportFlag, "rgb2", 5, 18, "Reports", 70, 90, true, 0, 0);
             AddParam("GenerateBasis", "cboGenerateBasisVendor", typeof(char), ReportFlag, "rgb2", 6, 10, "Refer By", 70, 90, true, 'A', 0);
             AddParam("btnAccount", "btnAccountFilter", typeof(string), ReportFlag, "rgb5", 12, 1, "Account", 75, 75, true, null, 3);
             AddParam("btnVendor", "btnVendorFilter", typeof(string), ReportFlag, "rgb5", 13, 14, "Vendor", 75, 75, true, null, 0);
@@ -156,7 +156,7 @@ namespace BL.Reports
             AddParam("PrintPreview", "CheckBox", typeof(bool), ReportFlag, "rgb3", 7, 19, "Print/Preview Reminder", 150, 20, true, null, 4);
             AddParam("AutoAdjustment", "CheckBox", typeof(bool), ReportFlag, "rgb3", 8, 13, "Auto Adjustment", 150, 20, true, true, 0);
             AddParam("PDCAsPaid", "CheckBox", typeof(bool), ReportFlag, "rgb3", 9, 23, "Consider PDC as Paid", 150, 20, true, false, 0);
-            AddParam("OverDueBy", "IntTextBox", typeof(Int32), ReportFlag, "rgb4", 10, 11, "Over Due By Days", 100, 75, true, (Int32)000);
+            AddParam("OverDueBy", "IntTextBox", typeof(Int32), ReportFlag, "rgb4", 10, 11, "Over Due By Days", 100, 75, true, 000);
             AddParam("BalType", "ComboBox", typeof(string), ReportFlag, "rgb4", 11, 24, "Bal.Type", 100, 75, true, null, 0);
             AddParam("Series", "btnSeriesFilter", typeof(string), ReportFlag, "rgb4", 12, 15, "Series", 75, 75, true, null, 0);
             // Area and Station filters appear only on their own tabs and share position 18.

@@ -439,27 +439,27 @@ namespace BL.Utilities
                                 }
                                 if (arrLogLnkID.Length > 3)
                                 {
-                                    dr["ImportTradeRate"] = (bool)(arrLogLnkID[3] == "1");
+                                    dr["ImportTradeRate"] = arrLogLnkID[3] == "1";
                                 }
                                 if (arrLogLnkID.Length > 4)
                                 {
-                                    dr["ImportDistRate"] = (bool)(arrLogLnkID[4] == "1");
+                                    dr["ImportDistRate"] = arrLogLnkID[4] == "1";
                                 }
                                 if (arrLogLnkID.Length > 6)
                                 {
-                                    dr["ImportSaleTax"] = (bool)(arrLogLnkID[6] == "1");
+                                    dr["ImportSaleTax"] = arrLogLnkID[6] == "1";
                                 }
                                 if (arrLogLnkID.Length > 7)
                                 {
-                                    dr["ImportStockDate"] = (bool)(arrLogLnkID[7] == "1");
+                                    dr["ImportStockDate"] = arrLogLnkID[7] == "1";
                                 }
                                 if (arrLogLnkID.Length > 8)
                                 {
-                                    dr["UpdateMaster"] = (bool)(arrLogLnkID[8] == "1");
+                                    dr["UpdateMaster"] = arrLogLnkID[8] == "1";
                                 }
                                 if (arrLogLnkID.Length > 9)
                                 {
-                                    dr["ImportBarcode"] = (bool)(arrLogLnkID[9] == "1");
+                                    dr["ImportBarcode"] = arrLogLnkID[9] == "1";
                                 }
                             }
                             // Rows with DataFlag 'C' are the ones that came from the central

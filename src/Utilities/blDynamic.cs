@@ -45,7 +45,7 @@ namespace BL.Utilities
 
         public DataSet GetDataSetByQuery(string Query,string[] ParramArray, object[] ValueArray)
         {
-            char ModeForm = (char)' ';
+            char ModeForm = ' ';
             long FKFormID = 0;
             bool RetValReq = false;
             DataSet ds = SystemClass.GlobalConnection.ExecuteQueryWTHBT(Query, ParramArray, ValueArray,ModeForm, FKFormID,RetValReq, ConnectionString);
