@@ -419,12 +419,12 @@ namespace BL.Main
                 // checked below keep their descriptive text in another column.
                 object IDDescription = dsMaster.Tables[0].Rows[0][1]; //just for sure
 
-                if (BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.ExpenseMethod || (Int32)BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.ExpenseGroup)
+                if (BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.ExpenseMethod || BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.ExpenseGroup)
                 {
                     IDDescription = dsMaster.Tables[0].Rows[0]["During"];
                 }
                 else if (BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.GroupFormMenu
-                      || (Int32)BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.FormMaster)
+                      || BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.FormMaster)
                 {
                     IDDescription = dsMaster.Tables[0].Rows[0]["Attribute"];
                 }
@@ -491,12 +491,12 @@ namespace BL.Main
             // Taken before the delete runs, while the record can still be read back for the log.
             blSetMasterLog(true);
             object IDDescription = dsMaster.Tables[0].Rows[0][1]; //just for sure
-            if (BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.ExpenseMethod || (Int32)BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.ExpenseGroup)
+            if (BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.ExpenseMethod || BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.ExpenseGroup)
             {
                 IDDescription = dsMaster.Tables[0].Rows[0]["During"];
             }
             else if (BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.GroupFormMenu
-                || (Int32)BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.FormMaster)
+                || BrironexConvert.ToInt32(dsMaster.ExtendedProperties["Tag"]) == (Int32)SystemClass.EnumPubVar.MenuForms.FormMaster)
             {
                 IDDescription = dsMaster.Tables[0].Rows[0]["Attribute"];
             }

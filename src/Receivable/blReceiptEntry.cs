@@ -220,7 +220,7 @@ namespace BL.Receivable
                         {
                             string[] CkParam = { "SalesInvID", "SeriesID", "SrNo" };
                             object[] CkValue = { dr.FKCrNoteID, dr.FKCrNoteSrID, 1 };
-                            TotDueAmt = (decimal)BrironexConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetRcptDueAmt", CkParam, CkValue, ConnectionString));
+                            TotDueAmt = BrironexConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetRcptDueAmt", CkParam, CkValue, ConnectionString));
                             Decimal NetAmt = dr.NetAmt + dr.Rebate;
                             // For a saved receipt, or one marked through bank, the row's BalAmt is
                             // subtracted first, so the amount already counted against the bill is
@@ -261,7 +261,7 @@ namespace BL.Receivable
                                     }
                                     string[] CkParam = { "SalesInvID", "SeriesID", "SrNo" };
                                     object[] CkValue = { r["FKInvoiceID"], r["FKInvoiceSrID"], r["InvoiceSrNo"] };
-                                    TotDueAmt = (decimal)BrironexConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetRcptDueAmt", CkParam, CkValue, ConnectionString));
+                                    TotDueAmt = BrironexConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetRcptDueAmt", CkParam, CkValue, ConnectionString));
                                     PayRcptNetAmt = (decimal)r["PayRcptAmt"] + (decimal)r["Rebate"];
                                     TransDueAmt = TransDueAmt + (decimal)r["PayRcptAmt"];
                                     TransRebAmt = TransRebAmt + (decimal)r["Rebate"];
@@ -353,7 +353,7 @@ namespace BL.Receivable
         {
             string[] ParamName = { "SalesInvID", "SeriesID", "SrNo" };
             object[] ParamValues = { SalesInvID, SeriesID, 1 };
-            return (decimal)BrironexConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetRcptDueAmt", ParamName, ParamValues, ConnectionString));
+            return BrironexConvert.ToDecimal(SystemClass.GlobalConnection.GetScallerValue("uspGetRcptDueAmt", ParamName, ParamValues, ConnectionString));
         }
     }
 }
