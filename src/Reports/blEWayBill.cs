@@ -972,14 +972,13 @@ namespace BL.Reports
 
             String LogPath = SystemClass.General.gblstrExecutableDir + @"\EWayBills.json";
             File.WriteAllText(LogPath, "E-Way Bills Json File " + Path + " Generated");
-            String JsonString = Result;
             String MyServerURL = "http://staging.superbill.in";
             String myServicesURL = "https://stagging.superbill.in/api/invoices";
             String myMethod = "POST";
             String MySuperBillEmailID = "billing.user@company.example";
             String MySuperBillPassword = "SUPERBILL_PASSWORD_PLACEHOLDER";
             String MySuperBillAPIkey = "SUPERBILL_API_KEY_PLACEHOLDER";
-            String response = UploadDataToSuperTax(JsonString, MyServerURL, myServicesURL, myMethod, MySuperBillEmailID, MySuperBillPassword, MySuperBillAPIkey, ref ErrorMessage);
+            String response = UploadDataToSuperTax(Result, MyServerURL, myServicesURL, myMethod, MySuperBillEmailID, MySuperBillPassword, MySuperBillAPIkey, ref ErrorMessage);
 
         }
 
