@@ -324,7 +324,7 @@ namespace BL.Account
                         {
                             blSetErrorMessage(dsMessages, GlobalError.GetMessage("AdvNtAllowAdj"), "Detail");
                         }
-                        else if (BalAmount < 0.01M && dsInvoice.Detail.GetSelectedRows("ModeForm <> 2 And CrDr = 1 And SrNo=" + _drDtl.SrNo.ToString()).Length != 0)
+                        else if (BalAmount < -0.01M && dsInvoice.Detail.GetSelectedRows("ModeForm <> 2 And CrDr = 1 And SrNo=" + _drDtl.SrNo.ToString()).Length != 0)
                         {
                             blSetErrorMessage(dsMessages, GlobalError.GetMessage("AdvNtAllowAdj"), "Detail");
                         }

@@ -260,5 +260,32 @@ namespace BL.Tests
             Assert.False(bl.ValidPWD);
             Assert.Null(bl.blGetQR("ORD1", 10, "20260101120000"));
         }
+
+        [Fact]
+        public void PaymentLineFullyAdjustedAgainstItsBillsIsAcceptedAndOverAdjustedIsNot()
+        {
+            blPaymentVoucher bl = new blPaymentVoucher(NoServer, Def(), new ReturnTypes());
+            Header(bl.dsInvoice);
+            drVoucherDtl line = Line(bl.dsInvoice, 10, "Party", 0, 100);
+            Line(bl.dsInvoice, 11, "Bank", 100, 0);
+            drDetail last = null;
+            foreach (decimal paid in new[] { 60m, 40m })
+            {
+                last = bl.dsInvoice.Detail.GetNewRow();
+                last.SrNo = line.SrNo;
+                last.FKInvoiceID = 5;
+                last.ModeForm = 0;
+                last["PayRcptAmt"] = paid;
+                last["CrDr"] = 1;
+                bl.dsInvoice.Detail.AddRow(last);
+            }
+
+            // The bills take up the whole line: the balance is 0.
+            Assert.Empty(Errors(bl.blValidData()));
+
+            // Bills of 120 against a line of 100 leave -20.
+            last["PayRcptAmt"] = 60m;
+            Assert.Equal(new[] { GlobalError.GetMessage("AdvNtAllowAdj") }, Errors(bl.blValidData()));
+        }
     }
 }
