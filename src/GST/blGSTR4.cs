@@ -481,10 +481,10 @@ namespace BL.GST
                         rObj2 = new GSTnt();
                         cObj.nt.Add(rObj2);
 
-                        rObj2.nt_num = GeneralClass.BrironexConvert.ToString(drow["InvoiceNo"]);
-                        rObj2.nt_dt = GeneralClass.BrironexConvert.ToString(drow["InvoiceDate"]);
-                        rObj2.inum = pInvNo2;
-                        rObj2.idt = GeneralClass.BrironexConvert.ToString(drow["NoteDate"]);
+                        rObj2.nt_num = pInvNo2;
+                        rObj2.nt_dt = GeneralClass.BrironexConvert.ToString(drow["NoteDate"]);
+                        rObj2.inum = GeneralClass.BrironexConvert.ToString(drow["InvoiceNo"]);
+                        rObj2.idt = GeneralClass.BrironexConvert.ToString(drow["InvoiceDate"]);
                         rObj2.p_gst = "Y";
                         rObj2.ntty = "C";
                         rObj2.sply_ty = "INTRA";
@@ -526,10 +526,10 @@ namespace BL.GST
                     {
                         dObj = new JsonGSTIN4cdnur();
 
-                        dObj.nt_num = GeneralClass.BrironexConvert.ToString(drow["InvoiceNo"]);
-                        dObj.nt_dt = GeneralClass.BrironexConvert.ToString(drow["InvoiceDate"]);
-                        dObj.inum = pInvNo2;
-                        dObj.idt = GeneralClass.BrironexConvert.ToString(drow["NoteDate"]);
+                        dObj.nt_num = pInvNo2;
+                        dObj.nt_dt = GeneralClass.BrironexConvert.ToString(drow["NoteDate"]);
+                        dObj.inum = GeneralClass.BrironexConvert.ToString(drow["InvoiceNo"]);
+                        dObj.idt = GeneralClass.BrironexConvert.ToString(drow["InvoiceDate"]);
                         dObj.p_gst = "N";
                         dObj.ntty = "C";
                         dObj.sply_ty = "INTRA";
