@@ -22,20 +22,21 @@ namespace BL.GST
             object[] ObjValues = {ChngFinYrForAllUsers};
 
             blCheckComplete = (GlobalConnection.SetAddDataXML("uspSysDefaultAddUpd", dsSysDefault, 0, strParaNames, ObjValues, ConnectionString) > 0);
-            blGetSystemDefault(SystemClass.General.objSystemDef.UserID); 
+            SystemClass.General.SetSysDefToGeneral(blGetSystemDefault(SystemClass.General.objSystemDef.UserID), SystemClass.General.objSystemDef.UserID, objSystemDef);
 
             return (blCheckComplete) ? 1 : 0;
 
         }
 
 
-        public void blGetSystemDefault(Int64 FKUserID)
+        public DataSet blGetSystemDefault(Int64 FKUserID)
         {
             DataSet dsSys = new dsSysDefaults();
             string[] strParaNames = { "FKUserID" };
             object[] ObjValues = { FKUserID };
 
             GlobalConnection.GetDataSet(dsSys, "uspSysDefaultGet", strParaNames, ObjValues, ConnectionString);
+            return dsSys;
         }
 
         public int blValidateLogin(string Email, string Password, string ASP)
