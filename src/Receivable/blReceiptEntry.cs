@@ -128,11 +128,6 @@ namespace BL.Receivable
             foreach (BrironexDataControls.DataSets.drTransaction dr in drs)
             {
                 strIncomplete = "";
-                // Single quotes in these text fields are doubled in place, so the row values
-                // themselves change before saving.
-                dr.Party = dr.Party.Replace("'", "''");
-                dr.PostingAccount = dr.PostingAccount.Replace("'", "''");
-                dr.BankCheque = dr.BankCheque.Replace("'", "''");
                 // The message row number is the 1-based position in the whole ReceiptEntry table,
                 // counting skipped rows, so it matches the grid rather than the filtered array.
                 int iRowNo = dsInvoice.ReceiptEntry.Rows.IndexOf(dr) + 1;

@@ -294,5 +294,31 @@ namespace BL.Tests
             Assert.Equal(new[] { GlobalError.GetMessage("SelAcc"), "ChqNo", GlobalError.GetMessage("Series") }, Texts(entries[0].blValidData().Messages));
             Assert.Equal(new[] { "ChqNo", GlobalError.GetMessage("Series") }, Texts(entries[1].blValidData().Messages));
         }
+
+        [Fact]
+        public void ReceiptRowNamesWithAnApostropheStayAsTypedThroughRepeatedChecks()
+        {
+            SystemDef def = new SystemDef { CurrFRDate = new DateTime(2000, 4, 1), CurrTODate = new DateTime(2099, 3, 31) };
+            blReceiptEntry receipt = new blReceiptEntry(NoServer, def, new ReturnTypes());
+            drTransaction tran = receipt.dsInvoice.Transaction.GetNewRow();
+            tran.FKSeriesID = 1;
+            tran.EntryDate = DateTime.Now.Date.AddDays(10);
+            receipt.dsInvoice.Transaction.AddRow(tran);
+            drTransaction paid = receipt.dsInvoice.ReceiptEntry.GetNewRow();
+            paid.FKPostAccID = 5;
+            paid.FKSeriesID = 1;
+            paid.Cash = true;
+            paid.Party = "D'Souza Traders";
+            paid.PostingAccount = "D'Souza A/c";
+            paid.BankCheque = "St. Mary's Bank";
+            receipt.dsInvoice.ReceiptEntry.AddRow(paid);
+
+            // The row has no amount yet; the user enters it and the receipt is checked again.
+            Assert.Equal(new[] { "Detail" }, receipt.blValidData().Messages.Rows.Cast<drMessage>().Select(m => m.MessageCenter).ToArray());
+            paid.CashAmt = 100m;
+            Assert.Empty(Texts(receipt.blValidData().Messages));
+
+            Assert.Equal(new[] { "D'Souza Traders", "D'Souza A/c", "St. Mary's Bank" }, new[] { paid.Party, paid.PostingAccount, paid.BankCheque });
+        }
     }
 }
