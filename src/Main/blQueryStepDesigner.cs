@@ -54,8 +54,9 @@ namespace BL.Main
             foreach (BrironexDataControls.DataSets.drQueryDtl oRow in this.dsQuery.Query_Dtl.Rows)
             {
                 // Step numbers must be positive, because the steps are looked up and run by
-                // StepID.
-                if (oRow.StepID <= 0)
+                // StepID. A step deleted in the designer is skipped, since its fields can no
+                // longer be read.
+                if (oRow.RowState != DataRowState.Deleted && oRow.StepID <= 0)
                 {
                     blSetErrorMessage(dsMessages, GlobalError.GetMessage("Empty", "StepID"), "Query");
                 }

@@ -319,5 +319,24 @@ namespace BL.Tests
 
             Assert.Equal("11,1", drDtl["UniqueID"]);
         }
+
+        [Fact]
+        public void AQueryWithADeletedStepValidatesItsRemainingSteps()
+        {
+            blQueryStepDesigner objQuery = new blQueryStepDesigner("", new SystemDef(), new ReturnTypes());
+            dsQueryMas dsQuery = objQuery.dsQuery;
+            dsQuery.Query_Mas.Rows.Add("Pending orders", 4L);
+            foreach (long StepID in new[] { 1L, 2L })
+                dsQuery.Query_Dtl.Rows.Add(0, StepID, StepID);
+            dsQuery.AcceptChanges();
+
+            // The second step, as loaded, is deleted in the designer: the first one alone is checked.
+            dsQuery.Query_Dtl.Rows[1].Delete();
+            Assert.Empty(objQuery.blValidData().Messages.Rows);
+
+            // A step added without a number is still reported.
+            dsQuery.Query_Dtl.Rows.Add(0, 3L, 0L);
+            Assert.Equal("Query", Assert.Single(objQuery.blValidData().Messages.Rows.Cast<drMessage>()).MessageCenter);
+        }
     }
 }
