@@ -734,9 +734,9 @@ namespace BL.Main
             drCommon["ExciseAmt"] = drMain["ExciseAmt"];
             drCommon["FKBranchID"] = BranchNo;
             // DocumentNo is Series followed directly by EntryNo, with no separator. Example:
-            // series "SI" with entry 105 gives "SI105". Series is read here even though it is
-            // copied above only when the column exists.
-            drCommon["DocumentNo"] = BrironexConvert.ToString(drMain["Series"]) + BrironexConvert.ToString(drMain["EntryNo"]);
+            // series "SI" with entry 105 gives "SI105". A header without a Series column gives
+            // EntryNo alone.
+            drCommon["DocumentNo"] = (drMain.Table.Columns.Contains("Series") ? BrironexConvert.ToString(drMain["Series"]) : "") + BrironexConvert.ToString(drMain["EntryNo"]);
             if (drMain.Table.Columns.Contains("Remarks"))
             {
                 drCommon["Remarks"] = drMain["Remarks"];
