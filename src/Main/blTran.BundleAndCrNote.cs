@@ -183,9 +183,9 @@ namespace BL.Main
             }
             else if ((bool)drInvoice["CauseOfVirtual"] && FKLinkedProdID > 0)
             {
-                // This sum has no CauseOfVirtual or ModeForm filter. It adds up every row linked
-                // to the bundle that matches the same return, order and challan keys.
-                VirtualGrossAmt = BrironexConvert.ToDecimal(dtInvoice.Compute("Sum(GrossAmt)", "FKLinkedProdID = " + FKLinkedProdID.ToString() + strFilter1));
+                // This sum has no CauseOfVirtual filter. It adds up every row linked to the bundle
+                // that is not deleted and matches the same return, order and challan keys.
+                VirtualGrossAmt = BrironexConvert.ToDecimal(dtInvoice.Compute("Sum(GrossAmt)", "ModeForm<>2 And FKLinkedProdID = " + FKLinkedProdID.ToString() + strFilter1));
                 drDetail[] rows = dtInvoice.GetSelectedRows("FKLinkedProdID = -1 And ModeForm<>2 And FKProdID=" + FKLinkedProdID.ToString() + strFilter1);
                 if (rows.Length > 0 && (decimal)rows[0]["TotQty"] > 0)
                 {
