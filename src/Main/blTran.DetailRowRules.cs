@@ -134,13 +134,13 @@ namespace BL.Main
                     {
                         drInvoice["ExpiryDate"] = BrironexConvert.ToDateTime(drInvoice["MfgDate"]).AddYears((int)drInvoice["BestBefore"]);
                         if (objSystemDef.ExpiryDay == "1St")
-                            BrironexConvert.ToDateTime(drInvoice["ExpiryDate"]).AddDays(-1);
+                            drInvoice["ExpiryDate"] = BrironexConvert.ToDateTime(drInvoice["ExpiryDate"]).AddDays(-1);
                     }
                     else if ((string)drInvoice["BestBeforeUnit"] == "Month")
                     {
                         drInvoice["ExpiryDate"] = BrironexConvert.ToDateTime(drInvoice["MfgDate"]).AddMonths((int)drInvoice["BestBefore"]);
                         if(objSystemDef.ExpiryDay == "1st")
-                            BrironexConvert.ToDateTime(drInvoice["ExpiryDate"]).AddDays(-1);
+                            drInvoice["ExpiryDate"] = BrironexConvert.ToDateTime(drInvoice["ExpiryDate"]).AddDays(-1);
                     }
                     else if ((string)drInvoice["BestBeforeUnit"] == "Day")
                     {
