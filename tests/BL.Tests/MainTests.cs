@@ -338,5 +338,22 @@ namespace BL.Tests
             dsQuery.Query_Dtl.Rows.Add(0, 3L, 0L);
             Assert.Equal("Query", Assert.Single(objQuery.blValidData().Messages.Rows.Cast<drMessage>()).MessageCenter);
         }
+
+        [Fact]
+        public void AShelfLifeInMonthsEndsTheDayBeforeWhenExpiryFallsOnTheFirst()
+        {
+            blTran objTran = new blTran("", new SystemDef { ExpiryDay = "1st", DateFormatMfgExp = "dd/MM/yyyy" }, new ReturnTypes());
+            drDetail drDtl = objTran.dsInvoice.Detail.GetNewRow();
+            objTran.dsInvoice.Detail.AddRow(drDtl);
+            drDtl["FKProdID"] = 1L;
+            drDtl["IsExpiryApplied"] = true;
+            drDtl["BestBefore"] = 24;
+            drDtl["BestBeforeUnit"] = "Month";
+            drDtl["MfgDate"] = new DateTime(2026, 3, 1);
+
+            objTran.blDetailColumnChanged(drDtl, "MfgDate", drDtl["MfgDate"], false, false, false);
+
+            Assert.Equal(new DateTime(2028, 2, 29), drDtl["ExpiryDate"]);
+        }
     }
 }

@@ -835,7 +835,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("LotAlias", typeof(string));
             AddColumn("ReturnType", typeof(string));
             AddColumn("BestBefore", typeof(int));
-            AddColumn("BestBeforeUnit", typeof(char));
+            AddColumn("BestBeforeUnit", typeof(string));
             AddColumn("InvNoToPrint", typeof(string));
             AddColumn("InvDateToPrint", typeof(DateTime));
             AddColumn("GrossAmt", typeof(decimal));
