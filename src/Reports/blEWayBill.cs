@@ -634,7 +634,7 @@ namespace BL.Reports
         {
             String authStatus = "";
             String url = "";
-            String loginUrl = @"http://compuewaybill.azurewebsites.net/ewbreqproc.aspx?action=login&userid=" + CMSUserID + "&password=" + CMSpassword.Replace("&", "%26").Replace("#", "%23") + "&prod=1";
+            String loginUrl = @"https://compuewaybill.azurewebsites.net/ewbreqproc.aspx?action=login&userid=" + CMSUserID + "&password=" + CMSpassword.Replace("&", "%26").Replace("#", "%23") + "&prod=1";
             String Method = "GET";
             try
             {
@@ -674,7 +674,7 @@ namespace BL.Reports
             EwayPassword = EwayPassword.Replace("#", "%23");
             CompuTaxResponse CompuTaxResponseObj = new CompuTaxResponse();
 
-            String url = @"http://compuewaybill.azurewebsites.net/ewbreqproc.aspx?action=validateuser&userid=" + CMSUserID + "&gstin=" + objSystemDef.BranchGSTIN.Trim() + "&uid=" + EwayUserID + "&password=" + EwayPassword + "&token=" + token + "&prod=1";
+            String url = @"https://compuewaybill.azurewebsites.net/ewbreqproc.aspx?action=validateuser&userid=" + CMSUserID + "&gstin=" + objSystemDef.BranchGSTIN.Trim() + "&uid=" + EwayUserID + "&password=" + EwayPassword + "&token=" + token + "&prod=1";
 
 
             String Method = "GET";
@@ -710,7 +710,7 @@ namespace BL.Reports
             CompuTaxUploadResponse CompuTaxResponseObj = new CompuTaxUploadResponse();
             String url = "";
 
-            url = @"http://compuewaybill.azurewebsites.net/ewbreqproc.aspx?prod=1&action=ewb_post&action2=GENEWAYBILL&userid=" + CMSUserID + "&gstin=" + objSystemDef.BranchGSTIN.Trim() + "&token=" + token;
+            url = @"https://compuewaybill.azurewebsites.net/ewbreqproc.aspx?prod=1&action=ewb_post&action2=GENEWAYBILL&userid=" + CMSUserID + "&gstin=" + objSystemDef.BranchGSTIN.Trim() + "&token=" + token;
 
             String Method = "POST";
             try
@@ -754,7 +754,7 @@ namespace BL.Reports
             CompuTaxCancelResponse CompuTaxResponseObj = new CompuTaxCancelResponse();
             String url = "";
 
-            url = @"http://compuewaybill.azurewebsites.net/ewbreqproc.aspx?prod=1&action=ewb_post&action2=CANEWB&userid=" + CMSUserID + "&gstin=" + objSystemDef.BranchGSTIN.Trim() + "&token=" + token;
+            url = @"https://compuewaybill.azurewebsites.net/ewbreqproc.aspx?prod=1&action=ewb_post&action2=CANEWB&userid=" + CMSUserID + "&gstin=" + objSystemDef.BranchGSTIN.Trim() + "&token=" + token;
 
             String Method = "POST";
             try
@@ -802,7 +802,7 @@ namespace BL.Reports
             DateTime ValidityDate;
             try
             {
-                String url = @"http://compuewaybill.azurewebsites.net/ewbreqproc.aspx?action=checkaccountbalance&userid=" + CMSUserID + "&password=" + CMSPassword + "&prod=1";
+                String url = @"https://compuewaybill.azurewebsites.net/ewbreqproc.aspx?action=checkaccountbalance&userid=" + CMSUserID + "&password=" + CMSPassword + "&prod=1";
 
                 String Method = "GET";
 

@@ -261,5 +261,44 @@ namespace BL.Tests
             job.SetAddress(" Shop 4 ", ref add1, ref add2);
             Assert.Equal(("Shop 4", ""), (add1, add2));
         }
+
+        [Fact]
+        public async System.Threading.Tasks.Task EWayPortalValidationSendsThePasswordAndTokenOnlyInsideAnEncryptedConnection()
+        {
+            System.Net.Sockets.TcpListener proxyPort = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            proxyPort.Start();
+            System.Net.IWebProxy proxy = System.Net.WebRequest.DefaultWebProxy;
+            string dir = General.gblstrExecutableDir;
+            General.gblstrExecutableDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ewb" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(General.gblstrExecutableDir);
+            try
+            {
+                // The settings' proxy is this listener, so the first line the portal request sends can be read.
+                System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("http://127.0.0.1:" + ((System.Net.IPEndPoint)proxyPort.LocalEndpoint).Port);
+                blEWayBill job = Create<blEWayBill>(new SystemDef { UserID = 7, BranchGSTIN = "27AAAAA0000A1Z5" });
+                string validError = "";
+                var validate = System.Threading.Tasks.Task.Run(() => job.ValidateCompuTax("cms1", "CmsPass1", "ewb1", "EwbPass1", "Tok123", ref validError));
+                string requestLine;
+                using (System.Net.Sockets.TcpClient client = await proxyPort.AcceptTcpClientAsync().WaitAsync(TimeSpan.FromSeconds(20)))
+                {
+                    System.IO.StreamReader request = new System.IO.StreamReader(client.GetStream());
+                    requestLine = request.ReadLine();
+                    while (request.ReadLine() is string header && header != "") { }
+                    byte[] refused = Encoding.ASCII.GetBytes("HTTP/1.1 403 Forbidden\r\nContent-Length: 0\r\nConnection: close\r\n\r\n");
+                    client.GetStream().Write(refused, 0, refused.Length);
+                }
+                await validate.WaitAsync(TimeSpan.FromSeconds(20));
+
+                Assert.Equal("CONNECT compuewaybill.azurewebsites.net:443 HTTP/1.1", requestLine);
+            }
+            finally
+            {
+                proxyPort.Stop();
+                System.Net.WebRequest.DefaultWebProxy = proxy;
+                System.IO.File.Delete(General.gblstrExecutableDir + "\\EWayError.txt");
+                System.IO.Directory.Delete(General.gblstrExecutableDir, true);
+                General.gblstrExecutableDir = dir;
+            }
+        }
     }
 }
