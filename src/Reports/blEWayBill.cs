@@ -853,13 +853,16 @@ namespace BL.Reports
 
         public void blGenerateJSonSuperTax(String Path, DataSet dsEWayBill, ref string ErrorMessage)
         {
-            EWayBillSuperTax ewb = new EWayBillSuperTax();
+            List<EWayBillSuperTax> bills = new List<EWayBillSuperTax>();
+            EWayBillSuperTax ewb;
             string Result = "";
 
             foreach (DataRow dr in dsEWayBill.Tables[0].Rows)
             {
                 if (BrironexConvert.ToBoolean(dr["Select"]))
                 {
+                    ewb = new EWayBillSuperTax();
+                    bills.Add(ewb);
                     ewb.gstin = dr["BranchGSTIN"].ToString().Trim();
                     ewb.company_name = dr["BranchName"].ToString().Trim();
 
@@ -967,7 +970,7 @@ namespace BL.Reports
                     }
                 }
             }
-            Result = Newtonsoft.Json.JsonConvert.SerializeObject(ewb);
+            Result = Newtonsoft.Json.JsonConvert.SerializeObject(bills);
             File.WriteAllText(Path, Result);
 
             String LogPath = SystemClass.General.gblstrExecutableDir + @"\EWayBills.json";
@@ -978,7 +981,10 @@ namespace BL.Reports
             String MySuperBillEmailID = "billing.user@company.example";
             String MySuperBillPassword = "SUPERBILL_PASSWORD_PLACEHOLDER";
             String MySuperBillAPIkey = "SUPERBILL_API_KEY_PLACEHOLDER";
-            String response = UploadDataToSuperTax(Result, MyServerURL, myServicesURL, myMethod, MySuperBillEmailID, MySuperBillPassword, MySuperBillAPIkey, ref ErrorMessage);
+            foreach (EWayBillSuperTax bill in bills)
+            {
+                String response = UploadDataToSuperTax(Newtonsoft.Json.JsonConvert.SerializeObject(bill), MyServerURL, myServicesURL, myMethod, MySuperBillEmailID, MySuperBillPassword, MySuperBillAPIkey, ref ErrorMessage);
+            }
 
         }
 
