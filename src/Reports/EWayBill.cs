@@ -3,6 +3,7 @@ using EInvSchemas;
 using Newtonsoft.Json;
 using QrInvoicing;
 using SystemClass;
+using System.Collections.Generic;
 using System.Data;
 using Microsoft.Win32;
 using ErrorClass;
@@ -82,8 +83,7 @@ namespace BL.Reports
             // the improper-JSON message and whose other columns stay empty.
             if (data.error_report != null)
             {
-                // A null b2b list throws here, since foreach needs a non-null sequence.
-                foreach (var b2 in data.error_report.b2b)
+                foreach (var b2 in data.error_report.b2b ?? new List<B2b>())
                 {
                     DataRow dr = Dt.NewRow();
                     dr["CTIN"] = BrironexConvert.ToString(b2.ctin);

@@ -242,5 +242,17 @@ namespace BL.Tests
             ParamStr p = report.ParamList[0];
             Assert.Equal(("DateRange", 0, 0, true), (p.ControlName, p.LabelWidth, p.ControlWidth, p.Visible));
         }
+
+        [Fact]
+        public void ErrorReportWithoutRejectedPartiesIsAnEmptyTable()
+        {
+            string file = Path.GetTempFileName();
+            File.WriteAllText(file, "{\"error_report\":{}}");
+
+            DataTable dt = Create<blErrorData>().blViewData(file).Tables[0];
+            File.Delete(file);
+
+            Assert.Empty(dt.Rows);
+        }
     }
 }
