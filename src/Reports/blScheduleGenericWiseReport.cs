@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Collections.Generic;
 using System.IO;
 using GeneralClass;
@@ -144,14 +145,14 @@ namespace BL.Reports
                 objJData.LicNo  = dr["LicNo"].ToString();
                 // Dates are written as day/month/year text, e.g. 5 March 2024 becomes
                 // "05/03/2024".
-                objJData.LicExpDate  = BrironexConvert.ToDateTime(dr["LicExpDate"]).ToString("dd/MM/yyyy");
+                objJData.LicExpDate  = BrironexConvert.ToDateTime(dr["LicExpDate"]).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
                 objJData.Batch= dr["Batch"].ToString();
-                objJData.ExpiryDate  = BrironexConvert.ToDateTime(dr["ExpiryDate"]).ToString("dd/MM/yyyy"); 
+                objJData.ExpiryDate  = BrironexConvert.ToDateTime(dr["ExpiryDate"]).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture); 
                 objJData.TypeOfDose = dr["Unit2"].ToString();
                 objJData.PackSize  = dr["ProdConv1"].ToString();
                 objJData.Qty= dr["Qty"].ToString();
                 objJData.InvoiceNo= dr["SeriesNo"].ToString();
-                objJData.InvoiceDate  = BrironexConvert.ToDateTime(dr["EntryDate"]).ToString("dd/MM/yyyy");
+                objJData.InvoiceDate  = BrironexConvert.ToDateTime(dr["EntryDate"]).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
                 objJData.PDFPath = "";
                 // Rows whose TranType is neither "Purchase" nor "Sales" are built but added to
                 // neither list, and so are dropped from the file.

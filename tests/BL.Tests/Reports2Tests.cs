@@ -254,5 +254,40 @@ namespace BL.Tests
 
             Assert.Empty(dt.Rows);
         }
+
+        [Fact]
+        public void NdpsFileWritesDatesWithSlashesWhateverTheMachinesDateSeparator()
+        {
+            DataSet ds = new DataSet();
+            DataTable dt = ds.Tables.Add("Report");
+            foreach (string c in new[] { "GenericName", "NameToDisplay", "TranType", "State", "Party", "LicNo", "Batch", "Unit2", "ProdConv1", "Qty", "SeriesNo" })
+                dt.Columns.Add(c);
+            foreach (string c in new[] { "LicExpDate", "ExpiryDate", "EntryDate" })
+                dt.Columns.Add(c, typeof(DateTime));
+            dt.Rows.Add("Codeine", "Cofex", "Sales", "MH", "City Chemist", "L2", "B1", "Bottle", "100", "4", "S/9", new DateTime(2027, 1, 31), new DateTime(2026, 12, 1), new DateTime(2026, 3, 5));
+
+            System.Globalization.CultureInfo culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo dashes = (System.Globalization.CultureInfo)System.Globalization.CultureInfo.InvariantCulture.Clone();
+            dashes.DateTimeFormat.DateSeparator = "-";
+            string dir = gblstrExecutableDir;
+            gblstrExecutableDir = Path.Combine(Path.GetTempPath(), "ndps" + Guid.NewGuid().ToString("N"));
+            JObject json;
+            try
+            {
+                System.Globalization.CultureInfo.CurrentCulture = dashes;
+                new blScheduleGenericWiseReport("S").blGenerateJSon(ds);
+                json = JObject.Parse(File.ReadAllText(gblstrExecutableDir + "\\NDPS\\NDPSJSon.json"));
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+                File.Delete(gblstrExecutableDir + "\\NDPS\\NDPSJSon.json");
+                Directory.Delete(gblstrExecutableDir + "\\NDPS\\", true);
+                gblstrExecutableDir = dir;
+            }
+
+            JToken sale = json["GenericList"][0]["SalesDtl"][0];
+            Assert.Equal(("31/01/2027", "01/12/2026", "05/03/2026"), ((string)sale["LicExpDate"], (string)sale["ExpiryDate"], (string)sale["InvoiceDate"]));
+        }
     }
 }
