@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 using System.Text;
 using GeneralClass;
@@ -155,7 +156,7 @@ namespace BL.Reports
                         ewb.docType = "INV";
 
                     ewb.docNo = dr["EntryNoSNo"].ToString().Trim();
-                    ewb.docDate = BrironexConvert.ToDateTime(dr["EntryDate"]).ToString("dd/MM/yyyy");
+                    ewb.docDate = BrironexConvert.ToDateTime(dr["EntryDate"]).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
 
                     ewb.transType = 1;
 
@@ -201,7 +202,7 @@ namespace BL.Reports
                     ewb.transporterName = dr["TransportName"].ToString().Trim();
                     ewb.transDocNo = dr["TransportDoc"].ToString().Trim();
                     if (BrironexConvert.ToString(dr["TransportDate"]).Length > 0)
-                        ewb.transDocDate = BrironexConvert.ToDateTime(dr["TransportDate"]).ToString("dd/MM/yyyy");
+                        ewb.transDocDate = BrironexConvert.ToDateTime(dr["TransportDate"]).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
                     ewb.vehicleNo = dr["VehicleNo"].ToString().Trim();
                     if (dr["VehicleType"].ToString().ToLower() == "odc")
                         ewb.vehicleType = "O";
@@ -354,7 +355,7 @@ namespace BL.Reports
                             ewb.docType = "INV";
 
                         ewb.docNo = dr["EntryNoSNo"].ToString().Trim();
-                        ewb.docDate = BrironexConvert.ToDateTime(dr["EntryDate"]).ToString("dd/MM/yyyy");
+                        ewb.docDate = BrironexConvert.ToDateTime(dr["EntryDate"]).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
 
                         ewb.transactionType = 1;
 
@@ -400,7 +401,7 @@ namespace BL.Reports
                         ewb.transporterName = dr["TransportName"].ToString().Trim();
                         ewb.transDocNo = dr["TransportDoc"].ToString().Trim();
                         if (BrironexConvert.ToString(dr["TransportDate"]).Length > 0)
-                            ewb.transDocDate = BrironexConvert.ToDateTime(dr["TransportDate"]).ToString("dd/MM/yyyy");
+                            ewb.transDocDate = BrironexConvert.ToDateTime(dr["TransportDate"]).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
                         ewb.vehicleNo = dr["VehicleNo"].ToString().Trim();
                         if (ewb.vehicleNo == string.Empty)
                             ewb.transMode = "";
@@ -873,7 +874,7 @@ namespace BL.Reports
                     else
                         ewb.doc_type = "INV";
                     ewb.inum = dr["EntryNoSNo"].ToString().Trim();
-                    ewb.idt = BrironexConvert.ToDateTime(dr["EntryDate"]).ToString("dd/MM/yyyy");
+                    ewb.idt = BrironexConvert.ToDateTime(dr["EntryDate"]).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
                     ewb.val = 0;
                     ewb.vcode = "";
 
@@ -961,7 +962,7 @@ namespace BL.Reports
                         itm.tname = dr["TransportName"].ToString().Trim();
                         itm.tinum = dr["TransportDoc"].ToString().Trim();
                         if (BrironexConvert.ToString(dr["TransportDate"]).Length > 0)
-                            itm.tdate = BrironexConvert.ToDateTime(dr["TransportDate"]).ToString("dd/MM/yyyy");
+                            itm.tdate = BrironexConvert.ToDateTime(dr["TransportDate"]).ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
                         itm.tvnum = dr["VehicleNo"].ToString().Trim();
 
                         ewb.items.Add(itm);
