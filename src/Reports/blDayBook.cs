@@ -364,15 +364,16 @@ namespace BL.Reports
                         i = i + Drw.Length;
                         
 
-                        // Balance uses column 0 only. In the data, receipts sum positive and
-                        // payments sum negative. For example, receipts 500 and payments −200 give
+                        // Balance uses column 0 only. In the data, receipts sum negative and
+                        // payments sum positive. For example, receipts −500 and payments 200 give
                         // a c/f of 300 on the payment side.
                         TotReceipt = BrironexConvert.ToDecimal(dt1.Compute("sum(DrReceipt0)", "DrVDate = '" + VoucherDate.ToString() + "'"));
                         TotPayment = BrironexConvert.ToDecimal(dt1.Compute("sum(CrPayment0)", "CrVDate = '" + VoucherDate.ToString() + "'"));
 
                         // If receipts outweigh payments, the closing balance goes on the payment
-                        // side. Otherwise it goes on the receipt side, where TotReceipt +
-                        // TotPayment is zero or negative and is made positive later.
+                        // side. Otherwise it goes on the receipt side, where it is stored negative
+                        // like any receipt, so that the totals below agree, and is made positive
+                        // later.
                         if (Math.Abs(TotReceipt) > TotPayment)
                         {
                             Rw1["CrVDate"] = VoucherDate;
@@ -383,7 +384,7 @@ namespace BL.Reports
                         {
                             Rw1["DrVDate"] = VoucherDate;
                             Rw1["DrParticulars"] = "To Balance c/f";
-                            Rw1["DrReceipt0"] = TotReceipt + TotPayment;
+                            Rw1["DrReceipt0"] = -(TotReceipt + TotPayment);
                         }
                         dt1.Rows.InsertAt(Rw1, i);
                         i++;
@@ -712,7 +713,7 @@ namespace BL.Reports
                         {
                             Rw1["DrVDate"] = VoucherDate;
                             Rw1["DrParticulars"] = "To Balance c/f";
-                            Rw1["DrReceipt0"] = TotReceipt + TotPayment;
+                            Rw1["DrReceipt0"] = -(TotReceipt + TotPayment);
                         }
                         dt1.Rows.InsertAt(Rw1, i);
                         i++;
