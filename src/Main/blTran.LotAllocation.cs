@@ -917,11 +917,11 @@ namespace BL.Main
                                 dr["CurStockUnit2"] = 0;
                             }
                         }
-                        if (IsIssueAvailable && !((long)drSalesInv["pFKLotID"] == (long)dr["FKLotID"]))
-                        {
-                            dr["CurStock"] = (decimal)dr["CurStock"] + (decimal)dr["pQty"]; // Restores the pending orders reduced at the start of this run
-                            dr["CurStockUnit2"] = Math.Round((decimal)dr["CurStock"] * (decimal)dr["ProdConv1"], 4, MidpointRounding.AwayFromZero);
-                        }
+                    }
+                    if (IsIssueAvailable && !((long)drSalesInv["pFKLotID"] == (long)dr["FKLotID"]))
+                    {
+                        dr["CurStock"] = (decimal)dr["CurStock"] + (decimal)dr["pQty"]; // Restores the pending orders reduced at the start of this run
+                        dr["CurStockUnit2"] = Math.Round((decimal)dr["CurStock"] * (decimal)dr["ProdConv1"], 4, MidpointRounding.AwayFromZero);
                     }
                     qCount++;
                     // The loop stops as soon as the whole quantity has been placed.

@@ -355,5 +355,44 @@ namespace BL.Tests
 
             Assert.Equal(new DateTime(2028, 2, 29), drDtl["ExpiryDate"]);
         }
+
+        [Fact]
+        public void IssuingFromAvailableStockPutsBackWhatPendingOrdersHoldOnALotTheyEmpty()
+        {
+            blTran objTran = new blTran("", new SystemDef(), new ReturnTypes { PriceDiffID = 7 });
+            dsPurchase dsInvoice = objTran.dsInvoice;
+            drTransaction drTran = dsInvoice.Transaction.GetNewRow();
+            (drTran.DraftMode, drTran.BillingRate) = (false, "S");
+            dsInvoice.Transaction.AddRow(drTran);
+            drDetail drDtl = dsInvoice.Detail.GetNewRow();
+            foreach (string Col in new[] { "IsUniqueIDApplied", "IsVirtual", "AutoAlreadyPurchased" })
+                drDtl[Col] = false;
+            foreach (string Col in new[] { "ReturnTypeID", "FKTaxID", "Barcode", "FKLotID", "pFKLotID", "FKLinkedProdID" })
+                drDtl[Col] = 0L;
+            foreach (string Col in new[] { "TotFreeQty", "TotFreeQtyUnit2", "FreeQty", "GrossAmt", "LotDisc", "ExciseRate", "pTotalQty", "pTotalQtyUnit2" })
+                drDtl[Col] = 0M;
+            foreach (string Col in new[] { "TotQty", "TotQtyUnit2", "Qty", "TotalQty", "TotalQtyUnit2" })
+                drDtl[Col] = 5M;
+            (drDtl["FKProdID"], drDtl["FKLocationID"], drDtl["QtyUnit"], drDtl["RateUnit"], drDtl["ExciseType"], drDtl["ProdSaleRate"], drDtl["Rate"]) = (9L, 1L, '1', '1', 'N', 10M, 10M);
+            dsInvoice.Detail.AddRow(drDtl);
+            // The product's one lot holds 5, all of it kept for pending orders.
+            objTran.dsLots = new DataSet();
+            DataTable dtLots = objTran.dsLots.Tables.Add();
+            foreach (string Col in new[] { "FKProdID", "FKLotID", "FKLocationID", "Barcode", "SrNo", "RowNo" })
+                dtLots.Columns.Add(Col, typeof(long));
+            foreach (string Col in new[] { "CurStock", "CurStockUnit2", "pQty", "ProdConv1" })
+                dtLots.Columns.Add(Col, typeof(decimal));
+            DataRow drLot = dtLots.Rows.Add(9L, 11L, 1L, 0L, 1L, 1L, 5M, 5M, 5M, 1M);
+            DataTable dtStock = objTran.dsLots.Tables.Add();
+            dtStock.Columns.Add("FKProdID", typeof(long));
+            dtStock.Columns.Add("FKLocationID", typeof(long));
+            dtStock.Columns.Add("ProdStock", typeof(decimal));
+            dtStock.Rows.Add(9L, 1L, 5M);
+
+            objTran.blGetLotNew(drDtl, true, dsInvoice.Detail, dsInvoice.ProdUniqueMas, false);
+
+            // Nothing was free to issue, so the lot keeps its 5 for the lines that follow.
+            Assert.Equal((5M, 5M), ((decimal)drLot["CurStock"], (decimal)drLot["CurStockUnit2"]));
+        }
     }
 }
