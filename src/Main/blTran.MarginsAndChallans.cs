@@ -357,9 +357,8 @@ namespace BL.Main
                 }
             }
 
-            // The lot discount is taken off as it is stored, without dividing by quantity, unlike
-            // in NetRate above.
-            NetSaleRate = SaleRate - SchemeDiscAmt - TradeDiscAmt - GeneralClass.BrironexConvert.ToDecimal(drInvoice["LotDisc"]);
+            // The lot discount is a line total, so it is spread over TotQty as in NetRate above.
+            NetSaleRate = SaleRate - SchemeDiscAmt - TradeDiscAmt - GeneralClass.BrironexConvert.ToDecimal(drInvoice["LotDisc"]) / TotQty;
 
             // When purchase rates include tax and the purchase tax is not VAT, the per-unit tax is
             // added back to both net rates so they sit on the same basis as the cost rate.

@@ -394,5 +394,32 @@ namespace BL.Tests
             // Nothing was free to issue, so the lot keeps its 5 for the lines that follow.
             Assert.Equal((5M, 5M), ((decimal)drLot["CurStock"], (decimal)drLot["CurStockUnit2"]));
         }
+
+        [Fact]
+        public void ALotDiscountOnTheLineComesOffTheNetSaleRateOncePerUnit()
+        {
+            blTran objTran = new blTran("", new SystemDef { AmountRoundOfFactor = 2 }, new ReturnTypes());
+            // The tax list is already loaded, so FindTaxRow reads it instead of the database.
+            dsTaxMaster taxes = new dsTaxMaster();
+            drTaxMaster tax = taxes.Tax_Mas.GetNewRow();
+            tax["PKTaxID"] = 5L;
+            taxes.Tax_Mas.AddRow(tax);
+            taxes.Tax_Mas.PrimaryKey = new DataColumn[] { taxes.Tax_Mas.Columns["PKTaxID"] };
+            General.gbldsTax = taxes;
+            drDetail drDtl = objTran.dsInvoice.Detail.GetNewRow();
+            foreach (string Col in new[] { "SchemeDiscAmt", "TradeDiscAmt", "SchemeDisc", "TradeDisc", "MRP", "PurchaseRate" })
+                drDtl[Col] = 0M;
+            // 4 units at 100 with a lot discount of 40 on the line: 10 a unit.
+            (drDtl["FKTaxID"], drDtl["FKPurchaseTaxID"], drDtl["RateUnit"], drDtl["SaleRate"], drDtl["Rate"], drDtl["TotQty"], drDtl["TotalQty"], drDtl["LotDisc"], drDtl["CostRate"])
+                = (0L, 5L, '1', 100M, 100M, 4M, 4M, 40M, 60M);
+            objTran.dsInvoice.Detail.AddRow(drDtl);
+            decimal VendorMargin = 0, MRPMargin = 0, BillingRateMargin = 0, SaleRateMargin = 0, SaleRate = 0, MRPRate = 0, NetRate = 0, NetSaleRate = 0, CostRate = 0, PurchaseRate = 0, VATAmt = 0, TaxAmtonMRP = 0;
+
+            objTran.blCalculateSalesMargins(drDtl, "S", ref VendorMargin, ref MRPMargin, ref BillingRateMargin, ref SaleRateMargin, ref SaleRate, ref MRPRate, ref NetRate, ref NetSaleRate,
+                ref CostRate, ref PurchaseRate, ref VATAmt, ref TaxAmtonMRP);
+
+            Assert.Equal((90M, 90M), (NetRate, NetSaleRate));
+            Assert.Equal(BillingRateMargin, SaleRateMargin);
+        }
     }
 }
