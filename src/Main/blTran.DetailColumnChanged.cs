@@ -43,9 +43,10 @@ namespace BL.Main
                     if (ColumnValue.ToString() != "")
                     {
                         // Only dr[0] is used. An order number with no matching row in InvList
-                        // throws an index exception instead of leaving the line unchanged.
-                        drDetail[] dr = dsOrderList.InvList.GetSelectedRows("ValID = '" + BrironexConvert.ToString(ColumnValue) + "'");
-                        blSetData(dr[0], "FKOrderID", "FKOrderSrID", "OrderSrNo", drInvoice, 0, "", false, false);
+                        // leaves the line unchanged.
+                        drDetail[] dr = dsOrderList.InvList.GetSelectedRows("ValID = '" + BrironexConvert.ToString(ColumnValue).Replace("'", "''") + "'");
+                        if (dr.Length > 0)
+                            blSetData(dr[0], "FKOrderID", "FKOrderSrID", "OrderSrNo", drInvoice, 0, "", false, false);
                     }
                     break;
                 case "ReturnNo":

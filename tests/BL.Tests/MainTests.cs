@@ -421,5 +421,25 @@ namespace BL.Tests
             Assert.Equal((90M, 90M), (NetRate, NetSaleRate));
             Assert.Equal(BillingRateMargin, SaleRateMargin);
         }
+
+        [Fact]
+        public void AnOrderNumberMissingFromTheOrderListLeavesTheLineAsItWas()
+        {
+            blTran objTran = new blTran("", new SystemDef(), new ReturnTypes());
+            // The order list as loaded carries each order line's ValID.
+            objTran.dsOrderList.InvList.Columns.Add("ValID", typeof(string));
+            drDetail drOrder = objTran.dsOrderList.InvList.GetNewRow();
+            (drOrder["ValID"], drOrder["ID"], drOrder["FKSeriesID"], drOrder["SrNo"]) = ("SO/1", 3L, 1L, 1L);
+            objTran.dsOrderList.InvList.AddRow(drOrder);
+            drDetail drDtl = objTran.dsInvoice.Detail.GetNewRow();
+            (drDtl["FKProdID"], drDtl["FKOrderID"]) = (0L, 0L);
+            objTran.dsInvoice.Detail.AddRow(drDtl);
+
+            // A number that is not in the list, and one with an apostrophe in it.
+            foreach (string OrderNo in new[] { "SO/2", "SO/1'A" })
+                Assert.Equal("", objTran.blDetailColumnChanged(drDtl, "OrderNo", OrderNo, false, false));
+
+            Assert.Equal(0L, drDtl["FKOrderID"]);
+        }
     }
 }
