@@ -428,7 +428,7 @@ namespace BL.Main
                             {
                                 dr["Remarks"] = ((string)dr["Remarks"]).Remove(Promodetails.IndexOf("PROM"), Promodetails.IndexOf("~PROM") + 5 - Promodetails.IndexOf("PROM"));
                             }
-                            dr["Remarks"] = dr["Remarks"] + "PROM" + BrironexConvert.ToString(dr["PromoDtl"]) + "~Prom";
+                            dr["Remarks"] = dr["Remarks"] + "PROM" + BrironexConvert.ToString(dr["PromoDtl"]) + "~PROM";
                         }
                     }
                     #endregion

@@ -441,5 +441,25 @@ namespace BL.Tests
 
             Assert.Equal(0L, drDtl["FKOrderID"]);
         }
+
+        [Fact]
+        public void AReturnLineSavedTwiceHoldsOnePromotionBlockEndingInItsTag()
+        {
+            blTran objTran = new blTran("", new SystemDef(), new ReturnTypes()) { CheckDetailCount = false };
+            dsPurchase dsInvoice = objTran.dsInvoice;
+            drTransaction drTran = dsInvoice.Transaction.GetNewRow();
+            foreach (string Col in new[] { "AllowWalkIn", "AutoAddCustomer", "SingleUniqueID", "MultiQtyEditor", "AutoApplyPromo", "EditPromo", "pDraftMode", "DraftMode" })
+                drTran[Col] = false;
+            (drTran["FKPartyID"], drTran["FKSeriesID"], drTran["PKInvID"], drTran["EntryDate"], drTran["GRDate"], drTran["LockExtendDays"]) = (4L, 1L, 0L, new DateTime(2026, 1, 5), new DateTime(2026, 1, 5), 0);
+            dsInvoice.Transaction.AddRow(drTran);
+            drDetail drRtn = dsInvoice.Return.GetNewRow();
+            (drRtn["FKProdID"], drRtn["IsUniqueIDApplied"], drRtn["DiscDtl"], drRtn["PromoDtl"], drRtn["Remarks"]) = (9L, false, "", "PRSC7", "Damaged");
+            dsInvoice.Return.AddRow(drRtn);
+
+            objTran.blValidData();
+            objTran.blValidData();
+
+            Assert.Equal("DamagedPROMPRSC7~PROM", drRtn["Remarks"]);
+        }
     }
 }
