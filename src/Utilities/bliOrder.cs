@@ -268,7 +268,7 @@ namespace BL.Utilities
                 }
             }
 
-            if (IsShowAlert == true && Result == "")
+            if (IsShowAlert == true && ReturnValue == "")
             {
                 ReturnValue = "Product Uploaded Successfully!";
             }
@@ -324,7 +324,7 @@ namespace BL.Utilities
                 }
             }
 
-            if (IsShowAlert == true && Result == "")
+            if (IsShowAlert == true && ReturnValue == "")
             {
                 ReturnValue = "Stock List Uploaded Successfully!";
             }
@@ -444,7 +444,7 @@ namespace BL.Utilities
                 }
             }
 
-            if (IsShowAlert == true && Result == "")
+            if (IsShowAlert == true && ReturnValue == "")
             {
                 ReturnValue = "Customer Uploaded Successfully!";
             }
@@ -544,7 +544,7 @@ namespace BL.Utilities
                 }
             }
 
-            if (IsShowAlert == true && Result == "")
+            if (IsShowAlert == true && ReturnValue == "")
             {
                 ReturnValue = "Scheme List Uploaded Successfully!";
             }
@@ -612,7 +612,7 @@ namespace BL.Utilities
                 }
             }
 
-            if (IsShowAlert == true && Result == "")
+            if (IsShowAlert == true && ReturnValue == "")
             {
                 ReturnValue = "SalesMan List Uploaded Successfully!";
             }
@@ -699,7 +699,7 @@ namespace BL.Utilities
                 }
             }
 
-            if (IsShowAlert == true && Result == "")
+            if (IsShowAlert == true && ReturnValue == "")
             {
                 ReturnValue = "Outstanding List Uploaded Successfully!";
             }
@@ -784,7 +784,7 @@ namespace BL.Utilities
                 }
             }
 
-            if (IsShowAlert == true && Result == "")
+            if (IsShowAlert == true && ReturnValue == "")
             {
                 ReturnValue = "Ledger Uploaded Successfully!";
             }
