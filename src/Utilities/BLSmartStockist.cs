@@ -194,6 +194,7 @@ namespace BL.Utilities
                     retResult = blImportSalesOrder(objSystemDef.AWACSDevID, UserId, Password, ShowAlert, ref ErrorMessage);
                 else
                 {
+                    StrError = "";
                     if (ExportCustomers)
                         blUploadCustomer(RecCount, objSystemDef.AWACSDevID, UserId, Password, ShowAlert, ref ErrorMessage);
 
@@ -226,7 +227,7 @@ namespace BL.Utilities
 
                     if (ShowAlert)
                     {
-                        if (objwscall.ErrorStr != "")
+                        if (StrError != "")
                             retResult = StrError;
                         else
                             retResult = "Data Exported Sucessfully";
@@ -1077,6 +1078,7 @@ namespace BL.Utilities
                         drSO["DeliveryDate"] = System.DateTime.Now.Date;
                         drSO["GRNo"] = CurrOrder;
                         drSO["GRDate"] = BrironexConvert.ToDateTime(drFile["OrderDate"]).Date;
+                        drSO["BatchId"] = BrironexConvert.ToString(drFile["BatchId"]);
 
                     }
 
