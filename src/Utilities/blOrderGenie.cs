@@ -386,7 +386,7 @@ namespace BL.Utilities
                         if (Count == DefaultRowCount) {
                             ATempString = Newtonsoft.Json.JsonConvert.SerializeObject(li);
                             JsonWrite(CustomerFileName, ATempString);
-                            ErrorMessage = Response = UploadData(OrderGeniDomain + "/api/ERP_Services/CustomerSync", AuthToken, ATempString, UploadFileName);
+                            ErrorMessage += Response = UploadData(OrderGeniDomain + "/api/ERP_Services/CustomerSync", AuthToken, ATempString, UploadFileName);
                             if (ShowAlert && Response != "")
                             {
                                 Message = Response;
@@ -401,7 +401,7 @@ namespace BL.Utilities
                     {
                         ATempString = Newtonsoft.Json.JsonConvert.SerializeObject(li);
                         JsonWrite(CustomerFileName, ATempString);
-                        ErrorMessage = Response = UploadData(OrderGeniDomain + "/api/ERP_Services/CustomerSync", AuthToken, ATempString, UploadFileName);
+                        ErrorMessage += Response = UploadData(OrderGeniDomain + "/api/ERP_Services/CustomerSync", AuthToken, ATempString, UploadFileName);
                     }
                 }
             }
@@ -485,7 +485,7 @@ namespace BL.Utilities
                         if (Count == DefaultRowCount) {
                             ATempString = Newtonsoft.Json.JsonConvert.SerializeObject(PL);
                             JsonWrite(ProductFileName, ATempString);
-                            ErrorMessage = Response = UploadData(OrderGeniDomain + "/api/ERP_Services/ProductSync", AuthToken, ATempString, UploadFileName);
+                            ErrorMessage += Response = UploadData(OrderGeniDomain + "/api/ERP_Services/ProductSync", AuthToken, ATempString, UploadFileName);
                             if (ShowAlert && Response != "")
                             {
                                 Message = Response;
@@ -500,7 +500,7 @@ namespace BL.Utilities
                     {
                         ATempString = Newtonsoft.Json.JsonConvert.SerializeObject(PL);
                         JsonWrite(ProductFileName, ATempString);
-                        ErrorMessage = Response = UploadData(OrderGeniDomain + "/api/ERP_Services/ProductSync", AuthToken, ATempString, UploadFileName);                        
+                        ErrorMessage += Response = UploadData(OrderGeniDomain + "/api/ERP_Services/ProductSync", AuthToken, ATempString, UploadFileName);                        
                         if (ShowAlert && Response != "")
                         {
                             Message = Response;
@@ -576,7 +576,7 @@ namespace BL.Utilities
                         if (Count == DefaultRowCount) {
                             ATempString = Newtonsoft.Json.JsonConvert.SerializeObject(li);
                             JsonWrite(StockFileName, ATempString);
-                            ErrorMessage = Response = UploadData(OrderGeniDomain + "/api/ERP_Services/UpdateOGStock", AuthToken, ATempString, UploadFileName);
+                            ErrorMessage += Response = UploadData(OrderGeniDomain + "/api/ERP_Services/UpdateOGStock", AuthToken, ATempString, UploadFileName);
                             if (ShowAlert && Response != "")
                             {
                                Message = Response;
@@ -591,7 +591,7 @@ namespace BL.Utilities
                     {
                         ATempString = Newtonsoft.Json.JsonConvert.SerializeObject(li);
                         JsonWrite(StockFileName, ATempString);
-                        ErrorMessage = Response = UploadData(OrderGeniDomain + "/api/ERP_Services/UpdateOGStock", AuthToken, ATempString, UploadFileName);                        
+                        ErrorMessage += Response = UploadData(OrderGeniDomain + "/api/ERP_Services/UpdateOGStock", AuthToken, ATempString, UploadFileName);                        
                         if (ShowAlert && Response != "")
                         {
                             Message = Response;
@@ -679,7 +679,7 @@ namespace BL.Utilities
 
                     ATempString = Newtonsoft.Json.JsonConvert.SerializeObject(li);
                     JsonWrite(InvoiceFileName, ATempString);
-                    ErrorMessage = Response = UploadData(OrderGeniDomain + "/api/ERP_Services/UpdateOGInvoiceNo", AuthToken, ATempString, UploadFileName);
+                    ErrorMessage += Response = UploadData(OrderGeniDomain + "/api/ERP_Services/UpdateOGInvoiceNo", AuthToken, ATempString, UploadFileName);
                     if (ShowAlert && Response != "")
                     {
                         Message = Response;
@@ -738,7 +738,7 @@ namespace BL.Utilities
                         {
                             ATempString = Newtonsoft.Json.JsonConvert.SerializeObject(li);
                             JsonWrite(InvOutFileName, ATempString);
-                            Response = UploadData(OrderGeniDomain + "/api/ERP_Services/OG_ERP_CMN_UpdateInvoiceOutstanding", AuthToken, ATempString, UploadFileName);
+                            ErrorMessage += Response = UploadData(OrderGeniDomain + "/api/ERP_Services/OG_ERP_CMN_UpdateInvoiceOutstanding", AuthToken, ATempString, UploadFileName);
                             if (ShowAlert && Response != "")
                             {
                                 Message = Response;
@@ -755,7 +755,7 @@ namespace BL.Utilities
                     {
                         ATempString = Newtonsoft.Json.JsonConvert.SerializeObject(li);
                         JsonWrite(InvOutFileName, ATempString);
-                        ErrorMessage = Response = UploadData(OrderGeniDomain + "/api/ERP_Services/OG_ERP_CMN_UpdateInvoiceOutstanding", AuthToken, ATempString, UploadFileName);
+                        ErrorMessage += Response = UploadData(OrderGeniDomain + "/api/ERP_Services/OG_ERP_CMN_UpdateInvoiceOutstanding", AuthToken, ATempString, UploadFileName);
                         if (ShowAlert && Response != "")
                         {
                             Message = Response;
@@ -803,7 +803,7 @@ namespace BL.Utilities
                         if (i == DefaultRowCount) {
                             ATempString = Newtonsoft.Json.JsonConvert.SerializeObject(li);
                             JsonWrite(DeliveryFileName, ATempString);
-                            ErrorMessage = Response = UploadData(OrderGeniDomain + "/api/ERP_Services/PushDeliverySchedule", AuthToken, ATempString, UploadFileName);
+                            ErrorMessage += Response = UploadData(OrderGeniDomain + "/api/ERP_Services/PushDeliverySchedule", AuthToken, ATempString, UploadFileName);
                             if (ShowAlert && Response != "")
                             {
                                 Message = Response;
@@ -817,7 +817,7 @@ namespace BL.Utilities
                     {
                         ATempString = Newtonsoft.Json.JsonConvert.SerializeObject(li);
                         JsonWrite(DeliveryFileName, ATempString);
-                        ErrorMessage = Response = UploadData(OrderGeniDomain + "/api/ERP_Services/PushDeliverySchedule", AuthToken, ATempString, UploadFileName);
+                        ErrorMessage += Response = UploadData(OrderGeniDomain + "/api/ERP_Services/PushDeliverySchedule", AuthToken, ATempString, UploadFileName);
                         if (ShowAlert && Response != "")
                         {
                             Message = Response;
@@ -877,7 +877,7 @@ namespace BL.Utilities
                         if (i == DefaultRowCount) {
                             ATempString = Newtonsoft.Json.JsonConvert.SerializeObject(li);
                             JsonWrite(PaymentFileName, ATempString);
-                            ErrorMessage = Response = UploadData(OrderGeniDomain + "/api/ERP_Services/PaymentDetails", AuthToken, ATempString, UploadFileName);
+                            ErrorMessage += Response = UploadData(OrderGeniDomain + "/api/ERP_Services/PaymentDetails", AuthToken, ATempString, UploadFileName);
                             if (ShowAlert && Response != "")
                             {
                                 Message = Response;
@@ -891,7 +891,7 @@ namespace BL.Utilities
                     {
                         ATempString = Newtonsoft.Json.JsonConvert.SerializeObject(li);
                         JsonWrite(PaymentFileName, ATempString);
-                        ErrorMessage = Response = UploadData(OrderGeniDomain + "/api/ERP_Services/PaymentDetails", AuthToken, ATempString, UploadFileName);
+                        ErrorMessage += Response = UploadData(OrderGeniDomain + "/api/ERP_Services/PaymentDetails", AuthToken, ATempString, UploadFileName);
                         if (ShowAlert && Response != "")
                         {
                             Message = Response;
@@ -948,7 +948,7 @@ namespace BL.Utilities
                         if (i == DefaultRowCount) {
                             ATempString = Newtonsoft.Json.JsonConvert.SerializeObject(li);
                             JsonWrite(SalesmanFileName, ATempString);
-                            ErrorMessage = Response = UploadData(OrderGeniDomain + "/api/ERP_Services/SalesmanSync", AuthToken, ATempString, UploadFileName);
+                            ErrorMessage += Response = UploadData(OrderGeniDomain + "/api/ERP_Services/SalesmanSync", AuthToken, ATempString, UploadFileName);
                             if (ShowAlert && Response != "")
                             {
                                 Message = Response;
@@ -962,7 +962,7 @@ namespace BL.Utilities
                     {
                         ATempString = Newtonsoft.Json.JsonConvert.SerializeObject(li);
                         JsonWrite(SalesmanFileName, ATempString);
-                        ErrorMessage = Response = UploadData(OrderGeniDomain + "/api/ERP_Services/SalesmanSync", AuthToken, ATempString, UploadFileName);
+                        ErrorMessage += Response = UploadData(OrderGeniDomain + "/api/ERP_Services/SalesmanSync", AuthToken, ATempString, UploadFileName);
                         if (ShowAlert && Response != "")
                         {
                             Message = Response;
@@ -1312,7 +1312,7 @@ namespace BL.Utilities
                                     if (i == DefaultRowCount) {
                                         ATempString = Newtonsoft.Json.JsonConvert.SerializeObject(SL);
                                         JsonWrite(SOFileName, ATempString);
-                                        ErrorMessage = Response = UploadData(OrderGeniDomain + "/api/ERP_Services/UpdateOGOrderStatusAfterImport", AuthToken, ATempString, "OrderStatus");
+                                        ErrorMessage += Response = UploadData(OrderGeniDomain + "/api/ERP_Services/UpdateOGOrderStatusAfterImport", AuthToken, ATempString, "OrderStatus");
                                         if (ShowAlert && Response != "")
                                         {
                                            Message = Response;
@@ -1327,7 +1327,7 @@ namespace BL.Utilities
                             {
                                 ATempString = Newtonsoft.Json.JsonConvert.SerializeObject(SL);
                                 JsonWrite(SOFileName, ATempString);
-                                ErrorMessage = Response = UploadData(OrderGeniDomain + "/api/ERP_Services/UpdateOGOrderStatusAfterImport", AuthToken, ATempString, "OrderStatus");
+                                ErrorMessage += Response = UploadData(OrderGeniDomain + "/api/ERP_Services/UpdateOGOrderStatusAfterImport", AuthToken, ATempString, "OrderStatus");
                                 if (ShowAlert && Response != "")
                                 {
                                     Message = Response;
@@ -1385,7 +1385,7 @@ namespace BL.Utilities
                         if (i == DefaultRowCount) {
                             ATempString = Newtonsoft.Json.JsonConvert.SerializeObject(li);
                             JsonWrite(SOFileName, ATempString);
-                            ErrorMessage = Response = UploadData(OrderGeniDomain + "/api/ERP_Services/UpdateOGOrderStatusAfterImport", AuthToken, ATempString, UploadFileName);
+                            ErrorMessage += Response = UploadData(OrderGeniDomain + "/api/ERP_Services/UpdateOGOrderStatusAfterImport", AuthToken, ATempString, UploadFileName);
                             if (ShowAlert && Response != "")
                             {
                                 Message = Response;
@@ -1399,7 +1399,7 @@ namespace BL.Utilities
                 {
                     ATempString = Newtonsoft.Json.JsonConvert.SerializeObject(li);
                     JsonWrite(SOFileName, ATempString);
-                    ErrorMessage = Response = UploadData(OrderGeniDomain + "/api/ERP_Services/UpdateOGOrderStatusAfterImport", AuthToken, ATempString, UploadFileName);
+                    ErrorMessage += Response = UploadData(OrderGeniDomain + "/api/ERP_Services/UpdateOGOrderStatusAfterImport", AuthToken, ATempString, UploadFileName);
                     if (ShowAlert  && Response != "")
                     {
                         Message = Response;
