@@ -426,8 +426,6 @@ namespace BL.Tests
         public void AnOrderNumberMissingFromTheOrderListLeavesTheLineAsItWas()
         {
             blTran objTran = new blTran("", new SystemDef(), new ReturnTypes());
-            // The order list as loaded carries each order line's ValID.
-            objTran.dsOrderList.InvList.Columns.Add("ValID", typeof(string));
             drDetail drOrder = objTran.dsOrderList.InvList.GetNewRow();
             (drOrder["ValID"], drOrder["ID"], drOrder["FKSeriesID"], drOrder["SrNo"]) = ("SO/1", 3L, 1L, 1L);
             objTran.dsOrderList.InvList.AddRow(drOrder);

@@ -58,6 +58,7 @@ namespace BrironexDataControls.DataSets
                 AddColumn("FKOrderID", typeof(long));
                 AddColumn("FKOrderSrID", typeof(long));
                 AddColumn("OrderSrNo", typeof(long));
+                AddColumn("ValID", typeof(string));
                 AddColumn("pQty", typeof(decimal));
                 AddColumn("pQtyUnit", typeof(char));
                 AddColumn("pFreeQty", typeof(decimal));
