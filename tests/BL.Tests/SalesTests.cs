@@ -16,6 +16,22 @@ namespace BL.Tests
 
         static string[] Texts(dtMessage messages) => messages.Rows.Cast<drMessage>().Select(m => m.Message).ToArray();
 
+        // A receipt dated within the year, with one cash row for account 5 not yet added to it.
+        static blReceiptEntry CashReceipt(out drTransaction paid)
+        {
+            SystemDef def = new SystemDef { CurrFRDate = new DateTime(2000, 4, 1), CurrTODate = new DateTime(2099, 3, 31) };
+            blReceiptEntry receipt = new blReceiptEntry(NoServer, def, new ReturnTypes());
+            drTransaction tran = receipt.dsInvoice.Transaction.GetNewRow();
+            tran.FKSeriesID = 1;
+            tran.EntryDate = DateTime.Now.Date.AddDays(10);
+            receipt.dsInvoice.Transaction.AddRow(tran);
+            paid = receipt.dsInvoice.ReceiptEntry.GetNewRow();
+            paid.FKPostAccID = 5;
+            paid.FKSeriesID = 1;
+            paid.Cash = true;
+            return receipt;
+        }
+
         static drPendingBills Bill(dsPendingBills ds, long party, long location, long series, decimal due, object invDate, string invNo)
         {
             drPendingBills dr = ds.PendingBills.GetNewRow();
@@ -115,16 +131,7 @@ namespace BL.Tests
         [Fact]
         public void ReceiptRowGivenItsAccountAfterAValidationIsCheckedAgain()
         {
-            SystemDef def = new SystemDef { CurrFRDate = new DateTime(2000, 4, 1), CurrTODate = new DateTime(2099, 3, 31) };
-            blReceiptEntry receipt = new blReceiptEntry(NoServer, def, new ReturnTypes());
-            drTransaction tran = receipt.dsInvoice.Transaction.GetNewRow();
-            tran.FKSeriesID = 1;
-            tran.EntryDate = DateTime.Now.Date.AddDays(10);
-            receipt.dsInvoice.Transaction.AddRow(tran);
-            drTransaction paid = receipt.dsInvoice.ReceiptEntry.GetNewRow();
-            paid.FKPostAccID = 5;
-            paid.FKSeriesID = 1;
-            paid.Cash = true;
+            blReceiptEntry receipt = CashReceipt(out drTransaction paid);
             paid.CashAmt = 100m;
             receipt.dsInvoice.ReceiptEntry.AddRow(paid);
             drTransaction later = receipt.dsInvoice.ReceiptEntry.GetNewRow();
@@ -298,16 +305,7 @@ namespace BL.Tests
         [Fact]
         public void ReceiptRowNamesWithAnApostropheStayAsTypedThroughRepeatedChecks()
         {
-            SystemDef def = new SystemDef { CurrFRDate = new DateTime(2000, 4, 1), CurrTODate = new DateTime(2099, 3, 31) };
-            blReceiptEntry receipt = new blReceiptEntry(NoServer, def, new ReturnTypes());
-            drTransaction tran = receipt.dsInvoice.Transaction.GetNewRow();
-            tran.FKSeriesID = 1;
-            tran.EntryDate = DateTime.Now.Date.AddDays(10);
-            receipt.dsInvoice.Transaction.AddRow(tran);
-            drTransaction paid = receipt.dsInvoice.ReceiptEntry.GetNewRow();
-            paid.FKPostAccID = 5;
-            paid.FKSeriesID = 1;
-            paid.Cash = true;
+            blReceiptEntry receipt = CashReceipt(out drTransaction paid);
             paid.Party = "D'Souza Traders";
             paid.PostingAccount = "D'Souza A/c";
             paid.BankCheque = "St. Mary's Bank";
