@@ -85,13 +85,11 @@ namespace BL.Reports
             foreach (DataRow dr in dsPending.Tables[0].Rows)
             {
                 // The filter compares return number, customer, tax, net amount, both return IDs,
-                // status and transaction name. Quotes are removed from the customer value only, so
-                // a customer name that contains an apostrophe gives a value that does not equal
-                // the stored name, and that row matches nothing. A quote in any other text column
-                // would break the filter expression. Decimal and Int64 values are written with the
+                // status and transaction name. An apostrophe in a text value is doubled, so it
+                // stays part of the quoted value. Decimal and Int64 values are written with the
                 // current culture's ToString, so a culture that uses a comma as the decimal
                 // separator may not parse.
-                DataRow[] flDr = dsPending.Tables[0].Select(" " + strRetEntryNo + "='" + BrironexConvert.ToString(dr[strRetEntryNo]) + "' And " + strCustomer + " ='" + BrironexConvert.ToString(dr[strCustomer]).Replace("'", "") + "' And TaxAmt  = " + BrironexConvert.ToDecimal(dr["TaxAmt"]).ToString() + "  And NetAmt  = " + BrironexConvert.ToDecimal(dr["NetAmt"]).ToString() + "  And " + strReturnId + " =" + BrironexConvert.ToInt64(dr[strReturnId]).ToString() + "  And " + strRetSrID + " = " + BrironexConvert.ToInt64(dr[strRetSrID]).ToString() + "  And Status ='" + BrironexConvert.ToString(dr["Status"]) + "' And " + strRetTranName + "='" + BrironexConvert.ToString(dr[strRetTranName]) + "'");
+                DataRow[] flDr = dsPending.Tables[0].Select(" " + strRetEntryNo + "='" + BrironexConvert.ToString(dr[strRetEntryNo]).Replace("'", "''") + "' And " + strCustomer + " ='" + BrironexConvert.ToString(dr[strCustomer]).Replace("'", "''") + "' And TaxAmt  = " + BrironexConvert.ToDecimal(dr["TaxAmt"]).ToString() + "  And NetAmt  = " + BrironexConvert.ToDecimal(dr["NetAmt"]).ToString() + "  And " + strReturnId + " =" + BrironexConvert.ToInt64(dr[strReturnId]).ToString() + "  And " + strRetSrID + " = " + BrironexConvert.ToInt64(dr[strRetSrID]).ToString() + "  And Status ='" + BrironexConvert.ToString(dr["Status"]).Replace("'", "''") + "' And " + strRetTranName + "='" + BrironexConvert.ToString(dr[strRetTranName]).Replace("'", "''") + "'");
 
                 if (flDr.Length > 1)
                 {
