@@ -24,10 +24,7 @@ namespace BL.Reports
         {
 
             string[] ParamName = { "TranAlias", "FromDate", "ToDate", "ShowOnlyDraft", "FKUserID" };
-            // ShowOnlyDraft is always sent as true, and FKUserID always comes from the logged-in
-            // user's SystemDef. The ShowOnlyDraft and FKUserID arguments passed to this method are
-            // not used.
-            object[] ParamValue = { TranAlias, FromDate, ToDate, true, objSystemDef.UserID };
+            object[] ParamValue = { TranAlias, FromDate, ToDate, ShowOnlyDraft, FKUserID };
 
             return blGetReportData(ParamName, ParamValue);
         }
