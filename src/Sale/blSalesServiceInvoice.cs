@@ -7,16 +7,17 @@ namespace BL.Sale
 {
     /// <summary>
     /// Service invoice: invoice behaviour with its own Tag and DocType 'R', written after the base
-    /// SetDefaults has run.
+    /// SetDefaults has run, so the properties are set again with them.
     /// </summary>
     class blSalesServiceInvoice : blSalesInvoice
     {
         public blSalesServiceInvoice()
         {
-            // These assignments come after the base SetDefaults, so blSetProperties did not see
-            // Tag 322 or DocType "R".
+            // These assignments come after the base SetDefaults, so blSetProperties runs again
+            // to see Tag 322 and DocType "R".
             dsInvoice.ExtendedProperties["Tag"] = 322;
             dsInvoice.ExtendedProperties["DocType"] = "R";
+            blSetProperties();
         }
 
         public blSalesServiceInvoice(string ConnectionString, SystemDef objSystemDef, ReturnTypes objReturnTypes)
@@ -24,6 +25,7 @@ namespace BL.Sale
         {
             dsInvoice.ExtendedProperties["Tag"] = 322;
             dsInvoice.ExtendedProperties["DocType"] = "R";
+            blSetProperties();
         }
     }
 }
