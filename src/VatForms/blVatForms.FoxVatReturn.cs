@@ -172,15 +172,15 @@ namespace BL.VatForms
                 }
                 else
                 {
-                    if ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate).Month <= FromDate.Month) && ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddDays(-1).AddMonths(3))).Month <= FromDate.Month))
+                    if ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate).Month <= FromDate.Month) && ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddDays(-1).AddMonths(3))).Month >= FromDate.Month))
                     {
                         returnvalue = 1;
                     }
-                    else if ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddMonths(3)).Month <= FromDate.Month) && ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddDays(-1).AddMonths(6))).Month <= FromDate.Month))
+                    else if ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddMonths(3)).Month <= FromDate.Month) && ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddDays(-1).AddMonths(6))).Month >= FromDate.Month))
                     {
                         returnvalue = 2;
                     }
-                    else if ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddMonths(6)).Month <= FromDate.Month) && ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddDays(-1).AddMonths(9))).Month <= FromDate.Month))
+                    else if ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddMonths(6)).Month <= FromDate.Month) && ((BrironexConvert.ToDateTime(objSystemDef.CurrFRDate.AddDays(-1).AddMonths(9))).Month >= FromDate.Month))
                     {
                         returnvalue = 3;
                     }

@@ -182,6 +182,11 @@ namespace BL.Tests
 
             Assert.Equal(new[] { 1, 1, 2, 3, 3, 4, 4 }, new[] { 4, 6, 7, 10, 12 }.Select(m => new DateTime(2025, m, 15))
                 .Concat(new[] { new DateTime(2026, 1, 5), new DateTime(2026, 3, 31) }).Select(d => vat.GetQuarters(d)).ToArray());
+            // A July and an October year run on into the next calendar year's quarters.
+            Func<int, int, int, int, int> quarter = (fy, y, m, d) => new blVatForms(NoServer,
+                new SystemDef { CurrFRDate = new DateTime(2025, fy, 1), CurrTODate = new DateTime(2026, fy, 1).AddDays(-1) }, new ReturnTypes()).GetQuarters(new DateTime(y, m, d));
+            Assert.Equal(new[] { 2, 3, 4, 1, 2, 3, 4 }, new[] { quarter(7, 2025, 11, 15), quarter(7, 2026, 1, 15), quarter(7, 2026, 5, 15),
+                quarter(10, 2025, 12, 15), quarter(10, 2026, 1, 15), quarter(10, 2026, 5, 15), quarter(10, 2026, 8, 15) });
             // No financial year set: the first quarter.
             Assert.Equal(1, new blVatForms(NoServer, new SystemDef(), new ReturnTypes()).GetQuarters(new DateTime(2025, 11, 1)));
         }
