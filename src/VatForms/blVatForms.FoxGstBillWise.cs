@@ -85,16 +85,16 @@ namespace BL.VatForms
             int TotBills = 0;
             int TotCancelled = 0;
 
-            // Sorting by series and then number keeps each run together, so a change of series or
-            // type marks the end of a run.
-            foreach (DataRow rowBill in dsBills.Tables[0].Select("", "Series,InvNo,EntryDate"))
+            // Sorting by series, type and then number keeps each run together, so a change of
+            // series or type marks the end of a run.
+            foreach (DataRow rowBill in dsBills.Tables[0].Select("", "Series,TranName,InvNo,EntryDate"))
             {
                     // Rows of other transaction types are skipped and never break a run.
                     if (BrironexConvert.ToString(rowBill["TranName"]) == "SI" || BrironexConvert.ToString(rowBill["TranName"]) == "SR")
                     {
                         // A repeated number, such as several lines of one bill, is counted once,
-                        // because only a change of InvNo gets past this check.
-                        if (InvNo != BrironexConvert.ToString(rowBill["InvNo"]))
+                        // because only a change of InvNo, series or type gets past this check.
+                        if (InvNo != BrironexConvert.ToString(rowBill["InvNo"]) || series != BrironexConvert.ToString(rowBill["Series"]) || TranName != BrironexConvert.ToString(rowBill["TranName"]))
                         {
                             InvNo = BrironexConvert.ToString(rowBill["InvNo"]);
                             // A new series or type closes the current run. At this point series,
