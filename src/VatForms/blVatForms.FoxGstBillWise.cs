@@ -136,12 +136,12 @@ namespace BL.VatForms
                             // compared with the previous run.
                             if (LastBillNo != "")
                             {
-                                // Each jump of more than one counts as a single cancellation,
-                                // whatever its size. For example, going from 5 to 9 adds 1, not 3.
-                                // This step needs numeric InvNo values.
+                                // Each number skipped by a jump counts as a cancellation. For
+                                // example, going from 5 to 9 adds 3. This step needs numeric InvNo
+                                // values.
                                 if (BrironexConvert.ToInt32(rowBill["InvNo"]) - BrironexConvert.ToInt32(LastBillNo) > 1)
                                 {
-                                    TotCancelled = TotCancelled +1;
+                                    TotCancelled = TotCancelled + BrironexConvert.ToInt32(rowBill["InvNo"]) - BrironexConvert.ToInt32(LastBillNo) - 1;
                                 }
                             }
                             LastBillNo = BrironexConvert.ToString(rowBill["InvNo"]);
