@@ -536,8 +536,8 @@ namespace BL.Utilities
             }
             catch (Exception ex)
             {
-                // On failure the exception text becomes the response. Callers then show it, or
-                // parse it, as if the server had sent it.
+                // On failure the exception text becomes the response. Callers parse only a reply
+                // that carries their field, so they show this text as if the server had sent it.
                 ResponseString = ex.ToString();
                 FileName = General.gblstrExecutableDir + "\\ICICI" + FileName + ".txt";
                 File.WriteAllText(FileName, "Exception:" + ex.ToString() + "ResponseString:" + BrironexConvert.ToString(ResponseString) + "URL:" + URL);
@@ -613,20 +613,27 @@ namespace BL.Utilities
 
             if (ResponseString.Length > 0)
             {
-                // Unlike the other calls, there is no field check before parsing. An error reply
-                // or exception text reaches the deserialiser here.
-                ResponseString = URL_Rewrite(ResponseString);
-                TransactionOTP objresponse = JsonConvert.DeserializeObject<TransactionOTP>(ResponseString);
-                dsInvoice.Transaction[0].ReqID = BrironexConvert.ToInt64(objresponse.REQID);
-                // Only the exact text "SUCCESS" is returned as the status. Anything else returns
-                // the bank's message.
-                if (objresponse.RESPONSE == "SUCCESS")
+                // As in the other calls, only a reply that carries the request id is parsed. An
+                // error reply or exception text is returned as it is, and stays on the row.
+                if (ResponseString.ToLower().Contains("reqid"))
                 {
-                    ReturnStatus = objresponse.RESPONSE;
+                    ResponseString = URL_Rewrite(ResponseString);
+                    TransactionOTP objresponse = JsonConvert.DeserializeObject<TransactionOTP>(ResponseString);
+                    dsInvoice.Transaction[0].ReqID = BrironexConvert.ToInt64(objresponse.REQID);
+                    // Only the exact text "SUCCESS" is returned as the status. Anything else returns
+                    // the bank's message.
+                    if (objresponse.RESPONSE == "SUCCESS")
+                    {
+                        ReturnStatus = objresponse.RESPONSE;
+                    }
+                    else
+                    {
+                        ReturnStatus = objresponse.MESSAGE;
+                    }
                 }
                 else
                 {
-                    ReturnStatus = objresponse.MESSAGE;
+                    ReturnStatus = ResponseString;
                 }
             }
             else
