@@ -301,14 +301,14 @@ namespace BL.Utilities
             }
             catch (Exception ex)
             {
-                // On failure the exception text is returned in place of the response, so callers
-                // get a string either way.
-                ReturnString = ReturnString + ex.ToString();
+                // On failure a reply in the service's own shape is returned, success false with
+                // the exception message, so callers read it as a refused request.
+                ReturnString = ReturnString + JsonConvert.SerializeObject(new SwlUnifyIsAlreadyUpload { success = false, message = ex.Message });
             }
 
             StreamWriter objWriter;
             // One log file is kept per upload name, with '/', '\' and '.' removed from the name.
-            // Each call appends the time, the payload, the URL and the response or exception text.
+            // Each call appends the time, the payload, the URL and the response or failure reply.
             objWriter = new StreamWriter(SystemClass.General.gblstrExecutableDir + "\\SwilUnify_Upload" + UploadFileName.Replace("/", "").Replace("\\", "").Replace(".", "") + ".txt", true);
             objWriter.WriteLine(Environment.NewLine + DateTime.Now.ToString() + Environment.NewLine + DataString
                + Environment.NewLine + SwilUnifyURL + Environment.NewLine + ReturnString);
@@ -354,9 +354,9 @@ namespace BL.Utilities
             catch (Exception ex)
             {
                 strerrormsg = strerrormsg + ex.ToString();
-                // On failure the exception text is returned as if it were the body. Callers then
-                // pass it to JsonConvert, which may throw.
-                ReturnString = ex.ToString();
+                // On failure a reply in the service's own shape is returned, success false with
+                // the exception message, so callers read it as a refused request.
+                ReturnString = JsonConvert.SerializeObject(new SwlUnifyIsAlreadyUpload { success = false, message = ex.Message });
 
             }
             strerrormsg = "URL: " + SwilUnifyURL + "\n"
@@ -666,9 +666,9 @@ namespace BL.Utilities
             GetList deserializedList = JsonConvert.DeserializeObject<GetList>(ListData);
 
             // A new dsCommon is created for each transaction, so the returned set holds only the
-            // last transaction in the response. Earlier ones are dropped. With an empty list, the
-            // method returns the empty dsCommon made at the top.
-            foreach (BrironexUnifyTransaction swli in deserializedList.transactions)
+            // last transaction in the response. Earlier ones are dropped. With an empty list, or
+            // none as in a failure reply, the method returns the empty dsCommon made at the top.
+            foreach (BrironexUnifyTransaction swli in deserializedList.transactions ?? new List<BrironexUnifyTransaction>())
             {
                 dsComposite = new BrironexDataControls.DataSets.dsCommon();
                 dsComposite.DataSetName = "NewDataSet";

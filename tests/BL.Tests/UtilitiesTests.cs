@@ -281,6 +281,40 @@ namespace BL.Tests
         }
 
         [Fact]
+        public void UnifyRequestThatCannotReachTheServiceComesBackAsARefusedReply()
+        {
+            System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            free.Start();
+            string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)free.LocalEndpoint).Port + "/";
+            free.Stop();
+            string dir = General.gblstrExecutableDir;
+            System.Net.IWebProxy proxy = System.Net.WebRequest.DefaultWebProxy;
+            General.gblstrExecutableDir = Path.Combine(Path.GetTempPath(), "unify" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(General.gblstrExecutableDir);
+            try
+            {
+                // Nothing listens on the port, so each request fails as with the service down.
+                System.Net.WebRequest.DefaultWebProxy = null;
+                blSwilUnify unify = new blSwilUnify(NoServer, new SystemDef { RegSrNo = "A12345" }, new ReturnTypes());
+
+                SwlUnifyIsAlreadyUpload list = Newtonsoft.Json.JsonConvert.DeserializeObject<SwlUnifyIsAlreadyUpload>(unify.DownloadData(url + "summarizedTransaction", "List"));
+                DataSet ds = unify.blGetSwilUnifyTransaction(unify.UploadData(url + "TransactionInfo", "{}", "GetTransaction"), null, "KEY");
+
+                Assert.False(list.success);
+                Assert.False(string.IsNullOrEmpty(list.message));
+                Assert.Empty(ds.Tables["Transaction"].Rows);
+            }
+            finally
+            {
+                File.Delete(General.gblstrExecutableDir + "\\SwilUnifyList.txt");
+                File.Delete(General.gblstrExecutableDir + "\\SwilUnify_UploadGetTransaction.txt");
+                Directory.Delete(General.gblstrExecutableDir, true);
+                General.gblstrExecutableDir = dir;
+                System.Net.WebRequest.DefaultWebProxy = proxy;
+            }
+        }
+
+        [Fact]
         public void PartnerAddOnsStayLockedWhateverPasswordIsTyped()
         {
             SystemDef def = new SystemDef { RegSrNo = "A12345", RegTo = "M/S  Shree  Pharma", BranchNo = 1 };
