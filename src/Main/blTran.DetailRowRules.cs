@@ -133,7 +133,7 @@ namespace BL.Main
                     if ((string)drInvoice["BestBeforeUnit"] == "Year")
                     {
                         drInvoice["ExpiryDate"] = BrironexConvert.ToDateTime(drInvoice["MfgDate"]).AddYears((int)drInvoice["BestBefore"]);
-                        if (objSystemDef.ExpiryDay == "1St")
+                        if (objSystemDef.ExpiryDay == "1st")
                             drInvoice["ExpiryDate"] = BrironexConvert.ToDateTime(drInvoice["ExpiryDate"]).AddDays(-1);
                     }
                     else if ((string)drInvoice["BestBeforeUnit"] == "Month")

@@ -340,7 +340,7 @@ namespace BL.Tests
         }
 
         [Fact]
-        public void AShelfLifeInMonthsEndsTheDayBeforeWhenExpiryFallsOnTheFirst()
+        public void AShelfLifeInMonthsOrYearsEndsTheDayBeforeWhenExpiryFallsOnTheFirst()
         {
             blTran objTran = new blTran("", new SystemDef { ExpiryDay = "1st", DateFormatMfgExp = "dd/MM/yyyy" }, new ReturnTypes());
             drDetail drDtl = objTran.dsInvoice.Detail.GetNewRow();
@@ -354,6 +354,13 @@ namespace BL.Tests
             objTran.blDetailColumnChanged(drDtl, "MfgDate", drDtl["MfgDate"], false, false, false);
 
             Assert.Equal(new DateTime(2028, 2, 29), drDtl["ExpiryDate"]);
+
+            // A shelf life of one year ends the day before the same date next year.
+            drDtl["BestBefore"] = 1;
+            drDtl["BestBeforeUnit"] = "Year";
+            objTran.blDetailColumnChanged(drDtl, "MfgDate", drDtl["MfgDate"], false, false, false);
+
+            Assert.Equal(new DateTime(2027, 2, 28), drDtl["ExpiryDate"]);
         }
 
         [Fact]
