@@ -675,7 +675,7 @@ namespace BL.Main
 			SystemClass.GlobalConnection.GetDataSet(dsProduct, "uspProdByColorVendDtl", strParam, objParam, this.ConnectionString);
 		}
 
-		public void blSetOrderBookData(dsPurchase dsOrderBook)
+		public string blSetOrderBookData(dsPurchase dsOrderBook)
 		{
 			objPurchaseOrder = new BL.Purchase.blPurchaseOrderBook(this.ConnectionString, objSystemDef, objReturnTypes);
 
@@ -684,12 +684,14 @@ namespace BL.Main
 			string strErrorMsg = "";
 
 			// Saves only when there is detail, then clears the dataset so repeated calls do not
-			// save the same rows twice. Any error text from blSaveData is discarded.
+			// save the same rows twice. A save that stores nothing (0) keeps the rows; the error
+			// text from blSaveData is returned either way.
 			if (objPurchaseOrder.dsInvoice.Detail.Count > 0)
 			{
-				objPurchaseOrder.blSaveData(false, ref strErrorMsg);
-				objPurchaseOrder.dsInvoice.Clear();
+				if (objPurchaseOrder.blSaveData(false, ref strErrorMsg) != 0)
+					objPurchaseOrder.dsInvoice.Clear();
 			}
+			return strErrorMsg;
 		}
 
 

@@ -448,6 +448,24 @@ namespace BL.Tests
         }
 
         [Fact]
+        public void AnOrderBookThatFailsToSaveKeepsItsLinesAndReturnsTheError()
+        {
+            blTran objTran = new blTran("", new SystemDef(), new ReturnTypes { PriceDiffID = 7 });
+            dsPurchase dsOrderBook = new dsPurchase();
+            drTransaction drTran = dsOrderBook.Transaction.GetNewRow();
+            (drTran.DraftMode, drTran.AutoAddCustomer, drTran.AllowWalkIn) = (false, false, false);
+            dsOrderBook.Transaction.AddRow(drTran);
+            // A line without a lot: the save refuses it.
+            drDetail drDtl = dsOrderBook.Detail.GetNewRow();
+            (drDtl["ModeForm"], drDtl["StockFlag"], drDtl["FKLotID"], drDtl["FKLinkedProdID"], drDtl["ReturnTypeID"], drDtl["IsAlreadyPurchased"], drDtl["AutoAlreadyPurchased"])
+                = (0, 'O', 0L, 0L, 0L, false, false);
+            dsOrderBook.Detail.AddRow(drDtl);
+
+            Assert.Equal("Lots not Assigned Properly, Unable to Save Data\r\n", objTran.blSetOrderBookData(dsOrderBook));
+            Assert.Single(dsOrderBook.Detail.Rows);
+        }
+
+        [Fact]
         public void AReturnLineSavedTwiceHoldsOnePromotionBlockEndingInItsTag()
         {
             blTran objTran = new blTran("", new SystemDef(), new ReturnTypes()) { CheckDetailCount = false };
