@@ -69,6 +69,12 @@ namespace BL.Main
                                 drExisting["FreeQtyUnitDesc"] = BrironexConvert.ToChar(drExisting["FreeQtyUnit"]) == '1' ? drExisting["Unit1"] : drExisting["Unit2"];
                                 drExisting.FKLinkedProdID = FKProdID;
                                 drExisting["ReturnTypeID"] = (long)drInvoice["ReturnTypeID"];
+                                // The order and challan keys follow the bundle too, so the
+                                // component is found by the strFilter1 lookups.
+                                drExisting.FKOrderID = drInvoice.FKOrderID;
+                                drExisting.FKOrderSrID = drInvoice.FKOrderSrID;
+                                drExisting.FKChallanID = drInvoice.FKChallanID;
+                                drExisting.FKChallanSrID = drInvoice.FKChallanSrID;
                                 dtInvoice.AddRow(drExisting);
                             }
                             else drExisting = Rows[0];
