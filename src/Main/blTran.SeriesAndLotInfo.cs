@@ -233,11 +233,13 @@ namespace BL.Main
             // changing the series on a saved invoice keeps them.
             if (BrironexConvert.ToInt64(drInvoice["PKInvID"]) == 0)
             {
-                // The refer-by is replaced only when empty or still equal to the previous series'
-                // default, so a value the user picked is kept.
+                // The refer-by ID and name are replaced only when the ID is empty or still equal to
+                // the previous series' default, so a value the user picked is kept.
                 if (BrironexConvert.ToInt64(drInvoice["FKReferByID1"]) == 0 || (BrironexConvert.ToInt64(drInvoice["FKReferByID1"]) > 0 && BrironexConvert.ToInt64(drInvoice["FKReferByID1"]) == BrironexConvert.ToInt64(drInvoice["FKSeriesReferByID"])))
+                {
                     drInvoice["FKReferByID1"] = drSeries["FKReferByID"];
-                drInvoice["ReferBy1"] = drSeries["ReferBy"];
+                    drInvoice["ReferBy1"] = drSeries["ReferBy"];
+                }
                 drInvoice["RateHikeBy"] = drSeries["RateHikeBy"];
                 drInvoice["ProdCatgFilter"] = drSeries["ProdCatgFilter"];
 

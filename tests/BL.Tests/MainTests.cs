@@ -466,6 +466,28 @@ namespace BL.Tests
         }
 
         [Fact]
+        public void ChangingTheSeriesKeepsTheReferByTheUserPickedWithItsName()
+        {
+            blTran objTran = new blTran("", new SystemDef(), new ReturnTypes());
+            drTransaction drTran = objTran.dsInvoice.Transaction.GetNewRow();
+            (drTran["PKInvID"], drTran["FKReferByID1"], drTran["ReferBy1"], drTran["FKSeriesReferByID"]) = (0L, 9L, "Ravi", 3L);
+            objTran.dsInvoice.Transaction.AddRow(drTran);
+            DataTable dtSeries = new DataTable();
+            foreach (string Col in ("AllowAdj AllowChallan AllowFreeQty AllowOrder AllowPartScheme AllowWalkIn AllowZeroRate AutoAddCustomer AutoApplyPromo AutoOpenBatchList AutoOpenPay "
+                + "AutoOpenShipping AutoVerify BHCount BillingRate BranchGSTIN CFTradeDisc CheckedByMandatory CursorOnDetail DefaultQty Description DocType ExciseType FKBankAccountID "
+                + "FKHoldLocationID FKLocationID FKNonSaleableID FKReferByID FKStateID FKTaxID LockExtendDays MultiQtyEditor PaymentMode PostInAc ProdCatgFilter RateHikeBy ReferBy "
+                + "ReferByMandatory ReturnType RoundOff SellLooseUnit Series SingleUniqueID StateCode StockLocation TaxCode TaxType UploadEInvoice ZeroValue").Split(' '))
+                dtSeries.Columns.Add(Col);
+            DataRow drSeries = dtSeries.NewRow();
+            (drSeries["MultiQtyEditor"], drSeries["FKReferByID"], drSeries["ReferBy"]) = ("false", "4", "Series Agent");
+
+            objTran.blSetSeriesInfo(drSeries);
+
+            // The refer-by picked by the user stays, ID and name; the new series default is noted.
+            Assert.Equal((9L, "Ravi", 4L), ((long)drTran["FKReferByID1"], (string)drTran["ReferBy1"], (long)drTran["FKSeriesReferByID"]));
+        }
+
+        [Fact]
         public void AReturnLineSavedTwiceHoldsOnePromotionBlockEndingInItsTag()
         {
             blTran objTran = new blTran("", new SystemDef(), new ReturnTypes()) { CheckDetailCount = false };
