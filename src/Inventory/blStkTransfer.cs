@@ -132,8 +132,8 @@ namespace BL.Inventory
             if (ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
             {
                 // Rights are matched on FKFormID first and on ActualFormID only when that gives no
-                // row. If both give none, or the rights query returns no table, dr is null or
-                // empty and a received transfer will throw when read.
+                // row. If both give none, or the rights query returns no table, the user has no
+                // edit right on a received transfer.
                 dr = ds.Tables[0].Select("FKFormID=" + BrironexConvert.ToInt64(dsInvoice.ExtendedProperties["Tag"]).ToString());
                 if (dr.Length == 0)
                     dr = ds.Tables[0].Select("ActualFormID=" + BrironexConvert.ToInt64(dsInvoice.ExtendedProperties["Tag"]).ToString());
@@ -142,7 +142,7 @@ namespace BL.Inventory
             // edit right without lock-edit, or if it went straight to the non-saleable or hold
             // location. An unreceived transfer is always allowed through to the stock check.
             if ((!dsInvoice.Transaction[0].IsReceived) ||
-                (dsInvoice.Transaction[0].IsReceived && BrironexConvert.ToBoolean(dr[0]["RightEdit"]) && !BrironexConvert.ToBoolean(dr[0]["RightLockEdit"])) ||
+                (dsInvoice.Transaction[0].IsReceived && dr != null && dr.Length > 0 && BrironexConvert.ToBoolean(dr[0]["RightEdit"]) && !BrironexConvert.ToBoolean(dr[0]["RightLockEdit"])) ||
                 (dsInvoice.Transaction[0].IsReceived && dsInvoice.Transaction[0].ToLocationID == dsInvoice.Transaction[0].FKNonSaleableID) ||
                 (dsInvoice.Transaction[0].IsReceived && dsInvoice.Transaction[0].ToLocationID == dsInvoice.Transaction[0].FKHoldID))
             {
@@ -260,7 +260,7 @@ namespace BL.Inventory
         /// <summary>
         /// Walks the range one day at a time. Each pass asks for IDs from that day through toDate,
         /// so a transfer can be handled again on later days. A failed save or posting sets Continue
-        /// false and stops both loops, yet true is still returned.
+        /// false and stops both loops, and false is returned.
         /// </summary>
         public bool blRepostStockTransfer(DateTime fromDate, DateTime toDate, bool UpdateInvoice)
         {
@@ -296,7 +296,7 @@ namespace BL.Inventory
                     }
                 }
             }
-            return true;
+            return Continue;
         }
         /// <summary>
         /// Builds a two-line voucher for the transfer's value: debit the account of the series
