@@ -313,7 +313,7 @@ namespace BL.CommonUI
                     // The server balance is read from the first column of the first row only; when
                     // uspGetPoints returns no table or no rows, the balance stays 0 and only the
                     // points on the form are counted.
-                    Points = BrironexConvert.ToInt16(ds.Tables[0].Rows[0][0]);
+                    Points = BrironexConvert.ToInt32(ds.Tables[0].Rows[0][0]);
                 }
                 // The points held on the form are added to the stored balance, so a negative form
                 // value acts as a redemption. Example: stored 120 plus form -150 gives -30, which
