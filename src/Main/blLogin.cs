@@ -2223,13 +2223,12 @@ namespace BL.Main
                     for (int j = 0; j < localDataSet.Tables[0].Rows.Count; j++)
                     {
                         strMachineID = GeneralClass.BrironexConvert.ToString(localDataSet.Tables[0].Rows[j]["LogMachineID"]);
-                        // A trailing 4-digit session ID is stripped before comparing with network
-                        // computer names. The code requires IDs of at least 4 characters.
-                        if (SystemClass.General.IsDigit(strMachineID.Substring(strMachineID.Length - 4, 4)))
-                        {
-                            strMachineID = strMachineID.Substring(0, strMachineID.Length - 4);
-                        }
-                        if (GeneralClass.BrironexConvert.ToString(alComputers[i]) == strMachineID)
+                        string strComputer = GeneralClass.BrironexConvert.ToString(alComputers[i]);
+                        // The ID is the computer name, its 4-digit session ID, then its IP address
+                        // (see ExecuteSpWithParamaters): a computer matches the ID it begins, when
+                        // the session digits follow its name.
+                        if (strMachineID == strComputer || (strMachineID.StartsWith(strComputer, StringComparison.Ordinal) && strMachineID.Length >= strComputer.Length + 4 &&
+                            SystemClass.General.IsDigit(strMachineID.Substring(strComputer.Length, 4))))
                         {
                             Connected = true;
                             break;
