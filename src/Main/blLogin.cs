@@ -694,7 +694,7 @@ namespace BL.Main
                             objSystemDef.BranchEmail = BrironexConvert.ToString(dtTemp.Rows[0]["BranchEmail"]);
                             objSystemDef.BranchPAN = BrironexConvert.ToString(dtTemp.Rows[0]["BranchPAN"]);                      //V4.1
                             objSystemDef.EnableParty = BrironexConvert.ToBoolean(dtTemp.Rows[0]["EnableParty"]);                  //V3.6
-                            objSystemDef.WebSocketPort = (int)BrironexConvert.ToInt16(dtTemp.Rows[0]["WebSocketPort"]);                       //V3.7
+                            objSystemDef.WebSocketPort = BrironexConvert.ToInt32(dtTemp.Rows[0]["WebSocketPort"]);                       //V3.7
                             objSystemDef.PrintCount = (int)BrironexConvert.ToInt16(dtTemp.Rows[0]["PrintCount"]);                         //V4.0
                             objSystemDef.MastersFromHO = BrironexConvert.ToBoolean(dtTemp.Rows[0]["MastersFromHO"]);             //V3.5
                             objSystemDef.ERPUserID = BrironexConvert.ToString(dtTemp.Rows[0]["ERPUserID"]);                      //V4.0.1
@@ -1195,7 +1195,7 @@ namespace BL.Main
                             objSystemDef.BranchNo = BrironexConvert.ToInt64(dtTemp.Rows[0]["BranchNo"]);                      //V1.9
                             objSystemDef.BranchPAN = BrironexConvert.ToString(dtTemp.Rows[0]["BranchPAN"]);                      //V4.1
                             objSystemDef.EnableParty = BrironexConvert.ToBoolean(dtTemp.Rows[0]["EnableParty"]);                  //V3.6
-                            objSystemDef.WebSocketPort = (int)BrironexConvert.ToInt16(dtTemp.Rows[0]["WebSocketPort"]);                       //V3.7
+                            objSystemDef.WebSocketPort = BrironexConvert.ToInt32(dtTemp.Rows[0]["WebSocketPort"]);                       //V3.7
                             objSystemDef.PrintCount = (int)BrironexConvert.ToInt16(dtTemp.Rows[0]["PrintCount"]);                         //V4.0
                             objSystemDef.MastersFromHO = BrironexConvert.ToBoolean(dtTemp.Rows[0]["MastersFromHO"]);             //V3.5
                             objSystemDef.ERPUserID = BrironexConvert.ToString(dtTemp.Rows[0]["ERPUserID"]);                      //V4.0.1
