@@ -347,6 +347,8 @@ namespace BL.Main
                 }
                 else
                 {
+                    if (dsPrevDataset != null && dsPrevDataset.Tables.Count > 0)
+                        valueArray[9] = dsPrevDataset.GetXml();
                     // A null value becomes DBNull so the parameter is still sent instead of being
                     // dropped or rejected.
                     for (int I = 0; I < paramArray.Length; I++)
@@ -403,8 +405,10 @@ namespace BL.Main
                 }
                 else
                 {
-                    // With no connection string, newdataset is still null at this point, so
-                    // AddData gets the string form of null and not the previous step's XML.
+                    // With no connection string, AddData is passed as an argument: the previous
+                    // step's XML, or the string form of null when that dataset has no tables.
+                    if (dsPrevDataset != null && dsPrevDataset.Tables.Count > 0)
+                        newdataset = dsPrevDataset.GetXml();
                     valueArray[i] = BrironexConvert.ToString(newdataset);
                 }
                 if (paramArray != null)
@@ -483,6 +487,8 @@ namespace BL.Main
                 }
                 else
                 {
+                    if (dsPrevDataset != null && dsPrevDataset.Tables.Count > 0)
+                        newdataset = dsPrevDataset.GetXml();
                     valueArray[i] = BrironexConvert.ToString(newdataset);
                 }
                 if (paramArray != null)
