@@ -1606,11 +1606,11 @@ namespace BL.Account
             }
             else
             {
-                // The caller's dataset is replaced with a new local one, so the caller does not
-                // receive the fetched tables.
+                // The caller's dataset is emptied of its tables, so it receives the fetched ones
+                // alone.
                 if (dsVoucher.Tables.Count != 0)
                 {
-                    dsVoucher = new DataSet();
+                    dsVoucher.Reset();
                 }
                 blGetVoucherTrn(dsVoucher, FromDate, ToDate, VoucherType, LocationID);
                 blGetVoucherDtl(dsVoucher, FromDate, ToDate, VoucherType, LocationID, IsForTally);

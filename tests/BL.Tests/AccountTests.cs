@@ -201,6 +201,23 @@ namespace BL.Tests
             Assert.Equal(0m, bl.blCalculateDetailBalance(bl.dsInvoice.Detail, line));
         }
 
+        [Fact]
+        public void VouchersOfAPeriodAreLoadedIntoTheCallersDatasetThatHeldAnEarlierLoad()
+        {
+            // As the voucher export loads a series. Nothing listens on port 1 of this machine, so
+            // the load stops at its first procedure, once its table is set up in the dataset.
+            blJournalVoucher bl = new blJournalVoucher("Server=localhost,1;Database=ERP;User ID=erp;Password=erp;Connect Timeout=1;TrustServerCertificate=true", Def(), new ReturnTypes());
+            DataSet ds = new DataSet();
+            ds.Tables.Add("Voucher_Trn").Columns.Add("PKInvID", typeof(long));
+            ds.Tables[0].Rows.Add(7L);
+            ds.Tables.Add("Voucher_Dtl");
+
+            Assert.ThrowsAny<Exception>(() => bl.blVoucherMasGetById(ds, DateTime.Today, DateTime.Today, 5, "", true, false));
+
+            Assert.Equal(new[] { "Voucher_Trn" }, ds.Tables.Cast<DataTable>().Select(t => t.TableName));
+            Assert.Empty(ds.Tables["Voucher_Trn"].Rows);
+        }
+
         #endregion
 
         [Fact]
