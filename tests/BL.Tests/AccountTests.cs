@@ -206,7 +206,7 @@ namespace BL.Tests
         {
             // As the voucher export loads a series. Nothing listens on port 1 of this machine, so
             // the load stops at its first procedure, once its table is set up in the dataset.
-            blJournalVoucher bl = new blJournalVoucher("Server=localhost,1;Database=ERP;User ID=erp;Password=erp;Connect Timeout=1;TrustServerCertificate=true", Def(), new ReturnTypes());
+            blJournalVoucher bl = new blJournalVoucher(InventoryTests.NoServer, Def(), new ReturnTypes());
             DataSet ds = new DataSet();
             ds.Tables.Add("Voucher_Trn").Columns.Add("PKInvID", typeof(long));
             ds.Tables[0].Rows.Add(7L);

@@ -70,9 +70,7 @@ namespace BL.Tests
         {
             // The mistyped address makes the send fail before any server is asked; the guest is
             // recorded only after a sent mail, so the server of this connection is never reached.
-            string connection = "Server=localhost,1;Database=ERP;User ID=erp;Password=erp;Connect Timeout=1;TrustServerCertificate=true";
-
-            using (blLogin objLogin = new blLogin(connection, new SystemDef(), new ReturnTypes()))
+            using (blLogin objLogin = new blLogin(InventoryTests.NoServer, new SystemDef(), new ReturnTypes()))
                 Assert.False(objLogin.blGuestInsert("guest.example.com"));
         }
     }
