@@ -283,10 +283,7 @@ namespace BL.Tests
         [Fact]
         public void UnifyRequestThatCannotReachTheServiceComesBackAsARefusedReply()
         {
-            System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            free.Start();
-            string url = "http://127.0.0.1:" + ((System.Net.IPEndPoint)free.LocalEndpoint).Port + "/";
-            free.Stop();
+            string url = "http://127.0.0.1:" + FreePort() + "/";
             string dir = General.gblstrExecutableDir;
             System.Net.IWebProxy proxy = System.Net.WebRequest.DefaultWebProxy;
             General.gblstrExecutableDir = Path.Combine(Path.GetTempPath(), "unify" + Guid.NewGuid().ToString("N"));
@@ -474,10 +471,7 @@ namespace BL.Tests
         [Fact]
         public async System.Threading.Tasks.Task CapillaryUploadSendsNonAsciiCustomerNamesUnchanged()
         {
-            System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
-            free.Start();
-            int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
-            free.Stop();
+            int port = FreePort();
             System.Net.HttpListener listener = new System.Net.HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
@@ -507,6 +501,16 @@ namespace BL.Tests
                 General.gblstrExecutableDir = dir;
                 System.Net.WebRequest.DefaultWebProxy = proxy;
             }
+        }
+
+        /// <summary>A loopback port that nothing listens on at the time of the call.</summary>
+        static int FreePort()
+        {
+            System.Net.Sockets.TcpListener free = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            free.Start();
+            int port = ((System.Net.IPEndPoint)free.LocalEndpoint).Port;
+            free.Stop();
+            return port;
         }
     }
 }
