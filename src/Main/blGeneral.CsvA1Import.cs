@@ -250,6 +250,7 @@ namespace BL.Main
                     // The part before it is the type and the character after it is the return
                     // type. A first field longer than one character with no '-' makes IndexOf
                     // return -1, so Substring throws.
+                    ReturnTypeID = 0;
                     if (StrArray[0].Trim().Length == 1)
                         TransactionType = StrArray[0].Trim();
                     else if (StrArray[0].Trim().Length > 1)
@@ -259,8 +260,8 @@ namespace BL.Main
                         // It is not limited to the first field, so only the first field may
                         // contain a '-' before the suffix.
                         ReturnType = FirstStr.Substring(FirstStr.IndexOf('-') + 1, 1);
-                        // ReturnTypeID is not reset per line. Once set, it stays on every later T
-                        // line until another suffix changes it. An unknown letter sets it to 0.
+                        // ReturnTypeID is cleared for each line above, so it holds only this
+                        // line's suffix. An unknown letter leaves it 0.
                         if (ReturnType.Trim().Length > 0)
                         {
                             if (ReturnType == "E" || ReturnType == "e")

@@ -506,5 +506,27 @@ namespace BL.Tests
 
             Assert.Equal("DamagedPROMPRSC7~PROM", drRtn["Remarks"]);
         }
+
+        [Fact]
+        public void AReturnTypeSuffixHoldsForItsOwnDetailLineOnly()
+        {
+            DataSet dsCSV = new DataSet();
+            DataTable dtTran = dsCSV.Tables.Add("Transaction");
+            foreach (string Col in "DocumentNo EntryDate IsThroughBank IsCash IsCreditInv ChequeNo IsCheque CreditDate Carrier LRNo LRDate PartyStation ID".Split(' '))
+                dtTran.Columns.Add(Col);
+            DataTable dtDtl = dsCSV.Tables.Add("Detail");
+            foreach (string Col in ("ReturnTypeID RateUnit QtyUnit FreeQtyUnit SrNo GroupAlias GroupName Alias NameToDisplay Strength MfgGroupName Batch TaxRate TradeRate "
+                + "Rate MRP AddLT ExciseRate Qty FreeQty TradeDisc SchemeDisc SchemeDiscType BarCode ID").Split(' '))
+                dtDtl.Columns.Add(Col);
+            // An expired line, then a plain line of the same bill and one of the next bill.
+            string Csv = "H,1.0,SI/1,05/01/2026\nT-E,,,A1,,Crocin\nT,,,A2,,Dolo\nH,1.0,SI/2,06/01/2026\nT,,,A3,,Cetzine\n";
+            string ErrorLog = "";
+
+            new blGeneral("", new SystemDef(), new ReturnTypes { ExpiryID = 2 })
+                .CreateDataSetFromCSVA1(new StreamReader(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(Csv))), dsCSV, false, true, "1.0", 'P', ref ErrorLog);
+
+            Assert.Equal("", ErrorLog);
+            Assert.Equal(new object[] { "2", DBNull.Value, DBNull.Value }, dtDtl.Rows.Cast<DataRow>().Select(dr => dr["ReturnTypeID"]).ToArray());
+        }
     }
 }
