@@ -629,8 +629,8 @@ namespace BL.Main
 
         /// <summary>
         /// Copies the first eight columns of each row in dsImport's first table into "PriceList".
-        /// The date columns go through GetDate. Any exception stops the loop: rows added so far
-        /// stay, and only the message is appended to ErrorLog.
+        /// The date columns go through GetDate. A row that a column rejects is removed again and
+        /// its message appended to ErrorLog; the later rows are still read.
         /// </summary>
         public void CreateDataSetFromPriceListExcel(DataSet dsImport, DataSet dsCSV, ref string ErrorLog)
         {
@@ -643,17 +643,26 @@ namespace BL.Main
                     {
                         DataRow drAddData = dsCSV.Tables[suffix].NewRow();
                         dsCSV.Tables[suffix].Rows.Add(drAddData);
-
-                        drAddData["NameToDisplay"] = dsImport.Tables[0].Rows[i][0];
-                        drAddData["Batch"] = dsImport.Tables[0].Rows[i][1];
-                        drAddData["Color"] = dsImport.Tables[0].Rows[i][2];
-                        drAddData["MRP"] = dsImport.Tables[0].Rows[i][3];
-                        // Cells in a DataTable hold DBNull rather than null, so this check always
-                        // passes and "Rate" is always assigned.
-                        if (dsImport.Tables[0].Rows[i][4] != null) drAddData["Rate"] = dsImport.Tables[0].Rows[i][4];
-                        if (BrironexConvert.ToString(dsImport.Tables[0].Rows[i][5]).Length > 0) drAddData["AppliedOn"] = dsImport.Tables[0].Rows[i][5];
-                        if (BrironexConvert.ToString(dsImport.Tables[0].Rows[i][6]).Length > 0) drAddData["FromDate"] = SystemClass.General.GetDate(BrironexConvert.ToString(dsImport.Tables[0].Rows[i][6]));
-                        if (BrironexConvert.ToString(dsImport.Tables[0].Rows[i][7]).Length > 0) drAddData["ToDate"] = SystemClass.General.GetDate(BrironexConvert.ToString(dsImport.Tables[0].Rows[i][7]));
+                        try
+                        {
+                            drAddData["NameToDisplay"] = dsImport.Tables[0].Rows[i][0];
+                            drAddData["Batch"] = dsImport.Tables[0].Rows[i][1];
+                            drAddData["Color"] = dsImport.Tables[0].Rows[i][2];
+                            drAddData["MRP"] = dsImport.Tables[0].Rows[i][3];
+                            // Cells in a DataTable hold DBNull rather than null, so this check always
+                            // passes and "Rate" is always assigned.
+                            if (dsImport.Tables[0].Rows[i][4] != null) drAddData["Rate"] = dsImport.Tables[0].Rows[i][4];
+                            if (BrironexConvert.ToString(dsImport.Tables[0].Rows[i][5]).Length > 0) drAddData["AppliedOn"] = dsImport.Tables[0].Rows[i][5];
+                            if (BrironexConvert.ToString(dsImport.Tables[0].Rows[i][6]).Length > 0) drAddData["FromDate"] = SystemClass.General.GetDate(BrironexConvert.ToString(dsImport.Tables[0].Rows[i][6]));
+                            if (BrironexConvert.ToString(dsImport.Tables[0].Rows[i][7]).Length > 0) drAddData["ToDate"] = SystemClass.General.GetDate(BrironexConvert.ToString(dsImport.Tables[0].Rows[i][7]));
+                        }
+                        catch (Exception er)
+                        {
+                            GlobalError.ErrorHandling(100, er, false, er.Message, "CreateCSVA1");
+                            // The rejected row is taken out again and the next row is read.
+                            drAddData.Table.Rows.Remove(drAddData);
+                            ErrorLog = ErrorLog + er.Message.ToString();
+                        }
                     }
                 }
             }

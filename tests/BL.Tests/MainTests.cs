@@ -61,6 +61,33 @@ namespace BL.Tests
         }
 
         [Fact]
+        public void APriceListRowWithARejectedValueIsLeftOutAndTheNextRowsStillCome()
+        {
+            DataTable dtSheet = new DataTable();
+            for (int i = 0; i < 8; i++)
+                dtSheet.Columns.Add(i.ToString());
+            dtSheet.Rows.Add("Crocin", "B1", "", "15", "10", "", "", "");
+            dtSheet.Rows.Add("Dolo", "B2", "", "Fifteen", "12", "", "", "");
+            dtSheet.Rows.Add("Cetzine", "B3", "", "20", "14", "", "", "");
+            DataSet dsSheet = new DataSet();
+            dsSheet.Tables.Add(dtSheet);
+            DataSet dsCSV = new DataSet();
+            DataTable dtPrice = dsCSV.Tables.Add("PriceList");
+            foreach (string col in new[] { "NameToDisplay", "Batch", "Color", "AppliedOn" })
+                dtPrice.Columns.Add(col);
+            dtPrice.Columns.Add("MRP", typeof(decimal));
+            dtPrice.Columns.Add("Rate", typeof(decimal));
+            dtPrice.Columns.Add("FromDate", typeof(DateTime));
+            dtPrice.Columns.Add("ToDate", typeof(DateTime));
+            string ErrorLog = "";
+
+            new blGeneral("", new SystemDef(), new ReturnTypes()).CreateDataSetFromPriceListExcel(dsSheet, dsCSV, ref ErrorLog);
+
+            Assert.NotEqual("", ErrorLog);
+            Assert.Equal(new object[] { "Crocin", "Cetzine" }, dtPrice.Rows.Cast<DataRow>().Select(dr => dr["NameToDisplay"]).ToArray());
+        }
+
+        [Fact]
         public void RegistrationIsReadFromBesideTheProgramAndNoPasswordPassesIt()
         {
             // A version tag of its own keeps this registration file apart from any other.
