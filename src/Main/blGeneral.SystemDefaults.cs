@@ -354,7 +354,7 @@ namespace BL.Main
             SetSysDefValues("CalcDueDateFromLRDate",  BrironexConvert.ToString(objSystemDef.LRDate ), dtSysDef);
             SetSysDefValues("CalcDeductionFromLRDate",  BrironexConvert.ToString(objSystemDef.DeductionByLRDate), dtSysDef );
             SetSysDefValues("CalcDueDateFromInvoiceDate",  BrironexConvert.ToString(objSystemDef.InvoiceDate), dtSysDef);
-            SetSysDefValues("CalcFromInvoiceDate",  BrironexConvert.ToString(objSystemDef.InvoiceDate), dtSysDef );
+            SetSysDefValues("CalcFromInvoiceDate",  BrironexConvert.ToString(objSystemDef.DeductionByInvoiceDate), dtSysDef );
             SetSysDefValues("CustomerSelectionInReceipt", objSystemDef.CustSelectInRcpt , dtSysDef);
             SetSysDefValues("MinMargin", objSystemDef.MinMargin , dtSysDef);
             SetSysDefValues("ReferBySingleSelection", BrironexConvert.ToString(objSystemDef.ReferBySingle), dtSysDef);

@@ -277,6 +277,7 @@ namespace SystemClass
             { "NoOfDaysNearExpiry", "NoOfDaysNearExp" }, { "SalesCalcRoundofactor", "RoundOffFactorForSales" },
             { "QtyNumberFormat", "NumberFormat" }, { "ExciseType", "PExciseType" }, { "AliasInProdList", "IsAliasInProdList" },
             { "CalcDueDateFromLRDate", "LRDate" }, { "CalcDeductionFromLRDate", "DeductionByLRDate" },
+            { "CalcFromInvoiceDate", "DeductionByInvoiceDate" },
             { "CalcDueDateFromInvoiceDate", "InvoiceDate" }, { "CustomerSelectionInReceipt", "CustSelectInRcpt" },
             { "ReferBySingleSelection", "ReferBySingle" }, { "EditableColor", "EditableColour" }
         };

@@ -262,6 +262,7 @@ namespace SystemClass
         public bool ConfirmUpdateRates { get; set; }
         public bool CrBillsInPymtCounter { get; set; }
         public bool CreateHalfScheme { get; set; }
+        public bool DeductionByInvoiceDate { get; set; }
         public bool DeductionByLRDate { get; set; }
         public bool DefBatch { get; set; }
         public bool DefColor { get; set; }

@@ -22,6 +22,24 @@ namespace BL.Tests
         }
 
         [Fact]
+        public void TheDeductionFromInvoiceDateChoiceIsSavedApartFromTheDueDateChoiceAndReadsBack()
+        {
+            DataSet ds = new DataSet();
+            DataTable dt = ds.Tables.Add("SysDef");
+            foreach (string name in new[] { "PKSysDefID", "SysDefKey", "SysDefValue", "FKUserID" })
+                dt.Columns.Add(name);
+            SystemDef def = new SystemDef { InvoiceDate = true, DeductionByInvoiceDate = false };
+
+            // The rows are written before the save, which has no server to reach.
+            Assert.ThrowsAny<Exception>(() => new blGeneral(InventoryTests.NoServer, def, new ReturnTypes()).blSetSystemDefault(ds, def, false, false));
+
+            SystemDef read = new SystemDef();
+            General.SetSysDefToGeneral(ds, 0, read);
+            Assert.True(read.InvoiceDate);
+            Assert.False(read.DeductionByInvoiceDate);
+        }
+
+        [Fact]
         public void PriceListFromASheetKeepsACommaInACellAndReadsAShortMonthFirstDate()
         {
             DataSet dsFormat = new DataSet();
