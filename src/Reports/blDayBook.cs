@@ -140,7 +140,7 @@ namespace BL.Reports
                                 }
                                 else
                                 {
-                                    string pre = "";
+                                    string pre = null;
                                     string curr = "";
                                     string nextPre = "";
                                     string nextVal = "";
@@ -148,10 +148,12 @@ namespace BL.Reports
 
                                     // Each item may carry a prefix ending at the first "\r\n" (the
                                     // prefix keeps the '\r'). Items with no "\r\n" get an empty
-                                    // prefix because IndexOf returns -1. Runs where the next item
-                                    // has the same prefix and a number one higher are skipped, so
-                                    // a run is emitted once as "prefix start-end". Each emitted
-                                    // piece ends with ','.
+                                    // prefix because IndexOf returns -1. pre is null before the
+                                    // first item and after each emitted piece, so the next item
+                                    // starts a run even with an empty prefix. Runs where the next
+                                    // item has the same prefix and a number one higher are
+                                    // skipped, so a run is emitted once as "prefix start-end".
+                                    // Each emitted piece ends with ','.
                                     for (int ii = 0; ii < bktno.Length; ii++)
                                     {
                                         if (pre != bktno[ii].Trim().Substring(0, bktno[ii].Trim().IndexOf("\r\n") + 1))
@@ -181,6 +183,10 @@ namespace BL.Reports
                                                 {
                                                     nextVal = bktno[ii + 1].Replace(nextPre, "").Trim();
                                                 }
+                                                else
+                                                {
+                                                    nextVal = bktno[ii + 1].Trim();
+                                                }
                                                 // Non-numeric values convert through
                                                 // BrironexConvert.ToInt64, so runs only form for numeric
                                                 // items.
@@ -193,7 +199,7 @@ namespace BL.Reports
                                                         Part = Part + pre + curr + "-" + currVal + ",";
                                                     else
                                                         Part = Part + pre + curr + ",";
-                                                    pre = "";
+                                                    pre = null;
                                                 }
                                             }
                                             else
@@ -202,7 +208,7 @@ namespace BL.Reports
                                                     Part = Part + pre + curr + "-" + nextVal + ",";
                                                 else
                                                     Part = Part + pre + curr + ",";
-                                                pre = ""; nextVal = "";
+                                                pre = null; nextVal = "";
                                             }
                                         }
                                         else
