@@ -2886,13 +2886,14 @@ namespace BL.Reports
             objEway.blSetEWayDataByEInv(GeneralClass.BrironexConvert.ToString(dr["EntryNoSNo"]), GeneralClass.BrironexConvert.ToDateTime(dr["EntryDate"]), GeneralClass.BrironexConvert.ToString(EInvoiceIRN.nic_response_plaintext_json.EwbNo), GeneralClass.BrironexConvert.ToDateTime(EInvoiceIRN.nic_response_plaintext_json.EwbDt), GeneralClass.BrironexConvert.ToDateTime(EInvoiceIRN.nic_response_plaintext_json.EwbValidTill), GeneralClass.BrironexConvert.ToString("GenerateEWAYByIRN"));
         }
 
-        public void blDORBENORCancelEwayBill(DataSet dsEWayBill)
+        public string blDORBENORCancelEwayBill(DataSet dsEWayBill)
         {
             DataRow[] drSelRows = dsEWayBill.Tables[0].Select("ISnull(Select,False)=true");
 
             string strFileName = "BRIRONEX_Cancel_EwayBill";
 
             int i = 1;
+            string strMessage = "";
 
             if (GeneralClass.BrironexConvert.ToString(dsEWayBill.Tables[0].Rows[0]["TranAlias"]).ToUpper() == "SINV")
             {
@@ -2919,7 +2920,7 @@ namespace BL.Reports
                 lCancel.Add(objCancel);
 
                 string strEWayBill = JsonConvert.SerializeObject(lCancel);
-                PostCancelEWB(strEWayBill, dr);
+                strMessage += (strMessage == "" ? "" : "\n") + PostCancelEWB(strEWayBill, dr);
 
                 strFileName += DateTime.Today.Date.Day.ToString().PadLeft(2, '0') + DateTime.Today.Date.Month.ToString().PadLeft(2, '0') + DateTime.Today.Date.Year.ToString().Remove(0, 2).PadLeft(2, '0') + DateTime.Now.Hour.ToString().PadLeft(2, '0') + DateTime.Now.Minute.ToString().PadLeft(2, '0') + DateTime.Now.Second.ToString().PadLeft(2, '0') + i.ToString() + ".json";
                 if (!Directory.Exists(SystemClass.General.gblstrExecutableDir + "\\BRIRONEXTemp\\"))
@@ -2930,6 +2931,8 @@ namespace BL.Reports
 
                 i = i + 1;
             }
+
+            return strMessage;
         }
 
         private static void DORBENORSetCancelEWay(System.Data.DataRow dr, EwayCancelEwayBill objCancel)

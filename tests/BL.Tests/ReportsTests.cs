@@ -263,6 +263,36 @@ namespace BL.Tests
         }
 
         [Fact]
+        public void DorbenorEWayBillCancelReturnsEverySelectedBillsOutcome()
+        {
+            string dir = General.gblstrExecutableDir;
+            string temp = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ewb" + Guid.NewGuid().ToString("N"));
+            System.IO.Directory.CreateDirectory(temp);
+            General.gblstrExecutableDir = System.IO.Path.Combine(temp, "run");
+            try
+            {
+                DataTable dt = new DataTable();
+                foreach (string c in new[] { "TranAlias", "EInvEwbNo", "CancelRemark", "EntryNoSNo", "IRN", "TransportID", "TransMode",
+                                             "TransportName", "TransportDoc", "TransportDate", "VehicleNo", "VehicleType" })
+                    dt.Columns.Add(c);
+                dt.Columns.Add("Select", typeof(bool));
+                dt.Rows.Add("SINV", "331000000001", "Wrong Entry", "S/1", "irn1", "", "", "", "", "", "", "", true);
+                dt.Rows.Add("SINV", "331000000002", "Wrong Entry", "S/2", "irn2", "", "", "", "", "", "", "", true);
+                DataSet ds = new DataSet();
+                ds.Tables.Add(dt);
+                blEInvoice job = Create<blEInvoice>();
+
+                // No portal token is set up, so each bill is refused before anything is sent.
+                Assert.Equal("Please Provide valid Token\nPlease Provide valid Token", job.blDORBENORCancelEwayBill(ds));
+            }
+            finally
+            {
+                General.gblstrExecutableDir = dir;
+                System.IO.Directory.Delete(temp, true);
+            }
+        }
+
+        [Fact]
         public async System.Threading.Tasks.Task EWayPortalValidationSendsThePasswordAndTokenOnlyInsideAnEncryptedConnection()
         {
             System.Net.Sockets.TcpListener proxyPort = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
