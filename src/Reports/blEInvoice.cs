@@ -2758,7 +2758,7 @@ namespace BL.Reports
                 lGenerate.Add(objEWay);
 
                 string strEWayBill = JsonConvert.SerializeObject(lGenerate);
-                strMessage=DORBENORUploadEway(dr, strEWayBill);
+                strMessage += (strMessage == "" ? "" : "\n") + DORBENORUploadEway(dr, strEWayBill);
 
                 strFileName += DateTime.Today.Date.Day.ToString().PadLeft(2, '0') + DateTime.Today.Date.Month.ToString().PadLeft(2, '0') + DateTime.Today.Date.Year.ToString().Remove(0, 2).PadLeft(2, '0') + DateTime.Now.Hour.ToString().PadLeft(2, '0') + DateTime.Now.Minute.ToString().PadLeft(2, '0') + DateTime.Now.Second.ToString().PadLeft(2, '0') + i.ToString() + ".json";
                 if (!Directory.Exists(SystemClass.General.gblstrExecutableDir + "\\BRIRONEXTemp\\"))

@@ -263,7 +263,7 @@ namespace BL.Tests
         }
 
         [Fact]
-        public void DorbenorEWayBillCancelReturnsEverySelectedBillsOutcome()
+        public void DorbenorEWayBillCancelAndGenerateReturnEverySelectedBillsOutcome()
         {
             string dir = General.gblstrExecutableDir;
             string temp = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ewb" + Guid.NewGuid().ToString("N"));
@@ -284,6 +284,7 @@ namespace BL.Tests
 
                 // No portal token is set up, so each bill is refused before anything is sent.
                 Assert.Equal("Please Provide valid Token\nPlease Provide valid Token", job.blDORBENORCancelEwayBill(ds));
+                Assert.Equal("Please Provide valid Token\nPlease Provide valid Token", job.blDORBENORGenerateEwayBill(ds));
             }
             finally
             {
