@@ -1455,8 +1455,7 @@ namespace BL.Account
                             SCAccPost = FKSCPostAccID == 0 ? TaxAccPost : FKSCPostAccID;
                             AdSCAccPost = FKAdSCPostAccID == 0 ? TaxAccPost : FKAdSCPostAccID;
 
-                            if (TranAlias == "PINV" || TranAlias == "SR_R" || TranAlias == "PCRN" || TranAlias == "SCRN")
-                                multiplier = -1;
+                            multiplier = (TranAlias == "PINV" || TranAlias == "SR_R" || TranAlias == "PCRN" || TranAlias == "SCRN") ? -1 : 1;
 
                             // Return notes that use tax method 'R' or 'N' post everything to the
                             // return account for saleable or short-received returns, and to the
@@ -1489,8 +1488,7 @@ namespace BL.Account
                                 }
                             }
 
-                            // A replacement return flips the sign. The flip stays in effect for
-                            // the rows that follow.
+                            // A replacement return flips the sign for its own row.
                             if (dsInvoice.Tables[TableName].Columns.Contains("ReturnTypeID") && BrironexConvert.ToInt64(dr["ReturnTypeID"]) == objReturnTypes.ReplID)
                             {
                                 multiplier = -1 * multiplier;

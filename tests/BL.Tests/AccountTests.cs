@@ -202,6 +202,33 @@ namespace BL.Tests
         }
 
         [Fact]
+        public void AReplacementLineOfAReturnNoteTurnsTheSignOfItsOwnPostingOnly()
+        {
+            blVouchers bl = new blVouchers(NoServer, Def(), new ReturnTypes { SaleableID = 1, ReplID = 2 });
+            // The tax list is already loaded, so FindTaxRow reads it instead of the database.
+            dsTaxMaster taxes = new dsTaxMaster();
+            drTaxMaster tax = taxes.Tax_Mas.GetNewRow();
+            tax["PKTaxID"] = 5L;
+            tax.FKSPPostAccID = 40;
+            taxes.Tax_Mas.AddRow(tax);
+            taxes.Tax_Mas.PrimaryKey = new DataColumn[] { taxes.Tax_Mas.Columns["PKTaxID"] };
+            General.gbldsTax = taxes;
+            dsPurchase ds = bl.dsInvoice;
+            // A replacement line of 10, then a saleable line of 100.
+            foreach ((long type, decimal amt) in new[] { (2L, 10m), (1L, 100m) })
+            {
+                drDetail dr = ds.Detail.GetNewRow();
+                (dr["ModeForm"], dr["ReturnTypeID"], dr["FKTaxID"], dr["TaxCalcMethod"]) = (0, type, 5L, 'T');
+                (dr["TotalAftDisc"], dr["TaxAmt"], dr["SCAmt"], dr["AdSCAmt"]) = (amt, 0m, 0m, 0m);
+                ds.Detail.AddRow(dr);
+            }
+
+            bl.CategoryTaxEntries(ds, "Detail", 1, 'S', "SDRN");
+
+            Assert.Equal(90m, ds.VoucherDtl.ComputeSum("VoucherAmt", "FKAccountID=40"));
+        }
+
+        [Fact]
         public void VouchersOfAPeriodAreLoadedIntoTheCallersDatasetThatHeldAnEarlierLoad()
         {
             // As the voucher export loads a series. Nothing listens on port 1 of this machine, so
