@@ -732,7 +732,7 @@ namespace BL.Account
                 // day is on or after the start day. Example: 15 Jan to 20 Apr with an interval of
                 // 1 gives 3 + 1 = 4 vouchers.
                 recurrTime = Math.Abs((dtpToDate.Year - dtpFromDate.Year) * 12 + dtpToDate.Month - dtpFromDate.Month);
-                recurrTime = recurrTime / NoOfDaysMonths;
+                recurrTime = NoOfDaysMonths > 0 ? recurrTime / NoOfDaysMonths : 0;
                 if (dtpToDate.Day >= dtpFromDate.Day)
                 {
                     recurrTime++;
@@ -747,7 +747,7 @@ namespace BL.Account
                     recurrTime = (int)(Math.Ceiling((float)(dtpToDate.Subtract(dtpFromDate).Days + 1) / NoOfDaysMonths));
                 }
             }
-            // When the count comes out as zero, including a day interval of 0, one voucher is
+            // When the count comes out as zero, including an interval of 0, one voucher is
             // still created.
             if (recurrTime == 0)
             { recurrTime = 1; }

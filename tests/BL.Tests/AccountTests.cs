@@ -229,6 +229,22 @@ namespace BL.Tests
         }
 
         [Fact]
+        public void AMonthlyRecurringVoucherWithAZeroIntervalGoesOnToItsSaveAsADailyOneDoes()
+        {
+            blJournalVoucher bl = new blJournalVoucher(InventoryTests.NoServer, Def(), new ReturnTypes());
+            Header(bl.dsInvoice);
+            Line(bl.dsInvoice, 10, "Rent", 100, 0);
+            Line(bl.dsInvoice, 11, "Bank", 0, 100);
+            string error = "";
+
+            // Without a database the first save stops; each basis must get that far.
+            Exception daily = Record.Exception(() => bl.blGenerateMultipleVoucher(DateTime.Today, DateTime.Today.AddMonths(3), 'D', 0, 100, 100, 1, ref error));
+            Exception monthly = Record.Exception(() => bl.blGenerateMultipleVoucher(DateTime.Today, DateTime.Today.AddMonths(3), 'M', 0, 100, 100, 1, ref error));
+
+            Assert.Equal((daily.GetType(), daily.Message), (monthly.GetType(), monthly.Message));
+        }
+
+        [Fact]
         public void VouchersOfAPeriodAreLoadedIntoTheCallersDatasetThatHeldAnEarlierLoad()
         {
             // As the voucher export loads a series. Nothing listens on port 1 of this machine, so
