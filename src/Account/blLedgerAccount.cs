@@ -243,13 +243,15 @@ namespace BL.Account
         }
         public DataSet blGetAccDetailSingleReturn(Int64 AccID, Int64 FKLocationID)
         {
-            // The table is created on first use and filled by the procedure; later calls reuse it.
+            // The table is created on first use and filled by the procedure; later calls reuse it,
+            // cleared first so rows from an earlier account are not merged with the new ones.
             if (!dsLedger.Tables.Contains("Account_Dtl"))
             {
                 dsLedger.Tables.Add("Account_Dtl");
             }
             string[] Param = new string[] { "MainID", "LocationID" };
             object[] value = new object[] { AccID, FKLocationID };
+            dsLedger.Tables["Account_Dtl"].Clear();
             SystemClass.GlobalConnection.GetDataTable(dsLedger.Tables["Account_Dtl"], "uspAccDtlGet", Param, value, ConnectionString);
             // Defaults are set after the fill because the ModeForm and prevModeForm columns exist
             // only once the procedure has supplied them.
