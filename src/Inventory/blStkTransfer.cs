@@ -156,9 +156,10 @@ namespace BL.Inventory
                                     ref pQtyZero, ref ProdNames);
                     NumberList += ProdNames;
                 }
-                // A second check looks at the destination location for the whole detail table, and
-                // its names are added to those from the per-row check.
-                ProdNames += this.blIsProdLotDeletableByQty(dsInvoice.Detail, dsInvoice.Transaction[0].ToLocationID);
+                // A second check looks at the same location for the whole detail table, and its
+                // names are added to those from the per-row check.
+                ProdNames += this.blIsProdLotDeletableByQty(dsInvoice.Detail, dsInvoice.Transaction[0].IsReceived ?
+                                    dsInvoice.Transaction[0].ToLocationID : objSystemDef.InTransitStockLoc);
 
                 if (ProdNames.Trim().Length > 0)
                 {
