@@ -124,8 +124,8 @@ namespace BL.Utilities
         /// <summary>
         /// Copies workbook rows into the empty schema table in dsObj.Tables[0] and tags each schema
         /// column with an "Import" extended property ("True" if the sheet has that column). Every
-        /// sheet column name must also exist in the schema, or indexing throws. Any exception makes
-        /// this method return null, and callers treat null as "nothing to import".
+        /// sheet column name must also exist in the schema, or indexing throws. Exceptions reach the
+        /// caller.
         /// </summary>
         public DataSet ImportFromExcel(DataSet dsObj, string path)
         {
@@ -199,16 +199,15 @@ namespace BL.Utilities
             }
             catch (Exception)
             {
-                dsExcel = null;
-                return dsExcel;
+                throw;
             }
         }
         /// <summary>
         /// Generic importer for the table at index selectedItem. It reads the sheet into that
         /// table's schema, resolves or creates each linked record named in the sheet, drops blank
         /// and duplicate rows, then saves through the add/update procedure. It returns true when
-        /// the save returns a positive id, when no rows remain, or when the workbook could not be
-        /// read.
+        /// the save returns a positive id or when no rows remain. A workbook that cannot be read
+        /// into the schema throws.
         /// </summary>
         public bool blImportMaster(string FileName, long selectedItem)
         {
@@ -924,7 +923,7 @@ namespace BL.Utilities
                 }
                 #endregion
 
-                // When the workbook read failed or left no rows, this still reports success.
+                // When the workbook left no rows, this still reports success.
                 return retval > 0;
             }
             else { return true; }

@@ -455,6 +455,26 @@ namespace BL.Tests
         }
 
         [Fact]
+        public void MasterImportFailsOnAnUnreadableWorkbookOrASheetColumnTheMasterLacks()
+        {
+            string path = Path.Combine(Path.GetTempPath(), "import" + Guid.NewGuid().ToString("N") + ".xlsx");
+            DataSet sheet = new DataSet();
+            DataTable t = sheet.Tables.Add("Station");
+            t.Columns.Add("Station");
+            t.Columns.Add("Remarks");
+            t.Rows.Add("Nagpur", "main depot");
+            Assert.True(new BL.Main.LibExcel(path).SetDataToBook(path, sheet, 0, null, true));
+            DataSet master = new DataSet();
+            master.Tables.Add("Station_Mas").Columns.Add("Station", typeof(string));
+            blImportMasters import = new blImportMasters(NoServer, new SystemDef(), new ReturnTypes());
+
+            Assert.ThrowsAny<Exception>(() => import.ImportFromExcel(master, path));
+            File.WriteAllText(path, "not a workbook");
+            Assert.ThrowsAny<Exception>(() => import.ImportFromExcel(master, path));
+            File.Delete(path);
+        }
+
+        [Fact]
         public void DashboardWithoutChartsIsNotSaved()
         {
             blDashBoardMas board = new blDashBoardMas(NoServer, new SystemDef(), new ReturnTypes());
