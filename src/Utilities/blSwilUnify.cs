@@ -147,8 +147,10 @@ namespace BL.Utilities
 
             DataString = JsonConvert.SerializeObject(objCancelData);
             string ReturnStr = UploadData(SwilUnifyDomain + "cancelTransaction", DataString, "CancelUploadSwilUnify", "PATCH");
-            // This always returns true, whatever the server replies.
-            return true;
+            // The reply's success flag tells whether the server cancelled it; a failed request
+            // comes back as a refused reply.
+            SwlUnifyIsAlreadyUpload Result = JsonConvert.DeserializeObject<SwlUnifyIsAlreadyUpload>(ReturnStr);
+            return Result != null && Result.success;
         }
         public bool IsValidKey(string HeaderKey)
         {
