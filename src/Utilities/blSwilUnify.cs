@@ -231,8 +231,8 @@ namespace BL.Utilities
                 SwlUnifyRpt.reportDetails.report_date = new SwlUnifyReportDate();
 
                 // Dates are sent as yyyy/MM/dd, for example 2024/03/31.
-                SwlUnifyRpt.reportDetails.report_date.from = GeneralClass.BrironexConvert.ToDateTime(FromDate).ToString("yyyy/MM/dd");
-                SwlUnifyRpt.reportDetails.report_date.to = GeneralClass.BrironexConvert.ToDateTime(ToDate).ToString("yyyy/MM/dd");
+                SwlUnifyRpt.reportDetails.report_date.from = GeneralClass.BrironexConvert.ToDateTime(FromDate).ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture);
+                SwlUnifyRpt.reportDetails.report_date.to = GeneralClass.BrironexConvert.ToDateTime(ToDate).ToString("yyyy/MM/dd", System.Globalization.CultureInfo.InvariantCulture);
                 
                 SwlUnifyRpt.sender = new SwlUnifySender();
 
