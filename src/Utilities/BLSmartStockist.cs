@@ -195,6 +195,9 @@ namespace BL.Utilities
                 else
                 {
                     StrError = "";
+                    // The order status upload reads the requested range from these fields.
+                    this.FromDate = FromDate;
+                    this.ToDate = ToDate;
                     if (ExportCustomers)
                         blUploadCustomer(RecCount, objSystemDef.AWACSDevID, UserId, Password, ShowAlert, ref ErrorMessage);
 
