@@ -1190,7 +1190,7 @@ namespace BL.Utilities
                 string DecodedString = Encoding.ASCII.GetString(data);
                 
                 File.WriteAllText(SystemClass.General.gblstrExecutableDir + "\\SalesOrders_Response_Data.CSV", DecodedString);
-                StreamReader sr = new StreamReader(SystemClass.General.gblstrExecutableDir + "\\SalesOrders_Response_Data.CSV");
+                using StreamReader sr = new StreamReader(SystemClass.General.gblstrExecutableDir + "\\SalesOrders_Response_Data.CSV");
 
                 string[] strHeader = sr.ReadLine().Split(new char[] { '|' });
                 var dt = new DataTable();

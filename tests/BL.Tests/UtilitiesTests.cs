@@ -523,6 +523,54 @@ namespace BL.Tests
             }
         }
 
+        [Fact]
+        public async System.Threading.Tasks.Task SmartStockistOrderDownloadLeavesItsOrderFileFreeForTheNextDownload()
+        {
+            System.Net.Sockets.TcpListener partner = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, FreePort());
+            partner.Start();
+            string dir = General.gblstrExecutableDir;
+            System.Net.IWebProxy proxy = System.Net.WebRequest.DefaultWebProxy;
+            General.gblstrExecutableDir = Path.Combine(Path.GetTempPath(), "smart" + Guid.NewGuid().ToString("N"));
+            string orders = General.gblstrExecutableDir + "\\SalesOrders_Response_Data.CSV";
+            try
+            {
+                // The partner is reached through the settings' proxy; here that proxy is this listener, answering as the partner.
+                System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("http://127.0.0.1:" + ((System.Net.IPEndPoint)partner.LocalEndpoint).Port);
+                string csv = Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes("OrderNumber|BuyerCode|ProductCode|Quantity\r\nAO-1|7|15|10\r\n"));
+                string soap = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>" +
+                    "<SalesOrdersResponse xmlns=\"http://smartproject.in/\"><SalesOrdersResult>" + csv + "</SalesOrdersResult></SalesOrdersResponse></soap:Body></soap:Envelope>";
+                var answer = System.Threading.Tasks.Task.Run(async () =>
+                {
+                    using (System.Net.Sockets.TcpClient client = await partner.AcceptTcpClientAsync())
+                    {
+                        StreamReader request = new StreamReader(client.GetStream(), System.Text.Encoding.ASCII);
+                        int length = 0;
+                        for (string line = request.ReadLine(); line != ""; line = request.ReadLine())
+                            if (line.StartsWith("Content-Length:", StringComparison.OrdinalIgnoreCase))
+                                length = int.Parse(line.Substring(15));
+                        request.ReadBlock(new char[length], 0, length);
+                        client.GetStream().Write(System.Text.Encoding.ASCII.GetBytes("HTTP/1.1 200 OK\r\nContent-Type: text/xml\r\nContent-Length: " + soap.Length + "\r\nConnection: close\r\n\r\n" + soap));
+                    }
+                });
+                string error = "";
+
+                DataSet ds = new blSmartStockist(NoServer, new SystemDef { RegSrNo = "A12345" }, new ReturnTypes()).blOrderToUser("DEV1", "user1", "pw", false, ref error);
+                await answer.WaitAsync(TimeSpan.FromSeconds(20));
+
+                Assert.Equal("", error);
+                Assert.Equal("AO-1", ds.Tables[2].Rows[0]["OrderNumber"]);
+                File.Open(orders, FileMode.Open, FileAccess.ReadWrite, FileShare.None).Dispose();
+            }
+            finally
+            {
+                partner.Stop();
+                File.Delete(orders);
+                File.Delete(General.gblstrExecutableDir + "\\SalesOrders_Response.txt");
+                General.gblstrExecutableDir = dir;
+                System.Net.WebRequest.DefaultWebProxy = proxy;
+            }
+        }
+
         /// <summary>A loopback port that nothing listens on at the time of the call.</summary>
         static int FreePort()
         {
