@@ -530,7 +530,7 @@ namespace BL.Utilities
                 {
                     ExpiryDate = "";
                     if (BrironexConvert.ToString(dr["ExpiryDate"]) != "")
-                        ExpiryDate = BrironexConvert.ToDateTime(dr["ExpiryDate"]).ToString("dd/MM/yyyy");
+                        ExpiryDate = BrironexConvert.ToDateTime(dr["ExpiryDate"]).ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 
                     rowdata = UserID + Separator + dr["PKProdId"].ToString() + Separator + dr["BatchNo"].ToString() + Separator + ExpiryDate + Separator + dr["CurrQty"].ToString();
                     sb.AppendLine(rowdata);
@@ -603,10 +603,10 @@ namespace BL.Utilities
                         string FromDate = "";
                         string ToDate = "";
                         if (BrironexConvert.ToString(drPromotion["PromotionFromDt"]) != "")
-                            FromDate = BrironexConvert.ToDateTime(drPromotion["PromotionFromDt"]).ToString("dd/MM/yy");
+                            FromDate = BrironexConvert.ToDateTime(drPromotion["PromotionFromDt"]).ToString("dd/MM/yy", System.Globalization.CultureInfo.InvariantCulture);
 
                         if (BrironexConvert.ToString(drPromotion["PromotionToDt"]) != "")
-                            ToDate = BrironexConvert.ToDateTime(drPromotion["PromotionToDt"]).ToString("dd/MM/yy");
+                            ToDate = BrironexConvert.ToDateTime(drPromotion["PromotionToDt"]).ToString("dd/MM/yy", System.Globalization.CultureInfo.InvariantCulture);
 
                         objProductMaster.blGetUniqueData(BrironexConvert.ToInt64(drPromotion["FKProdID"]), SystemClass.General.FormMode.View);
                         DataRow drProduct = objProductMaster.dsProduct.Product[0];
@@ -694,7 +694,7 @@ namespace BL.Utilities
                 foreach (DataRow drSales in dsInvoiceSummary.Tables[0].Rows)
                 {
                     rowdata = UserID + Separator + drSales["FkPartyId"].ToString() + Separator +
-                        drSales["EntryNo"].ToString() + Separator + BrironexConvert.ToDateTime(drSales["EntryDate"]).ToString("dd/MM/yy") + Separator + drSales["NetAmt"].ToString() + Separator +
+                        drSales["EntryNo"].ToString() + Separator + BrironexConvert.ToDateTime(drSales["EntryDate"]).ToString("dd/MM/yy", System.Globalization.CultureInfo.InvariantCulture) + Separator + drSales["NetAmt"].ToString() + Separator +
                         drSales["DueAmt"].ToString() + Separator + Separator;
                     sb.AppendLine(rowdata);
                     iCounter += 1;
@@ -847,7 +847,7 @@ namespace BL.Utilities
                         BillDate = "";
                         PaymentDueDate = "";
                         if (BrironexConvert.ToString(dr["EntryDate"]) != "")
-                            BillDate = BrironexConvert.ToDateTime(dr["EntryDate"]).ToString("dd/MM/yyyy");
+                            BillDate = BrironexConvert.ToDateTime(dr["EntryDate"]).ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
                         DataRow[] drSales = dtInvoices.Select("EntryNo='" + dr["EntryNo"].ToString() + "'");
                         foreach (DataRow drSalesDtl in drSales)
                         {
