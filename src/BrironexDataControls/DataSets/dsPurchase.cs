@@ -1821,6 +1821,7 @@ namespace BrironexDataControls.DataSets
             AddColumn("FKAdSCPostAccID", typeof(long));
             AddColumn("TaxDesc", typeof(string));
             AddColumn("HSNCODE", typeof(string));
+            AddColumn("ApplyCostCenter", typeof(bool));
         }
     }
 
