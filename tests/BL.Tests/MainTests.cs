@@ -39,6 +39,19 @@ namespace BL.Tests
             Assert.False(read.DeductionByInvoiceDate);
         }
 
+        // The PriceList table the price-list readers fill.
+        private static DataTable PriceListTable(DataSet dsCSV)
+        {
+            DataTable dtPrice = dsCSV.Tables.Add("PriceList");
+            foreach (string col in new[] { "NameToDisplay", "Batch", "Color", "AppliedOn" })
+                dtPrice.Columns.Add(col);
+            dtPrice.Columns.Add("MRP", typeof(decimal));
+            dtPrice.Columns.Add("Rate", typeof(decimal));
+            dtPrice.Columns.Add("FromDate", typeof(DateTime));
+            dtPrice.Columns.Add("ToDate", typeof(DateTime));
+            return dtPrice;
+        }
+
         [Fact]
         public void PriceListFromASheetKeepsACommaInACellAndReadsAShortMonthFirstDate()
         {
@@ -62,13 +75,7 @@ namespace BL.Tests
             DataSet dsSheet = new DataSet();
             dsSheet.Tables.Add(dtSheet);
             DataSet dsCSV = new DataSet();
-            DataTable dtPrice = dsCSV.Tables.Add("PriceList");
-            foreach (string col in new[] { "NameToDisplay", "Batch", "Color", "AppliedOn" })
-                dtPrice.Columns.Add(col);
-            dtPrice.Columns.Add("MRP", typeof(decimal));
-            dtPrice.Columns.Add("Rate", typeof(decimal));
-            dtPrice.Columns.Add("FromDate", typeof(DateTime));
-            dtPrice.Columns.Add("ToDate", typeof(DateTime));
+            DataTable dtPrice = PriceListTable(dsCSV);
             string ErrorLog = "";
 
             new blGeneral("", new SystemDef(), new ReturnTypes()).blCreateDataSetFromPriceListExcelFormat(dsSheet, dsCSV, dsFormat, ref ErrorLog);
@@ -90,13 +97,7 @@ namespace BL.Tests
             DataSet dsSheet = new DataSet();
             dsSheet.Tables.Add(dtSheet);
             DataSet dsCSV = new DataSet();
-            DataTable dtPrice = dsCSV.Tables.Add("PriceList");
-            foreach (string col in new[] { "NameToDisplay", "Batch", "Color", "AppliedOn" })
-                dtPrice.Columns.Add(col);
-            dtPrice.Columns.Add("MRP", typeof(decimal));
-            dtPrice.Columns.Add("Rate", typeof(decimal));
-            dtPrice.Columns.Add("FromDate", typeof(DateTime));
-            dtPrice.Columns.Add("ToDate", typeof(DateTime));
+            DataTable dtPrice = PriceListTable(dsCSV);
             string ErrorLog = "";
 
             new blGeneral("", new SystemDef(), new ReturnTypes()).CreateDataSetFromPriceListExcel(dsSheet, dsCSV, ref ErrorLog);
