@@ -298,14 +298,10 @@ namespace BL.Tests
         {
             System.Net.Sockets.TcpListener proxyPort = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
             proxyPort.Start();
-            System.Net.IWebProxy proxy = System.Net.WebRequest.DefaultWebProxy;
-            string dir = General.gblstrExecutableDir;
-            General.gblstrExecutableDir = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "ewb" + Guid.NewGuid().ToString("N"));
-            System.IO.Directory.CreateDirectory(General.gblstrExecutableDir);
+            // The settings' proxy is this listener, so the first line the portal request sends can be read.
+            using UtilitiesTests.TempFolderAndProxy folder = new UtilitiesTests.TempFolderAndProxy(new System.Net.WebProxy("http://127.0.0.1:" + ((System.Net.IPEndPoint)proxyPort.LocalEndpoint).Port));
             try
             {
-                // The settings' proxy is this listener, so the first line the portal request sends can be read.
-                System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("http://127.0.0.1:" + ((System.Net.IPEndPoint)proxyPort.LocalEndpoint).Port);
                 blEWayBill job = Create<blEWayBill>(new SystemDef { UserID = 7, BranchGSTIN = "27AAAAA0000A1Z5" });
                 string validError = "";
                 var validate = System.Threading.Tasks.Task.Run(() => job.ValidateCompuTax("cms1", "CmsPass1", "ewb1", "EwbPass1", "Tok123", ref validError));
@@ -325,10 +321,6 @@ namespace BL.Tests
             finally
             {
                 proxyPort.Stop();
-                System.Net.WebRequest.DefaultWebProxy = proxy;
-                System.IO.File.Delete(General.gblstrExecutableDir + "\\EWayError.txt");
-                System.IO.Directory.Delete(General.gblstrExecutableDir, true);
-                General.gblstrExecutableDir = dir;
             }
         }
     }

@@ -284,31 +284,16 @@ namespace BL.Tests
         public void UnifyRequestThatCannotReachTheServiceComesBackAsARefusedReply()
         {
             string url = "http://127.0.0.1:" + FreePort() + "/";
-            string dir = General.gblstrExecutableDir;
-            System.Net.IWebProxy proxy = System.Net.WebRequest.DefaultWebProxy;
-            General.gblstrExecutableDir = Path.Combine(Path.GetTempPath(), "unify" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(General.gblstrExecutableDir);
-            try
-            {
-                // Nothing listens on the port, so each request fails as with the service down.
-                System.Net.WebRequest.DefaultWebProxy = null;
-                blSwilUnify unify = new blSwilUnify(NoServer, new SystemDef { RegSrNo = "A12345" }, new ReturnTypes());
+            // Nothing listens on the port, so each request fails as with the service down.
+            using TempFolderAndProxy folder = new TempFolderAndProxy(null);
+            blSwilUnify unify = new blSwilUnify(NoServer, new SystemDef { RegSrNo = "A12345" }, new ReturnTypes());
 
-                SwlUnifyIsAlreadyUpload list = Newtonsoft.Json.JsonConvert.DeserializeObject<SwlUnifyIsAlreadyUpload>(unify.DownloadData(url + "summarizedTransaction", "List"));
-                DataSet ds = unify.blGetSwilUnifyTransaction(unify.UploadData(url + "TransactionInfo", "{}", "GetTransaction"), null, "KEY");
+            SwlUnifyIsAlreadyUpload list = Newtonsoft.Json.JsonConvert.DeserializeObject<SwlUnifyIsAlreadyUpload>(unify.DownloadData(url + "summarizedTransaction", "List"));
+            DataSet ds = unify.blGetSwilUnifyTransaction(unify.UploadData(url + "TransactionInfo", "{}", "GetTransaction"), null, "KEY");
 
-                Assert.False(list.success);
-                Assert.False(string.IsNullOrEmpty(list.message));
-                Assert.Empty(ds.Tables["Transaction"].Rows);
-            }
-            finally
-            {
-                File.Delete(General.gblstrExecutableDir + "\\SwilUnifyList.txt");
-                File.Delete(General.gblstrExecutableDir + "\\SwilUnify_UploadGetTransaction.txt");
-                Directory.Delete(General.gblstrExecutableDir, true);
-                General.gblstrExecutableDir = dir;
-                System.Net.WebRequest.DefaultWebProxy = proxy;
-            }
+            Assert.False(list.success);
+            Assert.False(string.IsNullOrEmpty(list.message));
+            Assert.Empty(ds.Tables["Transaction"].Rows);
         }
 
         [Fact]
@@ -495,14 +480,10 @@ namespace BL.Tests
             System.Net.HttpListener listener = new System.Net.HttpListener();
             listener.Prefixes.Add("http://127.0.0.1:" + port + "/");
             listener.Start();
-            string dir = General.gblstrExecutableDir;
-            System.Net.IWebProxy proxy = System.Net.WebRequest.DefaultWebProxy;
-            General.gblstrExecutableDir = Path.Combine(Path.GetTempPath(), "cap" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(General.gblstrExecutableDir);
+            // The settings' proxy stands in for the partner host; here the partner is this listener.
+            using TempFolderAndProxy folder = new TempFolderAndProxy(null);
             try
             {
-                // The settings' proxy stands in for the partner host; here the partner is this listener.
-                System.Net.WebRequest.DefaultWebProxy = null;
                 blCapillary capillary = new blCapillary(NoServer, new SystemDef { RegSrNo = "R12345" }, new ReturnTypes());
                 string bill = "{\"firstname\":\"Sree Gan\u00e9sh M\u00e9dicals\"}";
                 var upload = System.Threading.Tasks.Task.Run(() => capillary.UploadData("http://127.0.0.1:" + port + "/", bill, "Sale"));
@@ -516,26 +497,19 @@ namespace BL.Tests
             finally
             {
                 listener.Stop();
-                File.Delete(General.gblstrExecutableDir + "\\Capillary_UploadSale.txt");
-                Directory.Delete(General.gblstrExecutableDir, true);
-                General.gblstrExecutableDir = dir;
-                System.Net.WebRequest.DefaultWebProxy = proxy;
             }
         }
 
         [Fact]
         public async System.Threading.Tasks.Task SmartStockistOrderDownloadLeavesItsOrderFileFreeForTheNextDownload()
         {
-            System.Net.Sockets.TcpListener partner = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, FreePort());
+            System.Net.Sockets.TcpListener partner = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
             partner.Start();
-            string dir = General.gblstrExecutableDir;
-            System.Net.IWebProxy proxy = System.Net.WebRequest.DefaultWebProxy;
-            General.gblstrExecutableDir = Path.Combine(Path.GetTempPath(), "smart" + Guid.NewGuid().ToString("N"));
+            // The partner is reached through the settings' proxy; here that proxy is this listener, answering as the partner.
+            using TempFolderAndProxy folder = new TempFolderAndProxy(new System.Net.WebProxy("http://127.0.0.1:" + ((System.Net.IPEndPoint)partner.LocalEndpoint).Port));
             string orders = General.gblstrExecutableDir + "\\SalesOrders_Response_Data.CSV";
             try
             {
-                // The partner is reached through the settings' proxy; here that proxy is this listener, answering as the partner.
-                System.Net.WebRequest.DefaultWebProxy = new System.Net.WebProxy("http://127.0.0.1:" + ((System.Net.IPEndPoint)partner.LocalEndpoint).Port);
                 string csv = Convert.ToBase64String(System.Text.Encoding.ASCII.GetBytes("OrderNumber|BuyerCode|ProductCode|Quantity\r\nAO-1|7|15|10\r\n"));
                 string soap = "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>" +
                     "<SalesOrdersResponse xmlns=\"http://smartproject.in/\"><SalesOrdersResult>" + csv + "</SalesOrdersResult></SalesOrdersResponse></soap:Body></soap:Envelope>";
@@ -564,8 +538,32 @@ namespace BL.Tests
             finally
             {
                 partner.Stop();
-                File.Delete(orders);
-                File.Delete(General.gblstrExecutableDir + "\\SalesOrders_Response.txt");
+            }
+        }
+
+        /// <summary>
+        /// Points the program's folder at a new temporary one and the default proxy at the given
+        /// one until disposed, then deletes what the program wrote there and restores both.
+        /// </summary>
+        internal sealed class TempFolderAndProxy : IDisposable
+        {
+            readonly string dir = General.gblstrExecutableDir;
+            readonly System.Net.IWebProxy proxy = System.Net.WebRequest.DefaultWebProxy;
+
+            public TempFolderAndProxy(System.Net.IWebProxy partner)
+            {
+                General.gblstrExecutableDir = Path.Combine(Path.GetTempPath(), "run" + Guid.NewGuid().ToString("N"));
+                Directory.CreateDirectory(General.gblstrExecutableDir);
+                System.Net.WebRequest.DefaultWebProxy = partner;
+            }
+
+            public void Dispose()
+            {
+                // The program joins its file names with '\', so on this machine its files sit
+                // beside the folder, under names that begin with the folder's own.
+                foreach (string file in Directory.GetFiles(Path.GetTempPath(), Path.GetFileName(General.gblstrExecutableDir) + "*"))
+                    File.Delete(file);
+                Directory.Delete(General.gblstrExecutableDir, true);
                 General.gblstrExecutableDir = dir;
                 System.Net.WebRequest.DefaultWebProxy = proxy;
             }
